@@ -1,0 +1,63 @@
+using System.Windows;
+using System.Windows.Forms;
+using System.Windows.Controls;
+using SyriNex;
+using M3DCLI;
+using AnimationDesignerCLI;
+using MIROVIA.SView.Base;
+using MIROVIA.SView.Derived;
+
+namespace MIROVIA.SView.Plugin.AnimationCommand
+{
+    class CreateStepCommand : SAsyncCommand
+    {
+        public static event PassCreateStepResultHandler CreateStepResultEvent;
+
+        private CreateStepControl _createStepControl;
+        private SViewControl _sviewControl;
+
+        protected override void OnAsyncExecute(string[] arg0)
+        {
+        }
+
+        public override void OnExecute()
+        {
+            _sviewControl = GetManager().GetSView();
+            if (null == _sviewControl)
+            {
+                Close();
+                return;
+            }
+
+            _createStepControl = new CreateStepControl(_sviewControl);
+            _createStepControl.ResultEvent += OnResultHandle;
+
+            AddPageToPane(_createStepControl, "WorkshopsPage");
+        }
+
+        private void OnResultHandle(object sender, int result)
+        {
+            AddPageToPane(null, "WorkshopsPage");
+
+            string stepName = _createStepControl.StepNameTextBox.Text;
+            bool bRecCamState = (bool)_createStepControl.cbRecordCamera.IsChecked;
+            bool bRecInsState = (bool)_createStepControl.cbRecordInstance.IsChecked;
+            bool bRecOnlySelInsState = true;
+            if (bRecInsState && true == _createStepControl.cbOnlyRecordSelectedInstance.IsEnabled)
+            {
+                bRecOnlySelInsState = (bool)_createStepControl.cbOnlyRecordSelectedInstance.IsChecked;
+            }
+            else
+            {
+                bRecOnlySelInsState = false;
+            }
+            CreateStepResultEvent(stepName, bRecCamState, bRecInsState, bRecOnlySelInsState, result);
+            Close();
+        }
+
+        public override void Close()
+        {
+            base.Close();
+        }
+    }
+}

@@ -1,0 +1,31 @@
+using System.Windows;
+using MIROVIA.SView.Base;
+using AnimationDesignerCLI;
+using System.Windows.Forms;
+using MIROVIA.SView.Base.Common;
+using MIROVIA.SView.Base.Utils;
+using System.Windows.Controls;
+using MIROVIA.SView.PluginBase;
+
+namespace MIROVIA.SView.Plugin.AnimationCommand
+{
+    class SCurveModleCommand : SAsyncCommand
+    {
+        private SViewControl sviewControl = null;
+
+        protected override void OnAsyncExecute(string[] arg0)
+        {
+
+        }
+        public override void OnExecute()
+        {
+            sviewControl = GetManager().GetSView();
+            if(sviewControl != null)
+            {
+                bool bValue = sviewControl.AnimationAPI.GetLinear();
+                sviewControl.AnimationAPI.SetLinear(!bValue);
+            }
+            Close();
+        }
+    }
+}

@@ -1,0 +1,78 @@
+using System;
+using System.Windows.Controls;
+using MIROVIA.SView.Base;
+using MIROVIA.DriveDesigner.PageControl;
+using System.Windows;
+using System.Security.Cryptography;
+using System.Windows.Forms;
+
+
+using MIROVIA.SView.Base.Param;
+using SyriNex;
+using AttributesWPF;
+
+using MessageBox = System.Windows.MessageBox;
+using M3DParam = MIROVIA.SView.Base.Param.SetParam;
+using MIROVIA.SView.Base.Command;
+using MIROVIA.SView.Base;
+using MIROVIA.SView.Base.Utils;
+using System.Windows.Controls.Primitives;
+using MVPDriver.M3DView;
+using System.Windows.Ink;
+
+
+
+namespace MIROVIA.SView.Plugin.AnimationCommand
+{
+    class SMoveAlongTracksCommand : SAsyncCommand
+    {
+        private MoveAlongTracksPage _moveAlongTracksPage = null;
+        private SViewControl _sviewControl = null;
+
+        public delegate void EditProcessHandle(String title);
+        private event EditProcessHandle EditProcessDelegate;
+
+        public void AddEditProcessHandle(EditProcessHandle eventHandler)
+        {
+            this.EditProcessDelegate = eventHandler;
+        }
+
+        public void ShowWarn(String value)
+        {
+            EditProcessDelegate?.Invoke(value);
+        }
+
+        protected override void OnAsyncExecute(String[] arg0)
+        {
+
+        }
+
+        public override void OnExecute()
+        {
+            _sviewControl = GetManager().GetSView();
+            if (_sviewControl == null)
+                return;
+
+            ShowWarn("");
+
+            _moveAlongTracksPage = new MoveAlongTracksPage(_sviewControl);
+            _moveAlongTracksPage.resultEvent += new PassResultHandler(OnResultHandle);
+            _moveAlongTracksPage.showMesssageEvent += new MoveAlongTracksPage.EditProcessHandle(ShowWarn);
+            AddPageToPane(_moveAlongTracksPage, "WorkshopsPage");
+        }
+
+        private void OnResultHandle(object sender, int result)
+        {
+            AddPageToPane(null, "WorkshopsPage");
+            Close();
+        }
+
+        public override void Close()
+        {
+            if (_sviewControl != null)
+                _sviewControl.PickShapeType = 4;
+            base.Close();
+        }
+
+    }
+}

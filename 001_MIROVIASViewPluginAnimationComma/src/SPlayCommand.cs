@@ -1,0 +1,650 @@
+using System;
+using System.Windows.Input;
+using AnimationDesignerCLI;
+using MIROVIA.SView.Base;
+
+namespace MIROVIA.SView.Plugin.AnimationCommand
+{
+    /// <summary>
+    /// Play Animation for one BehaviorAction
+    /// </summary>
+    class SPlayCommand : SAsyncCommand 
+    {
+        private SViewControl sviewControl;
+
+        private int _playMode;
+        public int PlayMode
+        {
+            get { return _playMode; }
+            set { _playMode = value; }
+        }
+
+        protected override void OnAsyncExecute(string[] arg0)
+        {
+        }
+
+        public override void OnExecute()
+        {
+            sviewControl = GetManager().GetSView();
+            if (sviewControl != null &&
+                sviewControl.GetAnimationManager() != null )
+            {
+                if( !sviewControl.GetAnimationManager().IsPlaying() )
+                {
+                    CLIAnimationPlayMode Mode = default(CLIAnimationPlayMode);
+                    if (_playMode == 1) {
+                        Mode = CLIAnimationPlayMode.CCLIANIMATIONPLAYMODE_RANGE_ONCE;
+                    } else if (_playMode == 2) {
+                        Mode = CLIAnimationPlayMode.CCLIANIMATIONPLAYMODE_RANGE_REPEAT;
+                    } else if (_playMode == 3) {
+                        Mode = CLIAnimationPlayMode.CCLIANIMATIONPLAYMODE_RANGE_AUTOREVERSE;
+                    } else if (_playMode == 4) {
+                        Mode = CLIAnimationPlayMode.CCLIANIMATIONPLAYMODE_LOOP_ONCE;
+                    } else if (_playMode == 5) {
+                        Mode = CLIAnimationPlayMode.CCLIANIMATIONPLAYMODE_LOOP_REPEAT;
+                    }
+                    if (_playMode == 0) {
+                        Mode = CLIAnimationPlayMode.CCLIANIMATIONPLAYMODE_RANGE_ONCE;
+                    }
+                    sviewControl.GetAnimationManager().PlayAnimation(Mode, false, true);
+                }
+                else
+                {
+                    sviewControl.GetAnimationManager().PauseAnimation();
+                }
+            }
+            this.Close();
+        }
+    }
+    /// <summary>
+    /// Edit one BehaviorAction's KeyFrames
+    /// </summary>
+    class SKeyFrameEditCommand : SAsyncCommand
+    {
+        private KeyFrameEditPage _keyFrameEditControl;
+        public KeyFrameEditPage KeyFrameEditControl
+        {
+            get { return _keyFrameEditControl; }
+            set { _keyFrameEditControl = value; }
+        }
+        private string _operationName;
+        public string OperationName
+        {
+            get { return _operationName; }
+            set { _operationName = value; }
+        }
+
+        protected override void OnAsyncExecute(string[] arg0)
+        {
+            if (OperationName == "Save")
+            {
+                OnSave();
+            }
+            if( OperationName == "Lock" )
+            {
+                OnLock();
+            }
+            else if( OperationName == "Reversion" )
+            {
+                OnReversion();
+            }
+            else if (OperationName == "ReversionAll" )
+            {
+                OnReversionAll();
+            }
+            else if( OperationName == "Mirror" )
+            {
+                OnMirror();
+            }
+            else if (OperationName == "Delete")
+            {
+                OnDelete();
+            }else if( OperationName == "Clear" )
+            {
+                OnClear();
+            }
+            else if (OperationName == "Copy")
+            {
+                OnCopy();
+            }
+            else if (OperationName == "CopyNext")
+            {
+                OnCopyPreOrNextKeyFrame( true );
+            }
+            else if( OperationName == "CopyPre" )
+            {
+                OnCopyPreOrNextKeyFrame(false);
+            }
+            else if (OperationName == "Paste")
+            {
+                OnPaste();
+            }
+            else if (OperationName == "Slice")
+            {
+                OnSlice();
+            }
+            else if (OperationName == "Splice")
+            {
+                OnSplice();
+            }
+            else if (OperationName == "Collision")
+            {
+                OnCollision();
+            }
+            else if( OperationName == "Loop" )
+            {
+                OnLoop();
+            }
+            else if (OperationName == "AutoKey")
+            {
+                OnAutoKey();
+            }
+            else if (OperationName == "ZoomIn")
+            {
+                OnZoom(true);
+            }
+            else if( OperationName == "ZoomOut" )
+            {
+                OnZoom(false);
+            }
+        }
+
+        protected void OnSave()
+        {
+            _keyFrameEditControl.ViewControl.AnimationAPI.SaveSAFile();
+        }
+
+        /// <summary>
+        /// On Lock 
+        /// </summary>
+        protected void OnLock()
+        {
+            bool flag = true;
+
+            System.Collections.ArrayList animationslist = new System.Collections.ArrayList();
+            for (int i = 0; i < _keyFrameEditControl.behaviorActionControl.Selector.SelectedControls.Count; i++)
+            {
+                CLISAnimation animation = null;
+                System.Windows.Controls.UserControl obj = (System.Windows.Controls.UserControl)_keyFrameEditControl.behaviorActionControl.Selector.SelectedControls[i];
+
+                if (obj is AnimationControl)
+                {
+                    animation = ((AnimationControl)obj).SAnimation;
+                }
+                else if (obj is TimeLineRangeControl)
+                {
+                    animation = ((TimeLineRangeControl)obj).GetAnimation();
+                }
+                else if (obj is KeyFrameControl)
+                {
+                    animation = ((KeyFrameControl)obj).GetAnimation();
+                }
+                if (animation != null)
+                {
+                    flag &= animation.IsLocked(true);
+                    animationslist.Add(animation);
+                }
+            }
+            for (int i = 0; i < animationslist.Count; i++)
+            {
+                CLISAnimation animation = (CLISAnimation)animationslist[i];
+                BehaviorActionData data = (BehaviorActionData)_keyFrameEditControl.BehaviorActionTree.DataContext;
+                System.Collections.Generic.IEnumerator<PropertySAnimationItem> matchers = data.FindMatches(animation, data.Root).GetEnumerator();
+                if (matchers.MoveNext())
+                {
+                    PropertySAnimationItem item = matchers.Current;
+                    if (item != null)
+                    {
+                        item.IsLocked = !flag;
+                    }
+                }
+            }
+        }
+        /// <summary>
+        /// On Reversion 
+        /// </summary>
+        protected void OnReversion()
+        {
+            for (int i = 0; i < _keyFrameEditControl.behaviorActionControl.Selector.SelectedControls.Count; i++)
+            {
+                CLISAnimation animation = null;
+                System.Windows.Controls.UserControl obj = (System.Windows.Controls.UserControl)_keyFrameEditControl.behaviorActionControl.Selector.SelectedControls[i];
+
+                if (obj is AnimationControl)
+                {
+                    animation = ((AnimationControl)obj).SAnimation;
+                    if (animation != null && !animation.IsLocked(true))
+                    {
+                        animation.Reversion();
+                    }
+                }
+                else if (obj is TimeLineRangeControl)
+                {
+                    animation = ((TimeLineRangeControl)obj).GetAnimation();
+                    if (animation != null && !animation.IsLocked(true))
+                    {
+                        animation.ReversionTimeLineRange(((TimeLineRangeControl)obj).STimelineRange);
+                    }
+                }
+            }
+            _keyFrameEditControl.behaviorActionControl.Draw();
+        }
+
+        protected void OnReversionAll()
+        {
+            _keyFrameEditControl.behaviorActionControl.Selector.DeselectAll();
+            _keyFrameEditControl.behaviorActionControl.SBehaviorAction.Reversion();
+            _keyFrameEditControl.behaviorActionControl.Draw();
+        }
+        protected void OnMirror()
+        {
+            for (int i = 0; i < _keyFrameEditControl.behaviorActionControl.Selector.SelectedControls.Count; i++)
+            {
+                CLISAnimation animation = null;
+                System.Windows.Controls.UserControl obj = (System.Windows.Controls.UserControl)_keyFrameEditControl.behaviorActionControl.Selector.SelectedControls[i];
+
+                if (obj is AnimationControl)
+                {
+                    animation = ((AnimationControl)obj).SAnimation;
+                    if (animation != null && !animation.IsLocked(true))
+                    {
+                        animation.MirrorImage(true);
+                        ((AnimationControl)obj).Draw();
+                    }
+                }
+                else if (obj is TimeLineRangeControl)
+                {
+                    animation = ((TimeLineRangeControl)obj).GetAnimation();
+                    if (animation != null && !animation.IsLocked(true))
+                    {
+                        animation.MirrorImageSelect(((TimeLineRangeControl)obj).STimelineRange);
+                    }
+                }
+            }
+            _keyFrameEditControl.behaviorActionControl.Draw();
+        }
+        protected void OnDelete()
+        {
+            CLISBehaviorAction behaviorAction = _keyFrameEditControl.behaviorActionControl.SBehaviorAction;
+            if (behaviorAction == null)
+            {
+                return;
+            }
+            if (System.Windows.MessageBox.Show(SView.Base.Utils.ControlResource.FindString("KeyFrameEdit_DeleteConfirm"),"",System.Windows.MessageBoxButton.OKCancel,System.Windows.MessageBoxImage.Question) != System.Windows.MessageBoxResult.OK)
+            {
+                return;
+            }
+            System.Collections.Generic.Dictionary<CLISAnimation, System.Collections.ArrayList> deletedItems = new System.Collections.Generic.Dictionary<CLISAnimation, System.Collections.ArrayList>();
+            for (int i = 0; i < _keyFrameEditControl.behaviorActionControl.Selector.SelectedControls.Count; i++)
+            {
+                CLISAnimation animation = null;
+                System.Windows.Controls.UserControl obj = (System.Windows.Controls.UserControl)_keyFrameEditControl.behaviorActionControl.Selector.SelectedControls[i];
+
+                if (obj is AnimationControl)
+                {
+                    animation = ((AnimationControl)obj).SAnimation;
+                    if (animation != null && !animation.IsLocked(true))
+                    {
+                        behaviorAction.DeleteAnimation(animation);
+                    }
+                }
+                else if (obj is TimeLineRangeControl)
+                {
+                    animation = ((TimeLineRangeControl)obj).GetAnimation();
+                    CLISTimelineRange tr = ((TimeLineRangeControl)obj).STimelineRange;
+                    if (tr != null)
+                    {
+                        System.Collections.ArrayList indexes = tr.GetKeyFrameIndexArray();
+                        if (indexes.Count > 0)
+                        {
+                            CLISTimeline timeline = animation.GetTimeLine();
+                            if (timeline != null)
+                            {
+                                System.Collections.ArrayList keyframes = null;
+                                if (!deletedItems.TryGetValue(animation, out keyframes))
+                                {
+                                    keyframes = new System.Collections.ArrayList();
+                                    deletedItems.Add(animation, keyframes);
+                                }
+                                for (int j = 0; j < indexes.Count; j++)
+                                {
+                                    keyframes.Add(timeline.GetKeyFrameByIndex((int)indexes[j]));
+                                }
+                                deletedItems[animation] = keyframes;
+                            }
+                        }
+                    }
+                }
+                else if (obj is KeyFrameControl)
+                {
+                    animation = ((KeyFrameControl)obj).GetAnimation();
+                    int index = ((KeyFrameControl)obj).Index;
+                    if (index >= 0)
+                    {
+                        CLISTimeline timeline = animation.GetTimeLine();
+                        if (timeline != null)
+                        {
+                            System.Collections.ArrayList keyframes = null;
+                            if (!deletedItems.TryGetValue(animation, out keyframes))
+                            {
+                                keyframes = new System.Collections.ArrayList();
+                                deletedItems.Add(animation, keyframes);
+                            }
+                            keyframes.Add(timeline.GetKeyFrameByIndex(index));
+                            deletedItems[animation] = keyframes;
+                        }
+                    }
+                }
+            }
+            foreach(System.Collections.Generic.KeyValuePair<CLISAnimation, System.Collections.ArrayList> kvp in deletedItems)
+            {
+                CLISAnimation animation = kvp.Key;
+                System.Collections.ArrayList keyframes = kvp.Value;
+                if (animation != null && keyframes != null)
+                {
+                    animation.DeleteKeyFrames(keyframes);
+                }
+                CLISTimeline timeline = animation.GetTimeLine();
+                if (timeline == null || timeline.GetKeyFrames().Count <= 0)
+                {
+                    behaviorAction.DeleteAnimation(animation);
+                }
+            }
+            deletedItems.Clear();
+            _keyFrameEditControl.UpdatePanelData(_keyFrameEditControl.ViewControl);
+        }
+        protected void OnClear()
+        {
+            CLISBehaviorAction behaviorAction = _keyFrameEditControl.behaviorActionControl.SBehaviorAction;
+            if (behaviorAction == null)
+            {
+                return;
+            }
+            behaviorAction.DeleteAllAnimations();
+            _keyFrameEditControl.UpdatePanelData(_keyFrameEditControl.ViewControl);
+        }
+        protected void OnCopy()
+        {
+            System.Collections.ArrayList temp = new System.Collections.ArrayList();
+            for (int i = 0; i < _keyFrameEditControl.behaviorActionControl.Selector.SelectedControls.Count; i++)
+            {
+                System.Windows.Controls.UserControl obj = (System.Windows.Controls.UserControl)_keyFrameEditControl.behaviorActionControl.Selector.SelectedControls[i];
+
+                if (obj != null)
+                {
+                    if (obj is AnimationControl
+                        || obj is TimeLineRangeControl
+                        || obj is KeyFrameControl)
+                    {
+                        temp.Add(obj);
+                    }
+                }
+            }
+            _keyFrameEditControl.behaviorActionControl.ClipBoard.Copy(temp);
+        }
+        protected void OnCopyPreOrNextKeyFrame(bool bNext)
+        {
+            System.Collections.ArrayList temp = new System.Collections.ArrayList();
+            for (int i = 0; i < _keyFrameEditControl.behaviorActionControl.Selector.SelectedControls.Count; i++)
+            {
+                CLISAnimation animation = null;
+                System.Windows.Controls.UserControl obj = (System.Windows.Controls.UserControl)_keyFrameEditControl.behaviorActionControl.Selector.SelectedControls[i];
+
+                if (obj != null)
+                {
+                    if (obj is AnimationControl)
+                    {
+                        animation = ((AnimationControl)obj).SAnimation;
+                    }
+                    else if (obj is TimeLineRangeControl)
+                    {
+                        animation = ((TimeLineRangeControl)obj).GetAnimation();
+                    }
+                    else if (obj is KeyFrameControl)
+                    {
+                        animation = ((KeyFrameControl)obj).GetAnimation();
+                    }
+                    if (animation != null)
+                    {
+                        animation.DuplicateNextOrPrevious((int)_keyFrameEditControl.behaviorActionControl.SBehaviorAction.GetCurrentTick(), bNext, true);
+                    }
+                }
+            }
+            _keyFrameEditControl.behaviorActionControl.Draw();
+        }
+
+        protected void OnPaste()
+        {
+            _keyFrameEditControl.behaviorActionControl.ClipBoard.Paste();
+        }
+
+        protected void OnSlice()
+        {
+            if ((int)_keyFrameEditControl.behaviorActionControl.SBehaviorAction.GetCurrentTick() == 0)
+            {
+                return;
+            }
+            for (int i = 0; i < _keyFrameEditControl.behaviorActionControl.Selector.SelectedControls.Count; i++)
+            {
+                CLISAnimation animation = null;
+                System.Windows.Controls.UserControl obj = (System.Windows.Controls.UserControl)_keyFrameEditControl.behaviorActionControl.Selector.SelectedControls[i];
+
+                if (obj is AnimationControl)
+                {
+                    animation = ((AnimationControl)obj).SAnimation;
+                }
+                else if (obj is TimeLineRangeControl)
+                {
+                    animation = ((TimeLineRangeControl)obj).GetAnimation();
+                }
+                if (animation != null)
+                {
+                    animation.Slice();
+                }
+            }
+            _keyFrameEditControl.behaviorActionControl.Draw();
+        }
+
+        protected void OnSplice()
+        {
+            if( _keyFrameEditControl.behaviorActionControl.SBehaviorAction == null )
+            {
+                return;
+            }
+            System.Collections.Generic.Dictionary<CLISAnimation, System.Collections.ArrayList> selections = new System.Collections.Generic.Dictionary<CLISAnimation, System.Collections.ArrayList>();
+            for (int i = 0; i < _keyFrameEditControl.behaviorActionControl.Selector.SelectedControls.Count; i++)
+            {
+                CLISAnimation animation = null;
+                System.Windows.Controls.UserControl obj = (System.Windows.Controls.UserControl)_keyFrameEditControl.behaviorActionControl.Selector.SelectedControls[i];
+
+                if (obj is TimeLineRangeControl)
+                {
+                    animation = ((TimeLineRangeControl)obj).GetAnimation();
+                    CLISTimelineRange tr = ((TimeLineRangeControl)obj).STimelineRange;
+                    if (tr != null)
+                    {
+                        System.Collections.ArrayList selection = null;
+                        if (!selections.TryGetValue(animation, out selection))
+                        {
+                            selection = new System.Collections.ArrayList();
+                            selections.Add(animation, selection);
+                        }
+                        selection.Add(tr);
+                        selections[animation] = selection;
+                    }
+                }
+            }
+
+            foreach(System.Collections.Generic.KeyValuePair<CLISAnimation, System.Collections.ArrayList> kvp in selections)
+            {
+                CLISAnimation animation = kvp.Key;
+                System.Collections.ArrayList selection = kvp.Value;
+                if (animation == null || selection == null || selection.Count < 2)
+                {
+                    continue;
+                }
+                CLISTimeline timeline = animation.GetTimeLine();
+                if (timeline == null)
+                {
+                    continue;
+                }
+                System.Collections.ArrayList deletedKeyframes = new System.Collections.ArrayList();
+                for (int i = 0; i < selection.Count - 1; i++)
+                {
+                    CLISTimelineRange tr1 = selection[i] as CLISTimelineRange;
+                    int index1start = tr1.GetBeginKeyFrameIndex();
+                    int index1end = tr1.GetEndKeyFrameIndex();
+                    CLISTimelineRange tr2 = selection[i + 1] as CLISTimelineRange;
+                    int index2start = tr2.GetBeginKeyFrameIndex();
+                    int index2end = tr2.GetEndKeyFrameIndex();
+                    if (index1end + 1 == index2start)
+                    {
+                        deletedKeyframes.Add(timeline.GetKeyFrameByIndex(index2start));
+                    }
+                    else if (index2end + 1 == index1start)
+                    {
+                        deletedKeyframes.Add(timeline.GetKeyFrameByIndex(index1start));
+                    }
+                }
+                animation.DeleteKeyFrames(deletedKeyframes);
+                deletedKeyframes.Clear();
+            }
+            selections.Clear();
+            _keyFrameEditControl.behaviorActionControl.Draw();
+        }
+        protected void OnCollision()
+        {
+            bool flag = true;
+            System.Collections.ArrayList animationslist = new System.Collections.ArrayList();
+            for (int i = 0; i < _keyFrameEditControl.behaviorActionControl.Selector.SelectedControls.Count; i++)
+            {
+                CLISAnimation animation = null;
+                System.Windows.Controls.UserControl obj = (System.Windows.Controls.UserControl)_keyFrameEditControl.behaviorActionControl.Selector.SelectedControls[i];
+
+                if (obj is AnimationControl)
+                {
+                    animation = ((AnimationControl)obj).SAnimation;
+                }
+                else if (obj is TimeLineRangeControl)
+                {
+                    animation = ((TimeLineRangeControl)obj).GetAnimation();
+                }
+                else if (obj is KeyFrameControl)
+                {
+                    animation = ((KeyFrameControl)obj).GetAnimation();
+                }
+                if (animation != null)
+                {
+                    flag &= animation.GetCollisionFlg();
+                    animationslist.Add(animation);
+                }
+            }
+            for (int i = 0; i < animationslist.Count; i++)
+            {
+                CLISAnimation animation = (CLISAnimation)animationslist[i];
+                if (animation != null)
+                {
+                    animation.SetCollisionFlg(!flag);
+                }
+            }
+            _keyFrameEditControl.UpdatePanelData(_keyFrameEditControl.ViewControl);
+        }
+        protected void OnLoop()
+        {
+            bool flag = true;
+
+            System.Collections.ArrayList animationslist = new System.Collections.ArrayList();
+            for (int i = 0; i < _keyFrameEditControl.behaviorActionControl.Selector.SelectedControls.Count; i++)
+            {
+                CLISAnimation animation = null;
+                System.Windows.Controls.UserControl obj = (System.Windows.Controls.UserControl)_keyFrameEditControl.behaviorActionControl.Selector.SelectedControls[i];
+
+                if (obj is AnimationControl)
+                {
+                    animation = ((AnimationControl)obj).SAnimation;
+                }
+                else if (obj is TimeLineRangeControl)
+                {
+                    animation = ((TimeLineRangeControl)obj).GetAnimation();
+                }
+                else if (obj is KeyFrameControl)
+                {
+                    animation = ((KeyFrameControl)obj).GetAnimation();
+                }
+                if (animation != null)
+                {
+                    flag &= animation.GetLoop(true);
+                    animationslist.Add(animation);
+                }
+            }
+            for (int i = 0; i < animationslist.Count; i++)
+            {
+                CLISAnimation animation = (CLISAnimation)animationslist[i];
+                if (animation != null)
+                {
+                    animation.SetLoop(!flag, true);
+                }
+            }
+            _keyFrameEditControl.UpdatePanelData(_keyFrameEditControl.ViewControl);
+        }
+        protected void OnAutoKey()
+        {
+            CCLIAnimationAPI api = _keyFrameEditControl.ViewControl.AnimationAPI;
+            if (api != null)
+            {
+                api.SetAutoKey(!api.GetAutoKey());
+                if (api.GetAutoKey())
+                {
+                    _keyFrameEditControl.btn_AutoKey.IsChecked = true;
+                }
+                else
+                {
+                    _keyFrameEditControl.btn_AutoKey.IsChecked = false;
+                }
+            }
+        }
+        protected void OnZoom(bool bScale)
+        {
+            CCLIAnimationAPI api = _keyFrameEditControl.ViewControl.AnimationAPI;
+            if (bScale)
+            {
+                if (_keyFrameEditControl.behaviorActionControl.Scale >= 32.0)
+                {
+                    return;
+                }
+                _keyFrameEditControl.behaviorActionControl.Scale *= 2.0;
+            }
+            else
+            {
+                if (_keyFrameEditControl.behaviorActionControl.Scale <= 0.015625)
+                {
+                    return;
+                }
+                _keyFrameEditControl.behaviorActionControl.Scale /= 2.0;
+            }
+        }
+    }
+    /// <summary>
+    /// Reset Play
+    /// </summary>
+    class SResetPlayCommand : SAsyncCommand
+    {
+        private SViewControl sviewControl;
+
+        protected override void OnAsyncExecute(string[] arg0)
+        {
+        }
+
+        public override void OnExecute()
+        {
+            sviewControl = GetManager().GetSView();
+            if (sviewControl != null &&
+               sviewControl.GetAnimationManager() != null)
+            {
+                sviewControl.GetAnimationManager().Rewind(CLIAnimationPlayMode.CCLIANIMATIONPLAYMODE_RANGE_ONCE);
+                sviewControl.AnimationAPI.FireCurrentTickChangedEvent();
+            }
+            this.Close();
+        }
+    }
+}

@@ -1,0 +1,79 @@
+using System;
+using System.Windows.Controls;
+using MIROVIA.SView.Base;
+using MIROVIA.DriveDesigner.PageControl;
+using System.Windows;
+using System.Security.Cryptography;
+using System.Windows.Forms;
+
+
+using MIROVIA.SView.Base.Param;
+using SyriNex;
+using AttributesWPF;
+
+using MessageBox = System.Windows.MessageBox;
+using M3DParam = MIROVIA.SView.Base.Param.SetParam;
+using MIROVIA.SView.Base.Command;
+using MIROVIA.SView.Base;
+using MIROVIA.SView.Base.Utils;
+using System.Windows.Controls.Primitives;
+using MVPDriver.M3DView;
+using System.Windows.Ink;
+
+namespace MIROVIA.SView.Plugin.AnimationCommand
+{
+    class SRecordTwinkleCommand : SAsyncCommand
+    {
+        private SViewControl _sviewControl = null;
+        private TwinklePage m_twinklePage = null;
+
+        public delegate void EditProcessHandle(String title);
+        private event EditProcessHandle EditProcessDelegate;
+
+        public void AddEditProcessHandle(EditProcessHandle eventHandler)
+        {
+            this.EditProcessDelegate = eventHandler;
+        }
+
+        public void ShowWarn(String value)
+        {
+            EditProcessDelegate?.Invoke(value);
+        }
+
+        protected override void OnAsyncExecute(String[] arg0)
+		{
+			
+		}
+		
+		public override void OnExecute()
+		{
+            ShowWarn("");
+            _sviewControl = GetManager().GetSView();
+            if (_sviewControl == null)
+                return;
+
+
+            m_twinklePage = new TwinklePage(_sviewControl);
+            m_twinklePage.resultEvent += new PassResultHandler(OnResultHandle);
+            m_twinklePage.showMesssageEvent += new TwinklePage.EditProcessHandle(ShowWarn);
+            AddPageToPane(m_twinklePage, "WorkshopsPage");
+		}
+
+        public override void Close()
+        {
+            ShowWarn("");
+            m_twinklePage = null;
+            AddPageToPane(null, "WorkshopsPage");
+            base.Close();
+        }
+
+        private void OnResultHandle(object sender, int result)
+        {
+            if (_sviewControl != null)
+            {
+                _sviewControl.GetUnDoRecorder().EndRecord(true); 
+            }
+            Close();
+        }
+    }
+}

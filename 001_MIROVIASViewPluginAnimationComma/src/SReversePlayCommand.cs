@@ -1,0 +1,30 @@
+using System.Windows.Forms;
+using MIROVIA.SView.Base;
+
+namespace MIROVIA.SView.Plugin.AnimationCommand
+{
+    class SReversePlayCommand : SAsyncCommand
+    {
+        private SViewControl sviewControl;
+        protected override void OnAsyncExecute(string[] arg0)
+        {
+        }
+        public override void OnExecute()
+        {
+
+            sviewControl = GetManager().GetSView();
+            if (sviewControl != null && (sviewControl.GetAnimationManager() != null))
+            {
+                if (!sviewControl.GetAnimationManager().IsPlaying())
+                {
+                    sviewControl.GetAnimationManager().PlayAnimation(AnimationDesignerCLI.CLIAnimationPlayMode.BACKWARD, true, true);
+                }
+                else
+                {
+                    sviewControl.GetAnimationManager().PauseAnimation();
+                }
+            }
+            Close();
+        }
+    }
+}

@@ -1,0 +1,23 @@
+using System.Windows.Forms;
+using MIROVIA.SView.Base;
+
+namespace MIROVIA.SView.Plugin.AnimationCommand
+{
+    class SSetLoopPlayCommand : SAsyncCommand
+    {
+        private SViewControl sviewControl;
+        protected override void OnAsyncExecute(string[] arg0)
+        {
+        }
+        public override void OnExecute()
+        {
+            sviewControl = GetManager().GetSView();
+            if (sviewControl != null && (sviewControl.GetAnimationManager() != null))
+            {
+                bool t_bool = sviewControl.GetAnimationManager().GetContinuousPlay();
+                sviewControl.GetAnimationManager().SetContinuousPlay(!t_bool);
+            }
+            Close();
+        }
+    }
+}

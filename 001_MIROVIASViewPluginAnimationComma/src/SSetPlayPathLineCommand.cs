@@ -1,0 +1,22 @@
+using System.Windows.Forms;
+using MIROVIA.SView.Base;
+
+namespace MIROVIA.SView.Plugin.AnimationCommand
+{
+    class SSetPlayPathLineCommand : SAsyncCommand
+    {
+        private SViewControl sviewControl;
+        protected override void OnAsyncExecute(string[] arg0)
+        {
+        }
+        public override void OnExecute()
+        {
+            sviewControl = GetManager().GetSView();
+            if (sviewControl != null && (sviewControl.GetAnimationManager() != null))
+            {
+                sviewControl.SAManager.SetShowTrochoid(!sviewControl.SAManager.IsShowTrochoid());
+            }
+            Close();
+        }
+    }
+}

@@ -1,0 +1,44 @@
+using System.Windows.Forms;
+using MIROVIA.SView.Base;
+
+namespace MIROVIA.SView.Plugin.AnimationCommand
+{
+    class SSetPlayPictureCommand : SAsyncCommand
+    {
+        public bool PlayImage { get; set; }
+        public bool API { get; set; }
+        public bool Result { get; set; }
+
+        public SSetPlayPictureCommand()
+        {
+            PlayImage = true;
+            API = false;
+            Result = false;
+        }
+
+        protected override void OnAsyncExecute(string[] arg0)
+        {
+        }
+        public override void OnExecute()
+        {
+            var sviewControl = GetManager().GetSView();
+            if (sviewControl != null && (sviewControl.GetAnimationManager() != null))
+            {
+                if (!API)
+                {
+                    bool t_bool = sviewControl.GetAnimationManager().IsPlayImage();
+                    sviewControl.GetAnimationManager().SetPlayImage(!t_bool);
+                }
+                else
+                {
+                    if (PlayImage != sviewControl.GetAnimationManager().IsPlayImage())
+                    {
+                        sviewControl.GetAnimationManager().SetPlayImage(PlayImage);
+                    }
+                    Result = true;
+                }
+            }
+            Close();
+        }
+    }
+}

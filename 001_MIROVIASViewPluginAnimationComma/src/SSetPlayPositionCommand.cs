@@ -1,0 +1,43 @@
+using System.Windows.Forms;
+using MIROVIA.SView.Base;
+
+namespace MIROVIA.SView.Plugin.AnimationCommand
+{
+    class SSetPlayPositionCommand : SAsyncCommand
+    {
+        private SViewControl sviewControl;
+        public bool PlayPosition { get; set; }
+        public bool API { get; set; }
+        public bool Result { get; set; }
+        public SSetPlayPositionCommand()
+        {
+            PlayPosition = true;
+            API = false;
+            Result = false;
+        }
+        protected override void OnAsyncExecute(string[] arg0)
+        {
+        }
+        public override void OnExecute()
+        {
+            sviewControl = GetManager().GetSView();
+            if (sviewControl != null && (sviewControl.GetAnimationManager() != null))
+            {
+                if (!API)
+                {
+                    bool t_bool = sviewControl.GetAnimationManager().IsPositionPlay();
+                    sviewControl.GetAnimationManager().SetPositionPlay(!t_bool);
+                }
+                else
+                {
+                    if (PlayPosition != sviewControl.GetAnimationManager().IsPositionPlay())
+                    {
+                        sviewControl.GetAnimationManager().SetPositionPlay(PlayPosition);
+                    }
+                    Result = true;
+                }
+            }
+            Close();
+        }
+    }
+}

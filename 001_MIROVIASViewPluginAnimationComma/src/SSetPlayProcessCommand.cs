@@ -1,0 +1,54 @@
+using AnimationDesignerCLI;
+using MIROVIA.SView.Base;
+using System.Windows;
+
+namespace MIROVIA.SView.Plugin.AnimationCommand
+{
+    class SSetPlayProcessCommand : SAsyncCommand
+    {
+        double _percent;
+        public double Percent
+        {   
+            get { return _percent; }
+            set { _percent = value; }
+        }
+        SViewControl sviewControl=null;
+        protected override void OnAsyncExecute(string[] arg0)
+        {
+        }
+
+        public override void OnExecute()
+        {
+            sviewControl = GetManager().GetSView();
+            CCLIAnimationAPI animationAPI = sviewControl.AnimationAPI;
+            if (animationAPI == null) return;
+            CLISBehaviorAction action = animationAPI.GetCurBehaviorAction();
+            if (action == null) return;
+            bool isPlaying = false;
+            if (action.IsPlaying())
+            {
+                action.Stop();
+                isPlaying = true;
+            }
+            SetPlayProcess();
+            if (isPlaying) action.Continue();
+            Close();
+        }
+        void SetPlayProcess()
+        {
+            if (sviewControl == null) return;
+            CCLIAnimationAPI animationAPI =sviewControl.AnimationAPI;
+            if (animationAPI == null) return;
+            CLISBehaviorAction action = animationAPI.GetCurBehaviorAction();
+            if (action == null)
+                return;
+
+            sviewControl.Selector.Clear();
+            action.ScheduleAllAnimations(true);
+            action.SetCurrentTickByPercentage((float)_percent *10);
+            action.ExecuteAnimations(action.GetCurrentTick(), 0);
+
+            animationAPI.FireCurrentTickChangedEvent();
+        }
+    }
+}

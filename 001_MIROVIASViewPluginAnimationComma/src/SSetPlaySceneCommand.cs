@@ -1,0 +1,44 @@
+using System.Windows.Forms;
+using MIROVIA.SView.Base;
+
+namespace MIROVIA.SView.Plugin.AnimationCommand
+{
+    class SSetPlaySceneCommand : SAsyncCommand
+    {
+        private SViewControl sviewControl;
+        public bool PlayScene { get; set; }
+        public bool API { get; set; }
+        public bool Result { get; set; }
+        public SSetPlaySceneCommand()
+        {
+            Result = false;
+            PlayScene = true;
+            API = false;
+        }
+        protected override void OnAsyncExecute(string[] arg0)
+        {
+        }
+        public override void OnExecute()
+        {
+
+            sviewControl = GetManager().GetSView();
+            if (sviewControl != null && (sviewControl.GetAnimationManager() != null))
+            {
+                if (!API)
+                {
+                    bool t_bool = sviewControl.GetAnimationManager().IsCameraPlay();
+                    sviewControl.GetAnimationManager().SetCameraPlay(!t_bool);
+                }
+                else
+                {
+                    if (PlayScene != sviewControl.GetAnimationManager().IsCameraPlay())
+                    {
+                        sviewControl.GetAnimationManager().SetCameraPlay(PlayScene);
+                    }
+                    Result = true;
+                }
+            }
+            Close();
+        }
+    }
+}

@@ -1,0 +1,44 @@
+using System.Windows.Forms;
+using MIROVIA.SView.Base;
+
+namespace MIROVIA.SView.Plugin.AnimationCommand
+{
+    class SSetPlaySectioningCommand : SAsyncCommand
+    {
+        private SViewControl sviewControl;
+        public bool PlayClip { get; set; }
+        public bool API { get; set; }
+        public bool Result { get; set; }
+        public SSetPlaySectioningCommand()
+        {
+            PlayClip = true;
+            API = false;
+            Result = false;
+        }
+        protected override void OnAsyncExecute(string[] arg0)
+        {
+        }
+        public override void OnExecute()
+        {
+
+            sviewControl = GetManager().GetSView();
+            if (sviewControl != null && (sviewControl.GetAnimationManager() != null))
+            {
+                if (!API)
+                {
+                    bool t_bool = sviewControl.GetAnimationManager().IsClipPlay();
+                    sviewControl.GetAnimationManager().SetClipPlay(!t_bool);
+                }
+                else
+                {
+                    if (PlayClip != sviewControl.GetAnimationManager().IsClipPlay())
+                    {
+                        sviewControl.GetAnimationManager().SetClipPlay(PlayClip);
+                    }
+                    Result = true;
+                }
+            }
+            Close();
+        }
+    }
+}

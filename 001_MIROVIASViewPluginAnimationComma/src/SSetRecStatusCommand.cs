@@ -1,0 +1,26 @@
+using MIROVIA.SView.Base;
+using AnimationDesignerCLI;
+
+namespace MIROVIA.SView.Plugin.AnimationCommand
+{
+    class SSetRecStatusCommand : SAsyncCommand
+    {
+         SViewControl sviewControl=null;
+
+        protected override void OnAsyncExecute(string[] arg0)
+        {
+        }
+
+
+        public override void OnExecute()
+        {
+            sviewControl =GetManager().GetSView();
+            if (sviewControl != null && sviewControl.AnimationAPI != null)
+            {
+                bool isRecording = sviewControl.AnimationAPI.GetRecStatus();
+                sviewControl.AnimationAPI.SetRecStatus( !isRecording);
+            }
+            Close();
+        }
+    }
+}

@@ -1,0 +1,68 @@
+using System.Windows.Forms;
+using MIROVIA.SView.Base;
+
+namespace MIROVIA.SView.Plugin.AnimationCommand
+{
+    class SSetSpeedCommand : SAsyncCommand
+    {
+        private SViewControl sviewControl;
+        private double _dPlaySpeed = 1;
+        public double Speed {
+            get
+            {
+                return _dPlaySpeed;
+            }
+            set
+            {
+                _dPlaySpeed = value;
+            }
+        }
+        protected override void OnAsyncExecute(string[] arg0)
+        {
+        }
+        public override void OnExecute()
+        {
+            sviewControl = GetManager().GetSView();
+            if (sviewControl == null)
+            {
+                return;
+            }
+            if(string.IsNullOrEmpty(sviewControl.ReadFilePath))
+            {
+                return;
+            }
+
+            var api = sviewControl.AnimationAPI;
+            if(api == null)
+            {
+                return;
+            }
+            var action = api.GetCurBehaviorAction();
+            if(action == null)
+            {
+                return;
+            }
+            if (action.IsPlaying())
+            {
+                action.Stop();
+                AnimationManager aniManager = sviewControl.GetAnimationManager();
+                if (aniManager != null)
+                    aniManager.SetPlaySpeed(_dPlaySpeed);
+                bool isRev = action.IsReversePlay();
+                action.ScheduleAllAnimations(true);
+                if (isRev)
+                    action.ContinueReverse();
+                else
+                    action.Continue();
+            }
+            else
+            {
+                AnimationManager aniManager = sviewControl.GetAnimationManager();
+                if (aniManager != null)
+                    aniManager.SetPlaySpeed(_dPlaySpeed);
+            }
+            api.FireRecordEvent();
+            Close();
+        }
+    }
+}

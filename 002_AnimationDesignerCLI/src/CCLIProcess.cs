@@ -1,0 +1,129 @@
+using System;
+
+using NS_SimulationAnimation;
+
+namespace AnimationDesignerCLI
+{
+    /**
+	 *	\brief ProcessŒ^‚Ìƒ‰ƒbƒpAProcess‚Ìe‚ÍProcessManager
+	 */
+    public unsafe class CCLIProcess : IDisposable
+    {
+        public CCLIProcess()
+        {
+            m_pProcess = null;
+        }
+
+        protected CProcess* m_pProcess;
+        protected int		m_iProcessManagerID;
+
+        private void CleanUp()
+        {
+        }
+
+        public void SetAnimationStep(CProcess* pProcess)
+        {
+            m_pProcess = pProcess;
+        }
+
+        public void SetProcessManagerID(int iProcessManagerID)
+        {
+            m_iProcessManagerID = iProcessManagerID;
+        }
+        public int GetProcessManagerID()
+        {
+            return m_iProcessManagerID;
+        }
+        /**
+		 *	\brief ä‚™Šü‚¦‚éProcessManager–¼‚ð“¾‚é
+		 *	
+		 *	\return ProcessManager–¼
+		 */
+        public string GetProcessManagerName()
+        {
+            if (m_pProcess == null || m_pProcess->GetParentProcessManager() == null) return "";
+
+            sbyte* szTemp = m_pProcess->GetParentProcessManager()->GetName();
+
+            if (szTemp != null)
+                return new string(szTemp); ;
+
+            return "";
+        }
+        
+        /**
+		 *	\brief ÅF¦Processƒ^ƒOID‚Ì•K—v‚Ì‚È‚¢Process –¼‚ð“¾‚é
+		 *	
+		 *	\return ä‚Ì–¼‘O
+		 */
+        public string GetName()
+        {
+            sbyte* szTemp;
+            if (m_pProcess == null)
+                return "";
+            szTemp = m_pProcess->GetName();
+            if (szTemp != null)
+                return new string(szTemp);
+
+            return "";
+        }
+        /**
+		 *	\brief ÅF¦Processƒ^ƒOID‚Ì•K—v‚Ì‚È‚¢Process ID‚ð“¾‚é
+		 *	
+		 *	\return ä‚ÌID
+		 */
+        public int GetID()
+        {
+            if (m_pProcess == null) return -1;
+            return m_pProcess->GetID();
+        }
+
+        public System.ValueType GetProcess()
+        {
+            return (System.IntPtr)m_pProcess;
+        }
+
+        public string GetDesc()
+        {
+            sbyte* szTemp;
+            if (m_pProcess == null)
+                return "";
+            szTemp = m_pProcess->GetDesc();
+            if (szTemp != null)
+                return new string(szTemp);
+
+            return "";
+        }
+
+        /**
+		 *	\brief ä‚Ì˜^‰æó‘Ô‚ðÝ’è
+		 *	
+		 *	\param [in]	bRecCam	J‚Ì˜^‰æ
+		 *	\param [in]	bRecIns	ˆí먂Ì˜^‰æ
+		 *	\param [in]	bRecOnlySelIns	‘I‘ð’†‚Ìˆí먂Ì‚Ý˜^‰æ
+		 *	
+		 *	\since H24-07-xx(x) Žž•ªXXXX
+		 */
+        public void SetRecordState( bool bRecCam, bool bRecIns, bool bRecOnlySelIns )
+        {
+            m_pProcess->SetRecordCam(bRecCam);
+            m_pProcess->SetRecordInstructor(bRecIns);
+            m_pProcess->SetRecordOnlySelInstructor(bRecOnlySelIns);
+        }
+
+        // IDisposable
+        protected virtual void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                CleanUp();
+            }
+        }
+
+        public void Dispose()
+        {
+            Dispose(true);
+            GC.SuppressFinalize(this);
+        }
+    }
+}

@@ -1,0 +1,857 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+using NS_SimulationAnimation;
+using System.Collections;
+
+namespace AnimationDesignerCLI
+{
+    //+-------------------------
+    /**
+     *	\brief ÅF¦Šâˆ¬Ž¿‚ÌStepŠÇ—ƒNƒ‰ƒX
+     */
+    //+-------------------------
+    public unsafe class CCLIProcessManager : IDisposable
+    {
+        public CCLIProcessManager(CProcessManager* pProcessManager, CCLIAnimationStepManager cliAnimationStepManager)
+        {
+            m_pProcessManager = pProcessManager;
+            m_arrCLIProcess = new ArrayList();
+            m_arrCLIChildProcessManager = new ArrayList();
+
+            m_cliAnimationStepManager = cliAnimationStepManager;
+        }
+
+        public CCLIProcessManager(CCLIAnimationStepManager cliAnimationStepManager)
+        {
+            m_arrCLIProcess = new ArrayList();
+            m_arrCLIChildProcessManager = new ArrayList();
+
+            m_pProcessManager = null;
+
+            m_cliAnimationStepManager = cliAnimationStepManager;
+        }
+
+        protected CProcessManager* m_pProcessManager;
+
+        /**
+         *	\brief ÅF¦CProcess‚É‘Î‰‚·‚éCCLIProcess‚ðŠÇ—‚·‚éId
+		 *	\see CCLIProcess
+         */
+        protected ArrayList m_arrCLIProcess;            
+
+        /**
+         *	\brief ÅF¦CProcessManger‚É‘Î‰‚·‚éCCLIProcessManager‚ðŠÇ—‚·‚éId
+		 *	\see CCLIProcessManager
+         */
+        protected ArrayList m_arrCLIChildProcessManager;                                            
+
+        /**
+         *	\brief ÅF¦CAnimationStepManager‚É‘Î‰‚µ‚½CCLIAnimationStepManger‚Ö‚Ìƒ|ƒCƒ“ƒ^
+		 *	\see CAnimationStepManager, CCLIAnimationStepManager
+         */
+        protected CCLIAnimationStepManager m_cliAnimationStepManager; 
+
+        private void CleanUp()
+        {
+        }
+
+        /**
+        *	\brief ÅF¦CCLIAnimationStepManger‚ðŽæ“¾‚·‚é
+		*
+        *	\param [out]	CCLIAnimationStepManger‚Ö‚Ìƒ|ƒCƒ“ƒ^
+        */
+        public CCLIAnimationStepManager GetAnimationStepManager()
+        {
+            return this.m_cliAnimationStepManager;
+        }
+
+        /**
+         *	\brief ÅF¦•¡ŽGŽ¿—pProcessManager‚ÉC^ƒLƒƒƒXƒg‚¹ˆÚs‚·‚é‚½‚ß‚ÌŠÖ”
+		 *
+         *	\param [in]  pProcess     ÝŒv’†‚ÌpProcessManager
+         */
+        public virtual void SetAnimationStep(CProcessManager* pProcess)
+        {
+            m_arrCLIProcess.Clear();
+            m_arrCLIChildProcessManager.Clear();
+            m_pProcessManager = pProcess;
+
+		    // List‚ð‚­‚ñ‚·‚é
+		    {
+			    CProcess* p = pProcess->GetFirstProcessSite( false );
+			    if( p != null )
+			    {
+				    do
+				    {
+					    CCLIProcess step = new CCLIProcess();
+					    this.m_arrCLIProcess.Add( step );
+					    step.SetAnimationStep( p );
+                        step.SetProcessManagerID(pProcess->GetID());
+					    p = pProcess->GetNextProcessSite( p );
+				    }while( p != null );
+			    }
+		    }
+
+            // ChildProcess‚ðŽæ“¾
+            {
+                CProcessManager* pChildProcess = pProcess->GetFirstProcessManagerSite();
+                if (pChildProcess != null)
+                {
+                    do
+                    {
+                        CCLIProcessManager processMan = new CCLIProcessManager(m_cliAnimationStepManager);
+                        this.m_arrCLIChildProcessManager.Add( processMan );
+                        processMan.SetAnimationStep( pChildProcess );
+                        pChildProcess = pProcess->GetNextProcessManagerSite(pChildProcess);
+                    }while (pChildProcess != null);
+                }
+            }
+        }
+
+        public string GetName()
+        {
+            CProcessManager* m = m_pProcessManager;
+            if (m == null) return "";
+
+            return new string(m->GetName());
+        }
+
+        /**
+         *	\brief ÅF¦Process¶¬Žž‚ÉŒÂ•Ê‚ÉŠ„‚èU‚ç‚ê‚é¯•ÊID‚ðŽæ“¾
+         */
+        public int GetID()
+        {
+            CProcessManager* m = m_pProcessManager;
+            if (m == null) return -1;
+
+            return m->GetID();
+        }
+
+        /**
+         *	\brief ÅF¦‘@ProcessManager—Þ‚ÌƒNƒ‰ƒX‚ÌŽŸ‚É“Ë‚Á‚Ž‚èProcessManager‚É‘Š“–‚·‚éColas
+		 *	\see CCLIProcessCla
+         */
+        public int GetProcessCount()
+        {
+            return this.m_arrCLIProcess.Count;
+        }
+
+        public CCLIProcess GetProcessByIndex(int iIdx)
+        {
+            CCLIProcess wkProcess = null;
+            if (iIdx >= this.m_arrCLIProcess.Count) return wkProcess;
+
+            wkProcess = (CCLIProcess)this.m_arrCLIProcess[iIdx];
+
+            return wkProcess;
+        }
+
+        /**
+        *	\brief ÅF¦ÅF¦StepManager—ÞŒÅ—L‚Ìˆ—ŽÀsƒŠƒXƒg‚ðŽæ“¾‚·‚é
+        */
+        public ArrayList GetStepList()
+        {
+            return this.m_arrCLIProcess;
+        }
+
+        public ArrayList GetProcessList()
+        {
+            return this.m_arrCLIChildProcessManager;
+        }
+
+        public void SetCurProcessByID(int ID, bool bUpdateModel, bool bUpdateCam, bool bCamAni)
+        {
+            CProcessManager* m;
+            int tempID = 0;
+            if (this.m_pProcessManager != null)
+            {
+                this.m_pProcessManager->SetCurrentProcessByID(ID, bUpdateModel, bUpdateCam, bCamAni);
+                m = m_pProcessManager;
+                if (m == null)
+                    tempID = -1;
+                else
+                    tempID = m->GetID();
+
+                m_cliAnimationStepManager.SetCurProcessManagerByID(tempID, false, false, false);
+            }
+
+        }
+
+        public void SetCurProcessByID(int iStepID)
+        {
+            if (this.m_pProcessManager != null)
+            {
+                this.m_pProcessManager->SetCurrentProcessByID(iStepID, true, false, false);
+            }
+        }
+
+        /**
+         *	\brief ÅF¦Œ»Ý‚ÌProcess‚ð“¾‚é
+         */
+        public CCLIProcess GetCurrentProcess()
+        {
+            CCLIProcess cliRetProcess = null;
+            if (this.m_pProcessManager == null) return cliRetProcess;
+            
+            if (this.m_arrCLIChildProcessManager.Count > 0)
+            {
+                for (int i = 0; i < this.m_arrCLIChildProcessManager.Count; i++)
+                {
+                    CCLIProcessManager childProcessManager = (CCLIProcessManager)this.m_arrCLIChildProcessManager[i];
+                    if (childProcessManager != null)
+                    {
+                        cliRetProcess = childProcessManager.GetCurrentProcess();
+
+                        if (cliRetProcess != null)
+                        {
+                            return cliRetProcess;
+                        }
+                    }
+                }
+            }
+            else
+            {
+                int iCurProcessID = m_pProcessManager->GetCurrentProcessID();
+                for (int i = 0; i < this.m_arrCLIProcess.Count; i++)
+                {
+                    CCLIProcess wkProcess = (CCLIProcess)this.m_arrCLIProcess[i];
+                    if (wkProcess.GetID().Equals(iCurProcessID))
+                    {
+                        cliRetProcess = wkProcess;
+                        return cliRetProcess;
+                    }
+                }
+            }
+            return cliRetProcess;
+        }
+
+        // ‹ó‚ÌProcess‚ð¶¬‚µ‚½Œã‚ÉProcess“à–¼‘O‚ðÝ’è‚·‚éŠÖ”
+        public CCLIProcess AddStep(CProcess* pProcess)
+        {
+            CCLIProcess cliProcess = null;
+
+            if (pProcess == null)
+            {
+                return cliProcess;
+            }
+
+            cliProcess = new CCLIProcess();
+
+            this.m_arrCLIProcess.Add(cliProcess);
+
+            cliProcess.SetAnimationStep(pProcess);
+            cliProcess.SetProcessManagerID(pProcess->GetParentProcessManager()->GetID());
+
+            return cliProcess;
+        }
+
+        public CCLIProcess GetProcessByID(int iProcessID)
+        {
+
+            CCLIProcess wkProcess = null;
+            if (this.m_arrCLIProcess.Count <= 0)
+            {
+                return wkProcess;
+            }
+
+            for (int i = 0; i < this.m_arrCLIProcess.Count; i++)
+            {
+                wkProcess = (CCLIProcess)this.m_arrCLIProcess[i];
+                if (wkProcess != null &&
+                   wkProcess.GetID().Equals(iProcessID))
+                {
+                    return wkProcess;
+                }
+            }
+            return null;
+        }
+
+        /**
+		 *	\brief ÅF¦Process‚Ì«Ši‚Ìæ“¾
+		 *	
+		 *	\param [in]	iProcessID  Process‚Ì “à•”ID
+		 *	
+		 *	\return Process‚Ì«Ši
+		 *	
+		 *	\since H24-07-26(U) 14:35
+		 */
+        public int GetProcessIdxByID(int iProcessID)
+        {
+            CProcessManager* m = m_pProcessManager; if (m == null) return -1;
+            return m->GetProcessIdxByID(iProcessID);
+        }
+
+        public System.ValueType GetProcessManager()
+        {
+            return (System.IntPtr)m_pProcessManager;
+        }
+
+        /**
+         * \brief pProcess Šµ—Ä–¼‚ðŽæ“¾
+         */
+        public string GetDesc()
+        {
+            CProcessManager* m = m_pProcessManager;
+            if (m == null) return "";
+
+            return new string(m->GetDesc());
+        }
+
+        public int RegisterProcessID()
+        {
+            CProcessManager* m = m_pProcessManager;
+            if (m == null) return 0;
+
+            return m->RegisterProcessID();
+        }
+
+        /**
+         *	\brief ÅF¦Process‚ÌªìŠÖ”
+         *	
+         *	\param [in]  pProcessManager	í—ÞðˆÙ(“ž’B“I‡‹°)
+         *	\param [out]  CCLIProcessManager*	•Ô‚¹‚éƒ|ƒCƒ“ƒ^
+         *	\return Process
+         */
+        public virtual CCLIProcessManager AddChildProcess(CProcessManager* pProcessManager)
+        {
+            CCLIProcessManager processMan = null;
+            if (pProcessManager == null)
+            {
+                return processMan;
+            }
+
+            processMan = new CCLIProcessManager(m_cliAnimationStepManager);
+
+            this.m_arrCLIChildProcessManager.Add(processMan);
+
+            processMan.SetAnimationStep(pProcessManager);
+
+            return processMan;
+        }
+
+        public int GetChildProcessManagerCount()
+        {
+            return this.m_arrCLIChildProcessManager.Count;
+        }
+
+        public CCLIProcessManager GetChildProcessManagerByIndex(int iIdx)
+        {
+            CCLIProcessManager processMan = null;
+            if (iIdx >= this.m_arrCLIChildProcessManager.Count) return processMan;
+
+            processMan = (CCLIProcessManager)this.m_arrCLIChildProcessManager[iIdx];
+
+            return processMan;
+        }
+
+        public CCLIProcessManager GetChildProcessManagerByID(int iProcessManagerID)
+        {
+            CCLIProcessManager wkProcessManager = null;
+            if (this.m_arrCLIChildProcessManager.Count <= 0)
+            {
+                return wkProcessManager;
+            }
+
+            for (int i = 0; i < this.m_arrCLIChildProcessManager.Count; i++)
+            {
+                wkProcessManager = (CCLIProcessManager)this.m_arrCLIChildProcessManager[i];
+                if (wkProcessManager != null)
+                {
+                    CProcessManager* pm = wkProcessManager.m_pProcessManager;
+                    int id;
+                    if (pm == null) id = -1;
+                    else id = pm->GetID();
+
+                    if (id.Equals(iProcessManagerID))
+                    {
+                        return wkProcessManager;
+                    }
+
+                    CCLIProcessManager cliProMan = wkProcessManager.GetChildProcessManagerByID(iProcessManagerID);
+                    if (cliProMan != null)
+                    {
+                        return cliProMan;
+                    }
+                }
+            }
+            return null;
+        }
+
+        public void InsertStep(CCLIProcess pCLIStep, int iIdx)
+        {
+            if (pCLIStep == null || iIdx > this.m_arrCLIProcess.Count)
+            {
+                return;
+            }
+
+            this.m_arrCLIProcess.Insert(iIdx, pCLIStep);
+            pCLIStep.SetProcessManagerID(m_pProcessManager->GetID());
+        }
+
+        public int FindCLIProcessIndex(CCLIProcess process)
+        {
+            if (process == null)
+            {
+                return -1;
+            }
+
+            for (int i = 0; i < this.m_arrCLIProcess.Count; i++)
+            {
+                CCLIProcess wkProcess = (CCLIProcess)this.m_arrCLIProcess[i];
+                if ((wkProcess != null) && (process == wkProcess))
+                {
+                    return i;
+                }
+            }
+
+            return -1;
+        }
+
+        public CCLIProcess FindProcessByAnimationID(int iBehaviorActionID)
+        {
+            CCLIProcess cliProcess = null;
+            if (this.m_arrCLIProcess.Count <= 0)
+            {
+                return cliProcess;
+            }
+
+            for (int i = 0; i < this.m_arrCLIProcess.Count; i++)
+            {
+                if (((CCLIProcess)(this.m_arrCLIProcess[i])).GetBehaviorAction().GetID().Equals(iBehaviorActionID))
+                {
+                    return (CCLIProcess)this.m_arrCLIProcess[i];
+                }
+            }
+
+            return cliProcess;
+        }
+
+        public virtual CCLIProcessManager GetParentProcessManager()
+        {
+            if (m_pProcessManager->GetParentProcessManager() != null)
+            {
+                return m_cliAnimationStepManager.FindProcessManagerByName(new string(m_pProcessManager->GetParentProcessManager()->GetName()));
+            }
+
+            return null;
+        }
+
+        // IDisposable
+        protected virtual void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                CleanUp();
+            }
+        }
+
+        public void Dispose()
+        {
+            Dispose(true);
+            GC.SuppressFinalize(this);
+        }
+    }
+
+    //+-------------------------
+    /**
+     *	\brief ÅF¦i<<#>>j—ÞŽo—pAnimationStet‚ÌŠÇ—ƒNƒ‰ƒX
+     */
+    //+-------------------------
+    public unsafe class CCLIAnimationStepManager : IDisposable
+    {
+        private CCLISimulationAnimationManager m_SAManager;
+        /**
+         *	\brief ÅF¦C++‘¤Step‚ÌŠÇ—ƒNƒ‰ƒX‚É‘Î‚·‚éƒ|ƒCƒ“ƒ^
+		 *	\see CAnimationStepManager
+         */
+        private CAnimationStepManager* m_pStepManager;
+
+        private ArrayList m_arrCLIProcessManager;
+
+        public CCLIAnimationStepManager(CAnimationStepManager* pStepManager, CCLISimulationAnimationManager SAManager)
+        {
+            m_pStepManager = pStepManager;
+            m_arrCLIProcessManager = new ArrayList();
+
+            m_SAManager = SAManager;
+        }
+
+        public CCLIAnimationStepManager(CCLISimulationAnimationManager SAManager)
+        {
+            m_arrCLIProcessManager = new ArrayList();
+
+            m_SAManager = SAManager;
+        }
+
+        private void CleanUp()
+        {
+        }
+
+        /**
+        *	\brief ÅF¦CCLISimulationAnimationManager‚ðŽæ“¾‚·‚é
+        *
+        *	\param [out]	CCLISimulationAnimationManager‚Ö‚Ìƒ|ƒCƒ“ƒ^
+        */
+        public CCLISimulationAnimationManager GetSAManager()
+        {
+            return this.m_SAManager;
+        }
+
+        public void Clear()
+        {
+            m_arrCLIProcessManager.Clear();
+            m_pStepManager = null;
+        }
+
+        public System.ValueType GetAnimationStepPtr()
+        {
+            return (System.IntPtr)m_pStepManager;
+        }
+
+        public CCLIProcessManager GetCLIProcessManagerByIndex(int iIdx)
+        {
+            if (iIdx >= this.m_arrCLIProcessManager.Count) return null;
+
+            return (CCLIProcessManager)this.m_arrCLIProcessManager[iIdx];
+        }
+
+        /**
+        *	\brief ÅF¦ŠÄŽ‹ProcessManager‚ðƒŠƒXƒg“à‚©‚çuv‚·‚é
+        *
+        *	\param [in] iID ƒŠƒXƒgˆêÚ‚Identify ID
+        *
+        *	\return uvÏ‚œ‚½‚ÍŒÂ¬Ïˆ—p“à•ôProcessManager‚Ìˆê°
+        *
+        *	\since H24-06-21(^) 23:113
+        */
+        public CCLIProcessManager GetCLIProcessManagerByID(int iID)
+        {
+            CCLIProcessManager cliProcessManager;
+            CCLIProcessManager cliRetProcessMan = null;
+            for (int i = 0; i < this.m_arrCLIProcessManager.Count; i++)
+            {
+                cliProcessManager = (CCLIProcessManager)this.m_arrCLIProcessManager[i];
+                if (cliProcessManager != null)
+                {
+                    if (cliProcessManager.GetID().Equals(iID))
+                    {
+                        cliRetProcessMan = cliProcessManager;
+                        break;
+                    }
+
+                    cliRetProcessMan = cliProcessManager.GetChildProcessManagerByID(iID);
+                    if (cliRetProcessMan != null)
+                    {
+                        break;
+                    }
+                }
+            }
+
+            return cliRetProcessMan;
+        }
+
+        public int GetCLIProcessManagerCount()
+        {
+            return this.m_arrCLIProcessManager.Count;
+        }
+
+        /*
+		**	\brief	ù‚ÉXV‚³‚ê‚Ä‚¢‚éProcessManager‚Ìuî•ñvŽæ“¾
+		**
+		**	\param			i_[o—Í	
+		**	\retval			“ž’B‚Æƒˆ“à•Ô‰ñ’l—p‚ÌuStepc‚¢vî•ñ
+		*/
+        public CCLIProcessManager GetCurrentCLIProcessManager()
+        {
+            CAnimationStepManager* ct = null;
+            CCLIProcessManager cliProcessMan = null;
+
+            ct = m_pStepManager;
+            if (ct == null) return cliProcessMan;
+
+            int iCurrentProcessManagerID = ct->GetCurrentProcessManagerID();
+
+            return GetCLIProcessManagerByID(iCurrentProcessManagerID);
+        }
+
+        /*
+		**	\brief	‚€ŽœÉ‚ÌProcess‚Ìì¬
+		*/
+        public CCLIProcess GetCurrentCLIProcess()
+        {
+            CAnimationStepManager* ct = m_pStepManager;
+            CCLIProcess cliRetProcess = null;
+            if (ct == null) return cliRetProcess;
+
+            int iCurrentProcessManagerID = ct->GetCurrentProcessManagerID();
+            CCLIProcessManager cliProcMan = GetCLIProcessManagerByID(iCurrentProcessManagerID);
+            if (cliProcMan == null) return cliRetProcess;
+
+            return cliProcMan.GetCurrentProcess();
+        }
+
+        public void PlayAnimation(CLIAnimationPlayMode playMode, bool bReverse, bool bChangeProcess)
+        {
+            CAnimationStepManager* ct = m_pStepManager;
+            if (ct != null)
+            {
+
+                ct->PlayAnimation((CAnimationStepManager.AnimationPlayMode)((int)playMode), bReverse, bChangeProcess);
+            }
+        }
+
+        public void Continue()
+        {
+            CAnimationStepManager* ct = m_pStepManager;
+            if (ct != null)
+            {
+                ct->Continue();
+            }
+        }
+
+        public void StopAnimation()
+        {
+            CAnimationStepManager* ct = m_pStepManager;
+            if (ct != null)
+            {
+                ct->StopAnimation();
+            }
+        }
+
+        public bool IsPlaying()
+        {
+            CAnimationStepManager* ct = m_pStepManager;
+            if (ct == null) return false;
+
+            return ct->IsPlaying();
+        }
+
+        /*
+        **	\brief	J‚Ì“à—eXV‚ð‚±‚Ìå“ž’BSkill(ProcessManager)‚É‚·‚é•ˆméØŒÀ‚Ì1‚©
+        **
+        **	\param i_[o—Í]	[‚ÉˆÚs‚·‚éStep‚Ì ww—p¯•ÊID
+        */
+        public void SetCurProcessManagerByID(int id, bool bUpdateModel, bool bUpdateCam, bool bCamAni)
+        {
+            CAnimationStepManager* ct = m_pStepManager;
+            if (ct != null)
+            {
+                ct->SetCurProcessManagerByID(id, bUpdateModel, bUpdateCam, bCamAni);
+            }
+        }
+
+
+
+
+        public void Rewind(CLIAnimationPlayMode playMode, bool bReverse)
+        {
+            CAnimationStepManager* ct = m_pStepManager;
+            if (ct != null && ct->GetFocusProcessManager() != null && ct->GetFocusProcessManager()->GetFocusProcess() != null)
+            {
+
+                ct->GetFocusProcessManager()->GetFocusProcess()->RewindAnimation();
+            }
+        }
+
+        public CCLIProcessManager AddProcess(CCLIProcessManager process, CCLIProcessManager parentProcessManager)
+        {
+            if (parentProcessManager != null)
+            {
+                parentProcessManager.GetProcessList().Add(process);
+            }
+            else
+            {
+                m_arrCLIProcessManager.Add(process);
+            }
+
+            return process;
+        }
+
+        public int FindProcessManagerIndex(CCLIProcessManager processManager)
+        {
+            if (processManager == null)
+            {
+                return -1;
+            }
+
+            for (int i = 0; i < this.m_arrCLIProcessManager.Count; i++)
+            {
+                CCLIProcessManager wkProcessMan = (CCLIProcessManager)this.m_arrCLIProcessManager[i];
+                if ((wkProcessMan != null) && (processManager == wkProcessMan))
+                {
+                    return i;
+                }
+            }
+
+            return -1;
+        }
+
+        public void InsertProcessManager(CCLIProcessManager processManager, int iIdx)
+        {
+            if (processManager == null || iIdx > this.m_arrCLIProcessManager.Count)
+            {
+                return;
+            }
+
+            this.m_arrCLIProcessManager.Insert(iIdx, processManager);
+        }
+
+        public void PauseAnimation()
+        {
+            CAnimationStepManager* ct = m_pStepManager;
+            if (ct != null)
+            {
+                ct->PauseAnimation();
+            }
+        }
+
+        public bool IsPauseState()
+        {
+            CAnimationStepManager* ct = m_pStepManager;
+            if (ct == null) return false;
+
+            return ct->IsPauseState();
+        }
+
+        /*
+		**	\brief	“ü—Íî•ñŽæ“¾
+		*/
+        public CCLIProcessManager GetFocusProcessManager()
+        {
+            CCLIProcessManager cliProcMan = null;
+            CAnimationStepManager* ct = m_pStepManager;
+            if (ct == null) return cliProcMan;
+
+            CProcessManager* pm = ct->GetFocusProcessManager();
+            if (pm != null)
+            {
+                cliProcMan = GetCLIProcessManagerByID(pm->GetID());
+            }
+
+            return cliProcMan;
+        }
+
+
+        public void SetPlayMode(CLIAnimationPlayMode playMode)
+        {
+            CAnimationStepManager* ct = m_pStepManager;
+            if (ct != null)
+            {
+
+                ct->SetPlayMode((CAnimationStepManager.AnimationPlayMode)((int)playMode));
+            }
+        }
+
+        public CLIAnimationPlayMode GetPlayMode()
+        {
+            CAnimationStepManager* ct = m_pStepManager;
+            if (ct == null)
+                return CLIAnimationPlayMode.PLAY_MODE_NONE;
+
+            return (CLIAnimationPlayMode)ct->GetPlayMode();
+        }
+
+        /*
+        **	\brief	ŽwŽ¦pÌ“¯ÉˆêŽŸ“¹½‚“à
+        **	
+        **	\param [in]		iBehaviorActionID	BehaviorAction‚Ì ID–u
+        **	\param [out]      CCLIProcess*	ŒÂ¬Ïî•ñ‚ÌProcess
+        **	\return œŽå‚ÉŠiŽqŽœÌ˜^‰æŒ‹‚Ì‚ÈÊp‚Å‚ÌŽœÌ CCLIProcess
+        */
+        public CCLIProcess FindProcessByAnimationID(int iBehaviorActionID)
+        {
+            CCLIProcess cliProcessMan = null;
+            CAnimationStepManager* ct = m_pStepManager;
+            if (ct != null && (this.m_arrCLIProcessManager.Count > 0))
+            {
+                for (int i = 0; i < this.m_arrCLIProcessManager.Count; i++)
+                {
+                    cliProcessMan = ((CCLIProcessManager)this.m_arrCLIProcessManager[i]).FindProcessByAnimationID(iBehaviorActionID);
+                    if (cliProcessMan != null)
+                    {
+                        break;
+                    }
+                }
+
+                return cliProcessMan;
+            }
+
+            return cliProcessMan;
+        }
+
+        public void SetContinuousPlay(bool bContinuous)
+        {
+            CAnimationStepManager* ct = m_pStepManager;
+            if (ct != null && ct->GetFocusProcessManager() != null)
+            {
+                ct->GetFocusProcessManager()->SetContinuousPlay(bContinuous);
+            }
+
+        }
+
+        public void SetPlaySpeed(float speed)
+        {
+            CAnimationStepManager* ct = m_pStepManager;
+            if (ct != null && ct->GetFocusProcessManager() != null)
+            {
+                ct->GetFocusProcessManager()->SetPlaySpeed(speed);
+            }
+        }
+
+        public bool IsReversePlay()
+        {
+            CAnimationStepManager* ct = m_pStepManager;
+            if (ct != null && ct->GetFocusProcessManager() != null)
+            {
+                return ct->GetFocusProcessManager()->IsReverse();
+            }
+
+            return false;
+        }
+
+        public bool HasAnimation()
+        {
+            CAnimationStepManager* ct = m_pStepManager;
+            if (ct != null && ct->GetFocusProcessManager() != null)
+            {
+                return ct->GetFocusProcessManager()->HasAnimation();
+            }
+
+            return false;
+        }
+
+        public bool IsAtPlayEnd()
+        {
+            CAnimationStepManager* ct = m_pStepManager;
+            if (ct == null) return false;
+
+            return ct->IsAtPlayEnd();
+        }
+
+        public bool IsAtPlayFirst()
+        {
+            CAnimationStepManager* ct = m_pStepManager;
+            if (ct == null) return false;
+
+            return ct->IsAtPlayFirst();
+        }
+
+        // IDisposable
+        protected virtual void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                CleanUp();
+            }
+        }
+
+        public void Dispose()
+        {
+            Dispose(true);
+            GC.SuppressFinalize(this);
+        }
+    }
+
+}

@@ -1,0 +1,7 @@
+namespace AnimationDesignerCLI
+{
+    public class Class1
+    {
+    
+    }
+}

@@ -1,0 +1,23 @@
+using MIROVIA.SView.Base;
+
+namespace MIROVIA.SView.Plugin.ClipPlaneCommand
+{
+    class ClipPlaneReverseCommand : SAsyncCommand
+    {
+        protected override void OnAsyncExecute(string[] arg0)
+        {
+        }
+
+        SViewControl sviewControl = null;
+
+        public bool clipPlaneReverseOpened = false;
+        public override void OnExecute()
+        {
+            sviewControl = GetManager().GetSView();
+            sviewControl.SectionManager.ReverseClipPlane = clipPlaneReverseOpened;
+            sviewControl.Refresh();
+
+            this.Close();
+        }
+    }
+}

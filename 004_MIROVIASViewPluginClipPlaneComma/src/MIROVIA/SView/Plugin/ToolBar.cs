@@ -1,0 +1,83 @@
+using MIROVIA.SView.Base;
+using MIROVIA.SView.PluginBase;
+using MIROVIA.SView.Plugin.ClipPlaneCommand;
+using Microsoft.Windows.Controls.Ribbon;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
+
+
+namespace MIROVIA.SView.Plugin
+{
+    class ToolBar : PluginToolBar
+    {
+        public ToolBar()
+        {
+        }
+
+        public override void SCommandEventHandler(SCommand sCommand, SCommandEventArgs commandEventArgs)
+        {
+            base.SCommandEventHandler(sCommand, commandEventArgs);
+            UpdateToolBar(sCommand, commandEventArgs.CommandEvent);
+        }
+
+        private void UpdateToolBar(SCommand sCommand, SCommandEvent commandEvent)
+        {
+            if (sCommand == null) return;
+            if (sCommand.GetType() == typeof(ClipPlaneSectionLineCommand) && commandEvent == SCommandEvent.EndCommandSuccess)
+            {
+                ClipPlaneSectionLineCommand arg = sCommand as ClipPlaneSectionLineCommand;
+                RibbonToggleButton clipLineBtn = MainRibbonMenu.FindName("ClipLine") as RibbonToggleButton;
+                if (clipLineBtn != null && arg != null)
+                {
+                    arg.clipPlaneReverseOpened = clipLineBtn.IsChecked.Value;
+                }
+            }
+            else if (sCommand.GetType() == typeof(ClipPlaneReverseCommand) && commandEvent == SCommandEvent.EndCommandSuccess)
+            {
+                ClipPlaneReverseCommand arg = sCommand as ClipPlaneReverseCommand;
+                RibbonToggleButton reverseBtn = MainRibbonMenu.FindName("ReverseCut") as RibbonToggleButton;
+                if (reverseBtn != null && arg != null)
+                {
+                    arg.clipPlaneReverseOpened = reverseBtn.IsChecked.Value;
+                }
+            }
+            else if (sCommand.GetType() == typeof(ClipPlaneUseSelectedCommand) && commandEvent == SCommandEvent.EndCommandSuccess)
+            {
+                ClipPlaneUseSelectedCommand arg = sCommand as ClipPlaneUseSelectedCommand;
+                RibbonToggleButton useSelectedBtn = MainRibbonMenu.FindName("ApplyOption") as RibbonToggleButton;
+                if (useSelectedBtn != null && arg != null)
+                {
+                    arg.useSelected = useSelectedBtn.IsChecked.Value;
+                }
+            }
+            else if (sCommand.GetType() == typeof(SClipPlaneCommand) && commandEvent == SCommandEvent.EndCommandSuccess)
+            {
+                SClipPlaneCommand arg = sCommand as SClipPlaneCommand;
+                RibbonToggleButton ShowCappingPlaneBtn = MainRibbonMenu.FindName("CappingPlane") as RibbonToggleButton;
+                if (ShowCappingPlaneBtn != null && arg != null)
+                {
+                    arg.ShowCappingPlane = ShowCappingPlaneBtn.IsChecked.Value;
+                }
+            }
+            else if (sCommand.GetType() == typeof(ClipPlaneCreateByNormal) && commandEvent == SCommandEvent.EndCommandSuccess)
+            {
+                ClipPlaneCreateByNormal arg = sCommand as ClipPlaneCreateByNormal;
+                RibbonToggleButton ShowCappingPlaneBtn = MainRibbonMenu.FindName("CappingPlane") as RibbonToggleButton;
+                if (ShowCappingPlaneBtn != null && arg != null)
+                {
+                    arg.ShowCappingPlane = ShowCappingPlaneBtn.IsChecked.Value;
+                }
+            }
+            else if (sCommand.GetType() == typeof(ShowCappingPlaneCommand) && commandEvent == SCommandEvent.EndCommandSuccess)
+            {
+                ShowCappingPlaneCommand arg = sCommand as ShowCappingPlaneCommand;
+                RibbonToggleButton ShowCappingPlaneBtn = MainRibbonMenu.FindName("CappingPlane") as RibbonToggleButton;
+                if (ShowCappingPlaneBtn != null && arg != null)
+                {
+                    arg.ShowCappingPlane = ShowCappingPlaneBtn.IsChecked.Value;
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,86 @@
+/*
+ * Fetches a remote file and saves it locally under the last segment of its URL, returning an empty
+ * string on success or the exception message on failure. downloadFile hands the whole transfer to
+ * WebClient.DownloadFile, while Down reads the response into a fixed memory buffer and then writes
+ * that buffer to disk.
+ */
+using System;
+using System.IO;
+using System.Net;
+
+namespace MIROVIA.CalriNex.QuickPass
+{
+    public class HttpDownloader
+    {
+        /// <summary>
+        /// 使用.net System.Net.WebClient类，同时支持HTTP和FTP下载，但是无法断点续传。
+        /// </summary>
+        /// <param name="url"></param>
+        /// <param name="filePath"></param>
+        /// <returns></returns>
+        public string downloadFile(string url, string filePath)
+        {
+            string filerStr = "";
+            try
+            {
+                // The target is filePath followed directly by the file name taken from the URL, so
+                // filePath needs its trailing separator: "C:\dl\" with a URL ending in /x/a.zip
+                // gives "C:\dl\a.zip".
+                WebClient wc = new WebClient();
+                //第一个参数是远程HTTP服务器地址，第二个参数本地文件名（包含全路径）
+                wc.DownloadFile(url, filePath + Path.GetFileName(url));
+            }
+            catch (Exception ex)
+            {
+                filerStr = ex.Message;
+            }
+            return filerStr;
+        }
+
+        /// <summary>
+        ///下载方法 
+        /// </summary>
+        /// <param name="url"></param>
+        /// <param name="filePath"></param>
+        /// <returns></returns>
+        public string Down(string url, string filePath)
+        {
+            string filerStr = "";
+            try
+            {
+                WebClient myWebClient = new WebClient();
+                Stream myStream = myWebClient.OpenRead(url);
+                StreamReader sr = new StreamReader(myStream);
+                // The download must fit in this 1,000,000-byte buffer. The loop stops when Read
+                // returns 0 or the buffer is full, advancing by each partial read: reads of 4096
+                // and then 1000 bytes leave startPosition at 5096, and only that many bytes are
+                // written.
+                byte[] btArray = new byte[1000000];
+                int contentLength = btArray.Length;
+                int startPosition = 0;
+                while (contentLength > 0)
+                {
+                    int len = myStream.Read(btArray, startPosition, contentLength);
+                    if (len == 0)
+                    {
+                        break;
+                    }
+                    startPosition += len;
+                    contentLength -= len;
+                }
+                sr.Dispose();
+                myStream.Dispose();
+
+                FileStream fs = new FileStream(filePath + Path.GetFileName(url), FileMode.OpenOrCreate, FileAccess.Write);
+                fs.Write(btArray, 0, startPosition);
+                fs.Flush();
+                fs.Close();
+            }
+            catch (Exception ex)
+            {
+                filerStr = ex.Message;
+            }
+            return filerStr;
+        }
+    }
+}

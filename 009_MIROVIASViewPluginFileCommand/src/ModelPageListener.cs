@@ -1,0 +1,152 @@
+using MIROVIA.SView.Base;
+using MIROVIA.SView.Base.RedLinear;
+using MIROVIA.SView.Base.Utils;
+using MIROVIA.SView.PluginBase;
+using M3DCLI;
+using System;
+using System.Windows;
+using System.Windows.Controls;
+using MessageBox = System.Windows.MessageBox;
+
+namespace MIROVIA.SView.Plugin.FileCommand
+{
+    class ModelPageListener : MIROVIA.SView.PluginBase.PanelListener
+    {
+        ModelPage _page = null;
+        SViewControl _viewControl = null;
+        public SViewControl ViewControl
+        {
+            set { this._viewControl = value; }
+            get { return this._viewControl; }
+        }
+        public ModelPageListener(ModelPage page)
+        {
+            this._page = page;
+        }
+        public override void SCommandEventHandler(MIROVIA.SView.Base.SCommand sCommand, SCommandEventArgs commandEventArgs)
+        {
+            if (commandEventArgs.CommandEvent == SCommandEvent.ReadFinished)
+            {
+                _page.Dispatcher.Invoke(new Action(() =>
+                {
+                    this._page.UpdatePanelData(sCommand.GetManager().GetSView());
+                }));
+            }
+        }
+
+        public void UndoRestoreEventHandler(object sender, UnDoCLI.RestoreEventArgs e)
+        {
+            if (e.RestoreEvent == UnDoCLI.CLIRestoreEvent.RestoreHistoryFinished)
+            {
+                for (int i = 0; i < e.OperationDataA.Count; i++)
+                {
+                    UnDoCLI.CLIRestoreOperationData opN = (UnDoCLI.CLIRestoreOperationData)e.OperationDataA[i];
+                    if (opN.SObject != null)
+                    {
+                        if (opN.ObjectType == UnDoCLI.CLIObjectType.SVLObject)
+                        {
+                            if (opN.SObject is M3DCLI.SModel)
+                            {
+                                M3DCLI.SModel tempModel = (M3DCLI.SModel)opN.SObject;
+                                if (opN.OperationType == UnDoCLI.CLIOperationType.CreateType)
+                                {
+                                    this._page.EditItemNode(ControlResource.FindString("Model_Assembly"), "", tempModel, 2);
+                                }
+                            }
+                        }
+                        else if (opN.ObjectType == UnDoCLI.CLIObjectType.SModelView)
+                        {
+                            if (opN.OperationType == UnDoCLI.CLIOperationType.CreateType && opN.SObject is M3DCLI.SModelView)
+                            {
+                                M3DCLI.SModelView tempView = (M3DCLI.SModelView)opN.SObject;
+                                this._page.EditItemNode(ControlResource.FindString("Model_CustomView"), "", tempView, 2);
+                            }
+
+                            if (opN.OperationType == UnDoCLI.CLIOperationType.DeleteType && opN.SObject is M3DCLI.SModelView)
+                            {
+                                M3DCLI.SModelView tempView = (M3DCLI.SModelView)opN.SObject;
+                                this._viewControl.ModelViewManager.RemoveView(tempView);
+                                this._page.EditItemNode(ControlResource.FindString("Model_CustomView"), "", tempView, 3);
+                            }
+                            if (opN.OperationType == UnDoCLI.CLIOperationType.DragType && opN.SObject is M3DCLI.SModelView)
+                            {
+                                M3DCLI.SModelView tempView = (M3DCLI.SModelView)opN.SObject;
+                                this._viewControl.ModelViewManager.Insert(opN.SObjectIndex, tempView);
+                                this._page.EditItemNode(ControlResource.FindString("Model_CustomView"), "", tempView, 1);
+                            }
+                        }
+                        else if (opN.ObjectType == UnDoCLI.CLIObjectType.SAnnotation)
+                        {
+                            if (opN.SObject is SAnnotation)
+                            {
+                                SAnnotation tempAnnotation = (M3DCLI.SAnnotation)opN.SObject;
+                                String typeName = null;
+                                if (tempAnnotation.GetAnnotationType() == SAnnotation.ANNOTATION_TYPE_BASE)
+                                {
+                                    typeName = ControlResource.FindString("Model_Annotation");
+                                }
+                                else if (tempAnnotation.GetAnnotationType() == SAnnotation.ANNOTATION_TYPE_COMPONENTNAME)
+                                {
+                                    typeName = ControlResource.FindString("Model_Component");
+                                }
+                                else if (tempAnnotation.GetAnnotationType() == SAnnotation.ANNOTATION_TYPE_ORDER)
+                                {
+                                    typeName = ControlResource.FindString("Model_Number");
+                                }
+
+                                if (opN.OperationType == UnDoCLI.CLIOperationType.DeleteType)
+                                {
+                                    this._page.EditItemNode(typeName, "", tempAnnotation, 3);
+                                }
+                                if (opN.OperationType == UnDoCLI.CLIOperationType.DragType)
+                                {
+                                    this._page.EditItemNode(typeName, "", tempAnnotation, 1);
+                                }
+                                if (opN.OperationType == UnDoCLI.CLIOperationType.CreateType)
+                                {
+                                    this._page.EditItemNode(typeName, "", tempAnnotation, 2);
+                                }
+                            }
+                        }
+                        else if (opN.ObjectType == UnDoCLI.CLIObjectType.SMeasure)
+                        {
+                            if (opN.SObject is SMeasure)
+                            {
+                                SMeasure tempAnnotation = (M3DCLI.SMeasure)opN.SObject;
+                                if (opN.OperationType == UnDoCLI.CLIOperationType.DeleteType)
+                                {
+                                    this._page.EditItemNode(ControlResource.FindString("Model_Measure"), "", tempAnnotation, 3);
+                                }
+                                if (opN.OperationType == UnDoCLI.CLIOperationType.DragType)
+                                {
+                                    this._page.EditItemNode(ControlResource.FindString("Model_Measure"), "", tempAnnotation, 1);
+                                }
+                                if (opN.OperationType == UnDoCLI.CLIOperationType.CreateType)
+                                {
+                                    this._page.EditItemNode(ControlResource.FindString("Model_Measure"), "", tempAnnotation, 2);
+                                }
+                            }
+                        }
+                        else if (opN.SObject is SViewExtension.HotSpot.SHotSpot)
+                        {
+                            SViewExtension.HotSpot.SHotSpot hotspot = (SViewExtension.HotSpot.SHotSpot)opN.SObject;
+                            if (opN.OperationType == UnDoCLI.CLIOperationType.DeleteType)
+                            {
+                                this._page.EditItemNode(ControlResource.FindString("Model_HotSpot"), "", hotspot, 3);
+                            }
+                            if (opN.OperationType == UnDoCLI.CLIOperationType.DragType)
+                            {
+                                this._page.EditItemNode(ControlResource.FindString("Model_HotSpot"), "", hotspot, 1);
+                            }
+                            if (opN.OperationType == UnDoCLI.CLIOperationType.CreateType)
+                            {
+                                this._page.EditItemNode(ControlResource.FindString("Model_HotSpot"), "", hotspot, 2);
+                            }
+                        }
+                    }
+                }
+
+            }
+        }
+    }
+}

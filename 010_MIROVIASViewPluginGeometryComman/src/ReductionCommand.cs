@@ -1,0 +1,130 @@
+using System.Collections;
+using System.Collections.Generic;
+using System.Threading;
+
+using M3DCLI;
+using MIROVIA.SView.Base;
+using MIROVIA.SView.Base.Utils;
+using MIROVIA.SView.ViewPane;
+using System;
+
+namespace MIROVIA.SView.Plugin.GeometryCommand
+{
+    public class ReductionCommand : BaseCommand
+    {
+        private SReduction sReduction;
+        private ReductionPage page;
+        public bool bReduction = true;
+        public ReductionCommand()
+            : base()
+        {
+            sReduction = new SReduction();
+            page = new ReductionPage();
+        }
+
+        protected override void OnAsyncExecute(string[] arg0)
+        {
+        }
+
+        public override void OnExecute()
+        {
+            base.OnExecute();
+            InitControl();
+        }
+
+        private void InitControl()
+        {
+            page.ResultDelegate += PassResult;
+            AddPageToPane(page);
+        }
+
+        private void PassResult(int status, float data)
+        {
+            switch (status)
+            {
+                case 0:
+                    CancelCommand();
+                    break;
+                case 1:
+                    FinishCreate(data);
+                    break;
+            }
+        }
+
+        public void FinishCreate(float data)
+        {
+            SetPaneVisibly("WorkshopsPage", false);
+            thread = new Thread(new ParameterizedThreadStart(ReductionProcess));
+            thread.Start(data);
+        }
+
+        private void CancelCommand()
+        {
+            Close();
+        }
+
+        public void SetShowEvent(ReductionPage.ShowHandle function)
+        {
+            page.ShowDelegate += function;
+        }
+
+        private void ReductionProcess(object obj)
+        {
+            SetBlock();
+            isShow = true;
+            float resolution = (float)obj;
+            List<SShape> tSelShapes = sviewControl.Selector.GetShapes();
+            if (tSelShapes == null || tSelShapes.Count == 0)
+            {
+                bReduction = false;
+                Close();
+            }
+            ArrayList mergeList = new ArrayList();
+            foreach (var shape in tSelShapes)
+            {
+                if (shape != null && shape.GetType() == typeof(SModel))
+                {
+                    var modelShape = shape as SModel;
+                    if (!tSelShapes.Contains((SShape)modelShape.GetParent()))
+                    {
+                        mergeList.Add(shape as SModel);
+                    }
+                }
+            }
+            mergeCount = GetMergeCount(mergeList);
+            sReduction.ReductionByMesh(mergeList, resolution);
+            Close();
+        }
+
+        public override void Close()
+        {
+            base.Close();
+            sReduction.Clear();
+            AddPageToPane(null);
+        }
+
+        public override double GetMergePercent()
+        {
+            if (mergeCount > 0)
+            {
+                currentStep = sReduction.GetReductionStep();
+                return (double)currentStep / mergeCount * 100;
+            }
+            return 100;
+        }
+
+        public override string GetTitle()
+        {
+            string mergingText = ControlResource.FindString("OnReducting");
+            string singlePartTex = ControlResource.FindString("SinglePart");
+            if (currentStep < mergeCount)
+            {
+                return string.Format("{0} {1}/{2} {3}", mergingText, currentStep, mergeCount, singlePartTex);
+            }
+            else
+            {
+                return ControlResource.FindString("ReductionComplete");
+            }
+        }
+    }
+}

@@ -1,0 +1,139 @@
+/*
+ * Wraps a native animation controller and parser for one viewer and forwards playback work to
+ * native routines through raw pointers. The constructor sets both pointers to null, and every
+ * method checks them first. With no native objects attached, all calls do nothing and IsPlaying is
+ * false. Dispose tears down the parser and then the controller, each with its native cleanup call
+ * followed by delete.
+ */
+using std;
+using System;
+using System.Runtime.InteropServices;
+using System.Threading;
+using msclr.interop;
+using Microsoft.VisualC;
+using SyriNex;
+
+namespace M3DCLI
+{
+	public class SAnimationControl : IDisposable
+	{
+		private unsafe void PlayThreadFun()
+		{
+            AnimationController* ptr = this.m_pController;
+			if (ptr != null)
+			{
+				Module1.dxv(ptr);
+			}
+		}
+
+		private unsafe void ResumeThreadFun()
+		{
+            AnimationController* ptr = this.m_pController;
+			if (ptr != null)
+			{
+				Module1.dxx(ptr);
+			}
+		}
+
+		public unsafe SAnimationControl(Viewer viewer)
+		{
+			this.m_viewer = viewer;
+			this.m_pParser = null;
+			this.m_pController = null;
+			this.m_PlayThread = null;
+			this.m_strControlFilePath = "";
+		}
+
+		private unsafe void DestroyNative()
+		{
+			AnimationControlParser* ptr = this.m_pParser;
+			if (ptr != null)
+			{
+				AnimationControlParser* ptr2 = ptr;
+				Module1.dxl(ptr2);
+				Module1.delete((void*)ptr2);
+				// Pointers are nulled after delete, so a second Dispose skips them instead of
+				// freeing twice.
+				this.m_pParser = null;
+			}
+			AnimationController* ptr3 = this.m_pController;
+			if (ptr3 != null)
+			{
+				AnimationController* ptr4 = ptr3;
+				Module1.dxt(ptr4);
+				Module1.delete((void*)ptr4);
+				this.m_pController = null;
+			}
+		}
+
+		public unsafe void Reset()
+		{
+			AnimationController* ptr = this.m_pController;
+			if (ptr != null)
+			{
+                *(int*)ptr = 0;
+				// The 0 written here goes into the same first int that IsPlaying tests for 1, so
+				// IsPlaying reads false afterwards unless dxy changes it.
+				Module1.dxy(this.m_pController);
+			}
+		}
+
+		public void PauseSelectedModels()
+		{
+		}
+
+		[return: MarshalAs(UnmanagedType.U1)]
+		public unsafe bool IsPlaying()
+		{
+			AnimationController* ptr = this.m_pController;
+			bool result;
+			if (ptr == null)
+			{
+				result = false;
+			}
+			else
+			{
+				bool result2 = false;
+				// Playing means exactly the value 1 in the controller's first int; 0 and any other
+				// value read as not playing.
+				if (*(int*)ptr == 1)
+				{
+					result2 = true;
+				}
+				result = result2;
+			}
+			return result;
+		}
+
+		public void SetControlFilePath(string strControlFilePath)
+		{
+			this.m_strControlFilePath = strControlFilePath;
+		}
+
+		protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool a)
+		{
+			// No finalizer is declared, so the native objects are freed only when Dispose is
+			// called explicitly.
+			if (a)
+			{
+                this.DestroyNative();
+			}
+		}
+
+		public void Dispose()
+		{
+            this.Dispose(true);
+			GC.SuppressFinalize(this);
+		}
+
+		protected Viewer m_viewer;
+
+		protected unsafe AnimationControlParser* m_pParser;
+
+		protected unsafe AnimationController* m_pController;
+
+		protected Thread m_PlayThread;
+
+		protected string m_strControlFilePath = "";
+	}
+}

@@ -1,0 +1,495 @@
+using System;
+using SyriNex;
+using System.Runtime.InteropServices;
+namespace M3DCLI
+{
+    public partial class SAnnotation:SViewShape,SShape,IDisposable
+    {
+        public static  int ANNOTATION_TYPE_BASE = 0;
+        public static int ANNOTATION_TYPE_COMPONENTNAME = 1;
+        public static int ANNOTATION_TYPE_ORDER = 2;
+        public static int ANNOTATION_TYPE_AUDIO = 1001;
+        public static int ANNOTATION_TYPE_GESTURE = 1002;
+        private  string m_noteText;
+        private bool m_bLenderLine;
+        private bool m_bEnvelope;
+        private bool m_bStub;
+        private bool m_bFixed;
+        private SyriNex.Color m_frameColor;
+        private SyriNex.Color m_fillColor;
+        private float m_firstAnchorX;
+        private float m_firsteAnchorY;
+        private float m_secondAnchorX;
+        private float m_secondAnchorY;
+        private float m_thirdAnchorX;
+        private float m_thirdAnchorY;
+        private int m_annotationType;
+        private uint m_fristAnChorShape;
+        private uint m_secondAnChorShape;
+        private uint m_firstShape;
+        private uint m_secondShape;
+        private unsafe M3D.Annotation* m_annotationObj;
+        private unsafe M3D.Annotation* m_nativeNote;
+        private string m_author;
+        private string m_guid;
+        public virtual unsafe void SetSetSelectable(bool bFlg)
+        {
+            M3D.Annotation* a = this.m_nativeNote;
+            if (a != null)
+            {
+                Module1.dym((M3D.Shape*)a, bFlg);
+            }
+        }
+        public virtual unsafe bool Selectable()
+        {
+            bool result;
+            var n = this.m_nativeNote;
+            if (n != null)
+            {
+                result = Module1.dyn((M3D.Shape*)n);
+            }
+            else
+            {
+                result = false;
+            }
+            return result;
+        }
+
+        public float GetFirstAnchorX()
+        {
+            return this.m_firstAnchorX;
+        }
+
+        public void SetFirstAnchorX(float anchorX)
+        {
+            this.m_firstAnchorX = anchorX;
+        }
+
+        public float GetFirstAnchorY()
+        {
+            return this.m_firsteAnchorY;
+        }
+
+        public void SetFirstAnchorY(float anchorY)
+        {
+            this.m_firsteAnchorY = anchorY;
+        }
+
+        public float GetSecondAnchorX()
+        {
+            return this.m_secondAnchorX;
+        }
+
+        public void SetSecondAnchorX(float anchorX)
+        {
+            this.m_secondAnchorX = anchorX;
+        }
+
+        public float GetSecondAnchorY()
+        {
+            return this.m_secondAnchorY;
+        }
+
+        public void SetSecondAnchorY(float anchorY)
+        {
+            this.m_secondAnchorY = anchorY;
+        }
+
+        public float GetThirdAnchorX()
+        {
+            return this.m_thirdAnchorX;
+        }
+        public void SetThirdAnchorX(float anchorX)
+        {
+            this.m_thirdAnchorX = anchorX;
+        }
+
+        public float GetThirdAnchorY()
+        {
+            return this.m_thirdAnchorY;
+        }
+        public void SetThirdAnchorY(float anchorY)
+        {
+            this.m_thirdAnchorY = anchorY;
+        }
+
+        public string GetText()
+        {
+            return this.m_noteText;
+        }
+
+        public void SetText(string Text)
+        {
+            this.m_noteText = Text;
+        }
+
+        public unsafe SyriNex.Color GetFrameColor()
+        {
+            M3D.Color* a;
+            SyriNex.Color result = null;
+            var i = this.m_annotationObj;
+            if (i != null)
+            {
+                a = Module1.dzl(i);
+                result = new SyriNex.Color(*(float*)a, *(float*)((IntPtr)a + 4),*(float*)((IntPtr)a + 8), *(float*)((IntPtr)a + 12));
+            }
+            this.m_frameColor = result;
+            return result;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool GetHaveLenderLine()
+        {
+            M3D.Annotation* a = this.m_annotationObj;
+            if (a != null)
+            {
+                this.m_bLenderLine = Module1.dze(a);
+            }
+            return this.m_bLenderLine;
+        }
+        public unsafe void SetHaveLenderLine([MarshalAs(UnmanagedType.U1)] bool value)
+        {
+            M3D.Annotation* a = this.m_annotationObj;
+            if (a != null)
+            {
+                Module1.dzf(a, value);
+            }
+            this.m_bLenderLine = value;
+        }
+        
+        [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool GetHaveEnvelope()
+        {
+            M3D.Annotation* a = this.m_annotationObj;
+            if (a != null)
+            {
+                this.m_bEnvelope = Module1.dzc(a);
+            }
+            return this.m_bEnvelope;
+        }
+        public unsafe void SetHaveEnvelope([MarshalAs(UnmanagedType.U1)] bool value)
+        {
+            M3D.Annotation* a = this.m_annotationObj;
+            if (a != null)
+            {
+                Module1.dzd(a, value);
+            }
+            this.m_bEnvelope = value;
+        }
+        [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool GetHaveStub()
+        {
+            M3D.Annotation* a = this.m_annotationObj;
+            if (a != null)
+            {
+                this.m_bStub = Module1.dza(a);
+            }
+            return this.m_bStub;
+        }
+        public unsafe void SetHaveStub([MarshalAs(UnmanagedType.U1)] bool value)
+        {
+            M3D.Annotation* a = this.m_annotationObj;
+            if (a != null)
+            {
+                Module1.dzb(a, value);
+            }
+            this.m_bStub = value;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool GetFixed()
+        {
+            M3D.Annotation* a = this.m_annotationObj;
+            if (a != null)
+            {
+                this.m_bFixed = Module1.dzg(a);
+            }
+            return this.m_bFixed;
+        }
+     
+        public unsafe void SetFixed([MarshalAs(UnmanagedType.U1)] bool value)
+        {
+            M3D.Annotation* a = this.m_annotationObj;
+            if (a != null)
+            {
+                Module1.dzh(a, value);
+            }
+            this.m_bFixed = value;
+        }
+
+        public   void SetGUID(string guid)
+        {
+            this.m_guid = guid;
+        }
+
+        public string  GetGUID()
+        {
+            return this.m_guid;
+        }
+        public  void SetAuthor(string author)
+        {
+            this.m_author = author;
+        }
+        public string GetAuthor()
+        {
+            return this.m_author;
+        }
+
+        public uint GetFirstShape()
+        {
+            return this.m_firstShape;
+        }
+
+        public void SetFirstShape(uint firstShape)
+        {
+            this.m_firstShape = firstShape;
+        }
+
+        public uint GetSecondShape()
+        {
+            return this.m_secondShape;
+        }
+
+        public void SetSecondShape(uint secondShape)
+        {
+            this.m_secondShape = secondShape;
+        }
+
+        public unsafe void SetGap(float data)
+        {
+            if (this.m_annotationObj != null)
+            {
+                var width = Module1.dyq(this.m_annotationObj, data, Module1.dzp(this.m_viewer.GetView()));
+                Module1.dzi(this.m_annotationObj, width);
+            }
+        }
+
+        public unsafe ValueType GetAnnotationPtr()
+        {
+            return (System.IntPtr)(void*)this.m_annotationObj;
+        }
+ 
+        public int GetAnnotationType()
+        {
+            return this.m_annotationType;
+        }
+
+        public unsafe void SetAnnotationType(int annotationType)
+        {
+            this.m_annotationType = annotationType;
+            M3D.Annotation* a = this.m_nativeNote;
+            if (a != null)
+            {
+                Module1.dzo(a, annotationType);
+            }
+        }
+      
+        public unsafe UInt64 GetCreateID()
+        {
+            M3D.Annotation* a = this.m_nativeNote;
+            if (a != null)
+            {
+                return Module1.dzm(a);
+            }
+            return 0uL;
+        }
+
+        public unsafe void SetCreateID(UInt64 createID)
+        {
+            M3D.Annotation* a = this.m_nativeNote;
+            if (a != null)
+            {
+                Module1.dzn(a, createID);
+            }
+        }
+    
+        [return: MarshalAs(UnmanagedType.U1)]
+        public virtual unsafe bool Delete()
+        {
+            M3D.Annotation* a;
+            int id = (int)GetID();
+            if (id > 0)
+            {
+                a = this.m_nativeNote;
+                if (a != null && Module1.dyo((M3D.Object*)a) <= 1)
+                {
+                    this.m_nativeNote = null;
+                }
+                Module1.dzq(m_viewer.GetView(), id);
+            }
+            return true;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public virtual unsafe bool Clear()
+        {
+            M3D.Annotation* a;
+            int id = (int)GetID();
+            if (id > 0)
+            {
+                a = this.m_nativeNote;
+                if (a != null && Module1.dyo((M3D.Object*)a) <= 1)
+                {
+                    this.m_nativeNote = null;
+                }
+                Module1.dzq(this.m_viewer.GetView(), id);
+            }
+            return false;
+        }
+
+        public virtual string GetName()
+        {
+            return "";
+        }
+
+
+        public virtual void SetName(string name)
+        {
+            return ;
+        }
+
+        public virtual string GetPropertyByKey(string key)
+        {
+            return null;
+        }
+
+        public virtual SyriNex.Color GetColor()
+        {
+            return null;
+        }
+
+ 
+        public virtual void SetColor(SyriNex.Color color)
+        {
+
+        }
+
+
+        public virtual void SetAlpha(float alpha)
+        {
+
+        }
+
+
+        public virtual void ResetAlpha()
+        {
+
+        }
+
+
+        public virtual void RestoreColor()
+        {
+
+        }
+
+
+        public virtual void RestoreAlpha()
+        {
+
+        }
+
+
+        public virtual void Restore()
+        {
+        }
+
+
+        public virtual System.Collections.ArrayList GetChildren()
+        {
+            return null;
+        }
+
+
+        public virtual string GetSVLPath()
+        {
+            return null;
+        }
+
+
+        public virtual int GetSVLId()
+        {
+            return -1;
+        }
+
+        public unsafe M3D.Note* GetNoteObj()
+        {
+            return (M3D.Note*)this.m_nativeNote;
+        }
+
+  
+        public unsafe void SetNativeNoteObj(M3D.Annotation* note)
+        {
+            this.m_nativeNote = note;
+        }
+
+        public void ClearTmpPoint()
+        {
+            UInt32 firstAnChorShape, secondAnChorShape,firstShape3;
+            firstAnChorShape = this.m_fristAnChorShape;
+            if (firstAnChorShape > 0u)
+            {
+                this.m_viewer.RemoveShape(firstAnChorShape);
+            }
+            secondAnChorShape = this.m_secondAnChorShape;
+            if (secondAnChorShape > 0u)
+            {
+                this.m_viewer.RemoveShape(secondAnChorShape);
+            }
+            firstShape3 = this.m_firstShape;
+            if (firstShape3 > 0u)
+            {
+                this.m_viewer.RemoveShape(firstShape3);
+            }
+        }
+
+        public virtual void UpdateImagePos(float x, float y)
+        {
+            Viewer a = this.m_viewer;
+            if (a != null)
+            {
+                a.UpdateAnnotationImagePos(this,x, y);
+            }
+        }
+
+        public virtual void UpdatePos(float x, float y)
+        {
+            Viewer a = this.m_viewer;
+            if (a != null)
+            {
+                a.UpdateAnnotationImagePos(this, x,y);
+            }
+        }
+
+        public virtual unsafe void UpdateTagType()
+        {
+            var viewer = m_viewer;
+            if (viewer != null)
+            {
+                if (m_annotationObj != null)
+                {
+                    viewer.UpdateAnnotationTagType(this);
+                }
+            }
+        }
+
+
+        protected unsafe uint CreatePoint(M3D.Vector2* pos, uint ShapeId)
+        {
+            return (uint)Module1.dyr(pos, (int)ShapeId, Module1.dzp(m_viewer.GetView()));
+        }
+
+        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
+        {
+            if (disposing)
+            {
+                FinalRelease();
+            }
+        }
+
+        public void Dispose()
+        {
+            Dispose(true);
+            System.GC.SuppressFinalize(this);
+        }  
+    }
+}

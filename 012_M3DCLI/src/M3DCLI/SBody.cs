@@ -1,0 +1,119 @@
+/*
+ * Wraps a native body pointer as a shape. The virtual members return fixed values. Name, property,
+ * color, children and SVL path come back null, Visible and Clear return true, and the setters,
+ * alpha and restore calls do nothing. Dispose runs DestroyBody, which releases nothing, so this
+ * class never frees the native body.
+ */
+using SyriNex;
+using std;
+using System;
+using System.Collections;
+using System.Runtime.InteropServices;
+
+namespace M3DCLI
+{
+    public class SBody : SShape, IDisposable
+    {
+        /// <summary>
+        /// The pointer is stored without any check, so a null body is accepted.
+        /// </summary>
+        public unsafe SBody(M3D.Body* nativeBody)
+        {
+            this.nativeBody = nativeBody;
+        }
+
+        private void DestroyBody()
+        {
+        }
+
+        public virtual string GetName()
+        {
+            return null;
+        }
+
+        public virtual void SetName(string name)
+        {
+        }
+
+        public virtual string GetPropertyByKey(string key)
+        {
+            return null;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public virtual bool Visible()
+        {
+            return true;
+        }
+
+        public virtual global::SyriNex.Color GetColor()
+        {
+            return null;
+        }
+
+        public virtual void SetColor(SyriNex.Color color)
+        {
+        }
+
+        public virtual void SetAlpha(float alpha)
+        {
+        }
+
+        public virtual void ResetAlpha()
+        {
+        }
+
+        public virtual void RestoreColor()
+        {
+        }
+
+        public virtual void RestoreAlpha()
+        {
+        }
+
+        public virtual void Restore()
+        {
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public virtual bool Clear()
+        {
+            return true;
+        }
+
+        public virtual ArrayList GetChildren()
+        {
+            return null;
+        }
+
+        public virtual string GetSVLPath()
+        {
+            return null;
+        }
+
+        private unsafe void Init(M3D.Body* nativeBody)
+        {
+            this.nativeBody = nativeBody;
+        }
+
+        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool a)
+        {
+            if (a)
+            {
+                this.DestroyBody();
+            }
+        }
+
+        public void Dispose()
+        {
+            this.Dispose(true);
+            GC.SuppressFinalize(this);
+        }
+
+        private unsafe M3D.Body* nativeBody;
+
+        private ArrayList faces;
+
+        private ArrayList edges;
+    }
+}

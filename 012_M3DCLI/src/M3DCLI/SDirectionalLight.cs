@@ -1,0 +1,19 @@
+/*
+ * Wraps a native directional light model, adding nothing to the shared light base.
+ */
+using SyriNex;
+
+namespace M3DCLI
+{
+	public class SDirectionalLight : SLight
+	{
+		public unsafe SDirectionalLight(M3D.Model* nativeModel) : base(nativeModel) {
+
+		}
+
+		protected override void Dispose(bool a)
+		{
+			base.Dispose(a);
+		}
+	}
+}

@@ -1,0 +1,160 @@
+/*
+ * Wraps a native face pointer as a shape and classifies its surface geometry. GetFaceType fetches
+ * the face's geometry attribute with ehq and maps the code from egp to FaceTypeEnum. The other
+ * virtual members return fixed values. Name, property, color, children and path come back null,
+ * Visible and Clear return true, and the setters and restore calls do nothing.
+ */
+using SyriNex;
+using std;
+using System;
+using System.Collections;
+using System.Runtime.InteropServices;
+
+namespace M3DCLI
+{
+    public class SFace : SShape, IDisposable
+    {
+        public unsafe SFace(M3D.Face* nativeFace)
+        {
+            this.nativeFace = nativeFace;
+        }
+
+        private void DestroyFace()
+        {
+        }
+
+        public virtual string GetName()
+        {
+            return null;
+        }
+
+        public virtual void SetName(string name)
+        {
+        }
+
+        public virtual string GetPropertyByKey(string key)
+        {
+            return null;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public virtual bool Visible()
+        {
+            return true;
+        }
+
+        public virtual void SetVisible([MarshalAs(UnmanagedType.U1)] bool visible)
+        {
+        }
+
+        public virtual global::SyriNex.Color GetColor()
+        {
+            return null;
+        }
+
+        public virtual void SetColor(SyriNex.Color color)
+        {
+        }
+
+        public virtual void SetAlpha(float alpha)
+        {
+        }
+
+        public virtual void ResetAlpha()
+        {
+        }
+
+        public virtual void RestoreColor()
+        {
+        }
+
+        public virtual void RestoreAlpha()
+        {
+        }
+
+        public virtual void Restore()
+        {
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public virtual bool Clear()
+        {
+            return true;
+        }
+
+        public virtual ArrayList GetChildren()
+        {
+            return null;
+        }
+
+        public virtual string GetSVLPath()
+        {
+            return null;
+        }
+
+        public unsafe FaceTypeEnum GetFaceType()
+        {
+            // UNKNOWN is the result for a null face, a face without a geometry attribute, and any
+            // code outside 1 to 4.
+            FaceTypeEnum result = FaceTypeEnum.M3D_FACE_TYPE_UNKNOWN;
+            M3D.Face* ptr = this.nativeFace;
+            if (ptr != null)
+            {
+                M3D.GeometryAttribute* ptr2 = Module1.ehq(ptr);
+                if (ptr2 == null)
+                {
+                    return FaceTypeEnum.M3D_FACE_TYPE_UNKNOWN;
+                }
+                // Worked case: code 3 gives M3D_FACE_TYPE_CYLINDER, while 0 or 5 match no case and
+                // leave UNKNOWN.
+                switch ((int)Module1.egp(ptr2))
+                {
+                    case 1:
+                        result = FaceTypeEnum.M3D_FACE_TYPE_PLANE;
+                        break;
+                    case 2:
+                        result = FaceTypeEnum.M3D_FACE_TYPE_REVOLUTION;
+                        break;
+                    case 3:
+                        result = FaceTypeEnum.M3D_FACE_TYPE_CYLINDER;
+                        break;
+                    case 4:
+                        result = FaceTypeEnum.M3D_FACE_TYPE_CONICAL;
+                        break;
+                }
+            }
+            return result;
+        }
+
+        public unsafe M3D.Face* GetNative()
+        {
+            // Returns the wrapped pointer unchecked; it may be null, and this class never frees
+            // it.
+            return this.nativeFace;
+        }
+
+        private unsafe void Init(M3D.Face* nativeFace)
+        {
+            this.nativeFace = nativeFace;
+        }
+
+        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool a)
+        {
+            if (a)
+            {
+                this.DestroyFace();
+            }
+        }
+
+        public void Dispose()
+        {
+            this.Dispose(true);
+            GC.SuppressFinalize(this);
+        }
+
+        /// <summary>
+        /// May be null; GetFaceType checks it before use, and Dispose releases nothing native.
+        /// </summary>
+        private unsafe M3D.Face* nativeFace;
+    }
+}

@@ -1,0 +1,382 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Runtime.ExceptionServices;
+using SyriNex;
+namespace M3DCLI
+{
+    public partial class SModel : SShape, IDisposable
+    {
+        protected unsafe M3D.Model* nativeModel = (M3D.Model*)0;
+
+        private unsafe void FinalRelease()
+        {
+            nativeModel = (M3D.Model*)0;
+        }
+
+        protected SModel parentModel = null;
+        protected ArrayList children;
+       
+        public unsafe SModel(M3D.Model* nativeModel)
+        {
+            modelName = null;
+            this.parentModel = null;
+            Init(nativeModel);
+        }
+        public SModel GetCopy()
+        {
+            return null;
+        }
+
+        public unsafe virtual M3D.Model* GetModel()
+        {
+            return this.nativeModel;
+        }
+
+        public unsafe ValueType GetModelPtr()
+        {
+            return (System.IntPtr)(void*)this.nativeModel;
+        }
+
+        public virtual void SetInitHighlight(bool isHighlight,bool resub)
+        {
+            SetInitHighlight(isHighlight);
+            IEnumerator enumerator;
+            if (resub)
+            {
+                ArrayList a = this.children;
+                if (a != null)
+                {
+                    enumerator = a.GetEnumerator();
+                    if (enumerator.MoveNext())
+                    {
+                        do
+                        {
+                            (((SModel)enumerator.Current)).SetInitHighlight(isHighlight, resub);
+                        }
+                        while (enumerator.MoveNext());
+                    }
+                }
+            }
+        }
+  
+        public unsafe bool Selectable()
+        {
+            M3D.Model* a = this.nativeModel;
+            if (a != null)
+            {
+                return Module1.eja(a);
+            }
+            return false;
+        }
+        public unsafe void Selectable(bool selectable, bool resub)
+        {
+            M3D.Model* a = this.nativeModel;
+            if (a != null)
+            {
+                Module1.eja(a, selectable, resub);
+            }
+        }
+        public virtual System.Collections.ArrayList GetChildren()
+        {
+            return this.children;
+        }
+        protected System.Collections.ArrayList bodies=null;
+        protected string modelName;
+        protected SProperties properties=null;
+
+        public virtual SProperties GetProperties()
+        {
+            if (this.properties == null)
+            {
+                this.properties = new SProperties();
+                InitProperties();
+            }
+            return this.properties;
+        }
+        public unsafe void SetWorldRotation(SyriNex.Quaternion rotation)
+        {
+            M3D.Model* a = this.nativeModel;
+            if (a != null)
+            {
+                Module1.ejc(a, rotation.Address());
+            }
+        }
+        public unsafe void ClearDrawData()
+        {
+            M3D.Model* a = this.nativeModel;
+            if (a != null)
+            {
+                Module1.ejh(a);
+            }
+        }
+        public unsafe SyriNex.Matrix3x4 GetWorldTransform()
+        {
+            SyriNex.Matrix3x4 a = null;
+            M3D.Model* n = this.nativeModel;
+            if (n != null)
+            {
+                a = new SyriNex.Matrix3x4();
+                a.FillByAddress(new System.IntPtr((void*)Module1.eis(Module1.egx(n))));
+            }
+            return a;
+        }
+        
+        public unsafe void SetWorldTransform(SyriNex.Matrix3x4 matrix)
+        {
+            if (this.nativeModel != null)
+            {
+                Module1.eiz(this.nativeModel, matrix.Address());
+            }
+        }
+        public unsafe void InsertModelView(int iIndex,SModelView view)
+        {
+            if (this.nativeModel != null)
+            {
+                Module1.ejf(this.nativeModel, iIndex, view.GetModelView());
+            }
+        }
+  
+        public unsafe void MoveModelView(int viewId, int preViewId)
+        {
+            M3D.Model* a = this.nativeModel;
+            if (a != null)
+            {
+                Module1.ejg(a, viewId, preViewId);
+            }
+        }
+
+        public unsafe int GetBodiesCount()
+        {
+            M3D.Model* a = this.nativeModel;
+            if (a != null)
+            {
+                return Module1.ejo(a);
+            }
+            return 0;
+        }
+
+        public unsafe void AddChild(SModel subModel)
+        {
+            if (this.nativeModel != null)
+            {
+                if (this.children == null)
+                {
+                    this.children = new System.Collections.ArrayList();
+                }
+                this.children.Add(subModel);
+                subModel.parentModel = this;
+            }
+        }
+
+        public unsafe void RemoveChild(SModel subModel)
+        {
+            if (this.nativeModel != null)
+            {
+                ArrayList a = this.children;
+                if (a != null)
+                {
+                    a.Remove(subModel);
+                }
+            }
+        }
+
+        public unsafe void InsertChild(SModel subModel,int iIdx)
+        {
+            if (subModel != null && iIdx >= 0 && this.nativeModel != null)
+            {
+                if (this.children == null)
+                {
+                    this.children = new ArrayList();
+                }
+                this.children.Insert(iIdx, subModel);
+                subModel.parentModel = this;
+            }
+        }
+  
+        public int GetIndex(SModel subModel)
+        {
+            var a = this.children;
+            if (a != null && a.Count > 0 && subModel != null)
+            {
+                for (var i = 0; i < this.children.Count; i++)
+                {
+                    if (((SModel)this.children[i]) == subModel)
+                    {
+                        return i;
+                    }
+                }
+            }
+            return -1;
+        }
+
+        public SModel GetParent()
+        {
+            return this.parentModel;
+        }
+        public void SetParent(SModel model)
+        {
+            this.parentModel = model;
+        }
+    
+        public unsafe void SetMaterial(SMaterial material,bool resub)
+        {
+            if (this.nativeModel != null)
+            {
+                var BaseMaterial = material.GetNatvie();
+                if (BaseMaterial != null)
+                {
+                    Module1.ejb(this.nativeModel, BaseMaterial, resub);
+                }
+            }
+        }
+
+        [HandleProcessCorruptedStateExceptions]
+        protected virtual void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                FinalRelease();
+            }else{
+                Release();
+            }
+        }
+
+    
+        public unsafe bool GenTextureCoords(bool force)
+        {
+            M3D.Model* a;
+            var b = false;
+            a = this.nativeModel;
+            if (a != null)
+            {
+                b = Module1.ejm(a, force);
+            }
+            return b;
+        }
+     
+        public unsafe SyriNex.Matrix3x4 GetOrigPlcMartirx()
+        {
+            M3D.Model* n;
+            SyriNex.Matrix3x4 a = null;
+            n = this.nativeModel;
+            if (n != null)
+            {
+                a = new SyriNex.Matrix3x4();
+                a.FillByAddress(new System.IntPtr((void*)Module1.eis(Module1.ejk(n))));
+            }
+            return a;
+        }
+     
+        public unsafe void SetOrigPlcMatrix(SyriNex.Matrix3x4 origPlcMatrix)
+        {
+            if (this.nativeModel != null)
+            {
+                Module1.ejl(this.nativeModel, origPlcMatrix.Address());
+            }
+        }
+      
+        public unsafe SyriNex.Matrix3x4 GetOrigWldMartirx()
+        {
+            M3D.Model* a;
+            SyriNex.Matrix3x4 B,m;
+            M3D.Matrix3x4* n;
+            var i = this.parentModel;
+            if (i != null)
+            {
+                m = null;
+                a = this.nativeModel;
+                if (a != null)
+                {
+                    M3D.Matrix3x4* q = Module1.ejk(a);
+                    m = new SyriNex.Matrix3x4();
+                    m.FillByAddress(new System.IntPtr((void*)Module1.eis(q)));
+                }
+                return i.GetOrigWldMartirx().Multiply(m);
+            }
+            B = null;
+            a = nativeModel;
+            if (a != null)
+            {
+                n = Module1.ejk(a);
+                B = new SyriNex.Matrix3x4();
+                B.FillByAddress(new System.IntPtr((void*)Module1.eis(n)));
+            }
+            return B;
+        }
+
+        public unsafe void SetNeedClip(bool val)
+        {
+            M3D.Model* a = this.nativeModel;
+            if (a != null)
+            {
+                Module1.ejp(a, val);
+            }
+        }
+   
+        public unsafe void SetModelRotation(SyriNex.Quaternion rotation)
+        {
+            M3D.Model* a = this.nativeModel;
+            if (a != null)
+            {
+                Module1.ejv(a, rotation.Address());
+            }
+        }
+
+        public unsafe void SetOriginTransparency(float fTrans)
+        {
+            M3D.Model* a = this.nativeModel;
+            if (a != null)
+            {
+                Module1.ejq(a, fTrans);
+            }
+        }
+
+        public unsafe float GetOriginTransparency()
+        {
+            M3D.Model* a;
+            var b = 1f;
+            a = this.nativeModel;
+            if (a != null)
+            {
+                b = Module1.ejr(a);
+            }
+            return b;
+        }
+     
+        public unsafe void SetDrawMode(int iType,bool relSub)
+        {
+            M3D.Model* a = this.nativeModel;
+            if (a != null)
+            {
+                Module1.ejs(a, iType, relSub);
+            }
+        }
+       
+        public unsafe int GetDrawMode()
+        {
+            M3D.Model* a = this.nativeModel;
+            if (a != null)
+            {
+                return Module1.ejt(a);
+            }
+            return 0;
+        }
+       
+        public unsafe void RemoveModelPMI(int PMIID)
+        {
+            M3D.Model* a = this.nativeModel;
+            if (a != null)
+            {
+                Module1.eju(a, PMIID);
+            }
+        }
+
+
+        public void Dispose()
+        {
+            Dispose(true);
+            GC.SuppressFinalize(this);
+        }
+    }
+}

@@ -1,0 +1,346 @@
+/*
+ * Keeps a process-wide lock with a reference count, plus growable tables of exit callbacks for
+ * this module. InitializeLock or AcquireLockCount must run first. They create the lock object when
+ * HasLockObject reports none, and each call raises lockRefCount; ReleaseLockCount lowers it and
+ * calls dvq when it reaches zero. The _initatexit routines then allocate a 128-byte table, store
+ * its start as an encoded pointer and set the capacity to 32 entries. _atexit_helper later appends
+ * function pointers to such a table under the monitor, decoding and re-encoding the begin and end
+ * pointers around each append and growing the block when it is full.
+ */
+using std;
+using System;
+using System.Diagnostics;
+using System.Reflection;
+using System.Runtime.ConstrainedExecution;
+using System.Runtime.InteropServices;
+using System.Runtime.CompilerServices;
+using System.Security;
+using System.Threading;
+using SyriNex;
+using Microsoft.VisualC;
+
+internal partial class Module1
+{
+	[SecurityCritical]
+	[DebuggerStepThrough]
+	internal unsafe static ValueType GetExitHandle()
+	{
+        // exitListHandle holds a GCHandle in IntPtr form; the handle is rebuilt from it and boxed,
+        // and a null field yields null rather than an empty handle.
+        if (Module1.exitListHandle != null)
+		{
+			return (ValueType)GCHandle.FromIntPtr(new IntPtr(Module1.exitListHandle));
+		}
+		return null;
+	}
+
+	[DebuggerStepThrough]
+	[SecurityCritical]
+	internal unsafe static void SetExitHandle(object value)
+	{
+        Module1.exitListHandle = null;
+		Module1.dvo(value);
+	}
+
+	[DebuggerStepThrough]
+	[SecuritySafeCritical]
+	[return: MarshalAs(UnmanagedType.U1)]
+	internal static bool HasLockObject()
+	{
+		int num;
+		// Only whether dvp returns null matters; the detour through int and byte yields true for
+		// any non-null result.
+		if (Module1.dvp() == null)
+		{
+			num = 0;
+		}
+		else
+		{
+			num = 1;
+		}
+		byte b = (byte)num;
+		return b > 0;
+	}
+
+	[DebuggerStepThrough]
+	[SecurityCritical]
+	internal static void AcquireLockCount()
+	{
+		// When no lock object exists, a fresh one is created and the count restarts at 0, so the
+		// increment below leaves it at 1 for the first caller.
+		if (!Module1.HasLockObject())
+		{
+			Module1.SetExitHandle(new object());
+			Module1.lockRefCount = 0;
+		}
+		Module1.lockRefCount++;
+	}
+
+	[DebuggerStepThrough]
+	[SecurityCritical]
+	internal static void ReleaseLockCount()
+	{
+        // Each call must pair with an earlier AcquireLockCount; when the count returns to zero,
+        // dvq runs.
+        Module1.lockRefCount--;
+		if (Module1.lockRefCount == 0)
+		{
+			Module1.dvq();
+		}
+	}
+
+	[DebuggerStepThrough]
+	[SecurityCritical]
+	internal static void EnterMonitor()
+	{
+		Monitor.Enter(Module1.dvp());
+	}
+
+	[DebuggerStepThrough]
+	[SecurityCritical]
+	internal static void ExitMonitor()
+	{
+		Monitor.Exit(Module1.dvp());
+	}
+
+	[DebuggerStepThrough]
+	[SecurityCritical]
+	[return: MarshalAs(UnmanagedType.U1)]
+	internal static bool TryEnterMonitor()
+	{
+		bool result = false;
+		// Entering is skipped and false returned when no lock object exists, so _atexit_helper can
+		// give up instead of passing null to Monitor.Enter, which throws ArgumentNullException.
+		if (Module1.HasLockObject())
+		{
+			Module1.EnterMonitor();
+			result = true;
+		}
+		return result;
+	}
+
+	[SecurityCritical]
+	[return: MarshalAs(UnmanagedType.U1)]
+	[DebuggerStepThrough]
+	internal static bool TryExitMonitor()
+	{
+		bool result = false;
+		// _atexit_helper calls this in its finally block, so the monitor is released on every exit
+		// path after a successful enter.
+		if (Module1.HasLockObject())
+		{
+			Module1.ExitMonitor();
+			result = true;
+		}
+		return result;
+	}
+
+	[DebuggerStepThrough]
+	[SecurityCritical]
+	[return: MarshalAs(UnmanagedType.U1)]
+	internal static bool InitializeLock()
+	{
+		// Counts this caller as a lock user, then reports whether the lock object exists; both
+		// _initatexit routines allocate their tables only when this is true.
+		Module1.AcquireLockCount();
+		return Module1.HasLockObject();
+	}
+
+	[SecurityCritical]
+	[DebuggerStepThrough]
+	internal static void ReleaseLock()
+	{
+		Module1.ReleaseLockCount();
+	}
+
+	[SecurityCritical]
+	internal unsafe static int _atexit_helper(delegate*<void> func, uint* __pexit_list_size, delegate*<void>** __ponexitend_e, delegate*<void>** __ponexitbegin_e)
+	{
+		bool flag = true;
+		// A null callback is rejected with -1 before any locking.
+		if (func == null)
+		{
+			return -1;
+		}
+        // If the lock cannot be entered, nothing is appended and control falls through to -1.
+        if (Module1.TryEnterMonitor() == flag)
+		{
+			try
+			{
+				try
+				{
+					// The stored begin and end pointers are kept encoded with EncodePointer, so
+					// they are decoded before use and re-encoded after the append.
+					delegate*<void>* ptr = (delegate*<void>*)Module1.DecodePointer(*(void**)__ponexitbegin_e);
+					delegate*<void>* ptr2 = (delegate*<void>*)Module1.DecodePointer(*(void**)__ponexitend_e);
+					// num is the byte span of used entries; each entry is counted as 4 bytes, so
+					// num >> 2 is the entry count.
+					int num = (int)((long)ptr2 - (long)ptr);
+					// Growth happens when the used count exceeds size - 1, that is, when the table
+					// is full. With size 32 and 32 entries stored (num 128), 31 < 32 triggers
+					// growth; with 31 stored, 31 < 31 fails and the new entry takes the last slot.
+					if (*__pexit_list_size - 1U < (uint)num >> 2)
+					{
+						try
+						{
+							// The new byte size adds min(size*4, 2048) to the current size*4, so
+							// small tables double and large ones grow by 2048 bytes; size 32 gives
+							// 128 + 128 = 256 bytes.
+							uint num2 = *__pexit_list_size * 4U;
+							uint num3;
+							if (num2 >= 2048U)
+							{
+								num3 = 2048U;
+							}
+							else
+							{
+								num3 = num2;
+							}
+							IntPtr value = new IntPtr((int)(num2 + num3));
+							IntPtr intPtr = new IntPtr((void*)ptr);
+							IntPtr intPtr2 = Marshal.ReAllocHGlobal(intPtr, value);
+							IntPtr intPtr3 = intPtr2;
+							// ReAllocHGlobal may move the block, so the end pointer is rebuilt
+							// from the new base plus the old byte offset num.
+							ptr2 = (delegate*<void>*)((byte*)intPtr3.ToPointer() + num);
+							ptr = (delegate*<void>*)intPtr3.ToPointer();
+							// Capacity grows by min(size, 512) entries, matching the bytes added
+							// above: 32 becomes 64, and 1024 becomes 1536.
+							uint num4 = *__pexit_list_size;
+							uint num5;
+							if (512U < num4)
+							{
+								num5 = 512U;
+							}
+							else
+							{
+								num5 = num4;
+							}
+							*__pexit_list_size = num4 + num5;
+						}
+						catch (OutOfMemoryException)
+						{
+							// If the larger reallocation throws OutOfMemoryException, a smaller
+							// one is tried, and the end pointer is moved by the same distance as
+							// the base.
+							IntPtr value2 = new IntPtr(*__pexit_list_size * 4U + 8U);
+							IntPtr intPtr4 = new IntPtr((void*)ptr);
+							IntPtr intPtr5 = Marshal.ReAllocHGlobal(intPtr4, value2);
+							IntPtr intPtr6 = intPtr5;
+							ptr2 = (delegate*<void>*)((byte*)intPtr6.ToPointer() - (byte*)ptr + (byte*)ptr2);
+							ptr = (delegate*<void>*)intPtr6.ToPointer();
+							*__pexit_list_size += 4U;
+						}
+					}
+					*ptr2 = func;
+					ptr2 = (delegate*<void>*)((byte*)ptr2 + 4);
+					*__ponexitbegin_e = (delegate*<void>*)Module1.EncodePointer(ptr);
+					*__ponexitend_e = (delegate*<void>*)Module1.EncodePointer(ptr2);
+					return 0;
+				}
+				catch (OutOfMemoryException)
+				{
+				}
+			}
+			finally
+			{
+                Module1.TryExitMonitor();
+			}
+		}
+		// Reached when the lock is unavailable or the fallback reallocation also ran out of
+		// memory; that exception is swallowed by the outer catch.
+		return -1;
+	}
+
+	[DebuggerStepThrough]
+	[SecurityCritical]
+	internal unsafe static int _initatexit_m()
+	{
+		bool flag = true;
+		int result = 0;
+		// Returns 1 only when the lock object exists after InitializeLock; otherwise no table is
+		// allocated and 0 is returned.
+		if (Module1.InitializeLock() == flag)
+		{
+			// 128 bytes hold 32 four-byte entries, matching the 32 stored in bjk. bjm starts equal
+			// to bjl, the same start-equals-end pattern _initatexit_app_domain uses for an empty
+			// table.
+			IntPtr intPtr = Marshal.AllocHGlobal(128);
+            Module1.bjl = (delegate*<void>*)Module1.EncodePointer(intPtr.ToPointer());
+            Module1.bjm = Module1.bjl;
+            Module1.bjk = 32U;
+			result = 1;
+		}
+		return result;
+	}
+
+	[SecurityCritical]
+	[DebuggerStepThrough]
+	internal unsafe static int _initatexit_app_domain()
+	{
+		bool flag = true;
+		// Unlike _initatexit_m, this returns 1 even when the lock is missing and no table was
+		// allocated.
+		if (Module1.InitializeLock() == flag)
+		{
+			IntPtr intPtr = Marshal.AllocHGlobal(128);
+			Module1.__onexitbegin_app_domain = (delegate*<void>*)Module1.EncodePointer(intPtr.ToPointer());
+			Module1.__onexitend_app_domain = Module1.__onexitbegin_app_domain;
+			Module1.__exit_list_size_app_domain = 32U;
+		}
+		return 1;
+	}
+
+	[DebuggerStepThrough]
+	internal static ModuleHandle GetThisModuleHandle()
+	{
+		return typeof(d.ThisModule).Module.ModuleHandle;
+	}
+
+	[SecurityCritical]
+	[DebuggerStepThrough]
+	internal unsafe static delegate*<void*> ResolveMethodPointer(delegate*<void*> methodToken)
+	{
+		ModuleHandle moduleHandle = Module1.GetThisModuleHandle();
+		// The incoming pointer value is used as a metadata token in this module, resolved to a
+		// method, and returned as that method's native entry point.
+		RuntimeMethodHandle runtimeMethodHandle = moduleHandle.ResolveMethodHandle((int)methodToken);
+		IntPtr functionPointer = runtimeMethodHandle.GetFunctionPointer();
+		return (delegate*<void*>)functionPointer.ToPointer();
+	}
+
+	/// <summary>
+	/// FixedAddressValueType keeps these static fields at one address, so pointers to them, such as
+	/// those _atexit_helper takes, stay valid across garbage collections.
+	/// </summary>
+	[FixedAddressValueType]
+	internal static uint __exit_list_size_app_domain;
+
+	[FixedAddressValueType]
+	internal unsafe static delegate*<void>* __onexitbegin_app_domain;
+
+	[FixedAddressValueType]
+	internal unsafe static delegate*<void>* __onexitend_app_domain;
+
+	[FixedAddressValueType]
+    internal unsafe static void* exitListHandle;
+
+	[FixedAddressValueType]
+    internal static int lockRefCount;
+
+	/// <summary>
+	/// Every table pointer stored through EncodePointer must pass through DecodePointer before it
+	/// is dereferenced.
+	/// </summary>
+	[DllImport("KERNEL32.dll", EntryPoint = "DecodePointer")]
+	[SuppressUnmanagedCodeSecurity]
+	[ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
+	[SecurityCritical]
+	public unsafe static extern void* DecodePointer(void* Ptr);
+
+	[DllImport("KERNEL32.dll", EntryPoint = "EncodePointer")]
+	[SecurityCritical]
+	[ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
+	[SuppressUnmanagedCodeSecurity]
+	public unsafe static extern void* EncodePointer(void* Ptr);
+}

@@ -1,0 +1,1177 @@
+using System;
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+using M3D;
+using std;
+
+using uint32_t = System.UInt32;
+using real_mnt = System.Single;
+
+internal unsafe partial class Module1
+{
+    internal static int clh(ky* self, ky* rhs)
+    {
+        return (*(int*)self - *(int*)rhs) / 12;
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static bool cli(ky* self, ky* rhs)
+    {
+        int num;
+        if (*(int*)self == *(int*)rhs)
+        {
+            num = 0;
+        }
+        else
+        {
+            num = 1;
+        }
+        return (byte)num != 0;
+    }
+
+    internal static lk* clj(lk* self, lk* result, int value)
+    {
+        *(int*)result = value * 12 + *(int*)self;
+        return result;
+    }
+
+    internal static lk* clk(lk* self, M3D.String* ptr)
+    {
+        *(int*)self = (int)ptr;
+        return self;
+    }
+
+    internal static Vector3* cll(au _First, au _Last, Vector3* _Dest, fv* _Al)
+    {
+        _Nonscalar_ptr_iterator_tag nonscalar_ptr_iterator_tag = new _Nonscalar_ptr_iterator_tag();
+        return cma(_First, _Last, _Dest, _Al, nonscalar_ptr_iterator_tag);
+    }
+
+    internal static _Nonscalar_ptr_iterator_tag clm(Vector3* first, Vector3* last)
+    {
+        _Nonscalar_ptr_iterator_tag result = default(_Nonscalar_ptr_iterator_tag);
+        return result;
+    }
+
+    internal static Vector3* ckn(Vector3* _First, Vector3* _Last, Vector3* _Dest, _Nonscalar_ptr_iterator_tag __unnamed003)
+    {
+        if (_First != _Last)
+        {
+            do
+            {
+                dzr(_Dest, _First);
+                _Dest = (Vector3*)((int)_Dest + 12);
+                _First = (Vector3*)((int)_First + 12);
+            }			while (_First != _Last);
+        }
+        return _Dest;
+    }
+
+    internal static Vector3* cln(Vector3* _First, Vector3* _Last, Vector3* _Dest, fv* _Al)
+    {
+        _Nonscalar_ptr_iterator_tag nonscalar_ptr_iterator_tag = new _Nonscalar_ptr_iterator_tag();
+        return cmb(_First, _Last, _Dest, _Al, nonscalar_ptr_iterator_tag);
+    }
+
+    internal static Vector3* clo(Vector3* _Arg)
+    {
+        return _Arg;
+    }
+
+    internal static void clp(fv* self, Vector3* _Ptr, Vector3* _Val)
+    {
+        Vector3* ptr = _Ptr;
+        var flag = false;
+        try
+        {
+            if (_Ptr != null)
+            {
+                dyl(_Ptr, _Val);
+            }
+            flag = true;
+        }
+        finally
+        {
+            if (!flag)
+            {
+                delete(ptr, _Ptr);
+            }
+        }
+    }
+
+    internal static Vector3* clq(Vector3* _Arg)
+    {
+        return _Arg;
+    }
+
+    internal static VtxPnt* clr(kx _First, kx _Last, VtxPnt* _Dest, global::std.lg* _Al)
+    {
+        _Nonscalar_ptr_iterator_tag nonscalar_ptr_iterator_tag = new _Nonscalar_ptr_iterator_tag();
+        return cmd(_First, _Last, _Dest, _Al, nonscalar_ptr_iterator_tag);
+    }
+
+    internal static VtxPnt* cls(VtxPnt* _Arg)
+    {
+        return _Arg;
+    }
+
+    internal static VtxPnt* clu(VtxPnt* _Arg)
+    {
+        return _Arg;
+    }
+
+    internal static void ckw(Vector3* _First, Vector3* _Last, fv* _Al, _Nonscalar_ptr_iterator_tag __unnamed003)
+    {
+    }
+
+    internal static Vector3* ckx(Vector3* _First, Vector3* _Last, Vector3* _Dest, _Nonscalar_ptr_iterator_tag __unnamed003)
+    {
+        while (_First != _Last)
+        {
+            dzr(_Dest, _First);
+            _Dest = (Vector3*)((int)_Dest + 12);
+            _First = (Vector3*)((int)_First + 12);
+        }
+        return _Dest;
+    }
+
+    internal static VtxPnt* clv(VtxPnt* _First, VtxPnt* _Last, VtxPnt* _Dest, global::std.lg* _Al)
+    {
+        _Nonscalar_ptr_iterator_tag nonscalar_ptr_iterator_tag = new _Nonscalar_ptr_iterator_tag();
+        return cmh(_First, _Last, _Dest, _Al, 0, nonscalar_ptr_iterator_tag);
+    }
+
+    internal static _Nonscalar_ptr_iterator_tag clw(VtxPnt* first, VtxPnt* last)
+    {
+        _Nonscalar_ptr_iterator_tag result = default(_Nonscalar_ptr_iterator_tag);
+        return result;
+    }
+
+    internal static void cla(VtxPnt* _First, VtxPnt* _Last, global::std.lg* _Al, _Nonscalar_ptr_iterator_tag __unnamed003)
+    {
+    }
+
+    internal static void clx(Vector3* _Ptr, Vector3* _Val)
+    {
+        Vector3* ptr;
+        void* value = _Ptr;
+        ptr = _Ptr;
+        var flag = false;
+        try
+        {
+            if (_Ptr != null)
+            {
+                dyl(_Ptr, _Val);
+            }
+            flag = true;
+        }
+        finally
+        {
+            if (!flag)
+            {
+                delete(ptr, value);
+            }
+        }
+    }
+
+    internal static _Nonscalar_ptr_iterator_tag clz(au* first, Vector3** last)
+    {
+        _Nonscalar_ptr_iterator_tag result = default(_Nonscalar_ptr_iterator_tag);
+        return result;
+    }
+
+    internal static _Nonscalar_ptr_iterator_tag cmc(kx* first, VtxPnt** last)
+    {
+        _Nonscalar_ptr_iterator_tag result = default(_Nonscalar_ptr_iterator_tag);
+        return result;
+    }
+
+    internal static void cme(fv* _Alval, Vector3* _Pdest)
+    {
+    }
+
+    internal static Vector3* cmf(Vector3* _Arg)
+    {
+        return _Arg;
+    }
+
+    internal static VtxPnt* cmg(VtxPnt* self)
+    {
+        return (VtxPnt*)0;
+    }
+
+    internal static void cmi(global::std.lg* _Alval, VtxPnt* _Pdest)
+    {
+    }
+
+    internal static void cmj(fv* self, Vector3* _Ptr)
+    {
+    }
+
+    internal static void cmk(global::std.lg* self, VtxPnt* _Ptr)
+    {
+    }
+
+    internal static Vector3* cml(au* self)
+    {
+        return *(Vector3**)self;
+    }
+
+    internal static au* cmm(au* self)
+    {
+        *(int*)self = *(int*)self + 12;
+        return self;
+    }
+
+    internal static VtxPnt* cmn(kx* self)
+    {
+        return *(VtxPnt**)self;
+    }
+
+    internal static kx* cmo(kx* self)
+    {
+        *(int*)self = *(int*)self + 24;
+        return self;
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static bool cmp(kx* self, kx* _Right)
+    {
+        return (byte)((*(int*)self != *(int*)_Right) ? 1 : 0) != 0;
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static bool cmq(kx* self, kx* _Right)
+    {
+        return (byte)((*(int*)self == *(int*)_Right) ? 1 : 0) != 0;
+    }
+
+    internal static void cmr(kx* self, kx* other)
+    {
+    }
+
+    internal static void cmt(Vector3* _Ptr)
+    {
+    }
+
+    internal static void cmu(VtxPnt* _Ptr)
+    {
+    }
+
+    internal static VtxPnt* cmv(VtxPnt* _Arg)
+    {
+        return _Arg;
+    }
+
+    internal static void cmx()
+    {
+        agx = (real_mnt)(1.0 / agy);
+    }
+
+    internal static void* cna(Reduction* self, uint flags)
+    {
+        edh(self);
+        if ((flags & 1) != 0)
+        {
+            delete(self);
+        }
+        return self;
+    }
+
+    internal static jq* fga(jq* self, jq* _Right)
+    {
+        *(int*)self = 0;
+        *(int*)((int)self + 4) = 0;
+        *(int*)((int)self + 8) = 0;
+        cnh(self, _Right);
+        return self;
+    }
+
+    internal static ls* cnb(ls* self)
+    {
+        *(int*)self = 0;
+        *(int*)((int)self + 4) = 0;
+        *(int*)((int)self + 8) = 0;
+        return self;
+    }
+
+    internal static void cnc(ls* self)
+    {
+        if (*(int*)self != 0)
+        {
+            dwc((_Container_base0*)self);
+            delete(*(int*)self);
+        }
+        *(int*)self = 0;
+        *(int*)((int)self + 4) = 0;
+        *(int*)((int)self + 8) = 0;
+    }
+
+    internal static uint cnd(ls* self)
+    {
+        return (uint)(*(int*)((int)self + 4) - (int)(*(int*)self) >> 2);
+    }
+
+    internal static Decal** cne(ls* self, uint _Pos)
+    {
+        return (Decal**)((_Pos * 4) + (uint32_t)(*(int*)self));
+    }
+
+    internal static void cnf(ls* self, Decal** _Val)
+    {
+        void* value;
+        Decal** ptr;
+        uint num = (uint)(*(int*)((int)self + 4));
+        int num3;
+        if (!((uint)_Val >= num) && !((uint)(*(int*)self) > (uint)_Val))
+        {
+            num3 = 1;
+        }
+        else
+        {
+            num3 = 0;
+        }
+        Decal** ptr2;
+        if ((byte)num3 != 0)
+        {
+            int index = ((int)_Val - *(int*)self) >> 2;
+            if ((int)num == *(int*)((int)self + 8))
+            {
+                cnm(self, (uint)1);
+            }
+            Decal** slot;
+            Decal** source = (Decal**)(index * 4 + *(int*)self);
+            ptr = *(Decal***)((int)self + 4);
+            slot = ptr;
+            var flag = false;
+            try
+            {
+                if (ptr != null)
+                {
+                    *(int*)ptr = *(int*)source;
+                }
+                flag = true;
+            }
+            finally
+            {
+                if (!flag)
+                {
+                    delete(slot, ptr);
+                }
+            }
+            *(int*)((int)self + 4) = *(int*)((int)self + 4) + 4;
+            return;
+        }
+        if ((int)num == *(int*)((int)self + 8))
+        {
+            cnm(self, (uint)1);
+        }
+        value = *(void**)((int)self + 4);
+        ptr2 = (Decal**)value;
+        var flag2 = false;
+        try
+        {
+            if (value != null)
+            {
+                *(int*)value = *(int*)_Val;
+            }
+            flag2 = true;
+        }
+        finally
+        {
+            if (!flag2)
+            {
+                delete(ptr2, value);
+            }
+        }
+        *(int*)((int)self + 4) = *(int*)((int)self + 4) + 4;
+    }
+
+    internal static void cnh(jq* self, jq* _Right)
+    {
+        if ((int)self == (int)_Right)
+        {
+            return;
+        }
+        if (*(int*)self != 0)
+        {
+            dwc((_Container_base0*)self);
+            delete(*(int*)self);
+        }
+        *(int*)self = 0;
+        *(int*)((int)self + 4) = 0;
+        *(int*)((int)self + 8) = 0;
+        ecl((_Container_base0*)self, (_Container_base0*)_Right);
+        *(int*)self = *(int*)_Right;
+        *(int*)((int)self + 4) = *(int*)((int)_Right + 4);
+        *(int*)((int)self + 8) = *(int*)((int)_Right + 8);
+        *(int*)_Right = 0;
+        *(int*)((int)_Right + 4) = 0;
+        *(int*)((int)_Right + 8) = 0;
+    }
+
+    internal static lv* cni(ls* self, lv* result)
+    {
+        *(int*)result = *(int*)self;
+        return result;
+    }
+
+    internal static lv* cnj(ls* self, lv* result)
+    {
+        *(int*)result = *(int*)((int)self + 4);
+        return result;
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static bool cnl(ls* self, Decal** _Ptr)
+    {
+        int num;
+        if (!((uint)_Ptr >= (uint)(*(int*)((int)self + 4))) && !((uint)(*(int*)self) > (uint32_t)_Ptr))
+        {
+            num = 1;
+        }
+        else
+        {
+            num = 0;
+        }
+        return (byte)num != 0;
+    }
+
+    internal static void cnn(ls* self)
+    {
+        if (*(int*)self != 0)
+        {
+            dwc((_Container_base0*)self);
+            delete(*(int*)self);
+        }
+        *(int*)self = 0;
+        *(int*)((int)self + 4) = 0;
+        *(int*)((int)self + 8) = 0;
+    }
+
+    internal static void cno(ls* self, Decal** first, Decal** last)
+    {
+    }
+
+    internal static lw* cnp(lw* self, lt* _Al)
+    {
+        *(int*)self = 0;
+        *(int*)((int)self + 4) = 0;
+        *(int*)((int)self + 8) = 0;
+        return self;
+    }
+
+    internal static void cnq(lw* self)
+    {
+    }
+
+    internal static lt* cnr(lt* self)
+    {
+        return self;
+    }
+
+    [SpecialName]
+    internal static lt* cnr(lt* self, lt* other)
+    {
+        return self;
+    }
+
+    internal static lx* cdq(jq* self, lx* result)
+    {
+        *(int*)result = *(int*)self;
+        return result;
+    }
+
+    internal static lx* cdr(jq* self, lx* result)
+    {
+        *(int*)result = *(int*)((int)self + 4);
+        return result;
+    }
+
+    internal static kb* cns(jq* self, kb* result)
+    {
+        return result;
+    }
+
+    internal static uint cnv(ls* self)
+    {
+        return (uint)(*(int*)((int)self + 8) - (int)(*(int*)self) >> 2);
+    }
+
+    internal static uint cnx(ls* self)
+    {
+        return (uint)1073741823;
+    }
+
+    internal static void cny(ls* self, Decal** _First, Decal** _Last)
+    {
+    }
+
+    internal static uint cnz(ls* self, uint _Count)
+    {
+        uint num;
+        uint num2 = (uint)(*(int*)((int)self + 8) - (int)(*(int*)self) >> 2);
+        uint num3 = num2 >> 1;
+        if (1073741823u - num3 < num2)
+        {
+            num = 0;
+        }
+        else
+        {
+            num = num3 + num2;
+        }
+        uint result = num;
+        if (num < _Count)
+        {
+            result = _Count;
+        }
+        return result;
+    }
+
+    internal static void cob(lt* self, Decal** _Ptr, uint __unnamed001)
+    {
+        delete(_Ptr);
+    }
+
+    internal static lv* coc(lv* self, Decal** _Parg, _Container_base0* _Pvector)
+    {
+        *(int*)self = (int)_Parg;
+        return self;
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static bool cod(lr* self, lr* _Right)
+    {
+        return (byte)((*(int*)self != *(int*)_Right) ? 1 : 0) != 0;
+    }
+
+    internal static Model** coe(lx* self)
+    {
+        return *(Model***)self;
+    }
+
+    internal static lx* cof(lx* self)
+    {
+        *(int*)self = *(int*)self + 4;
+        return self;
+    }
+
+    internal static Decal** coh(lt* self, uint _Count)
+    {
+        return coz(_Count, (Decal**)0);
+    }
+
+    internal static uint coi(lt* self)
+    {
+        return (uint)1073741823;
+    }
+
+    internal static lr* coj(lr* self, Decal** _Parg, _Container_base0* _Pvector)
+    {
+        *(int*)self = (int)_Parg;
+        return self;
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static bool cok(lr* self, lr* _Right)
+    {
+        return (byte)((*(int*)self == *(int*)_Right) ? 1 : 0) != 0;
+    }
+
+    internal static lx* col(lx* self, Model** _Parg, _Container_base0* _Pvector)
+    {
+        *(int*)self = (int)_Parg;
+        return self;
+    }
+
+    internal static void con(lr* self, lr* other)
+    {
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static bool cop(sbyte* _Left, cb* _Right)
+    {
+        sbyte* ptr = _Left;
+        if (*_Left != 0)
+        {
+            do
+            {
+                ptr = (sbyte*)((int)ptr + 1);
+            }			while (*ptr != 0);
+        }
+        int num = (int)((int)ptr - (int)_Left);
+        return (byte)(((cdb(_Right, 0u, (uint)(*(int*)((int)_Right + 16)), _Left,
+            (uint)num) == 0u)) ? 1 : 0) != 0;
+    }
+
+    internal static jq* coq(jq* _Arg)
+    {
+        return _Arg;
+    }
+
+    internal static Decal** cor(Decal** _Val)
+    {
+        return _Val;
+    }
+
+    internal static void cos(lt* _Alval, Decal** _Pdest, Decal** _Src)
+    {
+        Decal** ptr = _Pdest;
+        var flag = false;
+        try
+        {
+            if (_Pdest != null)
+            {
+                *(int*)_Pdest = *(int*)_Src;
+            }
+            flag = true;
+        }
+        finally
+        {
+            if (!flag)
+            {
+                delete(ptr, _Pdest);
+            }
+        }
+    }
+
+    internal static void cot(lt* _Alval, Decal** _Pdest, Decal** _Src)
+    {
+        Decal** ptr;
+        void* value = _Pdest;
+        ptr = _Pdest;
+        var flag = false;
+        try
+        {
+            if (_Pdest != null)
+            {
+                *(int*)_Pdest = *(int*)_Src;
+            }
+            flag = true;
+        }
+        finally
+        {
+            if (!flag)
+            {
+                delete(ptr, value);
+            }
+        }
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static bool cou(kb* _Left, kb* _Right)
+    {
+        return false;
+    }
+
+    internal static Decal** cov(Decal** _First, Decal** _Last, Decal** _Dest)
+    {
+        uint num = (uint)(int)((((int)_Last - (int)_First) >> 2) * 4);
+        memmove(_Dest, _First, num);
+        return (Decal**)((int)num + (int)_Dest);
+    }
+
+    internal static Decal** cow(ls* self, Decal** _First, Decal** _Last, Decal** _Ptr)
+    {
+        uint size = (uint)(int)((((int)_Last - (int)_First) >> 2) * 4);
+        return (Decal**)((int)memmove(_Ptr, _First, size) + (int)size);
+    }
+
+    internal static void cox(Decal** _First, Decal** _Last, lt* _Al)
+    {
+    }
+
+    internal static Model** coy(Model** _First, Model** _Last, Model** _Dest)
+    {
+        uint num = (uint)(int)((((int)_Last - (int)_First) >> 2) * 4);
+        memmove(_Dest, _First, num);
+        return (Model**)((int)num + (int)_Dest);
+    }
+
+    internal static cb* cpa(cb* self, uint _Off, sbyte* _Ptr)
+    {
+        sbyte* ptr = _Ptr;
+        if (*_Ptr != 0)
+        {
+            do
+            {
+                ptr = (sbyte*)((int)ptr + 1);
+            }			while (*ptr != 0);
+        }
+        int num = (int)((int)ptr - (int)_Ptr);
+        return cpa(self, _Off, _Ptr, (uint)num);
+    }
+
+    internal static void cpb(lt* self, Decal** _Ptr, Decal** _Val)
+    {
+        Decal** ptr;
+        void* value = _Ptr;
+        ptr = _Ptr;
+        var flag = false;
+        try
+        {
+            if (_Ptr != null)
+            {
+                *(int*)_Ptr = *(int*)_Val;
+            }
+            flag = true;
+        }
+        finally
+        {
+            if (!flag)
+            {
+                delete(ptr, value);
+            }
+        }
+    }
+
+    internal static cb* cpc(cb* _Arg)
+    {
+        return _Arg;
+    }
+
+    internal static Decal** cpd(Decal** _Arg)
+    {
+        return _Arg;
+    }
+
+    internal static void cpe(lt* self, Decal** _Ptr, Decal** _Val)
+    {
+        Decal** ptr = _Ptr;
+        var flag = false;
+        try
+        {
+            if (_Ptr != null)
+            {
+                *(int*)_Ptr = *(int*)_Val;
+            }
+            flag = true;
+        }
+        finally
+        {
+            if (!flag)
+            {
+                delete(ptr, _Ptr);
+            }
+        }
+    }
+
+    internal static Decal** cpf(Decal** _Arg)
+    {
+        return _Arg;
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static bool cpg(kb* left, kb* right)
+    {
+        return true;
+    }
+
+    internal static _Scalar_ptr_iterator_tag cph(Decal** first, Decal** last)
+    {
+        _Scalar_ptr_iterator_tag result = default(_Scalar_ptr_iterator_tag);
+        return result;
+    }
+
+    internal static Decal** cov(Decal** _First, Decal** _Last, Decal** _Dest, _Scalar_ptr_iterator_tag __unnamed003)
+    {
+        uint num = (uint)(int)((((int)_Last - (int)_First) >> 2) * 4);
+        memmove(_Dest, _First, num);
+        return (Decal**)((int)num + (int)_Dest);
+    }
+
+    internal static Decal** cpi(Decal** _First, Decal** _Last, Decal** _Dest, lt* _Al)
+    {
+        uint size = (uint)(int)((((int)_Last - (int)_First) >> 2) * 4);
+        return (Decal**)((int)memmove(_Dest, _First, size) + (int)size);
+    }
+
+    internal static void cox(Decal** _First, Decal** _Last, lt* _Al, _Scalar_ptr_iterator_tag __unnamed003)
+    {
+    }
+
+    internal static Model** coy(Model** _First, Model** _Last, Model** _Dest, _Scalar_ptr_iterator_tag __unnamed003)
+    {
+        uint num = (uint)(int)((((int)_Last - (int)_First) >> 2) * 4);
+        memmove(_Dest, _First, num);
+        return (Model**)((int)num + (int)_Dest);
+    }
+
+    internal static void cpj(Decal** _Ptr, Decal** _Val)
+    {
+        Decal** ptr;
+        void* value = _Ptr;
+        ptr = _Ptr;
+        var flag = false;
+        try
+        {
+            if (_Ptr != null)
+            {
+                *(int*)_Ptr = *(int*)_Val;
+            }
+            flag = true;
+        }
+        finally
+        {
+            if (!flag)
+            {
+                delete(ptr, value);
+            }
+        }
+    }
+
+    internal static Decal** cpk(Decal** self)
+    {
+        return (Decal**)0;
+    }
+
+    internal static Decal** cpl(Decal** _First, Decal** _Last, Decal** _Dest, lt* __unnamed003, Decal** __unnamed004, _Scalar_ptr_iterator_tag __unnamed005)
+    {
+        uint num = (uint)(int)((((int)_Last - (int)_First) >> 2) * 4);
+        return (Decal**)((int)memmove(_Dest, _First, num) + (int)num);
+    }
+
+    internal static void cpn()
+    {
+        ahh = (real_mnt)(1.0 / ahi);
+    }
+
+    internal static uint cpo(mc* self)
+    {
+        return (uint)(*(int*)((int)self + 4) - (int)(*(int*)self) >> 2);
+    }
+
+    internal static Shape2D** cpp(mc* self, uint _Pos)
+    {
+        return (Shape2D**)((_Pos * 4) + (uint32_t)(*(int*)self));
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static bool cpq(cb* _Left, sbyte* _Right)
+    {
+        sbyte* ptr = _Right;
+        if (*_Right != 0)
+        {
+            do
+            {
+                ptr = (sbyte*)((int)ptr + 1);
+            }			while (*ptr != 0);
+        }
+        int num = (int)((int)ptr - (int)_Right);
+        return (byte)(((cdb(_Left, 0u, (uint)(*(int*)((int)_Left + 16)), _Right,
+            (uint)num) != 0u)) ? 1 : 0) != 0;
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static bool cop(cb* _Left, sbyte* _Right)
+    {
+        sbyte* ptr = _Right;
+        if (*_Right != 0)
+        {
+            do
+            {
+                ptr = (sbyte*)((int)ptr + 1);
+            }			while (*ptr != 0);
+        }
+        int num = (int)((int)ptr - (int)_Right);
+        return (byte)(((cdb(_Left, 0u, (uint)(*(int*)((int)_Left + 16)), _Right,
+            (uint)num) == 0u)) ? 1 : 0) != 0;
+    }
+
+    internal static void cps()
+    {
+        ahs = (real_mnt)(1.0 / aht);
+    }
+
+    internal static cb* ffr(cb* self, cb* _Right)
+    {
+        return bot(self, _Right);
+    }
+
+    internal static void cpu()
+    {
+        aij = (real_mnt)(1.0 / aik);
+    }
+
+    internal static void cpw()
+    {
+        ait = (real_mnt)(1.0 / aiu);
+    }
+
+    internal static void cpy()
+    {
+        ajd = (real_mnt)(1.0 / aje);
+    }
+
+    internal static void cpz(_Bool_struct* self)
+    {
+    }
+
+    internal static void cqb()
+    {
+        ajo = (real_mnt)(1.0 / ajp);
+    }
+
+    internal static tm* cqc(long* _Time)
+    {
+        return _localtime64(_Time);
+    }
+
+    internal static long cqd(long* _Time)
+    {
+        return _time64(_Time);
+    }
+
+    internal static uint cqe(md* self)
+    {
+        return (uint)(*(int*)((int)self + 4) - (int)(*(int*)self) >> 2);
+    }
+
+    internal static Point** cqf(md* self, uint _Pos)
+    {
+        return (Point**)((_Pos * 4) + (uint32_t)(*(int*)self));
+    }
+
+    internal static uint cqg(me* self)
+    {
+        return (uint)(*(int*)((int)self + 4) - (int)(*(int*)self) >> 2);
+    }
+
+    internal static Line3D** cqh(me* self, uint _Pos)
+    {
+        return (Line3D**)((_Pos * 4) + (uint32_t)(*(int*)self));
+    }
+
+    internal static void cqp()
+    {
+        ajz = (real_mnt)(1.0 / aka);
+    }
+
+    internal static void cqr()
+    {
+        akk = (real_mnt)(1.0 / akl);
+    }
+
+    internal static void cqt()
+    {
+        alb = (real_mnt)(1.0 / alc);
+    }
+
+    internal static void* cqu(MergeProcess* self, uint flags)
+    {
+        eft(self);
+        if ((flags & 1) != 0)
+        {
+            delete(self);
+        }
+        return self;
+    }
+
+    internal static mi* cqw(mh* self, mi* result)
+    {
+        *(int*)result = *(int*)self;
+        return result;
+    }
+
+    internal static Model** cqx(mi* self)
+    {
+        return (Model**)(*(int*)self + 8);
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static bool cqz(mj* self, mj* _Right)
+    {
+        return (byte)((*(int*)self != *(int*)_Right) ? 1 : 0) != 0;
+    }
+
+    internal static mm._Node** cra(mm._Node* _Pnode)
+    {
+        return (mm._Node**)_Pnode;
+    }
+
+    internal static mi* crb(mi* self, mm._Node* _Pnode, ml* _Plist)
+    {
+        *(int*)self = (int)_Pnode;
+        return self;
+    }
+
+    internal static Model** crc(mj* self)
+    {
+        return (Model**)(*(int*)self + 8);
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static bool crd(mj* self, mj* _Right)
+    {
+        return (byte)((*(int*)self == *(int*)_Right) ? 1 : 0) != 0;
+    }
+
+    internal static Model** cre(mm._Node* _Pnode)
+    {
+        return (Model**)((int)_Pnode + 8);
+    }
+
+    internal static mj* crf(mj* self, mm._Node* _Pnode, ml* _Plist)
+    {
+        *(int*)self = (int)_Pnode;
+        return self;
+    }
+
+    internal static mn* crh(mn* self, mm._Node* _Pnode, ml* _Plist)
+    {
+        *(int*)self = (int)_Pnode;
+        return self;
+    }
+
+    internal static void crj()
+    {
+        alm = (real_mnt)(1.0 / aln);
+    }
+
+    internal static uint crk(mo* self)
+    {
+        return (uint)(*(int*)((int)self + 4) - (int)(*(int*)self) >> 2);
+    }
+
+    internal static uint crm(mp* self)
+    {
+        return (uint)(*(int*)((int)self + 4) - (int)(*(int*)self) >> 2);
+    }
+
+    internal static float fabsf(float _X)
+    {
+        return (float)Math.Abs((double)_X);
+    }
+
+    internal static float abs(float _X)
+    {
+        return (float)Math.Abs((double)_X);
+    }
+
+    internal static void crr()
+    {
+        alw = (real_mnt)(1.0 / alx);
+    }
+
+    internal static void crt(dv* self, Vector3* _Val)
+    {
+        void* value;
+        Vector3* ptr;
+        uint num = (uint)(*(int*)((int)self + 4));
+        int num3;
+        if (!((uint)_Val >= num) && !((uint)(*(int*)self) > (uint)_Val))
+        {
+            num3 = 1;
+        }
+        else
+        {
+            num3 = 0;
+        }
+        Vector3* ptr2;
+        if ((byte)num3 != 0)
+        {
+            int index = ((int)_Val - *(int*)self) / 12;
+            if ((int)num == *(int*)((int)self + 8))
+            {
+                crv(self, (uint)1);
+            }
+            Vector3* ptr3;
+            Vector3* ptr4 = (Vector3*)(index * 12 + *(int*)self);
+            ptr = *(Vector3**)((int)self + 4);
+            ptr3 = ptr;
+            var flag = false;
+            try
+            {
+                if (ptr != null)
+                {
+                    dyl(ptr, ptr4);
+                }
+                flag = true;
+            }
+            finally
+            {
+                if (!flag)
+                {
+                    delete(ptr3, ptr);
+                }
+            }
+            *(int*)((int)self + 4) = *(int*)((int)self + 4) + 12;
+            return;
+        }
+        if ((int)num == *(int*)((int)self + 8))
+        {
+            crv(self, (uint)1);
+        }
+        value = *(void**)((int)self + 4);
+        ptr2 = (Vector3*)value;
+        var flag2 = false;
+        try
+        {
+            if (value != null)
+            {
+                dyl((Vector3*)value, _Val);
+            }
+            flag2 = true;
+        }
+        finally
+        {
+            if (!flag2)
+            {
+                delete(ptr2, value);
+            }
+        }
+        *(int*)((int)self + 4) = *(int*)((int)self + 4) + 12;
+    }
+
+    internal static fd* cki(fd* self)
+    {
+        *(int*)self = 0;
+        return self;
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static bool cru(dv* self, Vector3* _Ptr)
+    {
+        int num;
+        if (!((uint)_Ptr >= (uint)(*(int*)((int)self + 4))) && !((uint)(*(int*)self) > (uint32_t)_Ptr))
+        {
+            num = 1;
+        }
+        else
+        {
+            num = 0;
+        }
+        return (byte)num != 0;
+    }
+
+    internal static void crx(dv* self, Vector3* first, Vector3* last)
+    {
+    }
+
+    internal static au* ckb(au* self)
+    {
+        *(int*)self = 0;
+        return self;
+    }
+
+    internal static uint crz(dv* self, uint _Count)
+    {
+        uint num;
+        uint num2 = (uint)((*(int*)((int)self + 8) - (int)(*(int*)self)) / 12);
+        uint num3 = num2 >> 1;
+        if (0x15555555 - num3 < num2)
+        {
+            num = 0;
+        }
+        else
+        {
+            num = num3 + num2;
+        }
+        uint result = num;
+        if (num < _Count)
+        {
+            result = _Count;
+        }
+        return result;
+    }
+}

@@ -1,0 +1,118 @@
+using System;
+
+using MIROVIA.SView.Base;
+using MIROVIA.SView.Base.Utils;
+
+using M3DCLI;
+using SyriNex;
+
+
+namespace MIROVIA.SView.Plugin.SignCommand
+{
+    class API_EditNoteCommand : SAsyncCommand
+    {
+        #region 属性
+        /// <summary>
+        /// ID
+        /// </summary>
+        public int ID { get; set; }
+
+        /// <summary>
+        /// 文本
+        /// </summary>
+        public String Text { get; set; }
+
+        /// <summary>
+        /// 文本颜色
+        /// </summary>
+        public Color FrameColor { get; set; }
+
+        /// <summary>
+        /// 文本边框填充色及引出线颜色
+        /// </summary>
+        public Color FillColor { get; set; }
+
+        /// <summary>
+        /// 撤销
+        /// </summary>
+        public Boolean Undo { get; set; }
+
+        /// <summary>
+        /// 结果
+        /// </summary>
+        public Boolean Result { get; set; }
+        #endregion
+
+        public API_EditNoteCommand()
+        {
+            Text = "";
+            FrameColor = null;
+            FillColor = null;
+        }
+
+        /// <summary>
+        /// 命令在子线程中的执行动作
+        /// </summary>
+        /// <param name="args"></param>
+        protected override void OnAsyncExecute(String[] args)
+        {
+            return;
+        }
+
+
+        /// <summary>
+        /// 命令执行
+        /// </summary>
+        public override void OnExecute()
+        {
+            sviewControl = GetManager().GetSView();
+            Result = EditAnnotation();
+            this.Close();
+        }
+
+        private SViewControl sviewControl;
+        private Boolean EditAnnotation()
+        {
+            if (sviewControl == null || sviewControl.AnnotationManager == null)
+            {
+                return false;
+            }
+            SAnnotation TmpAnnotation = sviewControl.AnnotationManager.GetAnnotation((UInt64)ID);
+            if (TmpAnnotation == null)
+            {
+                return false;
+            }
+
+            UnDoCLI.CLIUnDoRecorder unDoRecord = sviewControl?.GetUnDoRecorder();
+            if (Undo)
+            {
+                unDoRecord.BeginRecord(ControlResource.FindString("UnDoName_EditAnnotation") + "-" + TmpAnnotation.GetText());
+                unDoRecord.EditAnnotation(TmpAnnotation);
+            }
+            if (!Text.Equals(""))
+            {
+                TmpAnnotation.SetText(Text);
+            }
+            if (FillColor != null)
+            {
+                TmpAnnotation.SetFillColor(FillColor);
+            }
+            if (FrameColor != null)
+            {
+                TmpAnnotation.SetFrameColor(FrameColor);
+            }
+            if (TmpAnnotation.ModifyInfo())
+            {
+                this.EditObjectToPane("TeamworkPage", ControlResource.FindString("Model_Annotation"), "", TmpAnnotation, MosChangeType.MREO_MODIFY);
+
+                sviewControl.Refresh();
+            }
+
+            if (Undo)
+            {
+                unDoRecord.EndRecord(true);
+            }
+            return true;
+        }
+    }
+}

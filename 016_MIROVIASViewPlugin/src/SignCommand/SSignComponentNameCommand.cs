@@ -1,0 +1,281 @@
+using MIROVIA.SView.Base;
+using MIROVIA.SView.Base.Utils;
+using M3DCLI;
+using SyriNex;
+using System;
+
+namespace MIROVIA.SView.Plugin.SignCommand
+{
+    class SSignComponentNameCommand : MIROVIA.SView.Base.SAsyncCommand
+    {
+        private SViewControl sviewControl = null;
+        private M3DCLI.SAnnotation _annotation;
+        private int _annotationStep = 0;
+        private M3DCLI.SImage _pointImage = null;
+        private bool _bCreatedAnnotation = false;
+        private bool _bValidFirstPoint = false;
+        private bool _bSelectedModel = false;
+        private int _pickShapeType = 4;
+        private int _pickGeoType;
+        private SignCompNameListener _signCompNameListener = null;
+        public SSignComponentNameCommand() { }
+        protected override void OnAsyncExecute(string[] arg0)
+        {
+        }
+
+        public override void OnExecute()
+        {
+            this.sviewControl = this.GetManager().GetSView();
+            Init();
+        }
+
+        // 初始化视图环境
+        private void Init()
+        {
+            _pickShapeType = sviewControl.PickShapeType;
+            _pickGeoType = sviewControl.PickGeoType;
+            if (_signCompNameListener == null)
+            {
+                _signCompNameListener = new SignCompNameListener(this);
+            }
+            sviewControl.Selector.AddListener(_signCompNameListener);
+            if (_annotation == null)
+            {
+                _annotation = new SAnnotation();
+                _annotation.SetAnnotationType(SAnnotation.ANNOTATION_TYPE_COMPONENTNAME);
+                _annotation.SetView(sviewControl.GetNViewer());
+            }
+            // 拾取面
+            sviewControl.PickShapeType = 404;
+            sviewControl.PickGeoType = 0;
+
+            // 显示提示图标
+            if (_pointImage != null)
+            {
+                sviewControl.ModelManager.DeleteFromTemp(_pointImage);
+                _pointImage = null;
+            }
+            RemovePoint();
+            // 显示提示信息
+            EditProcessDelegate(ControlResource.FindString("ComponentNameAnnotationFirstPoint"));
+        }
+        /// <summary>
+        /// 移除选择器侦听器
+        /// </summary>
+        public void RemoveListener()
+        {
+            sviewControl.Selector.RemoveListener(_signCompNameListener);
+
+            // 释放侦听器
+            _signCompNameListener = null;
+        }
+        private void RemovePoint()
+        {
+            if (_pointImage != null)
+            {
+                sviewControl.ModelManager.DeleteFromTemp(_pointImage);
+                _pointImage = null;
+            }
+        }
+
+        public override bool OnTouchHandle(object sender, SMotionEvent e)
+        {
+            bool bOwnerHandle = false;
+            if (sviewControl == null)
+                return bOwnerHandle;
+
+            switch (e.EventType)
+            {
+                case SMotionEvent.TOUCH_DOWN:
+                    if (_annotationStep == 0)
+                    {
+                        AddPointImage(e);
+                    }
+                    else if (_annotationStep == 1)
+                    {
+                        ExecuteNextLoop();
+                    }
+                    break;
+                case SMotionEvent.TOUCH_MOVE:
+                    if (_annotationStep == 0)
+                    {
+                        ShowPointImage(e);
+                    }
+                    else if (_annotationStep == 1)
+                    {
+                        PreviewAnnotation(e);
+                    }
+                    break;
+                case SMotionEvent.TOUCH_UP:
+                    break;
+                default:
+                    break;
+            }
+            return bOwnerHandle;
+        }
+        private void ExecuteNextLoop()
+        {
+            if (_annotation != null)
+            {
+                sviewControl.AnnotationManager.Add(_annotation);
+
+                SModelView view = sviewControl.GetCurrentModelView();
+                if (view != null && view.GetUpDataModelState())
+                {
+                    view.AddNoteId((int)_annotation.GetCreateID());
+                }
+
+                this.EditObjectToPane("TeamworkPage", ControlResource.FindString("Model_Component"), "", _annotation, 1, true);
+            }
+            // 记录UNDO
+            UnDoCLI.CLIUnDoRecorder unDoRecorder = sviewControl?.GetUnDoRecorder();
+            unDoRecorder.BeginRecord(ControlResource.FindString("UnDoName_CreateAnnotation") + "-" + _annotation.GetText());
+            unDoRecorder.CreateAnnotation(_annotation);
+            unDoRecorder.EndRecord(true);
+
+            _annotationStep = 0;
+            _bCreatedAnnotation = false;
+            _bValidFirstPoint = false;
+            _bSelectedModel = false;
+            RemovePoint();
+            _annotation = new SAnnotation();
+            _annotation.SetAnnotationType(SAnnotation.ANNOTATION_TYPE_COMPONENTNAME);
+            _annotation.SetView(sviewControl.GetNViewer());
+
+            //显示引导提示
+            EditProcessDelegate(ControlResource.FindString("ComponentNameAnnotationFirstPoint"));
+        }
+
+        private void PreviewAnnotation(SMotionEvent e)
+        {
+            if (!_bSelectedModel)
+            {
+                _annotationStep = 0;
+                _bValidFirstPoint = false;
+                _bSelectedModel = false;
+                RemovePoint();
+                return;
+            }
+            if (!_bCreatedAnnotation)
+            {
+                _annotation.SetFillColor(Color.WHITE);
+                _annotation.SetFrameColor(Color.BLACK);
+                _annotation.SetHaveLenderLine(true);
+                _annotation.SetHaveEnvelope(true);
+                _annotation.SetHaveStub(true);
+                _annotation.SetFixed(false);
+                if (_annotation.Create())
+                    _bCreatedAnnotation = true;
+            }
+            
+            _annotation.SetSecondAnchorX(e.X);
+            _annotation.SetSecondAnchorY(e.Y);
+            float upX = 0;
+            float upY = e.Y;
+            if (e.X > _annotation.GetFirstAnchorX())
+            {
+                upX = e.X + 50;
+            }
+            else if (e.X < _annotation.GetFirstAnchorX())
+            {
+                upX = e.X - 50;
+            }
+            else
+            {
+                int  width = (int)sviewControl.Width;
+                if (e.X <= width / 2)
+                {
+                    upX = e.X + 50;
+                }
+                else
+                {
+                    upX = e.X - 50;
+                }
+            }
+            _annotation.SetThirdAnchorX(upX);
+            _annotation.SetThirdAnchorY(upY);
+
+            _annotation.UpdateImagePos(e.X, e.Y);
+            sviewControl.Refresh();
+        }
+
+        //添加批文名称
+        public  void AddShape(SShape shape)
+        {
+            SModel model = shape as SModel;
+            if (model != null)
+            {
+                _annotation.SetText(model.GetName());
+                _bSelectedModel = true;
+            }
+        }
+
+        //添加提示图形
+        private void AddPointImage(SMotionEvent e)
+        {
+            if (sviewControl == null) return;
+            if (_pointImage == null) return;
+
+            if (!_bValidFirstPoint) return;
+            if (_annotationStep == 0)
+            {
+                // 设置批注的第一个位置(视窗的绝对坐标)
+                _annotation.SetFirstAnchorX(e.X);
+                _annotation.SetFirstAnchorY(e.Y);
+                _annotationStep++;
+                // 显示提示信息
+                EditProcessDelegate(ControlResource.FindString("ComponentNameAnnotationSecondPoint"));
+            }
+        }
+        //显示提示图形
+        private void ShowPointImage(SMotionEvent e)
+        {
+            if (sviewControl == null) return;
+            _bValidFirstPoint = false;
+            Vector3 position = sviewControl.GetNViewer().GetPickPosition(e.X, e.Y, true);
+            if (_pointImage == null)
+            {
+                _pointImage = sviewControl.ModelManager.CreateImage();
+                string strPath = AppDomain.CurrentDomain.BaseDirectory + "data\\pic\\pointr2.png";
+                _pointImage.SetImagePath(strPath);
+                _pointImage.SetImageSize(position, new Vector2(0.2f, 0.2f));
+                _pointImage.SetAllowScall(false);
+                _pointImage.SetAllowRotate(false);
+                _pointImage.SetInTopShow(true);
+                _pointImage.SetFixShowInScreen(false);
+                sviewControl.ModelManager.AddToTemp(_pointImage);
+            }
+            _pointImage.SetImagePosition(position);
+            _bValidFirstPoint = true;
+            sviewControl.Refresh();
+        }
+
+        public override void Close()
+        {
+            if (_bCreatedAnnotation)
+            {
+                _annotation.Delete();
+            }
+            //移除侦听器
+            RemoveListener();
+
+            //移除拾取点
+            RemovePoint();
+
+            //恢复拾取对象
+            sviewControl.PickShapeType = _pickShapeType;
+            sviewControl.PickGeoType = _pickGeoType;
+
+            //清除标题
+            EditProcessDelegate("");
+            base.Close();
+        }
+        private event EditProcessHandle EditProcessDelegate = null;
+        public void AddEditProcessHandle(EditProcessHandle eventHandler)
+        {
+            EditProcessDelegate = eventHandler;
+        }
+
+        public delegate void EditProcessHandle(string title);
+    }
+}

@@ -1,0 +1,139 @@
+using Ionic.Zip;
+using M3DCLI;
+using SyriNex;
+using Newtonsoft.Json.Linq;
+using System;
+using System.IO;
+using System.Text;
+
+namespace MIROVIA.SView.Base.Extern
+{
+    public class SectionReader
+    {
+        SectionManager sManager;
+        private SViewControl _viewControl;
+        private string svlxFile;
+        private string sectionFile;
+        private string sectionFileName;
+        private MemoryStream sectionStream;
+        public SectionReader()
+        {}
+        public SectionReader(SViewControl viewControl)
+        {
+            _viewControl = viewControl;
+            sManager = viewControl.SectionManager;
+            svlxFile = viewControl.ReadFilePath;
+        }
+
+        
+
+        public int ReadsectionFile()
+        {   
+            // sectionFile svlxFile样名文件
+            int result = 0;
+            sectionFile = svlxFile.Substring(0, svlxFile.LastIndexOf('.')) + ".section";
+            sectionFileName = sectionFile.Substring(sectionFile.LastIndexOf('\\') + 1, sectionFile.Length - sectionFile.LastIndexOf('\\') - 1);
+            
+            try
+            {
+                using (ZipFile zipfile = new ZipFile(svlxFile, Encoding.UTF8))
+                {
+                    var list = zipfile.Entries;
+                    ZipEntry zipentry = null;
+                    foreach (var item in list)
+                    {
+                        string extentiontype = item.FileName.Substring(item.FileName.LastIndexOf('.') + 1, item.FileName.Length - item.FileName.LastIndexOf('.') - 1);
+                        if (item.FileName == sectionFileName || extentiontype == "section")
+                        {
+                            zipentry = item;
+                            break;
+                        }
+                    }
+                    if (zipentry != null)
+                    {
+                        sectionStream = new MemoryStream();
+                        zipentry.Extract(sectionStream);
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                string error = ex.Message;
+            }
+            InitSectionPlanes();
+            return result;
+        }
+        public int ReadsectionFile(string fileName)
+        {
+            int result = 0;
+            sectionStream = null;
+            if (fileName.Substring(fileName.LastIndexOf('.') + 1) == "section")
+            {
+                sectionStream = new MemoryStream();
+                FileStream fileR = new FileStream(fileName, FileMode.Open, FileAccess.Read);
+                byte[] data = new byte[fileR.Length];
+                fileR.Read(data, 0, (int)fileR.Length);
+                sectionStream.Write(data, 0, (int)fileR.Length);
+                fileR.Close();
+            }
+
+            InitSectionPlanes();
+            return result;
+        }
+        private int InitSectionPlanes()
+        {
+            int ret =0;
+            if (sectionStream != null)
+            {
+                sectionStream.Seek(0,SeekOrigin.Begin);
+                string sectionstring = new StreamReader(sectionStream).ReadToEnd();
+                var sectionJObject = JObject.Parse(sectionstring);
+                foreach (JObject sectionTemp in (JArray)sectionJObject["sectionPlanes"])
+                {
+                    InitSecionPlane(sectionTemp);
+                }
+            }
+            return ret;
+        }
+
+        private int InitSecionPlane(JObject sectionJObject)
+        {
+            int ret = 0;
+            if (sectionJObject == null) { return ret; }
+            UInt64 createId = Convert.ToUInt64(sectionJObject["createID"].ToString());
+            if (sManager.GetPlaneByCreateID(createId)!=null)
+            {
+                return ret;
+            }
+            Vector3 selectPoint = new Vector3();
+            selectPoint.m_x = Convert.ToSingle(sectionJObject["selectPos"][0].ToString());
+            selectPoint.m_y = Convert.ToSingle(sectionJObject["selectPos"][1].ToString());
+            selectPoint.m_z = Convert.ToSingle(sectionJObject["selectPos"][2].ToString());
+            Vector3 normalPoint = new Vector3();
+            normalPoint.m_x = Convert.ToSingle(sectionJObject["normalPos"][0].ToString());
+            normalPoint.m_y = Convert.ToSingle(sectionJObject["normalPos"][1].ToString());
+            normalPoint.m_z = Convert.ToSingle(sectionJObject["normalPos"][2].ToString());
+            bool ClipPlane = true;
+            if (sectionJObject["ShowClipPlane"] != null)
+            {
+                ClipPlane = bool.Parse(sectionJObject["ShowClipPlane"].ToString());
+            }
+            bool cappingPlane = true;
+            if (sectionJObject["ShowCappingPlane"] != null)
+            {
+                cappingPlane = bool.Parse(sectionJObject["ShowCappingPlane"].ToString());
+            }
+            SSectionPlane sSectionPlane = new SSectionPlane(normalPoint, selectPoint);
+            sManager.AddPlane(sSectionPlane);
+            sSectionPlane.SetShowCappingPlane(cappingPlane);
+            sSectionPlane.SetShowClipPlane(ClipPlane);
+            sSectionPlane.SetCreateId(createId);
+            sSectionPlane.SetName(sectionJObject["name"].ToString());
+            if (sectionJObject["visible"]!=null)
+            {
+                sSectionPlane.SetVisible(Convert.ToBoolean(sectionJObject["visible"].ToString()));
+            }
+            return ret;
+        }
+    }
+}

@@ -1,0 +1,4 @@
+namespace MIROVIA.SViewDesigner
+{
+    public delegate void FullScreenDelegate(object sender, bool bFullScreen);
+}

@@ -1,0 +1,184 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+using M3DCLI;
+using SyriNex;
+using UnDoCLI;
+using Newtonsoft.Json.Linq;
+
+namespace MIROVIA.SView.SViewExtension.Selection
+{
+    public class SLinkEvent
+    {
+        public UInt64 LinkID { get; set; }
+        public string LinkName { get; set; }
+        public UInt64 LinkType { get; set; }
+        public string LinkValue { get; set; }
+
+        public SLinkEvent()
+        { }
+    }
+
+    public class SSelection : CLIUnDoObject
+    {
+        public SSelection()
+        {
+            IsSelected = false;
+            LinkEventArray = new Dictionary<UInt64, SLinkEvent>();
+            AssemblyNodeArray = new Dictionary<UInt64, SAssemblyNode>();
+            AllotSelectionID();
+        }
+
+        /// <summary>
+        /// …˙≥…ID
+        /// </summary>
+        public void AllotSelectionID()
+        {
+            ID = Convert.ToUInt64(DateTime.Now.Millisecond);
+        }
+
+
+        public bool isVisible
+        {
+            get;
+            set;
+        }
+        public UInt64 ID
+        {
+            get;
+            set;
+        }
+
+        public string Name
+        {
+            get;
+            set;
+        }
+
+        public bool IsSelected
+        {
+            get;
+            set;
+        }
+
+        public Dictionary<UInt64, SLinkEvent> LinkEventArray
+        {
+            get;
+            set;
+        }
+
+        public Dictionary<UInt64, SAssemblyNode> AssemblyNodeArray
+        {
+            get;
+            set;
+        }
+
+        /// <summary>
+        /// ∏˘æ›ID∑µªÿƒ≥¥˙<pre>SAssemblyNode</pre> π‘™
+        /// </summary>
+        /// <param name="id"></param>
+        /// <returns></returns>
+        public SAssemblyNode GetNodeById(UInt64 id)
+        {
+            SAssemblyNode node = null;
+            AssemblyNodeArray.TryGetValue(id, out node);
+            return node;
+        }
+
+        /// <summary>
+        /// Undo-Redo‖ÿ–¥∫Ø ˝Õ¨≤Ω£¨±∏∑›
+        /// </summary>
+        /// <param name="ChangedProperties"></param>
+        public override void UnDoEditRestore(ref Dictionary<string, string> ChangedProperties)
+        {
+            if (ChangedProperties == null) return;
+            for (int i = 0; i < ChangedProperties.Count; ++i)
+            {
+                KeyValuePair<string, string> pair = ChangedProperties.ElementAt(i);
+                string key = pair.Key, value = pair.Value;
+                if (key == "Name")
+                {
+                    string temp = value;
+                    ChangedProperties[key] = this.Name;
+                    this.Name = temp;
+                }
+                if (key == "Visible")
+                {
+                    string temp = value;
+                    ChangedProperties[key] = this.isVisible.ToString();
+                    this.isVisible = bool.Parse(temp);
+                }
+            }
+        }
+        /// <summary>
+        /// Undo-Redo∑¥…Ë±∏(¥¥Ω®) ˝Õ¨≤Ω£¨±∏∑›
+        /// </summary>
+        /// <param name="cliObject"></param>
+        /// <param name="cliParentObject"></param>
+        public override void UnDoCreateRestore(object cliObject, object cliParentObject)
+        {
+            if (cliObject == null) return;
+            if (!(cliObject is SSelection)) return;
+            if (cliParentObject == null) return;
+            if (!(cliParentObject is SSelectionManager)) return;
+            SSelection selecion = (SSelection)cliObject;
+            SSelectionManager selectionMgr = (SSelectionManager)cliParentObject;
+            selectionMgr.EraseSelection(selecion);
+        }
+        /// <summary>
+        /// Undo-Redo∑¥…Ë±∏(…æ≥˝) ˝Õ¨≤Ω£¨±∏∑›
+        /// </summary>
+        /// <param name="cliObject"></param>
+        /// <param name="cliParentObject"></param>
+        public override void UnDoDeleteRestore(object cliObject, object cliParentObject)
+        {
+            if (cliObject == null) return;
+            if (!(cliObject is SSelection)) return;
+            if (cliParentObject == null) return;
+            if (!(cliParentObject is SSelectionManager)) return;
+            SSelection selecion = (SSelection)cliObject;
+            SSelectionManager selectionMgr = (SSelectionManager)cliParentObject;
+            selectionMgr.AddSelection(selecion);
+        }
+        /// <summary>
+        /// Undo-Redo∑¥…Ë±∏¬ºœ÷–Ë“™µΩ ˝æ›Õ¨≤Ω£¨±∏∑›
+        /// </summary>
+        /// <returns></returns>
+        public override Dictionary<string, string> UnDoRecordPrePropertyValues()
+        {
+            return new Dictionary<string, string>() { 
+                    {"Name",this.Name}, 
+                    {"Visible",this.isVisible.ToString()},
+                                            };
+        }
+        /// <summary>
+        /// Undo-Redo∑¥…Ë±∏±»Ωœ ˝æ›–Ë“™±‰ªØµƒ Ù–‘£¨±∏∑›
+        /// </summary>
+        /// <param name="prePropertyValues"></param>
+        /// <returns></returns>
+        public override Dictionary<string, string> UnDoCheckChangedPropertyValues(Dictionary<string, string> prePropertyValues)
+        {
+            if (prePropertyValues == null) return null;
+            Dictionary<string, string> changedPairs = new Dictionary<string, string>();
+            foreach (KeyValuePair<string, string> pair in prePropertyValues)
+            {
+                if (pair.Key == "Name")
+                {
+                    if (pair.Value != Name)// «∑Ò∏¸Ãÿ
+                    {
+                        changedPairs.Add(pair.Key, pair.Value);
+                    }
+                }
+                else if (pair.Key == "Visible")
+                {
+                    if (pair.Value != isVisible.ToString())// «∑Ò∏¸Ãÿ
+                    {
+                        changedPairs.Add(pair.Key, pair.Value);
+                    }
+                }
+            }
+            return changedPairs;
+        }
+    }
+}

@@ -1,0 +1,156 @@
+/*
+ * Records scene changes into a native undo recorder on behalf of one CLIUnDoManager. The native
+ * recorder pointer is fetched from the manager's native manager on first use and then cached.
+ * Create and delete calls do nothing unless recording is active. When it is, they make a numeric
+ * key for the object and one for its parent, pass those keys to the native record, and register
+ * each key-to-object pair in the manager's reference-counted map.
+ */
+using System;
+using System.Runtime.InteropServices;
+
+
+namespace UnDoCLI
+{
+    public partial class CLIUnDoRecorder : IDisposable
+    {
+        private CLIUnDoManager m_pCLIUnDoManager;
+        /// <summary>
+        /// Cached native recorder, null until GetUnDoRecord first succeeds.
+        /// </summary>
+        private unsafe UnDo.UnDoRecorder* m_pUnDoRecorder;
+
+        /// <summary>
+        /// Returns the cached native recorder, asking the manager for it when the cache is empty.
+        /// If the manager or its native manager is null, this returns null and tries again on the
+        /// next call, so the cache fills only once a native manager exists.
+        /// </summary>
+        private unsafe UnDo.UnDoRecorder* GetUnDoRecord() 
+        { 
+            if (m_pUnDoRecorder == null)
+            {
+                if (m_pCLIUnDoManager != null && m_pCLIUnDoManager.GetUnDoManager() != null) 
+                {
+                    m_pUnDoRecorder = CLIUnDoRecorderImpl.GetUnDoRecord(m_pCLIUnDoManager.GetUnDoManager());
+                }
+            }
+
+            return m_pUnDoRecorder; 
+        }
+
+        public unsafe CLIUnDoRecorder(CLIUnDoManager pCLIUnDoManager)
+        {
+            m_pCLIUnDoManager = pCLIUnDoManager;
+            m_pUnDoRecorder = null;
+        }
+
+        private void DisposeImpl() {}
+
+        /// <summary>
+        /// bApply and bReedit go straight to the native end-record call; the one-argument overload
+        /// below passes false for bReedit.
+        /// </summary>
+        public unsafe void EndRecord(bool bApply, bool bReedit)
+        {
+            CLIUnDoRecorderImpl._EndRecord(GetUnDoRecord(), bApply, bReedit);
+        }
+
+        public unsafe void EndRecord(bool bApply)
+        {
+            CLIUnDoRecorderImpl._EndRecord(GetUnDoRecord(), bApply, false);
+        }
+
+        public unsafe bool IsRecording()
+        {
+            return CLIUnDoRecorderImpl._IsRecording(GetUnDoRecord());
+        }
+
+        /// <summary>
+        /// Each call uses fresh keys for both child and parent, so passing the same parent twice
+        /// creates two separate map entries with count 1 each. The keys come from a new Guid's hash
+        /// code converted to a pointer, and the manager stores them as long.
+        /// </summary>
+        public unsafe void CreateObject(object pObject, object pParentObject, CLIObjectType ObjectType, CLIObjectType ParentObjectType)
+        {
+            if (CLIUnDoRecorderImpl._IsRecording(GetUnDoRecord()))
+            {
+                Guid gIdC = Guid.NewGuid();
+                void* pC = (void*)gIdC.GetHashCode();
+                Guid gIdP = Guid.NewGuid();
+                void* pP = (void*)gIdP.GetHashCode();
+                CLIUnDoRecorderImpl._CreateObject(GetUnDoRecord(), 
+                                                  pC, 
+                                                  (UnDo.ObjectType)ObjectType,
+                                                  pP,
+                                                  (UnDo.ObjectType)ParentObjectType,
+                                                  0,
+                                                  false
+                                                  );
+                // The map must be filled with the same keys given to the native record, because
+                // DeleteOperationed in the manager releases entries by the key it reads back from
+                // the native operation.
+                m_pCLIUnDoManager.AddObject2CliObjectItem((void*)pC, pObject);
+                m_pCLIUnDoManager.AddObject2CliObjectItem((void*)pP, pParentObject);
+            } 
+        }
+
+        public void CreateObject(object pObject, object pParentObject)
+        {
+            CreateObject(pObject, pParentObject, CLIObjectType.UnKnow, CLIObjectType.UnKnow);
+        }
+
+        /// <summary>
+        /// Same as CreateObject, except that it records a native delete operation, with the same
+        /// keying and registration.
+        /// </summary>
+        public unsafe void DeleteObject(object pObject, object pParentObject, CLIObjectType ObjectType, CLIObjectType ParentObjectType)
+        {
+            if (CLIUnDoRecorderImpl._IsRecording(GetUnDoRecord())) 
+            {
+                Guid gIdC = Guid.NewGuid();
+                void* pC = (void*)gIdC.GetHashCode();
+                Guid gIdP = Guid.NewGuid();
+                void* pP = (void*)gIdP.GetHashCode();
+                CLIUnDoRecorderImpl._DeleteObject(GetUnDoRecord(), 
+                                                  pC, 
+                                                  (UnDo.ObjectType)ObjectType,
+                                                  pP,
+                                                  (UnDo.ObjectType)ParentObjectType,
+                                                  0,
+                                                  false
+                                                  );
+                m_pCLIUnDoManager.AddObject2CliObjectItem((void*)pC, pObject);
+                m_pCLIUnDoManager.AddObject2CliObjectItem((void*)pP, pParentObject);
+            }
+        }
+
+        public void DeleteObject(object pObject, object pParentObject)
+        {
+            DeleteObject(pObject, pParentObject, CLIObjectType.UnKnow, CLIObjectType.UnKnow);
+        }
+
+        /// <summary>
+        /// Forwards with CLIObjectType.UnKnow as the object type.
+        /// </summary>
+        public void EditObject(object pObject) 
+        {
+            EditObject(pObject, CLIObjectType.UnKnow);
+        }
+
+        protected virtual void Dispose(bool bDisposing)
+        {
+            if (bDisposing)
+            {
+                DisposeImpl();
+            }
+        }
+
+        /// <summary>
+        /// Standard dispose pattern; DisposeImpl is empty for this class.
+        /// </summary>
+        public void Dispose()
+        {
+            Dispose(true);
+            GC.SuppressFinalize(this);
+        }
+    }
+}

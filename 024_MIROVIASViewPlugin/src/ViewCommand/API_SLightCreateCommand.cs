@@ -1,0 +1,100 @@
+using MIROVIA.SView.Base;
+using MIROVIA.SView.Base.Extern;
+using M3DCLI;
+using SyriNex;
+using Newtonsoft.Json.Linq;
+using System.Windows;
+using UnDoCLI;
+
+namespace MIROVIA.SView.Plugin.ViewCommand
+{
+    /// <summary>
+    /// 创建灯光
+    /// </summary>
+    public class API_SLightCreateCommand : SAsyncCommand
+    {
+        #region private parameter
+        private SViewControl sviewControl = null;
+
+        private string strJson = "";
+        private string lightId = "";
+        #endregion
+
+        #region Interface Parameter
+        public string LightJson
+        {
+            set { strJson = value; }
+        }
+
+        public string LightId
+        {
+            get { return lightId; }
+        }
+        #endregion
+
+        /// <summary>
+        /// 命令的异步执行方法
+        /// </summary>
+        /// <param name="arg0">参数</param> ;
+        protected override void OnAsyncExecute(string[] arg0)
+        {
+        }
+
+        /// <summary>
+        /// 命令开始的执行方法
+        /// </summary>
+        public override void OnExecute()
+        {
+            sviewControl = GetManager().GetSView();
+            CreateLight();
+            Close();
+        }
+
+        /// <summary>
+        /// 创建灯光
+        /// </summary>
+        private void CreateLight()
+        {
+            JObject lightNode = JObject.Parse(strJson);
+            if (lightNode == null)
+            {
+                return;
+            }
+            JArray ja = null;
+            SLightManager lightManager = sviewControl.LightManager;
+            int nLightType = (int)(lightNode["type"]);
+            string lightName = (string)lightNode["name"];
+            float lightIntensity = (float)(lightNode["Intensity"]);
+            ja = (JArray)lightNode["lightColor"];
+            JArray lightPosition = (JArray)lightNode["lightPosition"];
+            JArray lightRotation = (JArray)lightNode["lightRotation"];
+            bool castShadow = (bool)(lightNode["castShadow"]);
+            bool showSimpleSign = (bool)(lightNode["showSimpleSign"]);
+            bool showAllSign = (bool)(lightNode["showAllSign"]);
+            bool visible = (bool)(lightNode["visible"]);
+
+            SLight createLight = lightManager.CreateLight(SLight.DIRECTION_LIGHT);
+            if (lightName != null)
+            {
+                createLight.SetName(lightName);
+            }
+            createLight.SetIntensity(lightIntensity);
+            createLight.SetVisible(visible);
+            createLight.SetShowAllSign(showAllSign);
+            createLight.SetShowSimpleSign(showSimpleSign);
+            createLight.SetCastShadow(castShadow);
+
+            createLight.SetWorldPosition((float)lightPosition[0], (float)lightPosition[1], (float)lightPosition[2]);
+            Color tempColor = new Color((float)ja[0], (float)ja[1], (float)ja[2], (float)ja[3]);
+            createLight.SetLightColor(tempColor);
+            Quaternion tempRotation = new Quaternion((float)lightRotation[0], (float)lightRotation[1], (float)lightRotation[2], (float)lightRotation[3]);
+            createLight.SetWorldRotation(tempRotation);
+            createLight.IsTurnOn(true);
+
+            lightManager.AddLight(createLight);
+            lightId = createLight.GetID().ToString();
+
+            EditObjectToPane("TeamworkPage", MIROVIA.SView.Base.Utils.ControlResource.FindString("Model_Light"), "", createLight, 1, true);
+        }
+    }
+}

@@ -1,0 +1,256 @@
+using MIROVIA.SView.Base;
+using MIROVIA.SView.Base.Extern;
+using MIROVIA.SView.Base.Utils;
+using M3DCLI;
+using Newtonsoft.Json.Linq;
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Windows;
+using System.Windows.Media;
+using System.Windows.Media.Imaging;
+using UnDoCLI;
+
+namespace MIROVIA.SView.Plugin.ViewCommand
+{
+    /// <summary>
+    /// 根据json创建视图
+    /// </summary>
+    public class API_ViewFromJsonCommand : SAsyncCommand
+    {
+        #region private parameter
+        private SViewControl _viewControl = null;
+
+        private string viewJson = "";
+        private string strRetId = "";
+        #endregion
+
+        #region Interface Parameter
+        public string ViewJson
+        {
+            set { viewJson = value; }
+        }
+
+        public string Result
+        {
+            get { return strRetId; }
+        }
+        #endregion
+
+        /// <summary>
+        /// 命令的异步执行方法
+        /// </summary>
+        /// <param name="arg0">参数</param> ;
+        protected override void OnAsyncExecute(string[] arg0)
+        {
+        }
+
+        /// <summary>
+        /// 命令开始的执行方法
+        /// </summary>
+        public override void OnExecute()
+        {
+            _viewControl = GetManager().GetSView();
+
+            ViewFromJson();
+            Close();
+        }
+
+        private void ViewFromJson()
+        {
+            if (_viewControl == null || _viewControl.ModelViewManager == null)
+            {
+                return;
+            }
+            try
+            {
+                JObject rootNode = JObject.Parse(viewJson);
+                if (rootNode == null)
+                {
+                    return;
+                }
+                JArray viewList = (JArray)rootNode["views"];
+                if (viewList == null)
+                {
+                    return;
+                }
+                foreach (JObject viewObj in viewList)
+                {
+                    ViewFromJson(viewObj);
+                }
+                if (strRetId != "" && strRetId.LastIndexOf(';') == strRetId.Length - 1)
+                {
+                    strRetId = strRetId.Substring(0, strRetId.Length - 1);
+                }
+            }
+            catch (Exception)
+            {
+
+            }
+        }
+        private void ViewFromJson(JObject viewObj)
+        {
+            if (viewObj == null)
+            {
+                return;
+            }
+            try
+            {
+                string viewName = "";
+                if (viewObj["name"] != null)
+                {
+                    viewName = (string)viewObj["name"];
+                }
+                SModelView newView = _viewControl.ModelViewManager.CreateEmptyView(SModelViewType.Q, viewName);
+                if (newView == null)
+                {
+                    return;
+                }
+                strRetId += newView.GetID();
+                strRetId += ";";
+
+                //是否激活
+                if (viewObj["isActivated"] != null)
+                {
+                    bool isActivited = (bool)viewObj["isActivated"];
+                    newView.SetIsInitView(isActivited);
+                }
+//视图摄像机
+                JObject cameraObj = (JObject)viewObj["camera"];
+                if (cameraObj != null)
+                {
+                    newView.SetUpCamera(true);
+                    
+                    JProperty ojProp = (JProperty)cameraObj.First;
+                    Dictionary<string, string> cameraDic = new Dictionary<string, string>();
+                    while (ojProp != null)
+                    {
+                        string propName = ojProp.Name;
+                        string propValue = ojProp.Value.ToString();
+                        cameraDic.Add(propName, propValue);
+                        ojProp = (JProperty)ojProp.Next;
+                    }
+
+                    newView.SetCamera(cameraDic);
+                }
+//实例属性列表
+                JObject insObj = (JObject)viewObj["insAttributes"];
+                if (insObj != null)
+                {
+                    JProperty insProp = (JProperty)insObj.First;
+                    while (insProp != null)
+                    {
+                        Dictionary<string, string> tempDic = new Dictionary<string, string>();
+                        string propName = insProp.Name;
+                        tempDic.Add("path", propName);
+
+                        JObject tempObj = (JObject)insProp.Value;
+                        if (tempObj["plcPath"] != null)
+                        {
+                            string tempValue = tempObj["plcPath"].ToString();
+                            tempDic.Add("plcPathID", tempValue);
+                        }
+                        if (tempObj["visible"] != null)
+                        {
+                            string tempValue = tempObj["visible"].ToString();
+                            tempDic.Add("visible", tempValue);
+                        }
+                        if (tempObj["matix"] != null)
+                        {
+                            string tempValue = tempObj["matix"].ToString();
+                            tempDic.Add("matrix", tempValue);
+                        }
+                        if (tempObj["color"] != null)
+                        {
+                            string tempValue = tempObj["color"].ToString();
+                            tempDic.Add("color", tempValue);
+                        }
+
+                        newView.AddInstanceAttribute(tempDic);
+
+                        insProp = (JProperty)insProp.Next;
+                    }
+                    newView.SetUpDataModel(true);
+                }
+//注释Id列表
+                JArray noteList = (JArray)viewObj["notes"];
+                if (noteList != null)
+                {
+                    foreach (var id in noteList)
+                    {
+                        JValue noteObj = (JValue)id;
+                        newView.AddNoteId(Convert.ToInt32(noteObj.ToString()));
+                    }
+                }
+//pmi id列表
+                JArray pmiList = (JArray)viewObj["pmis"];
+                if (pmiList != null)
+                {
+
+                    foreach (var id in pmiList)
+                    {
+                        JValue pmiObj = (JValue)id;
+                        newView.AddPMIId(Convert.ToInt32(pmiObj.ToString()));
+                    }
+                }
+
+                _viewControl.ModelViewManager.Add(newView);
+                _viewControl.SetCurrentModelView(newView);
+
+//保存截图
+                string dir = _viewControl.ReadFilePath;
+                string screenshotPath = _viewControl.GetSViewDesignerTempPath() + "\\ViewImages";
+                if (!Directory.Exists(screenshotPath))
+                {
+                    Directory.CreateDirectory(screenshotPath);
+                }
+                string screenshotFile = screenshotPath + "\\" + "View_" + newView.GetID().ToString() + ".png";
+                SaveScreenShot(screenshotFile);
+
+                CLIUnDoRecorder unDoRecorder = GetUnDoRecorder();
+                unDoRecorder.BeginRecord(ControlResource.FindString("UnDoName_CreateView") + "-" + newView.GetName());
+                unDoRecorder.CreateModelView(newView, _viewControl.GetTopModel());
+                unDoRecorder.EndRecord(true);
+
+                EditObjectToPane("ViewPage", "", "", newView, 1, true);
+                EditObjectToPane("TeamworkPage", ControlResource.FindString("Model_CustomView"), "", newView, 1, true);
+            }
+            catch (Exception)
+            {
+
+            }
+        }
+
+        private bool SaveScreenShot(string filePath)
+        {
+            if (_viewControl == null)
+            {
+                return false;
+            }
+//生成截图
+            int pW = (int)_viewControl.Width;
+            int pH = (int)_viewControl.Height;
+
+            RenderTargetBitmap rtb = new RenderTargetBitmap(pW, pH, 96, 96, PixelFormats.Pbgra32);
+            rtb.Render(_viewControl);
+
+//保存图片
+            PngBitmapEncoder encoder = new PngBitmapEncoder();
+            encoder.Frames.Add(BitmapFrame.Create(rtb));
+            using (Stream stream = File.Create(filePath))
+            {
+                encoder.Save(stream);
+            }
+
+//判断文件是否存在
+            if (File.Exists(filePath))
+            {
+                return true;
+            }
+            else
+            {
+                return false;
+            }
+        }
+    }
+}

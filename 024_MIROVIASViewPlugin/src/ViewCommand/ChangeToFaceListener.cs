@@ -1,0 +1,29 @@
+using MIROVIA.SView.Base;
+using MIROVIA.SView.Base.Extern;
+using MIROVIA.SView.Base.Objects;
+using MIROVIA.SView.Base.UnDos;
+using MIROVIA.SView.Extension;
+using MIROVIA.SView.Extension.UI;
+using M3DCLI;
+using Microsoft.Win32;
+using System.Windows;
+using System.Windows.Controls;
+using Xceed.Wpf.Toolkit;
+
+namespace MIROVIA.SView.Plugin.ViewCommand
+{
+    class ChangeToFaceListener : Selector.Listener
+    {
+        private SChangeCameraToFaceCommand _changeToFace;
+
+        public ChangeToFaceListener()
+        {
+
+        }
+
+        public ChangeToFaceListener(SChangeCameraToFaceCommand changeCameraToFace)
+        {
+            _changeToFace = changeCameraToFace;
+        }
+    }
+}

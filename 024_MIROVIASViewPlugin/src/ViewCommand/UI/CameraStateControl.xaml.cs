@@ -1,0 +1,100 @@
+using System.Windows;
+using System.Windows.Controls;
+using MIROVIA.SView.Base;
+using MIROVIA.SView.Base.UI;
+using MIROVIA.SView.Plugin;
+
+namespace ViewCommand.UI
+{
+    /// <summary>
+    /// CameraStateControl.xaml 的交互逻辑
+    /// </summary>
+    public partial class CameraStateControl : UserControl
+    {
+        private SViewControl sviewControl = null;
+        public CameraStateControl(SViewControl control)
+        {
+            sviewControl = control;
+            InitializeComponent();
+            InitWindowInfo();
+        }
+        void InitWindowInfo()
+        {
+            SViewDesignerParameters _designParams = sviewControl?.GetDesignerParameters();
+            int _direction = _designParams.DefaultModelDirection;
+            if (_direction == 0)
+            {
+                XForward.IsChecked = true;
+            }
+            else if (_direction == 2)
+            {
+                YForward.IsChecked = true;
+            }
+            else if (_direction == 4)
+            {
+                ZForward.IsChecked = true;
+            }
+            else if (_direction == 1)
+            {
+                XNegative.IsChecked = true;
+            }
+            else if (_direction == 3)
+            {
+                YNegative.IsChecked = true;
+            }
+            else if (_direction == 5)
+            {
+                ZNegative.IsChecked = true;
+            }
+            textBox_Camera_ViewAngles.Text = _designParams.FieldSize.ToString();
+        }
+
+        public delegate void CameraStateResult();
+        public event CameraStateResult CameraHandle;
+        #region 按钮事件
+        private void OK_Click(object sender, RoutedEventArgs e)
+        {
+            SViewDesignerParameters _designParams = sviewControl?.GetDesignerParameters();
+            if (XForward.IsChecked == true)
+            {
+                sviewControl?.SetDefaultModelDirection((int)RenderEvents.Direction.XForward);
+                _designParams.DefaultModelDirection = (int)RenderEvents.Direction.XForward;
+            }
+            else if (YForward.IsChecked == true)
+            {
+                sviewControl?.SetDefaultModelDirection((int)RenderEvents.Direction.YForward);
+                _designParams.DefaultModelDirection = (int)RenderEvents.Direction.YForward;
+            }
+            else if (ZForward.IsChecked == true)
+            {
+                sviewControl?.SetDefaultModelDirection((int)RenderEvents.Direction.ZForward);
+                _designParams.DefaultModelDirection = (int)RenderEvents.Direction.ZForward;
+            }
+            else if (XNegative.IsChecked == true)
+            {
+                sviewControl?.SetDefaultModelDirection((int)RenderEvents.Direction.XNegative);
+                _designParams.DefaultModelDirection = (int)RenderEvents.Direction.XNegative;
+            }
+            else if (YNegative.IsChecked == true)
+            {
+                sviewControl?.SetDefaultModelDirection((int)RenderEvents.Direction.YNegative);
+                _designParams.DefaultModelDirection = (int)RenderEvents.Direction.YNegative;
+            }
+            else if (ZNegative.IsChecked == true)
+            {
+                sviewControl?.SetDefaultModelDirection((int)RenderEvents.Direction.ZNegative);
+                _designParams.DefaultModelDirection = (int)RenderEvents.Direction.ZNegative;
+            }
+            _designParams.FieldSize = float.Parse(textBox_Camera_ViewAngles.Text);
+
+            CameraHandle?.Invoke();
+
+        }
+        private void Cancel_Click(object sender, RoutedEventArgs e)
+        {
+            CameraHandle?.Invoke();
+        }
+        #endregion
+
+    }
+}
