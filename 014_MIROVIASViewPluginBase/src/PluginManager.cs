@@ -22,7 +22,7 @@ using System.Reflection;
 
 using MIROVIA.SView.Base;
 using UnDoCLI;
-using Microsoft.Windows.Controls.Ribbon;
+using System.Windows.Controls.Ribbon;
 
 namespace MIROVIA.SView.PluginBase
 {
@@ -300,7 +300,7 @@ namespace MIROVIA.SView.PluginBase
         /// event to ExcuteRecentDocument. It then places the control in the ribbon application
         /// menu's auxiliary pane, replacing whatever was there.
         /// </summary>
-        public void LoadRecentDocument(Microsoft.Windows.Controls.Ribbon.Ribbon ribbon)
+        public void LoadRecentDocument(System.Windows.Controls.Ribbon.Ribbon ribbon)
         {
             RecentDocuments recentDocuments = new RecentDocuments();
 

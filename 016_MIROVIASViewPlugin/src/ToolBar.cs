@@ -17,7 +17,7 @@ namespace MIROVIA.SView.Plugin
         {
             if (sCommand != null && sCommand.GetType() == typeof(SignetCommand))
             {
-                Microsoft.Windows.Controls.Ribbon.RibbonSplitButton galleryCombo = PluginToolBar.MainRibbonMenu.FindName("Signet") as Microsoft.Windows.Controls.Ribbon.RibbonSplitButton;
+                System.Windows.Controls.Ribbon.RibbonSplitButton galleryCombo = PluginToolBar.MainRibbonMenu.FindName("Signet") as System.Windows.Controls.Ribbon.RibbonSplitButton;
                 if (commandEvent == SCommandEvent.SCEVENT_PRECOMMAND)
                 {
                     GalleryData<object> gallery = (galleryCombo.CommandParameter) as GalleryData<object>;

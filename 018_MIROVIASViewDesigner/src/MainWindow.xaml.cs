@@ -5,7 +5,7 @@ using PluginBase.Attribute;
 using System.ComponentModel.Design;
 using System.Windows.Controls;
 using Microsoft.Win32;
-using Microsoft.Windows.Controls.Ribbon;
+using System.Windows.Controls.Ribbon;
 using System.Windows.Controls.Primitives;
 using System;
 using System.Windows.Markup;

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using Microsoft.Win32;
 using PluginBase.Attribute;
-using Microsoft.Windows.Controls.Ribbon;
+using System.Windows.Controls.Ribbon;
 using MIROVIA.SView.Base;
 using System.Windows;
 using System.ComponentModel.Design;

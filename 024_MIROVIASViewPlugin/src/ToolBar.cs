@@ -8,7 +8,7 @@ using MIROVIA.SView.PluginBase;
 using MIROVIA.SView.Plugin.ViewCommand;
 using MIROVIA.SView.ControlData;
 using System.Windows.Threading;
-using Microsoft.Windows.Controls.Ribbon;
+using System.Windows.Controls.Ribbon;
 namespace MIROVIA.SView.Plugin
 {
     class ToolBar : PluginToolBar

@@ -2,7 +2,7 @@ using MIROVIA.SView.Base;
 using MIROVIA.SView.Base.Utils;
 using MIROVIA.SView.Extension.UI;
 using Microsoft.Win32;
-using Microsoft.Windows.Controls.Ribbon;
+using System.Windows.Controls.Ribbon;
 using System.Security.Permissions;
 using System.Windows;
 using System.Windows.Controls;

@@ -1,7 +1,7 @@
 using MIROVIA.SView.Base;
 using MIROVIA.SView.PluginBase;
 using MIROVIA.SView.Plugin.ClipPlaneCommand;
-using Microsoft.Windows.Controls.Ribbon;
+using System.Windows.Controls.Ribbon;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;

@@ -4,7 +4,7 @@ using MIROVIA.SView.Base.Utils;
 using MIROVIA.SView.ControlData;
 using MIROVIA.SView.PluginBase;
 using M3DCLI;
-using Microsoft.Windows.Controls.Ribbon;
+using System.Windows.Controls.Ribbon;
 using System;
 using System.Collections.Generic;
 using System.IO;

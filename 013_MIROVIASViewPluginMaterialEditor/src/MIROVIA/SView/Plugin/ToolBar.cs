@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using MIROVIA.SView.Base;
 using MIROVIA.SView.PluginBase;
-using Microsoft.Windows.Controls.Ribbon;
+using System.Windows.Controls.Ribbon;
 using System.Windows;
 using System.Windows.Controls;
 using MIROVIA.SView.Plugin.MaterialEditorCommand;
@@ -44,7 +44,7 @@ namespace MIROVIA.SView.Plugin
                 if (sCommand.GetType() == typeof(MaterialEditorCommand.MaterialModelColorCommand))
                 {
                     MaterialEditorCommand.MaterialModelColorCommand materialColorCommand = sCommand as MaterialEditorCommand.MaterialModelColorCommand;
-                    Microsoft.Windows.Controls.Ribbon.RibbonToggleButton colorButton = MainRibbonMenu.FindName("MaterialModelColor") as Microsoft.Windows.Controls.Ribbon.RibbonToggleButton;
+                    System.Windows.Controls.Ribbon.RibbonToggleButton colorButton = MainRibbonMenu.FindName("MaterialModelColor") as System.Windows.Controls.Ribbon.RibbonToggleButton;
                     //命令执行
                     if (commandEvent == SCommandEvent.Executed)
                     {
@@ -73,7 +73,7 @@ namespace MIROVIA.SView.Plugin
                 if (sCommand.GetType() == typeof(MaterialEditorCommand.MaterialTransparentCommand))
                 {
                     MaterialEditorCommand.MaterialTransparentCommand commd = sCommand as MaterialEditorCommand.MaterialTransparentCommand;
-                    Microsoft.Windows.Controls.Ribbon.RibbonToggleButton transparentButton = MainRibbonMenu.FindName("BasicTransparent") as Microsoft.Windows.Controls.Ribbon.RibbonToggleButton;
+                    System.Windows.Controls.Ribbon.RibbonToggleButton transparentButton = MainRibbonMenu.FindName("BasicTransparent") as System.Windows.Controls.Ribbon.RibbonToggleButton;
                     //命令执行
                     if (commandEvent == SCommandEvent.Executed)
                     {
@@ -102,7 +102,7 @@ namespace MIROVIA.SView.Plugin
                 if (sCommand.GetType() == typeof(MaterialEditorCommand.MaterialTextureCommand))
                 {
                     MaterialEditorCommand.MaterialTextureCommand modelTextureCommand = sCommand as MaterialEditorCommand.MaterialTextureCommand;
-                    Microsoft.Windows.Controls.Ribbon.RibbonToggleButton modelTextureButton = MainRibbonMenu.FindName("BasicTexture") as Microsoft.Windows.Controls.Ribbon.RibbonToggleButton;
+                    System.Windows.Controls.Ribbon.RibbonToggleButton modelTextureButton = MainRibbonMenu.FindName("BasicTexture") as System.Windows.Controls.Ribbon.RibbonToggleButton;
                     //命令执行
                     if (commandEvent == SCommandEvent.Executed)
                     {
@@ -131,7 +131,7 @@ namespace MIROVIA.SView.Plugin
                 if (sCommand.GetType() == typeof(MaterialEditorCommand.DecalCommand))
                 {
                     MaterialEditorCommand.DecalCommand decalCommand = sCommand as MaterialEditorCommand.DecalCommand;
-                    Microsoft.Windows.Controls.Ribbon.RibbonToggleButton decalButton = MainRibbonMenu.FindName("Decal") as Microsoft.Windows.Controls.Ribbon.RibbonToggleButton;
+                    System.Windows.Controls.Ribbon.RibbonToggleButton decalButton = MainRibbonMenu.FindName("Decal") as System.Windows.Controls.Ribbon.RibbonToggleButton;
                     //命令执行
                     if (commandEvent == SCommandEvent.Executed)
                     {
@@ -160,7 +160,7 @@ namespace MIROVIA.SView.Plugin
                 if (sCommand.GetType() == typeof(MaterialEditorCommand.ViewportBackgroundCommand))
                 {
                     MaterialEditorCommand.ViewportBackgroundCommand viewportBackgroundCommand = sCommand as MaterialEditorCommand.ViewportBackgroundCommand;
-                    Microsoft.Windows.Controls.Ribbon.RibbonToggleButton viewportBackgroundButton = MainRibbonMenu.FindName("ViewportBackground") as Microsoft.Windows.Controls.Ribbon.RibbonToggleButton;
+                    System.Windows.Controls.Ribbon.RibbonToggleButton viewportBackgroundButton = MainRibbonMenu.FindName("ViewportBackground") as System.Windows.Controls.Ribbon.RibbonToggleButton;
                     //命令执行
                     if (commandEvent == SCommandEvent.Executed)
                     {
@@ -189,7 +189,7 @@ namespace MIROVIA.SView.Plugin
                 if (sCommand.GetType() == typeof(MaterialEditorCommand.CustomSkyBoxCommand))
                 {
                     MaterialEditorCommand.CustomSkyBoxCommand customSkyBoxCommand = sCommand as MaterialEditorCommand.CustomSkyBoxCommand;
-                    Microsoft.Windows.Controls.Ribbon.RibbonToggleButton customSkyBoxButton = MainRibbonMenu.FindName("CustomSkyBox") as Microsoft.Windows.Controls.Ribbon.RibbonToggleButton;
+                    System.Windows.Controls.Ribbon.RibbonToggleButton customSkyBoxButton = MainRibbonMenu.FindName("CustomSkyBox") as System.Windows.Controls.Ribbon.RibbonToggleButton;
                     //命令执行
                     if (commandEvent == SCommandEvent.Executed)
                     {
@@ -218,7 +218,7 @@ namespace MIROVIA.SView.Plugin
                 if (sCommand.GetType() == typeof(MaterialEditorCommand.ViewportCommand))
                 {
                     MaterialEditorCommand.ViewportCommand viewportCommand = sCommand as MaterialEditorCommand.ViewportCommand;
-                    Microsoft.Windows.Controls.Ribbon.RibbonToggleButton viewportButton = MainRibbonMenu.FindName("Viewport") as Microsoft.Windows.Controls.Ribbon.RibbonToggleButton;
+                    System.Windows.Controls.Ribbon.RibbonToggleButton viewportButton = MainRibbonMenu.FindName("Viewport") as System.Windows.Controls.Ribbon.RibbonToggleButton;
                     //命令执行
                     if (commandEvent == SCommandEvent.Executed)
                     {
@@ -247,7 +247,7 @@ namespace MIROVIA.SView.Plugin
                 if (sCommand.GetType() == typeof(MaterialEditorCommand.SaveSceneCommand))
                 {
                     MaterialEditorCommand.SaveSceneCommand viewportCommand = sCommand as MaterialEditorCommand.SaveSceneCommand;
-                    Microsoft.Windows.Controls.Ribbon.RibbonToggleButton mViewportButton = MainRibbonMenu.FindName("SaveScene") as Microsoft.Windows.Controls.Ribbon.RibbonToggleButton;
+                    System.Windows.Controls.Ribbon.RibbonToggleButton mViewportButton = MainRibbonMenu.FindName("SaveScene") as System.Windows.Controls.Ribbon.RibbonToggleButton;
                     //命令执行
                     if (commandEvent == SCommandEvent.Executed)
                     {
@@ -319,7 +319,7 @@ namespace MIROVIA.SView.Plugin
                             tempSView.InitControl();
                             textureLibraryDlg.InitControl(tempSView.dataCollection, tempSView.dataTemplateMaterialCollection);
                         }
-                        Microsoft.Windows.Controls.Ribbon.RibbonToggleButton materialColorButton = MainRibbonMenu.FindName("MaterialEditor") as Microsoft.Windows.Controls.Ribbon.RibbonToggleButton;
+                        System.Windows.Controls.Ribbon.RibbonToggleButton materialColorButton = MainRibbonMenu.FindName("MaterialEditor") as System.Windows.Controls.Ribbon.RibbonToggleButton;
                     }
                 }
             }
