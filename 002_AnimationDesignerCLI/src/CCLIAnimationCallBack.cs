@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Collections; 
+using System.Runtime.InteropServices;
+using NS_SimulationAnimation;
 namespace AnimationDesignerCLI
 {
     //动画管理类的回调类
@@ -13,6 +15,44 @@ namespace AnimationDesignerCLI
         private IntPtr m_playEndCBPtr;
 
         private System.Runtime.InteropServices.GCHandle m_invokePlayEndCBHandle;
+
+        //包装本地回调类，并把播放结束的转发函数交给它
+        public unsafe CCLIAnimationCallBack(CAnimationCallBack* pAnimationCB)
+        {
+            m_pAnimationCB = pAnimationCB;
+            m_playEndCBList = new ArrayList();
+
+            CLIInvokePlayEndCB invokePlayEndCB = new CLIInvokePlayEndCB(InvokePlayEndCB);
+            m_invokePlayEndCBHandle = GCHandle.Alloc(invokePlayEndCB);
+            m_playEndCBPtr = Marshal.GetFunctionPointerForDelegate(invokePlayEndCB);
+            if (m_pAnimationCB != null)
+            {
+                m_pAnimationCB->SetPlayEndCB(m_playEndCBPtr);
+            }
+        }
+
+        //本地播放结束时调用，依次通知已添加的播放结束回调
+        private unsafe void InvokePlayEndCB(IntPtr pBehaviorAction, IntPtr pInstance)
+        {
+            CLISBehaviorAction cliBehaviorAction = new CLISBehaviorAction((CSBehaviorAction*)pBehaviorAction.ToPointer());
+            foreach (CLIPlayEndCB pPlayEndCB in m_playEndCBList.ToArray())
+            {
+                pPlayEndCB(cliBehaviorAction, pInstance);
+            }
+        }
+
+        private unsafe void ReleaseNative()
+        {
+            if (m_pAnimationCB != null)
+            {
+                m_pAnimationCB->SetPlayEndCB(IntPtr.Zero);
+            }
+            if (m_invokePlayEndCBHandle.IsAllocated)
+            {
+                m_invokePlayEndCBHandle.Free();
+            }
+            m_playEndCBPtr = IntPtr.Zero;
+        }
 
         public unsafe void SetAnimationCallBack(CAnimationCallBack* pAnimationCB)
         {

@@ -78,6 +78,12 @@ namespace AnimationDesignerCLI
             return m_pProcess->GetID();
         }
 
+        public CLISBehaviorAction GetBehaviorAction()
+        {
+            if (m_pProcess == null) return new CLISBehaviorAction(null);
+            return new CLISBehaviorAction(m_pProcess->GetBehaviorAction());
+        }
+
         public System.ValueType GetProcess()
         {
             return (System.IntPtr)m_pProcess;

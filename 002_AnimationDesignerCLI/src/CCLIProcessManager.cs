@@ -505,6 +505,42 @@ namespace AnimationDesignerCLI
             m_pStepManager = null;
         }
 
+        // 本地StepManager下的ProcessManager逐一包装成CCLIProcessManager
+        public void SetAnimationStep(CAnimationStepManager* pStepManager)
+        {
+            m_arrCLIProcessManager.Clear();
+            m_pStepManager = pStepManager;
+            if (pStepManager == null) return;
+
+            CProcessManager* pProcessManager = pStepManager->GetFirstProcessManagerSite();
+            while (pProcessManager != null)
+            {
+                CCLIProcessManager processMan = new CCLIProcessManager(this);
+                this.m_arrCLIProcessManager.Add(processMan);
+                processMan.SetAnimationStep(pProcessManager);
+                pProcessManager = pStepManager->GetNextProcessManagerSite(pProcessManager);
+            }
+        }
+
+        // 按名称查找ProcessManager（包括子ProcessManager）
+        public CCLIProcessManager FindProcessManagerByName(string strName)
+        {
+            return FindProcessManagerByName(this.m_arrCLIProcessManager, strName);
+        }
+
+        private static CCLIProcessManager FindProcessManagerByName(ArrayList arrProcessManager, string strName)
+        {
+            foreach (CCLIProcessManager processMan in arrProcessManager)
+            {
+                if (processMan == null) continue;
+                if (processMan.GetName() == strName) return processMan;
+
+                CCLIProcessManager childProcessMan = FindProcessManagerByName(processMan.GetProcessList(), strName);
+                if (childProcessMan != null) return childProcessMan;
+            }
+            return null;
+        }
+
         public System.ValueType GetAnimationStepPtr()
         {
             return (System.IntPtr)m_pStepManager;

@@ -48,6 +48,21 @@ namespace AnimationDesignerCLI
             m_cliAnimationCB = new CCLIAnimationCallBack(m_pSAManager->GetAnimationCallBack());
         }
 
+        //释放回调类和本地仿真动画管理器
+        private unsafe void ReleaseNative()
+        {
+            if (m_cliAnimationCB != null)
+            {
+                m_cliAnimationCB.Dispose();
+                m_cliAnimationCB = null;
+            }
+            if (m_pSAManager != null)
+            {
+                NativeHeap.Delete(m_pSAManager);
+                m_pSAManager = null;
+            }
+        }
+
         //更新所有相关联的CLI类
         public unsafe void UpdataCLIObject()
         {

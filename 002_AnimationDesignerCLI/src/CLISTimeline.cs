@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Runtime.InteropServices;
+using NS_SimulationAnimation;
 
 namespace AnimationDesignerCLI
 {

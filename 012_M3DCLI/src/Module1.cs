@@ -1,7 +1,7 @@
 using System;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
-using M3D;
+using static M3D;
 using std;
 
 using uint32_t = System.UInt32;

@@ -84,6 +84,26 @@ namespace UnDoCLI
         private GCHandle m_deleteOperationHandle;
 
         /// <summary>
+        /// Creates the native manager and the two maps, and hands the end-record and
+        /// delete-operation handlers to the native manager; the handles keep their delegates alive
+        /// until dispose.
+        /// </summary>
+        public unsafe CLIUnDoManager()
+        {
+            m_dictionaryObject2CliObject = new Dictionary<long, object>();
+            m_dictionaryObject2CliObjectReferenceCount = new Dictionary<long, int>();
+            m_pUnDoManager = UnDo.UnDoManager.New();
+
+            EndRecordDelegate endRecord = new EndRecordDelegate(EndRecorded);
+            m_endRecordHandle = GCHandle.Alloc(endRecord);
+            CLIUnDoManagerImpl._EndRecord_add(m_pUnDoManager, Marshal.GetFunctionPointerForDelegate(endRecord));
+
+            DeleteOperationDelegate deleteOperation = new DeleteOperationDelegate(DeleteOperationed);
+            m_deleteOperationHandle = GCHandle.Alloc(deleteOperation);
+            CLIUnDoManagerImpl._DeleteOperation_add(m_pUnDoManager, Marshal.GetFunctionPointerForDelegate(deleteOperation));
+        }
+
+        /// <summary>
         /// Frees the GC handles first, then unhooks the changed-property callback before deleting
         /// the native manager. The pointer is set to null after deletion so that a second dispose
         /// skips the native part. The two maps are emptied last.

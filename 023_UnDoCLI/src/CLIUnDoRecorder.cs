@@ -129,6 +129,21 @@ namespace UnDoCLI
         }
 
         /// <summary>
+        /// Records a native edit operation for the object under a fresh key, keyed and registered
+        /// as in CreateObject; nothing happens unless recording is active.
+        /// </summary>
+        public unsafe void EditObject(object pObject, CLIObjectType ObjectType)
+        {
+            if (CLIUnDoRecorderImpl._IsRecording(GetUnDoRecord()))
+            {
+                Guid gId = Guid.NewGuid();
+                void* p = (void*)gId.GetHashCode();
+                CLIUnDoRecorderImpl._EditObject(GetUnDoRecord(), p, (UnDo.ObjectType)ObjectType);
+                m_pCLIUnDoManager.AddObject2CliObjectItem(p, pObject);
+            }
+        }
+
+        /// <summary>
         /// Forwards with CLIObjectType.UnKnow as the object type.
         /// </summary>
         public void EditObject(object pObject) 

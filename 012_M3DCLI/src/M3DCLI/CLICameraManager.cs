@@ -22,6 +22,23 @@ namespace M3DCLI
             m_cameraManager = M3DHelpMethod.sceneManager_getCameraManager(M3DHelpMethod.viewer_getSceneManager(view.GetView()));
             InitNativeDefaultCamera();
         }
+        /// <summary>
+        /// Starts the camera list with the native manager's default camera, when there is one.
+        /// </summary>
+        private unsafe void InitNativeDefaultCamera()
+        {
+            _cameras = new ArrayList();
+            M3D.CameraManager* manager = m_cameraManager;
+            if (manager != null)
+            {
+                M3D.CameraNode* node = M3DHelpMethod.cameraManager_getDefaultCamera(manager);
+                if (node != null)
+                {
+                    _cameras.Add(new SCamera((M3D.Model*)node));
+                }
+            }
+        }
+
         public unsafe void AddCamera(SCamera camera)
         {
             // ArrayList.Contains compares with Equals, so adding the same camera again returns

@@ -176,6 +176,56 @@ namespace M3DCLI
 			return true;
 		}
 
+		protected virtual void Init()
+		{
+			SetType(ShapeType.SHAPE_MEASURE_BASE);
+		}
+
+		public virtual unsafe ulong GetID()
+		{
+			if (m_nativeMeasure != null)
+			{
+				return Module1.Shape_GetID((M3D.Shape*)m_nativeMeasure);
+			}
+			return 0uL;
+		}
+
+		[return: MarshalAs(UnmanagedType.U1)]
+		public virtual unsafe bool Visible()
+		{
+			if (m_nativeMeasure != null)
+			{
+				return Module1.Shape_IsVisible((M3D.Shape*)m_nativeMeasure);
+			}
+			return false;
+		}
+
+		public virtual unsafe void SetVisible([MarshalAs(UnmanagedType.U1)] bool visible)
+		{
+			if (m_nativeMeasure != null)
+			{
+				Module1.Shape_SetVisible((M3D.Shape*)m_nativeMeasure, visible);
+			}
+		}
+
+		[return: MarshalAs(UnmanagedType.U1)]
+		public virtual unsafe bool IsSelected()
+		{
+			if (m_nativeMeasure != null)
+			{
+				return Module1.Shape_IsSelected((M3D.Shape*)m_nativeMeasure);
+			}
+			return false;
+		}
+
+		public virtual unsafe void SetSelected([MarshalAs(UnmanagedType.U1)] bool selected)
+		{
+			if (m_nativeMeasure != null)
+			{
+				Module1.Shape_SetSelected((M3D.Shape*)m_nativeMeasure, selected);
+			}
+		}
+
 		public unsafe void SetNativeMeasureObj(M3D.Measure* measure)
 		{
 			m_nativeMeasure = measure;
@@ -199,6 +249,11 @@ namespace M3DCLI
 		public string GetCreateDate()
 		{
 			return m_dateString;
+		}
+
+		private void SetCreateDate()
+		{
+			m_dateString = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
 		}
 
 		public void SetGUID(string guid)

@@ -342,6 +342,56 @@ namespace M3DCLI
             return "";
         }
 
+        public virtual unsafe ulong GetID()
+        {
+            M3D.Annotation* a = this.m_nativeNote;
+            if (a != null)
+            {
+                return Module1.Shape_GetID((M3D.Shape*)a);
+            }
+            return 0uL;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public virtual unsafe bool Visible()
+        {
+            M3D.Annotation* a = this.m_nativeNote;
+            if (a != null)
+            {
+                return Module1.Shape_IsVisible((M3D.Shape*)a);
+            }
+            return false;
+        }
+
+        public virtual unsafe void SetVisible([MarshalAs(UnmanagedType.U1)] bool visible)
+        {
+            M3D.Annotation* a = this.m_nativeNote;
+            if (a != null)
+            {
+                Module1.Shape_SetVisible((M3D.Shape*)a, visible);
+            }
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public virtual unsafe bool IsSelected()
+        {
+            M3D.Annotation* a = this.m_nativeNote;
+            if (a != null)
+            {
+                return Module1.Shape_IsSelected((M3D.Shape*)a);
+            }
+            return false;
+        }
+
+        public virtual unsafe void SetSelected([MarshalAs(UnmanagedType.U1)] bool selected)
+        {
+            M3D.Annotation* a = this.m_nativeNote;
+            if (a != null)
+            {
+                Module1.Shape_SetSelected((M3D.Shape*)a, selected);
+            }
+        }
+
 
         public virtual void SetName(string name)
         {
@@ -476,6 +526,12 @@ namespace M3DCLI
         protected unsafe uint CreatePoint(M3D.Vector2* pos, uint ShapeId)
         {
             return (uint)Module1.dyr(pos, (int)ShapeId, Module1.dzp(m_viewer.GetView()));
+        }
+
+        private unsafe void FinalRelease()
+        {
+            this.m_annotationObj = null;
+            this.m_nativeNote = null;
         }
 
         protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)

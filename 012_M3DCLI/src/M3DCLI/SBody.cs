@@ -91,6 +91,30 @@ namespace M3DCLI
             return null;
         }
 
+        public virtual void SetVisible([MarshalAs(UnmanagedType.U1)] bool visible)
+        {
+        }
+
+        public virtual ulong GetID()
+        {
+            return 0UL;
+        }
+
+        public virtual int GetSVLId()
+        {
+            return -1;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public virtual bool IsSelected()
+        {
+            return false;
+        }
+
+        public virtual void SetSelected([MarshalAs(UnmanagedType.U1)] bool selected)
+        {
+        }
+
         private unsafe void Init(M3D.Body* nativeBody)
         {
             this.nativeBody = nativeBody;

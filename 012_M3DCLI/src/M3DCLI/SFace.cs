@@ -92,6 +92,26 @@ namespace M3DCLI
             return null;
         }
 
+        public virtual ulong GetID()
+        {
+            return 0UL;
+        }
+
+        public virtual int GetSVLId()
+        {
+            return -1;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public virtual bool IsSelected()
+        {
+            return false;
+        }
+
+        public virtual void SetSelected([MarshalAs(UnmanagedType.U1)] bool selected)
+        {
+        }
+
         public unsafe FaceTypeEnum GetFaceType()
         {
             // UNKNOWN is the result for a null face, a face without a geometry attribute, and any

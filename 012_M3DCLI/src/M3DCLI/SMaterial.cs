@@ -76,6 +76,46 @@ namespace M3DCLI
             return this.m_name;
         }
 
+        /// <summary>
+        /// Copies the other wrapper's native pointer, type code, names and resource manager, so
+        /// both wrappers share one native material.
+        /// </summary>
+        protected unsafe void clone(SMaterial smaterial)
+        {
+            this.m_native = smaterial.m_native;
+            this.m_materialType = smaterial.m_materialType;
+            this.m_uuid = smaterial.m_uuid;
+            this.m_name = smaterial.m_name;
+            this.m_displayName = smaterial.m_displayName;
+            this.m_cliResourceManager = smaterial.m_cliResourceManager;
+        }
+
+        /// <summary>
+        /// UV translate and scale are read through the inner-material view of the native pointer
+        /// and copied into a new Vector2; null without a native material.
+        /// </summary>
+        public unsafe Vector2 GetUvTranslate()
+        {
+            Vector2 ret = null;
+            if (this.m_native != null)
+            {
+                M3D.Vector2* vet = M3D.InnerMaterialuvTranslate((M3D.InnerMaterial*)this.m_native);
+                ret = new Vector2(vet->m_x, vet->m_y);
+            }
+            return ret;
+        }
+
+        public unsafe Vector2 GetUvScale()
+        {
+            Vector2 ret = null;
+            if (this.m_native != null)
+            {
+                M3D.Vector2* vet = M3D.InnerMaterialuvScale((M3D.InnerMaterial*)this.m_native);
+                ret = new Vector2(vet->m_x, vet->m_y);
+            }
+            return ret;
+        }
+
         public unsafe M3D.BaseMaterial* GetNatvie()
         {
             return this.m_native;

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Runtime.ExceptionServices;
+using System.Runtime.InteropServices;
 using SyriNex;
 namespace M3DCLI
 {
@@ -117,7 +118,7 @@ namespace M3DCLI
             if (n != null)
             {
                 a = new SyriNex.Matrix3x4();
-                a.FillByAddress(new System.IntPtr((void*)Module1.eis(Module1.egx(n))));
+                a.FillByAddress((ulong)(void*)Module1.eis(Module1.egx(n)));
             }
             return a;
         }
@@ -137,6 +138,15 @@ namespace M3DCLI
             }
         }
   
+        public unsafe void RemoveModelView(int viewId)
+        {
+            M3D.Model* a = this.nativeModel;
+            if (a != null)
+            {
+                Module1.Model_RemoveModelView(a, viewId);
+            }
+        }
+
         public unsafe void MoveModelView(int viewId, int preViewId)
         {
             M3D.Model* a = this.nativeModel;
@@ -263,7 +273,7 @@ namespace M3DCLI
             if (n != null)
             {
                 a = new SyriNex.Matrix3x4();
-                a.FillByAddress(new System.IntPtr((void*)Module1.eis(Module1.ejk(n))));
+                a.FillByAddress((ulong)(void*)Module1.eis(Module1.ejk(n)));
             }
             return a;
         }
@@ -290,7 +300,7 @@ namespace M3DCLI
                 {
                     M3D.Matrix3x4* q = Module1.ejk(a);
                     m = new SyriNex.Matrix3x4();
-                    m.FillByAddress(new System.IntPtr((void*)Module1.eis(q)));
+                    m.FillByAddress((ulong)(void*)Module1.eis(q));
                 }
                 return i.GetOrigWldMartirx().Multiply(m);
             }
@@ -300,7 +310,7 @@ namespace M3DCLI
             {
                 n = Module1.ejk(a);
                 B = new SyriNex.Matrix3x4();
-                B.FillByAddress(new System.IntPtr((void*)Module1.eis(n)));
+                B.FillByAddress((ulong)(void*)Module1.eis(n));
             }
             return B;
         }
@@ -372,6 +382,222 @@ namespace M3DCLI
             }
         }
 
+
+        private unsafe void Init(M3D.Model* nativeModel)
+        {
+            this.nativeModel = nativeModel;
+        }
+
+        private unsafe void Release()
+        {
+            this.nativeModel = (M3D.Model*)0;
+        }
+
+        protected virtual unsafe void InitProperties()
+        {
+            M3D.Model* a = this.nativeModel;
+            if (a != null)
+            {
+                int count = Module1.Model_GetPropertyCount(a);
+                for (int i = 0; i < count; i++)
+                {
+                    this.properties.AddProperty(new string(Module1.Model_GetPropertyKey(a, i)), new string(Module1.Model_GetPropertyValue(a, i)));
+                }
+            }
+        }
+
+        public unsafe void SetInitHighlight(bool isHighlight)
+        {
+            M3D.Model* a = this.nativeModel;
+            if (a != null)
+            {
+                Module1.Model_SetInitHighlight(a, isHighlight);
+            }
+        }
+
+        public unsafe virtual ulong GetID()
+        {
+            M3D.Model* a = this.nativeModel;
+            if (a != null)
+            {
+                return Module1.Model_GetID(a);
+            }
+            return 0uL;
+        }
+
+        public unsafe virtual string GetName()
+        {
+            M3D.Model* a = this.nativeModel;
+            if (a != null)
+            {
+                sbyte* name = Module1.Model_GetName(a);
+                if (name != null)
+                {
+                    this.modelName = new string(name);
+                }
+            }
+            return this.modelName;
+        }
+
+        public unsafe virtual void SetName(string name)
+        {
+            this.modelName = name;
+            M3D.Model* a = this.nativeModel;
+            if (a != null)
+            {
+                IntPtr p = Marshal.StringToHGlobalAnsi(name);
+                try
+                {
+                    Module1.Model_SetName(a, (sbyte*)p.ToPointer());
+                }
+                finally
+                {
+                    Marshal.FreeHGlobal(p);
+                }
+            }
+        }
+
+        public virtual string GetPropertyByKey(string key)
+        {
+            return GetProperties().getProperty(key);
+        }
+
+        public unsafe virtual bool Visible()
+        {
+            M3D.Model* a = this.nativeModel;
+            if (a != null)
+            {
+                return Module1.Model_IsVisible(a);
+            }
+            return false;
+        }
+
+        public unsafe virtual void SetVisible(bool visible)
+        {
+            M3D.Model* a = this.nativeModel;
+            if (a != null)
+            {
+                Module1.Model_SetVisible(a, visible);
+            }
+        }
+
+        public unsafe virtual SyriNex.Color GetColor()
+        {
+            SyriNex.Color result = null;
+            M3D.Model* a = this.nativeModel;
+            if (a != null)
+            {
+                M3D.Color* c = Module1.Model_GetColor(a);
+                if (c != null)
+                {
+                    result = new SyriNex.Color(c->m_r, c->m_g, c->m_b, c->m_a);
+                }
+            }
+            return result;
+        }
+
+        public unsafe virtual void SetColor(SyriNex.Color color)
+        {
+            M3D.Model* a = this.nativeModel;
+            if (a != null && color != null)
+            {
+                Module1.Model_SetColor(a, color.Address());
+            }
+        }
+
+        public unsafe virtual void SetAlpha(float alpha)
+        {
+            M3D.Model* a = this.nativeModel;
+            if (a != null)
+            {
+                Module1.Model_SetAlpha(a, alpha);
+            }
+        }
+
+        public unsafe virtual void ResetAlpha()
+        {
+            M3D.Model* a = this.nativeModel;
+            if (a != null)
+            {
+                Module1.Model_ResetAlpha(a);
+            }
+        }
+
+        public unsafe virtual void RestoreColor()
+        {
+            M3D.Model* a = this.nativeModel;
+            if (a != null)
+            {
+                Module1.Model_RestoreColor(a);
+            }
+        }
+
+        public unsafe virtual void RestoreAlpha()
+        {
+            M3D.Model* a = this.nativeModel;
+            if (a != null)
+            {
+                Module1.Model_RestoreAlpha(a);
+            }
+        }
+
+        public unsafe virtual void Restore()
+        {
+            M3D.Model* a = this.nativeModel;
+            if (a != null)
+            {
+                Module1.Model_Restore(a);
+            }
+        }
+
+        public unsafe virtual void SetSelected(bool selected)
+        {
+            M3D.Model* a = this.nativeModel;
+            if (a != null)
+            {
+                Module1.Model_SetSelected(a, selected);
+            }
+        }
+
+        public unsafe virtual bool IsSelected()
+        {
+            M3D.Model* a = this.nativeModel;
+            if (a != null)
+            {
+                return Module1.Model_IsSelected(a);
+            }
+            return false;
+        }
+
+        public virtual bool Clear()
+        {
+            FinalRelease();
+            return true;
+        }
+
+        public unsafe virtual string GetSVLPath()
+        {
+            M3D.Model* a = this.nativeModel;
+            if (a != null)
+            {
+                sbyte* path = Module1.Model_GetSVLPath(a);
+                if (path != null)
+                {
+                    return new string(path);
+                }
+            }
+            return null;
+        }
+
+        public unsafe virtual int GetSVLId()
+        {
+            M3D.Model* a = this.nativeModel;
+            if (a != null)
+            {
+                return Module1.Model_GetSVLId(a);
+            }
+            return -1;
+        }
 
         public void Dispose()
         {

@@ -36,6 +36,14 @@ namespace M3DCLI
             return m_image;
         }
 
+        protected virtual void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                Destroy();
+            }
+        }
+
         #region IDisposable member
         public void Dispose()
         {

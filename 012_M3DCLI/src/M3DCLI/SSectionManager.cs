@@ -134,6 +134,34 @@ namespace M3DCLI
         public virtual void Restore()
         {
         }
+
+        public virtual ulong GetID()
+        {
+            return 0;
+        }
+
+        public virtual string GetName()
+        {
+            return null;
+        }
+
+        public virtual void SetName(string name)
+        {
+        }
+
+        public virtual Color GetColor()
+        {
+            return null;
+        }
+
+        public virtual bool IsSelected()
+        {
+            return false;
+        }
+
+        public virtual void SetSelected(bool selected)
+        {
+        }
         /// <summary>
         /// delete shape
         /// </summary>

@@ -1,0 +1,8 @@
+/*
+ * Stand-in for the Xceed.Wpf.Toolkit assembly (not served here): the XAML namespace that the
+ * parts' XAML uses for its ColorPicker and PropertyGrid elements.
+ */
+using System.Windows.Markup;
+
+[assembly: XmlnsDefinition("http://schemas.xceed.com/wpf/xaml/toolkit", "Xceed.Wpf.Toolkit")]
+[assembly: XmlnsDefinition("http://schemas.xceed.com/wpf/xaml/toolkit", "Xceed.Wpf.Toolkit.PropertyGrid")]

@@ -1,0 +1,41 @@
+/*
+ * Stand-in for Xceed.Wpf.Toolkit.PropertyGrid.Attributes (the toolkit is not served here): the
+ * property order the stand-in PropertyGrid sorts by, and the value/display-name lists that
+ * IItemsSource classes return.
+ */
+using System;
+using System.Collections.Generic;
+
+namespace Xceed.Wpf.Toolkit.PropertyGrid.Attributes
+{
+    [AttributeUsage(AttributeTargets.Property)]
+    public class PropertyOrderAttribute : Attribute
+    {
+        public PropertyOrderAttribute(int order)
+        {
+            Order = order;
+        }
+
+        public int Order { get; private set; }
+    }
+
+    public interface IItemsSource
+    {
+        ItemCollection GetValues();
+    }
+
+    public class Item
+    {
+        public object Value { get; set; }
+
+        public string DisplayName { get; set; }
+    }
+
+    public class ItemCollection : List<Item>
+    {
+        public void Add(object value, string displayName)
+        {
+            Add(new Item { Value = value, DisplayName = displayName });
+        }
+    }
+}
