@@ -29,7 +29,11 @@ namespace UnDoCLI
         AnimationStepManager = 15,
         SAManager = 16,
         SLink = 17,
-        Other = 18
+        Other = 18,
+        // The names the link manager (020) records with: a link, and its manager as parent,
+        // which has no kind of its own (the last value).
+        CLI_Link = SLink,
+        CLI_Link_Invalid = Other
     }
 
     public enum CLIOperationType

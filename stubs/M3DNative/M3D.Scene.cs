@@ -26,6 +26,9 @@ public static unsafe partial class M3D
         public int m_iDrawMode;
         public bool m_bVisible;
         public bool m_bSelected;
+        // The engine fills these when it loads a model; Model_GetID/Model_GetSVLId read them.
+        public ulong m_uID;
+        public int m_iSVLId;
     }
 
     public struct Body { }
@@ -98,7 +101,7 @@ public abstract unsafe partial class NativeModule
     public static int ejt(M3D.Model* self) { return self->m_iDrawMode; }
     public static void eju(M3D.Model* self, int pmiId) { }
     public static void ejv(M3D.Model* self, ulong rotation) { }
-    public static ulong Model_GetID(M3D.Model* self) { return 0; }
+    public static ulong Model_GetID(M3D.Model* self) { return self->m_uID; }
     public static sbyte* Model_GetName(M3D.Model* self) { return null; }
     public static void Model_SetName(M3D.Model* self, sbyte* name) { }
     public static int Model_GetPropertyCount(M3D.Model* self) { return 0; }
@@ -117,7 +120,8 @@ public abstract unsafe partial class NativeModule
     public static void Model_RestoreAlpha(M3D.Model* self) { }
     public static void Model_Restore(M3D.Model* self) { }
     public static sbyte* Model_GetSVLPath(M3D.Model* self) { return null; }
-    public static int Model_GetSVLId(M3D.Model* self) { return 0; }
+    public static int Model_GetSVLId(M3D.Model* self) { return self->m_iSVLId; }
+    public static sbyte* Model_GetPath(M3D.Model* self) { return null; }
 
     // Face
     public static M3D.GeometryAttribute* ehq(M3D.Face* self) { return null; }

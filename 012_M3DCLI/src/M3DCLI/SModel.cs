@@ -589,6 +589,20 @@ namespace M3DCLI
             return null;
         }
 
+        public unsafe virtual string GetPath()
+        {
+            M3D.Model* a = this.nativeModel;
+            if (a != null)
+            {
+                sbyte* path = Module1.Model_GetPath(a);
+                if (path != null)
+                {
+                    return new string(path);
+                }
+            }
+            return null;
+        }
+
         public unsafe virtual int GetSVLId()
         {
             M3D.Model* a = this.nativeModel;

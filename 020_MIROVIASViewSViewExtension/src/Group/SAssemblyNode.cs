@@ -16,7 +16,7 @@ namespace MIROVIA.SView.SViewExtension.Group
         /// <param name="model">M3D模型指针</param>
         public SAssemblyNode(SModel model)
         {
-            NodeID = model.GetID();
+            NodeID = (ulong)model.GetSVLId();
             NodeName = model.GetName();
             IsBaseModel = false;
             IsVisible = true;

@@ -1,7 +1,6 @@
 using MIROVIA.SView.SViewExtension.HotSpot;
 using MIROVIA.SView.SViewExtension.Link;
 using MIROVIA.SView.SViewExtension.Selection;
-using M3DCLI.Assembly;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -43,6 +43,7 @@ namespace MIROVIA.SView.SViewExtension.HotSpot
         public void readFile(String xmlData)
         {
             reader.ReadHotSpotXml(xmlData);
+            hotSpots.AddRange(reader.hotSpotList);
         }
 
         /// <summary>
@@ -87,8 +88,7 @@ namespace MIROVIA.SView.SViewExtension.HotSpot
 
                     if (action.Contains("INS:"))
                     {
-                        action.Substring(action.LastIndexOf(":") + 1);
-                        string path = "";
+                        string path = action.Substring(action.LastIndexOf(":") + 1);
                         if (modelPath.Equals(path) && !temp.Contains(hotspot))
                         {
                             temp.Add(hotspot);

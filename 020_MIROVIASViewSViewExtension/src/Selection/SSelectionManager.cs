@@ -9,7 +9,6 @@ using Newtonsoft.Json.Linq;
 
 namespace MIROVIA.SView.SViewExtension.Selection
 {
-    public delegate void DeleteSelectionHandler(ulong selectionID);
     public class SSelectionManager
     {
         private static SSelectionManager _selectionManager;

@@ -212,10 +212,10 @@ namespace MIROVIA.SView.SViewExtension.Story
                 index++;
                 if (view.ViewID == viewId)
                 {
-                    break;
+                    return index;
                 }
             }
-            return index;
+            return -1;
         }
 
         /// <summary>

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 
 namespace MIROVIA.SView.SViewExtension.UserDefinedAttribute
 {
-    public delegate void AddUserDefinedAttributeHandler(Int32 instanceId);
-    public delegate void DeleteUserDefinedAttributeHandler(Int32 instanceId);
     public class SUserDefinedAttributeManager
     {
         private static SUserDefinedAttributeManager _suserDefinedAttributeManager = null;
