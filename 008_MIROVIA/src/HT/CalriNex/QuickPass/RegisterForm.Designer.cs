@@ -1,4 +1,4 @@
-namespace HT.CalriNex.QuickPass
+namespace MIROVIA.CalriNex.QuickPass
 {
     partial class RegisterForm
     {

@@ -8,7 +8,6 @@
  * Every request shares the static cookieCon, so cookies set by the code request travel with the
  * later phone registration.
  */
-using HT.CalriNex.QuickPass.Base;
 using System;
 using System.Windows.Forms;
 
@@ -21,7 +20,7 @@ using System.Text.RegularExpressions;
 
 //主要是用于注册
 
-namespace HT.CalriNex.QuickPass
+namespace MIROVIA.CalriNex.QuickPass
 {
     public partial class RegisterForm : System.Windows.Forms.Form
     {
@@ -106,7 +105,7 @@ namespace HT.CalriNex.QuickPass
             string postDataStr = string.Format("type=phone&usertype={0}&phone={1}&verify_code={2}&password={3}", userType, phoneNum, megCode, enPassWord);
             // All three paths post to the same reg endpoint; the type field (phone, email or
             // namePass) tells the service which fields to read.
-            string urlTest = Base.Utility.GetTestSerPath() + @"reg";
+            string urlTest = Utility.GetTestSerPath() + @"reg";
 
             // HttpPost returns null after showing the error itself, so an empty result means stop
             // without a second message.
@@ -203,7 +202,7 @@ namespace HT.CalriNex.QuickPass
                 //直接推送到服务器发送验证码
                 string postDataStr = string.Format("type=verifyCode&phone={0}", p_PhoneNum);
 
-                string urlTest = Base.Utility.GetTestSerPath() + @"reqvcode";
+                string urlTest = Utility.GetTestSerPath() + @"reqvcode";
 
                 // Sending through HttpPost stores any cookie from this reply in cookieCon, and
                 // that cookie goes back with the later reg request.
@@ -392,7 +391,7 @@ namespace HT.CalriNex.QuickPass
 
             //点击提交注册       
             string postDataStr = string.Format("type=email&usertype={0}&email={1}&password={2}", userType, mailAddress, enPassWord);
-            string urlTest = Base.Utility.GetTestSerPath() + @"reg";
+            string urlTest = Utility.GetTestSerPath() + @"reg";
 
             string responseJson = HttpPost(urlTest, postDataStr);
 
@@ -515,7 +514,7 @@ namespace HT.CalriNex.QuickPass
 
             //点击提交注册       
             string postDataStr = string.Format("type=namePass&usertype={0}&name={1}&password={2}", userType, normalUsrName, enPassWord);
-            string urlTest = Base.Utility.GetTestSerPath() + @"reg";
+            string urlTest = Utility.GetTestSerPath() + @"reg";
 
             string responseJson = HttpPost(urlTest, postDataStr);
 

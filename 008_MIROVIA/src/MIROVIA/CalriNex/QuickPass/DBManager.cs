@@ -28,10 +28,11 @@ namespace MIROVIA.CalriNex.QuickPass
         public DBManager()
         {
             // Points the connection at calrinex.s3db inside the folder returned by
-            // Utility.GetUserDataPath; the connection is only created here and is opened later by
-            // each method.
+            // Utility.GetUserDataPath; a new file gets its tables here, and each method opens the
+            // connection itself later.
             String conStr = string.Format("Data Source={0}\\calrinex.s3db;Version=3;new=False;datetimeformat=CurrentCulture", Utility.GetUserDataPath());
             m_dbConnection = new SQLiteConnection(conStr);
+            CreateTables();
         }
         /// <summary>
         /// Lets a caller supply its own connection; because every method closes m_dbConnection in
@@ -41,6 +42,34 @@ namespace MIROVIA.CalriNex.QuickPass
         public DBManager(System.Data.SQLite.SQLiteConnection conn)
         {
             this.m_dbConnection = conn;
+            CreateTables();
+        }
+
+        /// <summary>
+        /// 新库建表：库文件新建时五张表都不存在，逐一创建；已有的表不动
+        /// </summary>
+        private void CreateTables()
+        {
+            try
+            {
+                m_dbConnection.Open();
+                string sql = @"create table if not exists UploadFileLog (Id varchar(64),Name varchar(256),Description text,FileName varchar(256),FileSize integer,
+                                    Image varchar(512),CreaterId varchar(64),CreaterName varchar(128),QRCode varchar(512),ExpirationTime integer,
+                                    State integer,UploadPercent integer,CreateTime varchar(32));
+                    create table if not exists UserInfo (UserName varchar(128),UserImg varchar(512),LoginTime varchar(32),LoginType varchar(32));
+                    create table if not exists RegisterUser (type varchar(32),usertype integer,phone varchar(32),verify_code varchar(32),
+                                    password varchar(256),email varchar(128),name varchar(128));
+                    create table if not exists SpaceDownloadFile (onlineId varchar(64),user_file_id varchar(64),type varchar(32),img varchar(512),file varchar(512),
+                                    name varchar(256),size varchar(32),""desc"" text,modify_time varchar(32),create_time varchar(32));
+                    create table if not exists SpaceUploadFile (onlineId varchar(64),user_file_id varchar(64),type varchar(32),img varchar(512),file varchar(512),
+                                    name varchar(256),size varchar(32),""desc"" text,modify_time varchar(32),create_time varchar(32));";
+                SQLiteCommand cmd = new SQLiteCommand(sql, m_dbConnection);
+                cmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                m_dbConnection.Close();
+            }
         }
 
         /// <summary>

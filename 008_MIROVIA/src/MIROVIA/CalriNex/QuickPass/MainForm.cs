@@ -3,8 +3,8 @@
  * other dialogs. BindGrid is the single refresh path. It runs on load, after each upload dialog
  * closes, from both Refresh items and after a successful delete. Each run reads all entries from
  * DBManager, attaches a cached thumbnail and a QR code for the download link, and rebinds the
- * grid. Double-clicking a row opens the entry in ShowForm, and the User menu opens the sign-in and
- * account dialogs.
+ * grid. Double-clicking a row opens the entry in UploadWithLink, and the User menu opens the
+ * sign-in and account dialogs.
  */
 using System;
 using System.Collections.Generic;
@@ -125,14 +125,14 @@ namespace MIROVIA.CalriNex.QuickPass
 		private void dgvFileUpdateLog_MouseDoubleClick(object sender, MouseEventArgs e)
 		{
 			DataGridView.HitTestInfo anchor = this.dgvFileUpdateLog.HitTest(e.X, e.Y);
-			// RowIndex is -1 for headers and blank space, so only data rows open ShowForm.
+			// RowIndex is -1 for headers and blank space, so only data rows open UploadWithLink.
 			if (anchor.RowIndex > -1)
 			{
 				DataGridViewRow anchor2 = this.dgvFileUpdateLog.Rows[anchor.RowIndex];
 				PassModel set = anchor2.DataBoundItem as PassModel;
 				if (set != null)
 				{
-					ShowForm anchor3 = new ShowForm(set);
+					UploadWithLink anchor3 = new UploadWithLink(set);
 					anchor3.ShowDialog();
 				}
 			}
