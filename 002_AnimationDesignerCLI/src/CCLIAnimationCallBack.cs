@@ -16,6 +16,10 @@ namespace AnimationDesignerCLI
 
         private System.Runtime.InteropServices.GCHandle m_invokePlayEndCBHandle;
 
+        private ArrayList m_updateViewCBList = new ArrayList();
+
+        private CLIUpdateViewCB m_invokeUpdateViewCB;
+
         //包装本地回调类，并把播放结束的转发函数交给它
         public unsafe CCLIAnimationCallBack(CAnimationCallBack* pAnimationCB)
         {
@@ -41,12 +45,37 @@ namespace AnimationDesignerCLI
             }
         }
 
+        //本地需要刷新视图时调用，依次通知已添加的刷新视图回调
+        private void InvokeUpdateViewCB(IntPtr pBehaviorAction, IntPtr pInstance)
+        {
+            foreach (CLIUpdateViewCB pUpdateViewCB in m_updateViewCBList.ToArray())
+            {
+                pUpdateViewCB(pBehaviorAction, pInstance);
+            }
+        }
+
+        //添加刷新视图回调类，第一次添加时把转发函数交给本地回调类
+        public unsafe void AddUpdateViewCB(CLIUpdateViewCB pUpdateViewCB)
+        {
+            if (m_pAnimationCB != null)
+            {
+                m_updateViewCBList.Add(pUpdateViewCB);
+                if (m_invokeUpdateViewCB == null)
+                {
+                    m_invokeUpdateViewCB = new CLIUpdateViewCB(InvokeUpdateViewCB);
+                    m_pAnimationCB->SetUpdateViewCB(Marshal.GetFunctionPointerForDelegate(m_invokeUpdateViewCB));
+                }
+            }
+        }
+
         private unsafe void ReleaseNative()
         {
             if (m_pAnimationCB != null)
             {
                 m_pAnimationCB->SetPlayEndCB(IntPtr.Zero);
+                m_pAnimationCB->SetUpdateViewCB(IntPtr.Zero);
             }
+            m_invokeUpdateViewCB = null;
             if (m_invokePlayEndCBHandle.IsAllocated)
             {
                 m_invokePlayEndCBHandle.Free();

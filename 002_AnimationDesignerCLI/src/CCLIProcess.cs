@@ -84,6 +84,20 @@ namespace AnimationDesignerCLI
             return new CLISBehaviorAction(m_pProcess->GetBehaviorAction());
         }
 
+        /**
+		 *	\brief 复制该步骤到指定的ProcessManager下
+		 *	\return 新步骤；复制失败时为null
+		 */
+        public CCLIProcess Clone(CCLIProcessManager parentProcessManager)
+        {
+            if (m_pProcess == null || parentProcessManager == null) return null;
+            CProcessManager* pParent = (CProcessManager*)((IntPtr)parentProcessManager.GetProcessManager()).ToPointer();
+            if (pParent == null) return null;
+            CProcess* pClone = m_pProcess->Clone(pParent);
+            if (pClone == null) return null;
+            return parentProcessManager.AddStep(pClone);
+        }
+
         public System.ValueType GetProcess()
         {
             return (System.IntPtr)m_pProcess;

@@ -331,6 +331,34 @@ namespace AnimationDesignerCLI
             return processMan;
         }
 
+        /**
+         *	\brief 复制该ProcessManager到指定的ProcessManager下
+         *	\return 新ProcessManager；复制失败时为null
+         */
+        public CCLIProcessManager Clone(CCLIProcessManager parentProcessManager)
+        {
+            CProcessManager* m = m_pProcessManager;
+            if (m == null || parentProcessManager == null) return null;
+            CProcessManager* pParent = (CProcessManager*)((IntPtr)parentProcessManager.GetProcessManager()).ToPointer();
+            if (pParent == null) return null;
+            CProcessManager* pClone = m->Clone(pParent);
+            if (pClone == null) return null;
+            return parentProcessManager.AddChildProcess(pClone);
+        }
+
+        /**
+         *	\brief 把该ProcessManager（子动画）另存为动画文件
+         */
+        public void SaveAs(string strFilePath)
+        {
+            CProcessManager* m = m_pProcessManager;
+            if (m == null || strFilePath == null) return;
+            fixed (char* pszFilePath = strFilePath)
+            {
+                m->SaveAs(pszFilePath);
+            }
+        }
+
         public int GetChildProcessManagerCount()
         {
             return this.m_arrCLIChildProcessManager.Count;
@@ -703,6 +731,67 @@ namespace AnimationDesignerCLI
             }
 
             return process;
+        }
+
+        /**
+         *	\brief 新建ProcessManager（ID与名称），加到parentProcessManager下（为null时加到顶层）
+         *	\return 新ProcessManager；本地未能创建时为null
+         */
+        public CCLIProcessManager AddProcess(int iProcessID, string strProcessName, CCLIProcessManager parentProcessManager)
+        {
+            CAnimationStepManager* ct = m_pStepManager;
+            if (ct == null) return null;
+            CProcessManager* pParent = null;
+            if (parentProcessManager != null)
+            {
+                pParent = (CProcessManager*)((IntPtr)parentProcessManager.GetProcessManager()).ToPointer();
+            }
+            CProcessManager* pProcessManager;
+            fixed (char* pszName = strProcessName)
+            {
+                pProcessManager = ct->AddProcessManager(iProcessID, pszName, pParent);
+            }
+            if (pProcessManager == null) return null;
+
+            CCLIProcessManager processMan = new CCLIProcessManager(this);
+            processMan.SetAnimationStep(pProcessManager);
+            return AddProcess(processMan, parentProcessManager);
+        }
+
+        /**
+         *	\brief 按实例的配置路径查找该实例的子动画（ProcessManager）
+         */
+        public CCLIProcessManager GetChildAnimationByPlcPath(string strPlcPath)
+        {
+            CAnimationStepManager* ct = m_pStepManager;
+            if (ct == null || strPlcPath == null) return null;
+            CProcessManager* pProcessManager;
+            fixed (char* pszPlcPath = strPlcPath)
+            {
+                pProcessManager = ct->GetChildAnimationByPlcPath(pszPlcPath);
+            }
+            if (pProcessManager == null) return null;
+
+            CCLIProcessManager processMan = FindCLIProcessManager(this.m_arrCLIProcessManager, pProcessManager);
+            if (processMan == null)
+            {
+                processMan = new CCLIProcessManager(this);
+                processMan.SetAnimationStep(pProcessManager);
+            }
+            return processMan;
+        }
+
+        private static CCLIProcessManager FindCLIProcessManager(ArrayList arrProcessManager, CProcessManager* pProcessManager)
+        {
+            foreach (CCLIProcessManager processMan in arrProcessManager)
+            {
+                if (processMan == null) continue;
+                if ((IntPtr)processMan.GetProcessManager() == (IntPtr)pProcessManager) return processMan;
+
+                CCLIProcessManager childProcessMan = FindCLIProcessManager(processMan.GetProcessList(), pProcessManager);
+                if (childProcessMan != null) return childProcessMan;
+            }
+            return null;
         }
 
         public int FindProcessManagerIndex(CCLIProcessManager processManager)

@@ -368,6 +368,67 @@ namespace AnimationDesignerCLI
             return strManagerName;
         }
 
+        //设置动画管理器的名称
+        public unsafe void SetName(String strName)
+        {
+            if (m_pSAManager != null)
+            {
+                fixed (char* pszName = strName)
+                {
+                    m_pSAManager->SetName(pszName);
+                }
+            }
+        }
+
+        //设置仿真动画文件路径名称
+        public unsafe void SetSAFilePath(String strFilePath)
+        {
+            if (m_pSAManager != null)
+            {
+                fixed (char* pszFilePath = strFilePath)
+                {
+                    m_pSAManager->SetSAFilePath(pszFilePath);
+                }
+            }
+        }
+
+        //设置动画临时文件路径
+        public unsafe void SetTempFilePath(String strFilePath)
+        {
+            if (m_pSAManager != null)
+            {
+                fixed (char* pszFilePath = strFilePath)
+                {
+                    m_pSAManager->SetTempFilePath(pszFilePath);
+                }
+            }
+        }
+
+        //从XML数据读入动画，并更新相关联的CLI类
+        public unsafe void ReadFromData(String strXmlData)
+        {
+            if (m_pSAManager != null && strXmlData != null)
+            {
+                fixed (char* pszXmlData = strXmlData)
+                {
+                    m_pSAManager->ReadFromData(pszXmlData);
+                }
+                UpdataCLIObject();
+            }
+        }
+
+        //把动画写入文件
+        public unsafe void WriteToFile(String strFilePath)
+        {
+            if (m_pSAManager != null && strFilePath != null)
+            {
+                fixed (char* pszFilePath = strFilePath)
+                {
+                    m_pSAManager->WriteToFile(pszFilePath);
+                }
+            }
+        }
+
         //删除备用仿真动画
         public unsafe void DeleteSpareAnimation()
         {

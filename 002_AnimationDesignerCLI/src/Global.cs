@@ -17,6 +17,14 @@ namespace AnimationDesignerCLI
         TOOL = 10          // 工具
     };
     /// <summary>
+    /// 组件类型（ConvertPlcPathToSAPlcPath 的组件类型参数；实例为 16）
+    /// </summary>
+    public enum CLIComponentType
+    {
+        CLI_COMPONENT_TYPE_INSTANCE = 16
+    }
+
+    /// <summary>
     /// 关键帧类型
     /// </summary>
     public enum KeyFrameType

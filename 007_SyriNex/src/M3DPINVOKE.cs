@@ -981,6 +981,9 @@ internal partial class M3DPINVOKE {
   [DllImport("M3D", EntryPoint="CSharp_SyriNex_Matrix3_Multiply__SWIG_0")]
   public static extern IntPtr Matrix3_Multiply__SWIG_0(HandleRef jarg1, HandleRef jarg2);
 
+  [DllImport("M3D", EntryPoint="CSharp_SyriNex_Matrix3_Multiply__SWIG_1")]
+  public static extern IntPtr Matrix3_Multiply__SWIG_1(HandleRef jarg1, HandleRef jarg2);
+
   [DllImport("M3D", EntryPoint="CSharp_SyriNex_Matrix3_Add")]
   public static extern IntPtr Matrix3_Add(HandleRef jarg1, HandleRef jarg2);
 

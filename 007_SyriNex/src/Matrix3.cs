@@ -52,6 +52,15 @@ public class Matrix3 : IDisposable {
     return ret;
   }
 
+  /// <summary>
+  /// The matrix product this × rhs, as a new matrix.
+  /// </summary>
+  public Matrix3 Multiply(Matrix3 rhs) {
+    Matrix3 ret = new Matrix3(M3DPINVOKE.Matrix3_Multiply__SWIG_1(swigCPtr, Matrix3.getCPtr(rhs)), true);
+    if (M3DPINVOKE.SWIGPendingException.Pending) throw M3DPINVOKE.SWIGPendingException.Retrieve();
+    return ret;
+  }
+
   public Matrix3 Inverse() {
     Matrix3 ret = new Matrix3(M3DPINVOKE.Matrix3_Inverse(swigCPtr), true);
     return ret;

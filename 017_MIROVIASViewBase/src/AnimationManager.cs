@@ -61,7 +61,7 @@ namespace MIROVIA.SView.Base
             {
                 if (simulationAnimationManager == null)
                     return;
-                simulationAnimationManager.PlayAnimation(CLIAnimationPlayMode.CLI_ANIMATION_MODE_ALL, false, true);
+                simulationAnimationManager.PlayAnimation(CLIAnimationPlayMode.PLAY_MODE_ALL, false, true);
             }
         }
 
@@ -466,7 +466,7 @@ namespace MIROVIA.SView.Base
             }
         }
 
-        public void CLIUpdateViewCallBack(nint pBehaviorAction, nint pInstance)
+        public void CLIUpdateViewCallBack(IntPtr pBehaviorAction, IntPtr pInstance)
         {
             if (sviewcontrol == null)
                 return;
@@ -668,7 +668,7 @@ namespace MIROVIA.SView.Base
             if (manager != null)
             {
                 CCLIProcessManager childPlm = null;
-                string tempPlcPath = sviewcontrol.AnimationAPI.ConvertPlcPathToSAPlcPath(strInsPlcPath, (int)CLIComponentType.CLI_COMPONENT_TYPE_INSTANCE, CLITargetObjectType.CLI_TARGET_OBJECT_TYPE_INSTANCE);
+                string tempPlcPath = sviewcontrol.AnimationAPI.ConvertPlcPathToSAPlcPath(strInsPlcPath, (int)CLIComponentType.CLI_COMPONENT_TYPE_INSTANCE, CLITargetObjectType.INS);
                 if (tempPlcPath.Length > 6 && tempPlcPath.Contains("PLCID:"))
                 {
                     tempPlcPath = tempPlcPath.Substring(6);

@@ -3,7 +3,6 @@ using System.Windows.Threading;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
-using MIROVIA.SView.Util;
 
 using M3DCLI;
 

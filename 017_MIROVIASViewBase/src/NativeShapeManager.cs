@@ -66,7 +66,7 @@ namespace MIROVIA.SView.Base
                 }
             }
         }
-        public void Cache(M3DCLI.SShape shape, bool resub)
+        public void Cache(M3DCLI.SShape shape, bool resub = true)
         {
             if (shape != null)
             {
@@ -134,7 +134,7 @@ namespace MIROVIA.SView.Base
             }
         }
 
-        public void UnCache(M3DCLI.SShape shape, bool resub)
+        public void UnCache(M3DCLI.SShape shape, bool resub = true)
         {
             if (shape is M3DCLI.SModel)
             {

@@ -1,5 +1,3 @@
-using CLI;
-
 namespace MIROVIA.SView.Base
 {
     /// <summary>

@@ -78,6 +78,10 @@ namespace MIROVIA.SView.Base
             this.Y = Y;
         }
 
+        public const TOUCH_MASK TOUCH_DOWN = TOUCH_MASK.TOUCH_DOWN;
+        public const TOUCH_MASK TOUCH_MOVE = TOUCH_MASK.TOUCH_MOVE;
+        public const TOUCH_MASK TOUCH_UP = TOUCH_MASK.TOUCH_UP;
+
         public enum TOUCH_MASK
         {
             TOUCH_DOWN,

@@ -32,9 +32,12 @@ using MIROVIA.SView.SViewExtension.HotSpot;
 using MIROVIA.SView.Base.Loader;
 using MIROVIA.SView.Base.RenderContextProviders;
 using MIROVIA.SView.Base.Version;
+using SharpGL;
+using SharpGL.WPF;
 using System.Runtime.InteropServices;
 using Colors = System.Windows.Media.Colors;
 using Color = SyriNex.Color;
+using Rect = System.Windows.Rect;
 
 using System.Windows.Threading;
 
@@ -48,7 +51,6 @@ using MIROVIA.SView.SViewExtension.Pivot;
 using MIROVIA.SView.SViewExtension.Link;
 using MIROVIA.SView.SViewExtension.Story;
 using MIROVIA.SView.Base.Native;
-using MIROVIA.SView.Base.Resource;
 using MIROVIA.SView.Base.Layer;
 using MIROVIA.SView.Base.Extern;
 using MIROVIA.SView.Base.ModelView;
@@ -65,6 +67,16 @@ namespace MIROVIA.SView.Base
     /// </summary>
     public partial class SViewControl : UserControl, IDisposable
     {
+        /// <summary>
+        /// 命令的拖动处理结果（ProcessEditAndDrag 的返回值）：1 拖动改变了对象，2 正在拖动视图（非单击），3 拾取或结束拖动
+        /// </summary>
+        public enum DragMask
+        {
+            ValueChanged = 1,
+            Dragging = 2,
+            Dragged = 3
+        }
+
         private VersionType _versionType = VersionType.SVIEWLITE;
 
         public event SViewBase_Loaded ControlLoadedEvent;
@@ -4487,7 +4499,7 @@ namespace MIROVIA.SView.Base
             }
 
             RenderFrame();
-           
+            RenderActiveStereo();
         }
 
 		/// <summary>

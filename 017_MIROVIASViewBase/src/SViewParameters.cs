@@ -5,13 +5,10 @@ using System.IO;
 using System.Linq;
 using System.Windows;
 using MIROVIA.SView.Base.Loader;
-using MIROVIA.SView.Base.Math;
-using MIROVIA.SView.Base.SvBezier;
 using MIROVIA.SView.Base.Utils;
 using Log4N;
 using M3DCLI;
 using SyriNex;
-using MIROVIA.SView.Base.UndoRedo;
 using Color = SyriNex.Color;
 
 namespace MIROVIA.SView.Base
@@ -986,6 +983,32 @@ namespace MIROVIA.SView.Base
         public string GetNativeParameter(string key)
         {
             return M3DCLI.SParameters.GetParameter(key);
+        }
+
+        /// <summary>
+        /// 设置整型原生参数
+        /// </summary>
+        public void SetIntParameter(string key, int value)
+        {
+            setNativeParameter(key, value);
+        }
+
+        /// <summary>
+        /// 设置整型原生参数，键为参数编号
+        /// </summary>
+        public void SetIntParameter(int key, int value)
+        {
+            setNativeParameter(key.ToString(), value);
+        }
+
+        /// <summary>
+        /// 获取整型原生参数，键为参数编号；未设置或不是整数时返回0
+        /// </summary>
+        public int GetIntParameter(int key)
+        {
+            int value;
+            int.TryParse(GetNativeParameter(key.ToString()), out value);
+            return value;
         }
 
          /// <summary>
@@ -2188,7 +2211,7 @@ namespace MIROVIA.SView.Base
             try
             {
                 res = Application.LoadComponent(
-                new Uri("/SViewFrame;Component/lang/" + language + ".xaml", UriKind.Relative)) as
+                new Uri("/SViewBase;Component/lang/" + language + ".xaml", UriKind.Relative)) as
                 ResourceDictionary;
             }
             catch (Exception ex)

@@ -24,6 +24,16 @@ namespace MIROVIA.SView.Base
             public virtual void OnClear(Selector selector) { }
         }
 
+        /// <summary>
+        /// 选择变化在树形面板中的处理类型：添加、移除、清空
+        /// </summary>
+        public enum EventType
+        {
+            EVT_ADD_TREE = 0,
+            EVT_REMOVE_TREE = 1,
+            EVT_CLEAR_TREE = 2
+        }
+
         private List<Listener> selListeners = new List<Listener>();//鼠标选择事件集合
 
         private SMotionEvent SelectCoordinate; //选中坐标

@@ -1,6 +1,8 @@
 using MIROVIA.SView.Base.RenderContextProviders;
 using MIROVIA.SView.Base.Utils;
 using MIROVIA.SView.Base.Version;
+using SharpGL;
+using SharpGL.WPF;
 using Log4N;
 using M3DCLI;
 using SyriNex;

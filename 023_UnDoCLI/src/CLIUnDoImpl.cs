@@ -35,6 +35,8 @@ namespace UnDoCLI
 
         public static bool _IsRecording(UnDo.UnDoRecorder* pUnDoRecorder) { return UnDo.UnDoRecorder.IsRecording(pUnDoRecorder); }
 
+        public static void _BeginRecord(UnDo.UnDoRecorder* pUnDoRecorder, char* pszName) { UnDo.UnDoRecorder.BeginRecord(pUnDoRecorder, pszName); }
+
         public static void _EndRecord(UnDo.UnDoRecorder* pUnDoRecorder, bool bApply, bool bReedit) { UnDo.UnDoRecorder.EndRecord(pUnDoRecorder, bApply, bReedit); }
 
         public static void _CreateObject(UnDo.UnDoRecorder* pUnDoRecorder, void* pObject, UnDo.ObjectType eObjectType, void* pParentObject, UnDo.ObjectType eParentObjectType, int iIndex, bool bFlag)

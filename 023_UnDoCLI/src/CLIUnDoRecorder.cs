@@ -1,6 +1,7 @@
 /*
  * Records scene changes into a native undo recorder on behalf of one CLIUnDoManager. The native
  * recorder pointer is fetched from the manager's native manager on first use and then cached.
+ * BeginRecord opens a named record (one undo step) and EndRecord closes it.
  * Create and delete calls do nothing unless recording is active. When it is, they make a numeric
  * key for the object and one for its parent, pass those keys to the native record, and register
  * each key-to-object pair in the manager's reference-counted map.
@@ -44,6 +45,22 @@ namespace UnDoCLI
         }
 
         private void DisposeImpl() {}
+
+        /// <summary>
+        /// Opens a record under the given name (shown in the undo list); the changes recorded
+        /// until EndRecord make one undo step.
+        /// </summary>
+        public unsafe void BeginRecord(string strName)
+        {
+            UnDo.UnDoRecorder* pRecorder = GetUnDoRecord();
+            if (pRecorder != null)
+            {
+                fixed (char* pszName = strName)
+                {
+                    CLIUnDoRecorderImpl._BeginRecord(pRecorder, pszName);
+                }
+            }
+        }
 
         /// <summary>
         /// bApply and bReedit go straight to the native end-record call; the one-argument overload
@@ -149,6 +166,31 @@ namespace UnDoCLI
         public void EditObject(object pObject) 
         {
             EditObject(pObject, CLIObjectType.UnKnow);
+        }
+
+        /// <summary>
+        /// Records a new annotation or measure (no parent), a new model view under its model, and
+        /// an edit of a model view, with their object kinds. The objects are the M3DCLI wrappers,
+        /// which this part only holds as objects.
+        /// </summary>
+        public void CreateAnnotation(object pAnnotation)
+        {
+            CreateObject(pAnnotation, null, CLIObjectType.Annotation, CLIObjectType.UnKnow);
+        }
+
+        public void CreateMeasure(object pMeasure)
+        {
+            CreateObject(pMeasure, null, CLIObjectType.Measure, CLIObjectType.UnKnow);
+        }
+
+        public void CreateModelView(object pModelView, object pModel)
+        {
+            CreateObject(pModelView, pModel, CLIObjectType.ModelView, CLIObjectType.Instance);
+        }
+
+        public void EditModelView(object pModelView)
+        {
+            EditObject(pModelView, CLIObjectType.ModelView);
         }
 
         protected virtual void Dispose(bool bDisposing)

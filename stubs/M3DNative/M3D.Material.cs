@@ -3,7 +3,8 @@
  * InnerMaterial, PbrMaterial, MatCapMaterial, Texture, Image and the material type codes) as
  * 012_M3DCLI calls them. Getters return the value last set through their setter, or zero, false or
  * null; colors, scales and images are read from the material's own zeroed fields. No image is
- * loaded and nothing is rendered.
+ * loaded and nothing is rendered; the view's resource manager holds and creates no material or
+ * texture.
  */
 using System;
 using System.Runtime.InteropServices;
@@ -19,6 +20,7 @@ public static unsafe partial class M3D
     public struct BaseMaterial
     {
         public std.NativeStdString m_name;
+        public int m_iMaterialType;
     }
 
     public struct InnerMaterial
@@ -112,6 +114,10 @@ public static unsafe partial class M3D
     public static Color* MaterialGetSpecularColor(Material* material) { return &material->m_specularColor; }
     public static Color* MaterialGetEmissiveColor(Material* material) { return &material->m_emissiveColor; }
     public static Vector2* MaterialGetNormalMapScale(Material* material) { return &material->m_normalMapScale; }
+    public static void MaterialSetAmbientColor(Material* material, ulong color) { material->m_ambientColor = *(Color*)color; }
+    public static void MaterialSetDiffuseColor(Material* material, ulong color) { material->m_diffuseColor = *(Color*)color; }
+    public static void MaterialSetSpecularColor(Material* material, ulong color) { material->m_specularColor = *(Color*)color; }
+    public static void MaterialSetEmissiveColor(Material* material, ulong color) { material->m_emissiveColor = *(Color*)color; }
 
     public static void PbrMaterialSetMetalnessFactor(PbrMaterial* material, float value) { material->m_fMetalnessFactor = value; }
     public static float PbrMaterialGetMetalnessFactor(PbrMaterial* material) { return material->m_fMetalnessFactor; }
@@ -146,12 +152,59 @@ public static unsafe partial class M3D
     public static Color* PbrMaterialGetDiffuseColor(PbrMaterial* material) { return &material->m_diffuseColor; }
     public static Color* PbrMaterialGetEmissiveColor(PbrMaterial* material) { return &material->m_emissiveColor; }
     public static Vector2* PbrMaterialGetNormalMapScale(PbrMaterial* material) { return &material->m_normalMapScale; }
+    public static void PbrMaterialSetDiffuseColor(PbrMaterial* material, ulong color) { material->m_diffuseColor = *(Color*)color; }
+    public static void PbrMaterialSetEmissiveColor(PbrMaterial* material, ulong color) { material->m_emissiveColor = *(Color*)color; }
 }
 
 public abstract unsafe partial class NativeModule
 {
     // The material's name as a std::string.
     public static std.NativeStdString* emv(M3D.BaseMaterial* self) { return &self->m_name; }
+    public static int BaseMaterial_GetMaterialType(M3D.BaseMaterial* self) { return self->m_iMaterialType; }
+
+    // Writes the name into the std::string by the 32-bit MSVC layout SMaterial.GetName reads:
+    // up to 15 chars inline, longer ones on the heap with the capacity at byte 20.
+    public static void BaseMaterial_SetName(M3D.BaseMaterial* self, sbyte* name)
+    {
+        byte* str = (byte*)&self->m_name;
+        if (*(uint*)(str + 20) >= 16U)
+        {
+            NativeHeap.Delete(*(void**)str);
+        }
+        uint length = 0;
+        while (name != null && name[length] != 0)
+        {
+            length++;
+        }
+        for (int i = 0; i < 24; i++)
+        {
+            str[i] = 0;
+        }
+        sbyte* chars = (sbyte*)str;
+        uint capacity = 15;
+        if (length >= 16)
+        {
+            chars = (sbyte*)NativeHeap.New(length + 1);
+            *(sbyte**)str = chars;
+            capacity = length;
+        }
+        if (length > 0)
+        {
+            Buffer.MemoryCopy(name, chars, length + 1, length);
+        }
+        *(uint*)(str + 16) = length;
+        *(uint*)(str + 20) = capacity;
+    }
+
+    // Resource manager of a view: holds no material or texture and creates none.
+    public static M3D.BaseMaterial* ResourceManager_GetOrCreateMaterial(SVIEW.View* view, sbyte* key, int type) { return null; }
+    public static M3D.Texture* ResourceManager_GetOrCreateTexture(SVIEW.View* view, sbyte* key, int type) { return null; }
+    public static M3D.BaseMaterial* ResourceManager_GetMaterial(SVIEW.View* view, sbyte* key) { return null; }
+    public static M3D.BaseMaterial* ResourceManager_GetModelMaterial(SVIEW.View* view, M3D.Model* model) { return null; }
+    public static int ResourceManager_GetMaterialCount(SVIEW.View* view) { return 0; }
+    public static M3D.BaseMaterial* ResourceManager_GetMaterialByIndex(SVIEW.View* view, int index) { return null; }
+    public static bool ResourceManager_RemoveMaterial(SVIEW.View* view, sbyte* key) { return false; }
+    public static void ResourceManager_Clear(SVIEW.View* view) { }
 }
 
 public static unsafe partial class M3DHelpMethod
@@ -163,5 +216,6 @@ public static unsafe partial class M3DHelpMethod
     public static void matCapMaterial_setOpacity(M3D.Material* material, float opacity) { material->m_fOpacity = opacity; }
     public static float matCapMaterial_getOpacity(M3D.Material* material) { return material->m_fOpacity; }
     public static M3D.Color* matCapMaterial_getDiffuseColor(M3D.Material* material) { return &material->m_diffuseColor; }
+    public static void matCapMaterial_setDiffuseColor(M3D.Material* material, ulong color) { material->m_diffuseColor = *(M3D.Color*)color; }
     public static M3D.Vector2* matCapMaterial_getNormalScale(M3D.Material* material) { return &material->m_normalMapScale; }
 }

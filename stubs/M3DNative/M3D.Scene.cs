@@ -1,9 +1,11 @@
 /*
  * Stands in for the native engine's scene graph (namespace M3D: objects, shapes, models, bodies,
- * faces, model views, cameras, the scene and its managers) as the wrappers in 012_M3DCLI call it.
+ * faces, edges, PMI, images, model views, cameras, the scene and its managers, the view's model
+ * manager) as the wrappers in 012_M3DCLI call it.
  * The native namespace M3D is a static class here, because the wrappers call its free functions as
- * M3D.Function(...); its nested structs are the native types. Nothing is drawn or computed: getters
- * return the value last set through their setter, or zero, false or null.
+ * M3D.Function(...); its nested structs are the native types. Nothing is drawn, read or computed
+ * and the managers make, move and delete nothing: getters return the value last set through their
+ * setter, or zero, false or null.
  */
 using System;
 using System.Runtime.InteropServices;
@@ -29,10 +31,14 @@ public static unsafe partial class M3D
         // The engine fills these when it loads a model; Model_GetID/Model_GetSVLId read them.
         public ulong m_uID;
         public int m_iSVLId;
+        public int m_iProtoTypeId;
     }
 
     public struct Body { }
     public struct Face { }
+    public struct Edge { }
+    public struct PMIData { }
+    public struct BoundingBox { public Vector3 m_min; public Vector3 m_max; public bool m_defined; }
     public struct GeometryAttribute { }
 
     public struct SignModel
@@ -45,7 +51,18 @@ public static unsafe partial class M3D
         public float m_fZoom;
     }
 
-    public struct ImageModel { }
+    // An image model begins with its model, so a Model* of an image reads as either.
+    public unsafe struct ImageModel
+    {
+        public Model m_model;
+        public sbyte* m_imagePath;
+        public Vector3 m_position;
+        public Vector2 m_size;
+        public bool m_bAllowRotate;
+        public bool m_bAllowScale;
+        public bool m_bFixShowInScreen;
+        public bool m_bInTopShow;
+    }
     public struct CameraManager { }
     public struct LightManager { }
     public struct ScreenUILayerGroup { }
@@ -53,7 +70,7 @@ public static unsafe partial class M3D
     public struct Scene { }
     public struct IDCreator { }
 
-    public struct ModelView
+    public unsafe struct ModelView
     {
         public enum ViewTypeEnum { }
 
@@ -63,6 +80,17 @@ public static unsafe partial class M3D
         public bool m_bInitView;
         public bool m_bUpDataModel;
         public bool m_bUpDataCamera;
+        public sbyte* m_name;
+    }
+
+    // The state a model view keeps for one instance (none is made here).
+    public struct InstanceAttribute
+    {
+        public int m_iID;
+        public bool m_bVisible;
+        public bool m_bHasColor;
+        public Color m_color;
+        public fixed float m_placeMatrix[16];
     }
 }
 
@@ -121,9 +149,43 @@ public abstract unsafe partial class NativeModule
     public static void Model_Restore(M3D.Model* self) { }
     public static sbyte* Model_GetSVLPath(M3D.Model* self) { return null; }
     public static int Model_GetSVLId(M3D.Model* self) { return self->m_iSVLId; }
+    public static void Model_SetSVLId(M3D.Model* self, int svlId) { self->m_iSVLId = svlId; }
+    public static int Model_GetProtoTypeId(M3D.Model* self) { return self->m_iProtoTypeId; }
+    public static void Model_AddModelView(M3D.Model* self, M3D.ModelView* view) { }
+    public static int Model_GetModelViewCount(M3D.Model* self) { return 0; }
+    public static M3D.ModelView* Model_GetModelView(M3D.Model* self, int index) { return null; }
+    public static M3D.Body* Model_GetBody(M3D.Model* self, int index) { return null; }
+    public static int Model_GetPMICount(M3D.Model* self) { return 0; }
+    public static M3D.PMIData* Model_GetPMI(M3D.Model* self, int index) { return null; }
+    public static M3D.Color* Model_GetSelfColor(M3D.Model* self) { return null; }
+    public static M3D.BoundingBox* Model_GetWorldBoundingBox(M3D.Model* self) { return null; }
+    public static bool Model_IsLoadComplete(M3D.Model* self) { return false; }
+    public static void Model_ReLoad(M3D.Model* self, bool reloadChildren) { }
+
+    // ImageModel
+    public static sbyte* ImageModel_GetImagePath(M3D.ImageModel* self) { return self->m_imagePath; }
+    public static void ImageModel_SetImagePath(M3D.ImageModel* self, sbyte* imagePath) { NativeHeap.SetString(ref self->m_imagePath, imagePath); }
+    public static void ImageModel_SetImageSize(M3D.ImageModel* self, ulong position, ulong size)
+    {
+        if (position != 0) { self->m_position = *(M3D.Vector3*)position; }
+        if (size != 0) { self->m_size = *(M3D.Vector2*)size; }
+    }
+    public static M3D.Vector2* ImageModel_GetImageSize(M3D.ImageModel* self) { return &self->m_size; }
+    public static M3D.Vector3* ImageModel_GetImagePosition(M3D.ImageModel* self) { return &self->m_position; }
+    public static void ImageModel_SetAllowRotate(M3D.ImageModel* self, bool allow) { self->m_bAllowRotate = allow; }
+    public static void ImageModel_SetAllowScale(M3D.ImageModel* self, bool allow) { self->m_bAllowScale = allow; }
+    public static void ImageModel_SetFixShowInScreen(M3D.ImageModel* self, bool fix) { self->m_bFixShowInScreen = fix; }
+    public static void ImageModel_SetInTopShow(M3D.ImageModel* self, bool inTop) { self->m_bInTopShow = inTop; }
     public static sbyte* Model_GetPath(M3D.Model* self) { return null; }
 
-    // Face
+    // Body, Face, Edge
+    public static int Body_GetFaceCount(M3D.Body* self) { return 0; }
+    public static M3D.Face* Body_GetFace(M3D.Body* self, int index) { return null; }
+    public static int Body_GetEdgeCount(M3D.Body* self) { return 0; }
+    public static M3D.Edge* Body_GetEdge(M3D.Body* self, int index) { return null; }
+    public static int Body_GetModelId(M3D.Body* self) { return 0; }
+    public static int Face_GetBodyId(M3D.Face* self) { return 0; }
+    public static int Edge_GetBodyId(M3D.Edge* self) { return 0; }
     public static M3D.GeometryAttribute* ehq(M3D.Face* self) { return null; }
     public static int egp(M3D.GeometryAttribute* self) { return 0; }
 
@@ -145,6 +207,51 @@ public abstract unsafe partial class NativeModule
     public static bool elp(M3D.ModelView* self) { return self->m_bUpDataModel; }
     public static void elm(M3D.ModelView* self, bool state) { self->m_bUpDataCamera = state; }
     public static bool eln(M3D.ModelView* self) { return self->m_bUpDataCamera; }
+    // A view made by its wrapper on a zero-filled block; it keeps its name. Its camera values,
+    // instance states and note/PMI/sign/section id lists are kept by the engine only, so here
+    // they stay empty.
+    public static M3D.ModelView* ModelView_Construct(M3D.ModelView* self) { return self; }
+    public static sbyte* ModelView_GetName(M3D.ModelView* self) { return self->m_name; }
+    public static void ModelView_SetName(M3D.ModelView* self, sbyte* name) { NativeHeap.SetString(ref self->m_name, name); }
+    public static int ModelView_GetCameraValueCount(M3D.ModelView* self) { return 0; }
+    public static sbyte* ModelView_GetCameraKey(M3D.ModelView* self, int index) { return null; }
+    public static sbyte* ModelView_GetCameraValue(M3D.ModelView* self, int index) { return null; }
+    public static void ModelView_SetCameraValue(M3D.ModelView* self, sbyte* key, sbyte* value) { }
+    public static M3D.InstanceAttribute* ModelView_AddInstanceAttribute(M3D.ModelView* self) { return null; }
+    public static int ModelView_GetInstanceAttributeCount(M3D.ModelView* self) { return 0; }
+    public static M3D.InstanceAttribute* ModelView_GetInstanceAttribute(M3D.ModelView* self, int index) { return null; }
+    public static int ModelView_GetNoteCount(M3D.ModelView* self) { return 0; }
+    public static int ModelView_GetNoteId(M3D.ModelView* self, int index) { return 0; }
+    public static int ModelView_GetPMICount(M3D.ModelView* self) { return 0; }
+    public static int ModelView_GetPMIId(M3D.ModelView* self, int index) { return 0; }
+    public static int ModelView_GetSignCount(M3D.ModelView* self) { return 0; }
+    public static int ModelView_GetSignId(M3D.ModelView* self, int index) { return 0; }
+    public static int ModelView_GetSectionPlaneCount(M3D.ModelView* self) { return 0; }
+    public static int ModelView_GetSectionPlaneId(M3D.ModelView* self, int index) { return 0; }
+    public static void InstanceAttribute_SetValue(M3D.InstanceAttribute* self, sbyte* key, sbyte* value) { }
+    public static int InstanceAttribute_GetID(M3D.InstanceAttribute* self) { return self->m_iID; }
+    public static sbyte* InstanceAttribute_GetPlcPath(M3D.InstanceAttribute* self) { return null; }
+    public static bool InstanceAttribute_IsVisible(M3D.InstanceAttribute* self) { return self->m_bVisible; }
+    public static float* InstanceAttribute_GetPlaceMatrix(M3D.InstanceAttribute* self) { return self->m_placeMatrix; }
+    public static bool InstanceAttribute_HasColor(M3D.InstanceAttribute* self) { return self->m_bHasColor; }
+    public static M3D.Color* InstanceAttribute_GetColor(M3D.InstanceAttribute* self) { return &self->m_color; }
+
+    // Model manager of a view: nothing is read, copied, moved or saved, so every edit reports
+    // failure and no model is made.
+    public static M3D.Model* ModelManager_CreateModel(SVIEW.View* view) { return null; }
+    public static M3D.Model* ModelManager_CreateImage(SVIEW.View* view) { return null; }
+    public static M3D.Model* ModelManager_AddTo(SVIEW.View* view, sbyte* filePath, M3D.Model* parent) { return null; }
+    public static M3D.Model* ModelManager_CopyTo(SVIEW.View* view, M3D.Model* model, M3D.Model* parent) { return null; }
+    public static bool ModelManager_MoveTo(SVIEW.View* view, M3D.Model* model, M3D.Model* parent) { return false; }
+    public static M3D.Model* ModelManager_ReplaceWith(SVIEW.View* view, M3D.Model* model, sbyte* filePath) { return null; }
+    public static bool ModelManager_Delete(SVIEW.View* view, M3D.Model* model) { return false; }
+    public static bool ModelManager_AddToTemp(SVIEW.View* view, M3D.Model* model) { return false; }
+    public static bool ModelManager_DeleteFromTemp(SVIEW.View* view, M3D.Model* model) { return false; }
+    public static bool ModelManager_ReName(SVIEW.View* view, M3D.Model* model, sbyte* name) { return false; }
+    public static bool ModelManager_SaveTo(SVIEW.View* view, M3D.Model* model, sbyte* filePath) { return false; }
+    public static void ModelManager_SetTransform(SVIEW.View* view, M3D.Model* model, ulong matrix, int transformSpace) { }
+    public static void ModelManager_SetExtendInfoManager(SVIEW.View* view, M3D.Model* model) { }
+    public static void ModelManager_ClearCommandHistoryManager(SVIEW.View* view) { }
 }
 
 public static unsafe partial class M3DHelpMethod
@@ -159,6 +266,8 @@ public static unsafe partial class M3DHelpMethod
 
     public static void cameraManager_addCamera(M3D.CameraManager* manager, M3D.CameraNode* camera) { }
     public static M3D.CameraNode* cameraManager_getDefaultCamera(M3D.CameraManager* manager) { return null; }
+    public static M3D.CameraNode* cameraManager_createCamera(M3D.CameraManager* manager) { return null; }
+    public static void cameraManager_removeCamera(M3D.CameraManager* manager, M3D.CameraNode* camera) { }
     public static bool cameraManager_getShowSimpleSign(M3D.SignModel* sign) { return false; }
     public static bool cameraManager_getShowAllSign(M3D.SignModel* sign) { return sign->m_bShowAllSign; }
     public static void cameraManager_setShowAllSign(M3D.SignModel* sign, bool show) { sign->m_bShowAllSign = show; }
@@ -168,6 +277,7 @@ public static unsafe partial class M3DHelpMethod
     public static void camera_setFov(M3D.CameraNode* camera, float fov) { }
 
     public static void lightManager_addLight(M3D.LightManager* manager, M3D.BaseLight* light) { }
+    public static M3D.BaseLight* lightManager_createLight(M3D.LightManager* manager, int lightType) { return null; }
     public static void lightManager_removeLight(M3D.LightManager* manager, M3D.BaseLight* light) { }
 
     public static void screenUILayerGroup_addScreenUILayer(M3D.ScreenUILayerGroup* group, M3D.Model* model) { }

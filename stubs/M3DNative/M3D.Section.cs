@@ -1,6 +1,6 @@
 /*
  * Stands in for the native engine's section (clipping) planes and their manager (M3D.SectionManager,
- * SectionPlane) as 012_M3DCLI calls them. Nothing is clipped and no plane is created. The manager
+ * SectionPlane) as 012_M3DCLI calls them. Nothing is clipped and no plane is created or added. The manager
  * functions may be handed a null manager, so they keep nothing; plane getters return the value last
  * set through their setter, or zero.
  */
@@ -17,6 +17,7 @@ public static unsafe partial class M3D
         public bool m_bShowCappingPlane;
         public bool m_bShowClipPlane;
         public Vector3 m_normal;
+        public Vector3 m_center;
     }
 }
 
@@ -46,6 +47,8 @@ public static unsafe partial class M3DHelpMethod
     public static void sectionManager_SetReversePlane(M3D.SectionManager* manager, bool value) { }
     public static bool sectionManager_removePlane(M3D.SectionManager* manager, M3D.SectionPlane* plane) { return false; }
     public static M3D.SectionPlane* sectionManager_indexPlane(M3D.SectionManager* manager, int id) { return null; }
+    public static M3D.SectionPlane* sectionManager_addPlane(M3D.SectionManager* manager, M3D.SectionPlane* plane, ulong normal, ulong point) { return null; }
+    public static void sectionManager_setSectionSelectable(M3D.SectionManager* manager, bool selectable) { }
 
     public static bool sectionPlane_isVisible(M3D.SectionPlane* plane) { return plane->m_bVisible; }
     public static void sectionPlane_setVisible(M3D.SectionPlane* plane, bool visible) { plane->m_bVisible = visible; }
@@ -56,4 +59,5 @@ public static unsafe partial class M3DHelpMethod
     public static bool sectionPlane_getShowClipPlane(M3D.SectionPlane* plane) { return plane->m_bShowClipPlane; }
     public static void sectionPlane_setShowClipPlane(M3D.SectionPlane* plane, bool show) { plane->m_bShowClipPlane = show; }
     public static float* sectionPlane_getNormal(M3D.SectionPlane* plane) { return &plane->m_normal.m_x; }
+    public static float* sectionPlane_getCenterPoint(M3D.SectionPlane* plane) { return &plane->m_center.m_x; }
 }

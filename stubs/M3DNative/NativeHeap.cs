@@ -26,4 +26,38 @@ public static unsafe class NativeHeap
             Marshal.FreeHGlobal(new IntPtr(p));
         }
     }
+
+    // Keeps a copy of a NUL-terminated char (or wchar_t) string in a native field, freeing the
+    // copy it held before; a null string leaves the field null.
+    public static void SetString(ref sbyte* field, sbyte* text)
+    {
+        Delete(field);
+        field = null;
+        if (text != null)
+        {
+            uint length = 0;
+            while (text[length] != 0)
+            {
+                length++;
+            }
+            field = (sbyte*)New(length + 1);
+            Buffer.MemoryCopy(text, field, length + 1, length);
+        }
+    }
+
+    public static void SetString(ref char* field, char* text)
+    {
+        Delete(field);
+        field = null;
+        if (text != null)
+        {
+            uint length = 0;
+            while (text[length] != 0)
+            {
+                length++;
+            }
+            field = (char*)New((length + 1) * 2);
+            Buffer.MemoryCopy(text, field, (length + 1) * 2, length * 2);
+        }
+    }
 }

@@ -1,7 +1,8 @@
 /*
  * Stands in for the native engine's animation library (namespace NS_SimulationAnimation) that
  * 002_AnimationDesignerCLI wraps. Getters return the value last set through their setter, or zero,
- * false or null; nothing is played, scheduled or loaded, and no callback is made.
+ * false or null; nothing is played, scheduled, loaded, written, cloned or converted, and no
+ * callback is made.
  */
 using System;
 
@@ -81,6 +82,7 @@ namespace NS_SimulationAnimation
         public void SetRecordInstructor(bool bRecIns) { }
         public void SetRecordOnlySelInstructor(bool bRecOnlySelIns) { }
         public void RewindAnimation() { }
+        public CProcess* Clone(CProcessManager* pParent) { return null; }
     }
 
     public unsafe struct CProcessManager
@@ -104,6 +106,8 @@ namespace NS_SimulationAnimation
         public void SetPlaySpeed(float speed) { }
         public bool IsReverse() { return false; }
         public bool HasAnimation() { return false; }
+        public CProcessManager* Clone(CProcessManager* pParent) { return null; }
+        public void SaveAs(char* pszFilePath) { }
     }
 
     public unsafe struct CAnimationStepManager
@@ -138,13 +142,39 @@ namespace NS_SimulationAnimation
         public bool IsAtPlayFirst() { return false; }
         public AnimationPlayMode GetPlayMode() { return m_ePlayMode; }
         public void SetPlayMode(AnimationPlayMode playMode) { m_ePlayMode = playMode; }
+        public CProcessManager* AddProcessManager(int iID, char* pszName, CProcessManager* pParent) { return null; }
+        public CProcessManager* GetChildAnimationByPlcPath(char* pszPlcPath) { return null; }
     }
 
     public unsafe struct CAnimationCallBack
     {
         private IntPtr m_pfnPlayEnd;
+        private IntPtr m_pfnUpdateView;
 
         public void SetPlayEndCB(IntPtr pfnPlayEnd) { m_pfnPlayEnd = pfnPlayEnd; }
+        public void SetUpdateViewCB(IntPtr pfnUpdateView) { m_pfnUpdateView = pfnUpdateView; }
+    }
+
+    // The recording API: keeps its settings and manager; converts no path and fires nothing.
+    public unsafe struct CAnimationAPI
+    {
+        private CSimulationAnimationManager* m_pSAManager;
+        private int m_iAutoKeyFrameNum;
+        private bool m_bAutoSave;
+
+        // Placement construction on a block from NativeHeap.New, which is already zero-filled.
+        public CAnimationAPI* Construct()
+        {
+            fixed (CAnimationAPI* self = &this) { return self; }
+        }
+
+        public void SetSAManager(CSimulationAnimationManager* pSAManager) { m_pSAManager = pSAManager; }
+        public int GetAutoKeyFrameNum() { return m_iAutoKeyFrameNum; }
+        public void SetAutoKeyFrameNum(int iNum) { m_iAutoKeyFrameNum = iNum; }
+        public bool GetAutoSave() { return m_bAutoSave; }
+        public void SetAutoSave(bool bAutoSave) { m_bAutoSave = bAutoSave; }
+        public void FireRecordEvent() { }
+        public char* ConvertPlcPathToSAPlcPath(char* pszPlcPath, int iComponentType, int iTargetType) { return null; }
     }
 
     public unsafe struct CSimulationAnimationManager
@@ -168,6 +198,9 @@ namespace NS_SimulationAnimation
         private bool m_bShowTrochoid;
         private bool m_bClearClipPlane;
         private bool m_bLoadChildrenAnimationWhenOpen;
+        private char* m_pszName;
+        private char* m_pszSAFilePath;
+        private char* m_pszTempFilePath;
 
         // Placement construction on a block from NativeHeap.New, which is already zero-filled.
         public CSimulationAnimationManager* Construct(int iParam1, int iParam2)
@@ -185,9 +218,14 @@ namespace NS_SimulationAnimation
             fixed (CAnimationStepManager* p = &m_animationStep) { return p; }
         }
 
-        public char* GetName() { return null; }
-        public char* GetSAFilePath() { return null; }
-        public char* GetTempFilePath() { return null; }
+        public char* GetName() { return m_pszName; }
+        public void SetName(char* pszName) { NativeHeap.SetString(ref m_pszName, pszName); }
+        public char* GetSAFilePath() { return m_pszSAFilePath; }
+        public void SetSAFilePath(char* pszFilePath) { NativeHeap.SetString(ref m_pszSAFilePath, pszFilePath); }
+        public char* GetTempFilePath() { return m_pszTempFilePath; }
+        public void SetTempFilePath(char* pszFilePath) { NativeHeap.SetString(ref m_pszTempFilePath, pszFilePath); }
+        public void ReadFromData(char* pszXmlData) { }
+        public void WriteToFile(char* pszFilePath) { }
         public void InitData() { }
         public void ClearData() { }
         public bool HasAnimations() { return false; }

@@ -92,6 +92,11 @@ namespace UnDo
             return self->m_bRecording;
         }
 
+        public static void BeginRecord(UnDoRecorder* self, char* pszName)
+        {
+            self->m_bRecording = true;
+        }
+
         public static void EndRecord(UnDoRecorder* self, bool bApply, bool bReedit)
         {
             self->m_bRecording = false;

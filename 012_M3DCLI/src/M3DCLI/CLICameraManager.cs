@@ -59,6 +59,36 @@ namespace M3DCLI
             }
         }
 
+        /// <summary>
+        /// Has the native manager make a camera and wraps it; the camera is not listed until
+        /// AddCamera. Null when no camera was made.
+        /// </summary>
+        public unsafe SCamera CreateCamera()
+        {
+            M3D.CameraManager* manager = m_cameraManager;
+            if (manager != null)
+            {
+                M3D.CameraNode* node = M3DHelpMethod.cameraManager_createCamera(manager);
+                if (node != null)
+                {
+                    return new SCamera((M3D.Model*)node);
+                }
+            }
+            return null;
+        }
+
+        public unsafe void RemoveCamera(SCamera camera)
+        {
+            if (camera == null) return;
+            _cameras.Remove(camera);
+            M3D.CameraNode* node = (M3D.CameraNode*)camera.GetModel();
+            M3D.CameraManager* manager = m_cameraManager;
+            if (node != null && manager != null)
+            {
+                M3DHelpMethod.cameraManager_removeCamera(manager, node);
+            }
+        }
+
         public ArrayList GetAllCamera()
         {
             // Returns the live list, not a copy; callers that change it change the manager's own

@@ -165,6 +165,41 @@ namespace M3DCLI
         }
 
         /// <summary>
+        /// Makes a new scanned body (an empty model the pipe will be built into); it joins the
+        /// group only through AddScanBody.
+        /// </summary>
+        public unsafe ScanBody CreateScanBody()
+        {
+            M3D.Model* native = (M3D.Model*)Module1.@new((uint)sizeof(M3D.Model));
+            if (native != null)
+            {
+                native = M3DHelpMethod.scanBody_Construct(native);
+            }
+            return native != null ? new ScanBody(native) : null;
+        }
+
+        /// <summary>
+        /// Has the engine build the body's pipe along its path points with its path kind, radius
+        /// and tolerance.
+        /// </summary>
+        public unsafe void MakePipe(ScanBody body)
+        {
+            if (body == null || body.GetNativeModel() == null)
+                return;
+            System.Collections.ArrayList points = body.GetPointList();
+            float* coordinates = stackalloc float[points.Count * 3 + 1];
+            for (int i = 0; i < points.Count; i++)
+            {
+                Vector3 point = (Vector3)points[i];
+                coordinates[i * 3] = point.m_x;
+                coordinates[i * 3 + 1] = point.m_y;
+                coordinates[i * 3 + 2] = point.m_z;
+            }
+            M3DHelpMethod.scanBody_makePipe(body.GetNativeModel(), coordinates, points.Count, (int)body.GetPathType(),
+                body.GetPipeRadiu(), body.GetPipeTolerance());
+        }
+
+        /// <summary>
         /// Clears the group through a single native call instead of going through the per-kind
         /// RemoveAll methods.
         /// </summary>

@@ -23,6 +23,39 @@ namespace M3DCLI
              m_lightManager = M3DHelpMethod.sceneManager_getLightManager(M3DHelpMethod.viewer_getSceneManager(view.GetView()));
          }
          /// <summary>
+         /// Has the native manager make a light of the kind (SLight.AMBIENT_LIGHT ...) and wraps it
+         /// in the matching light class; null when no light was made. The light is not added yet.
+         /// </summary>
+         public unsafe SLight CreateLight(int lightType)
+         {
+             M3D.LightManager* manager = m_lightManager;
+             if (manager == null)
+             {
+                 return null;
+             }
+             M3D.Model* native = (M3D.Model*)M3DHelpMethod.lightManager_createLight(manager, lightType);
+             if (native == null)
+             {
+                 return null;
+             }
+             switch (lightType)
+             {
+                 case SLight.AMBIENT_LIGHT:
+                     return new SAmbientLight(native);
+                 case SLight.DIRECTION_LIGHT:
+                     return new SDirectionalLight(native);
+                 case SLight.POINT_LIGHT:
+                     return new SPointLight(native);
+                 case SLight.SPOT_LIGHT:
+                     return new SSpotLight(native);
+                 case SLight.HEISPHERE_LIGHT:
+                     return new SHeimisphereLight(native);
+                 default:
+                     return new SLight(native);
+             }
+         }
+
+         /// <summary>
          /// The light wrapper is cleared after removal even when it had no native light or the
          /// manager was null.
          /// </summary>

@@ -251,7 +251,7 @@ namespace M3DCLI
 			return m_dateString;
 		}
 
-		private void SetCreateDate()
+		public void SetCreateDate()
 		{
 			m_dateString = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
 		}
@@ -918,6 +918,23 @@ namespace M3DCLI
 		public uint GetFirstShape()
 		{
 			return m_firstShape;
+		}
+
+		/// <summary>
+		/// Turns the temporary measure (CreateTempMeasure) into a finished one placed at the
+		/// anchor; false when there is no temporary measure or the engine refuses it.
+		/// </summary>
+		public unsafe bool CompleteMeasure()
+		{
+			M3D.Measure* measure = m_nativeMeasure;
+			if (measure != null && m_viewer != null)
+			{
+				if (Module1.Measure_Complete(measure, GetAnchorX(), GetAnchorY(), Module1.View_GetModelHandle(m_viewer.GetView())))
+				{
+					return Create();
+				}
+			}
+			return false;
 		}
 
 		public string GetMeasureDistanceXmlValue()

@@ -1,5 +1,7 @@
 /*
- * Wraps a native body pointer as a shape. The virtual members return fixed values. Name, property,
+ * Wraps a native body pointer as a shape. Its faces and edges are wrapped once, on first request,
+ * and kept; GetModelId gives the id of the model the body belongs to. The virtual members return
+ * fixed values. Name, property,
  * color, children and SVL path come back null, Visible and Clear return true, and the setters,
  * alpha and restore calls do nothing. Dispose runs DestroyBody, which releases nothing, so this
  * class never frees the native body.
@@ -113,6 +115,60 @@ namespace M3DCLI
 
         public virtual void SetSelected([MarshalAs(UnmanagedType.U1)] bool selected)
         {
+        }
+
+        /// <summary>
+        /// The body's faces (SFace); null without a native body.
+        /// </summary>
+        public unsafe ArrayList GetFaces()
+        {
+            M3D.Body* body = this.nativeBody;
+            if (body != null && this.faces == null)
+            {
+                this.faces = new ArrayList();
+                int count = Module1.Body_GetFaceCount(body);
+                for (int i = 0; i < count; i++)
+                {
+                    M3D.Face* face = Module1.Body_GetFace(body, i);
+                    if (face != null)
+                    {
+                        this.faces.Add(new SFace(face));
+                    }
+                }
+            }
+            return this.faces;
+        }
+
+        /// <summary>
+        /// The body's edges (SEdge); null without a native body.
+        /// </summary>
+        public unsafe ArrayList GetEdges()
+        {
+            M3D.Body* body = this.nativeBody;
+            if (body != null && this.edges == null)
+            {
+                this.edges = new ArrayList();
+                int count = Module1.Body_GetEdgeCount(body);
+                for (int i = 0; i < count; i++)
+                {
+                    M3D.Edge* edge = Module1.Body_GetEdge(body, i);
+                    if (edge != null)
+                    {
+                        this.edges.Add(new SEdge(edge));
+                    }
+                }
+            }
+            return this.edges;
+        }
+
+        public unsafe int GetModelId()
+        {
+            M3D.Body* body = this.nativeBody;
+            if (body != null)
+            {
+                return Module1.Body_GetModelId(body);
+            }
+            return -1;
         }
 
         private unsafe void Init(M3D.Body* nativeBody)

@@ -146,6 +146,19 @@ namespace M3DCLI
             return result;
         }
 
+        /// <summary>
+        /// Id of the body the face belongs to; -1 without a native face.
+        /// </summary>
+        public unsafe int GetBodyId()
+        {
+            M3D.Face* ptr = this.nativeFace;
+            if (ptr != null)
+            {
+                return Module1.Face_GetBodyId(ptr);
+            }
+            return -1;
+        }
+
         public unsafe M3D.Face* GetNative()
         {
             // Returns the wrapped pointer unchecked; it may be null, and this class never frees

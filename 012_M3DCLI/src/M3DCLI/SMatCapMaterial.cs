@@ -128,6 +128,13 @@ namespace M3DCLI
 
         }
 
+        unsafe public void SetDiffuseColor(Color color)
+        {
+            M3D.MatCapMaterial* nativeMcMaterial = (M3D.MatCapMaterial*)m_native;
+            if (nativeMcMaterial != null && color != null)
+                M3DHelpMethod.matCapMaterial_setDiffuseColor((M3D.Material*)nativeMcMaterial, color.Address());
+        }
+
         unsafe public float GetOpacity()
         {
             // Without a native material the opacity reads as 0.

@@ -77,10 +77,39 @@ namespace M3DCLI
         }
 
         /// <summary>
+        /// Sets the native material's name (the key it is kept under) and the cached name.
+        /// </summary>
+        public virtual unsafe void SetName(string name)
+        {
+            this.m_name = name;
+            M3D.BaseMaterial* ptr = this.m_native;
+            if (ptr != null)
+            {
+                using (NativeText nativeName = new NativeText(name))
+                {
+                    Module1.BaseMaterial_SetName(ptr, nativeName.Ptr);
+                }
+            }
+        }
+
+        /// <summary>
+        /// The name shown to the user; kept on the managed side only, and copied by clone.
+        /// </summary>
+        public string GetDisplayName()
+        {
+            return this.m_displayName;
+        }
+
+        public void SetDisplayName(string displayName)
+        {
+            this.m_displayName = displayName;
+        }
+
+        /// <summary>
         /// Copies the other wrapper's native pointer, type code, names and resource manager, so
         /// both wrappers share one native material.
         /// </summary>
-        protected unsafe void clone(SMaterial smaterial)
+        public unsafe void clone(SMaterial smaterial)
         {
             this.m_native = smaterial.m_native;
             this.m_materialType = smaterial.m_materialType;

@@ -241,6 +241,162 @@ namespace M3DCLI
             }
         }
 
+        /// <summary>
+        /// Sets the material on the model and its sub-models.
+        /// </summary>
+        public void SetMaterial(SMaterial material)
+        {
+            SetMaterial(material, true);
+        }
+
+        public unsafe void AddModelView(SModelView view)
+        {
+            if (this.nativeModel != null && view != null)
+            {
+                Module1.Model_AddModelView(this.nativeModel, view.GetModelView());
+            }
+        }
+
+        /// <summary>
+        /// The model's views, wrapped anew on each call.
+        /// </summary>
+        public unsafe ArrayList GetModelViewList()
+        {
+            ArrayList views = new ArrayList();
+            M3D.Model* a = this.nativeModel;
+            if (a != null)
+            {
+                int count = Module1.Model_GetModelViewCount(a);
+                for (int i = 0; i < count; i++)
+                {
+                    M3D.ModelView* view = Module1.Model_GetModelView(a, i);
+                    if (view != null)
+                    {
+                        views.Add(new SModelView(view));
+                    }
+                }
+            }
+            return views;
+        }
+
+        /// <summary>
+        /// The model's bodies, wrapped once and kept; null without a native model.
+        /// </summary>
+        public unsafe ArrayList GetBodies()
+        {
+            M3D.Model* a = this.nativeModel;
+            if (a != null && this.bodies == null)
+            {
+                this.bodies = new ArrayList();
+                int count = Module1.ejo(a);
+                for (int i = 0; i < count; i++)
+                {
+                    M3D.Body* body = Module1.Model_GetBody(a, i);
+                    if (body != null)
+                    {
+                        this.bodies.Add(new SBody(body));
+                    }
+                }
+            }
+            return this.bodies;
+        }
+
+        /// <summary>
+        /// The model's PMI (SPMIData), wrapped anew on each call.
+        /// </summary>
+        public unsafe ArrayList GetPMIList()
+        {
+            ArrayList pmis = new ArrayList();
+            M3D.Model* a = this.nativeModel;
+            if (a != null)
+            {
+                int count = Module1.Model_GetPMICount(a);
+                for (int i = 0; i < count; i++)
+                {
+                    M3D.PMIData* pmi = Module1.Model_GetPMI(a, i);
+                    if (pmi != null)
+                    {
+                        pmis.Add(new SPMIData(pmi));
+                    }
+                }
+            }
+            return pmis;
+        }
+
+        public unsafe int GetProtoTypeId()
+        {
+            M3D.Model* a = this.nativeModel;
+            if (a != null)
+            {
+                return Module1.Model_GetProtoTypeId(a);
+            }
+            return -1;
+        }
+
+        /// <summary>
+        /// The color set on this model itself (not one it shows from a parent or material); null
+        /// when it has none.
+        /// </summary>
+        public unsafe SyriNex.Color GetSelfColor()
+        {
+            M3D.Model* a = this.nativeModel;
+            if (a != null)
+            {
+                M3D.Color* c = Module1.Model_GetSelfColor(a);
+                if (c != null)
+                {
+                    return new SyriNex.Color(c->m_r, c->m_g, c->m_b, c->m_a);
+                }
+            }
+            return null;
+        }
+
+        public unsafe SyriNex.BoundingBox GetWorldBoudingBox()
+        {
+            M3D.Model* a = this.nativeModel;
+            if (a != null)
+            {
+                M3D.BoundingBox* box = Module1.Model_GetWorldBoundingBox(a);
+                if (box != null)
+                {
+                    SyriNex.BoundingBox result = new SyriNex.BoundingBox();
+                    result.FillByAddress((ulong)(void*)box);
+                    return result;
+                }
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// Whether the model's data has been read completely (asynchronous reading).
+        /// </summary>
+        public unsafe bool LoadComplete()
+        {
+            M3D.Model* a = this.nativeModel;
+            if (a != null)
+            {
+                return Module1.Model_IsLoadComplete(a);
+            }
+            return false;
+        }
+
+        /// <summary>
+        /// Reads the model's native data again (name, properties, drawing data); the cached
+        /// properties are dropped so GetProperties reads them anew.
+        /// </summary>
+        public unsafe void ReLoad(bool reloadChildren)
+        {
+            M3D.Model* a = this.nativeModel;
+            if (a != null)
+            {
+                Module1.Model_ReLoad(a, reloadChildren);
+                if (this.properties != null)
+                {
+                    this.properties.clear();
+                }
+            }
+        }
+
         [HandleProcessCorruptedStateExceptions]
         protected virtual void Dispose(bool disposing)
         {
@@ -393,9 +549,13 @@ namespace M3DCLI
             this.nativeModel = (M3D.Model*)0;
         }
 
-        protected virtual unsafe void InitProperties()
+        public virtual unsafe void InitProperties()
         {
             M3D.Model* a = this.nativeModel;
+            if (this.properties == null)
+            {
+                this.properties = new SProperties();
+            }
             if (a != null)
             {
                 int count = Module1.Model_GetPropertyCount(a);

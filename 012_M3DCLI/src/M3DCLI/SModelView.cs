@@ -7,13 +7,15 @@
  * side.
  */
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using System.Runtime.CompilerServices;
 using std;
 
 namespace M3DCLI
 {
-    public class SModelView
+    public partial class SModelView
     {
         public unsafe SModelView(M3D.ModelView* nativeModelView)
         {
@@ -24,6 +26,191 @@ namespace M3DCLI
         public SModelView()
         {
             this.m_previewImage = null;
+        }
+
+        /// <summary>
+        /// Makes a new native view of the given type (SModelViewType) and name.
+        /// </summary>
+        public unsafe SModelView(int viewType, string name)
+        {
+            this.m_previewImage = null;
+            M3D.ModelView* ptr = (M3D.ModelView*)Module1.@new((uint)sizeof(M3D.ModelView));
+            if (ptr != null)
+            {
+                ptr = Module1.ModelView_Construct(ptr);
+            }
+            this.nativeModelView = ptr;
+            SetViewType(viewType);
+            SetName(name);
+        }
+
+        public unsafe string GetName()
+        {
+            M3D.ModelView* ptr = this.nativeModelView;
+            if (ptr != null)
+            {
+                return NativeText.ToManaged(Module1.ModelView_GetName(ptr));
+            }
+            return null;
+        }
+
+        public unsafe void SetName(string name)
+        {
+            M3D.ModelView* ptr = this.nativeModelView;
+            if (ptr != null)
+            {
+                using (NativeText nativeName = new NativeText(name))
+                {
+                    Module1.ModelView_SetName(ptr, nativeName.Ptr);
+                }
+            }
+        }
+
+        /// <summary>
+        /// The view's camera as key/value text (position, rotation, zoom, projectType, matrix ...).
+        /// </summary>
+        public unsafe Dictionary<string, string> GetCamera()
+        {
+            Dictionary<string, string> camera = new Dictionary<string, string>();
+            M3D.ModelView* ptr = this.nativeModelView;
+            if (ptr != null)
+            {
+                int count = Module1.ModelView_GetCameraValueCount(ptr);
+                for (int i = 0; i < count; i++)
+                {
+                    string key = NativeText.ToManaged(Module1.ModelView_GetCameraKey(ptr, i));
+                    if (key != null)
+                    {
+                        camera[key] = NativeText.ToManaged(Module1.ModelView_GetCameraValue(ptr, i));
+                    }
+                }
+            }
+            return camera;
+        }
+
+        public unsafe void SetCamera(Dictionary<string, string> camera)
+        {
+            M3D.ModelView* ptr = this.nativeModelView;
+            if (ptr != null && camera != null)
+            {
+                foreach (KeyValuePair<string, string> item in camera)
+                {
+                    using (NativeText nativeKey = new NativeText(item.Key))
+                    using (NativeText nativeValue = new NativeText(item.Value))
+                    {
+                        Module1.ModelView_SetCameraValue(ptr, nativeKey.Ptr, nativeValue.Ptr);
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// Adds the state of one instance (plcPath, visible, matrix, color ... as text) to the view.
+        /// </summary>
+        public unsafe void AddInstanceAttribute(Dictionary<string, string> attribute)
+        {
+            M3D.ModelView* ptr = this.nativeModelView;
+            if (ptr != null && attribute != null)
+            {
+                M3D.InstanceAttribute* native = Module1.ModelView_AddInstanceAttribute(ptr);
+                if (native != null)
+                {
+                    foreach (KeyValuePair<string, string> item in attribute)
+                    {
+                        using (NativeText nativeKey = new NativeText(item.Key))
+                        using (NativeText nativeValue = new NativeText(item.Value))
+                        {
+                            Module1.InstanceAttribute_SetValue(native, nativeKey.Ptr, nativeValue.Ptr);
+                        }
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// The view's instance states by instance id, wrapped anew on each call.
+        /// </summary>
+        public unsafe Dictionary<int, SInstanceAttribute> GetInstanceAttributeDictionary()
+        {
+            Dictionary<int, SInstanceAttribute> attributes = new Dictionary<int, SInstanceAttribute>();
+            M3D.ModelView* ptr = this.nativeModelView;
+            if (ptr != null)
+            {
+                int count = Module1.ModelView_GetInstanceAttributeCount(ptr);
+                for (int i = 0; i < count; i++)
+                {
+                    M3D.InstanceAttribute* native = Module1.ModelView_GetInstanceAttribute(ptr, i);
+                    if (native != null)
+                    {
+                        SInstanceAttribute attribute = new SInstanceAttribute(native);
+                        attributes[attribute.GetID()] = attribute;
+                    }
+                }
+            }
+            return attributes;
+        }
+
+        /// <summary>
+        /// Ids (int) of the notes, PMI, signs and section planes the view shows.
+        /// </summary>
+        public unsafe ArrayList GetNoteList()
+        {
+            ArrayList ids = new ArrayList();
+            M3D.ModelView* ptr = this.nativeModelView;
+            if (ptr != null)
+            {
+                int count = Module1.ModelView_GetNoteCount(ptr);
+                for (int i = 0; i < count; i++)
+                {
+                    ids.Add(Module1.ModelView_GetNoteId(ptr, i));
+                }
+            }
+            return ids;
+        }
+
+        public unsafe ArrayList GetPMIList()
+        {
+            ArrayList ids = new ArrayList();
+            M3D.ModelView* ptr = this.nativeModelView;
+            if (ptr != null)
+            {
+                int count = Module1.ModelView_GetPMICount(ptr);
+                for (int i = 0; i < count; i++)
+                {
+                    ids.Add(Module1.ModelView_GetPMIId(ptr, i));
+                }
+            }
+            return ids;
+        }
+
+        public unsafe ArrayList GetSignList()
+        {
+            ArrayList ids = new ArrayList();
+            M3D.ModelView* ptr = this.nativeModelView;
+            if (ptr != null)
+            {
+                int count = Module1.ModelView_GetSignCount(ptr);
+                for (int i = 0; i < count; i++)
+                {
+                    ids.Add(Module1.ModelView_GetSignId(ptr, i));
+                }
+            }
+            return ids;
+        }
+
+        public unsafe ArrayList GetSectionList()
+        {
+            ArrayList ids = new ArrayList();
+            M3D.ModelView* ptr = this.nativeModelView;
+            if (ptr != null)
+            {
+                int count = Module1.ModelView_GetSectionPlaneCount(ptr);
+                for (int i = 0; i < count; i++)
+                {
+                    ids.Add(Module1.ModelView_GetSectionPlaneId(ptr, i));
+                }
+            }
+            return ids;
         }
 
         public void SetViewer(Viewer cliViewer)

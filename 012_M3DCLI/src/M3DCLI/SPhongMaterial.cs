@@ -246,6 +246,37 @@ namespace M3DCLI
 		return ret;
     }
 
+    /// <summary>
+    /// The color setters copy the color into the native material; a null color is skipped.
+    /// </summary>
+    public unsafe void SetAmbientColor(SyriNex.Color color) {
+		if(m_native != null && color != null)
+		{
+			M3D.MaterialSetAmbientColor((M3D.Material*)m_native, color.Address());
+		}
+    }
+
+    public unsafe void SetDiffuseColor(SyriNex.Color color) {
+		if(m_native != null && color != null)
+		{
+			M3D.MaterialSetDiffuseColor((M3D.Material*)m_native, color.Address());
+		}
+    }
+
+    public unsafe void SetSpecularColor(SyriNex.Color color) {
+		if(m_native != null && color != null)
+		{
+			M3D.MaterialSetSpecularColor((M3D.Material*)m_native, color.Address());
+		}
+    }
+
+    public unsafe void SetEmissiveColor(SyriNex.Color color) {
+		if(m_native != null && color != null)
+		{
+			M3D.MaterialSetEmissiveColor((M3D.Material*)m_native, color.Address());
+		}
+    }
+
    
     public unsafe int GetiSpecular()
 	{

@@ -314,6 +314,21 @@ namespace M3DCLI
 		return ret;
     }
 
+    /// <summary>
+    /// The color setters copy the color into the native material; a null color is skipped.
+    /// </summary>
+    public unsafe void SetDiffuseColor(SyriNex.Color color) {
+		if (m_native != null && color != null) {
+			M3D.PbrMaterialSetDiffuseColor((M3D.PbrMaterial*)m_native, color.Address());
+		}
+    }
+
+    public unsafe void SetEmissiveColor(SyriNex.Color color) {
+		if (m_native != null && color != null) {
+			M3D.PbrMaterialSetEmissiveColor((M3D.PbrMaterial*)m_native, color.Address());
+		}
+    }
+
     public unsafe float GetMetalnessFactor()
 	{
 		float ret = 0;

@@ -24,6 +24,25 @@ namespace M3DCLI
         /// </summary>
         static System.Runtime.InteropServices.GCHandle delegateHandle = new System.Runtime.InteropServices.GCHandle();
 
+        /// <summary>
+        /// Sets the dragger mode and axis of the viewer's touch handler.
+        /// </summary>
+        public static unsafe void SetMode(Viewer viewer, int mode)
+        {
+            if (viewer != null)
+            {
+                M3DHelpMethod.sTouchHandler_setDraggerMode(M3DHelpMethod.viewer_getTouchHandler(viewer.GetView()), mode);
+            }
+        }
+
+        public static unsafe void SetAxis(Viewer viewer, int axis)
+        {
+            if (viewer != null)
+            {
+                M3DHelpMethod.sTouchHandler_setDraggerAxis(M3DHelpMethod.viewer_getTouchHandler(viewer.GetView()), axis);
+            }
+        }
+
     }
 
     public class SSectionPlane : SShape, IDisposable
@@ -228,6 +247,23 @@ namespace M3DCLI
                 nv.m_z = normal[2];
             }
             return nv;
+        }
+
+        /// <summary>
+        /// A point on the native plane (the point it was placed through), read like GetNormal.
+        /// </summary>
+        public unsafe Vector3 GetCenterPoint()
+        {
+            Vector3 center = new Vector3();
+            M3D.SectionPlane* native = sectionPlane;
+            if (native != null)
+            {
+                float* point = M3DHelpMethod.sectionPlane_getCenterPoint(native);
+                center.m_x = point[0];
+                center.m_y = point[1];
+                center.m_z = point[2];
+            }
+            return center;
         }
 
         /// <summary>
@@ -463,6 +499,32 @@ namespace M3DCLI
                 v = M3DHelpMethod.sectionManager_removePlane(m_sectionManager, plane.GetSectionPlane());
 
             return v;
+        }
+
+        /// <summary>
+        /// Adds the plane to the native manager: a plane built from a normal and point gets the
+        /// native plane the manager makes for it. False when the manager adds nothing.
+        /// </summary>
+        public unsafe bool AddPlane(SSectionPlane plane)
+        {
+            M3D.SectionManager* manager = m_sectionManager;
+            if (manager == null || plane == null)
+                return false;
+            Vector3 normal = plane.GetNormalVector();
+            Vector3 point = plane.GetPoint();
+            M3D.SectionPlane* native = M3DHelpMethod.sectionManager_addPlane(manager, plane.GetSectionPlane(),
+                normal != null ? normal.Address() : 0uL, point != null ? point.Address() : 0uL);
+            if (native == null)
+                return false;
+            plane.SetSectionPlane(native);
+            return true;
+        }
+
+        public unsafe void SetSectionSelectable(bool selectable)
+        {
+            M3D.SectionManager* manager = m_sectionManager;
+            if (manager != null)
+                M3DHelpMethod.sectionManager_setSectionSelectable(manager, selectable);
         }
 
         /// <summary>

@@ -154,18 +154,18 @@ namespace MIROVIA.SView.Base.Extern
         /// <param name="e"></param>
         public void UndoRestoreEventHandler(object sender, UnDoCLI.RestoreEventArgs e)
         {
-            if (e.RestoreEvent == UnDoCLI.CLIRestoreEvent.et_post_restorevent)
+            if (e.RestoreEvent == UnDoCLI.CLIRestoreEvent.EndRestore)
             {
                 for (int i = 0; i < e.OperationDataA.Count; i++)
                 {
                     UnDoCLI.CLIRestoreOperationData restoreOperation = (UnDoCLI.CLIRestoreOperationData)e.OperationDataA[i];
-                    if (restoreOperation.ObjectType == UnDoCLI.CLIObjectType.et_object_Annotation)
+                    if (restoreOperation.ObjectType == UnDoCLI.CLIObjectType.Annotation)
                     {
-                        if (restoreOperation.OperationType == UnDoCLI.CLIOperationType.et_operation_create)
+                        if (restoreOperation.OperationType == UnDoCLI.CLIOperationType.Create)
                         {
                             Remove(restoreOperation.SObject as M3DCLI.SAnnotation);
                         }
-                        else if (restoreOperation.OperationType == UnDoCLI.CLIOperationType.et_operation_delete)
+                        else if (restoreOperation.OperationType == UnDoCLI.CLIOperationType.Delete)
                         {
                             Add(restoreOperation.SObject as M3DCLI.SAnnotation);
                         }

@@ -13,6 +13,27 @@ namespace MIROVIA.SView.Base.Extern
 {
     public class SModelManager
     {
+        /// <summary>
+        /// 拖拽器类型（传给 DraggerManager.BindDragger 的 DrggerType）
+        /// </summary>
+        public enum DraggerType
+        {
+            DraggerType_FreeMove = 0,
+            DraggerType_FreeRotate = 1,
+            DraggerType_FreeRotate_Twirl = 2,
+            DraggerType_FreeRotate_Ball = 3
+        }
+
+        /// <summary>
+        /// 拖拽器参考点（传给 DraggerManager.BindDragger 的 iAxisType，默认值1为模型）
+        /// </summary>
+        public enum DraggerReferencePointType
+        {
+            ReferencePoint_WorldCenter = 0,
+            ReferencePoint_Model = 1,
+            ReferencePoint_MassCenter = 2
+        }
+
         private SViewControl viewControl = null;
         private CLIModelManager cliModelManager = null;
         public event DeleteModelHandler deleteEvent;
@@ -852,7 +873,7 @@ namespace MIROVIA.SView.Base.Extern
 
         public void UndoRestoreEventHandler(object sender, RestoreEventArgs e)
         {
-            if (e.RestoreEvent == CLIRestoreEvent.RE_UNDO)
+            if (e.RestoreEvent == CLIRestoreEvent.EndRestore)
             {
                 List<ulong> modelIds = new List<ulong>();
                 for (int i = 0; i < e.OperationDataA.Count; i++)
@@ -862,15 +883,15 @@ namespace MIROVIA.SView.Base.Extern
                     {
                         if (opd.ParentSObject is SModel)
                         {
-                            if (opd.OperationType == CLIOperationType.OT_DELETE)
+                            if (opd.OperationType == CLIOperationType.Delete)
                             {
                                 this.Delete((SModel)opd.SObject);
                             }
-                            else if (opd.OperationType == CLIOperationType.OT_ADD)
+                            else if (opd.OperationType == CLIOperationType.Create)
                             {
                                 this.AddTo(opd.SObjectIndex, (SModel)opd.SObject, (SModel)opd.ParentSObject);
                             }
-                            else if (opd.OperationType == CLIOperationType.OT_MODIFY)
+                            else if (opd.OperationType == CLIOperationType.Move)
                             {
                                 var moveModel = (SModel)opd.SObject;
                                 ((SModel)opd.ParentSObject).RemoveChild(moveModel);
@@ -878,7 +899,7 @@ namespace MIROVIA.SView.Base.Extern
                                 modelIds.Add(moveModel.GetID());
                             }
                         }
-                        if (opd.OperationType == CLIOperationType.OT_RENAME)
+                        if (opd.OperationType == CLIOperationType.Edit)
                         {
                             var renameModel = (SModel)opd.SObject;
                             string oldName = renameModel.GetName();
@@ -897,7 +918,7 @@ namespace MIROVIA.SView.Base.Extern
                 if (this.afterMoveEvent != null)
                     this.afterMoveEvent(modelIds);
             }
-            else if (e.RestoreEvent == CLIRestoreEvent.RE_REDO)
+            else if (e.RestoreEvent == CLIRestoreEvent.BeforeRestore)
             {
                 List<ulong> modelIds = new List<ulong>();
                 for (int i = 0; i < e.OperationDataA.Count; i++)
@@ -907,7 +928,7 @@ namespace MIROVIA.SView.Base.Extern
                     {
                         if (opd.ParentSObject is SModel)
                         {
-                            if (opd.OperationType == CLIOperationType.OT_MODIFY)
+                            if (opd.OperationType == CLIOperationType.Move)
                             {
                                 this.viewControl.Selector.Clear();
                                 SModel moveModel = opd.SObject as SModel;

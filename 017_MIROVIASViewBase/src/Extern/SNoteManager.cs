@@ -1,4 +1,3 @@
-using SViewExtension;
 using System;
 using System.Collections.Generic;
 using M3DCLI;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Windows;
-using SViewExtension;
 using M3DCLI;
 using SyriNex;
 using Ionic.Zip;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using SyriNex;
 using M3DCLI;
-using MIROVIA.SView.Commands;
 
 namespace MIROVIA.SView.Base.Extern
 {

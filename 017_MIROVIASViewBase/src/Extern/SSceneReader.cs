@@ -4,7 +4,6 @@ using SyriNex;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Bson;
 using Newtonsoft.Json.Linq;
-using SViewExtension;
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -1,7 +1,5 @@
 namespace MIROVIA.SView.Base.Extern
 {
-    using MIROVIA.SView.Interface;
-    using MIROVIA.SView.Properties;
     using System;
     using System.Collections.Generic;
 

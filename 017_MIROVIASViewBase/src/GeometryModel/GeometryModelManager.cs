@@ -25,7 +25,7 @@ namespace MIROVIA.SView.Base.GeometryModel
             geoRoot = new M3DCLI.SGeoGroup();
             geoRoot.SetID(sviewControl.GetUUID());
             geoRoot.SetName("基本几何");
-            if (SView.SViewDesignerParameters.strLanguage == 1)
+            if (SViewDesignerParameters.strLanguage == 1)
             {
                 geoRoot.SetName("Basic Geometry");
             }
@@ -83,7 +83,7 @@ namespace MIROVIA.SView.Base.GeometryModel
             else if (data is M3DCLI.SBaseGeoData)
             {
                 M3DCLI.SBaseGeoData geo = (M3DCLI.SBaseGeoData)data;
-                if ((int)M3DCLI.ShapeType.TYPE_GEO_GROUP == ((int)geo.GetType()))
+                if ((int)M3DCLI.ShapeType.VIRTUAL_GROUP == ((int)geo.GetType()))
                 {
                     geoRoot.insertChildren(getGroupCount(geoRoot), data);
                 }
@@ -121,15 +121,15 @@ namespace MIROVIA.SView.Base.GeometryModel
         {
             if (null != cliGeoManager && null != data)
             {
-                if (data.GetType() == M3DCLI.ShapeType.TYPE_POINT)
+                if (data.GetType() == M3DCLI.ShapeType.SHAPE_POINT)
                 {
                     cliGeoManager.AddPoint((M3DCLI.SPoint)data);
                 }
-                else if (data.GetType() == M3DCLI.ShapeType.TYPE_LINE)
+                else if (data.GetType() == M3DCLI.ShapeType.CURVE_LINE)
                 {
                     cliGeoManager.AddLine((M3DCLI.SLine)data);
                 }
-                else if (data.GetType() == M3DCLI.ShapeType.TYPE_CURVE || data.GetType() == M3DCLI.ShapeType.TYPE_BSPLINE)
+                else if (data.GetType() == M3DCLI.ShapeType.CURVE_POLYLINE || data.GetType() == M3DCLI.ShapeType.CURVE_NURBSCURVE)
                 {
                     cliGeoManager.AddCurve((M3DCLI.SCurve)data);
                 }
@@ -171,15 +171,15 @@ namespace MIROVIA.SView.Base.GeometryModel
             {
                 return ret;
             }
-            if (data.GetType() == M3DCLI.ShapeType.TYPE_POINT)
+            if (data.GetType() == M3DCLI.ShapeType.SHAPE_POINT)
             {
                 cliGeoManager.RemovePoint((M3DCLI.SPoint)data);
             }
-            else if (data.GetType() == M3DCLI.ShapeType.TYPE_LINE)
+            else if (data.GetType() == M3DCLI.ShapeType.CURVE_LINE)
             {
                 cliGeoManager.RemoveLine((M3DCLI.SLine)data);
             }
-            else if (data.GetType() == M3DCLI.ShapeType.TYPE_CURVE || data.GetType() == M3DCLI.ShapeType.TYPE_BSPLINE)
+            else if (data.GetType() == M3DCLI.ShapeType.CURVE_POLYLINE || data.GetType() == M3DCLI.ShapeType.CURVE_NURBSCURVE)
             {
                 cliGeoManager.RemoveCurve((M3DCLI.SCurve)data);
             }
@@ -221,7 +221,7 @@ namespace MIROVIA.SView.Base.GeometryModel
                     {
                         list.Add(child);
                     }
-                    else if (((M3DCLI.SBaseGeoData)child).GetType() == M3DCLI.ShapeType.TYPE_GEO_GROUP)
+                    else if (((M3DCLI.SBaseGeoData)child).GetType() == M3DCLI.ShapeType.VIRTUAL_GROUP)
                     {
                         GetGeoData((M3DCLI.SGeoGroup)child, ref list,types);
                     }
@@ -309,7 +309,7 @@ namespace MIROVIA.SView.Base.GeometryModel
                             result = child;
                             break;
                         }
-                        else if (M3DCLI.ShapeType.TYPE_GEO_GROUP == data.GetType())
+                        else if (M3DCLI.ShapeType.VIRTUAL_GROUP == data.GetType())
                         {
                             result = GetGeoDataByID((M3DCLI.SGeoGroup)child, id);
                             if (result != null)
@@ -358,7 +358,7 @@ namespace MIROVIA.SView.Base.GeometryModel
                 {
                     M3DCLI.SBaseGeoData geo = (M3DCLI.SBaseGeoData)data;
                     geo.SetParentID(parentId);
-                    if ((int)M3DCLI.ShapeType.TYPE_GEO_GROUP == ((int)geo.GetType()))
+                    if ((int)M3DCLI.ShapeType.VIRTUAL_GROUP == ((int)geo.GetType()))
                     {
                         parent.insertChildren(getGroupCount(parent), geo);
                     }
@@ -376,7 +376,7 @@ namespace MIROVIA.SView.Base.GeometryModel
                 {
                     if (child is M3DCLI.SBaseGeoData)
                     {
-                        if ((int)((M3DCLI.SBaseGeoData)child).GetType() == (int)M3DCLI.ShapeType.TYPE_GEO_GROUP)
+                        if ((int)((M3DCLI.SBaseGeoData)child).GetType() == (int)M3DCLI.ShapeType.VIRTUAL_GROUP)
                         {
                             this.AddGeoDataByID((M3DCLI.SGeoGroup)child, parentId, data);
                         }
@@ -411,7 +411,7 @@ namespace MIROVIA.SView.Base.GeometryModel
                         objectData = child;
                         break;
                     }
-                    else if (M3DCLI.ShapeType.TYPE_GEO_GROUP == data.GetType())
+                    else if (M3DCLI.ShapeType.VIRTUAL_GROUP == data.GetType())
                     {
                         result = RemoveGeoDataByID((M3DCLI.SGeoGroup)child,id) || result;
                     }
@@ -442,7 +442,7 @@ namespace MIROVIA.SView.Base.GeometryModel
                 if (childs[i] is M3DCLI.SBaseGeoData)
                 {
                     M3DCLI.SBaseGeoData data = (M3DCLI.SBaseGeoData)(childs[i]);
-                    if (M3DCLI.ShapeType.TYPE_GEO_GROUP == data.GetType())
+                    if (M3DCLI.ShapeType.VIRTUAL_GROUP == data.GetType())
                     {
                         this.RemoveTreeData((M3DCLI.SGeoGroup)data);
                     }
@@ -471,19 +471,19 @@ namespace MIROVIA.SView.Base.GeometryModel
                 if (child is M3DCLI.SBaseGeoData)
                 {
                     M3DCLI.SBaseGeoData data = (M3DCLI.SBaseGeoData)child;
-                    if (M3DCLI.ShapeType.TYPE_GEO_GROUP == data.GetType())
+                    if (M3DCLI.ShapeType.VIRTUAL_GROUP == data.GetType())
                     {
                         this.SetGeoDataVisible((M3DCLI.SGeoGroup)child, visible);
                     }
-                    if (data.GetType() == M3DCLI.ShapeType.TYPE_POINT)
+                    if (data.GetType() == M3DCLI.ShapeType.SHAPE_POINT)
                     {
                         ((M3DCLI.SPoint)data).SetVisible(visible);
                     }
-                    else if (M3DCLI.ShapeType.TYPE_LINE == data.GetType())
+                    else if (M3DCLI.ShapeType.CURVE_LINE == data.GetType())
                     {
                         ((M3DCLI.SLine)data).SetVisible(visible);
                     }
-                    else if (M3DCLI.ShapeType.TYPE_CURVE == data.GetType() || M3DCLI.ShapeType.TYPE_BSPLINE == data.GetType())
+                    else if (M3DCLI.ShapeType.CURVE_POLYLINE == data.GetType() || M3DCLI.ShapeType.CURVE_NURBSCURVE == data.GetType())
                     {
                         ((M3DCLI.SCurve)data).SetVisible(visible);
                     }
@@ -497,7 +497,7 @@ namespace MIROVIA.SView.Base.GeometryModel
                 if (child is M3DCLI.SBaseGeoData)
                 {
                     M3DCLI.SBaseGeoData data = (M3DCLI.SBaseGeoData)child;
-                    if (M3DCLI.ShapeType.TYPE_GEO_GROUP == data.GetType())
+                    if (M3DCLI.ShapeType.VIRTUAL_GROUP == data.GetType())
                     {
                         this.SetGeoDataVisible((M3DCLI.SGeoGroup)child, visible);
                     }
@@ -516,7 +516,7 @@ namespace MIROVIA.SView.Base.GeometryModel
             {
                 if (childs[i] is M3DCLI.SBaseGeoData)
                 {
-                    if ((int)((M3DCLI.SBaseGeoData)childs[i]).GetType() == (int)M3DCLI.ShapeType.TYPE_GEO_GROUP)
+                    if ((int)((M3DCLI.SBaseGeoData)childs[i]).GetType() == (int)M3DCLI.ShapeType.VIRTUAL_GROUP)
                     {
                         count = i + 1;
                     }

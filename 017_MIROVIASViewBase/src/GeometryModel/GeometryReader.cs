@@ -173,7 +173,7 @@ namespace MIROVIA.SView.Base.GeometryModel
                 scanBody.SetColor(color);
                 scanBody.SetPipeRadius(Convert.ToSingle((job["size"])));
                 scanBody.SetPathType((M3DCLI.ShapeType)pathType);
-                if (pathType == (int)M3DCLI.ShapeType.TYPE_BSPLINE)
+                if (pathType == (int)M3DCLI.ShapeType.CURVE_NURBSCURVE)
                 {
                     scanBody.SetPipeTolerance(0.01);
                 }

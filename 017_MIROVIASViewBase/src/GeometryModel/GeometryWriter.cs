@@ -74,7 +74,7 @@ namespace MIROVIA.SView.Base.GeometryModel
                     jItem.Add("name", ((SBaseGeoData)obj).GetName());
                     jItem.Add("id", ((SBaseGeoData)obj).GetID());
                     jItem.Add("parentId", ((SBaseGeoData)obj).GetParentID());
-                    if (type == ShapeType.et_point)
+                    if (type == ShapeType.SHAPE_POINT)
                     {
                         SPoint pointObj = (SPoint)obj;
                         Newtonsoft.Json.Linq.JArray jPosition = FormatPosition(pointObj.GetPoint()); ;
@@ -84,7 +84,7 @@ namespace MIROVIA.SView.Base.GeometryModel
                         jItem.Add("position", jPosition);
                         jItem.Add("color", jColor);
                     }
-                    else if (type == ShapeType.et_line)
+                    else if (type == ShapeType.CURVE_LINE)
                     {
                         SLine lineObj = (SLine)obj;
                         Newtonsoft.Json.Linq.JArray jStartPos = FormatPosition(lineObj.GetStartPoint());
@@ -96,7 +96,7 @@ namespace MIROVIA.SView.Base.GeometryModel
                         jItem.Add("endPos", jEndPos);
                         jItem.Add("color", jColor);
                     }
-                    else if (type == ShapeType.et_curve)
+                    else if (type == ShapeType.CURVE_POLYLINE)
                     {
                         SCurve curveObj = (SCurve)obj;
                         ArrayList pointArray = curveObj.GetPointList();
@@ -113,7 +113,7 @@ namespace MIROVIA.SView.Base.GeometryModel
                         jItem.Add("points", jPoints);
                         jItem.Add("style", curveObj.GetLineStyle());
                     }
-                    else if (type == ShapeType.et_track)
+                    else if (type == ShapeType.CURVE_NURBSCURVE)
                     {
                         SCurve curveObj = (SCurve)obj;
                         ArrayList pointArray = curveObj.GetPointList();

@@ -6,6 +6,7 @@ using MIROVIA.SView.Base.Extern;
 using MIROVIA.SView.SViewExtension.UserDefinedAttribute;
 using MIROVIA.SView.SViewExtension.Selection;
 using MIROVIA.SView.SViewExtension.Group;
+using MIROVIA.SView.SViewExtension.Pivot;
 using MIROVIA.SView.SViewExtension.Link;
 using MIROVIA.SView.SViewExtension.Story;
 using System.Collections;
@@ -147,6 +148,12 @@ namespace MIROVIA.SView.Base.IO
             {
                 SGroupWriter groupWriter = new SGroupWriter(filePath, viewControl.GroupManager);
                 groupWriter.WriteFile();
+            }
+            //添加枢轴数据文件
+            if (viewControl.PivotManager != null)
+            {
+                SPivotWriter pivotWriter = new SPivotWriter(filePath, viewControl.PivotManager);
+                pivotWriter.WriteFile();
             }
             //Write story data
             if (viewControl.StoryManager != null)

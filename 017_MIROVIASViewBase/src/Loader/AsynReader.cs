@@ -278,7 +278,7 @@ namespace MIROVIA.SView.Base.Loader
                 }
                 if (model.GetChildren() != null)
                 {
-                    foreach (var child in model.GetChildren())
+                    foreach (SModel child in model.GetChildren())
                     {
                         GetAllSumModel(allModels, child);
                     }

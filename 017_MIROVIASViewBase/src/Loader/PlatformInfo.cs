@@ -1,5 +1,4 @@
 using MIROVIA.SView.Base.Utils;
-using MIROVIA.SView.Frame.Loader;
 using Log4N;
 using M3DCLI;
 using Newtonsoft.Json;

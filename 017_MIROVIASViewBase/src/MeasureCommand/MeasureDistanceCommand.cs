@@ -5,7 +5,6 @@ using System.Windows;
 
 using MIROVIA.SView.Base.Native;
 using SyriNex;
-using SViewExtension;
 
 namespace MIROVIA.SView.Base.MeasureCommand
 {

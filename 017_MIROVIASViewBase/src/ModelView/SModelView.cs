@@ -1,5 +1,4 @@
 using MIROVIA.SView.Base.Native;
-using MIROVIA.SView.Extension;
 using M3DCLI;
 using SyriNex;
 using Newtonsoft.Json;
@@ -289,7 +288,7 @@ namespace MIROVIA.SView.Base.ModelView
             if (useModelView)
             {
                 modelView = new SModelView((int)viewType, name);
-                modelView.SetSvlUseType(SModelViewSvlUseType.BOTH);
+                modelView.SetSvlUseType(SModelViewSvlUseType.VIEW_USAGE_SV_USER_VIEW);
                 modelView.SetUpDataModel(true);
                 modelView.SetUpCamera(true);
                 UpDateModelViewByCurrentScene(modelView);
@@ -303,7 +302,7 @@ namespace MIROVIA.SView.Base.ModelView
             if (useModelView)
             {
                 modelView = new SModelView((int)viewType, name);
-                modelView.SetSvlUseType(SModelViewSvlUseType.BOTH);
+                modelView.SetSvlUseType(SModelViewSvlUseType.VIEW_USAGE_SV_USER_VIEW);
             }
             return modelView;
         }
@@ -314,7 +313,7 @@ namespace MIROVIA.SView.Base.ModelView
             if (useModelView)
             {
                 modelView = new SModelView((int)viewType, name);
-                modelView.SetSvlUseType(SModelViewSvlUseType.BOTH);
+                modelView.SetSvlUseType(SModelViewSvlUseType.VIEW_USAGE_SV_USER_VIEW);
                 modelView.SetUpDataModel(false);
                 modelView.SetUpCamera(true);
                 UpDateModelViewByCurrentScene(modelView);
@@ -328,7 +327,7 @@ namespace MIROVIA.SView.Base.ModelView
             if (useModelView)
             {
                 modelView = new SModelView((int)viewType, name);
-                modelView.SetSvlUseType(SModelViewSvlUseType.BOTH);
+                modelView.SetSvlUseType(SModelViewSvlUseType.VIEW_USAGE_SV_USER_VIEW);
                 modelView.SetUpDataModel(true);
                 modelView.SetUpCamera(false);
                 UpDateModelViewByCurrentScene(modelView);
@@ -376,12 +375,12 @@ namespace MIROVIA.SView.Base.ModelView
             {
                 if (modelView.GetViewType() == 1)
                 {
-                    if (modelView.GetSvlUseType() == SModelViewSvlUseType.NONE
-                        || modelView.GetSvlUseType() == SModelViewSvlUseType.ANIMATION
-                        || modelView.GetSvlUseType() == SModelViewSvlUseType.BOTH
-                        || modelView.GetSvlUseType() == SModelViewSvlUseType.DESIGNER_ANIMATION
-                        || modelView.GetSvlUseType() == SModelViewSvlUseType.ALL
-                        || modelView.GetSvlUseType() == SModelViewSvlUseType.DESIGNER)
+                    if (modelView.GetSvlUseType() == SModelViewSvlUseType.VIEW_USAGE_UNKNOWN
+                        || modelView.GetSvlUseType() == SModelViewSvlUseType.VIEW_USAGE_SV_BASE_VIEW
+                        || modelView.GetSvlUseType() == SModelViewSvlUseType.VIEW_USAGE_SV_USER_VIEW
+                        || modelView.GetSvlUseType() == SModelViewSvlUseType.VIEW_USAGE_SV_USER_CLIPVIEW
+                        || modelView.GetSvlUseType() == SModelViewSvlUseType.VIEW_USAGE_SV_OTHER_VIEW
+                        || modelView.GetSvlUseType() == SModelViewSvlUseType.VIEW_USAGE_USER_CLIPPLANE)
                     {
                         _modelViewList.Remove(modelView);
                         SetCurrentModelView(GetDefaultModelView());

@@ -243,7 +243,7 @@ namespace MIROVIA.SView.Base.ModelView
             SModelView modelView = new SModelView(1, name);
 
             //使用类型
-            SModelViewSvlUseType type = SModelViewSvlUseType.normal;
+            SModelViewSvlUseType type = SModelViewSvlUseType.VIEW_USAGE_GENERAL_VIEW;
             if (modelViewObject["usageType"] != null)
             { 
                 type = (SModelViewSvlUseType)Convert.ToUInt16((modelViewObject["usageType"]).ToString());

@@ -303,7 +303,7 @@ namespace MIROVIA.SView.Base.Native
         /// </summary>
         public void UndoRestoreEventHandler(object sender, RestoreEventArgs e)
         {
-            if (e.RestoreEvent == CLIRestoreEvent.Undo)
+            if (e.RestoreEvent == CLIRestoreEvent.EndRestore)
             {
                 for (int i = 0; i < e.OperationDataA.Count; i++)
                 {
@@ -311,7 +311,7 @@ namespace MIROVIA.SView.Base.Native
                     if (opData.ObjectType == CLIObjectType.Measure)
                     {
                         M3DCLI.SMeasure measure = opData.SObject as M3DCLI.SMeasure;
-                        if (opData.OperationType == CLIOperationType.Add)
+                        if (opData.OperationType == CLIOperationType.Create)
                         {
                             RemoveWithoutDelete(measure);
                         }

@@ -5,7 +5,6 @@ using M3DCLI;
 using MouseEventArgs = System.Windows.Input.MouseEventArgs;
 using MIROVIA.SView.Base.Extern;
 using System.IO;
-using MIROVIA.SView.Base.FileTransport;
 using MIROVIA.SView.Base.Utils;
 using SyriNex;
 

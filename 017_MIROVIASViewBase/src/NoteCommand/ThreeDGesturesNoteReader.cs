@@ -1,7 +1,4 @@
-using MIROVIA.SView.Base.FileTransport;
 using MIROVIA.SView.Base.Utils;
-using MIROVIA.SView.Base.Wrapper;
-using MIROVIA.SView.Base.Wrapper.Annotation;
 using M3DCLI;
 using SyriNex;
 using Newtonsoft.Json.Linq;

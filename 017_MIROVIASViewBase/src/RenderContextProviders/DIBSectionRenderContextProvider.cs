@@ -8,6 +8,7 @@
  */
 using System;
 using MIROVIA.SView.Base.Version;
+using SharpGL;
 
 namespace  MIROVIA.SView.Base.RenderContextProviders
 {

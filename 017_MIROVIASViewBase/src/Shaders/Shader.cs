@@ -5,6 +5,7 @@
  */
 using System;
 using System.Text;
+using SharpGL.Shaders;
 
 namespace  MIROVIA.SView.Base.Shaders
 {

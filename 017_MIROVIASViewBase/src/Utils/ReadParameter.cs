@@ -6,6 +6,12 @@ namespace MIROVIA.SView.Base.Utils
 {
 	public class ReadParameter
 	{
+		/// <summary>
+		/// ReadType values for a merge into the open scene and for an update load; no constructor
+		/// sets them, so a parameter built here never reports either.
+		/// </summary>
+		public const int READFILE_TYPE_MERGE = 4;
+		public const int READFILE_TYPE_UPDATELOAD = 5;
 		int readType = 0;//1:ByteBuffer 2:FilePaths 3:FilePath
 		byte[] dataByteBuffer;
 		string[] filePaths ;
@@ -34,6 +40,10 @@ namespace MIROVIA.SView.Base.Utils
 		{
 			return readType;
 		}
+
+		public int ReadType { get { return readType; } }
+
+		public string FilePath { get { return filePath; } }
 		/// <summary>
 		/// The setters change only the stored value and never readType, so GetReadType keeps
 		/// reporting the kind chosen by the constructor.

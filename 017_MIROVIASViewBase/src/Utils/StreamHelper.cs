@@ -102,7 +102,7 @@ namespace MIROVIA.SView.Base.Utils
         /// 公共语言运行时版本
         /// </summary>
         /// <returns></returns>
-        public static Version Version()
+        public static System.Version Version()
         {
             return Environment.Version;
         }
