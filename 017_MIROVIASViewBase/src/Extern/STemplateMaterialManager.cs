@@ -230,6 +230,7 @@ namespace MIROVIA.SView.Base.Extern
                                 Color color3 = new Color(Convert.ToSingle(tokenArray3[0].ToString()), Convert.ToSingle(tokenArray3[1].ToString()), Convert.ToSingle(tokenArray3[2].ToString()));
                                 data4.DiffuseColor = color3;
                             }
+                            data4.DataType = 4;
                         }
                         break;
                     }
