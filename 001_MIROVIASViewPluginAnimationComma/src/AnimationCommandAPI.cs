@@ -8,7 +8,6 @@ using AnimationDesignerCLI;
 using UnDoCLI;
 using MIROVIA.SView.Base;
 using MIROVIA.SView.Base.Utils;
-using MIROVIA.SView.Derived;
 using System.Text.RegularExpressions;
 
 
@@ -137,7 +136,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             if (processMgrID < 0 || processID < 0)
                 return false;
 
-            stepManager.SetPlayMode(CLIAnimationPlayMode.IM_ANIMATION_CONTINUEENABLED);
+            stepManager.SetPlayMode(CLIAnimationPlayMode.PLAY_MODE_FROM_CURPROCESS);
             CCLIProcessManager stepProcessMgr = stepManager.GetCurrentCLIProcessManager();
             if (null == stepProcessMgr)
                 return false;

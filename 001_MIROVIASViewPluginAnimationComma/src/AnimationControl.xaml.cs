@@ -58,19 +58,19 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             // draw animation rectangle.
             Rectangle newRect = new Rectangle();
             SolidColorBrush semiTransparentBrush = new SolidColorBrush(System.Windows.Media.Color.FromArgb(0x00, 0xff, 0x00, 0x00)); 
-            if (SAnimation.GetTargetType() == CLITargetObjectType.CLI_TARGET_VISUAL_OBJ)
+            if (SAnimation.GetTargetType() == CLITargetObjectType.CAM)
             {
                 _AnimationColor = Color.FromRgb(255, 255, 128);
             }
-            else if (SAnimation.GetTargetType() == CLITargetObjectType.CLI_TARGET_EFFECT_OBJ)
+            else if (SAnimation.GetTargetType() == CLITargetObjectType.CLIP)
             {
                 _AnimationColor = Color.FromRgb(50, 180, 180);
             }
-            else if (SAnimation.GetTargetType() == CLITargetObjectType.CLI_TARGET_FANS_OBJ)
+            else if (SAnimation.GetTargetType() == CLITargetObjectType.IMAGE)
             {
                 _AnimationColor = Color.FromRgb(240, 150, 0);
             }
-            else if (SAnimation.GetTargetType() == CLITargetObjectType.CLI_TARGET_ENCYCLIC_SOUND)
+            else if (SAnimation.GetTargetType() == CLITargetObjectType.SOUND)
             {
                 _AnimationColor = Color.FromRgb(0, 128, 255);
             }
@@ -207,7 +207,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                 long hAnimation = animation.GetAniPtrAddress();
                 AnimationStruct animationInfo = this.BehaviorActionControl.Selector.AnimationInfo[hAnimation];
                 int nMoveTick2 = this.BehaviorActionControl.CalAnimationDelta(animationInfo, nMoveTick, keyFrameType);
-                cTimeline.Adjust(keyFrameType, nMoveTick2, AdjustObjType.AOT_FIRST_FRAME, null, animationInfo.keyFrameArray, null);
+                cTimeline.Adjust(keyFrameType, nMoveTick2, AdjustObjType.Animation, null, animationInfo.keyFrameArray, null);
             }
             else
             {

@@ -15,6 +15,15 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
         public string strScrewDistance;
     }; 
     
+    /// <summary>
+    /// 命令对话框（在WorkshopsPage中）通过PassResultHandler返回的结果
+    /// </summary>
+    public enum ReturnCode
+    {
+        OK = 0,
+        Cancel = 1
+    }
+
     public delegate void PassResultHandler(object sender, int result);
     public delegate void ResultHandler(object sender, int result);
     public delegate void SReferenceAnimationControlShowWarn(string strWarn);

@@ -15,7 +15,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
         }
         public override void SCommandEventHandler(SCommand sCommand, SCommandEventArgs commandEventArgs)
         {
-            if (commandEventArgs.CommandEvent == SCommandEvent.ACTIVATE)
+            if (commandEventArgs.CommandEvent == SCommandEvent.COMPLETED)
             {
                 _page.Dispatcher.Invoke(new Action(() =>
                 {
@@ -25,16 +25,16 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
         }
         public void UndoRestoreEventHandler(object sender, RestoreEventArgs e)
         {
-            if (e.RestoreEvent == CLIRestoreEvent.AFTER_RESTORE_OPERATION)
+            if (e.RestoreEvent == CLIRestoreEvent.EndRestore)
             {
 
                 for (int i = 0; i < e.OperationDataA.Count; i++)
                 {
                     CLIRestoreOperationData t_CLIRestoreOperationData = (CLIRestoreOperationData)e.OperationDataA[i];
-                    if ((CLIObjectType.FROME_ATOM == t_CLIRestoreOperationData.ObjectType)
-                        ||(CLIObjectType.FROME_JNT==t_CLIRestoreOperationData.ObjectType)
-                        || (CLIObjectType.FROME_AXIS == t_CLIRestoreOperationData.ObjectType)
-                        || (CLIObjectType.FROME_COMPANY == t_CLIRestoreOperationData.ObjectType))
+                    if ((CLIObjectType.AnimationStep == t_CLIRestoreOperationData.ObjectType)
+                        ||(CLIObjectType.AnimationProcess==t_CLIRestoreOperationData.ObjectType)
+                        || (CLIObjectType.AnimationStepManager == t_CLIRestoreOperationData.ObjectType)
+                        || (CLIObjectType.SAManager == t_CLIRestoreOperationData.ObjectType))
                     {
                         _page.ViewControl.SAManager.UpdataCLIObject();
                         _page.Dispatcher.Invoke(new Action(() =>

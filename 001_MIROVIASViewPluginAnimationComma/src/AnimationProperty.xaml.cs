@@ -5,8 +5,6 @@ using AnimationDesignerCLI;
 
 namespace MIROVIA.SView.Plugin.AnimationCommand
 {
-    public delegate void AnimationPropertyPassResultHandler(object sender, int iResultType, string name, string desc);
-
     public partial class AnimationProperty : UserControl
     {
         public event AnimationPropertyPassResultHandler pevent;

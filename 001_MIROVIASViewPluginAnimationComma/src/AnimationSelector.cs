@@ -13,7 +13,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
     public class AnimationStruct
     {
         public CLISAnimation animation;
-        public AdjustObjType adjustType = AdjustObjType.ADJUST_TYPE_ANIMATION;
+        public AdjustObjType adjustType = AdjustObjType.Animation;
 
         public Dictionary<long, CLISTimelineRange> tlRangeArray = new Dictionary<long, CLISTimelineRange>();
         public ArrayList keyFrameIndexArray = new ArrayList();
@@ -240,7 +240,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                     return;
 
                 long tlPtrAddress = tlRange.GetTLRangePtrAddress();
-                aniStruct.adjustType = AdjustObjType.ADJUST_TYPE_TIMELINERANGE;
+                aniStruct.adjustType = AdjustObjType.TimeLineRange;
                 if (false == aniStruct.tlRangeArray.ContainsKey(tlPtrAddress))
                     aniStruct.tlRangeArray.Add(tlPtrAddress, tlRange);
             }
@@ -257,7 +257,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                 else
                     isNew = true;
 
-                aniStruct.adjustType = AdjustObjType.ADJUST_TYPE_KEYFRAME;
+                aniStruct.adjustType = AdjustObjType.KeyFrame;
                 aniStruct.keyFrameIndexArray.Add(keyControl.Index);
                 RecordChildAniState(animation, keyControl.Index);
             }
@@ -294,7 +294,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                         if (null != keyframeArray)
                         {
                             AnimationStruct aniStruct = new AnimationStruct();
-                            aniStruct.adjustType = AdjustObjType.ADJUST_TYPE_KEYFRAME;
+                            aniStruct.adjustType = AdjustObjType.KeyFrame;
                             aniStruct.animation = sAnimation;
                             aniStruct.keyFrameArray = keyframeArray;
 
@@ -324,7 +324,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                 return;
 
             AnimationStruct aniStruct = new AnimationStruct();
-            aniStruct.adjustType = AdjustObjType.ADJUST_TYPE_ANIMATION;
+            aniStruct.adjustType = AdjustObjType.Animation;
             if (_animationInfo.ContainsKey(animation.GetAniPtrAddress()))
                 _animationInfo.Remove(animation.GetAniPtrAddress());
 

@@ -7,7 +7,7 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using MIROVIA.SView.Base;
 using AnimationDesignerCLI;
-using ControlData;
+using MIROVIA.SView.ControlData;
 using M3DCLI;
 
 namespace MIROVIA.SView.Plugin.AnimationCommand
@@ -340,17 +340,17 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                 {
                     this.Selector.Select(this.UnderMouseControl);
                 }
-                AnimationDesignerCLI.KeyFrameType iFrameType = AnimationDesignerCLI.KeyFrameType.KEY_FRAME_BOTH;
+                AnimationDesignerCLI.KeyFrameType iFrameType = AnimationDesignerCLI.KeyFrameType.Other;
                 if (this.UnderMouseControl != null && this.UnderMouseControl is KeyFrameControl)
                 {
                     System.Windows.Controls.UIElementCollection keyFrameControls = ((KeyFrameControl)this.UnderMouseControl).ParentAnimationControl.keyFrameControls.Children;
                     if (this.UnderMouseControl == keyFrameControls[0])
                     {
-                        iFrameType = AnimationDesignerCLI.KeyFrameType.KEY_FRAME_BEGINNING;
+                        iFrameType = AnimationDesignerCLI.KeyFrameType.First;
                     }
                     else if (this.UnderMouseControl == keyFrameControls[keyFrameControls.Count - 1])
                     {
-                        iFrameType = AnimationDesignerCLI.KeyFrameType.KEY_FRAME_ENDING;
+                        iFrameType = AnimationDesignerCLI.KeyFrameType.Last;
                     }
                 }
 
@@ -425,15 +425,15 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             }
 
             //为轨迹动画控制点时
-            if (aniInfo.adjustType == AdjustObjType.AdjustAnimation)
+            if (aniInfo.adjustType == AdjustObjType.Animation)
             {
-                if (iFrameType != KeyFrameType.KEY_FRAME_ENDING && (int)keyFrameArray[0] + delta < 0)
+                if (iFrameType != KeyFrameType.Last && (int)keyFrameArray[0] + delta < 0)
                 {
                     delta = -(int)keyFrameArray[0];
                 }
 
-                if ((iFrameType == KeyFrameType.KEY_FRAME_BEGINNING && delta > 0) ||
-                (iFrameType == KeyFrameType.KEY_FRAME_ENDING && delta < 0))
+                if ((iFrameType == KeyFrameType.First && delta > 0) ||
+                (iFrameType == KeyFrameType.Last && delta < 0))
                 {
                     int maxDeltaTick = 0;
 
@@ -448,7 +448,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                         }
                     }
                     bool bBegin = true;
-                    if (iFrameType == KeyFrameType.KEY_FRAME_ENDING)
+                    if (iFrameType == KeyFrameType.Last)
                     {
                         bBegin = false;
                     }
@@ -468,7 +468,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                 
             }
             //处理关键帧控制点以及TLRange控制点的情况
-            else if (aniInfo.adjustType == AdjustObjType.AdjustKeyFrame)
+            else if (aniInfo.adjustType == AdjustObjType.KeyFrame)
             {
                 for (int i = 0; i < aniInfo.keyFrameIndexArray.Count; i++)
                 {
@@ -481,7 +481,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                     if( fIndex < keyFrameArray.Count)
                     {
                         int fTick = (int)keyFrameArray[fIndex];
-                        if (iFrameType != KeyFrameType.KEY_FRAME_ENDING && fIndex == 0 && fTick + delta < 0)
+                        if (iFrameType != KeyFrameType.Last && fIndex == 0 && fTick + delta < 0)
                         {
                             delta = -fTick;
                         }
@@ -515,7 +515,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                     }
                 }
             }
-            else if (aniInfo.adjustType == AdjustObjType.AdjustTlRange)
+            else if (aniInfo.adjustType == AdjustObjType.TimeLineRange)
             {
                 foreach (KeyValuePair<long, CLISTimelineRange> pair in aniInfo.tlRangeArray)
                 {
@@ -535,11 +535,11 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                     int beginFIndex = (int)keyFrameIndexArray[0];
                     int endFIndex = (int)keyFrameIndexArray[keyFrameIndexArray.Count - 1];
 
-                    if ((iFrameType == KeyFrameType.KEY_FRAME_BEGINNING && delta > 0) ||
-                (iFrameType == KeyFrameType.KEY_FRAME_ENDING && delta < 0))
+                    if ((iFrameType == KeyFrameType.First && delta > 0) ||
+                (iFrameType == KeyFrameType.Last && delta < 0))
                     {
                         bool bBegin = true;
-                        if (iFrameType == KeyFrameType.KEY_FRAME_ENDING)
+                        if (iFrameType == KeyFrameType.Last)
                         {
                             bBegin = false;
                         }
@@ -770,7 +770,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             SShape curShape = null;
 
             bool bUseDLL = false;
-            if (iType == CLITargetObjectType.MODEL)
+            if (iType == CLITargetObjectType.INS)
             {
                 bUseDLL = true;
             }
@@ -784,7 +784,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
 
             switch (iType)
             {
-                case CLITargetObjectType.MODEL:
+                case CLITargetObjectType.INS:
                     curPath = "M3D|MAIN|" + curPath;
                     SModel curModel = this.ViewControl.GetModelByPath(curPath);
                     if (curModel != null)
@@ -792,7 +792,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                         curShape = curModel;
                     }
                     break;
-                case CLITargetObjectType.GUN_NAME:
+                case CLITargetObjectType.TOOL:
                     break;
             }
 

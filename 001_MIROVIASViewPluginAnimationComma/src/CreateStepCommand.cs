@@ -5,7 +5,6 @@ using SyriNex;
 using M3DCLI;
 using AnimationDesignerCLI;
 using MIROVIA.SView.Base;
-using MIROVIA.SView.Derived;
 
 namespace MIROVIA.SView.Plugin.AnimationCommand
 {

@@ -4,9 +4,9 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Forms;
 using SyriNex;
+using MIROVIA.SView.Base;
 using M3DCLI;
 using MIROVIA.SView.Base.Utils;
-using MIROVIA.SView.Derived;
 using AnimationCommand;
 
 namespace MIROVIA.SView.Plugin.AnimationCommand
@@ -56,7 +56,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
 
         protected override int OnPreSelected(object sender, SMotionEvent e)
         {
-            if (0 >= sviewControl.GetNViewer().SelectTempShape(e.X, e.Y, (int)ShapeType.ST_POINT, 0))
+            if (0 >= sviewControl.GetNViewer().SelectTempShape(e.X, e.Y, (int)ShapeType.SHAPE_POINT, 0))
                 return 1;
 
             if (VectorType == ExplosionSetVectorCommand.THREE_POINT)
@@ -67,7 +67,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                     sviewControl.GetNViewer().RemoveShape(_prenativePntId);
                     _prenativePntId = 0;
                 }
-                CreateTmpObject(e.X, e.Y, ShapeType.ST_INVALID);
+                CreateTmpObject(e.X, e.Y, ShapeType.SHAPE_COORDINATE);
             }
             else if (VectorType == ExplosionSetVectorCommand.GEO_PROPERTY) 
             {
@@ -98,7 +98,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             else if (re == 2)
                 return false;
 
-            if (0 < sviewControl.GetNViewer().SelectTempShape(e.X, e.Y, (int)ShapeType.ST_POINT, 0))
+            if (0 < sviewControl.GetNViewer().SelectTempShape(e.X, e.Y, (int)ShapeType.SHAPE_POINT, 0))
             {
                 stepCount++;
                 if (VectorType == ExplosionSetVectorCommand.THREE_POINT && stepCount <= 3)
@@ -106,7 +106,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                     if (stepCount == 1)
                     {
                         thrPoint.firstPoint = _prenativePntId;
-                        CreateTmpObject(e.X, e.Y, ShapeType.ST_INVALID);
+                        CreateTmpObject(e.X, e.Y, ShapeType.SHAPE_COORDINATE);
                         pn1 = sviewControl.GetNViewer().GetPickPosition(e.X, e.Y, true, true);
                         ShowWarn(ControlResource.FindString("PickSecondPoint"));
                     }
@@ -114,7 +114,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                     {
                         ShowWarn(ControlResource.FindString("PickPoint"));
                         thrPoint.secondPoint = _prenativePntId;
-                        CreateTmpObject(e.X, e.Y, ShapeType.ST_INVALID);
+                        CreateTmpObject(e.X, e.Y, ShapeType.SHAPE_COORDINATE);
                         pn2 = sviewControl.GetNViewer().GetPickPosition(e.X, e.Y, true, true);
                         ShowWarn(ControlResource.FindString("PickThirdPoint"));
                     }
@@ -124,7 +124,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
 
                         //make sure the temp nativepoint is no more than 1 in scene
                         sviewControl.GetNViewer().RemoveShape(_prenativePntId);
-                        CreateTmpObject(e.X, e.Y, ShapeType.ST_INVALID);
+                        CreateTmpObject(e.X, e.Y, ShapeType.SHAPE_COORDINATE);
 
                         thrPoint.threePoint = _prenativePntId;
                         pn3 = sviewControl.GetNViewer().GetPickPosition(e.X, e.Y, true, true);

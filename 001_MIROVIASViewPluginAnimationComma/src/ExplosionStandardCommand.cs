@@ -8,7 +8,6 @@ using SyriNex;
 using M3DCLI;
 using MIROVIA.SView.Base;
 using MIROVIA.SView.Base.Utils;
-using MIROVIA.SView.Derived;
 
 namespace MIROVIA.SView.Plugin.AnimationCommand
 {

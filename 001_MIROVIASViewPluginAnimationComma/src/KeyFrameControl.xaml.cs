@@ -7,7 +7,7 @@ using System.Windows.Media;
 using System.Windows.Shapes;
 using System.Collections;
 using AnimationDesignerCLI;
-using ControlData;
+using MIROVIA.SView.ControlData;
 
 namespace MIROVIA.SView.Plugin.AnimationCommand
 {
@@ -179,7 +179,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                 int iDelta = ParentAnimationControl.BehaviorActionControl.CalAnimationDelta(animationStruct, nMoveTick, keyFrameType);
                 
                 // adjust timeline by the moved tick;
-                animation.GetTimeLine().Adjust(keyFrameType, iDelta, AdjustObjType.AOT_KeyFrame, animationStruct.keyFrameIndexArray, animationStruct.keyFrameArray, null);
+                animation.GetTimeLine().Adjust(keyFrameType, iDelta, AdjustObjType.KeyFrame, animationStruct.keyFrameIndexArray, animationStruct.keyFrameArray, null);
             }
             else 
             {

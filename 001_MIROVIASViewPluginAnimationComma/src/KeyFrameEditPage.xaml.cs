@@ -1205,6 +1205,15 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             UpdateToolBarState();
         }
 
+        //拖动动画、时间范围或关键帧结束后，按设置自动保存动画文件
+        private void AnimationDragEventHandler(object sender, BehaviorActionControl.AnimationDragEventArgs args)
+        {
+            if (args.DragEvent == BehaviorActionControl.AnimationDragEventType.END && _viewControl != null)
+            {
+                _viewControl.AnimationAPI.AutoSaveSAFile();
+            }
+        }
+
         public void CurrentTickChangedEventHandler(SCurrentTickChangedEventArgs args)
         {
             behaviorActionControl.UpdateCurrentTick();

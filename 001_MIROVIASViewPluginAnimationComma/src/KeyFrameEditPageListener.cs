@@ -15,7 +15,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
         }
         public override void SCommandEventHandler(SCommand sCommand,SCommandEventArgs commandEventArgs)
         {
-            if (commandEventArgs.CommandEvent == SCommandEvent.ACTIVATE)
+            if (commandEventArgs.CommandEvent == SCommandEvent.COMPLETED)
             {
                 _page.Dispatcher.Invoke(new Action(() =>
                 {
@@ -26,11 +26,11 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
 
         public void UndoRestoreEventHandler(object sender, RestoreEventArgs e)
         {
-            if (e.RestoreEvent == CLIRestoreEvent.AFTER_RESTORE_OPERATION)
+            if (e.RestoreEvent == CLIRestoreEvent.EndRestore)
             {
                 for (int i = 0; i < e.OperationDataA.Count; i++)
                 {
-                    if (((CLIRestoreOperationData)e.OperationDataA[i]).ObjectType == CLIObjectType.SANIMATION_PATH)
+                    if (((CLIRestoreOperationData)e.OperationDataA[i]).ObjectType == CLIObjectType.Animation)
                     {
                         _page.Dispatcher.Invoke(new Action(() => { _page.UpdatePanelData(_page.ViewControl); }));
                     }

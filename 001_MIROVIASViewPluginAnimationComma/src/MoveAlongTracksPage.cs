@@ -8,6 +8,7 @@ using System.Windows.Documents;
 using System.Windows.Media.Imaging;
 using MIROVIA.SView.Base;
 using MIROVIA.SView.Base.Utils;
+using MIROVIA.SView.Base.Interaction;
 using SyriNex;
 using AnimationDesignerCLI;
 using System.Windows.Controls.Primitives;
@@ -147,9 +148,9 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                 behaviorAction.ExecuteAnimations(behaviorAction.GetCurrentTick(), 0);
             }
             _sviewControl.Selector.RemoveListener(_moveAlongTracksListener);
-            resultEvent(sender, (int)MESSAGE.OK);
+            resultEvent(sender, (int)ReturnCode.OK);
 
-            _sviewControl.PickShapeType = (int)MVOpType.MOVE;
+            _sviewControl.PickShapeType = (int)INTERACTIVE_SELECT_TYPE.INTERACTIVE_SELECT_MODEL;
         }
 
         /// <summary>
@@ -159,9 +160,9 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
         {
 
             _sviewControl.Selector.RemoveListener(_moveAlongTracksListener);
-            resultEvent(sender, (int)MESSAGE.CANCEL);
+            resultEvent(sender, (int)ReturnCode.Cancel);
 
-            _sviewControl.PickShapeType = (int)MVOpType.MOVE;
+            _sviewControl.PickShapeType = (int)INTERACTIVE_SELECT_TYPE.INTERACTIVE_SELECT_MODEL;
         }
 
 
@@ -169,13 +170,13 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
         private void selectModel_GotFocus(object sender, RoutedEventArgs e)
         {
             _pickType = (int)enumPickType.selectModel;
-            _sviewControl.PickShapeType = (int)MVOpType.MOVE;
+            _sviewControl.PickShapeType = (int)INTERACTIVE_SELECT_TYPE.INTERACTIVE_SELECT_MODEL;
         }
 
         private void selectTrackLine_GotFocus(object sender, RoutedEventArgs e)
         {
             _pickType = (int)enumPickType.selectTrackLine;
-            _sviewControl.PickShapeType = (int)MVOpType.SELEDGE;
+            _sviewControl.PickShapeType = (int)INTERACTIVE_SELECT_TYPE.INTERACTIVE_SELECT_DESIGNER_LINE;
         }
 
         private void RecAnimation(bool bReverse, CLISBehaviorAction behaviorAction)
@@ -214,7 +215,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                     continue;
 
                 string path = rec.GetPath();
-                string SAPath = _sviewControl.AnimationAPI.ConvertPlcPathToSAPlcPath(path, (int)CLISPropertyAnimationType.AT_PRS, CLITargetObjectType.PLC);
+                string SAPath = _sviewControl.AnimationAPI.ConvertPlcPathToSAPlcPath(path, (int)CLIComponentType.CLI_COMPONENT_TYPE_INSTANCE, CLITargetObjectType.INS);
                 if (!_sviewControl.AnimationAPI.IsInsCanRecToCurAni(SAPath))
                 {
                     failNamelist.Add(rec.GetName());
@@ -286,7 +287,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                 return;
 
             //轨迹线
-            ArrayList pList = _selectEdge.GetPoints();
+            ArrayList pList = _selectEdge.GetNativePoints();
             if (pList.Count <= 0)
                 return;
 
@@ -337,7 +338,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                 }
             }
 
-            _sviewControl.PickShapeType = (int)MVOpType.MOVE;
+            _sviewControl.PickShapeType = (int)INTERACTIVE_SELECT_TYPE.INTERACTIVE_SELECT_MODEL;
         }
 
        

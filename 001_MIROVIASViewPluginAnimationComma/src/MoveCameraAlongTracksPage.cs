@@ -140,7 +140,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             {
                 _tempBehaviorAction.Stop();
             }
-            resultEvent(sender, (int)MESSAGE.OK);
+            resultEvent(sender, (int)ReturnCode.OK);
         }
 
         /// <summary>
@@ -155,7 +155,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             {
                 _tempBehaviorAction.Stop();
             }
-            resultEvent(sender, (int)MESSAGE.CANCEL);
+            resultEvent(sender, (int)ReturnCode.Cancel);
         }
 
         private void selectTrackLine_GotFocus(object sender, RoutedEventArgs e)
@@ -207,7 +207,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             float maxShowDis = _sviewControl.GetNViewer()?.GetSceneBox().Size().Length() * 0.8f ?? default;
             Vector2 aspectFlag = _sviewControl.GetNViewer()?.GetCameraOrthoSize();
             float orthoScale = 1;
-            if (_sviewControl.GetNViewer()?.GetCameraProjectionType() == (int)CLICameraProjectionType.ORTHO)
+            if (_sviewControl.GetNViewer()?.GetCameraProjectionType() == ProjectionType.Parallel)
             {
                 aspects[0] = aspectFlag.m_x;
                 aspects[1] = aspectFlag.m_y;
@@ -229,7 +229,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             ArrayList pList = new ArrayList();
             if (_selectCurve != null)
             {
-                if(((SBaseGeoData)_selectCurve).GetType() != ShapeType.ST_CIRCLE)
+                if(((SBaseGeoData)_selectCurve).GetType() != ShapeType.CURVE_ELLIPSE)
                 {
                     bCurveIsNotCircle = false;
                 }

@@ -7,7 +7,6 @@ using M3DCLI;
 using AnimationDesignerCLI;
 using MIROVIA.SView.Base;
 using MIROVIA.SView.Base.Utils;
-using MIROVIA.SView.Derived;
 using System.Text.RegularExpressions;
 
 namespace MIROVIA.SView.Plugin.AnimationCommand

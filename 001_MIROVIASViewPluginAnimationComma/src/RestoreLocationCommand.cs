@@ -4,23 +4,19 @@ using System.Linq;
 using System.Windows.Controls;
 using System.Windows.Documents;
 using MIROVIA.SView.Base;
-using MIROVIA.DriveDesigner.PageControl;
 using System.Windows;
 using System.Security.Cryptography;
 using System.Windows.Forms;
 
 
-using MIROVIA.SView.Base.Param;
 using SyriNex;
-using AttributesWPF;
 
 using MessageBox = System.Windows.MessageBox;
-using M3DParam = MIROVIA.SView.Base.Param.SetParam;
-using MIROVIA.SView.Base.Command;
 using MIROVIA.SView.Base;
 using MIROVIA.SView.Base.Utils;
 using System.Windows.Controls.Primitives;
-using MVPDriver.M3DView;
+using M3DCLI;
+using AnimationDesignerCLI;
 using System.Windows.Ink;
 
 namespace MIROVIA.SView.Plugin.AnimationCommand

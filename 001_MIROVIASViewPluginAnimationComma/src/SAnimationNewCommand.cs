@@ -1,6 +1,5 @@
 using System.Windows;
 using MIROVIA.SView.Base;
-using MIROVIA.SView.Base.Common;
 using MIROVIA.SView.Base.Utils;
 using System.Windows.Forms;
 using System.IO;

@@ -5,23 +5,19 @@ using System.Linq;
 using System.Windows.Controls;
 using System.Windows.Documents;
 using MIROVIA.SView.Base;
-using MIROVIA.DriveDesigner.PageControl;
 using System.Windows;
 using System.Security.Cryptography;
 using System.Windows.Forms;
 
 
-using MIROVIA.SView.Base.Param;
 using SyriNex;
-using AttributesWPF;
 
 using MessageBox = System.Windows.MessageBox;
-using M3DParam = MIROVIA.SView.Base.Param.SetParam;
-using MIROVIA.SView.Base.Command;
 using MIROVIA.SView.Base;
 using MIROVIA.SView.Base.Utils;
 using System.Windows.Controls.Primitives;
-using MVPDriver.M3DView;
+using M3DCLI;
+using AnimationDesignerCLI;
 using System.Windows.Ink;
 
 namespace MIROVIA.SView.Plugin.AnimationCommand
@@ -102,11 +98,11 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             viewMat[2, 0] = mat.m_m20; viewMat[2, 1] = mat.m_m21; viewMat[2, 2] = mat.m_m22; viewMat[2, 3] = mat.m_m23;
             viewMat[3, 3] = mat.m_m33; viewMat[3, 0] = target.m_x; viewMat[3, 1] = target.m_y; viewMat[3, 2] = target.m_z;
 
-            CLICameraProjectionType projType = CLICameraProjectionType.CLI_CAMERA_PROJECTION_ORTHO;
+            CLICameraProjectionType projType = CLICameraProjectionType.Orthographic;
             Vector2 viewSize = _sviewControl.GetNViewer().GetCameraOrthoSize();
             float viewAspect = 1;
 
-            if (_sviewControl.GetNViewer().GetCameraProjectionType() == CLI_CAMERA_PROJECTION_TYPE.CLI_CAMERA_PROJECTION_ORTHO)
+            if (_sviewControl.GetNViewer().GetCameraProjectionType() == ProjectionType.Parallel)
             {
                 screenSize[0] = viewSize.m_x;
                 screenSize[1] = viewSize.m_y;
@@ -118,7 +114,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                 screenSize[1] = (float)(radial * 2 * Math.Tan(sAngle / 2));
                 screenSize[0] = screenSize[1] * (viewSize.m_x / viewSize.m_y);
                 viewAspect = 1;
-                projType = CLICameraProjectionType.CLI_CAMERA_PROJECTION_PERSP;
+                projType = CLICameraProjectionType.Perspective;
             }
             _sviewControl.AnimationAPI.RecCameraTargetRot(projType, sceneCenter, viewMat, viewAspect, screenSize, false);
 
@@ -173,7 +169,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                 CLIAniQuat rotation = new CLIAniQuat();
 
                 string path = model.GetPath();
-                string subPath = _sviewControl.AnimationAPI.ConvertPlcPathToSAPlcPath(path, 16, CLITargetObjectType.CLI_OBJECT_INS); 
+                string subPath = _sviewControl.AnimationAPI.ConvertPlcPathToSAPlcPath(path, 16, CLITargetObjectType.INS); 
                 paths.Add(subPath);
 
                 string nm = model.GetName();

@@ -8,16 +8,11 @@ using System.Windows.Media.Imaging;
 using MIROVIA.SView.Plugin;
 using MIROVIA.SView.Base;
 using MIROVIA.SView.Base.Utils;
-using MIROVIA.SView.App;
-using MIROVIA.SView.Cmd;
-using MIROVIA.SView.Cmd.CmdPublic;
-using MIROVIA.SView.CmdX;
 using M3DCLI;
 using SyriNex;
 using AnimationDesignerCLI;
 using UnDoCLI;
-using ControlData;
-using MIROVIA.SView.Base.Win32;
+using MIROVIA.SView.ControlData;
 
 namespace MIROVIA.SView.Plugin.AnimationCommand
 {
@@ -43,6 +38,10 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                 EditProcessDelegate(value);
             }
         }
+        protected override void OnAsyncExecute(string[] arg0)
+        {
+        }
+
         public override void OnExecute()
         {
             PluginBase.LayoutManager.GetInstance().SetSelected("AnimationPage", true);//Show Page
@@ -79,7 +78,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                     var cliBehaviorAction = _sviewControl.AnimationAPI.GetCurBehaviorAction();
                     string plcPath = model.GetPath();
                     string spaPath = _sviewControl.AnimationAPI.ConvertPlcPathToSAPlcPath(plcPath, 0x10,
-                        CLITargetObjectType.CLITargetObjectType_Model);
+                        CLITargetObjectType.INS);
                     var ani = cliBehaviorAction.FindAnimation(spaPath, null, false);
                     if (ani == null)
                     {
@@ -121,7 +120,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
         private void OnResultHandle(object sender, int result)
         {
             bool editSucess = true;
-            if (result == (int)MIROVIA.SView.CmdX.CmdPublic.DialogResult.Cancel)
+            if (result == (int)ReturnCode.Cancel)
             {
                 Close();
                 return;
@@ -152,7 +151,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                 var curBehaviorAction = _sviewControl.AnimationAPI.GetCurBehaviorAction();
                 string plcPath = model.GetPath();
                 string spaPath = _sviewControl.AnimationAPI.ConvertPlcPathToSAPlcPath(plcPath, 0x10,
-                    CLITargetObjectType.CLITargetObjectType_Model);
+                    CLITargetObjectType.INS);
                 var ani = curBehaviorAction.FindAnimation(spaPath, null, false);
                 if (ani == null)
                 {
@@ -203,7 +202,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                     {
                         string repeatPlcPath = repeatMode.GetPath();
                         string repeatSpcPath = _sviewControl.AnimationAPI.ConvertPlcPathToSAPlcPath(repeatPlcPath, 0x10,
-                        CLITargetObjectType.CLITargetObjectType_Model);
+                        CLITargetObjectType.INS);
                         lPathList.Add(repeatSpcPath);
                         string repeatName = repeatMode.GetName();
                         lNameList.Add(repeatName);
@@ -557,7 +556,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                 string plcPath = source.GetPath();
                 string SPAPath = _sviewControl.AnimationAPI.ConvertPlcPathToSAPlcPath(plcPath,
                 0x00000010,
-                AnimationDesignerCLI.CLITargetObjectType.CLITargetObjectType_Model);
+                AnimationDesignerCLI.CLITargetObjectType.INS);
 
                 path.Add(SPAPath);
 
@@ -835,11 +834,11 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             bool consumed = false;
             switch (e.EventType)
             {
-                case SMotionEvent.TOUCH_MASK.DOWN:
+                case SMotionEvent.TOUCH_MASK.TOUCH_DOWN:
                     break;
-                case SMotionEvent.TOUCH_MASK.MOVE:
+                case SMotionEvent.TOUCH_MASK.TOUCH_MOVE:
                     break;
-                case SMotionEvent.TOUCH_MASK.UP:
+                case SMotionEvent.TOUCH_MASK.TOUCH_UP:
                     break;
             }
             

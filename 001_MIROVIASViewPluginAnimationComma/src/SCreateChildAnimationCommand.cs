@@ -5,7 +5,6 @@ using System.Windows;
 using MIROVIA.SView.Base;
 using AnimationDesignerCLI;
 using System.Windows.Forms;
-using MIROVIA.SView.Base.Common;
 using MIROVIA.SView.Base.Utils;
 using System.Windows.Controls;
 using MIROVIA.SView.PluginBase;
@@ -58,7 +57,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             string strPath = pModel.GetPath();
 
 			//DCID到SAPLC的转换
-			strPath = sviewControl.AnimationAPI.ConvertPlcPathToSAPlcPath(strPath, 16, CLITargetObjectType.CLI_OBJECT_NODE);
+			strPath = sviewControl.AnimationAPI.ConvertPlcPathToSAPlcPath(strPath, 16, CLITargetObjectType.INS);
 
 			if (strPath.Length > 6 && strPath.Contains("PLCID:"))
 			{

@@ -5,7 +5,6 @@ using System.Windows;
 using MIROVIA.SView.Base;
 using AnimationDesignerCLI;
 using System.Windows.Forms;
-using MIROVIA.SView.Base.Common;
 using MIROVIA.SView.Base.Utils;
 using System.Windows.Controls;
 using MIROVIA.SView.PluginBase;
@@ -74,7 +73,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                 string path = pModel.GetPath();
 
 				//DCID到SAPLC的转换
-				path = _sviewControl.AnimationAPI.ConvertPlcPathToSAPlcPath(path, 16, CLITargetObjectType.CLI_OBJECT_NODE);
+				path = _sviewControl.AnimationAPI.ConvertPlcPathToSAPlcPath(path, 16, CLITargetObjectType.INS);
 
 				if (path.Length > 6 && path.Contains("PLCID:"))
 				{

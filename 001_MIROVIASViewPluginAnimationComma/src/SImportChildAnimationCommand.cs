@@ -4,7 +4,6 @@ using System.Linq;
 using System.Text;
 using System.Windows;
 using MIROVIA.SView.Base;
-using MIROVIA.SView.Base.Common;
 using SyriNex;
 using MIROVIA.SView.Base.Utils;
 using System.Windows.Controls;
@@ -82,7 +81,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                 string strPath = pModel.GetPath();
 
 				//DCID到SAPLC的转换
-				strPath = _sviewControl.AnimationAPI.ConvertPlcPathToSAPlcPath(strPath, 16, CLITargetObjectType.CLI_OBJECT_NODE);
+				strPath = _sviewControl.AnimationAPI.ConvertPlcPathToSAPlcPath(strPath, 16, CLITargetObjectType.INS);
 
 				if (strPath.Length > 6 && strPath.Contains("PLCID:"))
 				{

@@ -1,6 +1,5 @@
 using System;
 using MIROVIA.SView.Base;
-using MIROVIA.SView.Base.Common;
 using MIROVIA.SView.Base.Utils;
 using SyriNex;
 using M3DCLI;

@@ -1,23 +1,19 @@
 using System;
 using System.Windows.Controls;
 using MIROVIA.SView.Base;
-using MIROVIA.DriveDesigner.PageControl;
 using System.Windows;
 using System.Security.Cryptography;
 using System.Windows.Forms;
 
 
-using MIROVIA.SView.Base.Param;
 using SyriNex;
-using AttributesWPF;
 
 using MessageBox = System.Windows.MessageBox;
-using M3DParam = MIROVIA.SView.Base.Param.SetParam;
-using MIROVIA.SView.Base.Command;
 using MIROVIA.SView.Base;
 using MIROVIA.SView.Base.Utils;
 using System.Windows.Controls.Primitives;
-using MVPDriver.M3DView;
+using M3DCLI;
+using AnimationDesignerCLI;
 using System.Windows.Ink;
 
 

@@ -1,7 +1,6 @@
 using SyriNex;
 using MIROVIA.SView.Base;
 using M3DCLI;
-using MIROVIA.SView.Base.Common;
 using MIROVIA.SView.Base.Utils;
 using UnDoCLI;
 

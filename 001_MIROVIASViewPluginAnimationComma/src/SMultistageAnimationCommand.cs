@@ -2,7 +2,6 @@ using System.Windows;
 using MIROVIA.SView.Base;
 using AnimationDesignerCLI;
 using System.Windows.Forms;
-using MIROVIA.SView.Base.Common;
 using MIROVIA.SView.Base.Utils;
 using System.Windows.Controls;
 using MIROVIA.SView.PluginBase;

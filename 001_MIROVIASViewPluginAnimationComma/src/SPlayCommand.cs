@@ -33,18 +33,18 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                 {
                     CLIAnimationPlayMode Mode = default(CLIAnimationPlayMode);
                     if (_playMode == 1) {
-                        Mode = CLIAnimationPlayMode.CCLIANIMATIONPLAYMODE_RANGE_ONCE;
+                        Mode = CLIAnimationPlayMode.PLAY_MODE_ALL;
                     } else if (_playMode == 2) {
-                        Mode = CLIAnimationPlayMode.CCLIANIMATIONPLAYMODE_RANGE_REPEAT;
+                        Mode = CLIAnimationPlayMode.PLAY_MODE_PROCESSMANAGER;
                     } else if (_playMode == 3) {
-                        Mode = CLIAnimationPlayMode.CCLIANIMATIONPLAYMODE_RANGE_AUTOREVERSE;
+                        Mode = CLIAnimationPlayMode.PLAY_MODE_FROM_CURPROCESSMANAGER;
                     } else if (_playMode == 4) {
-                        Mode = CLIAnimationPlayMode.CCLIANIMATIONPLAYMODE_LOOP_ONCE;
+                        Mode = CLIAnimationPlayMode.PLAY_MODE_PROCESS;
                     } else if (_playMode == 5) {
-                        Mode = CLIAnimationPlayMode.CCLIANIMATIONPLAYMODE_LOOP_REPEAT;
+                        Mode = CLIAnimationPlayMode.PLAY_MODE_FROM_CURPROCESS;
                     }
                     if (_playMode == 0) {
-                        Mode = CLIAnimationPlayMode.CCLIANIMATIONPLAYMODE_RANGE_ONCE;
+                        Mode = CLIAnimationPlayMode.PLAY_MODE_ALL;
                     }
                     sviewControl.GetAnimationManager().PlayAnimation(Mode, false, true);
                 }
@@ -74,76 +74,82 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             set { _operationName = value; }
         }
 
+        public override void OnExecute()
+        {
+            OnAsyncExecute(null);
+            this.Close();
+        }
+
         protected override void OnAsyncExecute(string[] arg0)
         {
-            if (OperationName == "Save")
+            if (OperationName == "KeyFrameEdit_Save")
             {
                 OnSave();
             }
-            if( OperationName == "Lock" )
+            if( OperationName == "KeyFrameEdit_Lock" )
             {
                 OnLock();
             }
-            else if( OperationName == "Reversion" )
+            else if( OperationName == "KeyFrameEdit_Reversion" )
             {
                 OnReversion();
             }
-            else if (OperationName == "ReversionAll" )
+            else if (OperationName == "KeyFrameEdit_ReversionAll" )
             {
                 OnReversionAll();
             }
-            else if( OperationName == "Mirror" )
+            else if( OperationName == "KeyFrameEdit_MirrorImage" )
             {
                 OnMirror();
             }
-            else if (OperationName == "Delete")
+            else if (OperationName == "KeyFrameEdit_Delete")
             {
                 OnDelete();
-            }else if( OperationName == "Clear" )
+            }else if( OperationName == "KeyFrameEdit_Clear" )
             {
                 OnClear();
             }
-            else if (OperationName == "Copy")
+            else if (OperationName == "KeyFrameEdit_Copy")
             {
                 OnCopy();
             }
-            else if (OperationName == "CopyNext")
+            else if (OperationName == "KeyFrameEdit_CopyNextKeyFrame")
             {
                 OnCopyPreOrNextKeyFrame( true );
             }
-            else if( OperationName == "CopyPre" )
+            else if( OperationName == "KeyFrameEdit_CopyPreKeyFrame" )
             {
                 OnCopyPreOrNextKeyFrame(false);
             }
-            else if (OperationName == "Paste")
+            else if (OperationName == "KeyFrameEdit_Paste")
             {
                 OnPaste();
             }
-            else if (OperationName == "Slice")
+            else if (OperationName == "KeyFrameEdit_Slice")
             {
                 OnSlice();
             }
-            else if (OperationName == "Splice")
+            else if (OperationName == "KeyFrameEdit_Splice")
             {
                 OnSplice();
             }
-            else if (OperationName == "Collision")
+            else if (OperationName == "KeyFrameEdit_Collision")
             {
                 OnCollision();
             }
-            else if( OperationName == "Loop" )
+            else if( OperationName == "KeyFrameEdit_Loop" )
             {
                 OnLoop();
             }
-            else if (OperationName == "AutoKey")
+            else if (OperationName == "KeyFrameEdit_AutoKey")
             {
                 OnAutoKey();
             }
-            else if (OperationName == "ZoomIn")
+            else if (OperationName == "KeyFrameEdit_ZoomIn")
             {
                 OnZoom(true);
             }
-            else if( OperationName == "ZoomOut" )
+            else if( OperationName == "KeyFrameEdit_ZoomOut" )
             {
                 OnZoom(false);
             }
@@ -641,7 +647,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             if (sviewControl != null &&
                sviewControl.GetAnimationManager() != null)
             {
-                sviewControl.GetAnimationManager().Rewind(CLIAnimationPlayMode.CCLIANIMATIONPLAYMODE_RANGE_ONCE);
+                sviewControl.GetAnimationManager().Rewind(CLIAnimationPlayMode.PLAY_MODE_ALL);
                 sviewControl.AnimationAPI.FireCurrentTickChangedEvent();
             }
             this.Close();

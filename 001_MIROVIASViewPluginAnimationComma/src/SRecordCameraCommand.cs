@@ -1,23 +1,19 @@
 using System;
 using System.Windows.Controls;
 using MIROVIA.SView.Base;
-using MIROVIA.DriveDesigner.PageControl;
 using System.Windows;
 using System.Security.Cryptography;
 using System.Windows.Forms;
 
 
-using MIROVIA.SView.Base.Param;
 using SyriNex;
-using AttributesWPF;
 
 using MessageBox = System.Windows.MessageBox;
-using M3DParam = MIROVIA.SView.Base.Param.SetParam;
-using MIROVIA.SView.Base.Command;
 using MIROVIA.SView.Base;
 using MIROVIA.SView.Base.Utils;
 using System.Windows.Controls.Primitives;
-using MVPDriver.M3DView;
+using M3DCLI;
+using AnimationDesignerCLI;
 using System.Windows.Ink;
 
 namespace MIROVIA.SView.Plugin.AnimationCommand
@@ -85,17 +81,17 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             int ret = 0;
             switch (e.EventType)
             {
-                case SMotionEvent.TOUCH_MASK.SView_TOUCH_ONE:
+                case SMotionEvent.TOUCH_MASK.TOUCH_UP:
                     RecordCameraAnimation();
                     break;
-				case SMotionEvent.TOUCH_MASK.SView_TOUCH_TWO:
+				case SMotionEvent.TOUCH_MASK.TOUCH_MOVE:
                     if (e.TouchCount == 2)
                     {
                         _mouseWheelTimer.Stop();
                         _mouseWheelTimer.Start();
                     }
                     break;
-				case SMotionEvent.TOUCH_MASK.SView_TOUCH_THURR:
+				case SMotionEvent.TOUCH_MASK.TOUCH_CANCELLED:
                     RecordCameraAnimation();
                     break;
 			}
@@ -135,8 +131,8 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
 
                 Vector2 viewSize = _sviewControl.GetNViewer()?.GetCameraOrthoSize();
                 float viewAspect = 1;
-                CLICameraProjectionType projType = CLICameraProjectionType.CLI_CAMERA_PROJECTION_ORTHO;
-                if (_sviewControl.GetNViewer()?.GetCameraProjectionType() == CLI_CAMERA_PROJECTION_TYPE.CLI_CAMERA_PROJECTION_ORTHO)
+                CLICameraProjectionType projType = CLICameraProjectionType.Orthographic;
+                if (_sviewControl.GetNViewer()?.GetCameraProjectionType() == ProjectionType.Parallel)
                 {
                     screenSize[0] = viewSize.m_x;
                     screenSize[1] = viewSize.m_y;
@@ -148,7 +144,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                     screenSize[1] = (float)(radial * 2 * Math.Tan(sAngle / 2));
                     screenSize[0] = screenSize[1] * (viewSize.m_x / viewSize.m_y);
                     viewAspect = 1;
-                    projType = CLICameraProjectionType.CLI_CAMERA_PROJECTION_PERSP;
+                    projType = CLICameraProjectionType.Perspective;
                 }
 
                 _sviewControl.AnimationAPI.RecCameraTargetRot(projType, sceneCenter, viewMat, viewAspect, screenSize, true);

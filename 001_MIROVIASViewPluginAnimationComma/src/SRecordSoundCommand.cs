@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Windows;
 using MIROVIA.SView.Base;
-using MIROVIA.SView.Base.Common;
 using MIROVIA.SView.Base.Utils;
 using MIROVIA.SView.PluginBase;
 using AnimationDesignerCLI;

@@ -1,11 +1,9 @@
 using AnimationDesignerCLI;
 using MIROVIA.SView.Base;
-using MIROVIA.SView.Base.Selector;
 using MIROVIA.SView.Base.Utils;
 using MIROVIA.SView.PluginBase;
 using M3DCLI;
 using SyriNex;
-using PluginBase;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -82,7 +80,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                         if (model1.GetProtoTypeId() == typeId && !excModels.Contains(model1))
                         {
                             string path = model1.GetPath();
-                            string strPlcPath = _sviewControl.AnimationAPI.ConvertPlcPathToSAPlcPath(path, 16, CLITargetObjectType.CLITARGETOBJECT_MODEL);
+                            string strPlcPath = _sviewControl.AnimationAPI.ConvertPlcPathToSAPlcPath(path, 16, CLITargetObjectType.INS);
                             {
                                 if (strPlcPath.Length > 6 && strPlcPath.Contains("PLCID:"))
                                 {
@@ -129,7 +127,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                 if (result == (int)EReferenceAnimationResult.Ok)
                 {
                     string srcPath = _model.GetPath();
-                    string strSrcPath = _sviewControl.AnimationAPI.ConvertPlcPathToSAPlcPath(srcPath, 16, CLITargetObjectType.CLITARGETOBJECT_MODEL);
+                    string strSrcPath = _sviewControl.AnimationAPI.ConvertPlcPathToSAPlcPath(srcPath, 16, CLITargetObjectType.INS);
                     {
                         if (strSrcPath.Length > 6 && strSrcPath.Contains("PLCID:"))
                         {
@@ -148,7 +146,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
 
                         string refPath = refModel.GetPath();
 
-                        refPath = _sviewControl.AnimationAPI.ConvertPlcPathToSAPlcPath(refPath, 16, CLITargetObjectType.CLITARGETOBJECT_MODEL);
+                        refPath = _sviewControl.AnimationAPI.ConvertPlcPathToSAPlcPath(refPath, 16, CLITargetObjectType.INS);
                         {
                             if (refPath.Length > 6 && refPath.Contains("PLCID:"))
                             {
@@ -222,7 +220,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
 
                 string srcPath = _model.GetPath();
 
-                string strSrcPath = _sviewControl.AnimationAPI.ConvertPlcPathToSAPlcPath(srcPath, 16, CLITargetObjectType.CLITARGETOBJECT_MODEL);
+                string strSrcPath = _sviewControl.AnimationAPI.ConvertPlcPathToSAPlcPath(srcPath, 16, CLITargetObjectType.INS);
                 {
                     if (strSrcPath.Length > 6 && strSrcPath.Contains("PLCID:"))
                     {
@@ -280,13 +278,10 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
 
             switch (e.EventType)
             {
-                case SMotionEvent.TOUCH_MASK.TOUCH_CLICK:
+                case SMotionEvent.TOUCH_MASK.TOUCH_UP:
                     if (e.TouchCount == 1)
                     {
                     }
-                    break;
-
-                case SMotionEvent.TOUCH_MASK.TOUCH_ZOOM:
                     break;
 
                 case SMotionEvent.TOUCH_MASK.TOUCH_MOVE:

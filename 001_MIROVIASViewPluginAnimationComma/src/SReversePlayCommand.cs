@@ -17,7 +17,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             {
                 if (!sviewControl.GetAnimationManager().IsPlaying())
                 {
-                    sviewControl.GetAnimationManager().PlayAnimation(AnimationDesignerCLI.CLIAnimationPlayMode.BACKWARD, true, true);
+                    sviewControl.GetAnimationManager().PlayAnimation(AnimationDesignerCLI.CLIAnimationPlayMode.PLAY_MODE_ALL, true, true);
                 }
                 else
                 {

@@ -155,7 +155,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                     CLISTimeline pTimeline = STimelineRange.GetCLISTimeline();
                     ArrayList tmpTimelineRangeArray = new ArrayList();
                     tmpTimelineRangeArray.Add(STimelineRange);
-                    pTimeline.Adjust(keyFrameType, nTick, AdjustObjType.TIMELINERANGE, null, tmpAdjustKeyFrames, tmpTimelineRangeArray);
+                    pTimeline.Adjust(keyFrameType, nTick, AdjustObjType.TimeLineRange, null, tmpAdjustKeyFrames, tmpTimelineRangeArray);
                     ParentAnimationControl.UpdateRectangle(true);
                 }
             }

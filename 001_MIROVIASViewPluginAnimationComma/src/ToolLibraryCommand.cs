@@ -1,9 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using MIROVIA.Ribbon.Controls;
 using MIROVIA.SView.Base;
 using MIROVIA.SView.Base.Utils;
+using MIROVIA.SView.Base.Interaction;
 using M3DCLI;
 using System.Windows.Media.Animation;
 using System.IO;
@@ -46,7 +46,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
         public override void Close()
         {
             //装配
-            _sviewControl.PickShapeType = (uint)Convert.ToInt32(Enum_PickType.AP_PT_ASSEMBLY);
+            _sviewControl.PickShapeType = (int)INTERACTIVE_SELECT_TYPE.INTERACTIVE_SELECT_MODEL;
 
             base.Close();
         }
@@ -56,7 +56,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
         public override bool OnTouchHandle(object sender, SMotionEvent e)
         {
             bool bRet = false;
-            if (e.EventType == SMotionEvent.UP)
+            if (e.EventType == SMotionEvent.TOUCH_UP)
             {
                 if (e.TouchCount == 1)
                 {
@@ -152,7 +152,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                 }
 
                 //添加了一次安装后只能点击坐标系或零件
-                _sviewControl.PickShapeType = (uint)Convert.ToInt32(Enum_PickType.AP_PT_ASSEMBLY);
+                _sviewControl.PickShapeType = (int)INTERACTIVE_SELECT_TYPE.INTERACTIVE_SELECT_MODEL;
             }
             else
             {
@@ -227,7 +227,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                 case 0://选择工具
                     {
                         //记录工具路径
-                        _sviewControl.PickShapeType = (uint)Convert.ToInt32(Enum_PickType.AP_PT_FACE);
+                        _sviewControl.PickShapeType = (int)INTERACTIVE_SELECT_TYPE.INTERACTIVE_SELECT_DESIGNER_ENTITY;
                         _strToolPath = _toolPage._selectToolPath;
                         _strModelType = _toolPage._modelType;
                         _toolTypeList = _toolPage._toolTypeList;
@@ -282,7 +282,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                             normal.m_z = 1;
                         }
                         Quaternion quat = new Quaternion(180, normal);
-                        Matrix3x4 flipMatrix = modelMatrix.RotationMatrix().Multiply(quat.RotationMatrix());
+                        Matrix3 flipMatrix = modelMatrix.RotationMatrix().Multiply(quat.RotationMatrix());
                         modelMatrix.MultiRotatiton(quat);
                         _toolModel.SetPlcMatrix(modelMatrix);
 
@@ -731,7 +731,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             string name = _selectModel.GetName();                     //得到名称
 
             //获取相对路径，要求用“|”隔开
-            string strID = _sviewControl.AnimationAPI.ConvertPlcPathToSAPlcPath(_selectModel.GetPath(), (int)Enum_ModeType.MODELTYPE_PART, CLITargetObjectType.TARGETTYPE_ASSEMBLY);//模型id
+            string strID = _sviewControl.AnimationAPI.ConvertPlcPathToSAPlcPath(_selectModel.GetPath(), (int)CLIComponentType.CLI_COMPONENT_TYPE_INSTANCE, CLITargetObjectType.INS);//模型id
 
             Matrix3x4 worldMatrix = _selectModel.GetWorldTransform();
             Matrix3x4 worldInverse = worldMatrix.Inverse();

@@ -7,7 +7,6 @@ using System.Xml;
 using System.Windows.Input;
 using System.ComponentModel;
 
-using MIROVIA.SView.Base.TypeDef;
 using MIROVIA.SView.Base;
 using MIROVIA.SView.Base.Utils;
 

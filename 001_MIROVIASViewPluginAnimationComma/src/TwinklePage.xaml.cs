@@ -20,7 +20,7 @@ using MIROVIA.SView.Base.Utils;
 using System.Windows.Controls.Primitives;
 using AnimationDesignerCLI;
 using M3DCLI;
-using MIROVIA.PluginBase;
+using MIROVIA.SView.PluginBase;
 
 namespace MIROVIA.SView.Plugin.AnimationCommand
 {
@@ -143,7 +143,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                     string strPath = model.GetPath();
                     // The path is converted for a visibility target before the current animation
                     // is asked whether it can record it.
-                    string clipPath = _sviewControl.AnimationAPI.ConvertPlcPathToSAPlcPath(strPath, 16, CLITargetObjectType.TARGETOBJ_VISIBLE);
+                    string clipPath = _sviewControl.AnimationAPI.ConvertPlcPathToSAPlcPath(strPath, 16, CLITargetObjectType.INS);
                     if (!_sviewControl.AnimationAPI.IsInsCanRecToCurAni(clipPath))
                     {
                         recordObjPathInstanceNames.Add(model.GetName());

@@ -30,6 +30,12 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
         {
             AddPageToPane(null, "WorkshopsPage");
 
+            if (result == (int)ReturnCode.Cancel)
+            {
+                Close();
+                return;
+            }
+
             bool bRecCamState = _updateStepControl.cbRecordCamera.IsChecked.Value;
             bool bRecInsState = _updateStepControl.cbRecordInstance.IsChecked.Value;
             bool bRecOnlySelInsState = true;

@@ -8,7 +8,7 @@ using System.Windows;
 using System.Windows.Controls;
 using AnimationDesignerCLI;
 using MIROVIA.SView.Base;
-using MIROVIA.PluginBase;
+using MIROVIA.SView.PluginBase;
 
 namespace MIROVIA.SView.Plugin.AnimationCommand
 {
@@ -34,8 +34,8 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             if (_sviewControl == null || _sviewControl.AnimationAPI == null)
                 return;
 
-             CLISAnimationStepManager ParcellManager = _sviewControl.AnimationAPI.GetSAManager().GetAnimationStepManager();
-             CLIAniStep curAni = ParcellManager.GetCurrentCLIProcess();
+             CCLIAnimationStepManager ParcellManager = _sviewControl.AnimationAPI.GetSAManager().GetAnimationStepManager();
+             CCLIProcess curAni = ParcellManager.GetCurrentCLIProcess();
              resultEvent(sender, (int)ReturnCode.OK);
         }
 

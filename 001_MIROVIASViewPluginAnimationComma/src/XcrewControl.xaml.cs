@@ -402,7 +402,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                             CLIAniQuat Quat = new CLIAniQuat();
                             CLIAniPoint localPoint = new CLIAniPoint();
                            
-                            string insPath = _sviewControl.AnimationAPI.ConvertPlcPathToSAPlcPath(m.GetPath(), 16, CLITargetObjectType.ANIMATION_OBJECT_INSTANCE);
+                            string insPath = _sviewControl.AnimationAPI.ConvertPlcPathToSAPlcPath(m.GetPath(), 16, CLITargetObjectType.INS);
                             if (!_sviewControl.AnimationAPI.IsInsCanRecToCurAni(insPath))//不能录制到当前动画中判断
                             {
                                 cannotRecNameList.Add(m.GetName());

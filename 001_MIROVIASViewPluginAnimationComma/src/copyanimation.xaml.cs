@@ -67,12 +67,12 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
 
         private void btnOK_Click(object sender, System.Windows.RoutedEventArgs e)
         {
-            _resultEvent(this, PassResult.OK);
+            _resultEvent(this, (int)ReturnCode.OK);
         }
 
         private void btnCancel_Click(object sender, System.Windows.RoutedEventArgs e)
         {
-            _resultEvent(this, PassResult.CANCEL);
+            _resultEvent(this, (int)ReturnCode.Cancel);
         }
         private void btnStepReset_Click(object sender, System.Windows.RoutedEventArgs e)
         {
@@ -98,8 +98,8 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                     }
                     CLISBehaviorAction action = _sviewControl.AnimationAPI.GetCurBehaviorAction();
                     string plcPath = model.GetPath();
-                    string SAPlcPath = _sviewControl.AnimationAPI.ConvertPlcPathToSAPlcPath(plcPath, 16, CLITargetObjectType.CLI_TO_MODEL);
-                    CLIAnimation ani = action.FindAnimation(SAPlcPath, null, false);
+                    string SAPlcPath = _sviewControl.AnimationAPI.ConvertPlcPathToSAPlcPath(plcPath, 16, CLITargetObjectType.INS);
+                    CLISAnimation ani = action.FindAnimation(SAPlcPath, null, false);
                     if (ani == null)
                     {
                         _showWarn(ControlResource.FindString("NullAnimation"));
@@ -111,7 +111,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                     }
                 }
             }
-            _refResetEvent(this, PassResult.OK);
+            _refResetEvent(this, (int)ReturnCode.OK);
         }
 
         private bool IsExistModel(M3DCLI.SModel model)
@@ -156,7 +156,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                             continue;
                     }
                     string plcPath = model.GetPath();
-                    string SAPlcPath = _sviewControl.AnimationAPI.ConvertPlcPathToSAPlcPath(plcPath, 16, CLITargetObjectType.CLI_TO_MODEL);
+                    string SAPlcPath = _sviewControl.AnimationAPI.ConvertPlcPathToSAPlcPath(plcPath, 16, CLITargetObjectType.INS);
                     if (!_sviewControl.AnimationAPI.IsInsCanRecToCurAni(SAPlcPath))
                     {
                         warn.Add(model.GetName());

@@ -42,11 +42,11 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                 System.Windows.MessageBox.Show(ControlResource.FindString("InputNewStepName"), "SViewDesigner", MessageBoxButton.OK);
                 return;
             }
-            ResultEvent(sender, PassResult.OK);
+            ResultEvent(sender, (int)ReturnCode.OK);
         }
         private void Cancel_Click(object sender, System.Windows.RoutedEventArgs e)
         {
-            ResultEvent(sender, PassResult.CANCEL);
+            ResultEvent(sender, (int)ReturnCode.Cancel);
         }
 
         private void cbRecordInstance_Click(object sender, System.Windows.RoutedEventArgs e)

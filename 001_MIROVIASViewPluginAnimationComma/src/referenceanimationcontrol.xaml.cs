@@ -16,6 +16,7 @@ using System.Windows.Controls;
 using System.Windows.Markup;
 using System.Xml.Serialization;
 using UnDoCLI;
+using AnimationDesignerCLI;
 
 using M3DCLI;
 using Microsoft.Win32;
@@ -25,10 +26,7 @@ using System.Collections;
 using M3DCLI;
 using MIROVIA.SView.Base.Utils;
 using MIROVIA.SView.Base;
-using MIROVIA.SView.Base.View;
-using MIROVIA.SView.Base.ViewEntity;
 using MIROVIA.SView.Plugin.AnimationCommand;
-using MIROVIA.SView.Base.Interface;
 
 namespace MIROVIA.SView.Plugin.AnimationCommand
 {
@@ -200,14 +198,14 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
 					{
 						// The source model may not reference itself. The warning goes out through
 						// the ShowWarn event and the loop moves on to the next shape.
-						ShowWarn(Utils.ControlResource.FindString("IsRefModel"));
+						ShowWarn(ControlResource.FindString("IsRefModel"));
 						continue;
 					}
 
 					//不能重复添加
 					if (IsExistModel(model))
 					{
-						ShowWarn(Utils.ControlResource.FindString("ModelAdded"));
+						ShowWarn(ControlResource.FindString("ModelAdded"));
 						continue;
 					}
 
@@ -217,7 +215,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
 						// A model with no child collection is not taken as an assembly; the
 						// message offers only OK and the shape is skipped.
 						string str1 = ControlResource.FindString("Reminder");
-						System.Windows.Forms.MessageBox.Show(Utils.ControlResource.FindString("NotAssembly"), str1, System.Windows.Forms.MessageBoxButtons.OK);
+						System.Windows.Forms.MessageBox.Show(ControlResource.FindString("NotAssembly"), str1, System.Windows.Forms.MessageBoxButtons.OK);
 						continue;
 					}
 					//两个级别数量不一样时，提醒用户 => 主要是是哪一个对象都可能用户添加正确
@@ -229,7 +227,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
 						if (m_srcModel.GetChildren().Count != model.GetChildren()?.Count)
 						{
 							string str1 = ControlResource.FindString("Reminder");
-							var mBoxResult = System.Windows.Forms.MessageBox.Show(Utils.ControlResource.FindString("NotSameAssembly"), str1, System.Windows.Forms.MessageBoxButtons.YesNo);
+							var mBoxResult = System.Windows.Forms.MessageBox.Show(ControlResource.FindString("NotSameAssembly"), str1, System.Windows.Forms.MessageBoxButtons.YesNo);
 							//用户选择取消时，取消当前对象
 							if (mBoxResult != System.Windows.Forms.DialogResult.Yes)
 							{
@@ -244,7 +242,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
 					// result is longer than six characters and contains the six-character PLCID:
 					// prefix, its first six characters are cut, so the step-manager lookup uses
 					// the bare path.
-					string plcPath_tree = _sviewControl.AnimationAPI.ConvertPlcPathToSAPlcPath(plcPath_view, 16, AnimationDesignerCLI.CLITargetObjectType.eObjectModel);
+					string plcPath_tree = _sviewControl.AnimationAPI.ConvertPlcPathToSAPlcPath(plcPath_view, 16, AnimationDesignerCLI.CLITargetObjectType.INS);
 
 					if (plcPath_tree.Length > 6 && plcPath_tree.Contains("PLCID:"))
 					{
@@ -252,13 +250,13 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
 					}
 
 					//获得对应的动画
-					SAnimation myAnimation_AnimationStep = _sviewControl.SAManager.GetAnimationStepManager().GetChildAnimationByPlcPath(plcPath_tree);
+					CCLIProcessManager myAnimation_AnimationStep = _sviewControl.SAManager.GetAnimationStepManager().GetChildAnimationByPlcPath(plcPath_tree);
 					// An existing child animation does not block adding: Yes appends the model
 					// anyway, and any other answer skips it.
 					if (myAnimation_AnimationStep != null)
 					{
 						string str1 = ControlResource.FindString("Reminder");
-						var mBoxResult = System.Windows.Forms.MessageBox.Show(Utils.ControlResource.FindString("ExistChildAnimation"), str1, System.Windows.Forms.MessageBoxButtons.YesNo);
+						var mBoxResult = System.Windows.Forms.MessageBox.Show(ControlResource.FindString("ExistChildAnimation"), str1, System.Windows.Forms.MessageBoxButtons.YesNo);
 						//用户选择取消时，取消当前对象
 						if (mBoxResult != System.Windows.Forms.DialogResult.Yes)
 						{

@@ -1,4 +1,6 @@
 using System;
+using System.Collections;
+using System.Runtime.InteropServices;
 using NS_SimulationAnimation;
 
 namespace AnimationDesignerCLI
@@ -77,6 +79,7 @@ namespace AnimationDesignerCLI
             {
                 m_pAnimationAPI->FireRecordEvent();
             }
+            RaiseRecordEvent();
         }
 
         //把模型的配置路径转换为仿真动画中的配置路径（"PLCID:"开头）
@@ -87,6 +90,99 @@ namespace AnimationDesignerCLI
             {
                 return new string(m_pAnimationAPI->ConvertPlcPathToSAPlcPath(pszPlcPath, iComponentType, (int)targetType));
             }
+        }
+
+        //是否可录制到当前动画
+        public unsafe bool IsEnableRec()
+        {
+            if (m_pAnimationAPI == null) return false;
+            return m_pAnimationAPI->IsEnableRec();
+        }
+
+        //实例（仿真动画中的配置路径）能否录制到当前动画
+        public unsafe bool IsInsCanRecToCurAni(string strSAPlcPath)
+        {
+            if (m_pAnimationAPI == null || strSAPlcPath == null) return false;
+            fixed (char* pszSAPlcPath = strSAPlcPath)
+            {
+                return m_pAnimationAPI->IsInsCanRecToCurAni(pszSAPlcPath);
+            }
+        }
+
+        //当前行为动作（无当前动画时为null）
+        public unsafe CLISBehaviorAction GetCurBehaviorAction()
+        {
+            if (m_pAnimationAPI == null) return null;
+            CSBehaviorAction* pBehaviorAction = m_pAnimationAPI->GetCurBehaviorAction();
+            if (pBehaviorAction == null) return null;
+            return new CLISBehaviorAction(pBehaviorAction);
+        }
+
+        //录制实例的位置和姿态：配置路径、名称、起始位置(CLIAniPoint)、起始姿态(CLIAniQuat)、父件偏移(CLIAniPoint)逐项对应
+        public void RecInsPosRot(ArrayList plcPaths, ArrayList names, ArrayList positions, ArrayList rotations, ArrayList offsets,
+            bool bAddNewFrame, bool bRefresh, CLISBehaviorAction behaviorAction)
+        {
+            RecInsPosRot(plcPaths, names, null, positions, null, rotations, offsets, bAddNewFrame, bRefresh, behaviorAction);
+        }
+
+        //同上，另带父件运动前的起始位置和姿态（为null时忽略父件运动）
+        public unsafe void RecInsPosRot(ArrayList plcPaths, ArrayList names, ArrayList parentBeginPositions, ArrayList positions,
+            ArrayList parentBeginRotations, ArrayList rotations, ArrayList offsets,
+            bool bAddNewFrame, bool bRefresh, CLISBehaviorAction behaviorAction)
+        {
+            if (m_pAnimationAPI == null || plcPaths == null) return;
+            int iCount = plcPaths.Count;
+            IntPtr[] paths = new IntPtr[iCount];
+            IntPtr[] strNames = new IntPtr[iCount];
+            try
+            {
+                for (int i = 0; i < iCount; i++)
+                {
+                    paths[i] = Marshal.StringToHGlobalUni(plcPaths[i] as string);
+                    strNames[i] = Marshal.StringToHGlobalUni(names != null && i < names.Count ? names[i] as string : null);
+                }
+                float[] parentBeginPos = ToFloats(parentBeginPositions, iCount);
+                float[] pos = ToFloats(positions, iCount);
+                float[] parentBeginQuat = ToFloats(parentBeginRotations, iCount);
+                float[] quat = ToFloats(rotations, iCount);
+                float[] offset = ToFloats(offsets, iCount);
+                CSBehaviorAction* pBehaviorAction = behaviorAction != null ? behaviorAction.GetSBehaviorAction() : null;
+                fixed (IntPtr* ppPaths = paths, ppNames = strNames)
+                fixed (float* pParentBeginPos = parentBeginPos, pPos = pos, pParentBeginQuat = parentBeginQuat, pQuat = quat, pOffset = offset)
+                {
+                    m_pAnimationAPI->RecInsPosRot(iCount, (char**)ppPaths, (char**)ppNames, pParentBeginPos, pPos,
+                        pParentBeginQuat, pQuat, pOffset, bAddNewFrame, bRefresh, pBehaviorAction);
+                }
+            }
+            finally
+            {
+                for (int i = 0; i < iCount; i++)
+                {
+                    Marshal.FreeHGlobal(paths[i]);
+                    Marshal.FreeHGlobal(strNames[i]);
+                }
+            }
+        }
+
+        //CLIAniPoint为x,y,z，CLIAniQuat为x,y,z,w；列表为null时返回null
+        private static float[] ToFloats(ArrayList list, int iCount)
+        {
+            if (list == null) return null;
+            float[] values = new float[iCount * 4];
+            for (int i = 0; i < iCount && i < list.Count; i++)
+            {
+                CLIAniPoint point = list[i] as CLIAniPoint;
+                CLIAniQuat quat = list[i] as CLIAniQuat;
+                if (point != null)
+                {
+                    values[i * 4] = point.X; values[i * 4 + 1] = point.Y; values[i * 4 + 2] = point.Z;
+                }
+                else if (quat != null)
+                {
+                    values[i * 4] = quat.X; values[i * 4 + 1] = quat.Y; values[i * 4 + 2] = quat.Z; values[i * 4 + 3] = quat.W;
+                }
+            }
+            return values;
         }
 
         protected virtual unsafe void Dispose(bool bDisposing)

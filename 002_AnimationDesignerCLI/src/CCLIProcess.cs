@@ -115,6 +115,22 @@ namespace AnimationDesignerCLI
             return "";
         }
 
+        public void SetName(string strName)
+        {
+            if (m_pProcess == null) return;
+            IntPtr pszName = System.Runtime.InteropServices.Marshal.StringToHGlobalAnsi(strName);
+            m_pProcess->SetName((sbyte*)pszName.ToPointer());
+            System.Runtime.InteropServices.Marshal.FreeHGlobal(pszName);
+        }
+
+        public void SetDesc(string strDesc)
+        {
+            if (m_pProcess == null) return;
+            IntPtr pszDesc = System.Runtime.InteropServices.Marshal.StringToHGlobalAnsi(strDesc);
+            m_pProcess->SetDesc((sbyte*)pszDesc.ToPointer());
+            System.Runtime.InteropServices.Marshal.FreeHGlobal(pszDesc);
+        }
+
         /**
 		 *	\brief ä‚Ì˜^‰æó‘Ô‚ðÝ’è
 		 *	

@@ -101,7 +101,8 @@ namespace AnimationDesignerCLI
                 {
                     do
                     {
-                        CCLIProcessManager processMan = new CCLIProcessManager(m_cliAnimationStepManager);
+                        CCLIProcessManager processMan = pChildProcess->IsChildAnimation() ?
+                            new CCLIChildAnimation(m_cliAnimationStepManager) : new CCLIProcessManager(m_cliAnimationStepManager);
                         this.m_arrCLIChildProcessManager.Add( processMan );
                         processMan.SetAnimationStep( pChildProcess );
                         pChildProcess = pProcess->GetNextProcessManagerSite(pChildProcess);
@@ -456,6 +457,104 @@ namespace AnimationDesignerCLI
             return cliProcess;
         }
 
+        public void SetName(string strName)
+        {
+            CProcessManager* m = m_pProcessManager;
+            if (m == null) return;
+            IntPtr pszName = System.Runtime.InteropServices.Marshal.StringToHGlobalAnsi(strName);
+            m->SetName((sbyte*)pszName.ToPointer());
+            System.Runtime.InteropServices.Marshal.FreeHGlobal(pszName);
+        }
+
+        public void SetDesc(string strDesc)
+        {
+            CProcessManager* m = m_pProcessManager;
+            if (m == null) return;
+            IntPtr pszDesc = System.Runtime.InteropServices.Marshal.StringToHGlobalAnsi(strDesc);
+            m->SetDesc((sbyte*)pszDesc.ToPointer());
+            System.Runtime.InteropServices.Marshal.FreeHGlobal(pszDesc);
+        }
+
+        /**
+         *	\brief 新建步骤（iProcessID为-1时由本地分配ID），bSetCurrent为真时设为当前步骤
+         *	\return 新步骤；本地未能创建时为null
+         */
+        public CCLIProcess AddStep(int iProcessID, string strName, bool bSetCurrent)
+        {
+            CProcessManager* m = m_pProcessManager;
+            if (m == null) return null;
+            CProcess* pProcess;
+            fixed (char* pszName = strName)
+            {
+                pProcess = m->AddProcess(iProcessID, pszName, bSetCurrent);
+            }
+            return AddStep(pProcess);
+        }
+
+        //删除步骤
+        public void DeleteProcess(CCLIProcess process, bool bRelease)
+        {
+            if (process == null) return;
+            CProcessManager* m = m_pProcessManager;
+            if (m != null)
+            {
+                m->DeleteProcess((CProcess*)((IntPtr)process.GetProcess()).ToPointer(), bRelease);
+            }
+            this.m_arrCLIProcess.Remove(process);
+        }
+
+        //删除子ProcessManager
+        public void DeleteChildProcessManager(CCLIProcessManager processManager, bool bRelease)
+        {
+            if (processManager == null) return;
+            CProcessManager* m = m_pProcessManager;
+            if (m != null)
+            {
+                m->DeleteChildProcessManager(processManager.m_pProcessManager, bRelease);
+            }
+            this.m_arrCLIChildProcessManager.Remove(processManager);
+        }
+
+        public CCLIProcess FindProcessByName(string strName)
+        {
+            foreach (CCLIProcess process in this.m_arrCLIProcess)
+            {
+                if (process != null && process.GetName() == strName) return process;
+            }
+            return null;
+        }
+
+        //下一个步骤；已是最后一个时为null
+        public CCLIProcess GetNextProcess(CCLIProcess process)
+        {
+            int iIdx = FindCLIProcessIndex(process);
+            if (iIdx < 0 || iIdx + 1 >= this.m_arrCLIProcess.Count) return null;
+            return (CCLIProcess)this.m_arrCLIProcess[iIdx + 1];
+        }
+
+        //processManager是否为本ProcessManager的下级（子或更下层）
+        public bool IsChildProcessManager(CCLIProcessManager processManager)
+        {
+            if (processManager == null) return false;
+            foreach (CCLIProcessManager child in this.m_arrCLIChildProcessManager)
+            {
+                if (child == null) continue;
+                if (child == processManager || child.IsChildProcessManager(processManager)) return true;
+            }
+            return false;
+        }
+
+        //把步骤移到最前
+        public bool MoveProcessToHead(CCLIProcess process, bool bUpdate)
+        {
+            CProcessManager* m = m_pProcessManager;
+            if (m == null || process == null) return false;
+            if (!m->MoveProcessToHead((CProcess*)((IntPtr)process.GetProcess()).ToPointer(), bUpdate)) return false;
+            this.m_arrCLIProcess.Remove(process);
+            this.m_arrCLIProcess.Insert(0, process);
+            return true;
+        }
+
         public virtual CCLIProcessManager GetParentProcessManager()
         {
             if (m_pProcessManager->GetParentProcessManager() != null)
@@ -543,7 +642,8 @@ namespace AnimationDesignerCLI
             CProcessManager* pProcessManager = pStepManager->GetFirstProcessManagerSite();
             while (pProcessManager != null)
             {
-                CCLIProcessManager processMan = new CCLIProcessManager(this);
+                CCLIProcessManager processMan = pProcessManager->IsChildAnimation() ?
+                    new CCLIChildAnimation(this) : new CCLIProcessManager(this);
                 this.m_arrCLIProcessManager.Add(processMan);
                 processMan.SetAnimationStep(pProcessManager);
                 pProcessManager = pStepManager->GetNextProcessManagerSite(pProcessManager);
@@ -794,6 +894,101 @@ namespace AnimationDesignerCLI
             return null;
         }
 
+        //删除ProcessManager（顶层或子级）
+        public void DeleteProcessManager(CCLIProcessManager processManager, bool bRelease)
+        {
+            if (processManager == null) return;
+            CAnimationStepManager* ct = m_pStepManager;
+            if (ct != null)
+            {
+                ct->DeleteProcessManager((CProcessManager*)((IntPtr)processManager.GetProcessManager()).ToPointer(), bRelease);
+            }
+            ArrayList owner = FindOwnerList(this.m_arrCLIProcessManager, processManager);
+            if (owner != null) owner.Remove(processManager);
+        }
+
+        //把步骤移到目标步骤之后（可跨ProcessManager）
+        public bool MoveProcess(CCLIProcess sourceProcess, CCLIProcess targetProcess)
+        {
+            CAnimationStepManager* ct = m_pStepManager;
+            if (ct == null || sourceProcess == null || targetProcess == null) return false;
+            if (!ct->MoveProcess((CProcess*)((IntPtr)sourceProcess.GetProcess()).ToPointer(),
+                (CProcess*)((IntPtr)targetProcess.GetProcess()).ToPointer())) return false;
+
+            CCLIProcessManager sourceManager = GetCLIProcessManagerByID(sourceProcess.GetProcessManagerID());
+            CCLIProcessManager targetManager = GetCLIProcessManagerByID(targetProcess.GetProcessManagerID());
+            if (sourceManager != null) sourceManager.GetStepList().Remove(sourceProcess);
+            if (targetManager != null)
+            {
+                targetManager.InsertStep(sourceProcess, targetManager.FindCLIProcessIndex(targetProcess) + 1);
+            }
+            return true;
+        }
+
+        //把步骤移到目标ProcessManager的最前
+        public bool MoveProcess(CCLIProcess sourceProcess, CCLIProcessManager targetManager)
+        {
+            CAnimationStepManager* ct = m_pStepManager;
+            if (ct == null || sourceProcess == null || targetManager == null) return false;
+            if (!ct->MoveProcess((CProcess*)((IntPtr)sourceProcess.GetProcess()).ToPointer(),
+                (CProcessManager*)((IntPtr)targetManager.GetProcessManager()).ToPointer())) return false;
+
+            CCLIProcessManager sourceManager = GetCLIProcessManagerByID(sourceProcess.GetProcessManagerID());
+            if (sourceManager != null) sourceManager.GetStepList().Remove(sourceProcess);
+            targetManager.InsertStep(sourceProcess, 0);
+            return true;
+        }
+
+        //把ProcessManager移到目标ProcessManager之后
+        public bool MoveProcessManager(CCLIProcessManager sourceManager, CCLIProcessManager targetManager)
+        {
+            CAnimationStepManager* ct = m_pStepManager;
+            if (ct == null || sourceManager == null || targetManager == null) return false;
+            if (!ct->MoveProcessManager((CProcessManager*)((IntPtr)sourceManager.GetProcessManager()).ToPointer(),
+                (CProcessManager*)((IntPtr)targetManager.GetProcessManager()).ToPointer())) return false;
+
+            ArrayList sourceOwner = FindOwnerList(this.m_arrCLIProcessManager, sourceManager);
+            if (sourceOwner != null) sourceOwner.Remove(sourceManager);
+            ArrayList targetOwner = FindOwnerList(this.m_arrCLIProcessManager, targetManager);
+            if (targetOwner != null) targetOwner.Insert(targetOwner.IndexOf(targetManager) + 1, sourceManager);
+            return true;
+        }
+
+        //后一个ProcessManager（本地按播放顺序给出）
+        public CCLIProcessManager GetNextProcessManager(CCLIProcessManager currentManager, bool bSkipChildren, CCLIProcessManager parentManager)
+        {
+            CAnimationStepManager* ct = m_pStepManager;
+            if (ct == null || currentManager == null) return null;
+            CProcessManager* pNext = ct->GetNextProcessManager((CProcessManager*)((IntPtr)currentManager.GetProcessManager()).ToPointer(),
+                bSkipChildren, parentManager != null ? (CProcessManager*)((IntPtr)parentManager.GetProcessManager()).ToPointer() : null);
+            if (pNext == null) return null;
+            return FindCLIProcessManager(this.m_arrCLIProcessManager, pNext);
+        }
+
+        //前一个ProcessManager
+        public CCLIProcessManager GetPreProcessManager(CCLIProcessManager currentManager, bool bSkipChildren, CCLIProcessManager parentManager)
+        {
+            CAnimationStepManager* ct = m_pStepManager;
+            if (ct == null || currentManager == null) return null;
+            CProcessManager* pPre = ct->GetPreProcessManager((CProcessManager*)((IntPtr)currentManager.GetProcessManager()).ToPointer(),
+                bSkipChildren, parentManager != null ? (CProcessManager*)((IntPtr)parentManager.GetProcessManager()).ToPointer() : null);
+            if (pPre == null) return null;
+            return FindCLIProcessManager(this.m_arrCLIProcessManager, pPre);
+        }
+
+        //找到包含processManager的列表（顶层列表或某个ProcessManager的子列表）
+        private static ArrayList FindOwnerList(ArrayList arrProcessManager, CCLIProcessManager processManager)
+        {
+            if (arrProcessManager.Contains(processManager)) return arrProcessManager;
+            foreach (CCLIProcessManager processMan in arrProcessManager)
+            {
+                if (processMan == null) continue;
+                ArrayList owner = FindOwnerList(processMan.GetProcessList(), processManager);
+                if (owner != null) return owner;
+            }
+            return null;
+        }
+
         public int FindProcessManagerIndex(CCLIProcessManager processManager)
         {
             if (processManager == null)
@@ -856,6 +1051,24 @@ namespace AnimationDesignerCLI
             }
 
             return cliProcMan;
+        }
+
+        /*
+		**	\brief	Makes the given process manager the one the focus-dependent calls (play speed, continuous play, rewind) act on.
+		*/
+        public void SetFocusProcessManager(CCLIProcessManager cliProcessManager)
+        {
+            CAnimationStepManager* ct = m_pStepManager;
+            if (ct == null || cliProcessManager == null) return;
+
+            for (CProcessManager* pm = ct->GetFirstProcessManagerSite(); pm != null; pm = ct->GetNextProcessManagerSite(pm))
+            {
+                if (pm->GetID() == cliProcessManager.GetID())
+                {
+                    ct->SetFocusProcessManager(pm);
+                    return;
+                }
+            }
         }
 
 

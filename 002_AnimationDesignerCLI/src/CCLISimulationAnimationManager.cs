@@ -430,6 +430,35 @@ namespace AnimationDesignerCLI
         }
 
         //删除备用仿真动画
+        //读取动画文件，成功后重建CLI对象
+        public unsafe bool ReadFromFile(String strFilePath)
+        {
+            if (m_pSAManager == null || strFilePath == null) return false;
+            bool bRead;
+            fixed (char* pszFilePath = strFilePath)
+            {
+                bRead = m_pSAManager->ReadFromFile(pszFilePath);
+            }
+            if (bRead)
+            {
+                UpdataCLIObject();
+            }
+            return bRead;
+        }
+
+        //新建行为动作（iType为行为动作类型）；本地未能创建时为null
+        public unsafe CLISBehaviorAction AddSimAni(int iID, int iType, int iParentID, String strName, String strDesc, String strFilePath)
+        {
+            if (m_pSAManager == null) return null;
+            CSBehaviorAction* pBehaviorAction;
+            fixed (char* pszName = strName, pszDesc = strDesc, pszFilePath = strFilePath)
+            {
+                pBehaviorAction = m_pSAManager->AddSimAni(iID, iType, iParentID, pszName, pszDesc, pszFilePath);
+            }
+            if (pBehaviorAction == null) return null;
+            return new CLISBehaviorAction(pBehaviorAction);
+        }
+
         public unsafe void DeleteSpareAnimation()
         {
             if (m_pSAManager != null)

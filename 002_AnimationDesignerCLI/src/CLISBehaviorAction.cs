@@ -1,4 +1,6 @@
 using System;
+using System.Collections;
+using NS_SimulationAnimation;
 
 namespace AnimationDesignerCLI
 {
@@ -303,6 +305,52 @@ namespace AnimationDesignerCLI
             }
             return iID;
         }
+        //按配置路径（及名称）查找行为动作中的动画；没有时为null
+        public unsafe CLISAnimation FindAnimation(string strPlcPath, string strName, bool bCreate)
+        {
+            if (m_pSBehaviorAction == null || strPlcPath == null) return null;
+            CSAnimation* pAnimation;
+            fixed (char* pszPlcPath = strPlcPath, pszName = strName)
+            {
+                pAnimation = m_pSBehaviorAction->FindAnimation(pszPlcPath, pszName, bCreate);
+            }
+            if (pAnimation == null) return null;
+            return new CLISAnimation(pAnimation);
+        }
+
+        //顶层动画
+        public unsafe ArrayList GetTopAnimation()
+        {
+            ArrayList animations = new ArrayList();
+            if (m_pSBehaviorAction == null) return animations;
+            int iCount = m_pSBehaviorAction->GetTopAnimationNumber();
+            for (int i = 0; i < iCount; i++)
+            {
+                CSAnimation* pAnimation = m_pSBehaviorAction->GetTopAnimation(i);
+                if (pAnimation != null)
+                {
+                    animations.Add(new CLISAnimation(pAnimation));
+                }
+            }
+            return animations;
+        }
+
+        //行为动作所在的动画文件路径
+        public unsafe string GetSAFilePath()
+        {
+            if (m_pSBehaviorAction == null) return "";
+            char* pszPath = m_pSBehaviorAction->GetSAFilePath();
+            return pszPath != null ? new string(pszPath) : "";
+        }
+
+        //行为动作的临时文件路径
+        public unsafe string GetTempFilePath()
+        {
+            if (m_pSBehaviorAction == null) return "";
+            char* pszPath = m_pSBehaviorAction->GetTempFilePath();
+            return pszPath != null ? new string(pszPath) : "";
+        }
+
         protected virtual void Dispose(bool bDisposing)
         {
             if (bDisposing)

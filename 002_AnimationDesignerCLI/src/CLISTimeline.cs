@@ -70,6 +70,55 @@ namespace AnimationDesignerCLI
             }
         }
 
+        //时间线上的各段范围
+        public unsafe ArrayList GetTimelineRange()
+        {
+            ArrayList ranges = new ArrayList();
+            if (m_pSTimeline == null) return ranges;
+            int iCount = m_pSTimeline->GetRangeNumber();
+            for (int i = 0; i < iCount; i++)
+            {
+                CSTimelineRange* pRange = m_pSTimeline->GetRange(i);
+                if (pRange != null)
+                {
+                    ranges.Add(new CLISTimelineRange(this, pRange));
+                }
+            }
+            return ranges;
+        }
+
+        //按拖动的刻数调整关键帧：keyFrameIndexes为要调整的关键帧序号，keyFrames为关键帧时刻，timelineRanges为要调整的范围
+        public unsafe void Adjust(KeyFrameType keyFrameType, int iTick, AdjustObjType adjustType, ArrayList keyFrameIndexes,
+            ArrayList keyFrames, ArrayList timelineRanges)
+        {
+            if (m_pSTimeline == null) return;
+            int[] indexes = ToInts(keyFrameIndexes);
+            int[] ticks = ToInts(keyFrames);
+            int iRangeCount = timelineRanges != null ? timelineRanges.Count : 0;
+            CSTimelineRange** ppRanges = stackalloc CSTimelineRange*[iRangeCount + 1];
+            for (int i = 0; i < iRangeCount; i++)
+            {
+                CLISTimelineRange cliRange = timelineRanges[i] as CLISTimelineRange;
+                ppRanges[i] = cliRange != null ? cliRange.GetSTimelineRange() : null;
+            }
+            fixed (int* pIndexes = indexes, pTicks = ticks)
+            {
+                m_pSTimeline->Adjust((int)keyFrameType, iTick, (int)adjustType, pIndexes, indexes.Length, pTicks, ticks.Length,
+                    ppRanges, iRangeCount);
+            }
+        }
+
+        private static int[] ToInts(ArrayList values)
+        {
+            if (values == null) return new int[0];
+            int[] result = new int[values.Count];
+            for (int i = 0; i < result.Length; i++)
+            {
+                result[i] = Convert.ToInt32(values[i]);
+            }
+            return result;
+        }
+
         [return: MarshalAs(UnmanagedType.U1)]
         public unsafe bool IsSame(CLISTimeline cliTimeline)
         {

@@ -16,9 +16,7 @@ using MIROVIA.SView.Base;
 using MIROVIA.SView.Base.Utils;
 using System.Windows.Threading;
 using MIROVIA.SView.SViewExtension;
-using MIROVIA.SView.PluginBase.Util;
 using Encoder = System.Drawing.Imaging.Encoder;
-using TaskManager = MIROVIA.SView.Base.TaskManager;
 using UnDoCLI;
 using AnimationDesignerCLI;
 

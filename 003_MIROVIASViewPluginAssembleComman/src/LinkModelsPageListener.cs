@@ -32,7 +32,7 @@ namespace MIROVIA.SView.Plugin.AssembleCommand
 
         public override void SCommandEventHandler(SCommand sCommand, SCommandEventArgs commandEventArgs)
         {
-            if (commandEventArgs.CommandEvent == SCommandEvent.WillReDo)
+            if (commandEventArgs.CommandEvent == SCommandEvent.COMPLETED)
             {
                 _page.Dispatcher.Invoke(new Action(delegate()
                 {
@@ -43,24 +43,24 @@ namespace MIROVIA.SView.Plugin.AssembleCommand
 
         public void UndoRestoreEventHandler(Object sender, RestoreEventArgs e)
         {
-            if (e.RestoreEvent == CLIRestoreEvent.DidRestore)
+            if (e.RestoreEvent == CLIRestoreEvent.EndRestore)
             {
                 for (int i = 0; i < e.OperationDataA.Count; i++)
                 {
                     CLIRestoreOperationData data = (CLIRestoreOperationData)e.OperationDataA[i];
                     if (data.SObject != null)
                     {
-                        if (data.OperationType == CLIOperationType.Insert && data.SObject is MIROVIA.SView.SViewExtension.Story.SStory)
+                        if (data.OperationType == CLIOperationType.Create && data.SObject is MIROVIA.SView.SViewExtension.Story.SStory)
                         {
                             MIROVIA.SView.SViewExtension.Story.SStory story = (MIROVIA.SView.SViewExtension.Story.SStory)data.SObject;
                             _page.EditItemNode(ControlResource.FindString(""), "", story, (int)StoryInfoType.DeleteStoryWithUndoRe);
                         }
-                        if (data.OperationType == CLIOperationType.Remove && data.SObject is MIROVIA.SView.SViewExtension.Story.SStory)
+                        if (data.OperationType == CLIOperationType.Delete && data.SObject is MIROVIA.SView.SViewExtension.Story.SStory)
                         {
                             MIROVIA.SView.SViewExtension.Story.SStory story = (MIROVIA.SView.SViewExtension.Story.SStory)data.SObject;
                             _page.EditItemNode(ControlResource.FindString(""), "", story, (int)StoryInfoType.DeleteStory);
                         }
-                        if (data.OperationType == CLIOperationType.ModifyAttribute && data.SObject is MIROVIA.SView.SViewExtension.Story.SStory)
+                        if (data.OperationType == CLIOperationType.Edit && data.SObject is MIROVIA.SView.SViewExtension.Story.SStory)
                         {
                             MIROVIA.SView.SViewExtension.Story.SStory story = (MIROVIA.SView.SViewExtension.Story.SStory)data.SObject;
                             _page.EditItemNode(ControlResource.FindString(""), "", story, (int)StoryInfoType.ModifyStory);

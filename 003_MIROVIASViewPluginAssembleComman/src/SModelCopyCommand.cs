@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using MIROVIA.SView.Base;
-using PluginBase;
 using System.Linq;
 
 namespace MIROVIA.SView.Plugin.AssembleCommand

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using MIROVIA.SView.Base;
-using PluginBase;
-using HTMath;
 using M3DCLI;
 using SyriNex;
 using System.Windows.Forms;

@@ -1,7 +1,5 @@
 using System;
 using MIROVIA.SView.Base;
-using PluginBase;
-using HTMath;
 using M3DCLI;
 using SyriNex;
 using System.Windows.Forms;

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using MIROVIA.SView.Base;
-using PluginBase;
-using HTMath;
 using M3DCLI;
 using SyriNex;
 using System.Windows.Forms;
@@ -86,7 +84,7 @@ namespace MIROVIA.SView.Plugin.AssembleCommand
                     {
                         //加入结点
                         SAssemblyNode node = new SAssemblyNode();
-                        node.NodeID = tempModels.GetSVLId();
+                        node.NodeID = (ulong)tempModels.GetSVLId();
                         node.NodeName = tempModels.GetName();
                         group.AssemblyNodeArray.Add(node.NodeID, node);
                     }

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using MIROVIA.SView.Base;
-using PluginBase;
 
 namespace MIROVIA.SView.Plugin.AssembleCommand
 {

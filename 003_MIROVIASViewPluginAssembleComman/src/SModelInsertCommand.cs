@@ -133,7 +133,7 @@ namespace MIROVIA.SView.Plugin.AssembleCommand
                 string modelName = model.GetName();
 
                 string plcPath = model.GetPath();
-                plcPath = sviewControl.AnimationAPI.ConvertPlcPathToSAPlcPath(plcPath, 16, CLITargetObjectType.ENUM_SA_TARGET_OBJECT_TYPE_NONE);
+                plcPath = sviewControl.AnimationAPI.ConvertPlcPathToSAPlcPath(plcPath, 16, CLITargetObjectType.INS);
                 if (plcPath.Length > 6 && plcPath.Contains("PLCID:"))
                 {
                     plcPath = plcPath.Substring(6);

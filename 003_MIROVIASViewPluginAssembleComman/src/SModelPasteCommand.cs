@@ -8,7 +8,6 @@ using MIROVIA.SView.Base.IO;
 using M3DCLI;
 using MIROVIA.SView.Base.Utils;
 using SyriNex;
-using MIROVIA.SView.Base.Workshops;
 
 namespace MIROVIA.SView.Plugin.AssembleCommand
 {
@@ -19,7 +18,7 @@ namespace MIROVIA.SView.Plugin.AssembleCommand
     {
         private SViewControl sviewControl;
         // 拷贝时设置偏移量
-        private MIROVIA.SView.Base.Workshops.SetOffset g_setoffsetDlg = null;     
+        private SetOffset g_setoffsetDlg = null;     
         private float xOffset;
         private float yOffset;
         private float zOffset;

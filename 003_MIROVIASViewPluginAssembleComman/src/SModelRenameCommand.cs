@@ -4,7 +4,6 @@ using System.Windows.Controls;
 using Microsoft.Win32;
 using MIROVIA.SView.Base;
 using MIROVIA.SView.Base.IO;
-using MIROVIA.SView.Base.Workshops;
 using M3DCLI;
 using UnDoCLI;
 using MIROVIA.SView.Base.Loader;

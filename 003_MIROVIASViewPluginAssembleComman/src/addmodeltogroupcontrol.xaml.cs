@@ -11,7 +11,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using MIROVIA.SView.Base;
 using MIROVIA.SView.SViewExtension.Group;
-using MIROVIA.Framework;
 using MIROVIA.SView.PluginBase;
 
 namespace MIROVIA.SView.Plugin.AssembleCommand

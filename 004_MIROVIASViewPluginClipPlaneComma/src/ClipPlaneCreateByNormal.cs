@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Input;
 using MIROVIA.SView.Base;
-using MIROVIA.SView.Base.Auxiliary;
 using MIROVIA.SView.Base.Utils;
 using SyriNex;
 
@@ -37,7 +36,7 @@ namespace MIROVIA.SView.Plugin.ClipPlaneCommand
         }
         protected override int OnPreSelected(object sender, SMotionEvent e)
         {
-            uint prenativeId = sviewControl.GetNViewer().SelectTempShape(e.X, e.Y, (int)M3DCLI.ShapeType.Face, 0);
+            uint prenativeId = sviewControl.GetNViewer().SelectTempShape(e.X, e.Y, (int)M3DCLI.ShapeType.SHAPE_FACE, 0);
             if (prenativeId == 0)//未抓取到模型
             {
                 if (m_Dragger != 0)
@@ -110,7 +109,7 @@ namespace MIROVIA.SView.Plugin.ClipPlaneCommand
                         {
                             if (!_isRotationOperation)
                             {
-                                uint prenativeId = sviewControl.GetNViewer().SelectTempShape(e.X, e.Y, (int)M3DCLI.ShapeType.Face, 0);
+                                uint prenativeId = sviewControl.GetNViewer().SelectTempShape(e.X, e.Y, (int)M3DCLI.ShapeType.SHAPE_FACE, 0);
                                 if (prenativeId == 0)//未抓取到模模型
                                 {
                                     return false;

@@ -126,7 +126,7 @@ namespace MIROVIA.SView.Plugin.ClipPlaneCommand
                             if (!_isRotationOperation)//不是旋转操作
                             {
                                 result = true;
-                                uint nativeId = sviewControl.GetNViewer().SelectTempShape(e.X, e.Y, (int)M3DCLI.ShapeType.Face, 0);
+                                uint nativeId = sviewControl.GetNViewer().SelectTempShape(e.X, e.Y, (int)M3DCLI.ShapeType.SHAPE_FACE, 0);
                                 if (nativeId > 0 && stepCount < 3)
                                 {
                                     stepCount++;
@@ -205,12 +205,12 @@ namespace MIROVIA.SView.Plugin.ClipPlaneCommand
             uint nativeId = 0;
             if (isFerture)
             {
-                nativeId = sviewControl.GetNViewer().SelectTempShape(x, y, (int)M3DCLI.ShapeType.Feature, 0);
+                nativeId = sviewControl.GetNViewer().SelectTempShape(x, y, (int)M3DCLI.ShapeType.SHAPE_FEATURE_COORDINATE, 0);
             }
 
             if (nativeId == 0)
             {
-                nativeId = sviewControl.GetNViewer().SelectTempShape(x, y, (int)M3DCLI.ShapeType.Point, 0);
+                nativeId = sviewControl.GetNViewer().SelectTempShape(x, y, (int)M3DCLI.ShapeType.SHAPE_COORDINATE, 0);
             }
             return nativeId;
         }
@@ -258,7 +258,7 @@ namespace MIROVIA.SView.Plugin.ClipPlaneCommand
                     {
                         _priDragX = e.X;
                         _priDragY = e.Y;
-                        uint selectedNativeId = sviewControl.GetNViewer().SelectTempShape(_priDragX, _priDragY, (int)M3DCLI.ShapeType.MaxValue, 0);
+                        uint selectedNativeId = sviewControl.GetNViewer().SelectTempShape(_priDragX, _priDragY, (int)M3DCLI.ShapeType.SHAPE_MEASURE_BASE, 0);
                         if (selectedNativeId != 0)
                         {
                             M3DCLI.SShape _touchDownSelectedShape_1 = sviewControl.NativeShapeManager.GetShape(selectedNativeId);
@@ -316,7 +316,7 @@ namespace MIROVIA.SView.Plugin.ClipPlaneCommand
             }
             float x = e.X;
             float y = e.Y;
-            uint nativeId = sviewControl.GetNViewer().SelectTempShape(x, y, (int)M3DCLI.ShapeType.MaxValue, 0);
+            uint nativeId = sviewControl.GetNViewer().SelectTempShape(x, y, (int)M3DCLI.ShapeType.SHAPE_MEASURE_BASE, 0);
             if (nativeId != 0)
             {
                 M3DCLI.SShape shapeSelected = sviewControl.NativeShapeManager.GetShape(nativeId);

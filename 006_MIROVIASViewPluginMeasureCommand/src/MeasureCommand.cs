@@ -54,11 +54,11 @@ namespace MIROVIA.SView.Plugin.MeasureCommand
             {
                 if (measureStep == 0)
                 {
-                    CreateTempMeasure(e.X, e.Y, ShapeType.TYPE_LINESEG);
+                    CreateTempMeasure(e.X, e.Y, ShapeType.SHAPE_EDGE);
                 }
                 else if (measureStep == 1)
                 {
-                    CreateTempMeasure(e.X, e.Y, ShapeType.TYPE_LINESEG);
+                    CreateTempMeasure(e.X, e.Y, ShapeType.SHAPE_EDGE);
                 }
                 else if (measureStep == 2)
                 {
@@ -69,11 +69,11 @@ namespace MIROVIA.SView.Plugin.MeasureCommand
             {
                 if (measureStep == 0)
                 {
-                    CreateTempMeasure(e.X, e.Y, ShapeType.TYPE_FACE);
+                    CreateTempMeasure(e.X, e.Y, ShapeType.SHAPE_FACE);
                 }
                 else if (measureStep == 1)
                 {
-                    CreateTempMeasure(e.X, e.Y, ShapeType.TYPE_FACE);
+                    CreateTempMeasure(e.X, e.Y, ShapeType.SHAPE_FACE);
                 }
                 else if (measureStep == 2)
                 {
@@ -84,11 +84,11 @@ namespace MIROVIA.SView.Plugin.MeasureCommand
             {
                 if (measureStep == 0)
                 {
-                    CreateTempMeasure(e.X, e.Y, ShapeType.TYPE_FACE);
+                    CreateTempMeasure(e.X, e.Y, ShapeType.SHAPE_FACE);
                 }
                 else if (measureStep == 1)
                 {
-                    CreateTempMeasure(e.X, e.Y, ShapeType.TYPE_LINESEG);
+                    CreateTempMeasure(e.X, e.Y, ShapeType.SHAPE_EDGE);
                 }
                 else if (measureStep == 2)
                 {
@@ -163,7 +163,7 @@ namespace MIROVIA.SView.Plugin.MeasureCommand
         private void FaceToFaceAngleStep0(SMotionEvent e)
         {
             SMeasureAngle measure = (SMeasureAngle)Measure;
-            if (CreateTempMeasure(e.X, e.Y, ShapeType.TYPE_FACE))
+            if (CreateTempMeasure(e.X, e.Y, ShapeType.SHAPE_FACE))
             {
                 _prenativePntId = 0;
                 measureStep++;
@@ -175,7 +175,7 @@ namespace MIROVIA.SView.Plugin.MeasureCommand
         private void FaceToFaceAngleStep1(SMotionEvent e)
         {
             SMeasureAngle measure = (SMeasureAngle)Measure;
-            if (CreateTempMeasure(e.X, e.Y, ShapeType.TYPE_FACE))
+            if (CreateTempMeasure(e.X, e.Y, ShapeType.SHAPE_FACE))
             {
                 _prenativePntId = 0;
                 measureStep++;
@@ -223,7 +223,7 @@ namespace MIROVIA.SView.Plugin.MeasureCommand
         private void LineToFaceAngleStep0(SMotionEvent e)
         {
             SMeasureAngle measure = (SMeasureAngle)Measure;
-            if (CreateTempMeasure(e.X, e.Y, ShapeType.TYPE_FACE))
+            if (CreateTempMeasure(e.X, e.Y, ShapeType.SHAPE_FACE))
             {
                 _prenativePntId = 0;
                 measureStep++;
@@ -235,7 +235,7 @@ namespace MIROVIA.SView.Plugin.MeasureCommand
         private void LineToFaceAngleStep1(SMotionEvent e)
         {
             SMeasureAngle measure = (SMeasureAngle)Measure;
-            if (CreateTempMeasure(e.X, e.Y, ShapeType.TYPE_LINESEG))
+            if (CreateTempMeasure(e.X, e.Y, ShapeType.SHAPE_EDGE))
             {
                 measureStep++;
 
@@ -285,7 +285,7 @@ namespace MIROVIA.SView.Plugin.MeasureCommand
         private void LineToLineAngleStep0(SMotionEvent e)
         {
             SMeasureAngle measure = (SMeasureAngle)Measure;
-            if (CreateTempMeasure(e.X, e.Y, ShapeType.TYPE_LINESEG))
+            if (CreateTempMeasure(e.X, e.Y, ShapeType.SHAPE_EDGE))
             {
                 measureStep++;
 
@@ -296,7 +296,7 @@ namespace MIROVIA.SView.Plugin.MeasureCommand
         private void LineToLineAngleStep1(SMotionEvent e)
         {
             SMeasureAngle measure = (SMeasureAngle)Measure;
-            if (CreateTempMeasure(e.X, e.Y, ShapeType.TYPE_LINESEG))
+            if (CreateTempMeasure(e.X, e.Y, ShapeType.SHAPE_EDGE))
             {
                 measureStep++;
 
@@ -391,23 +391,23 @@ namespace MIROVIA.SView.Plugin.MeasureCommand
         private bool CreateTmpObject(float x, float y,ShapeType shapeType)
         {
             bool ret = false;
-            if (_prenativePntId > 0 && _prenativeShapeType == ShapeType.TYPE_NULL)
+            if (_prenativePntId > 0 && _prenativeShapeType == ShapeType.SHAPE_COORDINATE)
             {
                 sviewControl.GetNViewer().RemoveShape(_prenativePntId);
                 _prenativePntId = 0;
             }
 
-            if (shapeType==ShapeType.TYPE_NULL)
+            if (shapeType==ShapeType.SHAPE_COORDINATE)
             {
                 _prenativePntId = SelectedPnt(x, y, IsUseFeaturePnt());
             }
-            else if(shapeType==ShapeType.TYPE_LINESEG)
+            else if(shapeType==ShapeType.SHAPE_EDGE)
             {
-                _prenativePntId = sviewControl.GetNViewer().SelectTempShape(x, y, (int)ShapeType.TYPE_LINESEG, 0);
+                _prenativePntId = sviewControl.GetNViewer().SelectTempShape(x, y, (int)ShapeType.SHAPE_EDGE, 0);
             }
-            else if (shapeType == ShapeType.TYPE_FACE)
+            else if (shapeType == ShapeType.SHAPE_FACE)
             {
-                _prenativePntId = sviewControl.GetNViewer().SelectTempShape(x, y, (int)ShapeType.TYPE_FACE, 0);
+                _prenativePntId = sviewControl.GetNViewer().SelectTempShape(x, y, (int)ShapeType.SHAPE_FACE, 0);
             }
             _prenativeShapeType = shapeType;
             if (_prenativePntId != 0)
@@ -453,7 +453,7 @@ namespace MIROVIA.SView.Plugin.MeasureCommand
                     ret = CreateTmpObject(x, y, type);
                     measure.SetFirstShape(_prenativePntId);
 
-                    CreateTmpObject(x, y, ShapeType.TYPE_NULL);
+                    CreateTmpObject(x, y, ShapeType.SHAPE_COORDINATE);
                     measure.SetFristAnChorShape(_prenativePntId);
                 }
                 else if (measureStep == 1)
@@ -461,7 +461,7 @@ namespace MIROVIA.SView.Plugin.MeasureCommand
                     ret = CreateTmpObject(x, y, type);
                     measure.SetSecondShape(_prenativePntId);
 
-                    CreateTmpObject(x, y, ShapeType.TYPE_NULL);
+                    CreateTmpObject(x, y, ShapeType.SHAPE_COORDINATE);
                     measure.SetSecondAnChorShape(_prenativePntId);
                 }
             }
@@ -472,7 +472,7 @@ namespace MIROVIA.SView.Plugin.MeasureCommand
                     ret = CreateTmpObject(x, y, type);
                     measure.SetFirstShape(_prenativePntId);
 
-                    CreateTmpObject(x, y, ShapeType.TYPE_NULL);
+                    CreateTmpObject(x, y, ShapeType.SHAPE_COORDINATE);
                     measure.SetFristAnChorShape(_prenativePntId);
                 }
                 else if (measureStep == 1)
@@ -610,7 +610,7 @@ namespace MIROVIA.SView.Plugin.MeasureCommand
                     GetUnDoRecorder().DeleteMeasure(measure);
                     EditObjectToPane("TeamworkPage", ControlResource.FindString("Model_Measure"), "", measure, 3, true);
                     sviewControl.GetMeasureManager()?.Remove(measure);
-                    GetUnDoRecorder().EndRecord();
+                    GetUnDoRecorder().EndRecord(true);
                 }
             }
 
@@ -665,7 +665,7 @@ namespace MIROVIA.SView.Plugin.MeasureCommand
             {
                 if (measureStep == 0)
                 {
-                    CreateTempMeasure(e.X, e.Y, ShapeType.TYPE_LINESEG);
+                    CreateTempMeasure(e.X, e.Y, ShapeType.SHAPE_EDGE);
                 }
                 else if (measureStep == 1)
                 {
@@ -746,7 +746,7 @@ namespace MIROVIA.SView.Plugin.MeasureCommand
         private void CircleRadiusStep0(SMotionEvent e)
         {
             SMeasureDiametre measure = (SMeasureDiametre)this.Measure;
-            if (CreateTempMeasure(e.X, e.Y, ShapeType.TYPE_LINESEG))
+            if (CreateTempMeasure(e.X, e.Y, ShapeType.SHAPE_EDGE))
             {
                 measureStep++;
                 ShowBegin(measureStep);
@@ -772,7 +772,7 @@ namespace MIROVIA.SView.Plugin.MeasureCommand
         private void CircleDiametreStep0(SMotionEvent e)
         {
             SMeasureDiametre measure = (SMeasureDiametre)this.Measure;
-            if (CreateTempMeasure(e.X, e.Y, ShapeType.TYPE_LINESEG))
+            if (CreateTempMeasure(e.X, e.Y, ShapeType.SHAPE_EDGE))
             {
                 measureStep++;
                 ShowBegin(measureStep);
@@ -800,23 +800,23 @@ namespace MIROVIA.SView.Plugin.MeasureCommand
         /// <param name="y"></param>
         private void CreateTmpObject(float x, float y, ShapeType shapeType)
         {
-            if (_prenativePntId > 0 && _prenativeShapeType == ShapeType.TYPE_NULL)
+            if (_prenativePntId > 0 && _prenativeShapeType == ShapeType.SHAPE_COORDINATE)
             {
                 sviewControl.GetNViewer().RemoveShape(_prenativePntId);
                 _prenativePntId = 0;
             }
 
-            if (shapeType == ShapeType.TYPE_NULL)
+            if (shapeType == ShapeType.SHAPE_COORDINATE)
             {
                 _prenativePntId = SelectedPnt(x, y, IsUseFeaturePnt());
             }
-            else if (shapeType == ShapeType.TYPE_LINESEG)
+            else if (shapeType == ShapeType.SHAPE_EDGE)
             {
-                _prenativePntId = sviewControl.GetNViewer().SelectTempShape(x, y, (int)ShapeType.TYPE_LINESEG, 0);
+                _prenativePntId = sviewControl.GetNViewer().SelectTempShape(x, y, (int)ShapeType.SHAPE_EDGE, 0);
             }
-            else if (shapeType == ShapeType.TYPE_FACE)
+            else if (shapeType == ShapeType.SHAPE_FACE)
             {
-                _prenativePntId = sviewControl.GetNViewer().SelectTempShape(x, y, (int)ShapeType.TYPE_FACE, 0);
+                _prenativePntId = sviewControl.GetNViewer().SelectTempShape(x, y, (int)ShapeType.SHAPE_FACE, 0);
             }
             _prenativeShapeType = shapeType;
         }

@@ -82,11 +82,11 @@ namespace MIROVIA.SView.Plugin.MeasureCommand
             {
                 if (measureStep == 0)
                 {                    
-                    CreateTempMeasure(e.X, e.Y, ShapeType.UNKOWN);
+                    CreateTempMeasure(e.X, e.Y, ShapeType.SHAPE_COORDINATE);
                 }
                 else if (measureStep == 1)
                 {                    
-                    CreateTempMeasure(e.X, e.Y, ShapeType.UNKOWN); 
+                    CreateTempMeasure(e.X, e.Y, ShapeType.SHAPE_COORDINATE); 
                 }
                 else if (measureStep == 2)
                 {  
@@ -97,11 +97,11 @@ namespace MIROVIA.SView.Plugin.MeasureCommand
             {
                 if(measureStep == 0)
                 {                    
-                    CreateTempMeasure(e.X, e.Y, ShapeType.LINE);  
+                    CreateTempMeasure(e.X, e.Y, ShapeType.SHAPE_EDGE);  
                 }
                 else if(measureStep == 1)
                 {
-                    CreateTempMeasure(e.X, e.Y, ShapeType.UNKOWN);
+                    CreateTempMeasure(e.X, e.Y, ShapeType.SHAPE_COORDINATE);
                 }
                 else if(measureStep == 2)
                 {
@@ -112,11 +112,11 @@ namespace MIROVIA.SView.Plugin.MeasureCommand
             {
                 if(measureStep == 0)
                 {
-                     CreateTempMeasure(e.X, e.Y, ShapeType.FROM_BREP);
+                     CreateTempMeasure(e.X, e.Y, ShapeType.SHAPE_FACE);
                 }
                 else if(measureStep == 1)
                 {
-                    CreateTempMeasure(e.X, e.Y, ShapeType.UNKOWN);
+                    CreateTempMeasure(e.X, e.Y, ShapeType.SHAPE_COORDINATE);
                 }
                 else if(measureStep == 2)
                 {
@@ -127,11 +127,11 @@ namespace MIROVIA.SView.Plugin.MeasureCommand
             {
                 if (measureStep == 0)
                 {
-                    CreateTempMeasure(e.X, e.Y, ShapeType.LINE);
+                    CreateTempMeasure(e.X, e.Y, ShapeType.SHAPE_EDGE);
                 }
                 else if (measureStep == 1)
                 {
-                    CreateTempMeasure(e.X, e.Y, ShapeType.LINE);
+                    CreateTempMeasure(e.X, e.Y, ShapeType.SHAPE_EDGE);
                 }
                 else if (measureStep == 2)
                 {
@@ -142,11 +142,11 @@ namespace MIROVIA.SView.Plugin.MeasureCommand
             {
                 if (measureStep == 0)
                 {
-                    CreateTempMeasure(e.X, e.Y, ShapeType.FROM_BREP);
+                    CreateTempMeasure(e.X, e.Y, ShapeType.SHAPE_FACE);
                 }
                 else if (measureStep == 1)
                 {
-                    CreateTempMeasure(e.X, e.Y, ShapeType.LINE);
+                    CreateTempMeasure(e.X, e.Y, ShapeType.SHAPE_EDGE);
                 }
                 else if (measureStep == 2)
                 {
@@ -157,11 +157,11 @@ namespace MIROVIA.SView.Plugin.MeasureCommand
             {
                 if (measureStep == 0)
                 {
-                    CreateTempMeasure(e.X, e.Y, ShapeType.FROM_BREP);
+                    CreateTempMeasure(e.X, e.Y, ShapeType.SHAPE_FACE);
                 }
                 else if (measureStep == 1)
                 {
-                    CreateTempMeasure(e.X, e.Y, ShapeType.FROM_BREP);
+                    CreateTempMeasure(e.X, e.Y, ShapeType.SHAPE_FACE);
                 }
                 else if (measureStep == 2)
                 {
@@ -172,11 +172,11 @@ namespace MIROVIA.SView.Plugin.MeasureCommand
             {
                 if (measureStep == 0)
                 {
-                    CreateTempMeasure(e.X, e.Y, ShapeType.LINE);
+                    CreateTempMeasure(e.X, e.Y, ShapeType.SHAPE_EDGE);
                 }
                 else if (measureStep == 1)
                 {
-                    CreateTempMeasure(e.X, e.Y, ShapeType.LINE);
+                    CreateTempMeasure(e.X, e.Y, ShapeType.SHAPE_EDGE);
                 }
                 else if (measureStep == 2)
                 {
@@ -187,11 +187,11 @@ namespace MIROVIA.SView.Plugin.MeasureCommand
             {
                 if (measureStep == 0)
                 {
-                    CreateTempMeasure(e.X, e.Y, ShapeType.LINE);
+                    CreateTempMeasure(e.X, e.Y, ShapeType.SHAPE_EDGE);
                 }
                 else if (measureStep == 1)
                 {
-                     CreateTempMeasure(e.X, e.Y, ShapeType.LINE);
+                     CreateTempMeasure(e.X, e.Y, ShapeType.SHAPE_EDGE);
                 }
                 else if (measureStep == 2)
                 {
@@ -202,7 +202,7 @@ namespace MIROVIA.SView.Plugin.MeasureCommand
             {
                 if(measureStep == 0)
                 {
-                    CreateTempMeasure(e.X, e.Y, ShapeType.LINE);
+                    CreateTempMeasure(e.X, e.Y, ShapeType.SHAPE_EDGE);
                 }
                 else if (measureStep == 1)
                 {
@@ -213,7 +213,7 @@ namespace MIROVIA.SView.Plugin.MeasureCommand
             {
                 if (measureStep == 0)
                 {
-                    CreateTempMeasure(e.X, e.Y, ShapeType.LINE);
+                    CreateTempMeasure(e.X, e.Y, ShapeType.SHAPE_EDGE);
                 }
                 else if (measureStep == 1)
                 {
@@ -554,7 +554,7 @@ namespace MIROVIA.SView.Plugin.MeasureCommand
         void PntToPntStep1(SMotionEvent e)
         {
             SMeasureDistance measure = (SMeasureDistance)Measure;
-            if (CreateTempMeasure(e.X, e.Y, ShapeType.UNKOWN))
+            if (CreateTempMeasure(e.X, e.Y, ShapeType.SHAPE_COORDINATE))
             {
                 _prenativePntId = 0;
                 measureStep++;
@@ -569,7 +569,7 @@ namespace MIROVIA.SView.Plugin.MeasureCommand
         void PntToPntStep0(SMotionEvent e)
         {                        
             SMeasureDistance measure = (SMeasureDistance)Measure;                      
-            if(CreateTempMeasure(e.X, e.Y, ShapeType.UNKOWN))
+            if(CreateTempMeasure(e.X, e.Y, ShapeType.SHAPE_COORDINATE))
             {
                 _prenativePntId = 0;
                 measureStep++;
@@ -584,7 +584,7 @@ namespace MIROVIA.SView.Plugin.MeasureCommand
         void PntToLineStep0(SMotionEvent e)
         {
             SMeasureDistance measure = (SMeasureDistance)Measure;            
-            if (CreateTempMeasure(e.X, e.Y, ShapeType.LINE))
+            if (CreateTempMeasure(e.X, e.Y, ShapeType.SHAPE_EDGE))
             {
                 measureStep++;
                 ShowBegin(measureStep);
@@ -598,7 +598,7 @@ namespace MIROVIA.SView.Plugin.MeasureCommand
         void PntToLineStep1(SMotionEvent e)
         {
             SMeasureDistance measure = (SMeasureDistance)Measure;
-            if (CreateTempMeasure(e.X, e.Y, ShapeType.UNKOWN))
+            if (CreateTempMeasure(e.X, e.Y, ShapeType.SHAPE_COORDINATE))
             {
                 _prenativePntId = 0;
                 measureStep++;
@@ -630,7 +630,7 @@ namespace MIROVIA.SView.Plugin.MeasureCommand
         {            
             SMeasureDistance measure = (SMeasureDistance)Measure;
             measure.Delete();
-            if (CreateTempMeasure(e.X, e.Y, ShapeType.FROM_BREP))
+            if (CreateTempMeasure(e.X, e.Y, ShapeType.SHAPE_FACE))
             {
                 _prenativePntId = 0;
                 measureStep++;
@@ -645,7 +645,7 @@ namespace MIROVIA.SView.Plugin.MeasureCommand
         void PntToFaceStep1(SMotionEvent e)
         {
             SMeasureDistance measure = (SMeasureDistance)Measure;
-            if (CreateTempMeasure(e.X, e.Y, ShapeType.UNKOWN))
+            if (CreateTempMeasure(e.X, e.Y, ShapeType.SHAPE_COORDINATE))
             {
                 measureStep++;
                 ShowBegin(measureStep);
@@ -682,7 +682,7 @@ namespace MIROVIA.SView.Plugin.MeasureCommand
         void LineToLineStep0(SMotionEvent e)
         {
             SMeasureDistance measure = (SMeasureDistance)Measure;
-            if (CreateTempMeasure(e.X, e.Y, ShapeType.LINE))
+            if (CreateTempMeasure(e.X, e.Y, ShapeType.SHAPE_EDGE))
             {
                 measureStep++;
                 ShowBegin(measureStep);
@@ -696,7 +696,7 @@ namespace MIROVIA.SView.Plugin.MeasureCommand
         void LineToLineStep1(SMotionEvent e)
         {
             SMeasureDistance measure = (SMeasureDistance)Measure;
-            if (CreateTempMeasure(e.X, e.Y, ShapeType.LINE))
+            if (CreateTempMeasure(e.X, e.Y, ShapeType.SHAPE_EDGE))
             {
                 measureStep++;
                 ShowBegin(measureStep);
@@ -728,7 +728,7 @@ namespace MIROVIA.SView.Plugin.MeasureCommand
         void LineToFaceStep0(SMotionEvent e)
         {
             SMeasureDistance measure = (SMeasureDistance)Measure;
-            if (CreateTempMeasure(e.X, e.Y, ShapeType.FROM_BREP))
+            if (CreateTempMeasure(e.X, e.Y, ShapeType.SHAPE_FACE))
             {
                 _prenativePntId = 0;
                 measureStep++;
@@ -743,7 +743,7 @@ namespace MIROVIA.SView.Plugin.MeasureCommand
         void LineToFaceStep1(SMotionEvent e)
         {
             SMeasureDistance measure = (SMeasureDistance)Measure;
-            if (CreateTempMeasure(e.X, e.Y, ShapeType.LINE))
+            if (CreateTempMeasure(e.X, e.Y, ShapeType.SHAPE_EDGE))
             {
                 measureStep++;
                 ShowBegin(measureStep);
@@ -773,7 +773,7 @@ namespace MIROVIA.SView.Plugin.MeasureCommand
         void FaceToFaceStep0(SMotionEvent e)
         {
             SMeasureDistance measure = (SMeasureDistance)Measure;
-            if (CreateTempMeasure(e.X, e.Y, ShapeType.FROM_BREP))
+            if (CreateTempMeasure(e.X, e.Y, ShapeType.SHAPE_FACE))
             {
                 _prenativePntId = 0;
                 measureStep++;
@@ -788,7 +788,7 @@ namespace MIROVIA.SView.Plugin.MeasureCommand
         void FaceToFaceStep1(SMotionEvent e)
         {
             SMeasureDistance measure = (SMeasureDistance)Measure;
-            if (CreateTempMeasure(e.X, e.Y, ShapeType.FROM_BREP))
+            if (CreateTempMeasure(e.X, e.Y, ShapeType.SHAPE_FACE))
             {
                 _prenativePntId = 0;
                 measureStep++;
@@ -819,7 +819,7 @@ namespace MIROVIA.SView.Plugin.MeasureCommand
         void ShaftToShaftStep0(SMotionEvent e)
         {
             SMeasureDistance measure = (SMeasureDistance)Measure;           
-            if (CreateTempMeasure(e.X, e.Y, ShapeType.LINE))
+            if (CreateTempMeasure(e.X, e.Y, ShapeType.SHAPE_EDGE))
             {
                 measureStep++;
                 ShowBegin(measureStep);
@@ -833,7 +833,7 @@ namespace MIROVIA.SView.Plugin.MeasureCommand
         void ShaftToShaftStep1(SMotionEvent e)
         {
             SMeasureDistance measure = (SMeasureDistance)Measure;
-            if (CreateTempMeasure(e.X, e.Y, ShapeType.LINE))
+            if (CreateTempMeasure(e.X, e.Y, ShapeType.SHAPE_EDGE))
             {
                 measureStep++;
                 ShowBegin(measureStep);
@@ -863,7 +863,7 @@ namespace MIROVIA.SView.Plugin.MeasureCommand
         void CenterToCenterStep0(SMotionEvent e)
         {
             SMeasureDistance measure = (SMeasureDistance)Measure;
-            if (CreateTempMeasure(e.X, e.Y, ShapeType.LINE))
+            if (CreateTempMeasure(e.X, e.Y, ShapeType.SHAPE_EDGE))
             {
                 measureStep++;
                 ShowBegin(measureStep);
@@ -877,7 +877,7 @@ namespace MIROVIA.SView.Plugin.MeasureCommand
         void CenterToCenterStep1(SMotionEvent e)
         {
             SMeasureDistance measure = (SMeasureDistance)Measure;
-            if (CreateTempMeasure(e.X, e.Y, ShapeType.LINE))
+            if (CreateTempMeasure(e.X, e.Y, ShapeType.SHAPE_EDGE))
             {
                 measureStep++;
                 ShowBegin(measureStep);
@@ -907,7 +907,7 @@ namespace MIROVIA.SView.Plugin.MeasureCommand
         void LineDistanceStep0(SMotionEvent e)
         {
             SMeasureDistance measure = (SMeasureDistance)Measure;
-            if (CreateTempMeasure(e.X, e.Y, ShapeType.LINE))
+            if (CreateTempMeasure(e.X, e.Y, ShapeType.SHAPE_EDGE))
             {
                 measureStep++;
                 ShowBegin(measureStep);
@@ -937,7 +937,7 @@ namespace MIROVIA.SView.Plugin.MeasureCommand
         void ArcDistanceStep0(SMotionEvent e)
         {
             SMeasureDistance measure = (SMeasureDistance)Measure;
-            if (CreateTempMeasure(e.X, e.Y, ShapeType.LINE))
+            if (CreateTempMeasure(e.X, e.Y, ShapeType.SHAPE_EDGE))
             {
                 measureStep++;
                 ShowBegin(measureStep);
@@ -1131,10 +1131,10 @@ namespace MIROVIA.SView.Plugin.MeasureCommand
                 if (measureStep == 0 && CreateTmpObject(x, y, type))
                 {
                      distanceMeasure.SetFirstShape(_prenativePntId);
-                     CreateTmpObject(x, y, ShapeType.UNKOWN);
+                     CreateTmpObject(x, y, ShapeType.SHAPE_COORDINATE);
                      distanceMeasure.SetFristAnChorShape(_prenativePntId);
                 }
-                else if (measureStep == 1 && CreateTmpObject(x, y, ShapeType.UNKOWN))
+                else if (measureStep == 1 && CreateTmpObject(x, y, ShapeType.SHAPE_COORDINATE))
                 {
                     distanceMeasure.SetSecondShape(_prenativePntId);
                 }
@@ -1144,7 +1144,7 @@ namespace MIROVIA.SView.Plugin.MeasureCommand
                 if (measureStep == 0 && CreateTmpObject(x, y, type))
                 {
                     distanceMeasure.SetFirstShape(_prenativePntId);
-                    CreateTmpObject(x, y, ShapeType.UNKOWN);
+                    CreateTmpObject(x, y, ShapeType.SHAPE_COORDINATE);
                     distanceMeasure.SetFristAnChorShape(_prenativePntId);
                 }
                 else if (measureStep == 1 && CreateTmpObject(x, y, type))
@@ -1157,13 +1157,13 @@ namespace MIROVIA.SView.Plugin.MeasureCommand
                 if (measureStep == 0 && CreateTmpObject(x, y, type))
                 {
                     distanceMeasure.SetFirstShape(_prenativePntId);
-                    CreateTmpObject(x, y, ShapeType.UNKOWN);
+                    CreateTmpObject(x, y, ShapeType.SHAPE_COORDINATE);
                     distanceMeasure.SetFristAnChorShape(_prenativePntId); 
                 }
                 else if (measureStep == 1 && CreateTmpObject(x, y, type))
                 {
                     distanceMeasure.SetSecondShape(_prenativePntId);
-                    CreateTmpObject(x, y, ShapeType.UNKOWN);
+                    CreateTmpObject(x, y, ShapeType.SHAPE_COORDINATE);
                     distanceMeasure.SetSecondAnChorShape(_prenativePntId);
                 }
             }
@@ -1233,23 +1233,23 @@ namespace MIROVIA.SView.Plugin.MeasureCommand
         bool CreateTmpObject(float x, float y, ShapeType shapeType)
         {
             bool ret = false;
-            if(_prenativePntId > 0 && _prenativeShapeType == ShapeType.UNKOWN)
+            if(_prenativePntId > 0 && _prenativeShapeType == ShapeType.SHAPE_COORDINATE)
             {
                 sviewControl.GetNViewer().RemoveShape(_prenativePntId);
                 _prenativePntId = 0;
             } 
             
-            if(shapeType == ShapeType.UNKOWN)
+            if(shapeType == ShapeType.SHAPE_COORDINATE)
             {
                 _prenativePntId = SelectedPnt(x, y, IsUseFeaturePnt());           
             }
-            else if(shapeType == ShapeType.LINE)
+            else if(shapeType == ShapeType.SHAPE_EDGE)
             {
-                _prenativePntId = sviewControl.GetNViewer().SelectTempShape(x, y, (int)ShapeType.LINE, 0);
+                _prenativePntId = sviewControl.GetNViewer().SelectTempShape(x, y, (int)ShapeType.SHAPE_EDGE, 0);
             }
-            else if(shapeType == ShapeType.FROM_BREP)
+            else if(shapeType == ShapeType.SHAPE_FACE)
             {
-                _prenativePntId = sviewControl.GetNViewer().SelectTempShape(x, y, (int)ShapeType.FROM_BREP, 0);
+                _prenativePntId = sviewControl.GetNViewer().SelectTempShape(x, y, (int)ShapeType.SHAPE_FACE, 0);
             }
 
             _prenativeShapeType = shapeType;

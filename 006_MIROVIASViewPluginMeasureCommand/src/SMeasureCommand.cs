@@ -243,7 +243,7 @@ namespace MIROVIA.SView.Plugin.MeasureCommand
             SMotionEvent.TOUCH_MASK mask = e.EventType;
             switch (mask)
             {
-                case SMotionEvent.TOUCH_MASK.ACTION_DOWN:
+                case SMotionEvent.TOUCH_MASK.TOUCH_DOWN:
                     //判断点击次数
                     if (e.TouchCount == 1)
                     {
@@ -252,7 +252,7 @@ namespace MIROVIA.SView.Plugin.MeasureCommand
                     _previousX = e.X;
                     _previousY = e.Y;
                     break;
-                case SMotionEvent.TOUCH_MASK.ACTION_MOVE:
+                case SMotionEvent.TOUCH_MASK.TOUCH_MOVE:
                     uint limtSize = M3DCLI.SParameters.GetLimitDistance();
                     //偏差小于限定距离认为是单击事件
                     if (Math.Abs(e.X - _previousX) >= limtSize || Math.Abs(e.Y - _previousY) >= limtSize)
@@ -260,7 +260,7 @@ namespace MIROVIA.SView.Plugin.MeasureCommand
                         _clickflag = false;
                     }
                     break;
-                case SMotionEvent.TOUCH_MASK.ACTION_UP:
+                case SMotionEvent.TOUCH_MASK.TOUCH_UP:
                     if (_clickflag == true)
                     {
                         // 鼠标单击(左键按下->左键弹起为单击)
@@ -286,7 +286,7 @@ namespace MIROVIA.SView.Plugin.MeasureCommand
             //如果有实体被选择,其优先级高
             switch (e.EventType)
             {
-                case SMotionEvent.TOUCH_MASK.ACTION_DOWN:
+                case SMotionEvent.TOUCH_MASK.TOUCH_DOWN:
                     if (e.TouchCount == 1)
                     {
                         _priDragX = e.X;
@@ -311,7 +311,7 @@ namespace MIROVIA.SView.Plugin.MeasureCommand
                         }
                     }
                     break;
-                case SMotionEvent.TOUCH_MASK.ACTION_MOVE:
+                case SMotionEvent.TOUCH_MASK.TOUCH_MOVE:
                     if (e.TouchCount == 1)
                     {
                         //有测量被选中
@@ -335,7 +335,7 @@ namespace MIROVIA.SView.Plugin.MeasureCommand
                         }
                     }
                     break;
-                case SMotionEvent.TOUCH_MASK.ACTION_UP:
+                case SMotionEvent.TOUCH_MASK.TOUCH_UP:
                     this.GetUnDoRecorder().EndRecord(true);
                     _touchDownSelectedShape = null;
                     break;

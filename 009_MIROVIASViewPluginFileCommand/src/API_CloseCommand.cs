@@ -7,7 +7,6 @@ using MIROVIA.SView.PluginBase;
 using System.Windows;
 using System.IO;
 using MIROVIA.SView.SViewExtension;
-using MIROVIA.SView.SViewExtension.ILMarker;
 using MIROVIA.SView.SViewExtension.UserDefinedAttribute;
 
 namespace MIROVIA.SView.Plugin.FileCommand

@@ -1,5 +1,4 @@
 using System.Windows.Controls;
-using MIROVIA.SView.SViewExtension.Preview;
 using MIROVIA.SView.Base.Utils;
 using MIROVIA.SView.PluginBase;
 using System.Windows;

@@ -2,14 +2,6 @@ using System;
 using System.Windows;
 using System.ComponentModel;        // 包含接口INotifyPropertyChanged
 using System.Windows.Controls;
-using M3D;
-using M3D.IO;
-using M3D.Geometry;
-using M3D.Graphics;
-using MIROVIA.SView.BaseExtension;
-using M3DEX;
-using SView;
-using M3D.Spatial.Animation;
 using MIROVIA.SView;
 using MIROVIA.SView.Base;
 

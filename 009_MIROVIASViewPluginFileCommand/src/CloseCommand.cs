@@ -36,7 +36,7 @@ namespace MIROVIA.SView.Plugin.FileCommand
                     string lastCommand = histories[histories.Count - 1];
                     if (lastCommand != "menu_Save" && lastCommand != "menu_SaveAs" && lastCommand != "menu_FileOpen" && lastCommand != "menu_Sample")
                     {
-                        messageBoxResult = MessageBox.Show(SModelUtils.FindString(ControlResource.FindString("CloseFile_Confirm")) + _sviewControl.ReadFilePath, SModelUtils.FindString("MessageBoxCaption"), System.Windows.MessageBoxButton.YesNoCancel, System.Windows.MessageBoxImage.Question);
+                        messageBoxResult = MessageBox.Show(ControlResource.FindString(ControlResource.FindString("CloseFile_Confirm")) + _sviewControl.ReadFilePath, ControlResource.FindString("MessageBoxCaption"), System.Windows.MessageBoxButton.YesNoCancel, System.Windows.MessageBoxImage.Question);
                         if (messageBoxResult == MessageBoxResult.Cancel)
                         {
                             Cancel();
@@ -67,7 +67,7 @@ namespace MIROVIA.SView.Plugin.FileCommand
         {
             if (sCommand.GetName() == "menu_Save")
             {
-                if (commandEventArgs.CommandEvent == SCommandEvent.SUCCEEDED)
+                if (commandEventArgs.CommandEvent == SCommandEvent.COMPLETED)
                 {
                     ExecuteClose();
                 }

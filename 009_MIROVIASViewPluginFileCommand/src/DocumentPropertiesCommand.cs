@@ -4,7 +4,6 @@
  */
 using System;
 using MIROVIA.SView.Base;
-using MIROVIA.SView.Extension;
 using System.Windows;
 
 namespace MIROVIA.SView.Plugin.FileCommand

@@ -66,7 +66,7 @@ namespace MIROVIA.SView.Plugin.FileCommand
                     data.Checked = bool.Parse(d.First());
                     data.ChiName = d[1];
                     data.EngName = d[2];
-                    data.Language = (d[3].Equals("中文") || d[3].Equals("Chinese")) ? LanguageOpt.Chinese : LanguageOpt.English;
+                    data.Language = (d[3].Equals("中文") || d[3].Equals("Chinese")) ? LanguageOpt.中文 : LanguageOpt.英文;
                     attributeDataList.Add(data);
                 }
             }

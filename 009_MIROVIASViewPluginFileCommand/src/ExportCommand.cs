@@ -3,25 +3,18 @@ using System.IO;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Forms;
-using SView.RibbonControls;
 using MIROVIA.SView.Base;
 using MIROVIA.SView.Base.Utils;
 using MIROVIA.SView.PluginBase;
 using MIROVIA.SView.SViewExtension.UserDefinedAttribute;
-using MIROVIA.SView.TreeAttribute;
-using MIROVIA.SView.SViewExtension.CameraRayPicking;
-using MIROVIA.SView.SViewExtension.DataExchange;
 using MIROVIA.SView.Base.Extern;
 using MIROVIA.SView.Base.ModelView;
 using MIROVIA.SView.Base.Native;
 using M3DCLI;
 using SyriNex;
-using M3DCLI.Animation;
-using MIROVIA.SView.ModelAttribute.Dialogs;
 using MIROVIA.SView.SViewUserControl;
 using Xceed.Wpf.Toolkit;
 using Ionic.Zip;
-using SVLex;
 
 namespace MIROVIA.SView.Plugin.FileCommand
 {

@@ -1,4 +1,3 @@
-using MIROVIA.SView.Attribute;
 using MIROVIA.SView.Base;
 using MIROVIA.SView.Base.Utils;
 using System;

@@ -22,7 +22,6 @@ using M3DCLI;
 using UnDoCLI;
 
 using MIROVIA.SView.SViewExtension.Group;
-using MIROVIA.SView.Base.Selector;
 using MIROVIA.SView.Base.Utils;
 
 

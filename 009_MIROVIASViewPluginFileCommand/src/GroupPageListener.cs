@@ -1,9 +1,7 @@
 using System;
 using MIROVIA.SView.Base;
-using MIROVIA.SView.Base.DataStruct;
 using MIROVIA.SView.PluginBase;
 using MIROVIA.SView.SViewExtension.HotSpot;
-using MIROVIA.SView.SViewExtension.ModelTree;
 using M3DCLI;
 using UnDoCLI;
 
@@ -37,7 +35,7 @@ namespace MIROVIA.SView.Plugin.FileCommand
         /// </summary>
         public override void SCommandEventHandler(SCommand sCommand, SCommandEventArgs commandEventArgs)
         {
-            if (commandEventArgs.CommandEvent == SCommandEvent.PagePanelUpdateEvent)
+            if (commandEventArgs.CommandEvent == SCommandEvent.COMPLETED)
             {
                 _page.Dispatcher.Invoke((Action)(() => { _page.UpdatePanelData(sCommand.GetManager().GetSView()); }));
             }
@@ -50,7 +48,7 @@ namespace MIROVIA.SView.Plugin.FileCommand
         /// <param name="e"></param>
         public void UndoRestoreEventHandler(object sender, UnDoCLI.RestoreEventArgs e)
         {
-            if (e.RestoreEvent != CLIRestoreEvent.PageDataRestore)
+            if (e.RestoreEvent != CLIRestoreEvent.EndRestore)
                 return;
 
             // 批次级操作数量
@@ -65,20 +63,20 @@ namespace MIROVIA.SView.Plugin.FileCommand
                     //1.自定义视图增删撤销
                     if (clidata.ObjectType == CLIObjectType.ModelView) //自定义视图
                     {
-                        if (clidata.OperationType == CLIOperationType.UNDO_REMOVE && clidata.SObject is SModelView) //增加操作的撤销
+                        if (clidata.OperationType == CLIOperationType.Create && clidata.SObject is SModelView) //增加操作的撤销
                         {
                             SModelView sModelViewupdate = (SModelView)clidata.SObject;
                             _page.EditItemNode(Base.Utils.ControlResource.FindString("View_CustomView"), "", sModelViewupdate, 2);
                         }
 
-                        if (clidata.OperationType == CLIOperationType.UNDO_INSERT && clidata.SObject is SModelView) //删除的撤销
+                        if (clidata.OperationType == CLIOperationType.Delete && clidata.SObject is SModelView) //删除的撤销
                         {
                             SModelView sModelViewupdate = (SModelView)clidata.SObject;
                             _viewControl.ModelViewManager.RemoveView(sModelViewupdate);
                             _page.EditItemNode(Base.Utils.ControlResource.FindString("View_CustomView"), "", sModelViewupdate, 3);
                         }
 
-                        if (clidata.OperationType == CLIOperationType.UNDO_UPDATE && clidata.SObject is SModelView) //更新的撤销
+                        if (clidata.OperationType == CLIOperationType.Move && clidata.SObject is SModelView) //更新的撤销
                         {
                             SModelView sModelViewupdate = (SModelView)clidata.SObject;
                             _viewControl.ModelViewManager.Add(sModelViewupdate);

@@ -2,7 +2,6 @@ using System;
 using MIROVIA.SView.Base;
 using MIROVIA.SView.PluginBase;
 using System.Windows.Controls.Primitives;
-using SView.RibbonControls;
 using System.IO;
 using System.Windows;
 using System.Windows.Forms;

@@ -1,9 +1,7 @@
 using System;
 using MIROVIA.SView.Base;
-using MIROVIA.SView.Base.DataStruct;
 using MIROVIA.SView.PluginBase;
 using MIROVIA.SView.SViewExtension.HotSpot;
-using MIROVIA.SView.SViewExtension.ModelTree;
 using M3DCLI;
 using UnDoCLI;
 
@@ -37,7 +35,7 @@ namespace MIROVIA.SView.Plugin.FileCommand
         /// </summary>
         public override void SCommandEventHandler(SCommand sCommand, SCommandEventArgs commandEventArgs)
         {
-            if (commandEventArgs.CommandEvent == SCommandEvent.PagePanelUpdateEvent)
+            if (commandEventArgs.CommandEvent == SCommandEvent.COMPLETED)
             {
                 _page.Dispatcher.Invoke((Action)(() => { _page.UpdatePanelData(sCommand.GetManager().GetSView()); }));
             }

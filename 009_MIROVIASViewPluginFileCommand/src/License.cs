@@ -64,6 +64,7 @@ namespace MIROVIA.SView.Plugin.FileCommand
             UnexistedLicenseApplicationInfo = 32,
             EmailSendFailure = 33,
             MaxiumLicenseNumber = 34,
+            LicenseExpired1 = 35,
             LicenseUploadRepeatedly = 36,
             FileUploadedFailure = 37,
             LicenseNotExisted = 38,

@@ -4,7 +4,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.IO;
 using System.Security.Cryptography;
-using SView.RibbonControls;
 using MIROVIA.SView.Base.Utils;
 using MIROVIA.SView.Base;
 using MIROVIA.SView.PluginBase;

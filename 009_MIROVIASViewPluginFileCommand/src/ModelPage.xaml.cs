@@ -5,6 +5,7 @@ namespace MIROVIA.SView.Plugin.FileCommand
     using System.Collections;
     using System.Collections.Generic;
     using System.Collections.ObjectModel;
+    using System.ComponentModel;
     using System.Data;
     using System.Linq;
     using System.Windows;
@@ -20,7 +21,6 @@ namespace MIROVIA.SView.Plugin.FileCommand
     using UnDoCLI;
     using Base;
     using Base.Utils;
-    using Base.Datas;
     using MIROVIA.SView.SViewExtension.HotSpot;
     using PluginBase;
     using AnimationDesignerCLI;

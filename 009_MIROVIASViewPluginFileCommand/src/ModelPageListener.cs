@@ -1,5 +1,4 @@
 using MIROVIA.SView.Base;
-using MIROVIA.SView.Base.RedLinear;
 using MIROVIA.SView.Base.Utils;
 using MIROVIA.SView.PluginBase;
 using M3DCLI;
@@ -25,7 +24,7 @@ namespace MIROVIA.SView.Plugin.FileCommand
         }
         public override void SCommandEventHandler(MIROVIA.SView.Base.SCommand sCommand, SCommandEventArgs commandEventArgs)
         {
-            if (commandEventArgs.CommandEvent == SCommandEvent.ReadFinished)
+            if (commandEventArgs.CommandEvent == SCommandEvent.COMPLETED)
             {
                 _page.Dispatcher.Invoke(new Action(() =>
                 {
@@ -36,46 +35,46 @@ namespace MIROVIA.SView.Plugin.FileCommand
 
         public void UndoRestoreEventHandler(object sender, UnDoCLI.RestoreEventArgs e)
         {
-            if (e.RestoreEvent == UnDoCLI.CLIRestoreEvent.RestoreHistoryFinished)
+            if (e.RestoreEvent == UnDoCLI.CLIRestoreEvent.EndRestore)
             {
                 for (int i = 0; i < e.OperationDataA.Count; i++)
                 {
                     UnDoCLI.CLIRestoreOperationData opN = (UnDoCLI.CLIRestoreOperationData)e.OperationDataA[i];
                     if (opN.SObject != null)
                     {
-                        if (opN.ObjectType == UnDoCLI.CLIObjectType.SVLObject)
+                        if (opN.ObjectType == UnDoCLI.CLIObjectType.Instance)
                         {
                             if (opN.SObject is M3DCLI.SModel)
                             {
                                 M3DCLI.SModel tempModel = (M3DCLI.SModel)opN.SObject;
-                                if (opN.OperationType == UnDoCLI.CLIOperationType.CreateType)
+                                if (opN.OperationType == UnDoCLI.CLIOperationType.Create)
                                 {
                                     this._page.EditItemNode(ControlResource.FindString("Model_Assembly"), "", tempModel, 2);
                                 }
                             }
                         }
-                        else if (opN.ObjectType == UnDoCLI.CLIObjectType.SModelView)
+                        else if (opN.ObjectType == UnDoCLI.CLIObjectType.ModelView)
                         {
-                            if (opN.OperationType == UnDoCLI.CLIOperationType.CreateType && opN.SObject is M3DCLI.SModelView)
+                            if (opN.OperationType == UnDoCLI.CLIOperationType.Create && opN.SObject is M3DCLI.SModelView)
                             {
                                 M3DCLI.SModelView tempView = (M3DCLI.SModelView)opN.SObject;
                                 this._page.EditItemNode(ControlResource.FindString("Model_CustomView"), "", tempView, 2);
                             }
 
-                            if (opN.OperationType == UnDoCLI.CLIOperationType.DeleteType && opN.SObject is M3DCLI.SModelView)
+                            if (opN.OperationType == UnDoCLI.CLIOperationType.Delete && opN.SObject is M3DCLI.SModelView)
                             {
                                 M3DCLI.SModelView tempView = (M3DCLI.SModelView)opN.SObject;
                                 this._viewControl.ModelViewManager.RemoveView(tempView);
                                 this._page.EditItemNode(ControlResource.FindString("Model_CustomView"), "", tempView, 3);
                             }
-                            if (opN.OperationType == UnDoCLI.CLIOperationType.DragType && opN.SObject is M3DCLI.SModelView)
+                            if (opN.OperationType == UnDoCLI.CLIOperationType.Move && opN.SObject is M3DCLI.SModelView)
                             {
                                 M3DCLI.SModelView tempView = (M3DCLI.SModelView)opN.SObject;
                                 this._viewControl.ModelViewManager.Insert(opN.SObjectIndex, tempView);
                                 this._page.EditItemNode(ControlResource.FindString("Model_CustomView"), "", tempView, 1);
                             }
                         }
-                        else if (opN.ObjectType == UnDoCLI.CLIObjectType.SAnnotation)
+                        else if (opN.ObjectType == UnDoCLI.CLIObjectType.Annotation)
                         {
                             if (opN.SObject is SAnnotation)
                             {
@@ -94,34 +93,34 @@ namespace MIROVIA.SView.Plugin.FileCommand
                                     typeName = ControlResource.FindString("Model_Number");
                                 }
 
-                                if (opN.OperationType == UnDoCLI.CLIOperationType.DeleteType)
+                                if (opN.OperationType == UnDoCLI.CLIOperationType.Delete)
                                 {
                                     this._page.EditItemNode(typeName, "", tempAnnotation, 3);
                                 }
-                                if (opN.OperationType == UnDoCLI.CLIOperationType.DragType)
+                                if (opN.OperationType == UnDoCLI.CLIOperationType.Move)
                                 {
                                     this._page.EditItemNode(typeName, "", tempAnnotation, 1);
                                 }
-                                if (opN.OperationType == UnDoCLI.CLIOperationType.CreateType)
+                                if (opN.OperationType == UnDoCLI.CLIOperationType.Create)
                                 {
                                     this._page.EditItemNode(typeName, "", tempAnnotation, 2);
                                 }
                             }
                         }
-                        else if (opN.ObjectType == UnDoCLI.CLIObjectType.SMeasure)
+                        else if (opN.ObjectType == UnDoCLI.CLIObjectType.Measure)
                         {
                             if (opN.SObject is SMeasure)
                             {
                                 SMeasure tempAnnotation = (M3DCLI.SMeasure)opN.SObject;
-                                if (opN.OperationType == UnDoCLI.CLIOperationType.DeleteType)
+                                if (opN.OperationType == UnDoCLI.CLIOperationType.Delete)
                                 {
                                     this._page.EditItemNode(ControlResource.FindString("Model_Measure"), "", tempAnnotation, 3);
                                 }
-                                if (opN.OperationType == UnDoCLI.CLIOperationType.DragType)
+                                if (opN.OperationType == UnDoCLI.CLIOperationType.Move)
                                 {
                                     this._page.EditItemNode(ControlResource.FindString("Model_Measure"), "", tempAnnotation, 1);
                                 }
-                                if (opN.OperationType == UnDoCLI.CLIOperationType.CreateType)
+                                if (opN.OperationType == UnDoCLI.CLIOperationType.Create)
                                 {
                                     this._page.EditItemNode(ControlResource.FindString("Model_Measure"), "", tempAnnotation, 2);
                                 }
@@ -130,15 +129,15 @@ namespace MIROVIA.SView.Plugin.FileCommand
                         else if (opN.SObject is SViewExtension.HotSpot.SHotSpot)
                         {
                             SViewExtension.HotSpot.SHotSpot hotspot = (SViewExtension.HotSpot.SHotSpot)opN.SObject;
-                            if (opN.OperationType == UnDoCLI.CLIOperationType.DeleteType)
+                            if (opN.OperationType == UnDoCLI.CLIOperationType.Delete)
                             {
                                 this._page.EditItemNode(ControlResource.FindString("Model_HotSpot"), "", hotspot, 3);
                             }
-                            if (opN.OperationType == UnDoCLI.CLIOperationType.DragType)
+                            if (opN.OperationType == UnDoCLI.CLIOperationType.Move)
                             {
                                 this._page.EditItemNode(ControlResource.FindString("Model_HotSpot"), "", hotspot, 1);
                             }
-                            if (opN.OperationType == UnDoCLI.CLIOperationType.CreateType)
+                            if (opN.OperationType == UnDoCLI.CLIOperationType.Create)
                             {
                                 this._page.EditItemNode(ControlResource.FindString("Model_HotSpot"), "", hotspot, 2);
                             }

@@ -8,8 +8,8 @@ using MIROVIA.SView.Base.Utils;
 using MIROVIA.SView.PluginBase;
 using MIROVIA.SView.SViewExtension.Group;
 using MIROVIA.SView.SViewExtension.HotSpot;
+using MIROVIA.SView.SViewExtension.Selection;
 using MIROVIA.SView.SViewExtension.UserDefinedAttribute;
-using MIROVIA.SView.SViewExtension.ViewPoint;
 using M3DCLI;
 using SyriNex;
 using System;
@@ -281,6 +281,7 @@ namespace MIROVIA.SView.Plugin.FileCommand
                 LoadMeasure();
                 LoadSectionPlane();
                 LoadGroup();
+                LoadSelection();
                 LoadGeometry();
                 LoadScene();
                 sviewControl.InitRotationCenter();
@@ -318,6 +319,23 @@ CreateOrignalView();
                 groupmanager.ClearGroupArray();
                 SGroupReader r = new SGroupReader(groupmanager, filepath);
                 r.ReadGroupFile();
+            }
+            catch
+            {
+
+            }
+        }
+
+        private void LoadSelection()
+        {
+            if (sviewControl == null)
+                return;
+            try
+            {
+                SSelectionManager selectionManager = sviewControl.SelectionManager;
+                selectionManager.ClearSelectionArray();
+                SSelectionReader r = new SSelectionReader(selectionManager, sviewControl.ReadFilePath);
+                r.ReadSelectionFile();
             }
             catch
             {
@@ -424,7 +442,7 @@ CreateOrignalView();
             else
             {
                 sVviewControlM = new SModelView(1, orignalViewName);
-                sVviewControlM.SetSvlUseType(SModelViewSvlUseType.InitialAngleView);
+                sVviewControlM.SetSvlUseType(SModelViewSvlUseType.VIEW_USAGE_SV_BASE_VIEW);
                 sVviewControlM.SetUpDataModel(true);
                 sviewControl?.UpdateViewByCurrentScene(sVviewControlM);
                 sviewControl?.ModelViewManager.Add(sVviewControlM);
@@ -613,7 +631,7 @@ CreateOrignalView();
 
         public void CloseCommandEventHandler(SCommand sCommand, SCommandEventArgs commandEventArgs)
         {
-            if (commandEventArgs.CommandEvent == SCommandEvent.CancelReadSuccess)
+            if (commandEventArgs.CommandEvent == SCommandEvent.CANCLED)
             {
                 _bCanceled = true;
             }
@@ -630,7 +648,7 @@ CreateOrignalView();
                 List<String> names = new List<string>();
                 names.Add("closeFile");
                 am.AddWhiteList(this.GetName(), ref names);
-                am.ExecuteCmd("closeFile");
+                am.ExecuteCmd("closeFile", CloseCommandEventHandler);
                 am.RemoveWhiteList(this.GetName(), names);
                 am.EnableDoOther(this.GetName(), faFlag);
                 isClose = false;
@@ -665,9 +683,9 @@ CreateOrignalView();
                 {
                     //视角必须是设计器生成的视角
                     if (!(modelView.GetViewType() == SModelView.VIEW_TYPE_MODELVIEW 
-                        || modelView.GetSvlUseType() == SModelViewSvlUseType.Exploded 
-                        || modelView.GetSvlUseType() == SModelViewSvlUseType.Default
-                        || modelView.GetSvlUseType() == SModelViewSvlUseType.Saved))
+                        || modelView.GetSvlUseType() == SModelViewSvlUseType.VIEW_USAGE_SV_OTHER_VIEW 
+                        || modelView.GetSvlUseType() == SModelViewSvlUseType.VIEW_USAGE_DEFAULT_VIEW
+                        || modelView.GetSvlUseType() == SModelViewSvlUseType.VIEW_USAGE_SV_USER_VIEW))
                         continue;
                     if (modelView.IsInitView())
                     {
@@ -675,7 +693,7 @@ CreateOrignalView();
                         inited = true;
                         break;
                     }
-                    else if (oriView == null && modelView.GetSvlUseType() == SModelViewSvlUseType.Default)
+                    else if (oriView == null && modelView.GetSvlUseType() == SModelViewSvlUseType.VIEW_USAGE_DEFAULT_VIEW)
                     {
                         oriView = modelView;
                     }

@@ -151,22 +151,22 @@ namespace MIROVIA.SView.Plugin.FileCommand
                 // any other shape type gets no call at all.
                 if (_geoData != null && value != _geoData.Visible())
                 {
-                    if (_geoData.GetType() == M3DCLI.ShapeType.ST_PNT)
+                    if (_geoData.GetType() == M3DCLI.ShapeType.SHAPE_POINT)
                     {
                         SPoint geodata = (SPoint)_geoData;
                         geodata.SetVisible(value);
                     }
-                    else if (M3DCLI.ShapeType.ST_LINE == _geoData.GetType())
+                    else if (M3DCLI.ShapeType.CURVE_LINE == _geoData.GetType())
                     {
                         SLine geodata = (SLine)_geoData;
                         geodata.SetVisible(value);
                     }
-                    else if ((int)ShapeType.ST_GEOGROUP == (int)_geoData.GetType())
+                    else if ((int)ShapeType.VIRTUAL_GROUP == (int)_geoData.GetType())
                     {
                         _geoData.SetVisible(value);
                     }
-                    else if (M3DCLI.ShapeType.ST_POLYLINE == _geoData.GetType() ||
-                        M3DCLI.ShapeType.ST_CURVE == _geoData.GetType())
+                    else if (M3DCLI.ShapeType.CURVE_POLYLINE == _geoData.GetType() ||
+                        M3DCLI.ShapeType.CURVE_NURBSCURVE == _geoData.GetType())
                     {
                         SCurve geodata = (SCurve)_geoData;
                         geodata.SetVisible(value);
@@ -531,9 +531,9 @@ namespace MIROVIA.SView.Plugin.FileCommand
                         _children = new ObservableCollection<PropertyModelItemT>();
                         foreach (var childNode in listModelView)
                         {
-                            if (childNode.GetSvlUseType() == SModelViewSvlUseType.MVT_SVL_SPECIALASSEMBLY ||
-                                childNode.GetSvlUseType() == SModelViewSvlUseType.MVT_SVL_DEFORMASSEMBLY ||
-                                childNode.GetSvlUseType() == SModelViewSvlUseType.MVT_SVL_SPECIALASSEMBLIES)
+                            if (childNode.GetSvlUseType() == SModelViewSvlUseType.VIEW_USAGE_SV_BASE_VIEW ||
+                                childNode.GetSvlUseType() == SModelViewSvlUseType.VIEW_USAGE_PROE_BASE_VIEW ||
+                                childNode.GetSvlUseType() == SModelViewSvlUseType.VIEW_USAGE_DEFAULT_VIEW)
                             {
                                 _children.Add(new PropertyModelItemT(childNode, viewControl, this, level + 1));
                             }
@@ -550,12 +550,12 @@ namespace MIROVIA.SView.Plugin.FileCommand
                         _children = new ObservableCollection<PropertyModelItemT>();
                         foreach (var childNode in listModelView)
                         {
-                            if (childNode.GetSvlUseType() == SModelViewSvlUseType.MVT_SVL_DEVELOPMENT ||
-                                childNode.GetSvlUseType() == SModelViewSvlUseType.MVT_SVL_SPECIAL ||
-                                childNode.GetSvlUseType() == SModelViewSvlUseType.MVT_SVL_DEFORM ||
-                                childNode.GetSvlUseType() == SModelViewSvlUseType.MVT_SVL_SPECIALSELF ||
-                                childNode.GetSvlUseType() == SModelViewSvlUseType.MVT_SVL_DEFORMSELF ||
-                                childNode.GetSvlUseType() == SModelViewSvlUseType.MVT_SVL_DEVSELF)
+                            if (childNode.GetSvlUseType() == SModelViewSvlUseType.VIEW_USAGE_GENERAL_VIEW ||
+                                childNode.GetSvlUseType() == SModelViewSvlUseType.VIEW_USAGE_SV_USER_VIEW ||
+                                childNode.GetSvlUseType() == SModelViewSvlUseType.VIEW_USAGE_SV_USER_CLIPVIEW ||
+                                childNode.GetSvlUseType() == SModelViewSvlUseType.VIEW_USAGE_SV_OTHER_VIEW ||
+                                childNode.GetSvlUseType() == SModelViewSvlUseType.VIEW_USAGE_PROE_USER_VIEW ||
+                                childNode.GetSvlUseType() == SModelViewSvlUseType.VIEW_USAGE_USER_CLIPPLANE)
                             {
                                 _children.Add(new PropertyModelItemT(childNode, viewControl, this, level + 1));
                             }
@@ -812,7 +812,7 @@ namespace MIROVIA.SView.Plugin.FileCommand
             _parent = parent;
             SelectedLevel = level;
             SetGeoData(geoData);
-            if (parent != null && geoData != null &&(int)geoData.GetType() == (int)ShapeType.ST_GEOGROUP)
+            if (parent != null && geoData != null &&(int)geoData.GetType() == (int)ShapeType.VIRTUAL_GROUP)
             {
                 List<object>? scanlist =  sviewControl?.GetGeometryModelManager().GetChildList((SGeoGroup)geoData);
                 _children = new ObservableCollection<PropertyModelItemT>();
@@ -1014,13 +1014,13 @@ namespace MIROVIA.SView.Plugin.FileCommand
                 IsShow = true;
                 _isExpanded = data.IsExpanded;
                 sMark = data.Mark;
-                if (data.GetType() == M3DCLI.ShapeType.ST_PNT)
+                if (data.GetType() == M3DCLI.ShapeType.SHAPE_POINT)
                     _Icon = new BitmapImage(new Uri(Urlpath + "/Images/geo_point_x16.png", UriKind.Absolute));
-                else if (data.GetType() == M3DCLI.ShapeType.ST_LINE)
+                else if (data.GetType() == M3DCLI.ShapeType.CURVE_LINE)
                     _Icon = new BitmapImage(new Uri(Urlpath + "/Images/geo_line_x16.png", UriKind.Absolute));
-                else if (data.GetType() == ShapeType.ST_POLYLINE)
+                else if (data.GetType() == ShapeType.CURVE_POLYLINE)
                     _Icon = new BitmapImage(new Uri(Urlpath + "/Images/geo_polyline_x16.png", UriKind.Absolute));
-                else if (data.GetType() == ShapeType.ST_CURVE)
+                else if (data.GetType() == ShapeType.CURVE_NURBSCURVE)
                     _Icon = new BitmapImage(new Uri(Urlpath + "/Images/geo_curve_x16.png", UriKind.Absolute));
             }
         }

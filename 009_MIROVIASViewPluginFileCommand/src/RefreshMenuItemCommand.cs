@@ -17,6 +17,7 @@ namespace MIROVIA.SView.Plugin.FileCommand
         public override void OnExecute()
         {
             this.sviewControl = this.GetManager().GetSView();
+            Close();
         }
     }
 }

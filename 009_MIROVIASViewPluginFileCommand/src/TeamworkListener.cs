@@ -2,7 +2,6 @@ using System;
 using MIROVIA.SView.Base;
 using MIROVIA.SView.Base.Utils;
 
-using MIROVIA.SView.SViewExtension.ModelTree;
 using M3DCLI;
 using MIROVIA.SView.PluginBase;
 using MIROVIA.SView.SViewExtension.Selection;
@@ -11,10 +10,8 @@ using System.Windows.Controls;
 using System.Windows;
 using System.Media;
 using System.Windows.Media.Media3D;
-using MIROVIA.SView.Base.M3DHelper;
 
 using Xceed.Wpf.Toolkit;
-using MIROVIA.SView.Common.Main;
 using System.Windows.Threading;
 
 namespace MIROVIA.SView.Plugin.FileCommand

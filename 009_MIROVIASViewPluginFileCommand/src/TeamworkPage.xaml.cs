@@ -17,25 +17,15 @@ using System.Windows.Threading;
 
 using MIROVIA.SView.PluginBase;
 using MIROVIA.SView.Base;
-using MIROVIA.SView.Base.Selector;
-using MIROVIA.SView.Bussiness;
 using MIROVIA.SView.Base.Utils;
 using MIROVIA.SView.SViewExtension.HotSpot;
-using MIROVIA.SView.Base.Configuration;
 
 using MessageBox = System.Windows.MessageBox;
 using Keys = System.Windows.Forms.Keys;
 using ModifierKeys = System.Windows.Input.ModifierKeys;
-using SPMIOperator = M3DCLI.SPMIOperator;
-using SPMITxt = M3DCLI.SPMIText;
-using SPMIPostBalloon = M3DCLI.SPMIPostBalloon;
-using SPMILeader = M3DCLI.SPMILeader;
-using BalloonFrame = M3DCLI.BalloonFrame;
 using SPMIData = M3DCLI.SPMIData;
 using SAnnotation = M3DCLI.SAnnotation;
 
-using SView.Plugin.UIControls;
-using System.Windows.Interactivity;
 using Ionic.Zip;
 
 namespace MIROVIA.SView.Plugin.FileCommand
@@ -213,19 +203,19 @@ namespace MIROVIA.SView.Plugin.FileCommand
                     if(selectedItem.BaseGeoData != null)
                     {
                         M3DCLI.SBaseGeoData geoData = selectedItem.BaseGeoData;
-                        if(geoData.GetType() == M3DCLI.ShapeType.Point)
+                        if(geoData.GetType() == M3DCLI.ShapeType.SHAPE_POINT)
                         {
                             GetPluginManager().ExecuteCmd("UpdateGeoPoint", paramDic);
                         }
-                        else if(geoData.GetType() == M3DCLI.ShapeType.Line)
+                        else if(geoData.GetType() == M3DCLI.ShapeType.CURVE_LINE)
                         {
                             GetPluginManager().ExecuteCmd("UpdateGeoLine", paramDic);
                         }
-                        else if(geoData.GetType() == M3DCLI.ShapeType.Polyline)
+                        else if(geoData.GetType() == M3DCLI.ShapeType.CURVE_POLYLINE)
                         {
                             GetPluginManager().ExecuteCmd("UpdateGeoPolyLine", paramDic);
                         }
-                        else if(geoData.GetType() == M3DCLI.ShapeType.Curve)
+                        else if(geoData.GetType() == M3DCLI.ShapeType.CURVE_NURBSCURVE)
                         {
                             GetPluginManager().ExecuteCmd("UpdateGeoCurve", paramDic);
                         }
@@ -1168,6 +1158,80 @@ namespace MIROVIA.SView.Plugin.FileCommand
 
         private void SetModelIcon(PropertyModelItemT item)
         {
+        }
+
+        /// <summary>
+        /// 插入节点：parent为节点名称或模型，item为热点、批注、视图、测量、剖切面、光源、PMI或几何对象
+        /// </summary>
+        private void InsertModelNode(Object parent, Object item, int iIndex, bool bPasting)
+        {
+            if (parent == null || item == null)
+            {
+                return;
+            }
+
+            PropertyModelItemT parentModeItem = null;
+            if (parent is M3DCLI.SModel)
+            {
+                parentModeItem = FindModelItemByID(null, (parent as M3DCLI.SModel).GetID());
+            }
+            else if (parent is String)
+            {
+                parentModeItem = FindItemByName(null, parent as String);
+            }
+            if (parentModeItem == null)
+            {
+                return;
+            }
+
+            int level = parentModeItem.SelectedLevel + 1;
+            PropertyModelItemT newModelItem = null;
+            if (item is SHotSpot)
+            {
+                newModelItem = new PropertyModelItemT(item as SHotSpot, _viewControl, parentModeItem, level);
+            }
+            else if (item is M3DCLI.SAnnotation)
+            {
+                newModelItem = new PropertyModelItemT(item as M3DCLI.SAnnotation, _viewControl, parentModeItem, level);
+            }
+            else if (item is M3DCLI.SModelView)
+            {
+                newModelItem = new PropertyModelItemT(item as M3DCLI.SModelView, _viewControl, parentModeItem, level);
+            }
+            else if (item is M3DCLI.SMeasure)
+            {
+                newModelItem = new PropertyModelItemT(item as M3DCLI.SMeasure, _viewControl, parentModeItem, level);
+            }
+            else if (item is M3DCLI.SSectionPlane)
+            {
+                newModelItem = new PropertyModelItemT(item as M3DCLI.SSectionPlane, _viewControl, parentModeItem, level);
+            }
+            else if (item is M3DCLI.SPMIData)
+            {
+                newModelItem = new PropertyModelItemT(item as M3DCLI.SPMIData, _viewControl, parentModeItem, level);
+            }
+            else if (item is M3DCLI.ScanBody)
+            {
+                newModelItem = new PropertyModelItemT(item as M3DCLI.ScanBody, _viewControl, parentModeItem, level);
+            }
+            else if (item is M3DCLI.SLight)
+            {
+                newModelItem = new PropertyModelItemT(item as M3DCLI.SLight, _viewControl, parentModeItem, level);
+            }
+            else if (item is M3DCLI.SBaseGeoData)
+            {
+                newModelItem = new PropertyModelItemT(item as M3DCLI.SBaseGeoData, _viewControl, parentModeItem, level);
+            }
+            if (newModelItem == null)
+            {
+                return;
+            }
+
+            parentModeItem.InsertItems(iIndex, newModelItem);
+            parentModeItem.IsExpanded = true;
+            newModelItem.UpdateVisiale();
+            SetScrollPosition(newModelItem);
+            SetModelIcon(parentModeItem);
         }
 
         private void InsertModelNode(M3DCLI.SModel parent, List<M3DCLI.SModel> Items)
@@ -2578,7 +2642,7 @@ namespace MIROVIA.SView.Plugin.FileCommand
         {
             if (_viewControl != null)
             {
-                HotSpotListManage pHotspotManage = _viewControl.SHotSpotManager;
+                SHotSpotManager pHotspotManage = _viewControl.SHotSpotManager;
             }
         }
 
@@ -2921,12 +2985,12 @@ namespace MIROVIA.SView.Plugin.FileCommand
                 if (modelNode.ModelView != null)
                 {
                     if (modelNode.ModelView.GetViewType() == 2 ||
-                        modelNode.ModelView.GetSvlUseType() == M3DCLI.SModelViewSvlUseType.USE_OTHER ||
-                        modelNode.ModelView.GetSvlUseType() == M3DCLI.SModelViewSvlUseType.USE_CAMERA ||
-                         modelNode.ModelView.GetSvlUseType() == M3DCLI.SModelViewSvlUseType.USE_THREEJS ||
-                         modelNode.ModelView.GetSvlUseType() == M3DCLI.SModelViewSvlUseType.USE_CUSTOM||
-                         modelNode.ModelView.GetSvlUseType() == M3DCLI.SModelViewSvlUseType.USE_AVIEW ||
-                         modelNode.ModelView.GetSvlUseType() == M3DCLI.SModelViewSvlUseType.USE_DEFAULT)
+                        modelNode.ModelView.GetSvlUseType() == M3DCLI.SModelViewSvlUseType.VIEW_USAGE_SV_OTHER_VIEW ||
+                        modelNode.ModelView.GetSvlUseType() == M3DCLI.SModelViewSvlUseType.VIEW_USAGE_SV_USER_CLIPVIEW ||
+                         modelNode.ModelView.GetSvlUseType() == M3DCLI.SModelViewSvlUseType.VIEW_USAGE_UNKNOWN ||
+                         modelNode.ModelView.GetSvlUseType() == M3DCLI.SModelViewSvlUseType.VIEW_USAGE_SV_USER_VIEW||
+                         modelNode.ModelView.GetSvlUseType() == M3DCLI.SModelViewSvlUseType.VIEW_USAGE_SV_BASE_VIEW ||
+                         modelNode.ModelView.GetSvlUseType() == M3DCLI.SModelViewSvlUseType.VIEW_USAGE_USER_CLIPPLANE)
                     {
                         MenuItem new_Item1 = new MenuItem();
                         new_Item1.Header = Base.Utils.ControlResource.FindString("Model_Delete");

@@ -1,9 +1,7 @@
 using System;
 using MIROVIA.SView.Base;
-using MIROVIA.SView.Base.DataStruct;
 using MIROVIA.SView.PluginBase;
 using MIROVIA.SView.SViewExtension.HotSpot;
-using MIROVIA.SView.SViewExtension.ModelTree;
 using M3DCLI;
 using UnDoCLI;
 
@@ -37,7 +35,7 @@ namespace MIROVIA.SView.Plugin.FileCommand
         /// </summary>
         public override void SCommandEventHandler(SCommand sCommand, SCommandEventArgs commandEventArgs)
         {
-            if (commandEventArgs.CommandEvent == SCommandEvent.PagePanelUpdateEvent)
+            if (commandEventArgs.CommandEvent == SCommandEvent.COMPLETED)
             {
                 _page.Dispatcher.Invoke((Action)(() => { _page.UpdatePanelData(sCommand.GetManager().GetSView()); }));
             }
@@ -50,7 +48,7 @@ namespace MIROVIA.SView.Plugin.FileCommand
         /// <param name="e"></param>
         public void UndoRestoreEventHandler(object sender, UnDoCLI.RestoreEventArgs e)
         {
-            if (e.RestoreEvent != CLIRestoreEvent.PageDataRestore)
+            if (e.RestoreEvent != CLIRestoreEvent.EndRestore)
                 return;
 
             // 批次级操作数量
@@ -63,13 +61,13 @@ namespace MIROVIA.SView.Plugin.FileCommand
                 if (clidata.SObject != null)
                 {
                     //1.模型树节点增删
-                    if (clidata.ObjectType == CLIObjectType.Model) //"模型树下" 的 model对象 撤销增删操作
+                    if (clidata.ObjectType == CLIObjectType.Instance) //"模型树下" 的 model对象 撤销增删操作
                     {
                         if (clidata.SObject is SModel)
                         {
                             ////获取sobject
                             SModel sTmp = (SModel)clidata.SObject;
-                            if (clidata.OperationType == CLIOperationType.UNDO_REMOVE)
+                            if (clidata.OperationType == CLIOperationType.Create)
                             {
                                 _page.EditItemNode(Base.Utils.ControlResource.FindString("Model_Assembly"), "", sTmp, 2);
                             }
@@ -79,20 +77,20 @@ namespace MIROVIA.SView.Plugin.FileCommand
                     //2.自定义视图增删撤销
                     else if (clidata.ObjectType == CLIObjectType.ModelView) //自定义视图
                     {
-                        if (clidata.OperationType == CLIOperationType.UNDO_REMOVE && clidata.SObject is SModelView) //增加操作的撤销
+                        if (clidata.OperationType == CLIOperationType.Create && clidata.SObject is SModelView) //增加操作的撤销
                         {
                             SModelView sModelViewupdate = (SModelView)clidata.SObject;
                             _page.EditItemNode(Base.Utils.ControlResource.FindString("Model_CustomView"), "", sModelViewupdate, 2);
                         }
 
-                        if (clidata.OperationType == CLIOperationType.UNDO_INSERT && clidata.SObject is SModelView) //删除的撤销
+                        if (clidata.OperationType == CLIOperationType.Delete && clidata.SObject is SModelView) //删除的撤销
                         {
                             SModelView sModelViewupdate = (SModelView)clidata.SObject;
                             _viewControl.ModelViewManager.RemoveView(sModelViewupdate);
                             _page.EditItemNode(Base.Utils.ControlResource.FindString("Model_CustomView"), "", sModelViewupdate, 3);
                         }
 
-                        if (clidata.OperationType == CLIOperationType.UNDO_UPDATE && clidata.SObject is SModelView) //更新的撤销
+                        if (clidata.OperationType == CLIOperationType.Move && clidata.SObject is SModelView) //更新的撤销
                         {
                             SModelView sModelViewupdate = (SModelView)clidata.SObject;
                             _viewControl.ModelViewManager.Insert(clidata.SObjectIndex, sModelViewupdate);
@@ -121,15 +119,15 @@ namespace MIROVIA.SView.Plugin.FileCommand
                             {
                                 annoName = Base.Utils.ControlResource.FindString("Model_Number");
                             }
-                            if (clidata.OperationType == CLIOperationType.UNDO_INSERT)
+                            if (clidata.OperationType == CLIOperationType.Delete)
                             {
                                 _page.EditItemNode(annoName, "", sannotation, 3);
                             }
-                            if (clidata.OperationType == CLIOperationType.UNDO_REMOVE)
+                            if (clidata.OperationType == CLIOperationType.Create)
                             {
                                 _page.EditItemNode(annoName, "", sannotation, 2);
                             }
-                            if (clidata.OperationType == CLIOperationType.UNDO_UPDATE)
+                            if (clidata.OperationType == CLIOperationType.Move)
                             {
                                 _page.EditItemNode(annoName, "", sannotation, 1);
                             }
@@ -137,21 +135,21 @@ namespace MIROVIA.SView.Plugin.FileCommand
                     }
 
                     //4.测量撤销
-                    else if (clidata.ObjectType == CLIObjectType.Measurement)
+                    else if (clidata.ObjectType == CLIObjectType.Measure)
                     {
                         if (clidata.SObject is SMeasure)
                         {
                             SMeasure sMeasure = (SMeasure)clidata.SObject;
 
-                            if (clidata.OperationType == CLIOperationType.UNDO_INSERT)
+                            if (clidata.OperationType == CLIOperationType.Delete)
                             {
                                 _page.EditItemNode(Base.Utils.ControlResource.FindString("Model_Measure"), "", sMeasure, 3);
                             }
-                            if (clidata.OperationType == CLIOperationType.UNDO_REMOVE)
+                            if (clidata.OperationType == CLIOperationType.Create)
                             {
                                 _page.EditItemNode(Base.Utils.ControlResource.FindString("Model_Measure"), "", sMeasure, 2);
                             }
-                            if (clidata.OperationType == CLIOperationType.UNDO_UPDATE)
+                            if (clidata.OperationType == CLIOperationType.Move)
                             {
                                 _page.EditItemNode(Base.Utils.ControlResource.FindString("Model_Measure"), "", sMeasure, 1);
                             }
@@ -163,15 +161,15 @@ namespace MIROVIA.SView.Plugin.FileCommand
                     {
                         SHotSpot sHotSpot = (SHotSpot)clidata.SObject;
 
-                        if (clidata.OperationType == CLIOperationType.UNDO_INSERT)
+                        if (clidata.OperationType == CLIOperationType.Delete)
                         {
                             _page.EditItemNode(Base.Utils.ControlResource.FindString("Model_HotSpot"), "", sHotSpot, 3);
                         }
-                        if (clidata.OperationType == CLIOperationType.UNDO_REMOVE)
+                        if (clidata.OperationType == CLIOperationType.Create)
                         {
                             _page.EditItemNode(Base.Utils.ControlResource.FindString("Model_HotSpot"), "", sHotSpot, 2);
                         }
-                        if (clidata.OperationType == CLIOperationType.UNDO_UPDATE)
+                        if (clidata.OperationType == CLIOperationType.Move)
                         {
                             _page.EditItemNode(Base.Utils.ControlResource.FindString("Model_HotSpot"), "", sHotSpot, 1);
                         }

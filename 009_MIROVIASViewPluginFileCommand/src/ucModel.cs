@@ -9,11 +9,7 @@
  * descendant so that bound views re-read their state.
  */
 using MIROVIA.SView.Base;
-using MIROVIA.SView.Base.DataInfo;
-using MIROVIA.SView.Base.SEvent;
-using MIROVIA.SView.Base.SToolTip;
 using MIROVIA.SView.Base.Utils;
-using MIROVIA.SView.Base.WindowInfo;
 using M3DCLI;
 using System;
 using System.Collections.Generic;

@@ -8,7 +8,6 @@ using System.Windows.Threading;
 using MIROVIA.SView.Base.Utils;
 using Point = System.Windows.Point;
 using Color = SyriNex.Color;
-using MIROVIA.SView.Base.TreeUtils;
 
 namespace MIROVIA.SView.Plugin.GeometryCommand
 {
@@ -52,7 +51,7 @@ namespace MIROVIA.SView.Plugin.GeometryCommand
                 return false;
             }
 
-            SCurve sCurve = new SCurve(ShapeType.SHAPE_TYPE_CURVE_S_SPLINE);
+            SCurve sCurve = new SCurve(ShapeType.CURVE_NURBSCURVE);
             sCurve.SetName(Name);
             sCurve.SetVisible(true);
             sCurve.SetWidth(Size);

@@ -8,7 +8,6 @@ using System.Windows.Threading;
 using MIROVIA.SView.Base.Utils;
 using Point = System.Windows.Point;
 using Color = SyriNex.Color;
-using MIROVIA.SView.Base.TreeUtils;
 
 namespace MIROVIA.SView.Plugin.GeometryCommand
 {
@@ -51,7 +50,7 @@ namespace MIROVIA.SView.Plugin.GeometryCommand
                 return false;
             }
 
-            SCurve sCurve = new SCurve(ShapeType.SHAPE_TYPE_POLYLINE_LINED);
+            SCurve sCurve = new SCurve(ShapeType.CURVE_POLYLINE);
             sCurve.SetName(Name);
             sCurve.SetVisible(true);
             sCurve.SetWidth(Size);
@@ -66,7 +65,7 @@ namespace MIROVIA.SView.Plugin.GeometryCommand
             sCurve.SetShowPoint(false);
 
             sviewControl.GetGeometryModelManager().AddGeoDataTreeRoot(sCurve);
-            EditObjectToPane("TeamworkPage", ControlResource.FindString("GeoModel"), "", sCurve);
+            EditObjectToPane("TeamworkPage", ControlResource.FindString("GeoModel"), "", sCurve, 1);
             return true;
         }
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
 using MIROVIA.SView.Base;
-using MIROVIA.SView.Base.TreeUtils;
 using MIROVIA.SView.Base.Utils;
 using M3DCLI;
 using System.Threading;

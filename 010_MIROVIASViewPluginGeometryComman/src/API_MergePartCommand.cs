@@ -6,7 +6,6 @@ using System.Threading;
 using System.Windows;
 using System.Windows.Forms;
 using MIROVIA.SView.Base;
-using MIROVIA.SView.Base.TreeUtils;
 using MIROVIA.SView.Base.Utils;
 using M3DCLI;
 using System.Windows.Threading;

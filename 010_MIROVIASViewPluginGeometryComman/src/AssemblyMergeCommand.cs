@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Threading;
 using System.Windows;
 using MIROVIA.SView.Base;
-using MIROVIA.SView.Base.TreeUtils;
 using MIROVIA.SView.Base.Utils;
 using M3DCLI;
 using System.Windows.Threading;

@@ -6,7 +6,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Forms;
 using MIROVIA.SView.Base.Utils;
-using MIROVIA.SView.Base.GLControls;
 
 namespace MIROVIA.SView.Plugin.GeometryCommand
 {
@@ -117,7 +116,7 @@ namespace MIROVIA.SView.Plugin.GeometryCommand
         {
            
             Color color = new Color(1.0f, 0.0f, 0.0f, 1.0f);
-            SelectScurve = new SCurve(ShapeType.CURVE);
+            SelectScurve = new SCurve(ShapeType.CURVE_NURBSCURVE);
             SelectScurve.SetName("SelectScurve");
             SelectScurve.SetWidth(1.0f);
             SelectScurve.SetID(SelectScurve.GetID());
@@ -129,7 +128,7 @@ namespace MIROVIA.SView.Plugin.GeometryCommand
             _control.SetCurveData(SelectScurve);
             if(PreScurve==null)
             {
-                PreScurve = new SCurve(ShapeType.CURVE);
+                PreScurve = new SCurve(ShapeType.CURVE_NURBSCURVE);
                 PreScurve.SetName("PreSCurve");
                 PreScurve.SetWidth(1.0f);
                 PreScurve.SetID(PreScurve.GetID());

@@ -5,7 +5,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Forms;
 using MIROVIA.SView.Base.Utils;
-using MIROVIA.SView.Base.GLControls;
 
 namespace MIROVIA.SView.Plugin.GeometryCommand
 {

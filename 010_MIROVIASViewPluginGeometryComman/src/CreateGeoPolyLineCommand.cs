@@ -6,7 +6,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Forms;
 using MIROVIA.SView.Base.Utils;
-using MIROVIA.SView.Base.GLControls;
 
 namespace MIROVIA.SView.Plugin.GeometryCommand
 {
@@ -113,7 +112,7 @@ namespace MIROVIA.SView.Plugin.GeometryCommand
         private void InitPreLine()
         {
             Color color = new Color(1.0f, 0.0f, 0.0f, 1.0f);
-            SelectPolyLine = new SCurve(ShapeType.POLYLINE);
+            SelectPolyLine = new SCurve(ShapeType.CURVE_POLYLINE);
             SelectPolyLine.SetName("SelectPolyLine");
             SelectPolyLine.SetWidth(1.0f);
             SelectPolyLine.SetID(SelectPolyLine.GetID());
@@ -125,7 +124,7 @@ namespace MIROVIA.SView.Plugin.GeometryCommand
             _control.SetPolyLineData(SelectPolyLine);
             if (PrePolyLine == null)
             {
-                PrePolyLine = new SCurve(ShapeType.POLYLINE);
+                PrePolyLine = new SCurve(ShapeType.CURVE_POLYLINE);
                 PrePolyLine.SetName("PreSPolyLine");
                 PrePolyLine.SetWidth(1.0f);
                 PrePolyLine.SetID(PrePolyLine.GetID());

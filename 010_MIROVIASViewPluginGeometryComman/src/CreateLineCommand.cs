@@ -24,7 +24,7 @@ namespace MIROVIA.SView.Plugin.GeometryCommand
                 return ret;
             switch (e.EventType)
             {
-                case SMotionEvent.TOUCH_MASK.TM_DOWN:
+                case SMotionEvent.TOUCH_MASK.TOUCH_DOWN:
                     Vector2 pickPos = new Vector2();
            
                     pickPos.m_x = e.X;
@@ -35,9 +35,9 @@ namespace MIROVIA.SView.Plugin.GeometryCommand
                         _pointList.Add(screenPos);
                     }
                     break;
-                case SMotionEvent.TOUCH_MASK.TM_MOVE:
+                case SMotionEvent.TOUCH_MASK.TOUCH_MOVE:
                     break;
-                case SMotionEvent.TOUCH_MASK.TM_UP:
+                case SMotionEvent.TOUCH_MASK.TOUCH_UP:
                     break;
             }
             return ret;

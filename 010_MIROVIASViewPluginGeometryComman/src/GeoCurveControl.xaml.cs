@@ -8,6 +8,7 @@ using MIROVIA.SView.Base.Utils;
 using MIROVIA.SView.Base;
 using M3DCLI;
 using SyriNex;
+using Color = System.Windows.Media.Color;
 
 namespace MIROVIA.SView.Plugin.GeometryCommand
 {
@@ -42,7 +43,7 @@ namespace MIROVIA.SView.Plugin.GeometryCommand
             }
             else if (cmd is CreateGeoCurveCommand)
             {
-                textCurveName.Text = ControlResource.FindString("CreateGeoCurve") + geoManager.getRootChildrenCout(M3DCLI.ShapeType.eCurve);
+                textCurveName.Text = ControlResource.FindString("CreateGeoCurve") + geoManager.getRootChildrenCout(M3DCLI.ShapeType.CURVE_NURBSCURVE);
                 btnCreateCurve.Content = ControlResource.FindString("Create");
             }
         }

@@ -7,6 +7,7 @@ using MIROVIA.SView.Base.Utils;
 using MIROVIA.SView.Base;
 using M3DCLI;
 using SyriNex;
+using Color = System.Windows.Media.Color;
 
 namespace MIROVIA.SView.Plugin.GeometryCommand
 {
@@ -34,7 +35,7 @@ namespace MIROVIA.SView.Plugin.GeometryCommand
             //判断是更新几何数据还是创建几个数据
             if (cmd is CreateGeoLineCommand)
             {
-                textLineName.Text = ControlResource.FindString("Line")+geoManager.getRootChildrenCout(ShapeType.eLine);
+                textLineName.Text = ControlResource.FindString("Line")+geoManager.getRootChildrenCout(ShapeType.CURVE_LINE);
                 btnCreateLine.Content = ControlResource.FindString("Create");
                 textLineStart.Text = "0,0,0";
                 textLineEnd.Text= "0,0,0";

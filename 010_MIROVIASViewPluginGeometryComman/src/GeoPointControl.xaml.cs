@@ -36,7 +36,7 @@ namespace MIROVIA.SView.Plugin.GeometryCommand
             sPoint = point;
             if (cmd is CreateGeoPointCommand)
             {
-                textPointName.Text = ControlResource.FindString("CreateGeoPoint") + geoManager.getRootChildrenCout(ShapeType.PointTypeID);
+                textPointName.Text = ControlResource.FindString("CreateGeoPoint") + geoManager.getRootChildrenCout(ShapeType.SHAPE_POINT);
                 btnCreatePoint.Content = ControlResource.FindString("Create");
                 textPointCoordinates.Text = "0,0,0";
                 textPointSize.Text = "1.0";

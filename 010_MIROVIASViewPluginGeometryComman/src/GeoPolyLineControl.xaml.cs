@@ -6,6 +6,7 @@ using MIROVIA.SView.Base.Utils;
 using MIROVIA.SView.Base;
 using M3DCLI;
 using SyriNex;
+using Color = System.Windows.Media.Color;
 
 namespace MIROVIA.SView.Plugin.GeometryCommand
 {
@@ -41,7 +42,7 @@ namespace MIROVIA.SView.Plugin.GeometryCommand
            }
            else if (cmd is CreateGeoPolyLineCommand)
            {
-               textPolyLineName.Text = ControlResource.FindString("BrokenLine")+geoManager.getRootChildrenCout(M3DCLI.ShapeType.ePolyLine);
+               textPolyLineName.Text = ControlResource.FindString("BrokenLine")+geoManager.getRootChildrenCout(M3DCLI.ShapeType.CURVE_POLYLINE);
                btnCreatePolyLine.Content = ControlResource.FindString("Create");
            }
        }

@@ -84,7 +84,7 @@ namespace MIROVIA.SView.Plugin.GeometryCommand
                     //根据path构建元素
                     switch (body.GetPathType())
                     {
-                        case ShapeType.LINE:
+                        case ShapeType.CURVE_LINE:
                             geoController = new SLine();
                             //设置名称
                             geoController.SetName("geoController");
@@ -100,8 +100,8 @@ namespace MIROVIA.SView.Plugin.GeometryCommand
                             ((SLine)geoController).SetFrontAway(true);
                             sviewControl.GetGeometryModelManager().AddGeoData(geoController);
                             break;
-                        case ShapeType.POLYLINE:
-                            geoController = new SCurve(ShapeType.POLYLINE);
+                        case ShapeType.CURVE_POLYLINE:
+                            geoController = new SCurve(ShapeType.CURVE_POLYLINE);
                             //设置名称
                             geoController.SetName("geoController");
                             ((SCurve)geoController).SetWidth(1f);
@@ -116,8 +116,8 @@ namespace MIROVIA.SView.Plugin.GeometryCommand
                             }
                             sviewControl.GetGeometryModelManager().AddGeoData(geoController);
                             break;
-                        case ShapeType.CURVE:
-                            geoController = new SCurve(ShapeType.CURVE);
+                        case ShapeType.CURVE_NURBSCURVE:
+                            geoController = new SCurve(ShapeType.CURVE_NURBSCURVE);
                             //设置名称
                             geoController.SetName("geoController");
                             ((SCurve)geoController).SetWidth(1f);
@@ -140,7 +140,7 @@ namespace MIROVIA.SView.Plugin.GeometryCommand
             {
                 btnCreateScanBody.Content = MIROVIA.SView.Base.Utils.ControlResource.FindString("Create");
                 //创建时，显示默认扫描体名。
-                textScanName.Text = MIROVIA.SView.Base.Utils.ControlResource.FindString("ScanningBody") + geoManager.getRootChildrenCout(ShapeType.SCANNINGBODY);
+                textScanName.Text = MIROVIA.SView.Base.Utils.ControlResource.FindString("ScanningBody") + geoManager.getRootChildrenCout(ShapeType.SHAPE_SCANNINGBODY);
             }
         }
         /// <summary>
@@ -163,15 +163,15 @@ namespace MIROVIA.SView.Plugin.GeometryCommand
         {
             if (index == 0)
             {
-                datas = geoManager.GetGeoData((int)ShapeType.LINE);
+                datas = geoManager.GetGeoData((int)ShapeType.CURVE_LINE);
             }
             else if (index == 1)
             {
-                datas = geoManager.GetGeoData((int)ShapeType.POLYLINE);
+                datas = geoManager.GetGeoData((int)ShapeType.CURVE_POLYLINE);
             }
             else if (index == 2)
             {
-                datas = geoManager.GetGeoData((int)ShapeType.CURVE);
+                datas = geoManager.GetGeoData((int)ShapeType.CURVE_NURBSCURVE);
             }
             comboScanObj.Items.Clear();
             if (datas != null && datas.Count > 0)
@@ -264,19 +264,19 @@ namespace MIROVIA.SView.Plugin.GeometryCommand
             ArrayList pointList = null;
             switch (path.GetType())
             {
-                case ShapeType.LINE:
+                case ShapeType.CURVE_LINE:
                     pointList = new ArrayList();
                     pointList.Add(((SLine)path).GetStartPoint());
                     pointList.Add(((SLine)path).GetEndPoint());
-                    scanBody.SetPathType(ShapeType.LINE);
+                    scanBody.SetPathType(ShapeType.CURVE_LINE);
                     break;
-                case ShapeType.POLYLINE:
+                case ShapeType.CURVE_POLYLINE:
                     pointList = ((SCurve)path).GetPointList();
-                    scanBody.SetPathType(ShapeType.POLYLINE);
+                    scanBody.SetPathType(ShapeType.CURVE_POLYLINE);
                     break;
-                case ShapeType.CURVE:
+                case ShapeType.CURVE_NURBSCURVE:
                     pointList = ((SCurve)path).GetPointList();
-                    scanBody.SetPathType(ShapeType.CURVE);
+                    scanBody.SetPathType(ShapeType.CURVE_NURBSCURVE);
                     scanBody.SetPipeTolerance(0.01);
                     break;
             }
@@ -322,11 +322,11 @@ namespace MIROVIA.SView.Plugin.GeometryCommand
                 else if (shape is SCurve)
                 {
                     SCurve curve = (SCurve)shape;
-                    if (curve.GetType() == ShapeType.POLYLINE)
+                    if (curve.GetType() == ShapeType.CURVE_POLYLINE)
                     {
                         control.combScannType.SelectedIndex = 1;
                     }
-                    else if (curve.GetType() == ShapeType.CURVE)
+                    else if (curve.GetType() == ShapeType.CURVE_NURBSCURVE)
                     {
                         control.combScannType.SelectedIndex = 2;
                     }

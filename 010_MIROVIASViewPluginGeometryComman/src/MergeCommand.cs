@@ -2,7 +2,6 @@ using System.Windows;
 
 using MIROVIA.SView.Base;
 using MIROVIA.SView.Base.Utils;
-using MIROVIA.SView.ViewPane;
 using M3DCLI;
 
 namespace MIROVIA.SView.Plugin.GeometryCommand

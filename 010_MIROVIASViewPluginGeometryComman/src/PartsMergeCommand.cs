@@ -4,8 +4,6 @@ using System.Threading;
 
 using MIROVIA.SView.Base;
 using MIROVIA.SView.Base.Utils;
-using MIROVIA.SView.ViewPane;
-using MIROVIA.SView.ViewPane.Ribbon;
 using M3DCLI;
 
 namespace MIROVIA.SView.Plugin.GeometryCommand
@@ -42,14 +40,14 @@ namespace MIROVIA.SView.Plugin.GeometryCommand
                 _listener = new MergeListener(_page);
             }
             _page.ResultDelegate += PassResult;
-            AddPageToPane(_page);
+            AddPageToPane(_page, "WorkshopsPage");
             sviewControl.Selector.AddListener(_listener);
         }
 
         public override void Close()
         {
             base.Close();
-            AddPageToPane(null);
+            AddPageToPane(null, "WorkshopsPage");
             sviewControl.Selector.RemoveListener(_listener);
             sviewControl.SetDefaultModelDirection(_originVerticalAxis);
             sviewControl.Refresh();

@@ -5,7 +5,6 @@ using System.Threading;
 using M3DCLI;
 using MIROVIA.SView.Base;
 using MIROVIA.SView.Base.Utils;
-using MIROVIA.SView.ViewPane;
 using System;
 
 namespace MIROVIA.SView.Plugin.GeometryCommand
@@ -35,7 +34,7 @@ namespace MIROVIA.SView.Plugin.GeometryCommand
         private void InitControl()
         {
             page.ResultDelegate += PassResult;
-            AddPageToPane(page);
+            AddPageToPane(page, "WorkshopsPage");
         }
 
         private void PassResult(int status, float data)
@@ -100,7 +99,7 @@ namespace MIROVIA.SView.Plugin.GeometryCommand
         {
             base.Close();
             sReduction.Clear();
-            AddPageToPane(null);
+            AddPageToPane(null, "WorkshopsPage");
         }
 
         public override double GetMergePercent()

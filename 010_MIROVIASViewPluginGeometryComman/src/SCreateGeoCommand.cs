@@ -15,7 +15,7 @@ namespace MIROVIA.SView.Plugin.GeometryCommand
         protected Vector3 preSelectPos;
         protected Vector3 preSelectPos2;
         public M3DCLI.SPoint PrePointer;
-        public ShapeType EditType { get; set; } = ShapeType.SHAPE_TYPE_NONE;
+        public ShapeType EditType { get; set; } = ShapeType.SHAPE_BASE;
         public SShape selectShape;
 
         private float _previousX;
@@ -83,7 +83,7 @@ namespace MIROVIA.SView.Plugin.GeometryCommand
             bool isSingleClick = false;
             switch (e.EventType)
             {
-                case SMotionEvent.TOUCH_MASK.ACTION_DOWN:
+                case SMotionEvent.TOUCH_MASK.TOUCH_DOWN:
                     if (e.TouchCount == 1)
                     {
                         _clickflag = true;
@@ -91,14 +91,14 @@ namespace MIROVIA.SView.Plugin.GeometryCommand
                     _previousX = e.X;
                     _previousY = e.Y;
                     break;
-                case SMotionEvent.TOUCH_MASK.ACTION_MOVE:
+                case SMotionEvent.TOUCH_MASK.TOUCH_MOVE:
                     uint threshold = SParameters.GetLimitDistance();
                     if ((Math.Abs(e.X - _previousX) > threshold) && (Math.Abs(e.Y - _previousY) > threshold))
                     {
                         _clickflag = false;
                     }
                     break;
-                case SMotionEvent.TOUCH_MASK.ACTION_UP:
+                case SMotionEvent.TOUCH_MASK.TOUCH_UP:
                     if (_clickflag)
                     {
                         isSingleClick = true;
@@ -119,7 +119,7 @@ namespace MIROVIA.SView.Plugin.GeometryCommand
             int type = 0;
             switch (e.EventType)
             {
-                case SMotionEvent.TOUCH_MASK.ACTION_DOWN:// mouse down
+                case SMotionEvent.TOUCH_MASK.TOUCH_DOWN:// mouse down
                     if (e.TouchCount == 1)
                     {
                         if (e.MouseEvent.LeftButton == System.Windows.Input.MouseButtonState.Pressed)
@@ -131,7 +131,7 @@ namespace MIROVIA.SView.Plugin.GeometryCommand
                             {
                                 _isPickedGeoData = true;
                                 SShape shape = sviewControl.NativeShapeManager.GetShape(nativeAddress);
-                                if (shape != null && shape is SBaseGeoData && ((EditType == ShapeType.SHAPE_TYPE_GEOLINE && ((SBaseGeoData)shape).GetType() != ShapeType.SHAPE_TYPE_POINT) || EditType == ((SBaseGeoData)shape).GetType()))
+                                if (shape != null && shape is SBaseGeoData && ((EditType == ShapeType.SHAPE_GEOMETRY && ((SBaseGeoData)shape).GetType() != ShapeType.SHAPE_POINT) || EditType == ((SBaseGeoData)shape).GetType()))
                                 {
                                     _touchDownSelectedShape = (SBaseGeoData)shape;
                                     if (!_touchDownSelectedShape.IsSelected())
@@ -153,7 +153,7 @@ namespace MIROVIA.SView.Plugin.GeometryCommand
                         }
                     }
                     break;
-                case SMotionEvent.TOUCH_MASK.ACTION_MOVE:
+                case SMotionEvent.TOUCH_MASK.TOUCH_MOVE:
                     if (e.TouchCount == 1)
                     {
                         // for edit and drag
@@ -164,24 +164,24 @@ namespace MIROVIA.SView.Plugin.GeometryCommand
                             _priDragX = e.X;
                             _priDragY = e.Y;
                             eventPos = sviewControl.GetNViewer().GetPickPosition(new Vector2(_priDragX, _priDragY), false);
-                            if (_touchDownSelectedShape.GetType() == ShapeType.SHAPE_TYPE_CIRCLE)
+                            if (_touchDownSelectedShape.GetType() == ShapeType.CURVE_ELLIPSE)
                             {
                                 SCurve circle = (SCurve)_touchDownSelectedShape;
                                 circle.UpdateSelectPoint(eventPos);
                             }
-                            if (_touchDownSelectedShape.GetType() == ShapeType.SHAPE_TYPE_CURVE)
+                            if (_touchDownSelectedShape.GetType() == ShapeType.CURVE_NURBSCURVE)
                             {
                                 SCurve curve = (SCurve)_touchDownSelectedShape;
                                 curve.UpdateSelectPoint(eventPos);
                                 curve.MakeCurveLine();
                             }
-                            else if (_touchDownSelectedShape.GetType() == ShapeType.SHAPE_TYPE_POINT)
+                            else if (_touchDownSelectedShape.GetType() == ShapeType.SHAPE_POINT)
                             {
                                 SPoint point = (SPoint)_touchDownSelectedShape;
                                 point.SetPoint(eventPos);
                                 UpdatePointDelegate?.Invoke(eventPos);
                             }
-                            else if (_touchDownSelectedShape.GetType() == ShapeType.SHAPE_TYPE_LINE)
+                            else if (_touchDownSelectedShape.GetType() == ShapeType.CURVE_LINE)
                             {
                                 SLine line = (SLine)_touchDownSelectedShape;
                                 line.UpdateSelectPoint(eventPos);
@@ -200,7 +200,7 @@ namespace MIROVIA.SView.Plugin.GeometryCommand
                         }
                     }
                     break;
-                case SMotionEvent.TOUCH_MASK.ACTION_UP:
+                case SMotionEvent.TOUCH_MASK.TOUCH_UP:
                     GetUnDoRecorder().EndRecord(true);
                     if (_touchDownSelectedShape != null)
                     {

@@ -46,7 +46,7 @@ namespace MIROVIA.SView.Plugin.GeometryCommand
             {
                 foreach (var geoData in listDatas)
                 {
-                    if (_targetData != null && _targetData.GetType() == ShapeType.SHAPE_TYPE_GEOGROUP)
+                    if (_targetData != null && _targetData.GetType() == ShapeType.VIRTUAL_GROUP)
                     {
                         ulong parentId = 0;
                         if (geoData is ScanBody)

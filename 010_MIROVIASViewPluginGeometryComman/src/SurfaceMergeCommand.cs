@@ -3,12 +3,9 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 
-using MIROVIA.SView.Base.Commands;
 using MIROVIA.SView.Base.Utils;
 using MIROVIA.SView.Base;
 using SyriNex;
-using SyriNex.Model;
-using SyriNex.Shape;
 using System.Threading;
 using System.Windows;
 using M3DCLI;

@@ -22,7 +22,7 @@ namespace MIROVIA.SView.Plugin.GeometryCommand{
                 this._control = new GeoCurveControl(this, this.sviewControl);
             }
             EditGeoDelegate += new EditGeoHandle(SelectEditGeoData); 
-            this.EditType = ShapeType.CURVE;
+            this.EditType = ShapeType.CURVE_NURBSCURVE;
             this.AddPageToPane(this._control, "WorkshopsPage");//加入pane显示
             //命令在显示控件之前已发送选择的模型组
             //所以需要捕获当前已选择模型
@@ -57,7 +57,7 @@ namespace MIROVIA.SView.Plugin.GeometryCommand{
         {
             if (data != null && _control != null)
             {
-                if (data.GetType() == ShapeType.CURVE)
+                if (data.GetType() == ShapeType.CURVE_NURBSCURVE)
                 {
                     if(sSCurve!=null)
                     sSCurve.SetShowPoint(false);

@@ -25,7 +25,7 @@ namespace MIROVIA.SView.Plugin.GeometryCommand
             }
             UpdateLineDelegate += new UpdateLineHandle(UpdateLineData);
             EditGeoDelegate += new EditGeoHandle(SelectEditGeoData); 
-            this.EditType = ShapeType.LINE;
+            this.EditType = ShapeType.CURVE_LINE;
             this.AddPageToPane(this._control, "WorkshopsPage");//加入pane显示
             //命令在显示控件之前已发送选择的模型组
             //所以需要捕获当前已选择模型此处显示
@@ -76,7 +76,7 @@ namespace MIROVIA.SView.Plugin.GeometryCommand
         {
             if (data != null && _control != null)
             {
-                if (data.GetType() == ShapeType.LINE && sLine != null)
+                if (data.GetType() == ShapeType.CURVE_LINE && sLine != null)
                 {
                     sLine.SetShowPoint(false);
                     sLine = (SLine)data;

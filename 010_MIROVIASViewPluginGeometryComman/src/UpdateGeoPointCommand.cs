@@ -23,7 +23,7 @@ namespace MIROVIA.SView.Plugin.GeometryCommand{
         public UpdateGeoPointCommand() :base()
         {
             EditGeoDelegate += new EditGeoHandle(SelectEditGeoData);
-            this.EditType = ShapeType.POINT;
+            this.EditType = ShapeType.SHAPE_POINT;
         }
         protected override void OnAsyncExecute(String[] args) { }
         public override void OnExecute() 
@@ -74,7 +74,7 @@ namespace MIROVIA.SView.Plugin.GeometryCommand{
         {
             if (data != null && _control != null)
             {
-                if (data.GetType() == ShapeType.POINT)
+                if (data.GetType() == ShapeType.SHAPE_POINT)
                 {
                     SPoint point = (SPoint)data;
                     _control.setPointData(point);

@@ -21,7 +21,7 @@ namespace MIROVIA.SView.Plugin.GeometryCommand{
             {
                this._control = new GeoPolyLineControl(this, this.sviewControl);
             }
-            this.EditType = ShapeType.POLYLINE;
+            this.EditType = ShapeType.CURVE_POLYLINE;
             this.AddPageToPane(this._control, "WorkshopsPage");//加入pane显示
             this.EditGeoDelegate += new EditGeoHandle(SelectEditGeoData);
             //命令在显示控件之前已发送选择的模型组，
@@ -65,7 +65,7 @@ namespace MIROVIA.SView.Plugin.GeometryCommand{
         {
             if (data != null && _control != null)
             {
-                if (data.GetType() == ShapeType.POLYLINE)
+                if (data.GetType() == ShapeType.CURVE_POLYLINE)
                 {
                     if(polyline!=null)
                     polyline.SetShowPoint(false);

@@ -20,7 +20,7 @@ namespace MIROVIA.SView.Plugin.GeometryCommand{
         private GeoScanBodyControl _control;
         public UpdateGeoScanBodyCommand() 
         {
-            this.EditType = ShapeType.SCANNINGBODY;
+            this.EditType = ShapeType.SHAPE_SCANNINGBODY;
         }
         protected override void OnAsyncExecute(String[] args) { }
         public override void OnExecute() 

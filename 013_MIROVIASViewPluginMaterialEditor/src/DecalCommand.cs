@@ -3,7 +3,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using SyriNex;
 using System.Windows;
-using MIROVIA.SViewUserControl;
 
 namespace MIROVIA.SView.Plugin.MaterialEditorCommand
 {
@@ -57,7 +56,7 @@ namespace MIROVIA.SView.Plugin.MaterialEditorCommand
             }
             switch (e.EventType)
             {
-                case SMotionEvent.TOUCH_MASK.TOUCH_ACTION_DOWN:
+                case SMotionEvent.TOUCH_MASK.TOUCH_DOWN:
                     {
                         if (e.TouchCount == 1 && e.MouseEvent.LeftButton ==
                             System.Windows.Input.MouseButtonState.Pressed)
@@ -67,12 +66,12 @@ namespace MIROVIA.SView.Plugin.MaterialEditorCommand
                         }
                     }
                     break;
-                case SMotionEvent.TOUCH_MASK.TOUCH_ACTION_UP:
+                case SMotionEvent.TOUCH_MASK.TOUCH_UP:
                     {
 
                     }
                     break;
-                case SMotionEvent.TOUCH_MASK.TOUCH_ACTION_MOVE:
+                case SMotionEvent.TOUCH_MASK.TOUCH_MOVE:
                     {
 
                     }

@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
 using System.Windows;
-using MIROVIA.SView.Base.UserControls.Dialog;
 using M3DCLI;
 using SyriNex;
 

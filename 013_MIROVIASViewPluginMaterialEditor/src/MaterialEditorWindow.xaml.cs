@@ -10,7 +10,6 @@ using System.Windows.Input;
 using System.Windows.Media;
 using MIROVIA.SView.Base.Extern;
 using MIROVIA.SView.Base.Utils;
-using MIROVIA.SView.Plugin.Base;
 using MIROVIA.SView.Base;
 using MIROVIA.SView.SViewUserControl;
 using M3DCLI;

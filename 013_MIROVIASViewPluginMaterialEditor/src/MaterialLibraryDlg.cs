@@ -8,13 +8,10 @@ using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Shapes;
 using System.Collections.ObjectModel;
-using SViewBase.Util;
 using M3DCLI;
 using System.IO;
-using SViewUserControl.Property;
 using MIROVIA.SView.Base;
 using MIROVIA.SView.Base.Extern;
-using PluginBase;
 
 namespace MIROVIA.SView.Plugin.MaterialEditorCommand
 {
@@ -316,7 +313,7 @@ namespace MIROVIA.SView.Plugin.MaterialEditorCommand
                     {
                         for(int i = materialItem.EditorDataCollection.Count - 1; i >= 0; --i)
                         {
-                            ModelMaterialData data = materialItem.EditorDataCollection[i];                          
+                            ModelMaterialData data = materialItem.SingleDataCollection[i];                          
                         }
                         parent.Children.Remove(materialItem);
                     }
@@ -328,7 +325,7 @@ namespace MIROVIA.SView.Plugin.MaterialEditorCommand
                     {
                         for (int i = materialItem.EditorDataCollection.Count - 1; i >= 0; --i)
                         {
-                            ModelMaterialData data = materialItem.EditorDataCollection[i];
+                            ModelMaterialData data = materialItem.SingleDataCollection[i];
                         }
                         parent.Children.Remove(materialItem);
                     }
@@ -343,7 +340,7 @@ namespace MIROVIA.SView.Plugin.MaterialEditorCommand
                             MaterialTreeData.PropertyMaterialItem child = materialItem.Children[i];
                             for (int j = child.EditorDataCollection.Count - 1; j >= 0; --j )
                             {
-                                ModelMaterialData data = child.EditorDataCollection[j];
+                                ModelMaterialData data = child.SingleDataCollection[j];
                             }
                         }
                         parent.Children.Remove(materialItem);

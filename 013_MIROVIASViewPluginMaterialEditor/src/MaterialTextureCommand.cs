@@ -58,13 +58,13 @@ namespace MIROVIA.SView.Plugin.MaterialEditorCommand
             }
             switch (e.EventType)
             {
-                case SMotionEvent.TOUCH_MASK.DOWN:
+                case SMotionEvent.TOUCH_MASK.TOUCH_DOWN:
                     if (e.TouchCount == 1 && e.MouseEvent.LeftButton == MouseButtonState.Pressed)
                     { 
                         _isRotationOperation = false;                     
                     }                                   
                     break;
-                case SMotionEvent.TOUCH_MASK.UP:
+                case SMotionEvent.TOUCH_MASK.TOUCH_UP:
                     if (e.TouchCount == 1)
                     {
                         System.Windows.Input.MouseEventArgs me = e.MouseEvent;
@@ -80,7 +80,7 @@ namespace MIROVIA.SView.Plugin.MaterialEditorCommand
                         }
                     }
                     break;
-                case SMotionEvent.TOUCH_MASK.MOVE:
+                case SMotionEvent.TOUCH_MASK.TOUCH_MOVE:
                     if (e.TouchCount == 1)
                     {
                         System.Windows.Input.MouseEventArgs me = e.MouseEvent;

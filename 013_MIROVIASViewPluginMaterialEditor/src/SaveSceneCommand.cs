@@ -1,6 +1,5 @@
 using MIROVIA.SView.Base;
 using MIROVIA.SView.Base.Extern;
-using MIROVIA.SView.UserControls.PropertyWindow;
 using System.Windows;
 
 namespace MIROVIA.SView.Plugin.MaterialEditorCommand

@@ -5,14 +5,6 @@ using System.Windows.Controls;
 
 namespace MIROVIA.SView.Plugin.MaterialEditorCommand
 {
-    public enum ButtonType
-    {
-        Normal,
-        Icon,
-        Text,
-        IconText,
-    };
-
     public class ViewportCommand : SAsyncCommand
     {
         private ViewportSettingControl _viewportSettingControl;

@@ -14,7 +14,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using MIROVIA.SView.Base;
-using MIROVIA.SView.Tool.CmdHelper;
 using Microsoft.Win32;
 using Xceed.Wpf.AvalonDock.Layout;
 using System.Windows.Threading;

@@ -14,7 +14,6 @@ using AnimationDesignerCLI;
 using System.Threading;
 using MIROVIA.SView.SViewExtension.UserDefinedAttribute;
 using System.ComponentModel;
-using MIROVIA.SView.Base.Tools;
 using NAudio.Wave;
 using UnDoCLI;
 
@@ -78,6 +77,7 @@ namespace MIROVIA.SViewDesigner.Property
                     UpdateLightProperty(selector);
                     break;
                 case "10000":
+                    UpdateMeasureProperty(selector);
                     break;
                 case "100000":
                     UpdateSectionPlaneProperty(selector);
@@ -547,9 +547,9 @@ namespace MIROVIA.SViewDesigner.Property
 
                     CCLIProcessManager process = manager.GetCLIProcessManagerByID(processID);
                     this.Rewind(process);
-                    manager.Rewind(CLIAnimationPlayMode.PlayModeForward, false);
+                    manager.Rewind(CLIAnimationPlayMode.PLAY_MODE_PROCESSMANAGER, false);
                     _propertyPage._viewControl.GetAnimationManager().SetCurrentActiveProcess(process.GetID());
-                    manager.PlayAnimation(CLIAnimationPlayMode.PlayModeForward, false, true);
+                    manager.PlayAnimation(CLIAnimationPlayMode.PLAY_MODE_PROCESSMANAGER, false, true);
                 }
                 else
                 {
@@ -559,7 +559,7 @@ namespace MIROVIA.SViewDesigner.Property
                         string name = process.GetName();
                         CCLIProcessManager processManager = manager.GetCLIProcessManagerByID(process.GetProcessManagerID());
                         processManager.SetCurProcessByID(process.GetID(), true, true, false);
-                        manager.PlayAnimation(CLIAnimationPlayMode.PlayModeStep, false, true);
+                        manager.PlayAnimation(CLIAnimationPlayMode.PLAY_MODE_PROCESS, false, true);
                     }
                 }
                 
@@ -591,13 +591,13 @@ namespace MIROVIA.SViewDesigner.Property
 
         public void UndoRestoreEventHandler(Object sender, RestoreEventArgs e)
         {
-            if (e.RestoreEvent == CLIRestoreEvent.RestoreEventAction)
+            if (e.RestoreEvent == CLIRestoreEvent.EndRestore)
             {
                 for (int i = 0; i < e.OperationDataA.Count; i++)
                 {
                     CLIRestoreOperationData operationData = (CLIRestoreOperationData)e.OperationDataA[i];
                     
-                    if (operationData.SObject != null && operationData.OperationType == CLIOperationType.OperationTypeOfEdit)
+                    if (operationData.SObject != null && operationData.OperationType == CLIOperationType.Edit)
                     {
                         if (operationData.SObject is SModel)
                         {

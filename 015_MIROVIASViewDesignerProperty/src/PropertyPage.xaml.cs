@@ -9,7 +9,6 @@ using MIROVIA.SView.SViewExtension.HotSpot;
 using Point = System.Windows.Point;
 using Color = System.Windows.Media.Color;
 using MIROVIA.SView.Base.Utils;
-using MIROVIA.SView.SViewExtension.IM3D;
 
 namespace MIROVIA.SViewDesigner.Property
 {

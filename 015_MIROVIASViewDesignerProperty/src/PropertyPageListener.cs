@@ -30,7 +30,7 @@ namespace MIROVIA.SViewDesigner.Property
 
         public override void SCommandEventHandler(SCommand sCommand, SCommandEventArgs commandEventArgs)
         {
-            if (commandEventArgs.CommandEvent == SCommandEvent.SCommandEventPerformed)
+            if (commandEventArgs.CommandEvent == SCommandEvent.COMPLETED)
             {
                 _page.Dispatcher.Invoke(new Action(() =>
                         _page.UpdatePanelData(sCommand.GetManager().GetSView())

@@ -11,7 +11,6 @@ using System.Windows;
 
 using MIROVIA.SView.Base;
 using M3DCLI;
-using SyriNex.Inferface;
 
 namespace MIROVIA.SViewDesigner.Property
 {

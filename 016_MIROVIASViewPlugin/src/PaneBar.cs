@@ -15,7 +15,7 @@ namespace MIROVIA.SView.Plugin
             {
                 if (sCommand.GetType() == typeof(SignCommand.AnnotationCommand))
                 {
-                    if (commandEvent == SCommandEvent.SCEVENT_PRECOMMAND)
+                    if (commandEvent == SCommandEvent.STARTED)
                     {
                         ClearListenerList();
                         this.SetPaneVisibly("WorkshopsPage", true);
@@ -28,7 +28,7 @@ namespace MIROVIA.SView.Plugin
                 }
                 if (sCommand.GetType() == typeof(SignCommand.AnnotationEditCommand))
                 {
-                    if (commandEvent == SCommandEvent.SCEVENT_PRECOMMAND)
+                    if (commandEvent == SCommandEvent.STARTED)
                     {
                         ClearListenerList();
                         this.SetPaneVisibly("WorkshopsPage", true);
@@ -42,14 +42,14 @@ namespace MIROVIA.SView.Plugin
 
                 if (sCommand.GetType() == typeof(SignCommand.SSignComponentNameCommand))
                 {
-                    if (commandEvent == SCommandEvent.SCEVENT_PRECOMMAND)
+                    if (commandEvent == SCommandEvent.STARTED)
                     {
                         layoutManager.currentSViewControl.FireCreateCompNameBeginEvent();
                     }
                 }
                 if (sCommand.GetType() == typeof(SignCommand.SSignSerialNumberCommand))
                 {
-                    if (commandEvent == SCommandEvent.SCEVENT_PRECOMMAND)
+                    if (commandEvent == SCommandEvent.STARTED)
                     {
                         layoutManager.currentSViewControl.FireCreateSerialNumberBeginEvent();
                     }

@@ -14,7 +14,7 @@ namespace MIROVIA.SView.Plugin
             {
                 if (sCommand.GetType() == typeof(SignCommand.AnnotationCommand))
                 {
-                    if (commandEvent == SCommandEvent.SCEVENT_PRECOMMAND)
+                    if (commandEvent == SCommandEvent.STARTED)
                     {
                         SignCommand.AnnotationCommand cmd = sCommand as SignCommand.AnnotationCommand;
                         if (cmd != null)

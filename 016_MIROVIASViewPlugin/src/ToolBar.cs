@@ -18,7 +18,7 @@ namespace MIROVIA.SView.Plugin
             if (sCommand != null && sCommand.GetType() == typeof(SignetCommand))
             {
                 System.Windows.Controls.Ribbon.RibbonSplitButton galleryCombo = PluginToolBar.MainRibbonMenu.FindName("Signet") as System.Windows.Controls.Ribbon.RibbonSplitButton;
-                if (commandEvent == SCommandEvent.SCEVENT_PRECOMMAND)
+                if (commandEvent == SCommandEvent.STARTED)
                 {
                     GalleryData<object> gallery = (galleryCombo.CommandParameter) as GalleryData<object>;
                     if (gallery != null)
@@ -27,7 +27,7 @@ namespace MIROVIA.SView.Plugin
                     }
                     galleryCombo.IsChecked = true;
                 }
-                else if (commandEvent == SCommandEvent.SCEVENT_DONECOMMAND || commandEvent == SCommandEvent.SCEVENT_CANCELCOMMAND)
+                else if (commandEvent == SCommandEvent.COMPLETED || commandEvent == SCommandEvent.CANCLED)
                 {
                     galleryCombo.IsChecked = false;
                 }

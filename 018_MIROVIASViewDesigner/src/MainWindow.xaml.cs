@@ -1,7 +1,6 @@
 using System.Windows;
 using MIROVIA.SView.Base;
 using System.Windows.Input;
-using PluginBase.Attribute;
 using System.ComponentModel.Design;
 using System.Windows.Controls;
 using Microsoft.Win32;
@@ -11,8 +10,6 @@ using System;
 using System.Windows.Markup;
 using System.Diagnostics;
 using System.Runtime.InteropServices;
-using Xceed.Wpf.AvalonDock.Themes;
-using M3D.Spatial3D;
 using System.Windows.Interop;
 
 namespace MIROVIA.SViewDesigner
@@ -101,7 +98,7 @@ namespace MIROVIA.SViewDesigner
         {
             //发送指令关闭程序
             DesignerFrame.CloseControl(CloseCommandEventHandler);
-            if (_bCloseCommandResult == SCommandEvent.Cancel)
+            if (_bCloseCommandResult == SCommandEvent.CANCLED)
             {
                 e.Cancel = true;
                 return;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Microsoft.Win32;
-using PluginBase.Attribute;
 using System.Windows.Controls.Ribbon;
 using MIROVIA.SView.Base;
 using System.Windows;

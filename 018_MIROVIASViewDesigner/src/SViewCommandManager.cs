@@ -6,7 +6,6 @@ using System.Windows.Input;
 using System.Windows.Media;
 using MIROVIA.SView.ControlData;
 using MIROVIA.SView.PluginBase;
-using MIROVIA.SView.SViewBase;
 using M3DCLI;
 
 namespace MIROVIA.SViewDesigner

@@ -15,7 +15,7 @@ using System.Collections;
 using Microsoft.VisualC;
 
 using MIROVIA.SView.Base;
-using MIROVIA.SView.Base.Selector;
+using static MIROVIA.SView.Base.Selector;
 
 using MIROVIA.SViewDesigner;
 using MIROVIA.SViewDesigner.Frame;

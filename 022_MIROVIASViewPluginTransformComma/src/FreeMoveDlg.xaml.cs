@@ -648,8 +648,8 @@ namespace MIROVIA.SView.Plugin.TransformCommand {
                     String path = model.GetPath();
                     String strPath = m_sviewControl.AnimationAPI
                         .ConvertPlcPathToSAPlcPath(path,
-                        (int)AnimationDesignerCLI.CLIAniType.ANIMATION_ELEMENTMOTION,
-                        AnimationDesignerCLI.CLITargetObjectType.TARGETOBJECTTYPE_INSTANCE);
+                        (int)AnimationDesignerCLI.CLIComponentType.CLI_COMPONENT_TYPE_INSTANCE,
+                        AnimationDesignerCLI.CLITargetObjectType.INS);
                     //无法录制到非当前动画的其他构件
                     if (false == m_sviewControl.AnimationAPI
                         .IsInsCanRecToCurAni(strPath)) {

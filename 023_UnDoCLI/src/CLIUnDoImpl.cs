@@ -50,5 +50,12 @@ namespace UnDoCLI
         }
 
         public static void _EditObject(UnDo.UnDoRecorder* pUnDoRecorder, void* pObject, UnDo.ObjectType eObjectType) { UnDo.UnDoRecorder.EditObject(pUnDoRecorder, pObject, eObjectType); }
+
+        public static void _MoveObject(UnDo.UnDoRecorder* pUnDoRecorder, void* pObject, UnDo.ObjectType eObjectType, void* pOldParentObject, void* pNewParentObject, UnDo.ObjectType eParentObjectType)
+        {
+            UnDo.UnDoRecorder.MoveObject(pUnDoRecorder, pObject, eObjectType, pOldParentObject, pNewParentObject, eParentObjectType);
+        }
+
+        public static void _DeleteTempModel(UnDo.UnDoRecorder* pUnDoRecorder, void* pObject, void* pView) { UnDo.UnDoRecorder.DeleteTempModel(pUnDoRecorder, pObject, pView); }
     }
 }

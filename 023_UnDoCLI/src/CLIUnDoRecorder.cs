@@ -183,6 +183,101 @@ namespace UnDoCLI
             CreateObject(pMeasure, null, CLIObjectType.Measure, CLIObjectType.UnKnow);
         }
 
+        /// <summary>
+        /// Records a move of the object from one parent to another, keyed and registered as in
+        /// CreateObject (the object and both parents each under a fresh key).
+        /// </summary>
+        public unsafe void MoveObject(object pObject, object pOldParentObject, object pNewParentObject, CLIObjectType ObjectType, CLIObjectType ParentObjectType)
+        {
+            if (CLIUnDoRecorderImpl._IsRecording(GetUnDoRecord()))
+            {
+                void* pC = (void*)Guid.NewGuid().GetHashCode();
+                void* pOld = (void*)Guid.NewGuid().GetHashCode();
+                void* pNew = (void*)Guid.NewGuid().GetHashCode();
+                CLIUnDoRecorderImpl._MoveObject(GetUnDoRecord(), pC, (UnDo.ObjectType)ObjectType, pOld, pNew, (UnDo.ObjectType)ParentObjectType);
+                m_pCLIUnDoManager.AddObject2CliObjectItem(pC, pObject);
+                m_pCLIUnDoManager.AddObject2CliObjectItem(pOld, pOldParentObject);
+                m_pCLIUnDoManager.AddObject2CliObjectItem(pNew, pNewParentObject);
+            }
+        }
+
+        /// <summary>
+        /// Records the removal of a model the view shows outside the model tree (a hotspot's image);
+        /// pView is the native view it belongs to (Viewer.GetViewPtr), which an undo adds it back to.
+        /// </summary>
+        public unsafe void DeleteTempModel(object pModel, IntPtr pView)
+        {
+            if (CLIUnDoRecorderImpl._IsRecording(GetUnDoRecord()))
+            {
+                void* p = (void*)Guid.NewGuid().GetHashCode();
+                CLIUnDoRecorderImpl._DeleteTempModel(GetUnDoRecord(), p, (void*)pView);
+                m_pCLIUnDoManager.AddObject2CliObjectItem(p, pModel);
+            }
+        }
+
+        /// <summary>
+        /// Model instances (M3DCLI.SModel) created under, deleted from or moved between parents,
+        /// and an animation process manager created under its step manager.
+        /// </summary>
+        public void CreateInstance(object pInstance, object pParent)
+        {
+            CreateObject(pInstance, pParent, CLIObjectType.Instance, CLIObjectType.Instance);
+        }
+
+        public void DeleteInstance(object pInstance, object pParent)
+        {
+            DeleteObject(pInstance, pParent, CLIObjectType.Instance, CLIObjectType.Instance);
+        }
+
+        public void MoveInstance(object pInstance, object pOldParent, object pNewParent)
+        {
+            MoveObject(pInstance, pOldParent, pNewParent, CLIObjectType.Instance, CLIObjectType.Instance);
+        }
+
+        public void CreateSAProcessManager(object pProcessManager, object pStepManager)
+        {
+            CreateObject(pProcessManager, pStepManager, CLIObjectType.AnimationProcess, CLIObjectType.AnimationStepManager);
+        }
+
+        public void DeleteSAProcessManager(object pProcessManager, object pStepManager)
+        {
+            DeleteObject(pProcessManager, pStepManager, CLIObjectType.AnimationProcess, CLIObjectType.AnimationStepManager);
+        }
+
+        public void EditSAProcessManager(object pProcessManager)
+        {
+            EditObject(pProcessManager, CLIObjectType.AnimationProcess);
+        }
+
+        /// <summary>
+        /// An animation step (AnimationDesignerCLI.CCLIProcess) created in, deleted from or edited
+        /// in its process (CCLIProcessManager).
+        /// </summary>
+        public void CreateSAProcess(object pProcess, object pProcessManager)
+        {
+            CreateObject(pProcess, pProcessManager, CLIObjectType.AnimationStep, CLIObjectType.AnimationProcess);
+        }
+
+        public void DeleteSAProcess(object pProcess, object pProcessManager)
+        {
+            DeleteObject(pProcess, pProcessManager, CLIObjectType.AnimationStep, CLIObjectType.AnimationProcess);
+        }
+
+        public void EditSAProcess(object pProcess)
+        {
+            EditObject(pProcess, CLIObjectType.AnimationStep);
+        }
+
+        public void DeleteMeasure(object pMeasure)
+        {
+            DeleteObject(pMeasure, null, CLIObjectType.Measure, CLIObjectType.UnKnow);
+        }
+
+        public void EditMeasure(object pMeasure)
+        {
+            EditObject(pMeasure, CLIObjectType.Measure);
+        }
+
         public void CreateModelView(object pModelView, object pModel)
         {
             CreateObject(pModelView, pModel, CLIObjectType.ModelView, CLIObjectType.Instance);
@@ -191,6 +286,31 @@ namespace UnDoCLI
         public void EditModelView(object pModelView)
         {
             EditObject(pModelView, CLIObjectType.ModelView);
+        }
+
+        public void DeleteModelView(object pModelView, object pModel)
+        {
+            DeleteObject(pModelView, pModel, CLIObjectType.ModelView, CLIObjectType.Instance);
+        }
+
+        public void EditInstance(object pInstance)
+        {
+            EditObject(pInstance, CLIObjectType.Instance);
+        }
+
+        public void EditBehaviorAction(object pBehaviorAction)
+        {
+            EditObject(pBehaviorAction, CLIObjectType.BehaviorAction);
+        }
+
+        public void EditAnnotation(object pAnnotation)
+        {
+            EditObject(pAnnotation, CLIObjectType.Annotation);
+        }
+
+        public void DeleteAnnotation(object pAnnotation)
+        {
+            DeleteObject(pAnnotation, null, CLIObjectType.Annotation, CLIObjectType.UnKnow);
         }
 
         protected virtual void Dispose(bool bDisposing)

@@ -18,7 +18,7 @@ namespace MIROVIA.SView.Plugin
             {
                 if (sCommand.GetType() == typeof(SRoamCommand))
                 {
-                    if (commandEvent == SCommandEvent.START)
+                    if (commandEvent == SCommandEvent.STARTED)
                     {
                         SetPaneVisibly("WorkshopsPage", true);
                     }
@@ -30,7 +30,7 @@ namespace MIROVIA.SView.Plugin
          
                 if (sCommand.GetType() == typeof(SSearchCommand))
                 {
-                    if (commandEvent == SCommandEvent.START)
+                    if (commandEvent == SCommandEvent.STARTED)
                     {
                         SetPaneVisibly("WorkshopsPage", true);
                     }
@@ -44,7 +44,7 @@ namespace MIROVIA.SView.Plugin
                     sCommand.GetType() == typeof(SLightEditCommand)|| 
                     sCommand.GetType()==typeof(SCameraStateCommand))
                 {
-                    if (commandEvent == SCommandEvent.START)
+                    if (commandEvent == SCommandEvent.STARTED)
                     {
                         SetPaneVisibly("WorkshopsPage", true);
                     }
@@ -55,7 +55,7 @@ namespace MIROVIA.SView.Plugin
                 }
                 if (sCommand.GetType() == typeof(SnapshotCommand))
                 {
-                    if (commandEvent != SCommandEvent.START)
+                    if (commandEvent != SCommandEvent.STARTED)
                     {
                         SetPaneVisibly("WorkshopsPage", false);
                     }

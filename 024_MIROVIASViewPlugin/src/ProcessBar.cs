@@ -20,7 +20,7 @@ namespace MIROVIA.SView.Plugin
             {
                 if (sCommand.GetType() == typeof(SRoamCommand))
                 {
-                    if (commandEvent == SCommandEvent.START)
+                    if (commandEvent == SCommandEvent.STARTED)
                     {
                         SRoamCommand roam = (sCommand as SRoamCommand);
                         if (roam != null)
@@ -38,7 +38,7 @@ namespace MIROVIA.SView.Plugin
                 }
                 else if (sCommand.GetType() == typeof(SSelectSameColorModelCommand))
                 {
-                    if (commandEvent != SCommandEvent.START)
+                    if (commandEvent != SCommandEvent.STARTED)
                     {
                         Show("");
                     }

@@ -37,7 +37,7 @@ namespace MIROVIA.SView.Plugin
                 //画线模式命令
                 if (sCommand.GetType() == typeof(SDrawModeCommand))
                 {
-                    if(commandEvent == SCommandEvent.Executing)
+                    if(commandEvent == SCommandEvent.STARTED)
                     {
                      
                         SDrawModeCommand drawModeCommand = sCommand as SDrawModeCommand;
@@ -71,7 +71,7 @@ namespace MIROVIA.SView.Plugin
                 }
                 else if (sCommand.GetType() == typeof(SCameraCommand)) //相机切换命令
                 {
-                    if (commandEvent == SCommandEvent.Excuted)
+                    if (commandEvent == SCommandEvent.COMPLETED)
                     {
                         SCameraCommand viewTypeCommand = sCommand as SCameraCommand;
                         RibbonToggleButton perspectiveView = MainRibbonMenu.FindName("CameraType") as RibbonToggleButton;
@@ -95,7 +95,7 @@ namespace MIROVIA.SView.Plugin
 
                 else if (sCommand.GetType() == typeof(SPreSelectCommand))//预选命令
                 {
-                    if (commandEvent == SCommandEvent.Excuted)
+                    if (commandEvent == SCommandEvent.COMPLETED)
                     {
                         SPreSelectCommand preSelectCommand = sCommand as SPreSelectCommand;
                         RibbonToggleButton preSelect = MainRibbonMenu.FindName("PreSelect") as RibbonToggleButton;
@@ -116,7 +116,7 @@ namespace MIROVIA.SView.Plugin
                 
                 else if (sCommand.GetType() == typeof(SWatchModelCommand))//模型观察命令
                 {
-                    if (commandEvent == SCommandEvent.Executing)
+                    if (commandEvent == SCommandEvent.STARTED)
                     {
                         SWatchModelCommand watchType = sCommand as SWatchModelCommand;
                         RibbonMenuItem observeType = null;
@@ -146,7 +146,7 @@ namespace MIROVIA.SView.Plugin
 
                 else if (sCommand.GetType() == typeof(SLightCreateCommand))//灯光创建命令
                 {
-                    if (commandEvent == SCommandEvent.Executing)
+                    if (commandEvent == SCommandEvent.STARTED)
                     {
                         SLightCreateCommand sLightCreateCommand = sCommand as SLightCreateCommand;
                         
@@ -170,7 +170,7 @@ namespace MIROVIA.SView.Plugin
 
                 else if (sCommand.GetType() == typeof(SOwnRotateCommand))//自转
                 {
-                    if (commandEvent == SCommandEvent.Excuted)
+                    if (commandEvent == SCommandEvent.COMPLETED)
                     {
                         SOwnRotateCommand sOwnRotateCommand = sCommand as SOwnRotateCommand;
                         RibbonToggleButton ownRotate = MainRibbonMenu.FindName("OwnRotate") as RibbonToggleButton;
@@ -190,7 +190,7 @@ namespace MIROVIA.SView.Plugin
                 }
                 else if (sCommand.GetType() == typeof(SPMIShowCommand))//显示PMI
                 {
-                    if (commandEvent == SCommandEvent.Executing)
+                    if (commandEvent == SCommandEvent.STARTED)
                     {
                         SPMIShowCommand spmiShowCommand = sCommand as SPMIShowCommand;
                         RibbonToggleButton PMIShow = MainRibbonMenu.FindName("PMIShow") as RibbonToggleButton;
@@ -202,14 +202,14 @@ namespace MIROVIA.SView.Plugin
                 }
                 else if (sCommand.GetType() == typeof(UndoCommand) || sCommand.GetType() == typeof(RedoCommand))
                 {
-                    if (commandEvent == SCommandEvent.Excuted)
+                    if (commandEvent == SCommandEvent.COMPLETED)
                     {
                         UpDataUndoButton(sCommand.GetManager().GetSView().UnDoManager);
                     }
                 }
                 else if (sCommand.GetType() == typeof(SMultiSelectCommand))//多选
                 {
-                    if (commandEvent == SCommandEvent.Executing)
+                    if (commandEvent == SCommandEvent.STARTED)
                     {
                         SMultiSelectCommand sMultiSelectCommand = sCommand as SMultiSelectCommand;
                         RibbonToggleButton multiSelect = MainRibbonMenu.FindName("MultiSelect") as RibbonToggleButton;
@@ -230,7 +230,7 @@ namespace MIROVIA.SView.Plugin
                     {
                         if(roam.IsChecked != null && sRoamCommand != null)
                         {
-                            if ((commandEvent == SCommandEvent.Executing) && sRoamCommand.WalkThroughOpened)                        
+                            if ((commandEvent == SCommandEvent.STARTED) && sRoamCommand.WalkThroughOpened)                        
                             {
                                 if (roam != null) 
                                 {
@@ -242,8 +242,8 @@ namespace MIROVIA.SView.Plugin
                             }
                             sRoamCommand.WalkThroughOpened = (bool)roam.IsChecked;
 
-                            if ((commandEvent == SCommandEvent.Cancel) ||
-                                (commandEvent == SCommandEvent.Excuted))
+                            if ((commandEvent == SCommandEvent.CANCLED) ||
+                                (commandEvent == SCommandEvent.COMPLETED))
                             {
                                 roam.IsChecked = false;
                             }
@@ -255,13 +255,13 @@ namespace MIROVIA.SView.Plugin
                     
                     SSearchCommand sSearchCommand = sCommand as SSearchCommand;
                     RibbonToggleButton search = MainRibbonMenu.FindName("Search") as RibbonToggleButton;
-                    if ( commandEvent == SCommandEvent.Executing)
+                    if ( commandEvent == SCommandEvent.STARTED)
                     {
                         if (search != null)
                         {
                             if (search.IsChecked != null && sSearchCommand != null)
                             {
-                                sSearchCommand.searchCommandOpened = (bool)search.IsChecked;
+                                sSearchCommand.SearchCommandOpened = (bool)search.IsChecked;
                             }
                         }
                         if (sSearchCommand.SearchCommandOpened)
@@ -275,7 +275,7 @@ namespace MIROVIA.SView.Plugin
                             }
                         }
                     }
-                    else if ((commandEvent == SCommandEvent.Excuted) || (commandEvent == SCommandEvent.Cancel))
+                    else if ((commandEvent == SCommandEvent.COMPLETED) || (commandEvent == SCommandEvent.CANCLED))
                     {
                         search.IsChecked = false;
                     }
@@ -284,7 +284,7 @@ namespace MIROVIA.SView.Plugin
                 {
                     SChangeViewCommand sChangeViewCommand = sCommand as SChangeViewCommand;
                     RibbonToggleButton view = MainRibbonMenu.FindName("CameraType") as RibbonToggleButton;
-                    if (commandEvent == SCommandEvent.Excuted)
+                    if (commandEvent == SCommandEvent.COMPLETED)
                     {
                         if (view != null && sChangeViewCommand != null && sChangeViewCommand.CurrentSModelView != null)
                         {
@@ -303,7 +303,7 @@ namespace MIROVIA.SView.Plugin
                 {
                     
                     RibbonToggleButton cameraState = MainRibbonMenu.FindName("CameraState") as RibbonToggleButton;
-                    if (commandEvent == SCommandEvent.Executing)
+                    if (commandEvent == SCommandEvent.STARTED)
                     {
                         if (cameraState != null)
                         {
@@ -314,16 +314,16 @@ namespace MIROVIA.SView.Plugin
                         }
 
                     }
-                    else if ((commandEvent == SCommandEvent.Excuted) || (commandEvent == SCommandEvent.Cancel))
+                    else if ((commandEvent == SCommandEvent.COMPLETED) || (commandEvent == SCommandEvent.CANCLED))
                     {
                         cameraState.IsChecked = false;
                     }
                 }
-                else if (sCommand.GetType() == typeof(SChangeDesignerModeCommand) && commandEvent == SCommandEvent.Excuted)
+                else if (sCommand.GetType() == typeof(SChangeDesignerModeCommand) && commandEvent == SCommandEvent.COMPLETED)
                 {
 
                     SViewDesignerParameters.EditMode editMode = SViewDesignerParameters.DesignerMode;
-                    if (editMode != SViewDesignerParameters.EditMode.DesignerMode)
+                    if (editMode != SViewDesignerParameters.EditMode.Designer)
                     {
                         this.EnableToolBar("RibbonButton", "ReverseSelect", false);
                     }
@@ -331,16 +331,16 @@ namespace MIROVIA.SView.Plugin
                     RibbonMenuItem editModeMenuItem = null;
                     switch (editMode)
                     {
-                        case SViewDesignerParameters.EditMode.DesignerMode:
+                        case SViewDesignerParameters.EditMode.Designer:
                             editModeMenuItem = MainRibbonMenu.FindName("DesignerMode") as RibbonMenuItem;
                             break;
-                        case SViewDesignerParameters.EditMode.ViewMode:
+                        case SViewDesignerParameters.EditMode.View:
                             editModeMenuItem = MainRibbonMenu.FindName("ViewMode") as RibbonMenuItem;
                             break;
                         case SViewDesignerParameters.EditMode.Animation:
                             editModeMenuItem = MainRibbonMenu.FindName("AnimationMode") as RibbonMenuItem;
                             break;
-                        case SViewDesignerParameters.EditMode.KeyframeAnimation:
+                        case SViewDesignerParameters.EditMode.Story:
                             editModeMenuItem = MainRibbonMenu.FindName("StoryMode") as RibbonMenuItem;
                             break;
                         default:
@@ -357,7 +357,7 @@ namespace MIROVIA.SView.Plugin
                     StatisticsCommand dynamicStatisticCommand = sCommand as StatisticsCommand;
                     RibbonToggleButton statistics = MainRibbonMenu.FindName("Statistics") as RibbonToggleButton;
 
-                    if (commandEvent == SCommandEvent.Executing)
+                    if (commandEvent == SCommandEvent.STARTED)
                     {
                         if (statistics != null)
                         {
@@ -367,12 +367,12 @@ namespace MIROVIA.SView.Plugin
                             }
                         }
                     }
-                    else if ((commandEvent == SCommandEvent.Excuted) || (commandEvent == SCommandEvent.Cancel))
+                    else if ((commandEvent == SCommandEvent.COMPLETED) || (commandEvent == SCommandEvent.CANCLED))
                     {
                         statistics.IsChecked = false;
                     }
                 }
-                else if (sCommand.GetType() == typeof(SSelectSameColorModelCommand) && commandEvent == SCommandEvent.Executing)
+                else if (sCommand.GetType() == typeof(SSelectSameColorModelCommand) && commandEvent == SCommandEvent.STARTED)
                 {
                     SSelectSameColorModelCommand sSelectSameColorModelCommand = sCommand as SSelectSameColorModelCommand;
                     RibbonMenuItem selectSameNameModel = MainRibbonMenu.FindName("SelectSameNameModel") as RibbonMenuItem;
@@ -396,7 +396,7 @@ namespace MIROVIA.SView.Plugin
                     }
 
                 }
-                else if (sCommand.GetType() == typeof(SSelectSameNameModelCommand) && commandEvent == SCommandEvent.Executing)
+                else if (sCommand.GetType() == typeof(SSelectSameNameModelCommand) && commandEvent == SCommandEvent.STARTED)
                 {
                     SSelectSameNameModelCommand sSelectSameNameModelCommand = sCommand as SSelectSameNameModelCommand;   
 
@@ -420,14 +420,14 @@ namespace MIROVIA.SView.Plugin
                 else if (sCommand.GetType() == typeof(SChangeCameraToFaceCommand))      // 相机对齐平面
                 {
                     RibbonToggleButton ChangeToFace = MainRibbonMenu.FindName("ChangeCameraToFace") as RibbonToggleButton;
-                    if (commandEvent == SCommandEvent.Executing)
+                    if (commandEvent == SCommandEvent.STARTED)
                     {
                         if(ChangeToFace != null)            // 打开相机对齐
                         {
                             ChangeToFace.IsChecked = true;
                         }
                     }
-                    else if (commandEvent == SCommandEvent.Excuted)   // 关闭相机对齐
+                    else if (commandEvent == SCommandEvent.COMPLETED)   // 关闭相机对齐
                     {
                         if(ChangeToFace != null)
                         {
@@ -437,7 +437,7 @@ namespace MIROVIA.SView.Plugin
                 }
                 else if (sCommand.GetType() == typeof(SLookaroundCommand)) //旋转视点
                 {
-                    if (commandEvent == SCommandEvent.Executing)
+                    if (commandEvent == SCommandEvent.STARTED)
                     {
                         SLookaroundCommand sLookaroundCommand = sCommand as SLookaroundCommand;
                         RibbonToggleButton Lookaround = MainRibbonMenu.FindName("Lookaround") as RibbonToggleButton;
@@ -449,7 +449,7 @@ namespace MIROVIA.SView.Plugin
                 }
                 else if (sCommand.GetType() == typeof(SReverseVisibleCommand)) //隔离反选
                 {
-                    if (commandEvent == SCommandEvent.Executing && sCommand.GetType() == typeof(SReverseVisibleCommand))
+                    if (commandEvent == SCommandEvent.STARTED && sCommand.GetType() == typeof(SReverseVisibleCommand))
                     {
                         MainRibbonMenu.FindName("ReverseVisible");
                     }

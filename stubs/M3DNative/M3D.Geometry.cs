@@ -41,6 +41,7 @@ public static unsafe partial class M3D
         public int m_iStyle;
         public float m_fWidth;
         public bool m_bShowPoint;
+        public int m_iSelectIndex;
     }
 
     public struct CurveLine
@@ -52,6 +53,8 @@ public static unsafe partial class M3D
         public int m_iLineStyle;
         public float m_fWidth;
         public bool m_bShowPoint;
+        public int m_iSelectIndex;
+        public bool m_bEditControlPoint;
     }
     public struct GeometryGroup { }
 }
@@ -75,7 +78,7 @@ public abstract unsafe partial class NativeModule
     public static M3D.Color* Point_GetColor(M3D.Point* self) { return &self->m_color; }
     public static void Point_SetColor(M3D.Point* self, ulong color) { self->m_color = *(M3D.Color*)color; }
 
-    public static M3D.Line3D* Line3D_Construct(M3D.Line3D* self) { return self; }
+    public static M3D.Line3D* Line3D_Construct(M3D.Line3D* self) { self->m_iSelectIndex = -1; return self; }
     public static void Line3D_SetID(M3D.Line3D* self, ulong id) { self->m_id = id; }
     public static M3D.Vector3* Line3D_GetStartPoint(M3D.Line3D* self) { return &self->m_start; }
     public static void Line3D_SetStartPoint(M3D.Line3D* self, ulong point) { self->m_start = *(M3D.Vector3*)point; }
@@ -89,7 +92,7 @@ public abstract unsafe partial class NativeModule
     public static M3D.Color* Line3D_GetColor(M3D.Line3D* self) { return &self->m_color; }
     public static void Line3D_SetColor(M3D.Line3D* self, ulong color) { self->m_color = *(M3D.Color*)color; }
 
-    public static M3D.CurveLine* CurveLine_Construct(M3D.CurveLine* self, int curveType) { self->m_iCurveType = curveType; return self; }
+    public static M3D.CurveLine* CurveLine_Construct(M3D.CurveLine* self, int curveType) { self->m_iCurveType = curveType; self->m_iSelectIndex = -1; return self; }
     public static void CurveLine_SetID(M3D.CurveLine* self, ulong id) { self->m_id = id; }
     public static void CurveLine_MakeCurve(M3D.CurveLine* self, float* points, int count) { }
     public static int CurveLine_GetPathPointCount(M3D.CurveLine* self) { return 0; }
@@ -100,6 +103,17 @@ public abstract unsafe partial class NativeModule
     public static void CurveLine_SetShowPoint(M3D.CurveLine* self, bool show) { self->m_bShowPoint = show; }
     public static M3D.Color* CurveLine_GetColor(M3D.CurveLine* self) { return &self->m_color; }
     public static void CurveLine_SetColor(M3D.CurveLine* self, ulong color) { self->m_color = *(M3D.Color*)color; }
+    public static void CurveLine_SetLineStyle(M3D.CurveLine* self, int style) { self->m_iLineStyle = style; }
+
+    // The control point (curve) or end point (line, 0 start, 1 end) the engine's pick selected; -1 none.
+    // Nothing is picked here, so the index stays as last set.
+    public static int Line3D_GetSelectIndex(M3D.Line3D* self) { return self->m_iSelectIndex; }
+    public static int CurveLine_GetSelectIndex(M3D.CurveLine* self) { return self->m_iSelectIndex; }
+    public static void CurveLine_SetSelectIndex(M3D.CurveLine* self, int index) { self->m_iSelectIndex = index; }
+    public static void CurveLine_SetEditControlPoint(M3D.CurveLine* self, bool edit) { self->m_bEditControlPoint = edit; }
+
+    // Drawn in front of the models (no depth test); nothing is drawn here.
+    public static void Shape_SetFrontAway(M3D.Shape* self, bool frontAway) { }
 }
 
 public static unsafe partial class M3DHelpMethod

@@ -16,6 +16,7 @@ public static unsafe partial class M3D
         public bool m_bCastShadow;
         public bool m_bShowAllSign;
         public bool m_bShowSimpleSign;
+        public bool m_bTurnOn;
     }
 
     // Each light begins with the base light (which begins with its model), so a Model* of a light
@@ -54,6 +55,7 @@ public static unsafe partial class M3D
     public static void BaseLightsetShowAllSign(BaseLight* light, bool value) { light->m_bShowAllSign = value; }
     public static bool BaseLightgetShowSimpleSign(BaseLight* light) { return light->m_bShowSimpleSign; }
     public static void BaseLightsetShowSimpleSign(BaseLight* light, bool value) { light->m_bShowSimpleSign = value; }
+    public static void BaseLightsetTurnOn(BaseLight* light, bool value) { light->m_bTurnOn = value; }
 
     public static Color* HemisphereLightgetGroundColor(HemisphereLight* light) { return &light->m_groundColor; }
     public static void HemisphereLightsetGroundColor(HemisphereLight* light, ulong color) { light->m_groundColor = *(Color*)color; }

@@ -83,6 +83,9 @@ public static unsafe partial class M3D
     public static Image* TextureGetImageCLI(Texture* texture) { return &texture->m_image; }
     public static void TextureUpdateImageData(Image* image) { }
     public static bool TextureEquals(Texture* texture, Texture* other) { return texture == other; }
+    // The key (file path) the texture was made with; the image data handed to it. Nothing keeps them here.
+    public static sbyte* TextureGetKey(Texture* texture) { return null; }
+    public static void TextureSetImageData(Texture* texture, byte* data, int length) { }
 
     public static void InnerMaterialsetOpacity(Material* material, float opacity) { material->m_fOpacity = opacity; }
     public static float InnerMaterialgetOpacity(Material* material) { return material->m_fOpacity; }
@@ -114,6 +117,7 @@ public static unsafe partial class M3D
     public static Color* MaterialGetSpecularColor(Material* material) { return &material->m_specularColor; }
     public static Color* MaterialGetEmissiveColor(Material* material) { return &material->m_emissiveColor; }
     public static Vector2* MaterialGetNormalMapScale(Material* material) { return &material->m_normalMapScale; }
+    public static void MaterialSetNormalMapScale(Material* material, ulong scale) { material->m_normalMapScale = *(Vector2*)scale; }
     public static void MaterialSetAmbientColor(Material* material, ulong color) { material->m_ambientColor = *(Color*)color; }
     public static void MaterialSetDiffuseColor(Material* material, ulong color) { material->m_diffuseColor = *(Color*)color; }
     public static void MaterialSetSpecularColor(Material* material, ulong color) { material->m_specularColor = *(Color*)color; }
@@ -152,6 +156,7 @@ public static unsafe partial class M3D
     public static Color* PbrMaterialGetDiffuseColor(PbrMaterial* material) { return &material->m_diffuseColor; }
     public static Color* PbrMaterialGetEmissiveColor(PbrMaterial* material) { return &material->m_emissiveColor; }
     public static Vector2* PbrMaterialGetNormalMapScale(PbrMaterial* material) { return &material->m_normalMapScale; }
+    public static void PbrMaterialSetNormalMapScale(PbrMaterial* material, ulong scale) { material->m_normalMapScale = *(Vector2*)scale; }
     public static void PbrMaterialSetDiffuseColor(PbrMaterial* material, ulong color) { material->m_diffuseColor = *(Color*)color; }
     public static void PbrMaterialSetEmissiveColor(PbrMaterial* material, ulong color) { material->m_emissiveColor = *(Color*)color; }
 }
@@ -218,4 +223,5 @@ public static unsafe partial class M3DHelpMethod
     public static M3D.Color* matCapMaterial_getDiffuseColor(M3D.Material* material) { return &material->m_diffuseColor; }
     public static void matCapMaterial_setDiffuseColor(M3D.Material* material, ulong color) { material->m_diffuseColor = *(M3D.Color*)color; }
     public static M3D.Vector2* matCapMaterial_getNormalScale(M3D.Material* material) { return &material->m_normalMapScale; }
+    public static void matCapMaterial_setNormalScale(M3D.Material* material, ulong scale) { material->m_normalMapScale = *(M3D.Vector2*)scale; }
 }

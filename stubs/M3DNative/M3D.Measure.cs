@@ -1,6 +1,6 @@
 /*
  * Stands in for the native engine's measures, notes and annotations and its model reduction and
- * merge processes (M3D.Measure, Note, Annotation, Reduction, MergeProcess, GlueObj) as 012_M3DCLI
+ * merge processes (M3D.Measure, Note, Annotation, Reduction, MergeProcess, Envelope, GlueObj) as 012_M3DCLI
  * calls them. Nothing is measured, reduced or merged and no measure or note is created: getters
  * return the value last set through their setter, or zero, false or null. An annotation its wrapper
  * makes itself (a reader filling one) keeps what is set on it; the view takes none.
@@ -37,6 +37,7 @@ public static unsafe partial class M3D
 
     public struct Reduction { }
     public struct MergeProcess { }
+    public struct Envelope { }
     public struct GlueObj { }
 }
 
@@ -91,6 +92,7 @@ public abstract unsafe partial class NativeModule
     public static M3D.Annotation* Annotation_Create(M3D.Model* modelHandle, int shapeId, float firstX, float firstY, float secondX, float secondY, float thirdX, float thirdY, sbyte* text, int type) { return null; }
     public static M3D.Annotation* Annotation_Construct(M3D.Annotation* self) { return self; }
     public static bool Viewer_ModifyAnnotation(SVIEW.View* view, M3D.Annotation* annotation, sbyte* text) { return false; }
+    public static bool Viewer_ModifyAnnotationInfo(SVIEW.View* view, M3D.Annotation* annotation, sbyte* text) { return false; }
     public static void Annotation_SetFrameColor(M3D.Annotation* self, ulong color) { self->m_frameColor = *(M3D.Color*)color; }
     public static M3D.Color* Annotation_GetFillColor(M3D.Annotation* self) { return &self->m_fillColor; }
     public static void Annotation_SetFillColor(M3D.Annotation* self, ulong color) { self->m_fillColor = *(M3D.Color*)color; }
@@ -109,4 +111,17 @@ public abstract unsafe partial class NativeModule
     public static void MergeProcess_EndMerge(M3D.MergeProcess* self) { }
     public static int MergeProcess_GetMergeStep(M3D.MergeProcess* self) { return 0; }
     public static void eft(M3D.MergeProcess* self) { }
+    public static M3D.Reduction* Reduction_Construct(M3D.Reduction* self) { return self; }
+    public static bool Reduction_ReductionByMesh(M3D.Reduction* self, M3D.Model** models, int count, float resolution) { return false; }
+    public static M3D.Model* MergeProcess_MergeModels(M3D.MergeProcess* self, SVIEW.View* view, M3D.Model** models, int count, int mergeType, int eliminateType, sbyte* name, bool option) { return null; }
+    public static int MergeProcess_MergeModelsByAssembly(M3D.MergeProcess* self, SVIEW.View* view, M3D.Model** models, int count, int mergeType, int eliminateType) { return 0; }
+    public static int MergeProcess_SeparateModels(M3D.MergeProcess* self, SVIEW.View* view, M3D.Model** models, int count) { return 0; }
+    public static M3D.Model* MergeProcess_GetResultModel(M3D.MergeProcess* self, int index) { return null; }
+    public static bool MergeProcess_MergeFaces(M3D.MergeProcess* self, SVIEW.View* view, M3D.Model** models, int count, int eliminateType) { return false; }
+
+    // Envelope (wraps a model's outside into one shell model)
+    public static M3D.Envelope* Envelope_Construct(M3D.Envelope* self) { return self; }
+    public static bool Envelope_MakeEnvelope(M3D.Envelope* self, SVIEW.View* view, M3D.Model* model, bool rmvInner, bool rmvLittle, float percent) { return false; }
+    public static int Envelope_GetStep(M3D.Envelope* self) { return 0; }
+    public static void Envelope_Clear(M3D.Envelope* self) { }
 }

@@ -32,6 +32,7 @@ public static unsafe partial class M3D
         public ulong m_uID;
         public int m_iSVLId;
         public int m_iProtoTypeId;
+        public float m_fAlpha;
     }
 
     public struct Body { }
@@ -118,6 +119,10 @@ public abstract unsafe partial class NativeModule
     public static void ejh(M3D.Model* self) { }
     public static M3D.Matrix3x4* egx(M3D.Model* self) { return null; }
     public static void eiz(M3D.Model* self, ulong matrix) { }
+    public static M3D.Matrix3x4* Model_GetPlcMatrix(M3D.Model* self) { return null; }
+    public static void Model_SetPlcMatrix(M3D.Model* self, ulong matrix) { }
+    public static M3D.Vector3* Model_GetWorldPosition(M3D.Model* self) { return null; }
+    public static void Model_SetWorldPosition(M3D.Model* self, ulong position) { }
     public static M3D.Matrix3x4* ejk(M3D.Model* self) { return null; }
     public static void ejl(M3D.Model* self, ulong matrix) { }
     public static bool ejm(M3D.Model* self, bool force) { return false; }
@@ -142,7 +147,8 @@ public abstract unsafe partial class NativeModule
     public static void Model_SetSelected(M3D.Model* self, bool selected) { self->m_bSelected = selected; }
     public static M3D.Color* Model_GetColor(M3D.Model* self) { return null; }
     public static void Model_SetColor(M3D.Model* self, ulong color) { }
-    public static void Model_SetAlpha(M3D.Model* self, float alpha) { }
+    public static void Model_SetAlpha(M3D.Model* self, float alpha) { self->m_fAlpha = alpha; }
+    public static float Model_GetAlpha(M3D.Model* self) { return self->m_fAlpha; }
     public static void Model_ResetAlpha(M3D.Model* self) { }
     public static void Model_RestoreColor(M3D.Model* self) { }
     public static void Model_RestoreAlpha(M3D.Model* self) { }
@@ -172,11 +178,14 @@ public abstract unsafe partial class NativeModule
     }
     public static M3D.Vector2* ImageModel_GetImageSize(M3D.ImageModel* self) { return &self->m_size; }
     public static M3D.Vector3* ImageModel_GetImagePosition(M3D.ImageModel* self) { return &self->m_position; }
+    public static void ImageModel_SetImagePosition(M3D.ImageModel* self, ulong position) { self->m_position = *(M3D.Vector3*)position; }
     public static void ImageModel_SetAllowRotate(M3D.ImageModel* self, bool allow) { self->m_bAllowRotate = allow; }
     public static void ImageModel_SetAllowScale(M3D.ImageModel* self, bool allow) { self->m_bAllowScale = allow; }
     public static void ImageModel_SetFixShowInScreen(M3D.ImageModel* self, bool fix) { self->m_bFixShowInScreen = fix; }
     public static void ImageModel_SetInTopShow(M3D.ImageModel* self, bool inTop) { self->m_bInTopShow = inTop; }
     public static sbyte* Model_GetPath(M3D.Model* self) { return null; }
+    public static float Model_GetArea(M3D.Model* self) { return 0f; }
+    public static float Model_GetVolume(M3D.Model* self) { return 0f; }
 
     // Body, Face, Edge
     public static int Body_GetFaceCount(M3D.Body* self) { return 0; }
@@ -185,7 +194,15 @@ public abstract unsafe partial class NativeModule
     public static M3D.Edge* Body_GetEdge(M3D.Body* self, int index) { return null; }
     public static int Body_GetModelId(M3D.Body* self) { return 0; }
     public static int Face_GetBodyId(M3D.Face* self) { return 0; }
+    // A plane face's origin and normal (false otherwise). The engine makes no faces here.
+    public static bool Face_GetOriginNormal(M3D.Face* self, M3D.Vector3* origin, M3D.Vector3* normal) { return false; }
     public static int Edge_GetBodyId(M3D.Edge* self) { return 0; }
+    // Edge geometry: its discrete points; the end points when it is a line, the centre when it is an arc
+    // (false otherwise). The engine makes no edges here.
+    public static int Edge_GetPointCount(M3D.Edge* self) { return 0; }
+    public static M3D.Vector3* Edge_GetPoint(M3D.Edge* self, int index) { return null; }
+    public static bool Edge_GetLineStartEnd(M3D.Edge* self, M3D.Vector3* start, M3D.Vector3* end) { return false; }
+    public static bool Edge_GetArcCenter(M3D.Edge* self, M3D.Vector3* center) { return false; }
     public static M3D.GeometryAttribute* ehq(M3D.Face* self) { return null; }
     public static int egp(M3D.GeometryAttribute* self) { return 0; }
 

@@ -23,6 +23,8 @@ namespace SVIEW
         public bool m_bFreeViewMode;
         public bool m_bOribitMode;
         public bool m_bLookRoundMode;
+        public float m_fWalkThroughSpeed;
+        public float m_fBirdEyeSpeed;
         public bool m_bUseColor;
         public bool m_bUseImage;
         public bool m_bUseSkybox;
@@ -214,9 +216,13 @@ public abstract unsafe partial class NativeModule
     public static void Viewer_RestoreSelectedModle(SVIEW.View* self) { }
     public static ulong Viewer_SelectShape(SVIEW.View* self, float x, float y, int shapeType, int geoType) { return 0; }
     public static uint Viewer_SelectTempShape(SVIEW.View* self, float x, float y, int shapeType, int preSelect) { return 0; }
+    public static M3D.Vector3* Viewer_GetUILayerPickPoint(SVIEW.View* self, float x, float y) { return null; }
+    public static uint Viewer_PickTempShape(SVIEW.View* self, float x, float y) { return 0; }
     public static void Viewer_PreSelect(SVIEW.View* self, uint shapeId, bool preSelect) { }
     public static void Viewer_SetSelectType(SVIEW.View* self, int selectType) { }
     public static M3D.Vector3* Viewer_GetPickPosition(SVIEW.View* self, float x, float y, bool inModel) { return null; }
+    public static M3D.Vector3* Viewer_GetPickPositionWithNormal(SVIEW.View* self, float x, float y, bool inModel, bool intersectNormal) { return null; }
+    public static M3D.Vector3* Viewer_GetRayIntersectNormal(SVIEW.View* self) { return null; }
 
     // clip planes and explosion
     public static void Viewer_ClearClipPlane(SVIEW.View* self) { }
@@ -253,7 +259,10 @@ public abstract unsafe partial class NativeModule
     public static void Viewer_SetFreeViewMode(SVIEW.View* self, bool on) { self->m_bFreeViewMode = on; }
     public static void Viewer_SetOribitMode(SVIEW.View* self, bool on) { self->m_bOribitMode = on; }
     public static void Viewer_SetLookRoundMode(SVIEW.View* self, bool on) { self->m_bLookRoundMode = on; }
-    public static float Viewer_GetWalkThroughSpeed(SVIEW.View* self) { return 0; }
+    public static float Viewer_GetWalkThroughSpeed(SVIEW.View* self) { return self->m_fWalkThroughSpeed; }
+    public static void Viewer_SetWalkThroughSpeed(SVIEW.View* self, float speed) { self->m_fWalkThroughSpeed = speed; }
+    public static void Viewer_SetBirdEyeSpeed(SVIEW.View* self, float speed) { self->m_fBirdEyeSpeed = speed; }
+    public static float Viewer_GetBirdEyeSpeed(SVIEW.View* self) { return self->m_fBirdEyeSpeed; }
 
     // dragger manager
     public static ulong DraggerManager_BindDragger(SVIEW.DraggerManager* self, M3D.Model** models, int count, int draggerType, ulong matrix, bool move, bool multiGizm, int axisType) { return 0; }
@@ -379,4 +388,5 @@ public static unsafe partial class M3DHelpMethod
     public static void sTouchHandler_moveUpAndDown(SVIEW.TouchHandler* handler, float distance) { }
     public static void sTouchHandler_setDraggerMode(SVIEW.TouchHandler* handler, int mode) { }
     public static void sTouchHandler_setDraggerAxis(SVIEW.TouchHandler* handler, int axis) { }
+    public static void sTouchHandler_resetDragInfo(SVIEW.TouchHandler* handler) { }
 }

@@ -12,11 +12,15 @@ namespace NS_SimulationAnimation
     {
     }
 
-    public struct CSAnimation
+    public partial struct CSAnimation
     {
     }
 
-    public struct CSTimeline
+    public partial struct CSTimeline
+    {
+    }
+
+    public partial struct CSTimelineRange
     {
     }
 
@@ -33,7 +37,7 @@ namespace NS_SimulationAnimation
         }
     }
 
-    public unsafe struct CSBehaviorAction
+    public unsafe partial struct CSBehaviorAction
     {
         private float m_fCurrentTick;
         private int m_iTicksPerSecond;
@@ -71,7 +75,7 @@ namespace NS_SimulationAnimation
         public void ExecuteAnimations(float currentFrame, float startFrame) { }
     }
 
-    public unsafe struct CProcess
+    public unsafe partial struct CProcess
     {
         public CProcessManager* GetParentProcessManager() { return null; }
         public sbyte* GetName() { return null; }
@@ -85,7 +89,7 @@ namespace NS_SimulationAnimation
         public CProcess* Clone(CProcessManager* pParent) { return null; }
     }
 
-    public unsafe struct CProcessManager
+    public unsafe partial struct CProcessManager
     {
         private int m_iCurrentProcessID;
 
@@ -110,7 +114,7 @@ namespace NS_SimulationAnimation
         public void SaveAs(char* pszFilePath) { }
     }
 
-    public unsafe struct CAnimationStepManager
+    public unsafe partial struct CAnimationStepManager
     {
         // Same numbers as AnimationDesignerCLI.CLIAnimationPlayMode, which is cast to this type.
         public enum AnimationPlayMode
@@ -129,7 +133,9 @@ namespace NS_SimulationAnimation
 
         public CProcessManager* GetFirstProcessManagerSite() { return null; }
         public CProcessManager* GetNextProcessManagerSite(CProcessManager* pProcessManager) { return null; }
-        public CProcessManager* GetFocusProcessManager() { return null; }
+        private CProcessManager* m_pFocusProcessManager;
+        public CProcessManager* GetFocusProcessManager() { return m_pFocusProcessManager; }
+        public void SetFocusProcessManager(CProcessManager* pProcessManager) { m_pFocusProcessManager = pProcessManager; }
         public int GetCurrentProcessManagerID() { return m_iCurrentProcessManagerID; }
         public void SetCurProcessManagerByID(int id, bool bUpdateModel, bool bUpdateCam, bool bCamAni) { m_iCurrentProcessManagerID = id; }
         public void PlayAnimation(AnimationPlayMode playMode, bool bReverse, bool bChangeProcess) { }
@@ -146,21 +152,28 @@ namespace NS_SimulationAnimation
         public CProcessManager* GetChildAnimationByPlcPath(char* pszPlcPath) { return null; }
     }
 
-    public unsafe struct CAnimationCallBack
+    public unsafe partial struct CAnimationCallBack
     {
         private IntPtr m_pfnPlayEnd;
         private IntPtr m_pfnUpdateView;
+        private IntPtr m_pfnPlayBegin;
+        private IntPtr m_pfnSetTargetState;
 
         public void SetPlayEndCB(IntPtr pfnPlayEnd) { m_pfnPlayEnd = pfnPlayEnd; }
         public void SetUpdateViewCB(IntPtr pfnUpdateView) { m_pfnUpdateView = pfnUpdateView; }
     }
 
     // The recording API: keeps its settings and manager; converts no path and fires nothing.
-    public unsafe struct CAnimationAPI
+    public unsafe partial struct CAnimationAPI
     {
         private CSimulationAnimationManager* m_pSAManager;
         private int m_iAutoKeyFrameNum;
         private bool m_bAutoSave;
+        private bool m_bAutoKey;
+        private bool m_bRecStatus;
+        private bool m_bShowRecUI;
+        private bool m_bLinear;
+        private bool m_bEvaluate;
 
         // Placement construction on a block from NativeHeap.New, which is already zero-filled.
         public CAnimationAPI* Construct()
@@ -175,9 +188,16 @@ namespace NS_SimulationAnimation
         public void SetAutoSave(bool bAutoSave) { m_bAutoSave = bAutoSave; }
         public void FireRecordEvent() { }
         public char* ConvertPlcPathToSAPlcPath(char* pszPlcPath, int iComponentType, int iTargetType) { return null; }
+        // Recording: the current behavior action is the manager's current one; nothing is recorded here.
+        public bool IsEnableRec() { return false; }
+        public bool IsInsCanRecToCurAni(char* pszSAPlcPath) { return false; }
+        public CSBehaviorAction* GetCurBehaviorAction() { return m_pSAManager != null ? m_pSAManager->GetCurrentSA() : null; }
+        public void RecInsPosRot(int iCount, char** ppszPlcPaths, char** ppszNames, float* pParentBeginPos, float* pPos,
+            float* pParentBeginQuat, float* pQuat, float* pOffsets, bool bAddNewFrame, bool bRefresh,
+            CSBehaviorAction* pBehaviorAction) { }
     }
 
-    public unsafe struct CSimulationAnimationManager
+    public unsafe partial struct CSimulationAnimationManager
     {
         private CAnimationCallBack m_animationCB;
         private CAnimationStepManager m_animationStep;

@@ -113,6 +113,14 @@ namespace UnDo
         public static void EditObject(UnDoRecorder* self, void* pObject, ObjectType eObjectType)
         {
         }
+
+        public static void MoveObject(UnDoRecorder* self, void* pObject, ObjectType eObjectType, void* pOldParentObject, void* pNewParentObject, ObjectType eParentObjectType)
+        {
+        }
+
+        public static void DeleteTempModel(UnDoRecorder* self, void* pObject, void* pView)
+        {
+        }
     }
 
     public unsafe struct UnDoManager

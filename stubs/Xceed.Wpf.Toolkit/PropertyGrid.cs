@@ -1,7 +1,8 @@
 /*
  * Stand-in for the PropertyGrid of the Xceed.Wpf.Toolkit assembly (not served here). It lists
  * the browsable public properties of SelectedObject, grouped under their categories and ordered
- * by PropertyOrder, one row each: the display name and an editor. A property whose Editor
+ * by PropertyOrder, one row each: the display name and an editor. Categories named by a
+ * CategoryOrder attribute on the object's class come first, in that order. A property whose Editor
  * attribute names an ITypeEditor gets that editor (ResolveEditor with the row's PropertyItem);
  * others get a check box (bool), a combo box (enum) or a text box, bound to the property.
  */
@@ -42,7 +43,7 @@ namespace Xceed.Wpf.Toolkit.PropertyGrid
             if (instance != null)
             {
                 var properties = TypeDescriptor.GetProperties(instance).Cast<PropertyDescriptor>().Where(p => p.IsBrowsable)
-                    .OrderBy(p => p.Category).ThenBy(p => Order(p)).ThenBy(p => p.DisplayName);
+                    .OrderBy(p => CategoryOrder(instance, p.Category)).ThenBy(p => p.Category).ThenBy(p => Order(p)).ThenBy(p => p.DisplayName);
                 string category = null;
                 foreach (PropertyDescriptor property in properties)
                 {
@@ -58,6 +59,13 @@ namespace Xceed.Wpf.Toolkit.PropertyGrid
                 }
             }
             Content = new ScrollViewer { Content = grid, VerticalScrollBarVisibility = ScrollBarVisibility.Auto };
+        }
+
+        private static int CategoryOrder(object instance, string category)
+        {
+            CategoryOrderAttribute order = instance.GetType().GetCustomAttributes(typeof(CategoryOrderAttribute), true)
+                .Cast<CategoryOrderAttribute>().FirstOrDefault(a => a.Category == category);
+            return order == null ? int.MaxValue : order.Order;
         }
 
         private static int Order(PropertyDescriptor property)

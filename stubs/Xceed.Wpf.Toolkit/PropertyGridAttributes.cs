@@ -1,7 +1,7 @@
 /*
  * Stand-in for Xceed.Wpf.Toolkit.PropertyGrid.Attributes (the toolkit is not served here): the
- * property order the stand-in PropertyGrid sorts by, and the value/display-name lists that
- * IItemsSource classes return.
+ * property and category orders the stand-in PropertyGrid sorts by, and the value/display-name
+ * lists that IItemsSource classes return.
  */
 using System;
 using System.Collections.Generic;
@@ -14,6 +14,29 @@ namespace Xceed.Wpf.Toolkit.PropertyGrid.Attributes
         public PropertyOrderAttribute(int order)
         {
             Order = order;
+        }
+
+        public int Order { get; private set; }
+    }
+
+    /// <summary>
+    /// The place of a category in the grid, set on the class; Category is the name the grid
+    /// compares with the properties' categories (a subclass may translate CategoryValue).
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
+    public class CategoryOrderAttribute : Attribute
+    {
+        public CategoryOrderAttribute(string categoryName, int order)
+        {
+            CategoryValue = categoryName;
+            Order = order;
+        }
+
+        public string CategoryValue { get; private set; }
+
+        public virtual string Category
+        {
+            get { return CategoryValue; }
         }
 
         public int Order { get; private set; }

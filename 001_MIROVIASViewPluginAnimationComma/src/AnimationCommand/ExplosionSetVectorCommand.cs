@@ -6,7 +6,7 @@ using System.Windows.Input;
 using MIROVIA.SView.Base;
 using M3DCLI;
 using MIROVIA.SView.Base.Utils;
-using MIROVIA.SView.Base.Command;
+using MIROVIA.SView.Plugin.AnimationCommand;
 
 namespace AnimationCommand
 {
@@ -93,7 +93,7 @@ namespace AnimationCommand
             bool b = false;
             switch (e.EventType)
             {
-                case (SMotionEvent.TOUCH_MASK.TOUCH):
+                case (SMotionEvent.TOUCH_MASK.TOUCH_DOWN):
                     if (e.TouchCount == 1)
                     {
                         _clickflag = true;
@@ -101,14 +101,14 @@ namespace AnimationCommand
                     _previousX = e.X;
                     _previousY = e.Y;
                     break;
-                case (SMotionEvent.TOUCH_MASK.MOVE):
+                case (SMotionEvent.TOUCH_MASK.TOUCH_MOVE):
                     uint limitDisrance = SParameters.GetLimitDistance();
                     if ((Math.Abs(e.X - _previousX) > limitDisrance) && ((Math.Abs(e.Y - _previousY) > limitDisrance)))
                     {
                         _clickflag = false;
                     }
                     break;
-                case (SMotionEvent.TOUCH_MASK.RELEASE):
+                case (SMotionEvent.TOUCH_MASK.TOUCH_UP):
                     if (_clickflag)
                     {
                         b = true;
@@ -137,7 +137,7 @@ namespace AnimationCommand
             int returnV = (int)SXButtonEvents.ButtonEvent.SX_CONTINUE;
             switch (e.EventType)
             {
-                case SMotionEvent.TOUCH_MASK.TOUCH:
+                case SMotionEvent.TOUCH_MASK.TOUCH_DOWN:
                     if (e.TouchCount == 1)
                     {
                         _priDragX = e.X;
@@ -162,7 +162,7 @@ namespace AnimationCommand
                         }
                     }
                     break;
-                case SMotionEvent.TOUCH_MASK.MOVE:
+                case SMotionEvent.TOUCH_MASK.TOUCH_MOVE:
                     if (e.TouchCount == 1)
                     {
                         if (_touchDownSelectedShape != null)
@@ -186,7 +186,7 @@ namespace AnimationCommand
                         }
                     }
                     break;
-                case SMotionEvent.TOUCH_MASK.RELEASE:
+                case SMotionEvent.TOUCH_MASK.TOUCH_UP:
                     GetUnDoRecorder().EndRecord(true);
                     _touchDownSelectedShape = null;
                     break;

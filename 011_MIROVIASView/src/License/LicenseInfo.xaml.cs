@@ -62,7 +62,7 @@ namespace MIROVIA.SView.License
 
             // Lite skips the trial check entirely, and every other edition is shown as
             // Professional.
-            EditionType edtiontype = _singleLicenseManager.GetEdition(strRegCode);
+            EditionType edtiontype = (EditionType)_singleLicenseManager.GetEdition(strRegCode);
 
             if (edtiontype != EditionType.Lite)
             {

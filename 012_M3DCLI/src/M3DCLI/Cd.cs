@@ -480,6 +480,34 @@ namespace M3DCLI
 			m_reduction = null;
 		}
 
+		/// <summary>
+		/// Reduces the meshes of the models (and their children) to the resolution; GetReductionStep
+		/// tells how many parts are done meanwhile.
+		/// </summary>
+		public unsafe bool ReductionByMesh(ArrayList models, float resolution)
+		{
+			if (models == null || models.Count == 0)
+			{
+				return false;
+			}
+			if (m_reduction == null)
+			{
+				M3D.Reduction* ptr = (M3D.Reduction*)Module1.@new((uint)sizeof(M3D.Reduction));
+				if (ptr != null)
+				{
+					ptr = Module1.Reduction_Construct(ptr);
+				}
+				m_reduction = ptr;
+			}
+			M3D.Model** natives = stackalloc M3D.Model*[models.Count + 1];
+			for (int i = 0; i < models.Count; i++)
+			{
+				SModel model = models[i] as SModel;
+				natives[i] = model != null ? model.GetModel() : null;
+			}
+			return m_reduction != null && Module1.Reduction_ReductionByMesh(m_reduction, natives, models.Count, resolution);
+		}
+
 		public unsafe int GetReductionStep()
 		{
 			int result = 0;
@@ -711,6 +739,23 @@ namespace M3DCLI
 			m_secondAnChorShape = (int)secondAnChorShape;
 		}
 
+		/// <summary>
+		/// Turns the temporary measure (CreateTempMeasure) into a finished one placed at the
+		/// anchor, like SMeasureDistance.CompleteMeasure.
+		/// </summary>
+		public unsafe bool CompleteMeasure()
+		{
+			M3D.Measure* measure = m_nativeMeasure;
+			if (measure != null && m_viewer != null)
+			{
+				if (Module1.Measure_Complete(measure, GetAnchorX(), GetAnchorY(), Module1.View_GetModelHandle(m_viewer.GetView())))
+				{
+					return Create();
+				}
+			}
+			return false;
+		}
+
 		public string GetMeasureAngleXmlValue()
 		{
 			string result = null;
@@ -821,6 +866,23 @@ namespace M3DCLI
 		public void SetShape(uint firstShape)
 		{
 			m_Shape = firstShape;
+		}
+
+		/// <summary>
+		/// Turns the temporary measure (CreateTempMeasure) into a finished one placed at the
+		/// anchor, like SMeasureDistance.CompleteMeasure.
+		/// </summary>
+		public unsafe bool CompleteMeasure()
+		{
+			M3D.Measure* measure = m_nativeMeasure;
+			if (measure != null && m_viewer != null)
+			{
+				if (Module1.Measure_Complete(measure, GetAnchorX(), GetAnchorY(), Module1.View_GetModelHandle(m_viewer.GetView())))
+				{
+					return Create();
+				}
+			}
+			return false;
 		}
 
 		[return: MarshalAs(UnmanagedType.U1)]
@@ -1213,6 +1275,144 @@ namespace M3DCLI
 						}
 					}
 					m_process = ptr;
+				}
+			}
+		}
+
+		/// <summary>
+		/// Merges the models (each with its children) into one model named by SetModelName, keeping
+		/// the parts the Set* switches choose; option is passed on to the engine. Gives the merged
+		/// model, or null when the engine made none. GetParentModelID then gives the id of the first
+		/// model's parent, under which the result belongs.
+		/// </summary>
+		public unsafe SModel MergeModels(ArrayList models, [MarshalAs(UnmanagedType.U1)] bool option)
+		{
+			M3D.MergeProcess* process = BeginProcess(models);
+			if (process == null)
+			{
+				return null;
+			}
+			SModel first = models[0] as SModel;
+			SModel parent = first != null ? first.GetParent() : null;
+			m_parentId = parent != null ? (int)parent.GetID() : 0;
+			M3D.Model** natives = stackalloc M3D.Model*[models.Count + 1];
+			FillNatives(models, natives);
+			using (NativeText name = new NativeText(m_name))
+			{
+				M3D.Model* result = Module1.MergeProcess_MergeModels(process, m_viewer.GetView(), natives, models.Count, GetMergeType(), GetEliminateType(), name.Ptr, option);
+				return result != null ? new SModel(result) : null;
+			}
+		}
+
+		/// <summary>
+		/// Merges the parts of each assembly among the models into one model per assembly; gives the
+		/// merged models.
+		/// </summary>
+		public unsafe ArrayList MergeModelsByAssembly(ArrayList models)
+		{
+			ArrayList results = new ArrayList();
+			M3D.MergeProcess* process = BeginProcess(models);
+			if (process != null)
+			{
+				M3D.Model** natives = stackalloc M3D.Model*[models.Count + 1];
+				FillNatives(models, natives);
+				int count = Module1.MergeProcess_MergeModelsByAssembly(process, m_viewer.GetView(), natives, models.Count, GetMergeType(), GetEliminateType());
+				AddResults(process, count, results);
+			}
+			return results;
+		}
+
+		/// <summary>
+		/// Splits each of the models into separate models (one per body); gives the new models.
+		/// </summary>
+		public unsafe ArrayList SeparateModels(ArrayList models)
+		{
+			ArrayList results = new ArrayList();
+			M3D.MergeProcess* process = BeginProcess(models);
+			if (process != null)
+			{
+				M3D.Model** natives = stackalloc M3D.Model*[models.Count + 1];
+				FillNatives(models, natives);
+				int count = Module1.MergeProcess_SeparateModels(process, m_viewer.GetView(), natives, models.Count);
+				AddResults(process, count, results);
+			}
+			return results;
+		}
+
+		/// <summary>
+		/// Merges the faces of each of the models in place.
+		/// </summary>
+		[return: MarshalAs(UnmanagedType.U1)]
+		public unsafe bool MergeFaces(ArrayList models)
+		{
+			M3D.MergeProcess* process = BeginProcess(models);
+			if (process == null)
+			{
+				return false;
+			}
+			M3D.Model** natives = stackalloc M3D.Model*[models.Count + 1];
+			FillNatives(models, natives);
+			return Module1.MergeProcess_MergeFaces(process, m_viewer.GetView(), natives, models.Count, GetEliminateType());
+		}
+
+		private int GetMergeType()
+		{
+			int type = 0;
+			if (m_bMergeBody) type |= PARTMERGE_BODY;
+			if (m_bMergeFace) type |= PARTMERGE_FACE;
+			if (m_bMergeLine) type |= PARTMERGE_LINES;
+			if (m_bMergeRefLine) type |= PARTMERGE_REFLINES;
+			if (m_bMergeLineset) type |= PARTMERGE_LINESET;
+			return type;
+		}
+
+		private int GetEliminateType()
+		{
+			int type = 0;
+			if (m_bExceptRefLine) type |= ELIMINATEDATA_SUBLINE;
+			if (m_bExceptLineSet) type |= ELIMINATEDATA_LINESET;
+			if (m_bExceptBorder) type |= ELIMINATEDATA_EDGE;
+			return type;
+		}
+
+		/// <summary>
+		/// The native process for a run over the models (made on first use); null without a viewer or models.
+		/// </summary>
+		private unsafe M3D.MergeProcess* BeginProcess(ArrayList models)
+		{
+			if (m_viewer == null || models == null || models.Count == 0)
+			{
+				return null;
+			}
+			if (m_process == null)
+			{
+				M3D.MergeProcess* ptr = (M3D.MergeProcess*)Module1.@new(16u);
+				if (ptr != null)
+				{
+					ptr = Module1.MergeProcess_Construct(ptr);
+				}
+				m_process = ptr;
+			}
+			return m_process;
+		}
+
+		private static unsafe void FillNatives(ArrayList models, M3D.Model** natives)
+		{
+			for (int i = 0; i < models.Count; i++)
+			{
+				SModel model = models[i] as SModel;
+				natives[i] = model != null ? model.GetModel() : null;
+			}
+		}
+
+		private static unsafe void AddResults(M3D.MergeProcess* process, int count, ArrayList results)
+		{
+			for (int i = 0; i < count; i++)
+			{
+				M3D.Model* native = Module1.MergeProcess_GetResultModel(process, i);
+				if (native != null)
+				{
+					results.Add(new SModel(native));
 				}
 			}
 		}

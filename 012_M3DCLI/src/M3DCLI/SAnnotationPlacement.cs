@@ -83,6 +83,39 @@ namespace M3DCLI
             }
         }
 
+        /// <summary>
+        /// Places a temporary point at the first anchor (screen position) on the view plane, when
+        /// no shape was picked there; ClearTmpPoint removes it again.
+        /// </summary>
+        public unsafe void CreateFirstPoint()
+        {
+            if (this.m_viewer != null && this.m_viewer.GetView() != null)
+            {
+                M3D.Vector2 pos;
+                pos.m_x = this.m_firstAnchorX;
+                pos.m_y = this.m_firsteAnchorY;
+                this.m_fristAnChorShape = CreatePoint(&pos, 0u);
+            }
+        }
+
+        /// <summary>
+        /// Hands the changed text and colors of an annotation the view shows to the view; false
+        /// when the view does not take them.
+        /// </summary>
+        public unsafe bool ModifyInfo()
+        {
+            Viewer viewer = this.m_viewer;
+            M3D.Annotation* a = this.m_annotationObj;
+            if (viewer != null && viewer.GetView() != null && a != null)
+            {
+                using (NativeText nativeText = new NativeText(this.m_noteText))
+                {
+                    return Module1.Viewer_ModifyAnnotationInfo(viewer.GetView(), a, nativeText.Ptr);
+                }
+            }
+            return false;
+        }
+
         private unsafe void ApplyToNative()
         {
             M3D.Annotation* a = this.m_annotationObj;

@@ -25,6 +25,16 @@ namespace M3DCLI
         protected ulong m_parentID;
 
         /// <summary>
+        /// Kind of node the geometry tree shows ("BaseGeoData" for drawn geometry; a group has its own).
+        /// </summary>
+        public virtual string Mark { get; set; } = "BaseGeoData";
+
+        /// <summary>
+        /// Whether the node starts expanded in the geometry tree.
+        /// </summary>
+        public bool IsExpanded { get; set; }
+
+        /// <summary>
         /// Hides object.GetType like SViewShape.GetType: through an SBaseGeoData reference it gives
         /// the shape type.
         /// </summary>

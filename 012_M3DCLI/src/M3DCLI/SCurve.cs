@@ -137,6 +137,101 @@ namespace M3DCLI
 			}
 		}
 
+		public unsafe void SetLineStyle(int style)
+		{
+			if (m_nativeCurve != null)
+			{
+				Module1.CurveLine_SetLineStyle(m_nativeCurve, style);
+			}
+		}
+
+		/// <summary>
+		/// Drawn in front of the models.
+		/// </summary>
+		public unsafe void SetFrontAway(bool frontAway)
+		{
+			if (m_nativeCurve != null)
+			{
+				Module1.Shape_SetFrontAway((M3D.Shape*)m_nativeCurve, frontAway);
+			}
+		}
+
+		public void ClearPoints()
+		{
+			m_points.Clear();
+		}
+
+		/// <summary>
+		/// Index of the control point the engine's pick selected; -1 when none is.
+		/// </summary>
+		public unsafe int GetSelectIndex()
+		{
+			if (m_nativeCurve != null)
+			{
+				return Module1.CurveLine_GetSelectIndex(m_nativeCurve);
+			}
+			return -1;
+		}
+
+		/// <summary>
+		/// Enters control point editing: the points are shown and the engine's pick selects one of them.
+		/// </summary>
+		public unsafe void EditControlPoint()
+		{
+			if (m_nativeCurve != null)
+			{
+				Module1.CurveLine_SetShowPoint(m_nativeCurve, true);
+				Module1.CurveLine_SetEditControlPoint(m_nativeCurve, true);
+			}
+		}
+
+		/// <summary>
+		/// Moves the selected control point to the position (a drag); MakeCurveLine then rebuilds the line.
+		/// </summary>
+		public void UpdateSelectPoint(Vector3 point)
+		{
+			int index = GetSelectIndex();
+			if (point != null && index >= 0 && index < m_points.Count)
+			{
+				m_points[index] = point;
+			}
+		}
+
+		/// <summary>
+		/// Removes the selected control point and rebuilds the line; nothing is selected afterwards.
+		/// </summary>
+		public unsafe void RemoveControlPoint()
+		{
+			int index = GetSelectIndex();
+			if (index >= 0 && index < m_points.Count)
+			{
+				m_points.RemoveAt(index);
+				Module1.CurveLine_SetSelectIndex(m_nativeCurve, -1);
+				MakeCurveLine();
+			}
+		}
+
+		/// <summary>
+		/// Inserts a control point halfway between the selected point and the next one (the previous
+		/// one for the last point; the last two points when none is selected) and rebuilds the line.
+		/// </summary>
+		public void InsertControlPoint()
+		{
+			if (m_points.Count < 2)
+			{
+				return;
+			}
+			int index = GetSelectIndex();
+			if (index < 0 || index >= m_points.Count - 1)
+			{
+				index = m_points.Count - 2;
+			}
+			Vector3 first = (Vector3)m_points[index];
+			Vector3 second = (Vector3)m_points[index + 1];
+			m_points.Insert(index + 1, new Vector3((first.m_x + second.m_x) / 2, (first.m_y + second.m_y) / 2, (first.m_z + second.m_z) / 2));
+			MakeCurveLine();
+		}
+
 		public override unsafe Color GetColor()
 		{
 			if (m_nativeCurve != null)

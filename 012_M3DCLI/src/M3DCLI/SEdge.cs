@@ -118,6 +118,104 @@ namespace M3DCLI
             return -1;
         }
 
+        /// <summary>
+        /// The edge's discrete points (Vector3), in order; empty without a native edge.
+        /// </summary>
+        public unsafe ArrayList GetNativePoints()
+        {
+            ArrayList points = new ArrayList();
+            M3D.Edge* ptr = this.nativeEdge;
+            if (ptr != null)
+            {
+                int count = Module1.Edge_GetPointCount(ptr);
+                for (int i = 0; i < count; i++)
+                {
+                    M3D.Vector3* v = Module1.Edge_GetPoint(ptr, i);
+                    if (v != null)
+                    {
+                        points.Add(new SyriNex.Vector3(v->m_x, v->m_y, v->m_z));
+                    }
+                }
+            }
+            return points;
+        }
+
+        /// <summary>
+        /// Start point of a straight edge; null when the edge is not a line.
+        /// </summary>
+        public unsafe SyriNex.Vector3 GetLineStart()
+        {
+            M3D.Vector3 start;
+            M3D.Vector3 end;
+            if (this.nativeEdge != null && Module1.Edge_GetLineStartEnd(this.nativeEdge, &start, &end))
+            {
+                return new SyriNex.Vector3(start.m_x, start.m_y, start.m_z);
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// End point of a straight edge; null when the edge is not a line.
+        /// </summary>
+        public unsafe SyriNex.Vector3 GetLineEnd()
+        {
+            M3D.Vector3 start;
+            M3D.Vector3 end;
+            if (this.nativeEdge != null && Module1.Edge_GetLineStartEnd(this.nativeEdge, &start, &end))
+            {
+                return new SyriNex.Vector3(end.m_x, end.m_y, end.m_z);
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// Centre of an arc edge; null when the edge is not an arc.
+        /// </summary>
+        public unsafe SyriNex.Vector3 GetArcCenter()
+        {
+            M3D.Vector3 center;
+            if (this.nativeEdge != null && Module1.Edge_GetArcCenter(this.nativeEdge, &center))
+            {
+                return new SyriNex.Vector3(center.m_x, center.m_y, center.m_z);
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// Fills start and end with the end points of a straight edge; false (both left as they are)
+        /// when the edge is not a line.
+        /// </summary>
+        public unsafe bool GetLineStartEndPnt(SyriNex.Vector3 start, SyriNex.Vector3 end)
+        {
+            M3D.Vector3 s;
+            M3D.Vector3 e;
+            if (this.nativeEdge == null || start == null || end == null
+                || !Module1.Edge_GetLineStartEnd(this.nativeEdge, &s, &e))
+            {
+                return false;
+            }
+            start.m_x = s.m_x; start.m_y = s.m_y; start.m_z = s.m_z;
+            end.m_x = e.m_x; end.m_y = e.m_y; end.m_z = e.m_z;
+            return true;
+        }
+
+        /// <summary>
+        /// Fills direction with the unit vector from start to end of a straight edge; false when the
+        /// edge is not a line.
+        /// </summary>
+        public bool GetDirection(SyriNex.Vector3 direction)
+        {
+            SyriNex.Vector3 start = new SyriNex.Vector3();
+            SyriNex.Vector3 end = new SyriNex.Vector3();
+            if (direction == null || !GetLineStartEndPnt(start, end))
+            {
+                return false;
+            }
+            SyriNex.Vector3 dir = end.Sub(start).Normalized();
+            direction.m_x = dir.m_x; direction.m_y = dir.m_y; direction.m_z = dir.m_z;
+            return true;
+        }
+
         public unsafe M3D.Edge* GetNative()
         {
             return this.nativeEdge;

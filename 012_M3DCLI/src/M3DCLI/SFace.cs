@@ -159,6 +159,24 @@ namespace M3DCLI
             return -1;
         }
 
+        /// <summary>
+        /// Fills origin and normal with a point on a plane face and its normal; false when the face
+        /// is not a plane.
+        /// </summary>
+        public unsafe bool GetOriginNormal(Vector3 origin, Vector3 normal)
+        {
+            M3D.Vector3 o;
+            M3D.Vector3 n;
+            if (this.nativeFace == null || origin == null || normal == null
+                || !Module1.Face_GetOriginNormal(this.nativeFace, &o, &n))
+            {
+                return false;
+            }
+            origin.m_x = o.m_x; origin.m_y = o.m_y; origin.m_z = o.m_z;
+            normal.m_x = n.m_x; normal.m_y = n.m_y; normal.m_z = n.m_z;
+            return true;
+        }
+
         public unsafe M3D.Face* GetNative()
         {
             // Returns the wrapped pointer unchecked; it may be null, and this class never frees

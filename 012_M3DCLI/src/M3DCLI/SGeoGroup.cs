@@ -10,6 +10,11 @@ namespace M3DCLI
     {
         private ArrayList m_children = new ArrayList();
 
+        /// <summary>
+        /// Kind of folder the geometry tree shows ("BaseGeoGroup" for a group the user made).
+        /// </summary>
+        public override string Mark { get; set; } = "BaseGeoGroup";
+
         public SGeoGroup()
         {
             m_type = ShapeType.VIRTUAL_GROUP;

@@ -56,6 +56,13 @@ namespace M3DCLI
 			return null;
 		}
 
+		public unsafe void SetImagePosition(Vector3 position) {
+			M3D.Model* native = GetModel();
+			if (native != null && position != null) {
+				Module1.ImageModel_SetImagePosition((M3D.ImageModel*)native, position.Address());
+			}
+		}
+
 		public unsafe Vector3 GetImagePosition() {
 			M3D.Model* native = GetModel();
 			if (native != null) {

@@ -120,5 +120,19 @@ namespace M3DCLI
 				M3D.BaseLightsetShowSimpleSign((M3D.BaseLight*)native, show);
 			}
 		}
+
+		public void SetWorldPosition(float x, float y, float z) {
+			SetWorldPosition(new Vector3(x, y, z));
+		}
+
+		/// <summary>
+		/// Switches the light on or off.
+		/// </summary>
+		public unsafe void IsTurnOn(bool turnOn) {
+			M3D.Model* native = GetModel();
+			if (native != null) {
+				M3D.BaseLightsetTurnOn((M3D.BaseLight*)native, turnOn);
+			}
+		}
 	}
 }

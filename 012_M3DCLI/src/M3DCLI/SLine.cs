@@ -134,6 +134,44 @@ namespace M3DCLI
 			}
 		}
 
+		public unsafe void SetSetSelectable(bool selectable)
+		{
+			if (m_nativeLine != null)
+			{
+				Module1.dym((M3D.Shape*)m_nativeLine, selectable);
+			}
+		}
+
+		/// <summary>
+		/// Drawn in front of the models.
+		/// </summary>
+		public unsafe void SetFrontAway(bool frontAway)
+		{
+			if (m_nativeLine != null)
+			{
+				Module1.Shape_SetFrontAway((M3D.Shape*)m_nativeLine, frontAway);
+			}
+		}
+
+		/// <summary>
+		/// Moves the end point the engine's pick selected (0 start, 1 end) to the position (a drag).
+		/// </summary>
+		public unsafe void UpdateSelectPoint(Vector3 point)
+		{
+			if (m_nativeLine != null && point != null)
+			{
+				int index = Module1.Line3D_GetSelectIndex(m_nativeLine);
+				if (index == 0)
+				{
+					SetStartPoint(point);
+				}
+				else if (index == 1)
+				{
+					SetEndPoint(point);
+				}
+			}
+		}
+
 		public override unsafe Color GetColor()
 		{
 			if (m_nativeLine != null)

@@ -160,6 +160,15 @@ namespace M3DCLI
 
         }
 
+        unsafe public void SetNormalMapScale(Vector2 scale)
+        {
+            M3D.MatCapMaterial* nativeMcMaterial = (M3D.MatCapMaterial*)m_native;
+            if (nativeMcMaterial != null && scale != null)
+            {
+                M3DHelpMethod.matCapMaterial_setNormalScale((M3D.Material*)nativeMcMaterial, scale.Address());
+            }
+        }
+
         /// <summary>
         /// Reads the native sphere texture and wraps it in a new STexture on every call, so two
         /// calls give two distinct wrapper objects.

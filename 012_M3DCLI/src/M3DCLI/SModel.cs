@@ -130,6 +130,46 @@ namespace M3DCLI
                 Module1.eiz(this.nativeModel, matrix.Address());
             }
         }
+
+        /// <summary>
+        /// The model's placement matrix (relative to its parent).
+        /// </summary>
+        public unsafe SyriNex.Matrix3x4 GetPlcMatrix()
+        {
+            SyriNex.Matrix3x4 a = null;
+            M3D.Model* n = this.nativeModel;
+            if (n != null)
+            {
+                a = new SyriNex.Matrix3x4();
+                a.FillByAddress((ulong)(void*)Module1.eis(Module1.Model_GetPlcMatrix(n)));
+            }
+            return a;
+        }
+
+        public unsafe void SetPlcMatrix(SyriNex.Matrix3x4 matrix)
+        {
+            if (this.nativeModel != null && matrix != null)
+            {
+                Module1.Model_SetPlcMatrix(this.nativeModel, matrix.Address());
+            }
+        }
+
+        /// <summary>
+        /// The model's origin in world coordinates; null without a native model.
+        /// </summary>
+        public unsafe SyriNex.Vector3 GetWorldPosition()
+        {
+            M3D.Model* n = this.nativeModel;
+            if (n != null)
+            {
+                M3D.Vector3* v = Module1.Model_GetWorldPosition(n);
+                if (v != null)
+                {
+                    return new SyriNex.Vector3(v->m_x, v->m_y, v->m_z);
+                }
+            }
+            return null;
+        }
         public unsafe void InsertModelView(int iIndex,SModelView view)
         {
             if (this.nativeModel != null)
@@ -763,6 +803,29 @@ namespace M3DCLI
             return null;
         }
 
+        /// <summary>
+        /// The surface area and the volume the engine computes from the model's meshes (0 without a model).
+        /// </summary>
+        public unsafe float GetArea()
+        {
+            M3D.Model* a = this.nativeModel;
+            if (a != null)
+            {
+                return Module1.Model_GetArea(a);
+            }
+            return 0f;
+        }
+
+        public unsafe float GetVolume()
+        {
+            M3D.Model* a = this.nativeModel;
+            if (a != null)
+            {
+                return Module1.Model_GetVolume(a);
+            }
+            return 0f;
+        }
+
         public unsafe virtual int GetSVLId()
         {
             M3D.Model* a = this.nativeModel;
@@ -771,6 +834,40 @@ namespace M3DCLI
                 return Module1.Model_GetSVLId(a);
             }
             return -1;
+        }
+
+        /// <summary>
+        /// The model's transparency as last set by SetAlpha; 0 without a native model.
+        /// </summary>
+        public unsafe float GetAlpha()
+        {
+            M3D.Model* a = this.nativeModel;
+            if (a != null)
+            {
+                return Module1.Model_GetAlpha(a);
+            }
+            return 0f;
+        }
+
+        /// <summary>
+        /// An assembly is a model with sub-models.
+        /// </summary>
+        public bool IsAssembly()
+        {
+            System.Collections.ArrayList children = GetChildren();
+            return children != null && children.Count > 0;
+        }
+
+        /// <summary>
+        /// Moves the model's origin to a world position.
+        /// </summary>
+        public unsafe void SetWorldPosition(SyriNex.Vector3 position)
+        {
+            M3D.Model* a = this.nativeModel;
+            if (a != null && position != null)
+            {
+                Module1.Model_SetWorldPosition(a, position.Address());
+            }
         }
 
         public void Dispose()

@@ -17,6 +17,11 @@ namespace M3DCLI
 {
     public partial class SModelView
     {
+        /// <summary>
+        /// View type of the views the designer makes (SModelViewType.UserView).
+        /// </summary>
+        public const int VIEW_TYPE_MODELVIEW = (int)SModelViewType.UserView;
+
         public unsafe SModelView(M3D.ModelView* nativeModelView)
         {
             this.nativeModelView = nativeModelView;

@@ -325,6 +325,13 @@ namespace M3DCLI
 		return ret;
     }
 
+    public unsafe void SetNormalMapScale(SyriNex.Vector2 scale) {
+		if(m_native != null && scale != null)
+		{
+			M3D.MaterialSetNormalMapScale((M3D.Material*)m_native, scale.Address());
+		}
+    }
+
     public float GetAoMapIntensity(){
 
 	    return 0;

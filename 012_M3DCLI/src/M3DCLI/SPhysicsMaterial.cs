@@ -366,6 +366,13 @@ namespace M3DCLI
 		return ret;
     }
 
+    public unsafe void SetNormalMapScale(SyriNex.Vector2 scale) {
+		if(m_native != null && scale != null)
+		{
+			M3D.PbrMaterialSetNormalMapScale((M3D.PbrMaterial*)m_native, scale.Address());
+		}
+    }
+
     public unsafe float GetAoMapIntensity()
 	{
 		float ret = 0;

@@ -43,6 +43,17 @@ namespace M3DCLI
             }
         }
 
+        /// <summary>
+        /// Clears the drag state kept by the viewer's touch handler (before a new drag mode starts).
+        /// </summary>
+        public static unsafe void ResetDragInfo(Viewer viewer)
+        {
+            if (viewer != null)
+            {
+                M3DHelpMethod.sTouchHandler_resetDragInfo(M3DHelpMethod.viewer_getTouchHandler(viewer.GetView()));
+            }
+        }
+
     }
 
     public class SSectionPlane : SShape, IDisposable

@@ -84,6 +84,31 @@ namespace M3DCLI
 			return ret;
 		}
 
+		/// <summary>
+		/// The key (file path) the resource manager made the texture with; "" when it has none.
+		/// </summary>
+		public unsafe string GetTextureKey() {
+			if (m_native != null)
+			{
+				sbyte* key = M3D.TextureGetKey(m_native);
+				if (key != null)
+				{
+					return new string(key);
+				}
+			}
+			return "";
+		}
+
+		public unsafe void SetImageData(byte[] data) {
+			if (m_native != null && data != null)
+			{
+				fixed (byte* bytes = data)
+				{
+					M3D.TextureSetImageData(m_native, bytes, data.Length);
+				}
+			}
+		}
+
 		public  unsafe bool HasTexture() {
 			return (m_native == (void*)null) ? false : true;
 		}

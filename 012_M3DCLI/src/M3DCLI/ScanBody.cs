@@ -94,12 +94,22 @@ namespace M3DCLI
 			return m_isSaveModel;
 		}
 
+		public void SetIsSaveModel(bool isSaveModel)
+		{
+			m_isSaveModel = isSaveModel;
+		}
+
 		/// <summary>
 		/// The path points (Vector3), in order.
 		/// </summary>
 		public ArrayList GetPointList()
 		{
 			return m_points;
+		}
+
+		public void RemovePoints()
+		{
+			m_points.Clear();
 		}
 
 		public void addPoints(ArrayList points)

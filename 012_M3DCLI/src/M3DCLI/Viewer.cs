@@ -49,6 +49,15 @@ namespace M3DCLI
             return m_view;
         }
 
+        /// <summary>
+        /// The native view as a plain pointer, for parts that hand it on without knowing its type
+        /// (the undo recorder's DeleteTempModel).
+        /// </summary>
+        public unsafe IntPtr GetViewPtr()
+        {
+            return new IntPtr(m_view);
+        }
+
         public SModel GetTopModel()
         {
             return m_topModel;
@@ -1371,11 +1380,40 @@ namespace M3DCLI
             return 0;
         }
 
+        /// <summary>
+        /// The point of the screen UI layer (HUD) under the screen position; null without a view.
+        /// </summary>
+        public unsafe SyriNex.Vector3 GetUILayerPickPoint(float x, float y)
+        {
+            if (m_view != null)
+            {
+                M3D.Vector3* v = Module1.Viewer_GetUILayerPickPoint(m_view, x, y);
+                if (v != null)
+                {
+                    return new SyriNex.Vector3(v->m_x, v->m_y, v->m_z);
+                }
+            }
+            return null;
+        }
+
         public unsafe uint SelectTempShape(float x, float y, int shapeType, int preSelect)
         {
             if (m_view != null)
             {
                 return Module1.Viewer_SelectTempShape(m_view, x, y, shapeType, preSelect);
+            }
+            return 0;
+        }
+
+        /// <summary>
+        /// The temporary shape (hotspot image, measure, note, pick point) under the screen point,
+        /// whatever its kind; 0 when there is none.
+        /// </summary>
+        public unsafe uint SelectTempShape(float x, float y)
+        {
+            if (m_view != null)
+            {
+                return Module1.Viewer_PickTempShape(m_view, x, y);
             }
             return 0;
         }
@@ -1401,6 +1439,36 @@ namespace M3DCLI
             if (m_view != null)
             {
                 M3D.Vector3* v = Module1.Viewer_GetPickPosition(m_view, x, y, inModel);
+                if (v != null)
+                {
+                    return new SyriNex.Vector3(v->m_x, v->m_y, v->m_z);
+                }
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// Picks like GetPickPosition(x, y, inModel); with intersectNormal the engine also keeps the
+        /// normal of the picked face, which getRayIntersectNormal gives back.
+        /// </summary>
+        public unsafe SyriNex.Vector3 GetPickPosition(float x, float y, bool inModel, bool intersectNormal)
+        {
+            if (m_view != null)
+            {
+                M3D.Vector3* v = Module1.Viewer_GetPickPositionWithNormal(m_view, x, y, inModel, intersectNormal);
+                if (v != null)
+                {
+                    return new SyriNex.Vector3(v->m_x, v->m_y, v->m_z);
+                }
+            }
+            return null;
+        }
+
+        public unsafe SyriNex.Vector3 getRayIntersectNormal()
+        {
+            if (m_view != null)
+            {
+                M3D.Vector3* v = Module1.Viewer_GetRayIntersectNormal(m_view);
                 if (v != null)
                 {
                     return new SyriNex.Vector3(v->m_x, v->m_y, v->m_z);

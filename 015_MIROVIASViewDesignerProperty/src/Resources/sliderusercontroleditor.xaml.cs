@@ -16,10 +16,6 @@ using Xceed.Wpf.Toolkit.PropertyGrid;
 using Xceed.Wpf.Toolkit.PropertyGrid.Editors;
 using System.ComponentModel;
 using System.Text.RegularExpressions;
-using MIROVIA.SView.SViewExtension.Actions;
-using SViewProperty.Action;
-using MIROVIA.SView.SViewExtension.PropertyDialog;
-using MIROVIA.SView.SViewExtension.SViewRecordDialog;
 
 namespace MIROVIA.SViewDesigner.Property.Resources
 {

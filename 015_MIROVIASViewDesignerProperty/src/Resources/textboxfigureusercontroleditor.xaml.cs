@@ -15,8 +15,6 @@ using Xceed.Wpf.Toolkit.PropertyGrid;
 using Xceed.Wpf.Toolkit.PropertyGrid.Editors;
 using System.ComponentModel;
 using System.Text.RegularExpressions;
-using MIROVIA.SView.SViewExtension.Actions;
-using SViewProperty.Action;
 
 namespace MIROVIA.SViewDesigner.Property.Resources
 {

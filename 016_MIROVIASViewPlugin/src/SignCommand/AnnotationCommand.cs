@@ -280,7 +280,7 @@ namespace MIROVIA.SView.Plugin.SignCommand
                             // 2--说明这个事件后续的逻辑无法完成，且后续逻辑也不需要处理了,退出整个逻辑，等待下一个事件过来;
             switch (e.EventType)
             {
-                case SMotionEvent.TOUCH_MASK.A_MASK_DOWN:
+                case SMotionEvent.TOUCH_MASK.TOUCH_DOWN:
                     {
                         #region 根据按下处的Shape情况来设置相应的状态
                         if (e.TouchCount == 1)
@@ -309,7 +309,7 @@ namespace MIROVIA.SView.Plugin.SignCommand
                         #endregion
                     }
                     break;
-                case SMotionEvent.TOUCH_MASK.A_MASK_MOVE:
+                case SMotionEvent.TOUCH_MASK.TOUCH_MOVE:
                     if (e.TouchCount == 1)
                     {
                         if (_touchDownSelectedShape != null)
@@ -336,7 +336,7 @@ namespace MIROVIA.SView.Plugin.SignCommand
                         }
                     }
                     break;
-                case SMotionEvent.TOUCH_MASK.A_MASK_UP:
+                case SMotionEvent.TOUCH_MASK.TOUCH_UP:
                     _touchDownSelectedShape = null;
                     break;
             }
@@ -386,7 +386,7 @@ namespace MIROVIA.SView.Plugin.SignCommand
             bool retFlag = false;
             switch (e.EventType)
             {
-                case SMotionEvent.TOUCH_MASK.A_MASK_DOWN:
+                case SMotionEvent.TOUCH_MASK.TOUCH_DOWN:
                     if (e.TouchCount == 1)
                     {
                         _clickflag = true;
@@ -394,14 +394,14 @@ namespace MIROVIA.SView.Plugin.SignCommand
                     _previousX = e.X;
                     _previousY = e.Y;
                     break;
-                case SMotionEvent.TOUCH_MASK.A_MASK_MOVE:
+                case SMotionEvent.TOUCH_MASK.TOUCH_MOVE:
                     uint Limit = SParameters.GetLimitDistance();
                     if (Math.Abs(e.X - _previousX) >= Limit && Math.Abs(e.Y - _previousY) >= Limit)
                     {
                         _clickflag = false;
                     }
                     break;
-                case SMotionEvent.TOUCH_MASK.A_MASK_UP:
+                case SMotionEvent.TOUCH_MASK.TOUCH_UP:
                     if (_clickflag == true)
                     {
                         retFlag = true;
@@ -437,12 +437,12 @@ namespace MIROVIA.SView.Plugin.SignCommand
             //预选择特征点
             if (isFerture)
             {
-                selected = sviewControl.GetNViewer().SelectTempShape(x, y, (int)SShape.SHAPE_ELEMENT2_MASK.EAMASK_FEATUREPOINT, 0);
+                selected = sviewControl.GetNViewer().SelectTempShape(x, y, (int)MIROVIA.SView.Base.Interaction.INTERACTIVE_SELECT_TYPE.INTERACTIVE_SELECT_FEATURE, 0);
             }
             //预选择模型点
             if (selected <= 0)
             {
-                selected = sviewControl.GetNViewer().SelectTempShape(x, y, (int)SShape.SHAPE_ELEMENT1_MASK.ECMASK_POINT, 0);
+                selected = sviewControl.GetNViewer().SelectTempShape(x, y, (int)MIROVIA.SView.Base.Interaction.INTERACTIVE_SELECT_TYPE.INTERACTIVE_SELECT_DESIGNER_POINT, 0);
             }
             return selected;
         }

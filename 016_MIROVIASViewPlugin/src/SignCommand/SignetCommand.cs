@@ -7,9 +7,7 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using UnDoCLI;
-using ControlData.Control;
 using MIROVIA.SView.Base.Utils;
-using RibbonControlsLibrary;
 using System.Windows.Forms;
 
 

@@ -15,6 +15,10 @@ namespace MIROVIA.SView.Base.Interaction
         /// </summary>
         INTERACTIVE_SELECT_DESIGNER_POINT = -1,
         /// <summary>
+        /// 不选择
+        /// </summary>
+        INTERACTIVE_SELECT_NONE = 0,
+        /// <summary>
         /// 线（边）
         /// </summary>
         INTERACTIVE_SELECT_DESIGNER_LINE = 1,

@@ -780,7 +780,7 @@ namespace MIROVIA.SViewDesigner.Frame
                 Matrix4 matrix = p.Value.GetPlaceMatrix();
                 if (matrix != null)
                     insObject.Add("matrix", matrix.Tostring());
-                insAttributes.Add(p.Value.GetPlcPath(), insObject);
+                insAttributes.Add(p.Value.GetPlcPathDec(), insObject);
             }
             result.Add("insAttributes", insAttributes);
 
@@ -851,7 +851,7 @@ namespace MIROVIA.SViewDesigner.Frame
             string strModelPath = "M3D|MAIN|" + path;
             SModel sModel = _viewControl.GetModelByPath(strModelPath);
             if (sModel != null)
-                return ModelGetModelOpacity(sModel);
+                return sModel.GetAlpha();
             else
                 return -1.0f;
         }
@@ -1690,7 +1690,7 @@ namespace MIROVIA.SViewDesigner.Frame
             SUserDefinedAttributeManager manager = SUserDefinedAttributeManager.GetUserDefinedAttributeManager();
             if (manager == null)
                 return "";
-            Dictionary<string, SUserDefinedAttribute> list = manager.GetInstanceAttributes(mode1.GetInstanceId());
+            Dictionary<string, SUserDefinedAttribute> list = manager.GetInstanceAttributes(mode1.GetSVLId());
             Dictionary<string, string> dic = new Dictionary<string, string>();
             foreach (KeyValuePair<string, SUserDefinedAttribute> kv in list)
             {
@@ -2284,7 +2284,7 @@ namespace MIROVIA.SViewDesigner.Frame
             {
                 foreach (KeyValuePair<int, SInstanceAttribute> p in models)
                 {
-                    strRes += p.Value.GetPlcPath();
+                    strRes += p.Value.GetPlcPathDec();
                     strRes += ";";
                 }
             }
@@ -2313,7 +2313,7 @@ namespace MIROVIA.SViewDesigner.Frame
                     return strRes;
                 }
 
-                List<SPMIData> pmiList = pModel.GetPMIList();
+                List<SPMIData> pmiList = new List<SPMIData>((SPMIData[])pModel.GetPMIList().ToArray(typeof(SPMIData)));
                 foreach (SPMIData pmi in pmiList)
                 {
                     strRes += pmi.GetID().ToString();
@@ -2492,7 +2492,7 @@ namespace MIROVIA.SViewDesigner.Frame
             if (model == null)
                 return;
 
-            List<SPMIData> pmiList = model.GetPMIList();
+            List<SPMIData> pmiList = new List<SPMIData>((SPMIData[])model.GetPMIList().ToArray(typeof(SPMIData)));
 
             foreach (SPMIData pmi in pmiList)
             {
@@ -2920,7 +2920,7 @@ namespace MIROVIA.SViewDesigner.Frame
             SUserDefinedAttributeManager manager = SUserDefinedAttributeManager.GetUserDefinedAttributeManager();
             if (manager == null)
                 return bRes;
-            manager.AddInstanceAttribute(pModel.GetInstanceId(), propertyName, propertyValue);
+            manager.AddInstanceAttribute(pModel.GetSVLId(), propertyName, propertyValue);
             bRes = true;
             return bRes;
         }
@@ -2940,7 +2940,7 @@ namespace MIROVIA.SViewDesigner.Frame
                 return;
             foreach (KeyValuePair<string, string> kv in properties)
             {
-                manager.AddInstanceAttribute(pModel.GetInstanceId(), kv.Key, kv.Value);
+                manager.AddInstanceAttribute(pModel.GetSVLId(), kv.Key, kv.Value);
             }
         }
 
@@ -2963,7 +2963,7 @@ namespace MIROVIA.SViewDesigner.Frame
             SUserDefinedAttributeManager manager = SUserDefinedAttributeManager.GetUserDefinedAttributeManager();
             if (manager == null)
                 return bRes;
-            manager.DeleteInstanceAttribute(pModel.GetInstanceId(), propertyName);
+            manager.DeleteInstanceAttribute(pModel.GetSVLId(), propertyName);
             bRes = true;
             return bRes;
         }
@@ -2987,7 +2987,7 @@ namespace MIROVIA.SViewDesigner.Frame
             SUserDefinedAttributeManager manager = SUserDefinedAttributeManager.GetUserDefinedAttributeManager();
             if (manager == null)
                 return strRes;
-            strRes = manager.GetInstanceAttribute(pModel.GetInstanceId(), propertyName);
+            strRes = manager.GetInstanceAttribute(pModel.GetSVLId(), propertyName);
             return strRes;
         }
 
@@ -3036,31 +3036,31 @@ namespace MIROVIA.SViewDesigner.Frame
             if (pAniStepManager == null)
                 return;
 
-            AnimationDesignerCLI.CLIAnimationPlayMode nAniPlayMode = AnimationDesignerCLI.CLIAnimationPlayMode.AnimationPlayMode_All;
+            AnimationDesignerCLI.CLIAnimationPlayMode nAniPlayMode = AnimationDesignerCLI.CLIAnimationPlayMode.PLAY_MODE_ALL;
             switch (nPlayMode)
             {
                 case 0:
-                    nAniPlayMode = AnimationDesignerCLI.CLIAnimationPlayMode.AnimationPlayMode_All;
+                    nAniPlayMode = AnimationDesignerCLI.CLIAnimationPlayMode.PLAY_MODE_ALL;
                     break;
                 case 1:
-                    nAniPlayMode = AnimationDesignerCLI.CLIAnimationPlayMode.AnimationPlayMode_Continuous;
+                    nAniPlayMode = AnimationDesignerCLI.CLIAnimationPlayMode.PLAY_MODE_FROM_CURPROCESS;
                     break;
                 case 2:
-                    nAniPlayMode = AnimationDesignerCLI.CLIAnimationPlayMode.AnimationPlayMode_SingleStep;
+                    nAniPlayMode = AnimationDesignerCLI.CLIAnimationPlayMode.PLAY_MODE_PROCESS;
                     pAniStepManager.SetFocusProcessManager(pAniStepManager.GetCurrentCLIProcessManager());
                     break;
                 case 3:
-                    nAniPlayMode = AnimationDesignerCLI.CLIAnimationPlayMode.AnimationPlayMode_SingleProcess;
+                    nAniPlayMode = AnimationDesignerCLI.CLIAnimationPlayMode.PLAY_MODE_PROCESSMANAGER;
                     pAniStepManager.SetFocusProcessManager(pAniStepManager.GetCurrentCLIProcessManager());
                     break;
                 case 4:
-                    nAniPlayMode = AnimationDesignerCLI.CLIAnimationPlayMode.AnimationPlayMode_Range;
+                    nAniPlayMode = AnimationDesignerCLI.CLIAnimationPlayMode.PLAY_MODE_RANDOM;
                     break;
                 case 5:
-                    nAniPlayMode = AnimationDesignerCLI.CLIAnimationPlayMode.AnimationPlayMode_Loop;
+                    nAniPlayMode = AnimationDesignerCLI.CLIAnimationPlayMode.PLAY_MODE_ALL;
                     break;
                 case 6:
-                    nAniPlayMode = AnimationDesignerCLI.CLIAnimationPlayMode.AnimationPlayMode_StepExplode;
+                    nAniPlayMode = AnimationDesignerCLI.CLIAnimationPlayMode.PLAY_MODE_PROCESS;
                     break;
             }
             pAniStepManager.PlayAnimation(nAniPlayMode, bReverse, true);
@@ -4321,7 +4321,7 @@ namespace MIROVIA.SViewDesigner.Frame
             if (_viewControl == null)
                 return strRes;
 
-            SPMIData[] pmisArray = _viewControl.GetTopModel().GetPMIList().ToArray();
+            SPMIData[] pmisArray = (SPMIData[])_viewControl.GetTopModel().GetPMIList().ToArray(typeof(SPMIData));
             foreach (SPMIData PmiTemp in pmisArray)
             {
                 if (PmiTemp != null && SelectorIsContainShape(PmiTemp))
@@ -4997,7 +4997,7 @@ namespace MIROVIA.SViewDesigner.Frame
                 ele = doc.CreateElement("PBom");
             }
             string name = model.GetName();
-            string plcid = model.GetPlcId().ToString();
+            string plcid = model.GetSVLId().ToString();
             System.Xml.XmlAttribute attr = doc.CreateAttribute("ID");
             attr.Value = id; ele.Attributes.Append(attr);
             attr = doc.CreateAttribute("ParentID"); attr.Value = parentID;

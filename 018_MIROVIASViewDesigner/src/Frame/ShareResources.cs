@@ -48,7 +48,7 @@ namespace MIROVIA.SViewDesigner.Frame
                 string safeImgUrl = user_img;
                 if (string.IsNullOrWhiteSpace(safeImgUrl))
                 {
-                    safeImgUrl = @"pack://application:,,,/SViewFrame;Component/Image/default_icon_user.png";
+                    safeImgUrl = @"pack://application:,,,/SViewDesigner;Component/Image/default_icon_user.png";
                 }
                 return safeImgUrl;
             }
@@ -109,7 +109,7 @@ namespace MIROVIA.SViewDesigner.Frame
                 string safeImgUrl = image;
                 if (string.IsNullOrWhiteSpace(safeImgUrl))
                 {
-                    safeImgUrl = @"pack://application:,,,/SViewFrame;Component/Image/isloading.jpg";
+                    safeImgUrl = @"pack://application:,,,/SViewDesigner;Component/Image/isloading.jpg";
                 }
                 return safeImgUrl;
             }

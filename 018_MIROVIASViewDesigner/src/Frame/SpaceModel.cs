@@ -403,7 +403,7 @@ namespace MIROVIA.SViewDesigner.Frame
                 string imgUrl = ImgUrl;
                 if (string.IsNullOrWhiteSpace(imgUrl))
                 {
-                    imgUrl = @"pack://application:,,,/SViewFrame;Component/Image/sview_icon.png";
+                    imgUrl = @"pack://application:,,,/SViewDesigner;Component/Image/sview_icon.png";
                 }
                 return imgUrl;
             }

@@ -81,11 +81,11 @@ namespace MIROVIA.SView.Plugin.ViewCommand
             string tempName = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss:ff");
 //创建状态的时候包括添加到列表
             if (UpdateModel == 1)
-                _currentSModelView = sviewControl.ModelViewManager.Create(SModelViewType.Q, viewName == null ? tempName : viewName);
+                _currentSModelView = sviewControl.ModelViewManager.Create(SModelViewType.UserView, viewName == null ? tempName : viewName);
             else if (UpdateModel == 0)
-                _currentSModelView = sviewControl.ModelViewManager.CreateCameraView(SModelViewType.Q, viewName == null ? tempName : viewName);
+                _currentSModelView = sviewControl.ModelViewManager.CreateCameraView(SModelViewType.UserView, viewName == null ? tempName : viewName);
             else if (UpdateModel == 2)
-                _currentSModelView = sviewControl.ModelViewManager.CreateModeState(SModelViewType.Q, viewName == null ? tempName : viewName);
+                _currentSModelView = sviewControl.ModelViewManager.CreateModeState(SModelViewType.UserView, viewName == null ? tempName : viewName);
 
             sviewControl.ModelViewManager.Add(_currentSModelView);
             sviewControl.ModelViewManager.SetCurrentModelViewWithoutChangeViewer(_currentSModelView);

@@ -62,6 +62,13 @@ namespace MIROVIA.SView.Plugin.ViewCommand
                 {
                     continue;
                 }
+                SLight light = sviewControl.LightManager.Lights.Find(l => l.GetID().ToString() == strLightId);
+                if (light != null)
+                {
+                    sviewControl.LightManager.RemoveLight(light);
+                    EditObjectToPane("TeamworkPage", MIROVIA.SView.Base.Utils.ControlResource.FindString("Model_Light"), "", light, 3, true);
+                    bRet = true;
+                }
             }
         }
     }

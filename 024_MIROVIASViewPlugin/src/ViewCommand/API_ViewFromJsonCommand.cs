@@ -101,7 +101,7 @@ namespace MIROVIA.SView.Plugin.ViewCommand
                 {
                     viewName = (string)viewObj["name"];
                 }
-                SModelView newView = _viewControl.ModelViewManager.CreateEmptyView(SModelViewType.Q, viewName);
+                SModelView newView = _viewControl.ModelViewManager.CreateEmptyView(SModelViewType.UserView, viewName);
                 if (newView == null)
                 {
                     return;

@@ -41,7 +41,7 @@ namespace MIROVIA.SView.Plugin.ViewCommand
             {
                 sviewControl?.UnDoManager.Redo();
             }
-            sviewControl.Refresh(true);
+            sviewControl.Refresh();
             Close();
         }
     }

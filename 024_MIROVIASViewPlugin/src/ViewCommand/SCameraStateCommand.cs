@@ -1,7 +1,6 @@
 using MIROVIA.SView.Base;
 using MIROVIA.SView.Base.Extern;
 using MIROVIA.SView.Base.Utils;
-using MIROVIA.SView.Extension.UI;
 using Microsoft.Win32;
 using System.Windows.Controls.Ribbon;
 using System.Security.Permissions;
@@ -11,7 +10,6 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Threading;
 using M3DCLI;
 using System.Windows.Shapes;
-using MIROVIA.SView.Base.Objects;
 using Line = System.Windows.Shapes.Line;
 using ViewCommandUI = ViewCommand.UI;
 

@@ -94,7 +94,7 @@ namespace MIROVIA.SView.Plugin.ViewCommand
 
             switch (e.EventType)
             {
-                case SMotionEvent.TOUCH_MASK.MOTION_TOUCH:		//开始运动
+                case SMotionEvent.TOUCH_MASK.TOUCH_DOWN:		//开始运动
                     if (e.TouchCount == 1)
                     {
                         if (e.MouseEvent.LeftButton == MouseButtonState.Pressed)
@@ -104,10 +104,10 @@ namespace MIROVIA.SView.Plugin.ViewCommand
                         }
                     }
                     break;
-                case SMotionEvent.TOUCH_MASK.MOTION_MOVE:		//正在运动
+                case SMotionEvent.TOUCH_MASK.TOUCH_MOVE:		//正在运动
 
                     break;
-                case SMotionEvent.TOUCH_MASK.MOTION_UNTOUCH:		//即将停止
+                case SMotionEvent.TOUCH_MASK.TOUCH_UP:		//即将停止
 
                     break;
                 default:

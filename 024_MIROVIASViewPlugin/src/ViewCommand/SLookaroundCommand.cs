@@ -1,6 +1,5 @@
 using MIROVIA.SView.Base;
 using MIROVIA.SView.Base.Utils;
-using MIROVIA.SView.Extension.UI;
 using Microsoft.Win32;
 using System.Windows.Controls.Ribbon;
 using System.Security.Permissions;

@@ -7,7 +7,6 @@ using System.Windows.Controls;
 using System.Collections.ObjectModel;
 using MIROVIA.SView.Base;
 using M3DCLI;
-using MIROVIA.SView.Base.Selector;
 using MIROVIA.SView.PluginBase;
 using MIROVIA.SView.SViewExtension.HotSpot;
 
@@ -60,7 +59,7 @@ namespace MIROVIA.SView.Plugin.ViewCommand
             string content = comboBoxValue.Text;
             if (content == null || content == "")
             {
-                MessageBox.Show(Utils.ControlResource.FindString("ShowMsg"));
+                MessageBox.Show(Base.Utils.ControlResource.FindString("ShowMsg"));
                 return;
             }
 

@@ -1,9 +1,5 @@
 using MIROVIA.SView.Base;
 using MIROVIA.SView.Base.Extern;
-using MIROVIA.SView.Base.Objects;
-using MIROVIA.SView.Base.UnDos;
-using MIROVIA.SView.Extension;
-using MIROVIA.SView.Extension.UI;
 using M3DCLI;
 using Microsoft.Win32;
 using System.Windows;

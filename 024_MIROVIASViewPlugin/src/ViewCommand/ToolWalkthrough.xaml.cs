@@ -4,6 +4,8 @@ using System.Windows;
 using System.Windows.Controls;
 using MIROVIA.SView.Base;
 using MIROVIA.SView.PluginBase;
+using M3DCLI;
+using MIROVIA.SView.Base.UI;
 
 namespace MIROVIA.SView.Plugin.ViewCommand
 {
@@ -16,7 +18,7 @@ namespace MIROVIA.SView.Plugin.ViewCommand
         WalkThroughManager walkThroughManager;
 
         //模型内部固有方向
-        public int DefaultModelDirection = SConstants.DIRECTION_Z_POSITIVE;
+        public int DefaultModelDirection = (int)RenderEvents.Direction.ZForward;
 
 
         public ToolWalkthrough(SViewControl viewControl)
@@ -34,7 +36,7 @@ namespace MIROVIA.SView.Plugin.ViewCommand
         {
             DefaultModelDirection = sviewControl.GetParameters().DefaultModelDirection;
 
-            sviewControl?.SetWalkThrough((int)WalkThroughCommand.WALKING_NONE);
+            sviewControl?.SetWalkThrough(WalkThroughCommand.WALKTHROUGH);
 
             SetWalkthroughSpeed();
             SetWalkthroughAngle();
@@ -137,25 +139,25 @@ namespace MIROVIA.SView.Plugin.ViewCommand
             switch (comboboxWalkthroughUpward.SelectedIndex)
             {
                 case 0:
-                    sviewControl?.SetDefaultModelDirection(SConstants.DIRECTION_X_NEGATIVE);
+                    sviewControl?.SetDefaultModelDirection((int)RenderEvents.Direction.XNegative);
                     break;
                 case 1:
-                    sviewControl?.SetDefaultModelDirection(SConstants.DIRECTION_X_POSITIVE);
+                    sviewControl?.SetDefaultModelDirection((int)RenderEvents.Direction.XForward);
                      break;
                 case 2:
-                    sviewControl?.SetDefaultModelDirection(SConstants.DIRECTION_Y_NEGATIVE);
+                    sviewControl?.SetDefaultModelDirection((int)RenderEvents.Direction.YNegative);
                      break;
                 case 3:
-                    sviewControl?.SetDefaultModelDirection(SConstants.DIRECTION_Y_POSITIVE);
+                    sviewControl?.SetDefaultModelDirection((int)RenderEvents.Direction.YForward);
                      break;
                 case 4:
-                    sviewControl?.SetDefaultModelDirection(SConstants.DIRECTION_Z_NEGATIVE);
+                    sviewControl?.SetDefaultModelDirection((int)RenderEvents.Direction.ZNegative);
                     break;
                 case 5:
-                    sviewControl?.SetDefaultModelDirection(SConstants.DIRECTION_Z_POSITIVE);
+                    sviewControl?.SetDefaultModelDirection((int)RenderEvents.Direction.ZForward);
                     break;
                 default:
-                    sviewControl?.SetDefaultModelDirection(SConstants.DIRECTION_Z_POSITIVE);
+                    sviewControl?.SetDefaultModelDirection((int)RenderEvents.Direction.ZForward);
                     break;
             }
         }

@@ -105,7 +105,7 @@ namespace MIROVIA.SView.Plugin.ViewCommand
                 _viewControl.ModelViewManager.SetModleViews(SModelViewList);
                 foreach (SModelView smview in SModelViewList)
                 {
-                    if (smview.GetViewType() == 2 || smview.GetSvlUseType() == SModelViewSvlUseType.AnimationAttachment || smview.GetSvlUseType() == SModelViewSvlUseType.ExplodeAnimation || smview.GetSvlUseType() == SModelViewSvlUseType.Animation)
+                    if (smview.GetViewType() == 2 || smview.GetSvlUseType() == SModelViewSvlUseType.VIEW_USAGE_SV_USER_VIEW)
                     {
                         var smViewItem = new PropertyViewItem(_viewControl, smview);
                         smViewItem.PropertyChanged += ItemPropertyChangedEventHandler;
@@ -942,6 +942,18 @@ namespace MIROVIA.SView.Plugin.ViewCommand
             unDoNameInitView.Command = this.MenuCommand;
             unDoNameInitView.CommandParameter = "SetInitView";
             _contextMenu.Items.Add(unDoNameInitView);
+
+            _contextMenu.Items.Add(new Separator());
+            foreach (string commandName in new string[] { "Create_ViewLink", "FullHDResolutionJpeg",
+                "AnimationPaneMenu_PlayCurProcess", "AnimationPaneMenu_PlayFromCurProcess",
+                "AnimationPaneMenu_PlayCurStep", "AnimationPaneMenu_PlayFromCurStep" })
+            {
+                MenuItem item = new MenuItem();
+                item.Header = ControlResource.FindString(commandName);
+                item.Command = this.MenuCommand;
+                item.CommandParameter = commandName;
+                _contextMenu.Items.Add(item);
+            }
         }
 
         private void GetFirstSelectedItem(ItemsControl node, ref ListBoxItem firstSelectedItem)

@@ -1,10 +1,6 @@
 using MIROVIA.SView.Base;
 using MIROVIA.SView.Base.Extern;
-using MIROVIA.SView.Base.Objects;
-using MIROVIA.SView.Base.UnDos;
 using MIROVIA.SView.Base.Utils;
-using MIROVIA.SView.Extension;
-using MIROVIA.SView.Extension.UI;
 using MIROVIA.SView.PluginBase;
 using M3DCLI;
 using Microsoft.Win32;
@@ -39,7 +35,7 @@ namespace MIROVIA.SView.Plugin.ViewCommand
         }
         public override void SCommandEventHandler(SCommand sCommand, SCommandEventArgs commandEventArgs)
         {
-            if (commandEventArgs.CommandEvent == SCommandEvent.End)
+            if (commandEventArgs.CommandEvent == SCommandEvent.COMPLETED)
             {
                 _page.Dispatcher.Invoke(new Action(delegate { _page.UpdatePanelData(sCommand.GetManager().GetSView()); }));
             }
@@ -52,7 +48,7 @@ namespace MIROVIA.SView.Plugin.ViewCommand
         /// <param name="e"></param>
         public void UndoRestoreEventHandler(object sender, RestoreEventArgs e)
         {
-            if (e.RestoreEvent == CLIRestoreEvent.End)
+            if (e.RestoreEvent == CLIRestoreEvent.EndRestore)
             {
                 for (int i = 0; i < e.OperationDataA.Count; i++)
                 {
@@ -63,7 +59,7 @@ namespace MIROVIA.SView.Plugin.ViewCommand
                         continue;
                     }
 
-                    if (restoreOperationData.ObjectType == CLIObjectType.View)
+                    if (restoreOperationData.ObjectType == CLIObjectType.ModelView)
                     {
                         if (restoreOperationData.OperationType == CLIOperationType.Delete && restoreOperationData.SObject as SModelView != null)
                         {
@@ -71,14 +67,14 @@ namespace MIROVIA.SView.Plugin.ViewCommand
 
                             _page.EditItemNode(ControlResource.FindString("View_CustomView"), "", tempView, (int)SPaneEditType.UPDATE);
                         }
-                        else if (restoreOperationData.OperationType == CLIOperationType.Insert && restoreOperationData.SObject as SModelView != null)
+                        else if (restoreOperationData.OperationType == CLIOperationType.Create && restoreOperationData.SObject as SModelView != null)
                         {
                             SModelView tempView = (SModelView)restoreOperationData.SObject;
 
                             _viewControl.ModelViewManager.RemoveView(tempView);
                             _page.EditItemNode(ControlResource.FindString("View_CustomView"), "", tempView, (int)SPaneEditType.REMOVE);
                         }
-                        else if (restoreOperationData.OperationType == CLIOperationType.SetData && restoreOperationData.SObject as SModelView != null)
+                        else if (restoreOperationData.OperationType == CLIOperationType.Edit && restoreOperationData.SObject as SModelView != null)
                         {
                             SModelView tempView = (SModelView)restoreOperationData.SObject;
 

@@ -1,3 +1,4 @@
+using System;
 using MIROVIA.SView.Base;
 using M3DCLI;
 using System.Windows.Forms;
@@ -99,19 +100,19 @@ namespace MIROVIA.SView.Plugin.ViewCommand
             bool hanled = false;
             switch (e.EventType)
             {
-                case SMotionEvent.TOUCH_MASK.BeginTouch:
+                case SMotionEvent.TOUCH_MASK.TOUCH_DOWN:
                     if (e.TouchCount == 1)
                     {
                     }
                     break;
-                case SMotionEvent.TOUCH_MASK.UpTouch:
+                case SMotionEvent.TOUCH_MASK.TOUCH_UP:
                     {
                         if (e.TouchCount == 1)
                         {
                         }
                         break;
                     }
-                case SMotionEvent.TOUCH_MASK.MoveTouch:
+                case SMotionEvent.TOUCH_MASK.TOUCH_MOVE:
                     if (GetWalkThrough() == null)
                     {
                         hanled = false;
@@ -260,7 +261,7 @@ namespace MIROVIA.SView.Plugin.ViewCommand
         /// </summary>
         private void BirdEyeStep1()
         {
-            int speed = walkThroughManager.GetBrideyeSpeed();
+            float speed = walkThroughManager.GetBrideyeSpeed();
             walkThroughManager.SetBridEye(true, (int)walkThroughShapeId, walkThroughManager.GetBrideyeSpeed());
             walkthroughStep = 0;
             this.Close();

@@ -285,6 +285,8 @@ namespace MIROVIA.SViewDesigner.Frame.Net
                 {
                     webClient = new System.Net.WebClient();
                     webClient.DownloadProgressChanged += DownloadProgress;
+                    webClient.DownloadFileCompleted += DownloadCompleted;
+                    webClient.DownloadFileAsync(uri, destFileName);
                 }
             }
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using M3D.Designer;
 
 namespace MIROVIA.SViewDesigner.Frame.Net
 {

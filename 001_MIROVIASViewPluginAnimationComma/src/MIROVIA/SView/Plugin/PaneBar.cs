@@ -1,6 +1,5 @@
 using MIROVIA.SView.PluginBase;
 using MIROVIA.SView.Base;
-using MIROVIA.SView.Controls;
 using MIROVIA.SView.Plugin.AnimationCommand;
 
 namespace MIROVIA.SView.Plugin
@@ -21,7 +20,7 @@ namespace MIROVIA.SView.Plugin
             {
                 if (sCommand.GetType() == typeof(SSetTranscribeCommand))
                 {
-                    if (commandEvent == SCommandEvent.FINISH)
+                    if (commandEvent == SCommandEvent.COMPLETED)
                     {
                         SSetTranscribeCommand sSetTranscribeCommand = sCommand as SSetTranscribeCommand;
                         if (sSetTranscribeCommand.GetManager().GetSView() != null)
@@ -42,7 +41,7 @@ namespace MIROVIA.SView.Plugin
                     sCommand.GetType() == typeof(CreateStepCommand) ||
                     sCommand.GetType() == typeof(SMoveCameraAlongTracksCommand))
                 {
-                    if (commandEvent == SCommandEvent.START)
+                    if (commandEvent == SCommandEvent.STARTED)
                     {
                         ClearListenerList();
                         SetPaneVisibly("WorkshopsPage", true);
@@ -58,7 +57,7 @@ namespace MIROVIA.SView.Plugin
                         sCommand.GetType() == typeof(SCreateChildAnimationCommand) ||
                         sCommand.GetType() == typeof(SReferenceAnimationCommand))
                 {
-                    if (commandEvent == SCommandEvent.START)
+                    if (commandEvent == SCommandEvent.STARTED)
                     {
                         ClearListenerList();
 

@@ -23,7 +23,7 @@ namespace MIROVIA.SView.Plugin
             {
                 if (sCommand.GetType() == typeof(ExplosionByPointsCommand))
                 {
-                    if (commandEvent == SCommandEvent.START)
+                    if (commandEvent == SCommandEvent.STARTED)
                     {
                         ExplosionByPointsCommand explosionByPointsCommand = sCommand as ExplosionByPointsCommand;
                         if (explosionByPointsCommand != null)

@@ -27,11 +27,11 @@ namespace MIROVIA.SView.Plugin
                 if (sCommand.GetType() == typeof(SModelInsertCommand))
                 {
                     SModelInsertCommand insertCommand = sCommand as SModelInsertCommand;
-                    if (commandEvent == SCommandEvent.WillUnDo)
+                    if (commandEvent == SCommandEvent.STARTED)
                     {
                         insertCommand.strInsertedPath = GetInsertedDocument();
                     }
-                    else if (commandEvent == SCommandEvent.WillReDo)
+                    else if (commandEvent == SCommandEvent.COMPLETED)
                     {
                         if (insertCommand.strInsertedPath != "")
                         {
@@ -42,11 +42,11 @@ namespace MIROVIA.SView.Plugin
                 else if (sCommand.GetType() == typeof(SModelReplaceCommand))
                 {
                     SModelReplaceCommand replaceCommand = sCommand as SModelReplaceCommand;
-                    if (commandEvent == SCommandEvent.WillUnDo)
+                    if (commandEvent == SCommandEvent.STARTED)
                     {
                         replaceCommand.strReplacedPath = GetReplacedDocument();
                     }
-                    if (commandEvent == SCommandEvent.WillReDo)
+                    if (commandEvent == SCommandEvent.COMPLETED)
                     {
                         if (replaceCommand.strReplacedPath != "")
                         {
@@ -56,7 +56,7 @@ namespace MIROVIA.SView.Plugin
                 }
                 else if (sCommand.GetType() == typeof(SModelShowAllCommand) || sCommand.GetType() == typeof(SModelIsolateCommand))
                 {
-                    if (commandEvent == SCommandEvent.WillUnDo)
+                    if (commandEvent == SCommandEvent.STARTED)
                     {
                         if (sCommand.GetType() == typeof(SModelShowAllCommand))
                         {
@@ -71,7 +71,7 @@ namespace MIROVIA.SView.Plugin
                 //删除所有模型后归零录屏参数
                 else if (sCommand.GetType() == typeof(SModelDeleteCommand))
                 {
-                    if (commandEvent == SCommandEvent.WillReDo)
+                    if (commandEvent == SCommandEvent.COMPLETED)
                     {
                         SViewControl sviewControl = sCommand.GetManager().GetSView();
                         if (sviewControl.GetTopModel().GetChildren() == null || sviewControl.GetTopModel().GetChildren().Count <= 0)

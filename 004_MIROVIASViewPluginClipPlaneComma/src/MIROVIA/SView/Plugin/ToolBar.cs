@@ -24,7 +24,7 @@ namespace MIROVIA.SView.Plugin
         private void UpdateToolBar(SCommand sCommand, SCommandEvent commandEvent)
         {
             if (sCommand == null) return;
-            if (sCommand.GetType() == typeof(ClipPlaneSectionLineCommand) && commandEvent == SCommandEvent.EndCommandSuccess)
+            if (sCommand.GetType() == typeof(ClipPlaneSectionLineCommand) && commandEvent == SCommandEvent.STARTED)
             {
                 ClipPlaneSectionLineCommand arg = sCommand as ClipPlaneSectionLineCommand;
                 RibbonToggleButton clipLineBtn = MainRibbonMenu.FindName("ClipLine") as RibbonToggleButton;
@@ -33,7 +33,7 @@ namespace MIROVIA.SView.Plugin
                     arg.clipPlaneReverseOpened = clipLineBtn.IsChecked.Value;
                 }
             }
-            else if (sCommand.GetType() == typeof(ClipPlaneReverseCommand) && commandEvent == SCommandEvent.EndCommandSuccess)
+            else if (sCommand.GetType() == typeof(ClipPlaneReverseCommand) && commandEvent == SCommandEvent.STARTED)
             {
                 ClipPlaneReverseCommand arg = sCommand as ClipPlaneReverseCommand;
                 RibbonToggleButton reverseBtn = MainRibbonMenu.FindName("ReverseCut") as RibbonToggleButton;
@@ -42,7 +42,7 @@ namespace MIROVIA.SView.Plugin
                     arg.clipPlaneReverseOpened = reverseBtn.IsChecked.Value;
                 }
             }
-            else if (sCommand.GetType() == typeof(ClipPlaneUseSelectedCommand) && commandEvent == SCommandEvent.EndCommandSuccess)
+            else if (sCommand.GetType() == typeof(ClipPlaneUseSelectedCommand) && commandEvent == SCommandEvent.STARTED)
             {
                 ClipPlaneUseSelectedCommand arg = sCommand as ClipPlaneUseSelectedCommand;
                 RibbonToggleButton useSelectedBtn = MainRibbonMenu.FindName("ApplyOption") as RibbonToggleButton;
@@ -51,7 +51,7 @@ namespace MIROVIA.SView.Plugin
                     arg.useSelected = useSelectedBtn.IsChecked.Value;
                 }
             }
-            else if (sCommand.GetType() == typeof(SClipPlaneCommand) && commandEvent == SCommandEvent.EndCommandSuccess)
+            else if (sCommand.GetType() == typeof(SClipPlaneCommand) && commandEvent == SCommandEvent.STARTED)
             {
                 SClipPlaneCommand arg = sCommand as SClipPlaneCommand;
                 RibbonToggleButton ShowCappingPlaneBtn = MainRibbonMenu.FindName("CappingPlane") as RibbonToggleButton;
@@ -60,7 +60,7 @@ namespace MIROVIA.SView.Plugin
                     arg.ShowCappingPlane = ShowCappingPlaneBtn.IsChecked.Value;
                 }
             }
-            else if (sCommand.GetType() == typeof(ClipPlaneCreateByNormal) && commandEvent == SCommandEvent.EndCommandSuccess)
+            else if (sCommand.GetType() == typeof(ClipPlaneCreateByNormal) && commandEvent == SCommandEvent.STARTED)
             {
                 ClipPlaneCreateByNormal arg = sCommand as ClipPlaneCreateByNormal;
                 RibbonToggleButton ShowCappingPlaneBtn = MainRibbonMenu.FindName("CappingPlane") as RibbonToggleButton;
@@ -69,7 +69,7 @@ namespace MIROVIA.SView.Plugin
                     arg.ShowCappingPlane = ShowCappingPlaneBtn.IsChecked.Value;
                 }
             }
-            else if (sCommand.GetType() == typeof(ShowCappingPlaneCommand) && commandEvent == SCommandEvent.EndCommandSuccess)
+            else if (sCommand.GetType() == typeof(ShowCappingPlaneCommand) && commandEvent == SCommandEvent.STARTED)
             {
                 ShowCappingPlaneCommand arg = sCommand as ShowCappingPlaneCommand;
                 RibbonToggleButton ShowCappingPlaneBtn = MainRibbonMenu.FindName("CappingPlane") as RibbonToggleButton;

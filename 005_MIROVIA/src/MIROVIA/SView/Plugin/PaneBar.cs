@@ -20,7 +20,7 @@ namespace MIROVIA.SView.Plugin
             {
                 if (sCommand.GetType() == typeof(HotSpotCommand.CreateHotSpotCommand))
                 {
-                    if (commandEvent == SCommandEvent.OnStart)
+                    if (commandEvent == SCommandEvent.STARTED)
                     {
                         ClearListenerList();
                         SetPaneVisibly("WorkshopsPage", true);                       

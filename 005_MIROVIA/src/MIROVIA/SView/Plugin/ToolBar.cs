@@ -1,7 +1,6 @@
 using MIROVIA.SView.Base;
 using MIROVIA.SView.Base.Utils;
 using MIROVIA.SView.PluginBase;
-using MIROVIA.SView.Core;
 
 namespace MIROVIA.SView.Plugin
 {

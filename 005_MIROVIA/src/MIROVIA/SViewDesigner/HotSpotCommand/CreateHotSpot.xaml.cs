@@ -77,7 +77,6 @@ namespace MIROVIA.SViewDesigner.HotSpotCommand
         #endregion 构造函数
         #region 公共事件
         //事件
-        public delegate void PassResultHandler(object sender, int result, object data);
         public event PassResultHandler pevent;
         #endregion 公共事件
 

@@ -17,7 +17,7 @@ namespace MIROVIA.SView.Plugin
                     || sCommand.GetType() == typeof(FileCommand.ImportCommand)
                     || sCommand.GetType() == typeof(FileCommand.API_ImportCommand))
                 {
-                    if (commandEvent == Base.SCommandEvent.BeginEvent)
+                    if (commandEvent == Base.SCommandEvent.STARTED)
                     {
                         base.ClearListenerList();
                         base.AddListener("ModelPage");
@@ -41,7 +41,7 @@ namespace MIROVIA.SView.Plugin
                 #region 		----------------------[{ 关闭 }]---------------------------
                 if (sCommand.GetName() == "menu_Close")
                 {
-                    if (commandEvent == Base.SCommandEvent.BeginEvent)
+                    if (commandEvent == Base.SCommandEvent.STARTED)
                     {
                         base.ClearListenerList();
                         base.AddListener("ModelPage");
@@ -63,7 +63,7 @@ namespace MIROVIA.SView.Plugin
                 #region 		---------------type[{ 导出模型 }]---------------------
                 if (sCommand.GetType() == typeof(FileCommand.ExportCommand))
                 {
-                    if (commandEvent == Base.SCommandEvent.BeginEvent)
+                    if (commandEvent == Base.SCommandEvent.STARTED)
                     {
                         base.ClearListenerList();
                         SetPaneVisibly("WorkshopsPage", true);

@@ -22,13 +22,13 @@ namespace MIROVIA.SView.Plugin
                 #region 	--------------type[{    打开 }]------------------
                 if (sCommand.GetType() == typeof(FileCommand.OpenCommand))
                 {
-                    if (commandEvent == Base.SCommandEvent.BeginEvent)
+                    if (commandEvent == Base.SCommandEvent.STARTED)
                     {
                         this._command = sCommand;
                         this.Description = MIROVIA.SView.Base.Utils.ControlResource.FindString("OpenFile");
                         this.Show();
                     }
-                    else if (commandEvent == Base.SCommandEvent.EndEvent || commandEvent == Base.SCommandEvent.ErrorEvent)
+                    else if (commandEvent == Base.SCommandEvent.COMPLETED || commandEvent == Base.SCommandEvent.ERROR)
                     {
                         var command = sCommand as FileCommand.OpenCommand;
                         this.Description = "";
@@ -41,20 +41,20 @@ namespace MIROVIA.SView.Plugin
                 }
                 #endregion
                 #region 	--------------type[{    关闭 }]------------------
-                else if (sCommand.GetType() == typeof(FileCommand.CloseCommand) && commandEvent == Base.SCommandEvent.EndEvent)
+                else if (sCommand.GetType() == typeof(FileCommand.CloseCommand) && commandEvent == Base.SCommandEvent.COMPLETED)
                 {
                 }
                 #endregion
                 #region 	--------------type[{    保存 }]------------------
                 else if (sCommand.GetType() == typeof(FileCommand.SaveCommand))
                 {
-                    if (commandEvent == Base.SCommandEvent.BeginEvent)
+                    if (commandEvent == Base.SCommandEvent.STARTED)
                     {
                         string description = MIROVIA.SView.Base.Utils.ControlResource.FindString("SaveFile");
                         this.Description = description;
                         this.Show(description);
                     }
-                    else if (commandEvent == Base.SCommandEvent.EndEvent || commandEvent == Base.SCommandEvent.ErrorEvent)
+                    else if (commandEvent == Base.SCommandEvent.COMPLETED || commandEvent == Base.SCommandEvent.ERROR)
                     {
                         string description = MIROVIA.SView.Base.Utils.ControlResource.FindString("SaveFileEnd");
                         this.Description = description;

@@ -37,7 +37,7 @@ namespace MIROVIA.SView.Plugin
             if (sCommand == null) return;
             if (sCommand.GetType() == typeof(FileCommand.OptionCommand) || sCommand.GetType() == typeof(FileCommand.OpenCommand))
             {
-                if (commandEvent == SCommandEvent.FINISH)
+                if (commandEvent == SCommandEvent.COMPLETED)
                 {
                     FileCommand.OpenCommand cmd = null;
                     if (sCommand.GetType() == typeof(FileCommand.OpenCommand))
@@ -163,7 +163,7 @@ namespace MIROVIA.SView.Plugin
                         defaultItem = MainRibbonMenu.FindName("FreeObservation") as RibbonMenuItem;
                         if (defaultItem != null) CommandObserveTypeChange(defaultItem.DataContext as MenuItemData);
 
-                        if (sCommand.GetType() == typeof(FileCommand.OpenCommand) && commandEvent == SCommandEvent.FINISH)
+                        if (sCommand.GetType() == typeof(FileCommand.OpenCommand) && commandEvent == SCommandEvent.COMPLETED)
                         {
                             RefreshSignet(sCommand);
                         }
@@ -199,7 +199,7 @@ namespace MIROVIA.SView.Plugin
                     }
                 }));
             }
-            else if (sCommand.GetType() == typeof(FileCommand.CloseCommand) && commandEvent == SCommandEvent.FINISH)
+            else if (sCommand.GetType() == typeof(FileCommand.CloseCommand) && commandEvent == SCommandEvent.COMPLETED)
             {
                 SetEnabled(MainRibbonMenu, false);
                 var sviewControl = sCommand.GetManager().GetSView();
@@ -208,7 +208,7 @@ namespace MIROVIA.SView.Plugin
                 if (PMIShow != null) PMIShow.IsChecked = false;
                 RefreshSignet(sCommand);
             }
-            else if (sCommand.GetType() == typeof(MIROVIA.SView.Plugin.FileCommand.RefreshMenuItemCommand) && commandEvent == SCommandEvent.ERROR)
+            else if (sCommand.GetType() == typeof(MIROVIA.SView.Plugin.FileCommand.RefreshMenuItemCommand) && commandEvent == SCommandEvent.COMPLETED)
             {
                 RefreshSignet(sCommand);
             }

@@ -27,7 +27,7 @@ namespace MIROVIA.SView.Plugin
                 || sCommand.GetType() == typeof(ReductionCommand))
             {
                 BaseCommand command = sCommand as BaseCommand;
-                if (commandEvent == SCommandEvent.ExecuteBeforeEvent)
+                if (commandEvent == SCommandEvent.STARTED)
                 {
                     SetPaneVisibly("WorkshopsPage", true);
                     command.SetPaneVisiblityHandle(SetPaneVisibly);
@@ -52,7 +52,7 @@ namespace MIROVIA.SView.Plugin
             {
 
 
-                if (commandEvent == SCommandEvent.ExecuteBeforeEvent)
+                if (commandEvent == SCommandEvent.STARTED)
                 {
                     SetPaneVisibly("WorkshopsPage", true);
                 }

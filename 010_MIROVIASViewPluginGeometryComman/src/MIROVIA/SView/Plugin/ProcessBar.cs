@@ -22,13 +22,13 @@ namespace MIROVIA.SView.Plugin
 
             if (sCommand.GetType() == typeof(SurfaceMergeCommand))
             {
-                if (commandEvent == SCommandEvent.ExecuteBeforeEvent)
+                if (commandEvent == SCommandEvent.STARTED)
                 {
                     _command = sCommand;
                     Description = ControlResource.FindString("ReadyToMerge");
                     Show();
                 }
-                else if (commandEvent == SCommandEvent.Executed || commandEvent == SCommandEvent.ExecuteAfterEvent)
+                else if (commandEvent == SCommandEvent.COMPLETED)
                 {
                     SurfaceMergeCommand mergeCommand = sCommand as SurfaceMergeCommand;
                     if (mergeCommand != null && mergeCommand.bMerge)
@@ -45,15 +45,14 @@ namespace MIROVIA.SView.Plugin
             }
             else if (sCommand.GetType() == typeof (PartsMergeCommand) || sCommand.GetType() == typeof (AssemblyMergeCommand))
             {
-                if (commandEvent == SCommandEvent.ExecuteBeforeEvent)
+                if (commandEvent == SCommandEvent.STARTED)
                 {
                     _command = sCommand;
                     Description = ControlResource.FindString("ReadyToMergeParts");
             
                     Show();
                 }
-                else if (commandEvent == SCommandEvent.Executed ||
-                    commandEvent == SCommandEvent.ExecuteAfterEvent)
+                else if (commandEvent == SCommandEvent.COMPLETED)
                 {
                     Description = ControlResource.FindString("EndMergedParts");
           
@@ -63,14 +62,14 @@ namespace MIROVIA.SView.Plugin
             }
             else if (sCommand.GetType() == typeof (SeparateCommand))
             {
-                if (commandEvent == SCommandEvent.ExecuteBeforeEvent)
+                if (commandEvent == SCommandEvent.STARTED)
                 {
                     _command = sCommand;
                     Description = ControlResource.FindString("DecompositionModel");
             
                     Show();
                 }
-                else if (commandEvent == SCommandEvent.Executed || commandEvent == SCommandEvent.ExecuteAfterEvent)
+                else if (commandEvent == SCommandEvent.COMPLETED)
                 {
                     SeparateCommand separateCommand = sCommand as SeparateCommand;
                     if (separateCommand != null && separateCommand.bSeparate)
@@ -87,7 +86,7 @@ namespace MIROVIA.SView.Plugin
             }
             else if (sCommand.GetType() == typeof(ReductionCommand))
             {
-                if (commandEvent == SCommandEvent.ExecuteBeforeEvent)
+                if (commandEvent == SCommandEvent.STARTED)
                 {
                     ReductionCommand reductionCommand = sCommand as ReductionCommand;
                     if (reductionCommand != null) reductionCommand.SetShowEvent(Show);
@@ -96,7 +95,7 @@ namespace MIROVIA.SView.Plugin
             
                     Show();
                 }
-                else if (commandEvent == SCommandEvent.Executed || commandEvent == SCommandEvent.ExecuteAfterEvent)
+                else if (commandEvent == SCommandEvent.COMPLETED)
                 {
                     ReductionCommand command = sCommand as ReductionCommand;
                     if (command != null && command.bReduction)
@@ -114,7 +113,7 @@ namespace MIROVIA.SView.Plugin
             }else if (sCommand.GetType() == typeof(EnvelopeCommand))
             {
                 EnvelopeCommand command = sCommand as EnvelopeCommand;
-                if (commandEvent == SCommandEvent.ExecuteBeforeEvent)
+                if (commandEvent == SCommandEvent.STARTED)
                 {
                     _command = sCommand;
                     if (command != null)
@@ -125,7 +124,7 @@ namespace MIROVIA.SView.Plugin
                     Show(Description);
                     Show();
                 }
-                else if (commandEvent == SCommandEvent.Executed || commandEvent == SCommandEvent.ExecuteAfterEvent)
+                else if (commandEvent == SCommandEvent.COMPLETED)
                 {
                     Description = ControlResource.FindString("EnvelopeComplete");
                     Hide();

@@ -21,7 +21,7 @@ namespace MIROVIA.SView.Plugin
                 //textureLibraryCommand
                 if (sCommand.GetType() == typeof(MaterialEditorCommand.MaterialLibraryCommand))
                 {
-                    if (commandEvent == SCommandEvent.Executed)
+                    if (commandEvent == SCommandEvent.STARTED)
                     {
                         this.ClearListenerList();                        
                         base.SetPaneVisibly("WorkshopsPage", true);
@@ -34,7 +34,7 @@ namespace MIROVIA.SView.Plugin
                 }
                 if (sCommand.GetType() == typeof(MaterialEditorCommand.MaterialModelColorCommand))
                 {
-                    if (commandEvent == SCommandEvent.Executed)
+                    if (commandEvent == SCommandEvent.STARTED)
                     {
                         this.ClearListenerList();                        
                         base.SetPaneVisibly("WorkshopsPage", true);
@@ -47,7 +47,7 @@ namespace MIROVIA.SView.Plugin
                 }
                 if (sCommand.GetType() == typeof(MaterialEditorCommand.MaterialTransparentCommand))
                 {
-                    if (commandEvent == SCommandEvent.Executed)
+                    if (commandEvent == SCommandEvent.STARTED)
                     {
                         this.ClearListenerList();                        
                         base.SetPaneVisibly("WorkshopsPage", true);
@@ -63,7 +63,7 @@ namespace MIROVIA.SView.Plugin
                     sCommand.GetType() == typeof(MaterialEditorCommand.DecalCommand) ||
                     sCommand.GetType() == typeof(MaterialEditorCommand.ViewportCommand))
                 {
-                    if (commandEvent == SCommandEvent.Executed)
+                    if (commandEvent == SCommandEvent.STARTED)
                     {
                         this.ClearListenerList();                        
                         base.SetPaneVisibly("WorkshopsPage", true);

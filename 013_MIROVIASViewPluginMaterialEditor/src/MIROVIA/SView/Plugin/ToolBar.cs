@@ -30,7 +30,7 @@ namespace MIROVIA.SView.Plugin
                     MaterialEditorCommand.MaterialLibraryCommand textureLibraryCommand = sCommand as MaterialEditorCommand.MaterialLibraryCommand;
                     RibbonToggleButton texLibButton = MainRibbonMenu.FindName("MaterialLibrary") as RibbonToggleButton;
                     //命令执行
-                    if (commandEvent == SCommandEvent.Executed && texLibButton != null)
+                    if (commandEvent == SCommandEvent.STARTED && texLibButton != null)
                     {
                         if (texLibButton.IsChecked.HasValue && textureLibraryCommand != null)
                         {
@@ -46,7 +46,7 @@ namespace MIROVIA.SView.Plugin
                     MaterialEditorCommand.MaterialModelColorCommand materialColorCommand = sCommand as MaterialEditorCommand.MaterialModelColorCommand;
                     System.Windows.Controls.Ribbon.RibbonToggleButton colorButton = MainRibbonMenu.FindName("MaterialModelColor") as System.Windows.Controls.Ribbon.RibbonToggleButton;
                     //命令执行
-                    if (commandEvent == SCommandEvent.Executed)
+                    if (commandEvent == SCommandEvent.STARTED)
                     {
                         if (colorButton != null)
                         {
@@ -59,7 +59,7 @@ namespace MIROVIA.SView.Plugin
                     }
 
                     //命令取消
-                    else if (commandEvent == SCommandEvent.Canceled || commandEvent == SCommandEvent.Closed)
+                    else if (commandEvent == SCommandEvent.CANCLED || commandEvent == SCommandEvent.COMPLETED)
                     {
                         if (colorButton != null)
                         {
@@ -75,7 +75,7 @@ namespace MIROVIA.SView.Plugin
                     MaterialEditorCommand.MaterialTransparentCommand commd = sCommand as MaterialEditorCommand.MaterialTransparentCommand;
                     System.Windows.Controls.Ribbon.RibbonToggleButton transparentButton = MainRibbonMenu.FindName("BasicTransparent") as System.Windows.Controls.Ribbon.RibbonToggleButton;
                     //命令执行
-                    if (commandEvent == SCommandEvent.Executed)
+                    if (commandEvent == SCommandEvent.STARTED)
                     {
                         if (transparentButton != null)
                         {
@@ -88,7 +88,7 @@ namespace MIROVIA.SView.Plugin
                     }
 
                     //命令取消
-                    else if (commandEvent == SCommandEvent.Canceled || commandEvent == SCommandEvent.Closed)
+                    else if (commandEvent == SCommandEvent.CANCLED || commandEvent == SCommandEvent.COMPLETED)
                     {
                         if (transparentButton != null)
                         {
@@ -104,7 +104,7 @@ namespace MIROVIA.SView.Plugin
                     MaterialEditorCommand.MaterialTextureCommand modelTextureCommand = sCommand as MaterialEditorCommand.MaterialTextureCommand;
                     System.Windows.Controls.Ribbon.RibbonToggleButton modelTextureButton = MainRibbonMenu.FindName("BasicTexture") as System.Windows.Controls.Ribbon.RibbonToggleButton;
                     //命令执行
-                    if (commandEvent == SCommandEvent.Executed)
+                    if (commandEvent == SCommandEvent.STARTED)
                     {
                         if (modelTextureButton != null)
                         {
@@ -117,7 +117,7 @@ namespace MIROVIA.SView.Plugin
                     }
 
                     //命令取消
-                    else if (commandEvent == SCommandEvent.Canceled || commandEvent == SCommandEvent.Closed)
+                    else if (commandEvent == SCommandEvent.CANCLED || commandEvent == SCommandEvent.COMPLETED)
                     {
                         if (modelTextureButton != null)
                         {
@@ -133,7 +133,7 @@ namespace MIROVIA.SView.Plugin
                     MaterialEditorCommand.DecalCommand decalCommand = sCommand as MaterialEditorCommand.DecalCommand;
                     System.Windows.Controls.Ribbon.RibbonToggleButton decalButton = MainRibbonMenu.FindName("Decal") as System.Windows.Controls.Ribbon.RibbonToggleButton;
                     //命令执行
-                    if (commandEvent == SCommandEvent.Executed)
+                    if (commandEvent == SCommandEvent.STARTED)
                     {
                         if (decalButton != null)
                         {
@@ -146,7 +146,7 @@ namespace MIROVIA.SView.Plugin
                     }
 
                     //命令取消
-                    else if (commandEvent == SCommandEvent.Canceled || commandEvent == SCommandEvent.Closed)
+                    else if (commandEvent == SCommandEvent.CANCLED || commandEvent == SCommandEvent.COMPLETED)
                     {
                         if (decalButton != null)
                         {
@@ -162,7 +162,7 @@ namespace MIROVIA.SView.Plugin
                     MaterialEditorCommand.ViewportBackgroundCommand viewportBackgroundCommand = sCommand as MaterialEditorCommand.ViewportBackgroundCommand;
                     System.Windows.Controls.Ribbon.RibbonToggleButton viewportBackgroundButton = MainRibbonMenu.FindName("ViewportBackground") as System.Windows.Controls.Ribbon.RibbonToggleButton;
                     //命令执行
-                    if (commandEvent == SCommandEvent.Executed)
+                    if (commandEvent == SCommandEvent.STARTED)
                     {
                         if (viewportBackgroundButton != null)
                         {
@@ -175,7 +175,7 @@ namespace MIROVIA.SView.Plugin
                     }
 
                     //命令取消
-                    else if (commandEvent == SCommandEvent.Canceled || commandEvent == SCommandEvent.Closed)
+                    else if (commandEvent == SCommandEvent.CANCLED || commandEvent == SCommandEvent.COMPLETED)
                     {
                         if (viewportBackgroundButton != null)
                         {
@@ -191,7 +191,7 @@ namespace MIROVIA.SView.Plugin
                     MaterialEditorCommand.CustomSkyBoxCommand customSkyBoxCommand = sCommand as MaterialEditorCommand.CustomSkyBoxCommand;
                     System.Windows.Controls.Ribbon.RibbonToggleButton customSkyBoxButton = MainRibbonMenu.FindName("CustomSkyBox") as System.Windows.Controls.Ribbon.RibbonToggleButton;
                     //命令执行
-                    if (commandEvent == SCommandEvent.Executed)
+                    if (commandEvent == SCommandEvent.STARTED)
                     {
                         if (customSkyBoxButton != null)
                         {
@@ -204,7 +204,7 @@ namespace MIROVIA.SView.Plugin
                     }
 
                     //命令取消
-                    else if (commandEvent == SCommandEvent.Canceled || commandEvent == SCommandEvent.Closed)
+                    else if (commandEvent == SCommandEvent.CANCLED || commandEvent == SCommandEvent.COMPLETED)
                     {
                         if (customSkyBoxButton != null)
                         {
@@ -220,7 +220,7 @@ namespace MIROVIA.SView.Plugin
                     MaterialEditorCommand.ViewportCommand viewportCommand = sCommand as MaterialEditorCommand.ViewportCommand;
                     System.Windows.Controls.Ribbon.RibbonToggleButton viewportButton = MainRibbonMenu.FindName("Viewport") as System.Windows.Controls.Ribbon.RibbonToggleButton;
                     //命令执行
-                    if (commandEvent == SCommandEvent.Executed)
+                    if (commandEvent == SCommandEvent.STARTED)
                     {
                         if (viewportButton != null)
                         {
@@ -233,7 +233,7 @@ namespace MIROVIA.SView.Plugin
                     }
 
                     //命令取消
-                    else if (commandEvent == SCommandEvent.Canceled || commandEvent == SCommandEvent.Closed)
+                    else if (commandEvent == SCommandEvent.CANCLED || commandEvent == SCommandEvent.COMPLETED)
                     {
                         if (viewportButton != null)
                         {
@@ -249,7 +249,7 @@ namespace MIROVIA.SView.Plugin
                     MaterialEditorCommand.SaveSceneCommand viewportCommand = sCommand as MaterialEditorCommand.SaveSceneCommand;
                     System.Windows.Controls.Ribbon.RibbonToggleButton mViewportButton = MainRibbonMenu.FindName("SaveScene") as System.Windows.Controls.Ribbon.RibbonToggleButton;
                     //命令执行
-                    if (commandEvent == SCommandEvent.Executed)
+                    if (commandEvent == SCommandEvent.STARTED)
                     {
                         if (mViewportButton != null)
                         {
@@ -262,7 +262,7 @@ namespace MIROVIA.SView.Plugin
                     }
 
                     //命令取消
-                    else if (commandEvent == SCommandEvent.Canceled || commandEvent == SCommandEvent.Closed)
+                    else if (commandEvent == SCommandEvent.CANCLED || commandEvent == SCommandEvent.COMPLETED)
                     {
                         if (mViewportButton != null)
                         {
@@ -276,7 +276,7 @@ namespace MIROVIA.SView.Plugin
                 if (sCommand.GetType() == typeof(MaterialEditorCommand.MaterialTransparentControlCommand))
                 {
                     //命令执行
-                    if (commandEvent == SCommandEvent.Executed)
+                    if (commandEvent == SCommandEvent.STARTED)
                     {
                         Slider transparollerSliderButton = MainRibbonMenu.FindName("TransparentSlider") as Slider;
                         SViewControl control = sCommand.GetManager().GetSView();
@@ -308,7 +308,7 @@ namespace MIROVIA.SView.Plugin
                 if (sCommand.GetType() == typeof(MaterialEditorCommand.MaterialEditorWindowCommand))
                 {
                     //命令取消
-                    if (commandEvent == SCommandEvent.Canceled)
+                    if (commandEvent == SCommandEvent.CANCLED)
                     {
                         SViewControl control = sCommand.GetManager().GetSView();
                         MaterialEditorCommand.MaterialLibraryDlg textureLibraryDlg = (control.GetCommandManager().FindCommandByName("MaterialLibrary") as MaterialEditorCommand.MaterialLibraryCommand)?.MaterialLibraryDlg;

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using MIROVIA.SView.Base;
 using MIROVIA.SView.Base.Utils;
-using MIROVIA.SView.Core;
 using UnDoCLI;
 using M3DCLI;
 using SyriNex;
@@ -302,7 +301,7 @@ namespace MIROVIA.SView.Plugin.HotSpotCommand
 
                 sviewControl.SHotSpotManager.AddHotspot(spot);
                 EditObjectToPane("TeamworkPage", ControlResource.FindString("hotspot"), "",
-                    spot, CommandListType.Create, true);
+                    spot, MIROVIA.SView.Base.Utils.PropForm.XmlMerger.ADD, true);
 
                 if (Type == 0)
                 {

@@ -1,7 +1,6 @@
 using System;
 using MIROVIA.SView.Base;
 using MIROVIA.SView.Base.Utils;
-using MIROVIA.SView.Core;
 using MIROVIA.SView.SViewExtension.HotSpot;
 using UnDoCLI;
 using M3DCLI;
@@ -74,7 +73,7 @@ namespace MIROVIA.SView.Plugin.HotSpotCommand
                 unDoRecorder.EndRecord(true);
  
                 EditObjectToPane("TeamworkPage", ControlResource.FindString("hotspot"), "",
-                    pSHotspot, CommandListType.Destroy, true);
+                    pSHotspot, MIROVIA.SView.Base.Utils.PropForm.XmlMerger.DELETE, true);
                 bResult = true;
             }
             catch (Exception)

@@ -8,6 +8,7 @@ using MIROVIA.SView.Base;
 using MIROVIA.SView.Base.Utils;
 using MIROVIA.SViewDesigner.HotSpotCommand;
 using UnDoCLI;
+using MIROVIA.SView.Base.Interaction;
 
 namespace MIROVIA.SView.Plugin.HotSpotCommand
 {
@@ -111,6 +112,14 @@ namespace MIROVIA.SView.Plugin.HotSpotCommand
             return true;
         }
 
+        /// <summary>
+        /// 提示输入有误（热点未放置、名称为空或重名），界面保持打开
+        /// </summary>
+        private void OnWarning(string message)
+        {
+            UIHelper.ShowWarning(sviewControl, ControlResource.FindString("Warning"), message);
+        }
+
         public CreateHotSpot HotSpotDialog
         {
             get { return g_hotspotDig; }
@@ -134,7 +143,7 @@ namespace MIROVIA.SView.Plugin.HotSpotCommand
                 sviewControl.ModelManager.DeleteFromTemp(sImage);
             }
             sviewControl.IsPreSelect = _isPreSelect;
-            sviewControl.GetNViewer().SetSelectType(UtilEnum.SELECT_TYPE.SELECT_TYPE_NONE);
+            sviewControl.GetNViewer().SetSelectType((int)INTERACTIVE_SELECT_TYPE.INTERACTIVE_SELECT_NONE);
             base.Close();
             base.AddPageToPane(null, "WorkshopsPage");
         }
@@ -242,7 +251,7 @@ namespace MIROVIA.SView.Plugin.HotSpotCommand
                             _onDrag = true;
                             _priDragX = e.X;
                             _priDragY = e.Y;
-                            pickPos = sviewControl.GetNViewer().GetPickPosition(e.X, e.Y);
+                            pickPos = sviewControl.GetNViewer().GetPickPosition(e.X, e.Y, true);
                             _touchDownSelectedShape.SetImageSize(pickPos, new Vector2(1, 1));
                             sviewControl.Refresh();
                             return 1;
@@ -320,11 +329,11 @@ namespace MIROVIA.SView.Plugin.HotSpotCommand
             UInt32 rValue = 0;
             if (isFerture)
             {
-                rValue = sviewControl.GetNViewer().SelectTempShape(x, y, UtilEnum.SHAPE_TYPE.SHAPE_TYPE_FEAPORT);
+                rValue = sviewControl.GetNViewer().SelectTempShape(x, y, (int)INTERACTIVE_SELECT_TYPE.INTERACTIVE_SELECT_FEATURE, (int)SELECT_TYPE_PRE_SELECT.PRESELECT_TYPE_NONE);
             }
             if (rValue <= 0)
             {
-                rValue = sviewControl.GetNViewer().SelectTempShape(x, y, UtilEnum.SHAPE_TYPE.SHAPE_TYPE_POINT);
+                rValue = sviewControl.GetNViewer().SelectTempShape(x, y, (int)INTERACTIVE_SELECT_TYPE.INTERACTIVE_SELECT_DESIGNER_POINT, (int)SELECT_TYPE_PRE_SELECT.PRESELECT_TYPE_NONE);
             }
             return rValue;
         }
@@ -337,7 +346,7 @@ namespace MIROVIA.SView.Plugin.HotSpotCommand
 
         protected void CreateHotspotObject2(Object sender, SMotionEvent e)
         {
-            pickPos = sviewControl.GetNViewer().GetPickPosition(e.X, e.Y);
+            pickPos = sviewControl.GetNViewer().GetPickPosition(e.X, e.Y, true);
             string path = System.AppDomain.CurrentDomain.BaseDirectory
                         + "data\\pic\\hotspot.png";
             sImage.SetImagePath(path);

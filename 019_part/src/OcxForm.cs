@@ -1,0 +1,34 @@
+/*
+ * The Windows Forms control through which an ActiveX host shows the designer: an ElementHost
+ * filling the control holds the WPF designer frame (SViewDesignerFrame). The host places it in
+ * its window and hands it to CSViewDesignerWrap (SetMainFrame, SetSViewDesignerFrame), which
+ * moves and sizes it (SetSize).
+ */
+using System.Windows.Forms;
+using System.Windows.Forms.Integration;
+
+using MIROVIA.SViewDesigner;
+
+public class OcxForm : UserControl
+{
+	private ElementHost m_elementHost;
+	private SViewDesignerFrame m_sviewDesignerFrame;
+
+	public OcxForm()
+	{
+		m_sviewDesignerFrame = new SViewDesignerFrame();
+
+		m_elementHost = new ElementHost();
+		m_elementHost.Dock = DockStyle.Fill;
+		m_elementHost.Child = m_sviewDesignerFrame;
+		Controls.Add(m_elementHost);
+	}
+
+	/// <summary>
+	/// The designer frame this control shows.
+	/// </summary>
+	public SViewDesignerFrame GetSViewDesignerFrame()
+	{
+		return m_sviewDesignerFrame;
+	}
+}
