@@ -83,7 +83,10 @@ namespace MIROVIA.SView.License
                 len = (len / 8 + 1) * 8;
             }
             string str = this._encryptUtilCLI.Encrypt(strCmdName, len);
-            this.GetCmdName(ref str);
+            if (!this.GetCmdName(ref str))
+            {
+                return false;
+            }
             if (str == "InvalidCommandName")
             {
                 return false;
