@@ -22,6 +22,7 @@ using SyriNex;
 using Xceed.Wpf.AvalonDock;
 using Xceed.Wpf.AvalonDock.Layout;
 using Color = SyriNex.Color;
+using MIROVIA.SView.License;
 
 namespace MIROVIA.SViewDesigner
 {
@@ -134,6 +135,12 @@ namespace MIROVIA.SViewDesigner
             pluginManager = PluginManager.GetInstance();
             pluginManager.sCommandManager = viewControl.GetCommandManager();
             commandManager = new SViewCommandManager(this);
+            //授权：版本只在授权通过时取授权中的版本
+            SingleLicenseManager licenseManager = SingleLicenseManager.GetInstance();
+            if (licenseManager.CheckLicense())
+            {
+                viewControl.VersionType = licenseManager.SViewVersion;
+            }
             SViewDesignerConfig.LoadCommandAndMenuConfig(pluginManager, viewControl.VersionType);
 
             //语言
