@@ -41,7 +41,7 @@ namespace MIROVIA.SView.Plugin.ClipPlaneCommand
             if (Name == "")
                 Name = "defaultName";
             sSectionPlane.SetName(Name);
-            base.EditObjectToPane("TeamworkPage", ControlResource.FindString("Sectioning"), "", sSectionPlane, OperationType.Insert, true);
+            base.EditObjectToPane("TeamworkPage", ControlResource.FindString("Sectioning"), "", sSectionPlane, MIROVIA.SView.Base.Utils.PropForm.XmlMerger.ADD, true);
             return true;
         }
     }

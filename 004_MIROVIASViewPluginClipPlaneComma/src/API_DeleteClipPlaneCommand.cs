@@ -38,7 +38,7 @@ namespace MIROVIA.SView.Plugin.ClipPlaneCommand
                 M3DCLI.SSectionPlane sSectionPlane = sviewControl.SectionManager.GetPlaneByCreateID((ulong)id);
                 if (sSectionPlane == null)
                     continue;
-                EditObjectToPane("TeamworkPage", ControlResource.FindString("Sectioning"), "", sSectionPlane, OperationType.Remove, true);
+                EditObjectToPane("TeamworkPage", ControlResource.FindString("Sectioning"), "", sSectionPlane, MIROVIA.SView.Base.Utils.PropForm.XmlMerger.DELETE, true);
                 sviewControl.SectionManager.RemovePlane(sSectionPlane);
                 bDeleted = true;
             }

@@ -27,7 +27,7 @@ namespace MIROVIA.SView.Plugin.ClipPlaneCommand
                 if (selectorSShape != null && selectorSShape is M3DCLI.SSectionPlane)
                 {
                     M3DCLI.SSectionPlane sSectionPlane = selectorSShape as M3DCLI.SSectionPlane;
-                    EditObjectToPane("TeamworkPage", ControlResource.FindString("Sectioning"), "", sSectionPlane, OperationType.Remove, true);
+                    EditObjectToPane("TeamworkPage", ControlResource.FindString("Sectioning"), "", sSectionPlane, MIROVIA.SView.Base.Utils.PropForm.XmlMerger.DELETE, true);
                     sviewControl.SectionManager.RemovePlane(sSectionPlane);
                     sviewControl.Refresh();
                 }

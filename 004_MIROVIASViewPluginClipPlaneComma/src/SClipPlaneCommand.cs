@@ -162,7 +162,7 @@ namespace MIROVIA.SView.Plugin.ClipPlaneCommand
                                         sSectionPlane.SetShowCappingPlane(ShowCappingPlane);//设置切割面可见
                                         sSectionPlane.SetName(name);
                                         num++;
-                                        EditObjectToPane("TeamworkPage", ControlResource.FindString("Sectioning"), "", sSectionPlane, OperationType.Insert, true);
+                                        EditObjectToPane("TeamworkPage", ControlResource.FindString("Sectioning"), "", sSectionPlane, MIROVIA.SView.Base.Utils.PropForm.XmlMerger.ADD, true);
                                         ClernTmpShapes();
                                         Close();
                                     }

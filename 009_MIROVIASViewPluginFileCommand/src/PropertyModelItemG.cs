@@ -88,8 +88,6 @@ namespace MIROVIA.SView.Plugin.FileCommand
             }
         }
 
-        public bool IsShow { get; set; }
-
         public bool IsExpanded
         {
             get { return _isExpanded; }
@@ -194,7 +192,7 @@ namespace MIROVIA.SView.Plugin.FileCommand
 
         #region Constructors
 
-        public PropertyModelItemG(GroupInitData Data, SViewControl viewControl)
+        public PropertyModelItemG(ModelInitData Data, SViewControl viewControl)
             : this(Data, viewControl, null, 0)
         {
         }
@@ -202,7 +200,7 @@ namespace MIROVIA.SView.Plugin.FileCommand
         /// <summary>
         /// 固定节点；非根的"Group"节点的子节点为组管理器中的每个组
         /// </summary>
-        public PropertyModelItemG(GroupInitData Data, SViewControl viewControl, PropertyModelItemG parent, int level)
+        public PropertyModelItemG(ModelInitData Data, SViewControl viewControl, PropertyModelItemG parent, int level)
         {
             sviewControl = viewControl;
             _parent = parent;
@@ -217,7 +215,6 @@ namespace MIROVIA.SView.Plugin.FileCommand
             }
             else if (parent != null && sMark.Equals("Group"))
             {
-                IsShow = true;
                 SGroupManager groupManager = sviewControl?.GroupManager;
                 if (groupManager != null && groupManager.GroupArray != null)
                 {
@@ -280,23 +277,13 @@ namespace MIROVIA.SView.Plugin.FileCommand
             }
         }
 
-        public void AddItems(PropertyModelItemG item)
-        {
-            if (_children == null)
-            {
-                _children = new ObservableCollection<PropertyModelItemG>();
-            }
-            _children.Add(item);
-        }
-
-        private void SetInitData(GroupInitData data)
+        private void SetInitData(ModelInitData data)
         {
             if (data != null)
             {
                 _name = data.Name;
                 _Icon = data.Icon;
                 _isVisible = data.IsVisible;
-                IsShow = data.IsShow;
                 _isExpanded = data.IsExpanded;
                 sMark = data.Mark;
             }
@@ -309,7 +296,6 @@ namespace MIROVIA.SView.Plugin.FileCommand
                 _name = group.Name;
                 _isVisible = group.isVisible;
                 _isSelected = group.IsSelected;
-                IsShow = true;
                 _isExpanded = false;
                 sMark = "Group";
                 _Icon = new BitmapImage(new Uri(Urlpath + "/Images/icon_asm.png", UriKind.Absolute));
@@ -323,7 +309,6 @@ namespace MIROVIA.SView.Plugin.FileCommand
                 _name = node.NodeName;
                 _isVisible = node.IsVisible;
                 _isSelected = node.IsSelected;
-                IsShow = true;
                 _isExpanded = false;
                 sMark = "SAssemblyNode";
                 _Icon = new BitmapImage(new Uri(Urlpath + "/Images/icon_part.png", UriKind.Absolute));
@@ -405,11 +390,6 @@ namespace MIROVIA.SView.Plugin.FileCommand
             {
                 page?.SetScrollPosition(SModelID);
             }
-        }
-
-        public SViewControl GetSViewControl()
-        {
-            return sviewControl;
         }
 
         #endregion

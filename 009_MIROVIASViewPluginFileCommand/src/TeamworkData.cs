@@ -48,11 +48,6 @@ namespace MIROVIA.SView.Plugin.FileCommand
             get { return _firstGeneration; }
         }
 
-        public PropertyModelItemT Root
-        {
-            get { return _root; }
-        }
-
         public NodeTreeSelectionT TreeSelctionT
         {
             get { return _treeSelectionT; }

@@ -182,7 +182,12 @@ namespace MIROVIA.SView.Plugin.MaterialEditorCommand
         /// </summary>
         public MaterialPropertyData GetCurrentMaterialData()
         {
-            switch (MaterialType)
+            return GetMaterialData(MaterialType);
+        }
+
+        private MaterialPropertyData GetMaterialData(MaterialTypes type)
+        {
+            switch (type)
             {
                 case MaterialTypes.Phong:
                     return PhongData;
@@ -291,7 +296,7 @@ namespace MIROVIA.SView.Plugin.MaterialEditorCommand
             }
             else
             {
-                data = type == MaterialTypes.Phong ? (MaterialPropertyData)PhongData : (type == MaterialTypes.Physical ? (MaterialPropertyData)PhysicalData : MatCapData);
+                data = GetMaterialData(type);
             }
             ShowOnPreview(material);
             return data;
@@ -342,16 +347,24 @@ namespace MIROVIA.SView.Plugin.MaterialEditorCommand
                 }
                 _mainMaterial = mainMaterial;
             }
+            CloneWorkingTo(_mainMaterial, working, mainControl);
+        }
+
+        /// <summary>
+        /// 把编辑材质的数据拷贝到target（贴图在control的资源管理器中重新生成）
+        /// </summary>
+        private void CloneWorkingTo(SMaterial target, SMaterial working, SViewControl control)
+        {
             switch (MaterialType)
             {
                 case MaterialTypes.Phong:
-                    PhongData.ClonePhongData(_mainMaterial as SPhongMaterial, working as SPhongMaterial, mainControl);
+                    PhongData.ClonePhongData(target as SPhongMaterial, working as SPhongMaterial, control);
                     break;
                 case MaterialTypes.Physical:
-                    PhysicalData.ClonePhysicalData(_mainMaterial as SPhysicsMaterial, working as SPhysicsMaterial, mainControl);
+                    PhysicalData.ClonePhysicalData(target as SPhysicsMaterial, working as SPhysicsMaterial, control);
                     break;
                 case MaterialTypes.MatCap:
-                    MatCapData.CloneMatCapData(_mainMaterial as SMatCapMaterial, working as SMatCapMaterial, mainControl);
+                    MatCapData.CloneMatCapData(target as SMatCapMaterial, working as SMatCapMaterial, control);
                     break;
             }
         }
@@ -368,18 +381,7 @@ namespace MIROVIA.SView.Plugin.MaterialEditorCommand
             }
             if (_mainMaterial != null && _mainMaterial != working && _mainMaterial.GetMaterialType() == working.GetMaterialType())
             {
-                switch (MaterialType)
-                {
-                    case MaterialTypes.Phong:
-                        PhongData.ClonePhongData(_mainMaterial as SPhongMaterial, working as SPhongMaterial, viewControl);
-                        break;
-                    case MaterialTypes.Physical:
-                        PhysicalData.ClonePhysicalData(_mainMaterial as SPhysicsMaterial, working as SPhysicsMaterial, viewControl);
-                        break;
-                    case MaterialTypes.MatCap:
-                        MatCapData.CloneMatCapData(_mainMaterial as SMatCapMaterial, working as SMatCapMaterial, viewControl);
-                        break;
-                }
+                CloneWorkingTo(_mainMaterial, working, viewControl);
             }
             viewControl.ResourceManager.MaterialTemplate.AddMaterialTemplate(_mainMaterial != null ? _mainMaterial : working);
         }

@@ -153,7 +153,7 @@ namespace MIROVIA.SView.Plugin.MaterialEditorCommand
                 int modelType = material.GetMaterialType();
                 switch (modelType)
                 {
-                    case 1://SMaterial.MaterialType_Phong
+                    case SMaterial.MaterialType_Phong:
 
                         {
                             SPhongMaterial phongData = material as SPhongMaterial;
@@ -175,7 +175,7 @@ namespace MIROVIA.SView.Plugin.MaterialEditorCommand
                             data.MaterialImge = LoadMaterialImage(newPhongData);
                         }
                         break;
-                    case 2://SMaterial.MaterialType_Pbr
+                    case SMaterial.MaterialType_Pbr:
                         {
                             SPhysicsMaterial physicalData = material as SPhysicsMaterial;
                             if ("" == physicalData.GetDisplayName())
@@ -196,7 +196,7 @@ namespace MIROVIA.SView.Plugin.MaterialEditorCommand
                             data.MaterialImge = LoadMaterialImage(newPhysicalData);
                         }
                         break;
-                    case 4://SMaterial.MaterialType_MatCap
+                    case SMaterial.MaterialType_MatCap:
                         {
                             SMatCapMaterial matcap = material as SMatCapMaterial;
                             if ("" == matcap.GetDisplayName())
@@ -293,7 +293,7 @@ namespace MIROVIA.SView.Plugin.MaterialEditorCommand
                 int modelType = material.DataType;
                 switch (modelType)
                 {
-                    case 1://SMaterial.MaterialType_Phong
+                    case SMaterial.MaterialType_Phong:
 
                         {
                             SPhongMaterialData phongData = material as SPhongMaterialData;
@@ -315,7 +315,7 @@ namespace MIROVIA.SView.Plugin.MaterialEditorCommand
                             data.MaterialImge = null;
                         }
                         break;
-                    case 2://SMaterial.MaterialType_Pbr
+                    case SMaterial.MaterialType_Pbr:
                         {
                             SPhysicsMaterialData physicalData = material as SPhysicsMaterialData;
                             if ("" == physicalData.DisplayName)

@@ -49,10 +49,6 @@ namespace MIROVIA.SView.Plugin.MaterialEditorCommand
             textBox_TexturePath.Text = path;
         }
 
-        private void toggleButtonPickTexture_Click(object sender, RoutedEventArgs e)
-        {
-        }
-
         private void btnBrowse_Click(object sender, RoutedEventArgs e)
         {
             System.Windows.Forms.OpenFileDialog dlg = new System.Windows.Forms.OpenFileDialog();

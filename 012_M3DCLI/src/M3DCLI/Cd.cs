@@ -226,6 +226,23 @@ namespace M3DCLI
 			}
 		}
 
+		/// <summary>
+		/// Turns the temporary measure (CreateTempMeasure) into a finished one placed at the
+		/// anchor (the subclass's Create); false when there is no temporary measure or the engine refuses it.
+		/// </summary>
+		public unsafe bool CompleteMeasure()
+		{
+			M3D.Measure* measure = m_nativeMeasure;
+			if (measure != null && m_viewer != null)
+			{
+				if (Module1.Measure_Complete(measure, GetAnchorX(), GetAnchorY(), Module1.View_GetModelHandle(m_viewer.GetView())))
+				{
+					return Create();
+				}
+			}
+			return false;
+		}
+
 		public unsafe void SetNativeMeasureObj(M3D.Measure* measure)
 		{
 			m_nativeMeasure = measure;
@@ -739,23 +756,6 @@ namespace M3DCLI
 			m_secondAnChorShape = (int)secondAnChorShape;
 		}
 
-		/// <summary>
-		/// Turns the temporary measure (CreateTempMeasure) into a finished one placed at the
-		/// anchor, like SMeasureDistance.CompleteMeasure.
-		/// </summary>
-		public unsafe bool CompleteMeasure()
-		{
-			M3D.Measure* measure = m_nativeMeasure;
-			if (measure != null && m_viewer != null)
-			{
-				if (Module1.Measure_Complete(measure, GetAnchorX(), GetAnchorY(), Module1.View_GetModelHandle(m_viewer.GetView())))
-				{
-					return Create();
-				}
-			}
-			return false;
-		}
-
 		public string GetMeasureAngleXmlValue()
 		{
 			string result = null;
@@ -868,23 +868,6 @@ namespace M3DCLI
 			m_Shape = firstShape;
 		}
 
-		/// <summary>
-		/// Turns the temporary measure (CreateTempMeasure) into a finished one placed at the
-		/// anchor, like SMeasureDistance.CompleteMeasure.
-		/// </summary>
-		public unsafe bool CompleteMeasure()
-		{
-			M3D.Measure* measure = m_nativeMeasure;
-			if (measure != null && m_viewer != null)
-			{
-				if (Module1.Measure_Complete(measure, GetAnchorX(), GetAnchorY(), Module1.View_GetModelHandle(m_viewer.GetView())))
-				{
-					return Create();
-				}
-			}
-			return false;
-		}
-
 		[return: MarshalAs(UnmanagedType.U1)]
 		public unsafe bool CreateTempMeasure()
 		{
@@ -980,23 +963,6 @@ namespace M3DCLI
 		public uint GetFirstShape()
 		{
 			return m_firstShape;
-		}
-
-		/// <summary>
-		/// Turns the temporary measure (CreateTempMeasure) into a finished one placed at the
-		/// anchor; false when there is no temporary measure or the engine refuses it.
-		/// </summary>
-		public unsafe bool CompleteMeasure()
-		{
-			M3D.Measure* measure = m_nativeMeasure;
-			if (measure != null && m_viewer != null)
-			{
-				if (Module1.Measure_Complete(measure, GetAnchorX(), GetAnchorY(), Module1.View_GetModelHandle(m_viewer.GetView())))
-				{
-					return Create();
-				}
-			}
-			return false;
 		}
 
 		public string GetMeasureDistanceXmlValue()

@@ -17,15 +17,15 @@ namespace M3DCLI
         /// These are mutable statics, not constants, so code that changes them alters the codes
         /// every caller compares against.
         /// </summary>
-        public static int MaterialType_Base = 0;
+        public const int MaterialType_Base = 0;
 
-        public static int MaterialType_Phong = 1;
+        public const int MaterialType_Phong = 1;
 
-        public static int MaterialType_Pbr = 2;
+        public const int MaterialType_Pbr = 2;
 
-        public static int MaterialType_Shader = 3;
+        public const int MaterialType_Shader = 3;
 
-        public static int MaterialType_MatCap = 4;
+        public const int MaterialType_MatCap = 4;
 
         public unsafe SMaterial(M3D.BaseMaterial* native)
         {

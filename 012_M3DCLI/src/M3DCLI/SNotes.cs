@@ -11,12 +11,15 @@ using SyriNex;
 
 namespace M3DCLI
 {
-	public partial class SMeasure
+	/// <summary>
+	/// What every note shares: its native object is kept as a note, not a measure.
+	/// </summary>
+	public abstract class SNote : SMeasure
 	{
 		/// <summary>
-		/// Id of the native note (notes keep their native object as a note, not a measure).
+		/// Id of the native note.
 		/// </summary>
-		protected unsafe ulong GetNoteID()
+		public override unsafe ulong GetID()
 		{
 			if (m_nativeNote != null)
 			{
@@ -28,7 +31,7 @@ namespace M3DCLI
 		/// <summary>
 		/// The XML the engine keeps for the native note (what CreateFromXML reads back).
 		/// </summary>
-		protected unsafe string GetNativeNoteXml()
+		public unsafe string GetNoteXmlValue()
 		{
 			if (m_nativeNote != null)
 			{
@@ -37,33 +40,46 @@ namespace M3DCLI
 			return null;
 		}
 
-		protected static unsafe M3D.Note* NoteFromXML(string xml, Viewer viewer, int noteType)
+		/// <summary>
+		/// The note of type T rebuilt from the XML; null when the engine makes none.
+		/// </summary>
+		protected static unsafe T NoteFromXML<T>(string xml, Viewer viewer, ShapeType noteType) where T : SNote, new()
 		{
 			if (viewer == null || viewer.GetView() == null)
 			{
 				return null;
 			}
+			M3D.Note* note;
 			using (NativeText nativeXml = new NativeText(xml))
 			{
-				return Module1.Note_CreateFromXML(Module1.View_GetModelHandle(viewer.GetView()), nativeXml.Ptr, noteType);
+				note = Module1.Note_CreateFromXML(Module1.View_GetModelHandle(viewer.GetView()), nativeXml.Ptr, (int)noteType);
 			}
+			if (note == null)
+			{
+				return null;
+			}
+			T result = new T();
+			result.SetView(viewer);
+			result.SetNativeNoteObj(note);
+			return result;
 		}
 
 		/// <summary>
 		/// Removes the native note from the view and drops it.
 		/// </summary>
-		protected unsafe void DeleteNote()
+		public override unsafe bool Delete()
 		{
-			int id = (int)GetNoteID();
+			int id = (int)GetID();
 			if (id > 0 && m_viewer != null)
 			{
 				m_viewer.RemoveShape((uint)id);
 			}
 			m_nativeNote = null;
+			return true;
 		}
 	}
 
-	public partial class STextNote : SMeasure
+	public partial class STextNote : SNote
 	{
 		private uint m_firstShape;
 		private string m_text;
@@ -79,22 +95,9 @@ namespace M3DCLI
 			SetType(ShapeType.SHAPE_TEXT_NOTE);
 		}
 
-		public static unsafe STextNote CreateFromXML(string xml, Viewer viewer)
+		public static STextNote CreateFromXML(string xml, Viewer viewer)
 		{
-			M3D.Note* note = NoteFromXML(xml, viewer, (int)ShapeType.SHAPE_TEXT_NOTE);
-			if (note == null)
-			{
-				return null;
-			}
-			STextNote textNote = new STextNote();
-			textNote.SetView(viewer);
-			textNote.SetNativeNoteObj(note);
-			return textNote;
-		}
-
-		public override ulong GetID()
-		{
-			return GetNoteID();
+			return NoteFromXML<STextNote>(xml, viewer, ShapeType.SHAPE_TEXT_NOTE);
 		}
 
 		public uint GetFirstShape()
@@ -105,11 +108,6 @@ namespace M3DCLI
 		public void SetFirstShape(uint firstShape)
 		{
 			m_firstShape = firstShape;
-		}
-
-		public string GetText()
-		{
-			return m_text;
 		}
 
 		public void SetText(string text)
@@ -144,19 +142,9 @@ namespace M3DCLI
 			return base.Create();
 		}
 
-		public override bool Delete()
-		{
-			DeleteNote();
-			return true;
-		}
-
-		public string GetNoteXmlValue()
-		{
-			return GetNativeNoteXml();
-		}
 	}
 
-	public partial class SSequenceNumberNote : SMeasure
+	public partial class SSequenceNumberNote : SNote
 	{
 		private uint m_firstShape;
 		private string m_text;
@@ -171,22 +159,9 @@ namespace M3DCLI
 			SetType(ShapeType.SHAPE_SEQUENCE_NUMBER_NOTE);
 		}
 
-		public static unsafe SSequenceNumberNote CreateFromXML(string xml, Viewer viewer)
+		public static SSequenceNumberNote CreateFromXML(string xml, Viewer viewer)
 		{
-			M3D.Note* note = NoteFromXML(xml, viewer, (int)ShapeType.SHAPE_SEQUENCE_NUMBER_NOTE);
-			if (note == null)
-			{
-				return null;
-			}
-			SSequenceNumberNote sequenceNote = new SSequenceNumberNote();
-			sequenceNote.SetView(viewer);
-			sequenceNote.SetNativeNoteObj(note);
-			return sequenceNote;
-		}
-
-		public override ulong GetID()
-		{
-			return GetNoteID();
+			return NoteFromXML<SSequenceNumberNote>(xml, viewer, ShapeType.SHAPE_SEQUENCE_NUMBER_NOTE);
 		}
 
 		public uint GetFirstShape()
@@ -226,19 +201,9 @@ namespace M3DCLI
 			return base.Create();
 		}
 
-		public override bool Delete()
-		{
-			DeleteNote();
-			return true;
-		}
-
-		public string GetNoteXmlValue()
-		{
-			return GetNativeNoteXml();
-		}
 	}
 
-	public partial class SVoiceNote : SMeasure
+	public partial class SVoiceNote : SNote
 	{
 		private string m_voiceSavePath;
 
@@ -252,22 +217,9 @@ namespace M3DCLI
 			SetType(ShapeType.SHAPE_VOICE_NOTE);
 		}
 
-		public static unsafe SVoiceNote CreateFromXML(string xml, Viewer viewer)
+		public static SVoiceNote CreateFromXML(string xml, Viewer viewer)
 		{
-			M3D.Note* note = NoteFromXML(xml, viewer, (int)ShapeType.SHAPE_VOICE_NOTE);
-			if (note == null)
-			{
-				return null;
-			}
-			SVoiceNote voiceNote = new SVoiceNote();
-			voiceNote.SetView(viewer);
-			voiceNote.SetNativeNoteObj(note);
-			return voiceNote;
-		}
-
-		public override ulong GetID()
-		{
-			return GetNoteID();
+			return NoteFromXML<SVoiceNote>(xml, viewer, ShapeType.SHAPE_VOICE_NOTE);
 		}
 
 		public override unsafe bool Create()
@@ -285,11 +237,6 @@ namespace M3DCLI
 			return base.Create();
 		}
 
-		public override bool Delete()
-		{
-			DeleteNote();
-			return true;
-		}
 
 		/// <summary>
 		/// Where the recording is saved while it is made.
@@ -314,7 +261,7 @@ namespace M3DCLI
 		}
 	}
 
-	public partial class SThreeDGestureNote : SMeasure
+	public partial class SThreeDGestureNote : SNote
 	{
 		private ArrayList m_points = new ArrayList();
 		private ArrayList m_colors = new ArrayList();
@@ -330,22 +277,9 @@ namespace M3DCLI
 			SetType(ShapeType.SHAPE_THREED_GESTURE_NOTE);
 		}
 
-		public static unsafe SThreeDGestureNote CreateFromXML(string xml, Viewer viewer)
+		public static SThreeDGestureNote CreateFromXML(string xml, Viewer viewer)
 		{
-			M3D.Note* note = NoteFromXML(xml, viewer, (int)ShapeType.SHAPE_THREED_GESTURE_NOTE);
-			if (note == null)
-			{
-				return null;
-			}
-			SThreeDGestureNote gestureNote = new SThreeDGestureNote();
-			gestureNote.SetView(viewer);
-			gestureNote.SetNativeNoteObj(note);
-			return gestureNote;
-		}
-
-		public override ulong GetID()
-		{
-			return GetNoteID();
+			return NoteFromXML<SThreeDGestureNote>(xml, viewer, ShapeType.SHAPE_THREED_GESTURE_NOTE);
 		}
 
 		/// <summary>
@@ -421,10 +355,5 @@ namespace M3DCLI
 			return m_widths;
 		}
 
-		public override bool Delete()
-		{
-			DeleteNote();
-			return true;
-		}
 	}
 }

@@ -51,10 +51,7 @@ namespace MIROVIA.SViewDesigner
             get
             {
                 string optionDirectory = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "TalraTo", "SView Designer");
-                if (!Directory.Exists(optionDirectory))
-                {
-                    Directory.CreateDirectory(optionDirectory);
-                }
+                FileHelper.CreateDir(optionDirectory);
                 return Path.Combine(optionDirectory, "SViewDesignerOption.cfg");
             }
         }

@@ -1116,11 +1116,7 @@ namespace MIROVIA.SViewDesigner
 
         public void ModelFitZoom(string strModelPath)
         {
-            SModel model = GetModel(strModelPath);
-            if (model != null)
-            {
-                viewControl.FocusModel(model);
-            }
+            OcxHelper.FocusModel(strModelPath);
         }
 
         public void SetModelVisible(string strPaths, bool bShow)
