@@ -374,7 +374,7 @@ namespace MIROVIA.SViewDesigner
                         GalleryData<object> galleryData = new GalleryData<object>();
                         galleryData.CategoryDataCollection.Add(new GalleryCategoryData<object>());
                         RibbonGallery gallery = new RibbonGallery { DataContext = galleryData };
-                        gallery.Items.Add(new RibbonGalleryCategory { ItemsSource = galleryData.CategoryDataCollection[0].GalleryItemDataCollection });
+                        gallery.Items.Add(new RibbonGalleryCategory { ItemsSource = galleryData.CategoryDataCollection[0].GalleryItemDataCollection, ItemTemplate = (DataTemplate)FindResource("SealItemTemplate") });
                         gallery.SelectionChanged += (sender, e) =>
                         {
                             galleryData.SelectedItem = gallery.SelectedItem;

@@ -50,6 +50,30 @@ namespace SView.Tests.SViewDesigner
         // Menu commands the frame's own command manager handles instead of a plugin.
         private static readonly string[] FrameCommands = { "FullScreen", "ShowOrHidePane", "menu_Quit" };
 
+        // The items whose small image the toolbars copy onto their menu button (new BitmapImage(data.SmallImage)).
+        private static readonly string[] ItemsWhoseImageIsCopied =
+        {
+            "SolidDrawMode", "TransparentDrawMode", "WireDrawMode", "BoundaryLineDrawMode", "TrilineDrawMode", "FreeObservation",
+            "DynamicObservation", "ConstraintObservation", "DesignerMode", "ViewMode", "AnimationMode", "StoryMode",
+            "SelectSameColorModel", "SelectSameNameModel", "ModelHide", "ShowAllModels", "IsolateModel"
+        };
+
+        // The ribbon controls the plugins' toolbars find by name (MainRibbonMenu.FindName("...") as Ribbon<Type>), by Menu.xml's Type.
+        private static readonly Dictionary<string, string[]> ControlsFoundByName = new Dictionary<string, string[]>
+        {
+            { "ToggleButton", new[] { "ApplyOption", "BasicTexture", "BasicTransparent", "CameraState", "CameraType", "CappingPlane",
+                "ChangeCameraToFace", "ClipLine", "CurveModle", "CustomSkyBox", "Decal", "Lookaround", "MaterialEditor", "MaterialLibrary",
+                "MaterialModelColor", "MultiSelect", "MultistageAnimation", "OwnRotate", "PMIShow", "PlayColor", "PlayInterference",
+                "PlayPathLine", "PlayPicture", "PlayPosition", "PlayScene", "PlaySectioning", "PlayVisible", "PlayVoice", "PreSelect",
+                "RecordOperation", "ReverseCut", "Roam", "SaveScene", "Search", "Statistics", "Transcribe", "Viewport", "ViewportBackground" } },
+            { "MenuItem", ItemsWhoseImageIsCopied },
+            { "MenuButton", new[] { "EditMode", "ObserveType", "Pattern", "PlaySpeed", "SelectSameObject", "Visibility2" } },
+            { "Tab", new[] { "RecordTab" } },
+            { "SplitButton", new[] { "Signet" } },
+            { "Slider", new[] { "TransparentSlider" } },
+            { "", new[] { "Undo", "Redo", "DerectionalLight", "PositionalLight", "SpotLight", "ReverseVisible" } }
+        };
+
         private static PluginManager NewPluginManager()
         {
             PluginManager manager = (PluginManager)FormatterServices.GetUninitializedObject(typeof(PluginManager));
@@ -122,6 +146,47 @@ namespace SView.Tests.SViewDesigner
         private static List<CommandConfig> GetCommandConfigs(Plugin plugin)
         {
             return (List<CommandConfig>)typeof(Plugin).GetField("_commandConfigs", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(plugin);
+        }
+
+        [Fact]
+        public void TheMenu_HoldsTheControlsThePluginsFindByName_WithTheirImagesAndLanguageKeys()
+        {
+            PluginManager manager = NewPluginManager();
+            SViewDesignerConfig.LoadCommandAndMenuConfig(manager, VersionType.ADVANCED);
+            // FindName finds one control a name, so each name stands once.
+            Dictionary<string, LocalControl> controls = AllControls(manager.controlList.Concat(manager.qucikAccessControlList))
+                .Where(c => !string.IsNullOrEmpty(c.name)).ToDictionary(c => c.name);
+
+            foreach (KeyValuePair<string, string[]> type in ControlsFoundByName)
+            {
+                foreach (string name in type.Value)
+                {
+                    Assert.True(controls.ContainsKey(name), name);
+                    Assert.True(type.Key == "" || type.Key == controls[name].type, name);
+                }
+            }
+
+            string root = AppDomain.CurrentDomain.BaseDirectory;
+            while (!File.Exists(Path.Combine(root, "SView.sln")))
+            {
+                root = Path.GetDirectoryName(root.TrimEnd(Path.DirectorySeparatorChar));
+            }
+            foreach (string name in ItemsWhoseImageIsCopied)
+            {
+                // "/ViewCommand;component/Images/x.png": a resource of the part whose project builds ViewCommand.
+                Match image = Regex.Match(controls[name].SmallImage ?? "", @"^/(\w+);component/(.+)$");
+                Assert.True(image.Success, name);
+                string part = Path.GetDirectoryName(Directory.GetFiles(root, image.Groups[1].Value + ".csproj", SearchOption.AllDirectories).Single());
+                Assert.True(File.Exists(Path.Combine(part, image.Groups[2].Value)), name);
+            }
+
+            IEnumerable<string> labels = AllControls(manager.controlList).Select(c => c.label).Concat(AllApplicationItems(manager.applicationList).Select(a => a.label));
+            foreach (string language in new[] { "zh_CN", "en_US" })
+            {
+                HashSet<string> keys = new HashSet<string>(Directory.GetFiles(root, language + ".xaml", SearchOption.AllDirectories)
+                    .SelectMany(f => Regex.Matches(File.ReadAllText(f), "x:Key=\"([^\"]+)\"").Cast<Match>().Select(m => m.Groups[1].Value)));
+                Assert.Empty(labels.Where(l => !keys.Contains(l)));
+            }
         }
 
         [Fact]

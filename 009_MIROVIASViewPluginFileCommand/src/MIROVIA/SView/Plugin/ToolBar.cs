@@ -239,7 +239,7 @@ namespace MIROVIA.SView.Plugin
 
         private void SetEnabled(object control, bool value)
         {
-            if (control.GetType() == typeof(Ribbon))
+            if (control is Ribbon)
             {
                 Ribbon showControl = control as Ribbon;
                 if (showControl != null)
@@ -404,7 +404,7 @@ namespace MIROVIA.SView.Plugin
             }
             if (!labelStr.Equals(""))
             {
-                RibbonMenuButton Coloring = MainRibbonMenu.FindName("Coloring") as RibbonMenuButton;
+                RibbonMenuButton Coloring = MainRibbonMenu.FindName("Pattern") as RibbonMenuButton;
                 if (Coloring != null)
                 {
                     Coloring.Label = labelStr;
