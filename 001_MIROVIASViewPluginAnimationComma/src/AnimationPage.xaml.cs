@@ -1696,7 +1696,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
            
         }
 
-        private void CreateStep()
+        internal void CreateStep()
         {
             if (null == this._aniManager)
                 return;

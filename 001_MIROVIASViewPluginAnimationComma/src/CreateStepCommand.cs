@@ -27,6 +27,15 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                 Close();
                 return;
             }
+            //功能区执行时无人接收结果，与动画面板右键菜单一样经由面板新建步骤
+            if (null == CreateStepResultEvent)
+            {
+                Close();
+                AnimationPage animationPage = PluginBase.LayoutManager.GetInstance().GetPane("AnimationPage") as AnimationPage;
+                if (null != animationPage)
+                    animationPage.CreateStep();
+                return;
+            }
 
             _createStepControl = new CreateStepControl(_sviewControl);
             _createStepControl.ResultEvent += OnResultHandle;

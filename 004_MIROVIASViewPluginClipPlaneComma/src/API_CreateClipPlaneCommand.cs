@@ -26,7 +26,7 @@ namespace MIROVIA.SView.Plugin.ClipPlaneCommand
         public override void OnExecute()
         {
             base.OnExecute();
-            CreateClipPlane();
+            Result = CreateClipPlane();
             this.Close();
         }
 

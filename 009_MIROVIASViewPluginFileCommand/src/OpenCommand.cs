@@ -8,6 +8,7 @@ using MIROVIA.SView.Base.Utils;
 using MIROVIA.SView.PluginBase;
 using MIROVIA.SView.SViewExtension.Group;
 using MIROVIA.SView.SViewExtension.HotSpot;
+using MIROVIA.SView.SViewExtension.Pivot;
 using MIROVIA.SView.SViewExtension.Selection;
 using MIROVIA.SView.SViewExtension.UserDefinedAttribute;
 using M3DCLI;
@@ -282,6 +283,9 @@ namespace MIROVIA.SView.Plugin.FileCommand
                 LoadSectionPlane();
                 LoadGroup();
                 LoadSelection();
+                LoadPivot();
+                LoadStory();
+                LoadLink();
                 LoadGeometry();
                 LoadScene();
                 sviewControl.InitRotationCenter();
@@ -336,6 +340,53 @@ CreateOrignalView();
                 selectionManager.ClearSelectionArray();
                 SSelectionReader r = new SSelectionReader(selectionManager, sviewControl.ReadFilePath);
                 r.ReadSelectionFile();
+            }
+            catch
+            {
+
+            }
+        }
+
+        private void LoadPivot()
+        {
+            if (sviewControl == null)
+                return;
+            try
+            {
+                SPivotManager pivotManager = sviewControl.PivotManager;
+                pivotManager.ClearPivotArray();
+                SPivotReader r = new SPivotReader(pivotManager, sviewControl.ReadFilePath);
+                r.ReadPivotFile();
+            }
+            catch
+            {
+
+            }
+        }
+
+        private void LoadStory()
+        {
+            if (sviewControl == null)
+                return;
+            try
+            {
+                sviewControl.StoryManager.ClearData();
+                sviewControl.StoryManager.ReadFile(sviewControl.ReadFilePath);
+            }
+            catch
+            {
+
+            }
+        }
+
+        private void LoadLink()
+        {
+            if (sviewControl == null)
+                return;
+            try
+            {
+                sviewControl.LinkManager.ClearData();
+                sviewControl.LinkManager.ReadFile(sviewControl.ReadFilePath);
             }
             catch
             {

@@ -988,7 +988,7 @@ namespace MIROVIA.SView.Plugin.FileCommand
             if (item is M3DCLI.SModel || item is M3DCLI.SAnnotation
                 || item is M3DCLI.SMeasureDistance || item is M3DCLI.SMeasureAngle
                 || item is M3DCLI.SMeasureDiametre || item is M3DCLI.SSectionPlane
-                || item is M3DCLI.SLight || item is M3DCLI.SBaseGeoData || item is SHotSpot || item is M3DCLI.SModelView)
+                || item is M3DCLI.SLight || item is M3DCLI.SBaseGeoData || item is SHotSpot || item is M3DCLI.SModelView || item is M3DCLI.SPMIData)
             {
                 if(!(item is M3DCLI.SLight))
                 {
@@ -3154,6 +3154,7 @@ namespace MIROVIA.SView.Plugin.FileCommand
                 MenuItem pModeItem3 = new MenuItem();
                 pModeItem3.Header = Base.Utils.ControlResource.FindString("Model_Delete");
                 pModeItem3.Command = MenuCommand;
+                pModeItem3.CommandParameter = "Model_Delete";
                 pModeItem3.Icon = new System.Windows.Controls.Image
                 {
                     Source = new System.Windows.Media.Imaging.BitmapImage(new System.Uri(@"pack://application:,,,/FileCommand;component/Images/menu_delete.png"))

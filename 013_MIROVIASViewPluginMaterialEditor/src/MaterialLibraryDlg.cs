@@ -311,7 +311,7 @@ namespace MIROVIA.SView.Plugin.MaterialEditorCommand
                 {
                     if (parent.Children.Contains(materialItem))
                     {
-                        for(int i = materialItem.EditorDataCollection.Count - 1; i >= 0; --i)
+                        for(int i = materialItem.SingleDataCollection.Count - 1; i >= 0; --i)
                         {
                             ModelMaterialData data = materialItem.SingleDataCollection[i];                          
                         }
@@ -323,7 +323,7 @@ namespace MIROVIA.SView.Plugin.MaterialEditorCommand
                 {
                     if (parent.Children.Contains(materialItem))
                     {
-                        for (int i = materialItem.EditorDataCollection.Count - 1; i >= 0; --i)
+                        for (int i = materialItem.SingleDataCollection.Count - 1; i >= 0; --i)
                         {
                             ModelMaterialData data = materialItem.SingleDataCollection[i];
                         }
@@ -338,7 +338,7 @@ namespace MIROVIA.SView.Plugin.MaterialEditorCommand
                         for (int i = materialItem.Children.Count - 1; i >= 0; --i )
                         {
                             MaterialTreeData.PropertyMaterialItem child = materialItem.Children[i];
-                            for (int j = child.EditorDataCollection.Count - 1; j >= 0; --j )
+                            for (int j = child.SingleDataCollection.Count - 1; j >= 0; --j )
                             {
                                 ModelMaterialData data = child.SingleDataCollection[j];
                             }

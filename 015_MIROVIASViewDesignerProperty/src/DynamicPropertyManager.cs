@@ -5,14 +5,12 @@
  * TTarget, so TypeDescriptor.GetProperties of any TTarget object returns the class's own
  * properties followed by those in Properties. A dynamic property keeps the value it is given
  * (or later set); the getter answers until a value is set. Setting one tells the object
- * (PropertyData.OnPropertyChanged) under the property's name; the property objects hold the WPF
- * view control, so that call sits in its own method, reached only for such objects.
+ * (PropertyData.OnPropertyChanged) under the property's name.
  */
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
-using System.Runtime.CompilerServices;
 
 namespace MIROVIA.SViewDesigner.Property
 {
@@ -148,15 +146,6 @@ namespace MIROVIA.SViewDesigner.Property
             _value = (TPropertyType)value;
             _bValueSet = true;
             OnValueChanged(component, EventArgs.Empty);
-            if (component is INotifyPropertyChanged)
-            {
-                NotifyPropertyData(component);
-            }
-        }
-
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        private void NotifyPropertyData(object component)
-        {
             PropertyData data = component as PropertyData;
             if (data != null)
             {

@@ -16,6 +16,12 @@ public class OcxForm : UserControl
 
 	public OcxForm()
 	{
+		// A host has no WPF Application; the frame's start merges its language dictionaries into
+		// Application.Current's resources. Shut down only explicitly, so closing a dialog keeps the frame.
+		if (System.Windows.Application.Current == null)
+		{
+			new System.Windows.Application { ShutdownMode = System.Windows.ShutdownMode.OnExplicitShutdown };
+		}
 		m_sviewDesignerFrame = new SViewDesignerFrame();
 
 		m_elementHost = new ElementHost();

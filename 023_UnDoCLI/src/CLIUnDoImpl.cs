@@ -26,6 +26,8 @@ namespace UnDoCLI
 
         public static void _DeleteOperation_add(UnDo.UnDoManager* pUnDoManager, IntPtr pfn) { UnDo.UnDoManager.SetDeleteOperationCallBack(pUnDoManager, pfn); }
 
+        public static void _Restored_add(UnDo.UnDoManager* pUnDoManager, IntPtr pfn) { UnDo.UnDoManager.SetRestoredCallBack(pUnDoManager, pfn); }
+
         public static void _CheckChangedPropertyValues_remove(UnDo.UnDoManager* pUnDoManager) { UnDo.UnDoManager.SetCheckChangedPropertyValuesCallBack(pUnDoManager, IntPtr.Zero); }
     }
 

@@ -84,8 +84,8 @@ namespace UnDoCLI
         private GCHandle m_deleteOperationHandle;
 
         /// <summary>
-        /// Creates the native manager and the two maps, and hands the end-record and
-        /// delete-operation handlers to the native manager; the handles keep their delegates alive
+        /// Creates the native manager and the two maps, and hands the end-record, delete-operation
+        /// and restore handlers to the native manager; the handles keep their delegates alive
         /// until dispose.
         /// </summary>
         public unsafe CLIUnDoManager()
@@ -101,6 +101,10 @@ namespace UnDoCLI
             DeleteOperationDelegate deleteOperation = new DeleteOperationDelegate(DeleteOperationed);
             m_deleteOperationHandle = GCHandle.Alloc(deleteOperation);
             CLIUnDoManagerImpl._DeleteOperation_add(m_pUnDoManager, Marshal.GetFunctionPointerForDelegate(deleteOperation));
+
+            RestoredDelegate restored = new RestoredDelegate(Restored);
+            m_restoreHandle = GCHandle.Alloc(restored);
+            CLIUnDoManagerImpl._Restored_add(m_pUnDoManager, Marshal.GetFunctionPointerForDelegate(restored));
         }
 
         /// <summary>
@@ -352,6 +356,47 @@ namespace UnDoCLI
                     }
                     break;				
             }
+        }
+
+        /// <summary>
+        /// Called by the native manager before and after it undoes or redoes a record. Each restored
+        /// operation becomes a CLIRestoreOperationData with the managed objects mapped to its keys;
+        /// after the restore, the object's create, delete or move hook runs. RestoreEvent then
+        /// carries them all to its listeners.
+        /// </summary>
+        private unsafe void Restored(std.RestoreOperationVector* vecRestoreOperation, UnDo.RestoreEvent @event)
+        {
+            RestoreEventArgs restoreEventArgs = new RestoreEventArgs();
+            restoreEventArgs.RestoreEvent = (CLIRestoreEvent)@event;
+            for (UnDo.RestoreOperation* pOperation = vecRestoreOperation->_Myfirst; pOperation != vecRestoreOperation->_Mylast; pOperation++)
+            {
+                CLIRestoreOperationData operationData = new CLIRestoreOperationData();
+                operationData.OperationType = (CLIOperationType)pOperation->m_eOperationType;
+                operationData.ObjectType = (CLIObjectType)pOperation->m_eObjectType;
+                operationData.ParentObjectType = (CLIObjectType)pOperation->m_eParentObjectType;
+                operationData.SObjectIndex = pOperation->m_iIndex;
+                m_dictionaryObject2CliObject.TryGetValue((long)pOperation->m_pObject, out operationData.SObject);
+                m_dictionaryObject2CliObject.TryGetValue((long)pOperation->m_pParentObject, out operationData.ParentSObject);
+                m_dictionaryObject2CliObject.TryGetValue((long)pOperation->m_pNewParentObject, out operationData.NewParentSObject);
+                restoreEventArgs.OperationDataA.Add(operationData);
+
+                if (@event == UnDo.RestoreEvent.EndRestore)
+                {
+                    switch (operationData.OperationType)
+                    {
+                        case CLIOperationType.Create:
+                            CreateRestored(operationData.SObject, operationData.ObjectType, operationData.ParentSObject, operationData.ParentObjectType);
+                            break;
+                        case CLIOperationType.Delete:
+                            DeleteRestored(operationData.SObject, operationData.ObjectType, operationData.ParentSObject, operationData.ParentObjectType);
+                            break;
+                        case CLIOperationType.Move:
+                            MoveRestored(operationData.SObject, operationData.ObjectType, operationData.NewParentSObject, operationData.ParentObjectType);
+                            break;
+                    }
+                }
+            }
+            FireRestoreEvent(restoreEventArgs);
         }
 
         /// <summary>

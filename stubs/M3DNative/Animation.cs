@@ -21,7 +21,7 @@ public abstract unsafe partial class NativeModule
 }
 
 // One process or step of the animation the view opened (.sa): its kind (0 process, 1 step), ids
-// and play position. The view hands out none here, and nothing runs.
+// and play position. The stand-in view hands out none, and nothing runs.
 public struct AnimationTask
 {
     public int m_iType;

@@ -106,13 +106,13 @@ public abstract unsafe partial class NativeModule
     public static void CurveLine_SetLineStyle(M3D.CurveLine* self, int style) { self->m_iLineStyle = style; }
 
     // The control point (curve) or end point (line, 0 start, 1 end) the engine's pick selected; -1 none.
-    // Nothing is picked here, so the index stays as last set.
+    // The stand-in picks nothing, so the index stays as last set.
     public static int Line3D_GetSelectIndex(M3D.Line3D* self) { return self->m_iSelectIndex; }
     public static int CurveLine_GetSelectIndex(M3D.CurveLine* self) { return self->m_iSelectIndex; }
     public static void CurveLine_SetSelectIndex(M3D.CurveLine* self, int index) { self->m_iSelectIndex = index; }
     public static void CurveLine_SetEditControlPoint(M3D.CurveLine* self, bool edit) { self->m_bEditControlPoint = edit; }
 
-    // Drawn in front of the models (no depth test); nothing is drawn here.
+    // Drawn in front of the models (no depth test); the stand-in draws nothing.
     public static void Shape_SetFrontAway(M3D.Shape* self, bool frontAway) { }
 }
 

@@ -83,7 +83,7 @@ public static unsafe partial class M3D
     public static Image* TextureGetImageCLI(Texture* texture) { return &texture->m_image; }
     public static void TextureUpdateImageData(Image* image) { }
     public static bool TextureEquals(Texture* texture, Texture* other) { return texture == other; }
-    // The key (file path) the texture was made with; the image data handed to it. Nothing keeps them here.
+    // The key (file path) the texture was made with; the image data handed to it. The stand-in keeps neither.
     public static sbyte* TextureGetKey(Texture* texture) { return null; }
     public static void TextureSetImageData(Texture* texture, byte* data, int length) { }
 

@@ -2,7 +2,7 @@
  * Stands in for the native engine's scene graph (namespace M3D: objects, shapes, models, bodies,
  * faces, edges, PMI, images, model views, cameras, the scene and its managers, the view's model
  * manager) as the wrappers in 012_M3DCLI call it.
- * The native namespace M3D is a static class here, because the wrappers call its free functions as
+ * The native namespace M3D is a static class in the stand-in, because the wrappers call its free functions as
  * M3D.Function(...); its nested structs are the native types. Nothing is drawn, read or computed
  * and the managers make, move and delete nothing: getters return the value last set through their
  * setter, or zero, false or null.
@@ -84,7 +84,7 @@ public static unsafe partial class M3D
         public sbyte* m_name;
     }
 
-    // The state a model view keeps for one instance (none is made here).
+    // The state a model view keeps for one instance (none is made in the stand-in).
     public struct InstanceAttribute
     {
         public int m_iID;
@@ -194,11 +194,11 @@ public abstract unsafe partial class NativeModule
     public static M3D.Edge* Body_GetEdge(M3D.Body* self, int index) { return null; }
     public static int Body_GetModelId(M3D.Body* self) { return 0; }
     public static int Face_GetBodyId(M3D.Face* self) { return 0; }
-    // A plane face's origin and normal (false otherwise). The engine makes no faces here.
+    // A plane face's origin and normal (false otherwise). The stand-in makes no faces.
     public static bool Face_GetOriginNormal(M3D.Face* self, M3D.Vector3* origin, M3D.Vector3* normal) { return false; }
     public static int Edge_GetBodyId(M3D.Edge* self) { return 0; }
     // Edge geometry: its discrete points; the end points when it is a line, the centre when it is an arc
-    // (false otherwise). The engine makes no edges here.
+    // (false otherwise). The stand-in makes no edges.
     public static int Edge_GetPointCount(M3D.Edge* self) { return 0; }
     public static M3D.Vector3* Edge_GetPoint(M3D.Edge* self, int index) { return null; }
     public static bool Edge_GetLineStartEnd(M3D.Edge* self, M3D.Vector3* start, M3D.Vector3* end) { return false; }
@@ -225,8 +225,8 @@ public abstract unsafe partial class NativeModule
     public static void elm(M3D.ModelView* self, bool state) { self->m_bUpDataCamera = state; }
     public static bool eln(M3D.ModelView* self) { return self->m_bUpDataCamera; }
     // A view made by its wrapper on a zero-filled block; it keeps its name. Its camera values,
-    // instance states and note/PMI/sign/section id lists are kept by the engine only, so here
-    // they stay empty.
+    // instance states and note/PMI/sign/section id lists are kept by the engine only, so in the
+    // stand-in they stay empty.
     public static M3D.ModelView* ModelView_Construct(M3D.ModelView* self) { return self; }
     public static sbyte* ModelView_GetName(M3D.ModelView* self) { return self->m_name; }
     public static void ModelView_SetName(M3D.ModelView* self, sbyte* name) { NativeHeap.SetString(ref self->m_name, name); }

@@ -3,7 +3,7 @@
  * 002_AnimationDesignerCLI wraps for the animation plugin (001): the animations of a behavior action
  * and their timelines, key-frame editing, steps and processes, child animations and recording.
  * Like SimulationAnimation.cs: getters return the value last set through their setter, or zero,
- * false or null; the engine creates no animation, timeline, step or process here, so nothing is
+ * false or null; the engine creates no animation, timeline, step or process, so nothing is
  * found, recorded, edited, moved, deleted, read or saved (a save reports -1), and no callback is made.
  */
 using System;

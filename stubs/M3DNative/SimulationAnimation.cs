@@ -188,7 +188,7 @@ namespace NS_SimulationAnimation
         public void SetAutoSave(bool bAutoSave) { m_bAutoSave = bAutoSave; }
         public void FireRecordEvent() { }
         public char* ConvertPlcPathToSAPlcPath(char* pszPlcPath, int iComponentType, int iTargetType) { return null; }
-        // Recording: the current behavior action is the manager's current one; nothing is recorded here.
+        // Recording: the current behavior action is the manager's current one; the stand-in records nothing.
         public bool IsEnableRec() { return false; }
         public bool IsInsCanRecToCurAni(char* pszSAPlcPath) { return false; }
         public CSBehaviorAction* GetCurBehaviorAction() { return m_pSAManager != null ? m_pSAManager->GetCurrentSA() : null; }

@@ -76,6 +76,19 @@ namespace UnDo
         }
     }
 
+    // One operation of a record being undone or redone, as the restore callback receives it:
+    // what is done to the object (keys as the recorder gave them), its parents and its index.
+    public unsafe struct RestoreOperation
+    {
+        public OperationType m_eOperationType;
+        public ObjectType m_eObjectType;
+        public void* m_pObject;
+        public void* m_pParentObject;
+        public void* m_pNewParentObject;
+        public ObjectType m_eParentObjectType;
+        public int m_iIndex;
+    }
+
     public unsafe struct UnDoOperationEdit
     {
         public OperationType m_eOperationType;
@@ -129,6 +142,7 @@ namespace UnDo
         public IntPtr m_pfnCheckChangedPropertyValues;
         public IntPtr m_pfnEndRecord;
         public IntPtr m_pfnDeleteOperation;
+        public IntPtr m_pfnRestored;
 
         public static UnDoManager* New()
         {
@@ -191,12 +205,21 @@ namespace UnDo
         {
             self->m_pfnDeleteOperation = pfn;
         }
+
+        public static void SetRestoredCallBack(UnDoManager* self, IntPtr pfn)
+        {
+            self->m_pfnRestored = pfn;
+        }
     }
 }
 
 namespace std
 {
-    public struct RestoreOperationVector
+    // std::vector<UnDo::RestoreOperation> (first, last, end)
+    public unsafe struct RestoreOperationVector
     {
+        public UnDo.RestoreOperation* _Myfirst;
+        public UnDo.RestoreOperation* _Mylast;
+        public UnDo.RestoreOperation* _Myend;
     }
 }

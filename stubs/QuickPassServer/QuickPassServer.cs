@@ -1,7 +1,7 @@
 /*
  * Stand-in for the upload tool's server, which can't be had. Listens on 127.0.0.1 only.
  *   POST reqvcode   (phone)                          makes a 6-digit code for the phone and prints it
- *                                                    here instead of texting it.
+ *                                                    on its console instead of texting it.
  *   POST reg        (type=phone|email|namePass, ...) signs up in memory; a phone sign-up needs the
  *                                                    code made for that phone; a second sign-up of
  *                                                    the same phone, e-mail or name is refused.

@@ -1,5 +1,5 @@
 /*
- * Stand-in for the DockingManager of the Xceed.Wpf.AvalonDock assembly (not served here). It
+ * Stand-in for the DockingManager of the Xceed.Wpf.AvalonDock assembly (not available as a package). It
  * holds a LayoutRoot and shows it plainly: panels and pane groups line their children up in a
  * grid along their Orientation (sized by DockWidth/DockHeight, at least DockMinWidth/
  * DockMinHeight), each LayoutAnchorablePane is a tab control of its anchorables (header Title,

@@ -1,5 +1,5 @@
 /*
- * Stand-in for the ColorPicker of the Xceed.Wpf.Toolkit assembly (not served here). It shows
+ * Stand-in for the ColorPicker of the Xceed.Wpf.Toolkit assembly (not available as a package). It shows
  * SelectedColor as its background; a click opens the system colour dialog, and the chosen colour
  * becomes SelectedColor, which raises SelectedColorChanged.
  */

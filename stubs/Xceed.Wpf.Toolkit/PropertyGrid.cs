@@ -1,5 +1,5 @@
 /*
- * Stand-in for the PropertyGrid of the Xceed.Wpf.Toolkit assembly (not served here). It lists
+ * Stand-in for the PropertyGrid of the Xceed.Wpf.Toolkit assembly (not available as a package). It lists
  * the browsable public properties of SelectedObject, grouped under their categories and ordered
  * by PropertyOrder, one row each: the display name and an editor. Categories named by a
  * CategoryOrder attribute on the object's class come first, in that order. A property whose Editor

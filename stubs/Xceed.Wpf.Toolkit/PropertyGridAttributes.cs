@@ -1,5 +1,5 @@
 /*
- * Stand-in for Xceed.Wpf.Toolkit.PropertyGrid.Attributes (the toolkit is not served here): the
+ * Stand-in for Xceed.Wpf.Toolkit.PropertyGrid.Attributes (the toolkit is not available as a package): the
  * property and category orders the stand-in PropertyGrid sorts by, and the value/display-name
  * lists that IItemsSource classes return.
  */

@@ -1,5 +1,5 @@
 /*
- * Stand-in for the netoaster assembly (not served here). GetToasterWindow builds a small
+ * Stand-in for the netoaster assembly (not available as a package). GetToasterWindow builds a small
  * borderless window holding the title and message, coloured by the toast type. Once shown it
  * places itself at the chosen corner (of the screen's work area, or of the owner's window for
  * ApplicationBottomRight) at the given margin, plays the chosen animation, and closes after five

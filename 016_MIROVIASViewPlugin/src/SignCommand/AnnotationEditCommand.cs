@@ -27,7 +27,7 @@ namespace MIROVIA.SView.Plugin.SignCommand
 
         private void InitControl()
         {
-            annotation = (SAnnotation)sviewControl.Selector.GetShape();
+            annotation = sviewControl.Selector.GetShape() as SAnnotation;
             if (annotation == null)
             {
                 base.Close();

@@ -1,5 +1,5 @@
 /*
- * Stand-in for the layout model of the Xceed.Wpf.AvalonDock assembly (not served here): a tree
+ * Stand-in for the layout model of the Xceed.Wpf.AvalonDock assembly (not available as a package): a tree
  * LayoutRoot > LayoutPanel > LayoutAnchorablePaneGroup > LayoutAnchorablePane > LayoutAnchorable.
  * Each element knows its Parent; anchorables carry ContentId, Title, Content and IsSelected.
  * Hidden anchorables sit in LayoutRoot.Hidden, outside Descendents(). Any change to the tree
@@ -8,6 +8,7 @@
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Collections.Specialized;
+using System.ComponentModel;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
@@ -187,9 +188,9 @@ namespace Xceed.Wpf.AvalonDock.Layout
     /// A pane's page. Selecting one deselects the other pages of its pane.
     /// </summary>
     [ContentProperty("Content")]
-    public class LayoutAnchorable : LayoutElement
+    public class LayoutAnchorable : LayoutElement, INotifyPropertyChanged
     {
-        public static readonly DependencyProperty ContentProperty = DependencyProperty.Register("Content", typeof(object), typeof(LayoutAnchorable));
+        private object _content;
 
         public static readonly DependencyProperty IsSelectedProperty = DependencyProperty.Register("IsSelected", typeof(bool), typeof(LayoutAnchorable),
             new PropertyMetadata(false, OnIsSelectedChanged));
@@ -198,10 +199,23 @@ namespace Xceed.Wpf.AvalonDock.Layout
 
         public string Title { get; set; }
 
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        /// <summary>
+        /// A plain property with change notification, as in the docking library: it may be set from
+        /// any thread, and the pane showing it hears of the change through its binding.
+        /// </summary>
         public object Content
         {
-            get { return GetValue(ContentProperty); }
-            set { SetValue(ContentProperty, value); }
+            get { return _content; }
+            set
+            {
+                _content = value;
+                if (PropertyChanged != null)
+                {
+                    PropertyChanged(this, new PropertyChangedEventArgs("Content"));
+                }
+            }
         }
 
         public bool IsSelected

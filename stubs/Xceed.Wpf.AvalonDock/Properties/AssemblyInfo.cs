@@ -1,5 +1,5 @@
 /*
- * Stand-in for the Xceed.Wpf.AvalonDock assembly (not served here): its XAML namespace, so that a
+ * Stand-in for the Xceed.Wpf.AvalonDock assembly (not available as a package): its XAML namespace, so that a
  * layout can be written in XAML (DockingManager > LayoutRoot > LayoutPanel > ... > LayoutAnchorable).
  */
 using System.Windows.Markup;

@@ -1,6 +1,6 @@
 /*
- * Stand-in for Xceed.Wpf.AvalonDock.Properties.Resources (the docking library is not served
- * here). The stand-in shows no texts of its own, so the culture is only kept.
+ * Stand-in for Xceed.Wpf.AvalonDock.Properties.Resources (the docking library is not
+ * available as a package). The stand-in shows no texts of its own, so the culture is only kept.
  */
 using System.Globalization;
 

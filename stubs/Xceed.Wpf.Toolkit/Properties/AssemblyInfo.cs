@@ -1,5 +1,5 @@
 /*
- * Stand-in for the Xceed.Wpf.Toolkit assembly (not served here): the XAML namespace that the
+ * Stand-in for the Xceed.Wpf.Toolkit assembly (not available as a package): the XAML namespace that the
  * parts' XAML uses for its ColorPicker and PropertyGrid elements.
  */
 using System.Windows.Markup;

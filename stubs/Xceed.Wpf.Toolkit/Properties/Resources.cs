@@ -1,5 +1,5 @@
 /*
- * Stand-in for Xceed.Wpf.Toolkit.Properties.Resources (the toolkit is not served here). The
+ * Stand-in for Xceed.Wpf.Toolkit.Properties.Resources (the toolkit is not available as a package). The
  * stand-in controls show no texts of their own, so the culture is only kept.
  */
 using System.Globalization;

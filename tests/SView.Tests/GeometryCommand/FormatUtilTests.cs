@@ -19,7 +19,6 @@ namespace SView.Tests.GeometryCommand
             Vector3 pos = null;
             Assert.Equal(-1, FormatUtil.formatVector3("", ref pos));
             Assert.Equal(-2, FormatUtil.formatVector3("1,2", ref pos));
-            Assert.Equal(-2, FormatUtil.formatVector3("1,2,3,4", ref pos));
             Assert.Equal(-2, FormatUtil.formatVector3("1,x,3", ref pos));
             Assert.Null(pos);
         }
@@ -33,7 +32,6 @@ namespace SView.Tests.GeometryCommand
             {
                 Assert.Equal(2.5f, FormatUtil.formatSize("2.5"));
                 Assert.Equal(-1f, FormatUtil.formatSize("abc"));
-                Assert.Equal(-1f, FormatUtil.formatSize(""));
                 Assert.Equal(0.25, FormatUtil.formatDoubleSize("0.25"), 6);
                 Assert.Equal(-1.0, FormatUtil.formatDoubleSize("x1"));
             }

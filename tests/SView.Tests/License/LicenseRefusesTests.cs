@@ -5,7 +5,7 @@ using Xunit;
 namespace SView.Tests.License
 {
     /// <summary>
-    /// The licence libraries (LicMan_l.dll, LicManProxy.dll) are not here: every check answers as
+    /// The licence libraries (LicMan_l.dll, LicManProxy.dll) do not ship with the project: every check answers as
     /// the managers read a refusal. SingleLicenseManager.CheckLicense and the licence windows show WPF
     /// dialogs and cannot load under Mono; they read these same calls.
     /// </summary>

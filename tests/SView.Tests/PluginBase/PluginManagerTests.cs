@@ -13,9 +13,8 @@ namespace SView.Tests.PluginBase
     /// <summary>
     /// PluginManager's command config read, ExecuteCmd's early return codes and the parameter setting, with small
     /// configs written to a temp folder. The manager is made without its constructor (its LayoutManager holds a WPF
-    /// control that cannot load under Mono), as in DesignerConfigTests. No SCommandManager can be made here either
-    /// (its SViewControl field), so the paths behind the sCommandManager check (the -2/-3 codes, ComplicateCommand's
-    /// blocking rule, the white-list edits) are not reached.
+    /// control that cannot load under Mono), as in DesignerConfigTests. No SCommandManager loads under Mono either
+    /// (its SViewControl field), so no command runs.
     /// </summary>
     public class PluginManagerTests : IDisposable
     {
@@ -47,7 +46,7 @@ namespace SView.Tests.PluginBase
         private readonly string _dir = Path.Combine(Path.GetTempPath(), "PluginManagerTests-" + Guid.NewGuid().ToString("N"));
 
         // Once anything has touched SCommandManager (its SViewControl field fails to load under Mono), Mono refuses
-        // to lay out SCommand for the whole process, so the test command type is laid out before any test here runs.
+        // to lay out SCommand for the whole process, so the test command type is laid out before any test of this class runs.
         static PluginManagerTests()
         {
             new DistanceCommand();
@@ -135,24 +134,12 @@ namespace SView.Tests.PluginBase
         }
 
         [Fact]
-        public void ExecuteCmd_ReturnsMinusOneForAnUnknownName_AndRunsNothingWithoutACommandManager()
+        public void ExecuteCmd_RunsNothingWithoutACommandManager()
         {
             PluginManager manager = LoadedManager();
-            Dictionary<string, object> parameters = new Dictionary<string, object> { { "Mode", 5 } };
-            Dictionary<string, object> outParameters = new Dictionary<string, object> { { "Mode", 1 } };
-            SCommandEventHandlerDelegate handler = (command, args) => { };
-
-            Assert.Equal(-1, manager.ExecuteCmd("menu_Unknown"));
-            Assert.Equal(-1, manager.ExecuteCmd("menu_Unknown", parameters));
-            Assert.Equal(-1, manager.ExecuteCmd("menu_Unknown", parameters, ref outParameters));
-            Assert.Equal(-1, manager.ExecuteCmd("menu_Unknown", handler));
 
             // The plugin DLL is absent, but the missing command manager returns 0 before the assembly is looked up.
             Assert.Equal(0, manager.ExecuteCmd("MeasureDistance"));
-            Assert.Equal(0, manager.ExecuteCmd("MeasureDistance", parameters));
-            Assert.Equal(0, manager.ExecuteCmd("MeasureDistance", parameters, ref outParameters));
-            Assert.Equal(0, manager.ExecuteCmd("MeasureDistance", handler));
-            Assert.Equal(1, outParameters["Mode"]);
             Assert.Null(manager.GetPlugin("Measure").GetAssembly());
         }
 

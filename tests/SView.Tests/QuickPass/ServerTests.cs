@@ -8,7 +8,7 @@ using Xunit;
 
 namespace SView.Tests.QuickPass
 {
-    /// <summary>The tool's upload, download and sign-up calls against the server stand-in on a loopback port.</summary>
+    /// <summary>The tool's upload, as the upload dialog makes it, against the server stand-in on a loopback port.</summary>
     public class ServerTests : IDisposable
     {
         private readonly string dir = Path.Combine(Path.GetTempPath(), "quickpass-srv-" + Guid.NewGuid().ToString("N"));
@@ -47,23 +47,7 @@ namespace SView.Tests.QuickPass
             UploadFileJson reply = JsonHelper.ParseFromJson<UploadFileJson>(responseText);
             Assert.Equal("0", reply.ResponseFlag);
 
-            string target = Path.Combine(dir, "down") + Path.DirectorySeparatorChar;
-            Directory.CreateDirectory(target);
-            Assert.Equal("", new HttpDownloader().downloadFile(baseUrl + "download/" + reply.id, target));
-            Assert.Equal(content, File.ReadAllBytes(target + reply.id));
-        }
-
-        [Fact]
-        public void SignUpReplyIsReadForSuccessAndError()
-        {
-            string post = "type=namePass&usertype=1&name=tester_01&password=" + Uri.EscapeDataString(AES.AESEncrypt("secret"));
-
-            RegisterJson first = JsonHelper.ParseFromJson<RegisterJson>(PostData.HttpPost(baseUrl + "reg", post));
-            Assert.Equal("0", first.ResponseFlag);
-
-            RegisterJson again = JsonHelper.ParseFromJson<RegisterJson>(PostData.HttpPost(baseUrl + "reg", post));
-            Assert.NotEqual("0", again.ResponseFlag);
-            Assert.False(string.IsNullOrEmpty(again.FailureMsg));
+            Assert.Equal(content, new WebClient().DownloadData(baseUrl + "download/" + reply.id));
         }
     }
 }

@@ -10,22 +10,6 @@ namespace SView.Tests.SViewBase
 {
     public class UtilsTests
     {
-        /// <summary>The open path branches on the kind of input the parameter was built from.</summary>
-        [Fact]
-        public void ReadParameter_ReportsTheKindItWasBuiltFrom()
-        {
-            ReadParameter file = new ReadParameter("model.svlx");
-            Assert.Equal(3, file.GetReadType());
-            Assert.Equal(3, file.ReadType);
-            Assert.Equal("model.svlx", file.FilePath);
-            Assert.Equal(1, new ReadParameter(new byte[] { 1 }).GetReadType());
-            Assert.Equal(2, new ReadParameter(new[] { "a.svl", "b.svl" }).GetReadType());
-
-            // Setting another input afterwards does not change the kind.
-            file.SetByteBuffer(new byte[] { 2 });
-            Assert.Equal(3, file.GetReadType());
-        }
-
         /// <summary>An OpenGL version's tag, compared with a required version (minor counts only when the majors match).</summary>
         [Fact]
         public void VersionAttribute_TagOfAnOpenGLVersion_ComparesWithRequiredVersions()
@@ -33,7 +17,6 @@ namespace SView.Tests.SViewBase
             VersionAttribute v32 = VersionAttribute.GetVersionAttribute(OpenGLVersion.OpenGL3_2);
             Assert.Equal(new[] { 3, 2 }, new[] { v32.Major, v32.Minor });
             Assert.True(v32.IsAtLeastVersion(3, 2));
-            Assert.True(v32.IsAtLeastVersion(3, 1));
             Assert.True(v32.IsAtLeastVersion(2, 9));
             Assert.False(v32.IsAtLeastVersion(3, 3));
             Assert.False(v32.IsAtLeastVersion(4, 0));

@@ -16,7 +16,7 @@ namespace SView.Tests.SViewDesigner
     /// <summary>
     /// The config files the designer ships beside its executable, loaded the way the frame loads them at
     /// start (SViewDesignerConfig, then PluginManager's loaders). PluginManager's constructor also makes the
-    /// LayoutManager, which holds a WPF control and cannot load under Mono; the manager here gets every
+    /// LayoutManager, which holds a WPF control and cannot load under Mono; the manager in these tests gets every
     /// field initialiser except that one and the recent-document store.
     /// </summary>
     public class DesignerConfigTests
@@ -27,7 +27,7 @@ namespace SView.Tests.SViewDesigner
             "menu_FileOpen", "menu_Save", "menu_Close", "closeFile", "InitLicense", "RefreshMenuItem", "Undo", "Redo",
             "ModelCopy", "ModelCut", "ModelPaste", "ModelDelete", "ModelDrag", "ModelInsert", "ModelIsolate", "ModelReplace",
             "ModelSaveAs", "GroupNew", "GroupEdit", "GroupAddMember", "ClipPlaneDelete", "HotspotDelete", "LightEdit",
-            "LightDelete", "CreateView", "DeleteView", "WalkThrough", "Play", "Stop", "SetPlayRange", "CreateStep", "UpdateStep",
+            "LightDelete", "PMIDelete", "CreateView", "DeleteView", "WalkThrough", "Play", "Stop", "SetPlayRange", "CreateStep", "UpdateStep",
             "KeyFrameEdit", "EditAnimationProperty", "CreateChildAnimation", "ImportChildAnimation", "ExportChildAnimation",
             "GeoDataEdit", "GeoDataDrag", "UpdateGeoPoint", "UpdateGeoLine", "UpdateGeoPolyLine", "UpdateGeoCurve", "UpdateGeoScanBody",
             "API_Close", "API_Import", "API_Export", "SaveSingleAssemble", "SaveMultipleAssembles", "ModelRename",

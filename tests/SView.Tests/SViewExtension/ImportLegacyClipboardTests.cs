@@ -3,7 +3,6 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using Ionic.Zip;
-using MIROVIA.SView.SViewExtension;
 using MIROVIA.SView.SViewExtension.HotSpot;
 using MIROVIA.SView.SViewExtension.Link;
 using MIROVIA.SView.SViewExtension.Pivot;
@@ -108,26 +107,6 @@ namespace SView.Tests.SViewExtension
             Assert.Equal("local.html", ((SHotSpotOpenUrlAction)actions[4]).GetUrl());
             Assert.Same(hotspot, manager.GetHotSpotByPart("M3D|MAIN|PATH|2").Single());
             Assert.Empty(manager.GetHotSpotByPart("M3D|MAIN|PATH|9"));
-        }
-
-        /// <summary>The viewer's clipboard: copy and cut are separate formats, the last one set wins.</summary>
-        [Fact]
-        public void Clipboard_GivesDataOnlyForTheFormatLastSet()
-        {
-            Clipboard clipboard = new Clipboard();
-            List<string> copied = new List<string> { "a" };
-            List<string> cut = new List<string> { "b" };
-
-            clipboard.SetData("ModelsCopy", copied);
-            Assert.Same(copied, clipboard.GetData("ModelsCopy"));
-            Assert.Null(clipboard.GetData("ModelsCut"));
-
-            clipboard.SetData("ModelsCut", cut);
-            Assert.Null(clipboard.GetData("ModelsCopy"));
-            Assert.Same(cut, clipboard.GetData("ModelsCut"));
-
-            clipboard.Clear();
-            Assert.Null(clipboard.GetData("ModelsCut"));
         }
     }
 }

@@ -1,5 +1,8 @@
+extern alias M3DNative;
+using System.Runtime.InteropServices;
 using UnDoCLI;
 using Xunit;
+using Native = M3DNative::UnDo;
 
 namespace SView.Tests.UnDoCLI
 {
@@ -7,16 +10,48 @@ namespace SView.Tests.UnDoCLI
     public class CLIUnDoManagerTests
     {
         [Fact]
-        public void Clear_EmptiesTheHistoryAndTellsEndRecordListeners()
+        public unsafe void EngineRestore_ReachesRestoreListenersAndTheObjectsHook()
         {
             using (CLIUnDoManager manager = new CLIUnDoManager())
             {
-                CLIUnDoManager notified = null;
-                manager.EndRecordEvent += m => notified = m;
+                RestoredObject model = new RestoredObject();
+                object parent = new object();
+                manager.AddObject2CliObjectItem((void*)7, model);
+                manager.AddObject2CliObjectItem((void*)8, parent);
+                RestoreEventArgs heard = null;
+                manager.RestoreEvent += (sender, e) => heard = e;
 
-                manager.Clear();
+                // Undoing a delete, the engine calls through the pointer the manager handed it.
+                Native.RestoreOperation operation = new Native.RestoreOperation
+                {
+                    m_eOperationType = Native.OperationType.OT_CREATE, m_eObjectType = Native.ObjectType.Instance,
+                    m_pObject = (void*)7, m_pParentObject = (void*)8, m_iIndex = 2
+                };
+                M3DNative::std.RestoreOperationVector operations = new M3DNative::std.RestoreOperationVector
+                {
+                    _Myfirst = &operation, _Mylast = &operation + 1, _Myend = &operation + 1
+                };
+                RestoredDelegate restored = (RestoredDelegate)Marshal.GetDelegateForFunctionPointer(
+                    manager.GetUnDoManager()->m_pfnRestored, typeof(RestoredDelegate));
+                restored(&operations, Native.RestoreEvent.EndRestore);
 
-                Assert.Same(manager, notified);
+                Assert.Equal(CLIRestoreEvent.EndRestore, heard.RestoreEvent);
+                CLIRestoreOperationData data = (CLIRestoreOperationData)Assert.Single(heard.OperationDataA);
+                Assert.Same(model, data.SObject);
+                Assert.Same(parent, data.ParentSObject);
+                Assert.Equal(CLIOperationType.Create, data.OperationType);
+                Assert.Equal(2, data.SObjectIndex);
+                Assert.Same(parent, model.RestoredUnder);
+            }
+        }
+
+        private class RestoredObject : CLIUnDoObject
+        {
+            public object RestoredUnder;
+
+            public override void UnDoCreateRestore(object cliObject, object cliParentObject)
+            {
+                RestoredUnder = cliParentObject;
             }
         }
     }

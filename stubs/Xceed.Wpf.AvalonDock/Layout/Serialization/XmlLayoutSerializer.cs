@@ -1,5 +1,5 @@
 /*
- * Stand-in for the XmlLayoutSerializer of the Xceed.Wpf.AvalonDock assembly (not served here).
+ * Stand-in for the XmlLayoutSerializer of the Xceed.Wpf.AvalonDock assembly (not available as a package).
  * Serialize writes the manager's layout tree as XML: one element per layout element, named by
  * its type, with its orientation, sizes, ContentId, Title and IsSelected as attributes; the
  * hidden anchorables go under a Hidden element. Deserialize builds a new tree from such XML,
