@@ -103,7 +103,7 @@ namespace AnimationCommand
                     break;
                 case (SMotionEvent.TOUCH_MASK.TOUCH_MOVE):
                     uint limitDisrance = SParameters.GetLimitDistance();
-                    if ((Math.Abs(e.X - _previousX) > limitDisrance) && ((Math.Abs(e.Y - _previousY) > limitDisrance)))
+                    if ((Math.Abs(e.X - _previousX) > limitDisrance) || ((Math.Abs(e.Y - _previousY) > limitDisrance)))
                     {
                         _clickflag = false;
                     }
