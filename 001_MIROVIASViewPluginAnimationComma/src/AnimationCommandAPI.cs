@@ -70,6 +70,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             if (stepProcess == null)
                 return;
 
+            strNewStepStepID = stepProcessManager.GetID() + "|" + stepProcess.GetID();
             animationMgr.UpdateStepTargetList(stepProcess, bRecCamState, bRecInsState, bRecOnlySelInsState);
             stepProcess.SetRecordState(bRecCamState, bRecInsState, bRecOnlySelInsState);
             _sviewControl.AnimationAPI.AutoSaveSAFile();
@@ -155,7 +156,8 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                 else
                 {
                     stepManager.SetCurProcessManagerByID(processMgrID, false, false, false);
-                    stepProcessMgr.SetCurProcessByID(processID);
+                    stepProcessMgr = stepManager.GetCurrentCLIProcessManager();
+                    stepProcessMgr?.SetCurProcessByID(processID);
                 }
 
                 EditObjectToPane("AnimationPage", ControlResource.FindString(""), "", strStepID, 5, true);
