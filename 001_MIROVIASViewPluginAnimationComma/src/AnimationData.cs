@@ -68,6 +68,8 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                     return;
                 }
 
+                curActiveProcess = 0;
+                curActiveStep = 0;
                 if (animationStepManager.GetCurrentCLIProcessManager() != null)
                 {
                     curActiveProcess = animationStepManager.GetCurrentCLIProcessManager().GetID();
