@@ -118,7 +118,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
 
             if (this._bInitDragEventHandler)
             {
-                if (this._viewControl.VersionType != Base.VersionType.Edu)
+                if (this._viewControl.VersionType != Base.VersionType.Edu && this.AnimationTree.CheckAccess())
                 {
                     this.UnregisterDragEvent();
                     this.UnregisterDropEvent();
@@ -167,6 +167,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                 this._contextMenu.Visibility = System.Windows.Visibility.Hidden;
                 return;
             }
+            this._contextMenu.Visibility = System.Windows.Visibility.Visible;
 
             TreeViewItem TreeItem = VisualUpwardSearch<TreeViewItem>(e.OriginalSource as DependencyObject) as TreeViewItem;
             if (_viewControl.VersionType != Base.VersionType.Edu)
@@ -953,6 +954,8 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             this.DataContext = this._data;
 
             this._aniManager = (viewControl == null) ? null : viewControl.GetAnimationManager();
+            if (null == this._aniManager)
+                return;
             this.AddAnimationCB();
 
             this._curActiveItem = AnimationData.ActiveItem;
@@ -980,6 +983,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
 
             }
 
+            this._viewControl.ModelManager.deleteEvent -= new Base.Extern.DeleteModelHandler(this.DeleteModelHandler);
             this._viewControl.ModelManager.deleteEvent += new Base.Extern.DeleteModelHandler(this.DeleteModelHandler);
         }
 
@@ -1035,16 +1039,22 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                 int step = pProcess.GetID();
                 int process = pProcess.GetProcessManagerID();
                 TreeViewItem item = GetTreeViewItem(this.AnimationTree, process, step);
-                TextBlock displayText = this.FindVisualChild<TextBlock>(item);
-                displayText.Text = pProcess.GetName();
+                if (null != item)
+                {
+                    TextBlock displayText = this.FindVisualChild<TextBlock>(item);
+                    displayText.Text = pProcess.GetName();
+                }
             }
             else if (OperateType == 2)
             {
                 CCLIProcessManager pProcessManager = (CCLIProcessManager)obj;
                 int process = pProcessManager.GetID();
                 TreeViewItem item = GetTreeViewItem(this.AnimationTree, process,  -1);
-                TextBlock displayText = this.FindVisualChild<TextBlock>(item);
-                displayText.Text = pProcessManager.GetName();
+                if (null != item)
+                {
+                    TextBlock displayText = this.FindVisualChild<TextBlock>(item);
+                    displayText.Text = pProcessManager.GetName();
+                }
             }
             else if(OperateType == 3)
             {
