@@ -52,7 +52,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             {
                 _Scale = value;
 
-                Draw();
+                Draw(true);
             }
         }
 
@@ -159,9 +159,13 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             this.animationControlsStackPanel.Children.Clear();
         }
 
-        public void Draw()
+        public void Draw(bool bKeepClipBoard = false)
         {
+            AnimationClipBoard clipBoard = _clipBoard;
+            if (bKeepClipBoard)
+                _clipBoard = null;
             Clear();
+            _clipBoard = clipBoard;
 
             this.timeRulerControl.Draw();
 
@@ -274,7 +278,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
         {
             this.UpdateLayout();
             
-            Draw();
+            Draw(true);
         }
 
         private void UserControl_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
@@ -579,7 +583,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                             preIndex = (int)keyFrameArray[beginFIndex - 1];
                         }
 
-                        if (endFIndex > 0 && (endFIndex + 1) < keyFrameArray.Count)
+                        if (endFIndex >= 0 && (endFIndex + 1) < keyFrameArray.Count)
                         {
                             lastIndex = (int)keyFrameArray[endFIndex + 1];
                         }
