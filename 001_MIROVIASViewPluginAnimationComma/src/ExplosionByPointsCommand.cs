@@ -229,6 +229,13 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                     sviewControl.GetNViewer().RemoveShape(thrPoint.threePoint);
                 }
 
+                if (_prenativePntId > 0 && _prenativePntId != thrPoint.firstPoint
+                    && _prenativePntId != thrPoint.secondPoint && _prenativePntId != thrPoint.threePoint)
+                {
+                    sviewControl.GetNViewer().RemoveShape(_prenativePntId);
+                }
+                _prenativePntId = 0;
+
                 sviewControl.Refresh();
             }
         }
