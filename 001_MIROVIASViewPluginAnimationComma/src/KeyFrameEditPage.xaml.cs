@@ -642,11 +642,11 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                 }
             }
 
-            DeleteExtraModel(ref _beforeReplacedModelPath, ref childPaths);
+            _beforeReplacedModelPath.Clear();
+            _beforeReplacedModelPath.AddRange(childPaths);
 
             // 一定一定一定要记得清空list，否则后续的add都在原来的东西上面增加
             childPaths.Clear();
-            _beforeReplacedModelPath.Clear();
 
             _viewControl.AnimationAPI.SetActiveAnimationFolder(null);
 
