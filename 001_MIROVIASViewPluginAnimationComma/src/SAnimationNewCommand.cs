@@ -50,6 +50,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                     viewControl.AnimationAPI.FireRecordEvent();
                 }
             }
+            saveFileDialog.Dispose();
             Close();
         }
     }
