@@ -69,7 +69,13 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
 
                     sviewControl.AnimationAPI.FireRecordEvent();
                 }
+                else
+                {
+                    warningMsg = ControlResource.FindString("Msg_OpenFailed");
+                    System.Windows.Forms.MessageBox.Show(warningMsg);
+                }
             }
+            openDialog.Dispose();
             Close();
         }
     }
