@@ -68,7 +68,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             if (shapeNum > 1)
             {
                 ShowWarn(ControlResource.FindString("SelOnlyOneModel"));
-                return;
+                shapeNum = 0;
             }
             for (int i = 0; i < shapeNum; i++)
             {
@@ -172,9 +172,15 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                           step = procMgr.AddStep(-1, null, true);
                         if (step == null)
                         {
-                            return;
+                            editSucess = false;
+                            break;
                         }
                         cliBehaviorAction = step.GetBehaviorAction();
+                    }
+                    else
+                    {
+                        editSucess = false;
+                        break;
                     }
                     animationManager.UpdateStepTargetList(step);
 
@@ -484,6 +490,11 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                 _sviewControl.AnimationAPI.FireRecordEvent();
                 _copyAnimationDlg.SetRefAnimation();
                 Close();
+            }
+            else
+            {
+                _sviewControl.GetUnDoRecorder().EndRecord(true);
+                _sviewControl.AnimationAPI.SetAutoKey(tempKey);
             }
 
         }
