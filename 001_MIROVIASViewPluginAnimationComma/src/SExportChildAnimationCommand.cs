@@ -89,6 +89,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                     pManger.SaveAs(strFileName);
                 }
             }
+            saveFileDialog.Dispose();
         }
     }
 }
