@@ -55,6 +55,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             List<SModel> models = _sviewControl.Selector.GetModels();
             if (models.Count < 1)
             {
+                _sviewControl.GetUnDoRecorder().EndRecord(true);
                 return;
             }
 
@@ -94,13 +95,14 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                 {
                     if (System.Windows.Forms.MessageBox.Show(ControlResource.FindString("ExistChildAnimation"), "SViewDesigner", MessageBoxButtons.YesNo) != DialogResult.Yes)
                     {
+                        _sviewControl.GetUnDoRecorder().EndRecord(true);
                         return;
                     }
                 }
 
                 CCLIChildAnimation pChildAni = null;
                 string strFileExt = strSelFilePath.Substring(strSelFilePath.LastIndexOf('.'));
-                if (strFileExt == ".animation")
+                if (strFileExt.ToLower() == ".animation")
                 {
                     pChildAni = _sviewControl.AnimationAPI.ImportChildAnimation(strName, _strInsertedPath, strPath);
                 }
@@ -180,9 +182,10 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                     }
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-
+                strAnimationPath = "";
+                System.Windows.Forms.MessageBox.Show(ex.Message, "SViewDesigner");
             }
 
             return strAnimationPath;
