@@ -136,13 +136,17 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             float Height = _secondPickPoint.m_y - _firstPickPoint.m_y;
             width = Math.Abs(width);
             Height = Math.Abs(Height);
+            if (width == 0 || Height == 0)
+            {
+                return;
+            }
 
             float mWidth = (float)_sviewControl.ActualWidth;
             float mHeight = (float)_sviewControl.ActualHeight;
 
             //计算位置
-            float Pos_X = _firstPickPoint.m_x + width / 2;
-            float Pos_Y = _firstPickPoint.m_y - Height / 2;
+            float Pos_X = Math.Min(_firstPickPoint.m_x, _secondPickPoint.m_x) + width / 2;
+            float Pos_Y = Math.Max(_firstPickPoint.m_y, _secondPickPoint.m_y) - Height / 2;
 
             string strSABB = "";
             string strPath = _strPicPath.Substring(_strPicPath.LastIndexOf("\\") + 1);
