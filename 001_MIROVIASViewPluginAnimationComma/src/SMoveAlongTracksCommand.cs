@@ -24,6 +24,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
     {
         private MoveAlongTracksPage _moveAlongTracksPage = null;
         private SViewControl _sviewControl = null;
+        private int _pickShapeType = 4;
 
         public delegate void EditProcessHandle(String title);
         private event EditProcessHandle EditProcessDelegate;
@@ -50,6 +51,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                 return;
 
             ShowWarn("");
+            _pickShapeType = _sviewControl.PickShapeType;
 
             _moveAlongTracksPage = new MoveAlongTracksPage(_sviewControl);
             _moveAlongTracksPage.resultEvent += new PassResultHandler(OnResultHandle);
@@ -66,7 +68,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
         public override void Close()
         {
             if (_sviewControl != null)
-                _sviewControl.PickShapeType = 4;
+                _sviewControl.PickShapeType = _pickShapeType;
             base.Close();
         }
 
