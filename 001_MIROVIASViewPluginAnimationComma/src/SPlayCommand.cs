@@ -298,7 +298,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                 {
                     animation = ((TimeLineRangeControl)obj).GetAnimation();
                     CLISTimelineRange tr = ((TimeLineRangeControl)obj).STimelineRange;
-                    if (tr != null)
+                    if (tr != null && animation != null && !animation.IsLocked(true))
                     {
                         System.Collections.ArrayList indexes = tr.GetKeyFrameIndexArray();
                         if (indexes.Count > 0)
@@ -325,7 +325,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                 {
                     animation = ((KeyFrameControl)obj).GetAnimation();
                     int index = ((KeyFrameControl)obj).Index;
-                    if (index >= 0)
+                    if (index >= 0 && animation != null && !animation.IsLocked(true))
                     {
                         CLISTimeline timeline = animation.GetTimeLine();
                         if (timeline != null)
