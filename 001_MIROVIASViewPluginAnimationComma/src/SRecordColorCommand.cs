@@ -142,6 +142,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
 
             if (paths.Count <= 0)
             {
+                _sviewControl.GetUnDoRecorder().EndRecord(true);
                 this.Close();
                 return;
             }
