@@ -49,7 +49,10 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
 
                 //复制
                 FileInfo soundFile = new FileInfo(strSoundPath);
-                soundFile.CopyTo(strNewOutpath, true);
+                if (!string.Equals(Path.GetFullPath(strSoundPath), Path.GetFullPath(strNewOutpath), StringComparison.OrdinalIgnoreCase))
+                {
+                    soundFile.CopyTo(strNewOutpath, true);
+                }
                 string strRelativePath = strDstDir.Substring(strDstDir.LastIndexOf('\\') + 1);
                 strRelativePath = strRelativePath + "\\" + strSoundName;
                 if (!_sviewControl.AnimationAPI.RecSound(strRelativePath, strSoundName, openFileDialog.FileName))
