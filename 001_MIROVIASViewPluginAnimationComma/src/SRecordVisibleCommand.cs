@@ -144,6 +144,8 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
 
             if (paths.Count <= 0)
             {
+                _sviewControl.GetUnDoRecorder().EndRecord(true);
+                this.Close();
                 return;
             }
 
