@@ -20,10 +20,11 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
         public override void OnExecute()
         {
             sviewControl = GetManager().GetSView();
+            if (sviewControl == null) { Close(); return; }
             CCLIAnimationAPI animationAPI = sviewControl.AnimationAPI;
-            if (animationAPI == null) return;
+            if (animationAPI == null) { Close(); return; }
             CLISBehaviorAction action = animationAPI.GetCurBehaviorAction();
-            if (action == null) return;
+            if (action == null) { Close(); return; }
             bool isPlaying = false;
             if (action.IsPlaying())
             {
