@@ -25,21 +25,25 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             sviewControl = GetManager().GetSView();
             if (sviewControl == null)
             {
+                Close();
                 return;
             }
             if(string.IsNullOrEmpty(sviewControl.ReadFilePath))
             {
+                Close();
                 return;
             }
 
             var api = sviewControl.AnimationAPI;
             if(api == null)
             {
+                Close();
                 return;
             }
             var action = api.GetCurBehaviorAction();
             if(action == null)
             {
+                Close();
                 return;
             }
             if (action.IsPlaying())
