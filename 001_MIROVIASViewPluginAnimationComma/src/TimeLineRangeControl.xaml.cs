@@ -98,7 +98,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             CLISTimeline tmpTimeline = STimelineRange.GetCLISTimeline();
             tmpRectangle.Width = (tmpTimeline.GetKeyFrameByIndex((int)tmpKeyframeIndexArray[tmpKeyframeIndexArray.Count - 1])
                             - tmpTimeline.GetKeyFrameByIndex((int)tmpKeyframeIndexArray[0])) * 8 * ParentAnimationControl.BehaviorActionControl.Scale;
-            SolidColorBrush tmpBrush = new SolidColorBrush(Color.FromArgb(125, 0, 0, 255));
+            SolidColorBrush tmpBrush = new SolidColorBrush(ParentAnimationControl.AnimationColor);
             if (GetBehaviorActionControl().Selector.SelectedControls.Contains(this) || GetBehaviorActionControl().Selector.SelectedControls.Contains(ParentAnimationControl))
             {
                 tmpBrush.Color = Colors.Red;
