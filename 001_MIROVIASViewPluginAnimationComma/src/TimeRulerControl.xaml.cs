@@ -77,14 +77,14 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                     }
                     else if (nSeconds < 3600)
                     {
-                        nSecond = (int)nSeconds % 60;
+                        nSecond = nSeconds % 60;
                         nMinute = (int)nSeconds / 60;
                         string tmp = nSecond.ToString("F2");
                         nTimeInfo = nMinute.ToString() + ":" + tmp;
                     }
                     else
                     {
-                        nSecond = (int)nSeconds % 60;
+                        nSecond = nSeconds % 60;
                         nMinute = (int)nSeconds % 3600 / 60;
                         nHour = (int)nSeconds / 3600;
                         nTimeInfo = nHour.ToString() + ":" + nMinute.ToString("D2") + ":" + nSecond.ToString("F2");
