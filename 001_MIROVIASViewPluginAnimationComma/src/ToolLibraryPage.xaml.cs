@@ -145,11 +145,17 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
 
                 while (null != xmlNode2)
                 {
-                    string strName = xmlNode2.Attributes["Name"].Value;
-                    string strValue = xmlNode2.Attributes["Value"].Value;
+                    if (xmlNode2.NodeType != XmlNodeType.Element)
+                    {
+                        xmlNode2 = xmlNode2.NextSibling;
+                        continue;
+                    }
+                    string strName = xmlNode2.Attributes["Name"]?.Value;
+                    string strValue = xmlNode2.Attributes["Value"]?.Value;
                     if (strName == null || strValue == null)
                     {
-                        return bRet;
+                        xmlNode2 = xmlNode2.NextSibling;
+                        continue;
                     }
                     nameList.Add(strName);
                     valueList.Add(strValue);
@@ -291,9 +297,10 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                         nTypeLength = file.Name.Length - nNameLength - ".svlx".Length;
                         blSvlFile = true;
                     }
-                    if (blSvlFile && nTypeLength > 0)
+                    if (blSvlFile && nTypeLength > 0
+                        && file.Name.StartsWith(selectImgData.imgName, StringComparison.OrdinalIgnoreCase))
                     {
-                        // 其它非工具类型的SVL文件如TOOLTIPS.SVL, TOOLTIPS.SVLX无需显示(其长度小于nNameLength)
+                        // 其它非工具类型的SVL文件如TOOLTIPS.SVL, TOOLTIPS.SVLX无需显示(其文件名不以工具名开头)
                         string strType = file.Name.Substring(nNameLength, nTypeLength);
                         if (strType != "")
                         {
