@@ -101,6 +101,11 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
 
                 while (null != xmlNode2)
                 {
+                    if (xmlNode2.Attributes == null || xmlNode2.Attributes["Name"] == null || xmlNode2.Attributes["Value"] == null)
+                    {
+                        xmlNode2 = xmlNode2.NextSibling;
+                        continue;
+                    }
                     string strName = xmlNode2.Attributes["Name"].Value;                    
                     string strValue = xmlNode2.Attributes["Value"].Value;                    
                     if (strName == null || strValue == null)
@@ -313,8 +318,8 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             bool blRetValue = false;
 
             // 往复角度不能超过180
-            float fValue = Convert.ToSingle(ReciAngleInput.Text);
-            if (fValue >= 180 || fValue <= -180)
+            float fValue;
+            if (!float.TryParse(ReciAngleInput.Text, out fValue) || fValue >= 180 || fValue <= -180)
             {
                 MessageBox.Show(ControlResource.FindString("AngleMsg"));
                 return blRetValue;
