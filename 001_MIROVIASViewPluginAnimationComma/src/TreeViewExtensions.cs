@@ -324,14 +324,14 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
 
             IEnumerable<TreeViewItem> items = GetExpandedTreeViewItems(tree);
             bool selecting = false;
-            // The flag flips at each endpoint, so everything from the first endpoint to the second
+            // The flag flips at each of two distinct endpoints, so everything from the first endpoint to the second
             // is selected whatever their order. Example with items A–E, anchor B and click on D: A
             // is cleared, B turns the flag on, C is selected, D turns it off but is still
             // selected, and E is cleared.
             foreach (TreeViewItem item in items)
             {
                 bool atEndpoint = item == anchorItem || item == actionItem;
-                if (atEndpoint)
+                if (atEndpoint && anchorItem != actionItem)
                     selecting = !selecting;
                 if (selecting || atEndpoint)
                 {
@@ -342,6 +342,22 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                     if (!clearCurrent)
                         break;
                     SetIsSelected(item, false);
+                }
+            }
+        }
+
+        private static IEnumerable<TreeViewItem> GetAllTreeViewItems(ItemsControl tree)
+        {
+            for (int i = 0; i < tree.Items.Count; i++)
+            {
+                TreeViewItem item = (TreeViewItem)tree.ItemContainerGenerator.ContainerFromIndex(i);
+                if (item != null)
+                {
+                    yield return item;
+                    foreach (TreeViewItem subItem in GetAllTreeViewItems(item))
+                    {
+                        yield return subItem;
+                    }
                 }
             }
         }
@@ -358,7 +374,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
         static void MakeSingleSelection(TreeView tree, TreeViewItem item)
         {
             List<TreeViewItem> itemsToSelect = new List<TreeViewItem>();
-            foreach (TreeViewItem child in GetExpandedTreeViewItems(tree))
+            foreach (TreeViewItem child in GetAllTreeViewItems(tree))
             {
                 if (child != null)
                 {
