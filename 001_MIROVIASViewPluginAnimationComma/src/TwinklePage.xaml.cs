@@ -85,6 +85,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             CLISBehaviorAction curBehAction = _sviewControl.AnimationAPI.GetCurBehaviorAction();
             if (null == curBehAction)
             {
+                resultEvent(this, (int)ReturnCode.OK);
                 return;
             }
             _sviewControl.GetUnDoRecorder().EditBehaviorAction(curBehAction);
@@ -99,7 +100,12 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             //闪烁次数
             Int16 twinkleCount = Convert.ToInt16(CountText.Text);
             //时长
-            float duration = Convert.ToSingle(DurationText.Text);
+            float duration;
+            if (!float.TryParse(DurationText.Text, out duration))
+            {
+                _sviewControl.GetUnDoRecorder().EndRecord(true, true);
+                return;
+            }
 
             // The tick rate limits how many flashes fit: each flash needs at least two ticks, and
             // one tick is reserved.
@@ -114,6 +120,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                 string errorTip = ControlResource.FindString("TwinkleCountError");
                 errorTip += maxTwinkle.ToString();
                 showMesssageEvent(errorTip);
+                _sviewControl.GetUnDoRecorder().EndRecord(true, true);
                 return;
             }
 
