@@ -68,6 +68,8 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             {
                 if (XcrewDirection.SelectedIndex == 3)
                 {
+                    _nDir = direction.DIR_REF;
+                    _bSelectRef = false;
                     XcrewRefer.Items.Clear();
                     XcrewRefer.Items.Add(ControlResource.FindString("XcrewFace"));
                     XcrewRefer.Items.Add(ControlResource.FindString("XcrewEdge"));
@@ -350,6 +352,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             _sviewControl.AnimationAPI.SetRecStatus(true);//开始录制
 
             ArrayList cannotRecNameList = new ArrayList();
+            List<SModel> cannotRecModelList = new List<SModel>();
 
             ArrayList insPathList = new ArrayList();
             ArrayList insNameList = new ArrayList();
@@ -406,6 +409,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                             if (!_sviewControl.AnimationAPI.IsInsCanRecToCurAni(insPath))//不能录制到当前动画中判断
                             {
                                 cannotRecNameList.Add(m.GetName());
+                                cannotRecModelList.Add(m);
                                 continue;
                             }
 
@@ -486,7 +490,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                         for (int j = 0; j < xcrewInsInfo.modelList.Count; j++)
                         {
                             SModel m = xcrewInsInfo.modelList[j];
-                            if (m != null && !(xcrewInsInfo.modelList[j] is SImage))
+                            if (m != null && !(xcrewInsInfo.modelList[j] is SImage) && !cannotRecModelList.Contains(m))
                             {
                                 if (FadeOutAfterUncrewed.IsChecked == true)
                                 {
@@ -770,7 +774,8 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                     xcrewInsInfo.endMatrixList.Add(endMatrix);
                 }
             }            
-            _xcrewInsInfoList.Add(xcrewInsInfo);
+            if (xcrewInsInfo.modelList.Count > 0)
+                _xcrewInsInfoList.Add(xcrewInsInfo);
 
             UpdateInsList();
             AutoPreView(true);
@@ -952,6 +957,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
 
             if (strInfo != "")
             {
+                _bSelectRef = true;
                 XcrewRefer.Items.Clear();
                 XcrewRefer.Items.Add(strInfo);
                 XcrewRefer.Items.Add(ControlResource.FindString("XcrewFace"));
