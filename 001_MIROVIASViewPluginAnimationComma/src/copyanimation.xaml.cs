@@ -35,6 +35,32 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             }
             _sviewControl = sviewControl;
             InitializeComponent();
+            Loaded += new RoutedEventHandler(OnDlgLoaded);
+            Unloaded += new RoutedEventHandler(OnDlgUnloaded);
+        }
+        private void OnDlgLoaded(object sender, RoutedEventArgs e)
+        {
+            if (!_isRegisterModelViewSelectedEvent)
+            {
+                AnimationPage animationPage = LayoutManager.GetInstance().GetPane("AnimationPage") as AnimationPage;
+                if (animationPage != null)
+                {
+                    animationPage.SetRefAnimationEvent += new SetRefAnimationHandler(SetRefAnimation);
+                    _isRegisterModelViewSelectedEvent = true;
+                }
+            }
+        }
+        private void OnDlgUnloaded(object sender, RoutedEventArgs e)
+        {
+            if (_isRegisterModelViewSelectedEvent)
+            {
+                AnimationPage animationPage = LayoutManager.GetInstance().GetPane("AnimationPage") as AnimationPage;
+                if (animationPage != null)
+                {
+                    animationPage.SetRefAnimationEvent -= new SetRefAnimationHandler(SetRefAnimation);
+                    _isRegisterModelViewSelectedEvent = false;
+                }
+            }
         }
         ~CopyAnimationDlg()
         {
