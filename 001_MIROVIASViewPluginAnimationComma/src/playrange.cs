@@ -26,6 +26,11 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
 
         private void buttonOK_Click(object sender, RoutedEventArgs e)
         {
+            if (this.behaviorAction == null)
+            {
+                this.prevent(this, 0, false, 0.0f, 0.0f);
+                return;
+            }
             if (this.IsValidFormat())
             {
                 int num = this.behaviorAction.GetTicksPerSecond();
