@@ -508,7 +508,11 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
 			// Returns without touching the viewer selection when there is no view control or
 			// selector.
 			if (selectedItems == null || _sviewControl == null || _sviewControl.Selector == null) { return; }
-			SShape[] shapeList = new SShape[selectedItems.Count];
+			SShape[] shapeList = selectedItems.OfType<AniModelInfo>()
+				.Select(info => Convert.ToInt32(info.index) - 1)
+				.Where(idx => idx >= 0 && idx < m_refModelList.Count)
+				.Select(idx => (SShape)m_refModelList[idx])
+				.ToArray();
 			_sviewControl.Selector.Clear();
 			_sviewControl.Selector.AddShapes(shapeList);
 		}
