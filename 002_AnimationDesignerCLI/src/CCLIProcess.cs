@@ -142,6 +142,7 @@ namespace AnimationDesignerCLI
 		 */
         public void SetRecordState( bool bRecCam, bool bRecIns, bool bRecOnlySelIns )
         {
+            if (m_pProcess == null) return;
             m_pProcess->SetRecordCam(bRecCam);
             m_pProcess->SetRecordInstructor(bRecIns);
             m_pProcess->SetRecordOnlySelInstructor(bRecOnlySelIns);
