@@ -441,7 +441,7 @@ namespace AnimationDesignerCLI
         public CCLIProcess FindProcessByAnimationID(int iBehaviorActionID)
         {
             CCLIProcess cliProcess = null;
-            if (this.m_arrCLIProcess.Count <= 0)
+            if (this.m_arrCLIProcess.Count <= 0 && this.m_arrCLIChildProcessManager.Count <= 0)
             {
                 return cliProcess;
             }
@@ -451,6 +451,19 @@ namespace AnimationDesignerCLI
                 if (((CCLIProcess)(this.m_arrCLIProcess[i])).GetBehaviorAction().GetID().Equals(iBehaviorActionID))
                 {
                     return (CCLIProcess)this.m_arrCLIProcess[i];
+                }
+            }
+
+            for (int i = 0; i < this.m_arrCLIChildProcessManager.Count; i++)
+            {
+                CCLIProcessManager childProcessManager = (CCLIProcessManager)this.m_arrCLIChildProcessManager[i];
+                if (childProcessManager != null)
+                {
+                    cliProcess = childProcessManager.FindProcessByAnimationID(iBehaviorActionID);
+                    if (cliProcess != null)
+                    {
+                        return cliProcess;
+                    }
                 }
             }
 
