@@ -181,7 +181,7 @@ namespace MIROVIA.SView.Plugin.AssembleCommand
             }
 
             char[] arrCharacters = strFolderPath.ToCharArray();
-            if (arrCharacters[arrCharacters.Length - 1] != '\\' || arrCharacters[arrCharacters.Length - 1] != '/')
+            if (arrCharacters.Length > 0 && arrCharacters[arrCharacters.Length - 1] != '\\' && arrCharacters[arrCharacters.Length - 1] != '/')
             {
                 strFolderPath += @"\";
             }
@@ -239,7 +239,7 @@ namespace MIROVIA.SView.Plugin.AssembleCommand
                 strModelName = model.GetName();
             }
 
-            if(!System.IO.Directory.Exists(strFolderPath))
+            if(strFolderPath.Length > 0 && !System.IO.Directory.Exists(strFolderPath))
             {
                 System.IO.Directory.CreateDirectory(strFolderPath);
             }
@@ -811,7 +811,8 @@ namespace MIROVIA.SView.Plugin.AssembleCommand
             {
                 if (strFileName[i] == '"')
                 {
-                    strFileName.Remove(i, 1);
+                    strFileName = strFileName.Remove(i, 1);
+                    i--;
                 }
             }
             return strFileName;
@@ -875,7 +876,7 @@ namespace MIROVIA.SView.Plugin.AssembleCommand
                             {
                                 modelList.Remove(model1);
 
-                                i--;
+                                j--;
                             }
                         }
                     }
