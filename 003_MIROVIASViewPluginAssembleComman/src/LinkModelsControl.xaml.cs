@@ -73,7 +73,7 @@ namespace MIROVIA.SView.Plugin.AssembleCommand
             if (_bInitEventHandler)
             {
                 _viewControl.UnDoManager.RestoreEvent -= _pageListener.UndoRestoreEventHandler;
-                _bInitEventHandler = true;
+                _bInitEventHandler = false;
             }
         }
 
