@@ -80,7 +80,7 @@ namespace MIROVIA.SView.Plugin.AssembleCommand
             sviewControl = GetManager().GetSView();
             if (sviewControl == null || _groupList == null|| _groupList.Count <= 0)
             {
-                if (this._editType == SModelEditGroupCommand.ADD_SELECTION_ROLO && this._groupList == null)
+                if (sviewControl != null && this._editType == SModelEditGroupCommand.ADD_SELECTION_ROLO && this._groupList == null)
                 {
                     _groupList = new List<SGroup>();
                     SGroup currentGroup = sviewControl.GroupManager.GetCurrentGroup();
@@ -138,13 +138,14 @@ namespace MIROVIA.SView.Plugin.AssembleCommand
                 SGroup groupId = _groupList[0];
                 if (groupId != null)
                 {                        
-                    rec.BeginRecord(ControlResource.FindString("Add_Seletion_rolo"));                    
                     SModel[] pModel = sviewControl.Selector.GetModels().ToArray();
                     if (pModel.Count() == 0)
                     {
                         MessageBox.Show(ControlResource.FindString("Seletion_rolo_null"));
+                        this.Close();
                         return;
                     }
+                    rec.BeginRecord(ControlResource.FindString("Add_Seletion_rolo"));
                     foreach (SModel model in pModel)
                     {
                         if (groupId.GetNodeById((ulong)model.GetSVLId()) == null)
@@ -153,10 +154,10 @@ namespace MIROVIA.SView.Plugin.AssembleCommand
                             sviewControl.GroupManager.AddNodeToGroup(groupId.ID, newNode);
                             this.EditObjectToPane("GroupPage", groupId.Name, "", newNode, 1, true);
                             rec.CreateObject(newNode, sviewControl.GroupManager);
-                            rec.EndRecord(true);
                         }
 
                     }
+                    rec.EndRecord(true);
                     
                 }
             }
