@@ -111,7 +111,7 @@ namespace MIROVIA.SView.Plugin.AssembleCommand
             int nResPos = strPath.IndexOf("PATH");
             if (nResPos == -1)
             {
-                return sResult;
+                return strPath;
             }
             sResult = strPath.Substring(0, nResPos + 5);
             String substr = strPath.Substring(nResPos + 5).ToLower();
