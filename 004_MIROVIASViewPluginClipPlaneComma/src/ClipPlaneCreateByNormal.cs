@@ -29,7 +29,7 @@ namespace MIROVIA.SView.Plugin.ClipPlaneCommand
         public override void Close()
         {
             base.Close();
-            if (stepCount == 0)
+            if (m_Dragger != 0)
             {
                 unBindDragger();
             }
