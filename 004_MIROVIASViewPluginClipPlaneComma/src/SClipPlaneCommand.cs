@@ -230,7 +230,7 @@ namespace MIROVIA.SView.Plugin.ClipPlaneCommand
                     break;
                 case SMotionEvent.TOUCH_MOVE:
                     uint touchLimitDistance = M3DCLI.SParameters.GetLimitDistance();
-                    if (Math.Abs(e.X - _previousX) > touchLimitDistance && Math.Abs(e.Y - _previousY) > touchLimitDistance)
+                    if (Math.Abs(e.X - _previousX) > touchLimitDistance || Math.Abs(e.Y - _previousY) > touchLimitDistance)
                     {
                         _clickflag = false;
                     }
