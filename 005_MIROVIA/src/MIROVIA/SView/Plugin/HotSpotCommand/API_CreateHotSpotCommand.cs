@@ -221,6 +221,12 @@ namespace MIROVIA.SView.Plugin.HotSpotCommand
                     position = Position;
                 }
 
+                if (position == null)
+                {
+                    Result = false;
+                    return;
+                }
+
                 string path = AppDomain.CurrentDomain.BaseDirectory + "data\\pic\\hotspot.png";
                 SImage image = sviewControl.ModelManager.CreateImage();
                 image.SetImagePath(path);
