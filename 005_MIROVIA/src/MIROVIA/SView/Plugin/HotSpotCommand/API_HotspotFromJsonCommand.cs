@@ -209,7 +209,7 @@ namespace MIROVIA.SView.Plugin.HotSpotCommand
                         {
                             Directory.CreateDirectory(srcTemp);
                         }
-                        CopyDirectory(file, desdir);
+                        CopyDirectory(file, srcTemp);
                     }
                     else
                     {
