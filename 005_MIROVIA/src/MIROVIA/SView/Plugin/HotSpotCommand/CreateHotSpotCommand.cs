@@ -393,7 +393,7 @@ namespace MIROVIA.SView.Plugin.HotSpotCommand
                 case SMotionEvent.TOUCH_MASK.TOUCH_MOVE:
                     uint limitDis = SParameters.GetLimitDistance();
                     //如果滑动大，就不是单击了
-                    if (!(Math.Abs(e.X - _previousX) < limitDis) && !(Math.Abs(e.Y - _previousY) < limitDis))
+                    if (!(Math.Abs(e.X - _previousX) < limitDis) || !(Math.Abs(e.Y - _previousY) < limitDis))
                     {
                         _clickflag = false;
                     }
