@@ -190,6 +190,10 @@ namespace MIROVIA.SViewDesigner.HotSpotCommand
                 }
                 catch (System.IO.IOException)
                 {
+                    if (!File.Exists(copyPath))
+                    {
+                        return;
+                    }
                 }
 
                 comboBoxVoice.Items.Add(filename);
