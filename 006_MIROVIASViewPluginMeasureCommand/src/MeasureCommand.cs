@@ -154,10 +154,13 @@ namespace MIROVIA.SView.Plugin.MeasureCommand
             }
             else if (measureStep == 2)
             {
+                SMeasureAngle measure = (SMeasureAngle)Measure;
+
                 FaceToFaceAngleStep2(e);
 
                 //触发创建测量完成消息
-                sviewControl.FireCreateMeasureEndEvent(Measure.GetGUID());
+                if (measureStep == 0)
+                    sviewControl.FireCreateMeasureEndEvent(measure.GetGUID());
             }
         }
         private void FaceToFaceAngleStep0(SMotionEvent e)
@@ -214,10 +217,13 @@ namespace MIROVIA.SView.Plugin.MeasureCommand
             }
             else if (measureStep == 2)
             {
+                SMeasureAngle measure = (SMeasureAngle)Measure;
+
                 LineToFaceAngleStep2(e);
 
                 //触发创建测量完成消息
-                sviewControl.FireCreateMeasureEndEvent(Measure.GetGUID());
+                if (measureStep == 0)
+                    sviewControl.FireCreateMeasureEndEvent(measure.GetGUID());
             }
         }
         private void LineToFaceAngleStep0(SMotionEvent e)
@@ -273,12 +279,13 @@ namespace MIROVIA.SView.Plugin.MeasureCommand
             }
             else if (measureStep == 2)
             {
-                LineToLineAngleStep2(e);
-
                 SMeasureAngle measure = (SMeasureAngle)Measure;
 
+                LineToLineAngleStep2(e);
+
                 //触发创建测量完成消息
-                sviewControl.FireCreateMeasureEndEvent(Measure.GetGUID());
+                if (measureStep == 0)
+                    sviewControl.FireCreateMeasureEndEvent(measure.GetGUID());
             }
         }
 
@@ -706,6 +713,7 @@ namespace MIROVIA.SView.Plugin.MeasureCommand
             else if (measureType == SMeasure.MEASURE_TYPE_RADIUS)
             {
                 CircleRadius(e);
+                ret = true;
             }
             return ret;
         }
