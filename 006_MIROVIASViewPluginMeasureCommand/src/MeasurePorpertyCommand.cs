@@ -314,7 +314,7 @@ namespace MIROVIA.SView.Plugin.MeasureCommand
                     return;
                 }
             }
-            else
+            else if (measureStep == 0)
             {
                 ClearTmpSource();
             }
