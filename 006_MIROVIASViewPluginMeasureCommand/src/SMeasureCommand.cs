@@ -295,7 +295,7 @@ namespace MIROVIA.SView.Plugin.MeasureCommand
                         if (nativeId > 0)
                         {
                             M3DCLI.SShape selected = this.sviewControl.NativeShapeManager.GetShape(nativeId);
-                            if (selected != null && selected.GetType() == typeof(M3DCLI.SMeasure))
+                            if (selected is M3DCLI.SMeasure)
                             {
                                 _touchDownSelectedShape = (M3DCLI.SMeasure)selected;
                             }
@@ -423,7 +423,7 @@ namespace MIROVIA.SView.Plugin.MeasureCommand
                 else//如果是文件夹,先删除里边内容,再删除文件夹
                 {
                     System.IO.DirectoryInfo dirinfo = new System.IO.DirectoryInfo(str);
-                    if (dirinfo.GetFiles().Length != 0)
+                    if (dirinfo.GetFileSystemInfos().Length != 0)
                     {
                         this.ClearSaveFile(dirinfo.FullName);
                     }
