@@ -46,10 +46,13 @@ namespace MIROVIA.CalriNex.QuickPass
         public string Down(string url, string filePath)
         {
             string filerStr = "";
+            WebClient myWebClient = null;
+            Stream myStream = null;
+            FileStream fs = null;
             try
             {
-                WebClient myWebClient = new WebClient();
-                Stream myStream = myWebClient.OpenRead(url);
+                myWebClient = new WebClient();
+                myStream = myWebClient.OpenRead(url);
                 StreamReader sr = new StreamReader(myStream);
                 // The download must fit in this 1,000,000-byte buffer. The loop stops when Read
                 // returns 0 or the buffer is full, advancing by each partial read: reads of 4096
@@ -71,7 +74,7 @@ namespace MIROVIA.CalriNex.QuickPass
                 sr.Dispose();
                 myStream.Dispose();
 
-                FileStream fs = new FileStream(filePath + Path.GetFileName(url), FileMode.OpenOrCreate, FileAccess.Write);
+                fs = new FileStream(filePath + Path.GetFileName(url), FileMode.Create, FileAccess.Write);
                 fs.Write(btArray, 0, startPosition);
                 fs.Flush();
                 fs.Close();
@@ -79,6 +82,12 @@ namespace MIROVIA.CalriNex.QuickPass
             catch (Exception ex)
             {
                 filerStr = ex.Message;
+            }
+            finally
+            {
+                if (fs != null) fs.Dispose();
+                if (myStream != null) myStream.Dispose();
+                if (myWebClient != null) myWebClient.Dispose();
             }
             return filerStr;
         }
