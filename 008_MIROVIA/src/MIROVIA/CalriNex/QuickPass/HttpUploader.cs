@@ -50,6 +50,8 @@ namespace MIROVIA.CalriNex.QuickPass
             }
 
             WebResponse response = null;
+            Stream requestStream = null;
+            FileStream fileStream = null;
             try
             {
                 //根据请求地址创建HttpWebRequest对象
@@ -60,7 +62,7 @@ namespace MIROVIA.CalriNex.QuickPass
                 postRequest.Method = "POST";
                 postRequest.KeepAlive = true;
                 //获取http请求中的数据流
-                Stream requestStream = postRequest.GetRequestStream();
+                requestStream = postRequest.GetRequestStream();
 
                 //单部,参数表单域集合上传
                 foreach (KeyValuePair<string, string> fd in formFieldDic)
@@ -70,8 +72,8 @@ namespace MIROVIA.CalriNex.QuickPass
 
                     //生成待输入流的表单文本域
                     string formField = string.Format(
-                    "--" + boundaryStr + "\r\n" +
-                    "Content-Disposition: form-data; name=\"{0}\"\r\n\r\n{1}\r\n",
+                    "\r\n--" + boundaryStr + "\r\n" +
+                    "Content-Disposition: form-data; name=\"{0}\"\r\n\r\n{1}",
                     fieldName, fieldValue
                     );
 
@@ -110,7 +112,7 @@ namespace MIROVIA.CalriNex.QuickPass
                     //将内容日志
                     postContent += fileField;
                     //打开上传文件的读取文件
-                    FileStream fileStream = new FileStream(value, FileMode.Open, FileAccess.Read);
+                    fileStream = new FileStream(value, FileMode.Open, FileAccess.Read);
                     byte[] buffer = new byte[1024 * 4]; //4k缓冲区
                     int bytesRead = 0;
                     while ((bytesRead = fileStream.Read(buffer, 0, buffer.Length)) != 0)
@@ -154,6 +156,14 @@ namespace MIROVIA.CalriNex.QuickPass
             }
             finally
             {
+                if (fileStream != null)
+                {
+                    fileStream.Close();
+                }
+                if (requestStream != null)
+                {
+                    requestStream.Close();
+                }
                 if (response != null)
                 {
                     response.Close();
