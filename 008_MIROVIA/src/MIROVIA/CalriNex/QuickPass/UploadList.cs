@@ -101,6 +101,7 @@ namespace MIROVIA.CalriNex.QuickPass
 					UploadWithLink form = new UploadWithLink(set);
 					form.setBtnCheckHistoryVisible(false);
 					form.ShowDialog();
+					form.Dispose();
 				}
 			}
 		}
@@ -153,7 +154,7 @@ namespace MIROVIA.CalriNex.QuickPass
 
 		private void ApplyResource()
 		{
-			ComponentResourceManager componentResourceManager = new ComponentResourceManager(typeof(UploadForm));
+			ComponentResourceManager componentResourceManager = new ComponentResourceManager(typeof(UploadList));
 			foreach (Control control in this.Controls)
 			{
 				componentResourceManager.ApplyResources(control, control.Name);
