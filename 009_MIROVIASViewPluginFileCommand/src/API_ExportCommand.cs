@@ -42,7 +42,7 @@ namespace MIROVIA.SView.Plugin.FileCommand
                 return false;
             string fileDir = "";
             string fileName = "";
-            int tmp = FilePath.IndexOf('.');
+            int tmp = FilePath.LastIndexOf('.') > Math.Max(FilePath.LastIndexOf('\\'), FilePath.LastIndexOf('/')) ? 0 : -1;
             if (tmp != -1)
             {
                 tmp = FilePath.LastIndexOf('\\');
@@ -62,13 +62,15 @@ namespace MIROVIA.SView.Plugin.FileCommand
                 }
                 else
                     fileDir = FilePath;
-                fileName = sviewControl.ReadFilePath.Substring(0, sviewControl.ReadFilePath.IndexOf('.'));
+                fileName = sviewControl.ReadFilePath;
                 tmp = fileName.LastIndexOf('\\');
                 if (tmp == -1)
                     tmp = fileName.LastIndexOf('/');
                 if (tmp == -1)
                     return false;
                 fileName = fileName.Substring(tmp + 1);
+                if (fileName.IndexOf('.') != -1)
+                    fileName = fileName.Substring(0, fileName.IndexOf('.'));
             }
             if (Type == 0)
             {
@@ -136,7 +138,14 @@ namespace MIROVIA.SView.Plugin.FileCommand
                 sModelViewWriter.WriteModelViewFileTo(path);
                 //目录复制
                 string queryDir = sviewControl.GetSViewDesignerTempPath() + "\\ViewImages";
-                CopyDirectory(queryDir, fileDir + "\\" + "ViewImages");
+                try
+                {
+                    CopyDirectory(queryDir, fileDir + "\\" + "ViewImages");
+                }
+                catch (System.Exception)
+                {
+                    return false;
+                }
             }
             return true;
         }
@@ -183,6 +192,7 @@ namespace MIROVIA.SView.Plugin.FileCommand
             }
             catch (System.Exception)
             {
+                throw;
             }
         }
     }
