@@ -31,9 +31,9 @@ namespace MIROVIA.SView.Plugin.FileCommand
                 return null;
             }
 
-            if (targetType == typeof(Visibility))
+            if (targetType == typeof(bool))
             {
-                return ((bool)value ? Visibility.Visible : Visibility.Collapsed);
+                return ((Visibility)value == Visibility.Visible);
             }
             return null;
         }
