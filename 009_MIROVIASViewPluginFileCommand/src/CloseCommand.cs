@@ -27,6 +27,11 @@ namespace MIROVIA.SView.Plugin.FileCommand
         public override void OnExecute()
         {
             _sviewControl = this.GetManager().GetSView();
+            if (_sviewControl == null)
+            {
+                Cancel();
+                return;
+            }
             MessageBoxResult messageBoxResult = MessageBoxResult.Cancel;
             if (_sviewControl != null && _sviewControl.GetTopModel() != null)
             {
