@@ -367,7 +367,11 @@ namespace MIROVIA.SView.Plugin.FileCommand
                 designerPara.DefaultModelDirection = 5;
             }
 
-            designerPara.FieldSize = float.Parse(this.textBox_Camera_ViewAngles.Text);
+            float fieldSize;
+            if (float.TryParse(this.textBox_Camera_ViewAngles.Text, out fieldSize))
+            {
+                designerPara.FieldSize = fieldSize;
+            }
             designerPara.UseCullFace = this.comboBox_Render_CullFace.SelectedIndex;
             designerPara.Antialiasing = this.comboBox_Render_Antialiasing.SelectedIndex * 2;
         }
