@@ -56,10 +56,12 @@ namespace MIROVIA.SView.Plugin.FileCommand
             dialog.Description = strTemp;
             if (_gStrFolderPath != null)//初始化文件夹 
                 dialog.SelectedPath = _gStrFolderPath;
-            if (dialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+            if (dialog.ShowDialog() != System.Windows.Forms.DialogResult.OK)
             {
-                _gStrFolderPath = dialog.SelectedPath;
+                this.Close();
+                return;
             }
+            _gStrFolderPath = dialog.SelectedPath;
             if (_gStrFolderPath != null && Directory.Exists(_gStrFolderPath))
             {
                 ExportFile(this._sviewControl.ReadFilePath, _gStrFolderPath);
@@ -155,6 +157,7 @@ namespace MIROVIA.SView.Plugin.FileCommand
             }
             catch (Exception ex)
             {
+                System.Windows.MessageBox.Show(ex.Message);
             }
         }
         #endregion
