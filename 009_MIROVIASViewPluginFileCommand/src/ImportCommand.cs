@@ -214,7 +214,7 @@ namespace MIROVIA.SView.Plugin.FileCommand
             }
             catch
             {
-                return;
+                throw;
             }
         }
         #endregion
@@ -236,7 +236,7 @@ namespace MIROVIA.SView.Plugin.FileCommand
             }
             catch
             {
-                return;
+                throw;
             }
         }
         #endregion
@@ -270,7 +270,7 @@ namespace MIROVIA.SView.Plugin.FileCommand
             }
             catch
             {
-                return;
+                throw;
             }
         }
         #endregion
@@ -294,7 +294,7 @@ namespace MIROVIA.SView.Plugin.FileCommand
             }
             catch
             {
-                return;
+                throw;
             }
         }
         #endregion
@@ -366,7 +366,7 @@ namespace MIROVIA.SView.Plugin.FileCommand
             }
             catch
             {
-                return;
+                throw;
             }
         }
         #endregion
@@ -544,8 +544,9 @@ namespace MIROVIA.SView.Plugin.FileCommand
                     }
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
+                throw;
             }
         }
         #endregion
