@@ -56,9 +56,9 @@ namespace MIROVIA.SView.Plugin
                     }
                     else if (commandEvent == Base.SCommandEvent.COMPLETED || commandEvent == Base.SCommandEvent.ERROR)
                     {
-                        string description = MIROVIA.SView.Base.Utils.ControlResource.FindString("SaveFileEnd");
+                        string description = commandEvent == Base.SCommandEvent.COMPLETED ? MIROVIA.SView.Base.Utils.ControlResource.FindString("SaveFileEnd") : "";
                         this.Description = description;
-                        this.Show(description);
+                        this.Hide();
                     }
                 }
 			    #endregion
