@@ -17,6 +17,8 @@ namespace MIROVIA.SView.Plugin.FileCommand
         public override void OnAddShape(Selector selector, SShape shape)
         {
 
+            if (_AssemblyViewModel == null)
+                return;
             MIROVIA.SView.Base.SViewControl sview = _AssemblyViewModel.Root.GetSViewControl();
             if (sview == null)
                 return;
