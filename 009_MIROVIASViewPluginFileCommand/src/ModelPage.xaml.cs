@@ -521,6 +521,31 @@ namespace MIROVIA.SView.Plugin.FileCommand
                 _listner = new ModelListener();
             }
 
+            if (_viewControl != null && _viewControl != viewControl)
+            {
+                _viewControl.Selector.RemoveListener(_listner);
+                _viewControl.UnDoManager.RestoreEvent -= _pageListener.UndoRestoreEventHandler;
+                _viewControl.ModelManager.deleteEvent -= DeleteModelHandler;
+                _viewControl.ModelManager.insertEvent -= InsertModelHandler;
+                _viewControl.ModelManager.pasteEvent -= PasteModelHandler;
+                _viewControl.ModelManager.beforeMoveEvent -= BeforeMoveModelHandler;
+                _viewControl.ModelManager.afterMoveEvent -= AfterMoveModelHandler;
+                _viewControl.ModelManager.beforeReplaceEvent -= BeforeReplaceModelHandler;
+                _viewControl.ModelManager.afterReplaceEvent -= AfterReplaceModelHandler;
+                _viewControl.ModelManager.replaceChildrenEvent -= ReplaceChildrenHandler;
+                _viewControl.ModelManager.renameModelEvent -= RenameModelHandler;
+                _bInitEventHandler = false;
+                _bDeleteModelHandler = false;
+                _bInsertModelHandler = false;
+                _bPasteModelHandler = false;
+                _bBeforeDragEventHandler = false;
+                _bAfterDragEventHandler = false;
+                _bBeforeReplaceEventHandler = false;
+                _bAfterReplaceEventHandler = false;
+                _bReplaceChildrenEvent = false;
+                _bRenameEventHandler = false;
+            }
+
             _viewControl = viewControl;
             _viewControl.Selector.AddListener(_listner);
             _pageListener.ViewControl = _viewControl;
