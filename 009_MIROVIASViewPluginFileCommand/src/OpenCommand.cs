@@ -210,6 +210,10 @@ namespace MIROVIA.SView.Plugin.FileCommand
             {
                 this.OpenFile(new ReadParameter(readPaths[0]));
             }
+            else
+            {
+                this.Close();
+            }
         }
 
 
@@ -235,7 +239,7 @@ namespace MIROVIA.SView.Plugin.FileCommand
                 sviewControl.GetParameters().SetIntParameter("export_image", 1);
                 
                 String filePath = ReadParameter.FilePath;
-                if (filePath.EndsWith("svlx") || filePath.EndsWith("svl") || filePath.EndsWith("svp"))
+                if (filePath.EndsWith("svlx", StringComparison.OrdinalIgnoreCase) || filePath.EndsWith("svl", StringComparison.OrdinalIgnoreCase) || filePath.EndsWith("svp", StringComparison.OrdinalIgnoreCase))
                 {
                     int modelFileType = sviewControl.GetParameters().GetIntParameter((int)NAPIPARAMETER.R_LAST_READ_FILE_TYPE);
                     if (ReadParameter.ReadType.Equals(ReadParameter.READFILE_TYPE_MERGE))
@@ -258,7 +262,7 @@ namespace MIROVIA.SView.Plugin.FileCommand
               {
                   sviewControl.GetParameters().SetIntParameter((int)NAPIPARAMETER.R_LAST_READ_FILE_TYPE, 6);
               }
-                else if (filePath.EndsWith("stl") || filePath.EndsWith("ply"))
+                else if (filePath.EndsWith("stl", StringComparison.OrdinalIgnoreCase) || filePath.EndsWith("ply", StringComparison.OrdinalIgnoreCase))
                 {
                     sviewControl.GetParameters().SetIntParameter((int)NAPIPARAMETER.R_LAST_READ_FILE_TYPE, 2);
                 }
@@ -674,9 +678,10 @@ CreateOrignalView();
         #endregion
         public void CloseThread()
         {
-            if (openFileThread != null)
+            Thread thread = openFileThread;
+            if (thread != null)
             {
-                this.openFileThread.Join();
+                thread.Join();
             }
         }
 
@@ -701,9 +706,9 @@ CreateOrignalView();
                 am.AddWhiteList(this.GetName(), ref names);
                 am.ExecuteCmd("closeFile", CloseCommandEventHandler);
                 am.RemoveWhiteList(this.GetName(), names);
-                am.EnableDoOther(this.GetName(), faFlag);
                 isClose = false;
             }
+            am.EnableDoOther(this.GetName(), faFlag);
             return isClose;
         }
 
