@@ -39,6 +39,7 @@ namespace MIROVIA.SView.Plugin.FileCommand
             }
             catch (Exception ex)
             {
+                System.Windows.MessageBox.Show(ex.Message);
             }
         }
 
