@@ -214,6 +214,7 @@ namespace MIROVIA.SView.Plugin.FileCommand
                 System.Drawing.Image image = System.Drawing.Image.FromFile(file_path);
                 double height = image.Height;
                 double weight = image.Width;
+                image.Dispose();
                 double maxNum = Math.Max(weight, height);
                 if (maxNum > 400)
                 {
@@ -765,11 +766,7 @@ namespace MIROVIA.SView.Plugin.FileCommand
             string bit = Environment.Is64BitProcess ? "64" : "32";
             string _pilotPath = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
             DirectoryInfo dir2 = new DirectoryInfo($"{_pilotPath}\\TalraTo\\SView Designer\\{bit}\\background\\skyboxes\\");
-            if (!dir2.Exists)
-            {
-                return;
-            }
-            DirectoryInfo[] dirInfo2 = dir2.GetDirectories();
+            DirectoryInfo[] dirInfo2 = dir2.Exists ? dir2.GetDirectories() : new DirectoryInfo[0];
             string skyboxName = _sviewControl?.GetDesignerParameters().SkyboxName;
             for (int i = 0; i < dirInfo2.Length; i++)
             {
@@ -795,7 +792,10 @@ namespace MIROVIA.SView.Plugin.FileCommand
         private void OK_Click(object sender, RoutedEventArgs e)
         {
             SaveOption();
-            Close();
+            if (intervalTime.Text != "")
+            {
+                Close();
+            }
         }
 
         private void SaveOption()
@@ -886,7 +886,11 @@ namespace MIROVIA.SView.Plugin.FileCommand
                 sdParam.DefaultModelDirection = 5;
             }
             //视野大小
-            sdParam.FieldSize = float.Parse(textBoxViewAngles.Text);
+            float fieldSize;
+            if (float.TryParse(textBoxViewAngles.Text, out fieldSize))
+            {
+                sdParam.FieldSize = fieldSize;
+            }
             //选择
             sdParam.IsPreview = PreSelect.IsChecked.Value;
             sdParam.IsMultiSelect = MultiSelect.IsChecked.Value;
@@ -1028,6 +1032,12 @@ namespace MIROVIA.SView.Plugin.FileCommand
             sdParam.UseSkybox = true;
             string strSkyboxPath = AppDomain.CurrentDomain.BaseDirectory + "data\\background\\skyboxes\\" + comboBox_SkyboxName.SelectedItem.ToString();
             DirectoryInfo directoryInfo = new DirectoryInfo(strSkyboxPath);
+            if (!directoryInfo.Exists)
+            {
+                string bit = Environment.Is64BitProcess ? "64" : "32";
+                strSkyboxPath = $"{Environment.GetFolderPath(Environment.SpecialFolder.Personal)}\\TalraTo\\SView Designer\\{bit}\\background\\skyboxes\\" + comboBox_SkyboxName.SelectedItem.ToString();
+                directoryInfo = new DirectoryInfo(strSkyboxPath);
+            }
             if (!directoryInfo.Exists)
             {
                 return;
@@ -1343,8 +1353,10 @@ namespace MIROVIA.SView.Plugin.FileCommand
             }
             XmlReaderSettings xmlReaderSetting = new XmlReaderSettings();
             xmlReaderSetting.IgnoreComments = true;
-            XmlReader reader = XmlReader.Create(strFilePath, xmlReaderSetting);
-            _KeyMenudoc.Load(reader);
+            using (XmlReader reader = XmlReader.Create(strFilePath, xmlReaderSetting))
+            {
+                _KeyMenudoc.Load(reader);
+            }
 
             #region 获取已存的快捷键值
             if (!strKeyBoard.Equals(""))
@@ -1734,6 +1746,17 @@ namespace MIROVIA.SView.Plugin.FileCommand
                     string strName = keyboard.CommandName;
                     string stKeyItem = keyboard.KeyBoardName;
                     if ((strCurrentKeyBoard.Equals(stKeyItem) && !strCommandName.Equals(strName)))
+                    {
+                        e.Cancel = true;
+                        (e.EditingElement as System.Windows.Controls.TextBox).Text = "";
+                        string strValue = ControlResource.FindString("KeyBoardConflict");
+                        System.Windows.MessageBox.Show(strValue, strValue, MessageBoxButton.OK, MessageBoxImage.Asterisk);
+                        return;
+                    }
+                }
+                foreach (KeyValuePair<string, string> pair in _dicCommandKeyBoard)
+                {
+                    if (strCurrentKeyBoard.Equals(pair.Value) && !_KeyBoarditems.Exists(item => item.LabelCommand == pair.Key))
                     {
                         e.Cancel = true;
                         (e.EditingElement as System.Windows.Controls.TextBox).Text = "";
