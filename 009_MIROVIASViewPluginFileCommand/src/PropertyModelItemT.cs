@@ -177,14 +177,14 @@ namespace MIROVIA.SView.Plugin.FileCommand
                     _scanBody.SetVisible(value);
                 }
                 // Keeps at most three section planes listed as shown on the parent. Showing a
-                // plane while the list already holds three hides every listed plane, clears the
-                // list, then adds this one; with A, B and C shown, showing D leaves only D shown.
+                // plane not yet listed while the list already holds three hides every listed plane,
+                // clears the list, then adds this one; with A, B and C shown, showing D leaves only D shown.
                 // Hiding a plane just removes it from the list.
                 if (_secitonPlane != null)
                 {
                     if (_isVisible)
                     {
-                        if (_parent.tmpSectionCheckedList.Count >= 3)
+                        if (!_parent.tmpSectionCheckedList.Contains(this) && _parent.tmpSectionCheckedList.Count >= 3)
                         {
                             foreach (PropertyModelItemT item in _parent.tmpSectionCheckedList)
                             {
@@ -197,7 +197,8 @@ namespace MIROVIA.SView.Plugin.FileCommand
                             }
                             _parent.tmpSectionCheckedList.Clear();
                         }
-                        _parent.tmpSectionCheckedList.Add(this);
+                        if (!_parent.tmpSectionCheckedList.Contains(this))
+                            _parent.tmpSectionCheckedList.Add(this);
                     }
                     else
                     {
@@ -229,7 +230,7 @@ namespace MIROVIA.SView.Plugin.FileCommand
                     // Roll-up on hide: unless the parent's name matches the localized "Model"
                     // string, the parent is hidden once no sibling is visible. Siblings [hidden,
                     // hidden] hide the parent; [hidden, shown] leave it as it is.
-                    if (_parent != null && _parent.Name != ControlResource.FindString("Model") && !IsVisible)
+                    if (_parent != null && _parent.Name != ControlResource.FindString("Model") && !IsVisible && _parent._children?.Contains(this) == true)
                     {
                         bool isParentVisible = false;
                         foreach (var p in _parent._children)
