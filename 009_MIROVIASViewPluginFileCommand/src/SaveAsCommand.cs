@@ -89,6 +89,7 @@ namespace MIROVIA.SView.Plugin.FileCommand
             }
             if (nPos == -1)
             {
+                Close();
                 return; //查找不到
             }
             string strFilePath = _strSaveFileName.Substring(0, nPos);
@@ -176,6 +177,7 @@ namespace MIROVIA.SView.Plugin.FileCommand
                 dlg.AddExtension = true;
                 if (dlg.ShowDialog() != DialogResult.OK)
                 {
+                    Close();
                     return;
                 }
                 _strSaveFileName = dlg.FileName;
@@ -246,7 +248,7 @@ namespace MIROVIA.SView.Plugin.FileCommand
             {
                 return nFileVersion;
             }
-            string strReadFilePath = _sviewControl.ReadFilePath;
+            string strReadFilePath = _sviewControl.ReadFilePath ?? "";
 
             int nPos = strReadFilePath.LastIndexOf('.');
 
@@ -274,7 +276,7 @@ namespace MIROVIA.SView.Plugin.FileCommand
             {
                 return strFileName;
             }
-            string strReadFilePath = _sviewControl.ReadFilePath;
+            string strReadFilePath = _sviewControl.ReadFilePath ?? "";
 
             int nPos = strReadFilePath.LastIndexOf('\\');
 
