@@ -153,7 +153,7 @@ namespace MIROVIA.SView.Plugin.GeometryCommand
                         }
                     }));
 
-            Result = true;
+            Result = resultModel != null && models.Count > 0;
         }
 
         public static string PathToLower(string strPath)
