@@ -31,6 +31,7 @@ namespace MIROVIA.SView.Plugin.GeometryCommand
         public override void Close()
         {
             base.Close();
+            sviewControl.MouseLeave -= new System.Windows.Input.MouseEventHandler(SviewControl_MouseLeave);
             sviewControl.GetGeometryModelManager().RemoveGeoData(PreSelectPoint1);
             sviewControl.GetGeometryModelManager().RemoveGeoData(PreSelectPoint2);
             AddPageToPane(null, "WorkshopsPage");
@@ -85,10 +86,15 @@ namespace MIROVIA.SView.Plugin.GeometryCommand
 
             if(System.Windows.Forms.Control.ModifierKeys==Keys.Control)
             {
+                edge = PickSEdge(e);
                 if (edge != null)
                 {
                     preSelectPos = edge.GetArcCenter();
 
+                }
+                else
+                {
+                    preSelectPos = null;
                 }
             }
             else
