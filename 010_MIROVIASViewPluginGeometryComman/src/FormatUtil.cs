@@ -54,7 +54,7 @@ namespace MIROVIA.SView.Plugin.GeometryCommand
             double size = -1;
             try
             {
-                size = float.Parse(str);
+                size = double.Parse(str);
             }
             catch
             {

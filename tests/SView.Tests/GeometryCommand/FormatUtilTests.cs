@@ -40,5 +40,11 @@ namespace SView.Tests.GeometryCommand
                 Thread.CurrentThread.CurrentCulture = culture;
             }
         }
+
+        [Fact]
+        public void DoubleSize_KeepsDoublePrecision()
+        {
+            Assert.Equal(0.1, FormatUtil.formatDoubleSize(0.1.ToString(CultureInfo.CurrentCulture)));
+        }
     }
 }
