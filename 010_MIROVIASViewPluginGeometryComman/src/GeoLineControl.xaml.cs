@@ -55,7 +55,7 @@ namespace MIROVIA.SView.Plugin.GeometryCommand
 
         public void setLineValue(Vector3 start,int index)
         {
-            string str = string.Format("{0:F}",start.m_x)+","+string.Format("{0:F}",start.m_y)+","+string.Format("{0:F}",start.m_z);
+            string str = string.Format("{0:R}",start.m_x)+","+string.Format("{0:R}",start.m_y)+","+string.Format("{0:R}",start.m_z);
             if (index == 1)
             {
                 textLineStart.Text=str;
