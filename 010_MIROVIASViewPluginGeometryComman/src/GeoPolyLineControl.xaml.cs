@@ -65,6 +65,11 @@ namespace MIROVIA.SView.Plugin.GeometryCommand
                 MessageBox.Show(ControlResource.FindString("NameIsEmpty"));
                 return;
             }
+            if (width <= 0)
+            {
+                MessageBox.Show(ControlResource.FindString("SizeError"));
+                return;
+            }
             polyLine.SetName(name);
             polyLine.SetWidth(width);
             polyLine.SetLineStyle(cboxPolyLineStyle.SelectedIndex);
