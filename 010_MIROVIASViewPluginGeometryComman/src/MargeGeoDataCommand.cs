@@ -38,7 +38,7 @@ namespace MIROVIA.SView.Plugin.GeometryCommand
             SGeoGroup parent = sviewControl.GetGeometryModelManager().GetRoot();
             SGeoGroup sGeoGroup = new SGeoGroup();
             sGeoGroup.SetName("合并分组_" + sviewControl.GetGeometryModelManager().getGroupCount(parent));
-            sGeoGroup.SetID(Convert.ToUInt64(DateTime.Now.Millisecond));
+            sGeoGroup.SetID(Convert.ToUInt64(DateTime.Now.Ticks));
             sGeoGroup.Mark = "BaseGeoGroup";
             EditObjectToPane("TeamworkPage", parent.GetName(), "", sGeoGroup, 1);
 
