@@ -155,7 +155,7 @@ namespace MIROVIA.SView.Plugin.GeometryCommand
                         sviewControl.ModelManager.Delete(rmvModels);
                         if (mergeList.Count == 1)
                         {
-                            EditObjectToPane("ModelPage", ControlResource.FindString("Assembly"), "", sModel.GetID(), 4, false);
+                            EditObjectToPane("ModelPage", ControlResource.FindString("Assembly"), "", (mergeList[0] as SModel).GetID(), 4, false);
                         }
                         sviewControl.UnDoManager.Clear();
                     }
