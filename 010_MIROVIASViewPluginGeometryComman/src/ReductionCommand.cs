@@ -77,6 +77,7 @@ namespace MIROVIA.SView.Plugin.GeometryCommand
             {
                 bReduction = false;
                 Close();
+                return;
             }
             ArrayList mergeList = new ArrayList();
             foreach (var shape in tSelShapes)
