@@ -93,7 +93,7 @@ namespace MIROVIA.SView.Plugin.GeometryCommand
                     break;
                 case SMotionEvent.TOUCH_MASK.TOUCH_MOVE:
                     uint threshold = SParameters.GetLimitDistance();
-                    if ((Math.Abs(e.X - _previousX) > threshold) && (Math.Abs(e.Y - _previousY) > threshold))
+                    if ((Math.Abs(e.X - _previousX) > threshold) || (Math.Abs(e.Y - _previousY) > threshold))
                     {
                         _clickflag = false;
                     }
