@@ -37,6 +37,7 @@ namespace MIROVIA.SView.Plugin.GeometryCommand
             {
                 bSeparate = false;
                 Close();
+                return;
             }
             ArrayList mergeList = new ArrayList();
             foreach (var shape in tSelShapes)
