@@ -1422,6 +1422,10 @@ namespace M3DCLI
 
 		protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
 		{
+			if (disposing)
+			{
+				Clear();
+			}
 		}
 
 		public void Dispose()
