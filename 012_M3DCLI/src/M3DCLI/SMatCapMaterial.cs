@@ -205,6 +205,8 @@ namespace M3DCLI
                 return false;
 
             SMatCapMaterial swMaterial = (SMatCapMaterial)smaterial;
+            if (m_native == null || swMaterial.m_native == null)
+                return m_native == swMaterial.m_native;
 
             if (!GetDiffuseColor().Equals(swMaterial.GetDiffuseColor()))
                 return false;
