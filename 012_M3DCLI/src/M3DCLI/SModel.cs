@@ -228,6 +228,10 @@ namespace M3DCLI
                 {
                     a.Remove(subModel);
                 }
+                if (subModel != null && subModel.parentModel == this)
+                {
+                    subModel.parentModel = null;
+                }
             }
         }
 
