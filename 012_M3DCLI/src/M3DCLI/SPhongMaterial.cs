@@ -425,6 +425,9 @@ namespace M3DCLI
 			return false;
 		}
 		SPhongMaterial spm = (SPhongMaterial)smaterial;
+		if (m_native == null || spm.m_native == null) {
+			return m_native == spm.m_native;
+		}
 		
 		if (!GetAmbientColor().Equals(spm.GetAmbientColor())) {
 			return false;
