@@ -504,6 +504,9 @@ namespace M3DCLI
 			return false;
 		}
 		SPhysicsMaterial spm = (SPhysicsMaterial)smaterial;
+		if (m_native == null || spm.m_native == null) {
+			return m_native == spm.m_native;
+		}
 
 		
 
