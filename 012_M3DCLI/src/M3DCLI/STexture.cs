@@ -40,6 +40,10 @@ namespace M3DCLI
 			if (m_native != null)
 			{
 				M3D.Image* image = M3D.TextureGetImageCLI(m_native);
+				if (image == null)
+				{
+					return null;
+				}
 				// The byte count is read from the sixth 32-bit word of the native image, and the
 				// data address from the eighth.
 				int length = *((int*)image + 5);
