@@ -223,7 +223,7 @@ internal partial class Module1
 							// If the larger reallocation throws OutOfMemoryException, a smaller
 							// one is tried, and the end pointer is moved by the same distance as
 							// the base.
-							IntPtr value2 = new IntPtr(*__pexit_list_size * 4U + 8U);
+							IntPtr value2 = new IntPtr(*__pexit_list_size * 4U + 16U);
 							IntPtr intPtr4 = new IntPtr((void*)ptr);
 							IntPtr intPtr5 = Marshal.ReAllocHGlobal(intPtr4, value2);
 							IntPtr intPtr6 = intPtr5;
