@@ -1,5 +1,5 @@
 /*
- * Shows a picture file in a plain window. LoadImage decodes the file at 10 by 10 pixels and sets
+ * Shows a picture file in a plain window. LoadImage decodes the file at its natural size and sets
  * the result as the Image control's source.
  */
 using System.Windows;
@@ -23,10 +23,10 @@ namespace MIROVIA.SView.Plugin.MaterialEditorCommand
             BitmapImage bitmapImage = new BitmapImage();
             bitmapImage.BeginInit();
             bitmapImage.UriSource = new Uri(path);
-            // Decoding at this size means the window displays a 10 by 10 pixel version of the
-            // file, scaled to fit.
-            bitmapImage.DecodePixelHeight = 10;
-            bitmapImage.DecodePixelWidth = 10;
+            // A decode size of 0 keeps the file's own pixel dimensions, so the window displays
+            // the full picture.
+            bitmapImage.DecodePixelHeight = 0;
+            bitmapImage.DecodePixelWidth = 0;
             bitmapImage.EndInit();
             DisplayImage.Source = bitmapImage;
         }
