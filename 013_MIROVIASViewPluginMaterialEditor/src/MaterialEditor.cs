@@ -425,9 +425,9 @@ namespace MIROVIA.SView.Plugin.MaterialEditorCommand
                 EditMaterial();
             }
             // Runs in both modes after the material has been applied or copied out, removing the
-            // temporary material from the preview's resource manager; _curMaterialModelData still
-            // refers to it afterwards.
+            // temporary material from the preview's resource manager and clearing the reference.
             DeleteOriginMaterial(_curMaterialModelData);
+            _curMaterialModelData = null;
             // Returns at once unless a library dialog was supplied.
             UpdateMaterialLibraryControl();
             // The window is hidden rather than closed, so the same instance can be shown again and
