@@ -800,6 +800,7 @@ namespace MIROVIA.SView.Plugin.MaterialEditorCommand
                 }
                 materialData.Kind = MaterialModelData.MaterialKind.SystemMaterial;
                 this.currentSysCollection.Add(materialData);
+                this.dataSysCollection.Add(materialData);
                 materialData.AddSystemMateail(this.viewControl);
                 this.sysListBox.Items.Refresh();
             }
@@ -1291,6 +1292,7 @@ namespace MIROVIA.SView.Plugin.MaterialEditorCommand
 
         private void CloseButton_Click(object sender, RoutedEventArgs e)
         {
+            this.deleteNameList.Clear();
             this.Visibility = Visibility.Hidden;
             CloseFile();
         }
