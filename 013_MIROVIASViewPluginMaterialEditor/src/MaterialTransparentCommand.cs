@@ -78,7 +78,7 @@ namespace MIROVIA.SView.Plugin.MaterialEditorCommand
                         if (e.TouchCount == 1)
                         {
                             MouseEventArgs args = e.MouseEvent;
-                            if (args.LeftButton == MouseButtonState.Released && _transparentSettingControl.NeedPickTransparent && _isRotationOperation == false)
+                            if (args.LeftButton == MouseButtonState.Pressed && _transparentSettingControl.NeedPickTransparent && _isRotationOperation == false)
                             {
                                 _transparentSettingControl.NeedPickTransparent = false;
                                 args.Handled = true;
