@@ -1,6 +1,7 @@
 /*
  * Plain data holder for one material entry that implements INotifyPropertyChanged so WPF can bind
- * to it. Each setter only stores its value in the matching field. Bound controls hear of a change
+ * to it. The MaterialName and IsSelected setters also raise PropertyChanged; the other setters only
+ * store their value in the matching field. Bound controls hear of a change
  * only when OnPropertyChanged is called with the property's name.
  */
 using System.ComponentModel;
@@ -25,7 +26,7 @@ namespace MIROVIA.SView.Plugin.MaterialEditorCommand
         public string MaterialName
         {
             get { return _materialName; }
-            set { _materialName = value; }
+            set { _materialName = value; OnPropertyChanged("MaterialName"); }
         }
         public string MaterialType
         {
@@ -35,7 +36,7 @@ namespace MIROVIA.SView.Plugin.MaterialEditorCommand
         public bool IsSelected
         {
             get { return _isSelected; }
-            set { _isSelected = value; }
+            set { _isSelected = value; OnPropertyChanged("IsSelected"); }
         }
         public M3DCLI.SMaterial smaterial
         {
