@@ -79,7 +79,7 @@ namespace MIROVIA.SView.Plugin.MaterialEditorCommand
             dr =openFileDialog.ShowDialog();
             if (dr != System.Windows.Forms.DialogResult.Cancel)
             {
-                if (openFileDialog.CheckFileExists)
+                if (openFileDialog.CheckFileExists && Value != null)
                 {
                     // This changes the bound Texture in place rather than assigning a new one, so
                     // ValuePropertyChangedCallback does not fire and the preview is refreshed
