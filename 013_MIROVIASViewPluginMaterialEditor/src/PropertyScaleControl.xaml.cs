@@ -29,7 +29,7 @@ namespace MIROVIA.SView.Plugin.MaterialEditorCommand
         {
             Texture data = e.NewValue as Texture;
             PropertyScaleControl obj = d as PropertyScaleControl;
-            if (obj != null)
+            if (obj != null && data != null)
             {
                 obj.SetScale(data);
                 obj.SetLabelName(data);
