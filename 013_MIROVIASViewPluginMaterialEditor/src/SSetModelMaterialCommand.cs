@@ -126,7 +126,7 @@ namespace MIROVIA.SView.Plugin.MaterialEditorCommand
             foreach (var model in tmpListModels)
                 _sviewControl.ModelManager.SetMaterial(model, material);
 
-            bResult = true;
+            bResult = listModels.Count > 0;
         }
 
         /// <summary>
