@@ -241,7 +241,7 @@ namespace MIROVIA.SView.Plugin.MaterialEditorCommand
             int selectiontypeb = this.tempViewControl.GetDesignerParameters().SelectionEffect;
             this.tempViewControl.GetDesignerParameters().BackgroundTransparent = true;
             this.tempViewControl.GetDesignerParameters().SelectionEffect = 3;
-            System.Drawing.Bitmap bitmap = this.tempViewControl.SnapShot();
+            using (System.Drawing.Bitmap bitmap = this.tempViewControl.SnapShot())
 
             using (System.IO.MemoryStream memory = new System.IO.MemoryStream())
             {
