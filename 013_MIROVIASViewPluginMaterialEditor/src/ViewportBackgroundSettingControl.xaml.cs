@@ -97,6 +97,7 @@ namespace MIROVIA.SView.Plugin.MaterialEditorCommand
 
             DirectoryInfo di = new DirectoryInfo(_backgroundColorTemplatePath);
             FileInfo[] files = di.GetFiles("*.png");
+            backgroundColorTemplateDataCollection.Clear();
           
             foreach (var item in files)
             {
@@ -132,6 +133,7 @@ namespace MIROVIA.SView.Plugin.MaterialEditorCommand
             }
 
             var directory = skyboxesInstall.GetDirectories();
+            this.comboBox_SkyboxName.Items.Clear();
 
             for(int i=0;i< directory.Length;i++)
             {
@@ -243,7 +245,7 @@ namespace MIROVIA.SView.Plugin.MaterialEditorCommand
         private void button_BackgroundImagePath_Click(object sender, RoutedEventArgs e)
         {
             System.Windows.Forms.OpenFileDialog dialog = new System.Windows.Forms.OpenFileDialog();
-            dialog.Filter = "所有受支持的图像文件|*.bmp;*.jpg;*.jpeg;.jpe;*.tga;*.rgb;*.png|" +
+            dialog.Filter = "所有受支持的图像文件|*.bmp;*.jpg;*.jpeg;*.jpe;*.tga;*.rgb;*.png|" +
               "Bitmap(*.bmp)|*.bmp|" +
               "Jpeg(*.jpg, .jpeg, .jpe)|*.jpg;*.jpeg;*.jpe|" +
               "Targa(*.tga)|*.tga|" +
