@@ -61,7 +61,7 @@ namespace MIROVIA.SView.Plugin.MaterialEditorCommand
                     break;
             }
             checkBox_Grid.IsChecked = m.UseGroundGrid;
-            textBox_ViewAngles.Text = "77.396";
+            textBox_ViewAngles.Text = _sviewControl.GetCameraFov().ToString();
         }
 
         private void slider_ValueChanged(object sender, RoutedPropertyChangedEventArgs<double> e)
