@@ -355,6 +355,7 @@ namespace MIROVIA.SView.PluginBase
                     if (panel != null && panel.ContentId == name)
                     {
                         panel.IsSelected = value;
+                        bSelected = true;
                         break;
                     }
                 }
