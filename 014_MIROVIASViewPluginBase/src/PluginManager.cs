@@ -70,8 +70,10 @@ namespace MIROVIA.SView.PluginBase
             XmlDocument doc = new XmlDocument();
             XmlReaderSettings settings = new XmlReaderSettings();
             settings.IgnoreComments = true;
-            XmlReader reader = XmlReader.Create(configName, settings);
-            doc.Load(reader);
+            using (XmlReader reader = XmlReader.Create(configName, settings))
+            {
+                doc.Load(reader);
+            }
             // Only the first Root/Plugins element is read. If there is none, FillPlugins returns
             // at once and no plugin is added, yet the method still reports success.
             XmlNode pluginsNode = doc.SelectSingleNode("Root/Plugins");
@@ -416,8 +418,10 @@ namespace MIROVIA.SView.PluginBase
             XmlDocument doc = new XmlDocument();
             XmlReaderSettings settings = new XmlReaderSettings();
             settings.IgnoreComments = true;
-            XmlReader reader = XmlReader.Create(configName, settings);
-            doc.Load(reader);
+            using (XmlReader reader = XmlReader.Create(configName, settings))
+            {
+                doc.Load(reader);
+            }
 
             //获取menu部分结点，暂时一个子节点
             XmlNodeList menuChildNodes = doc.SelectNodes("Root/ApplicationMenu");
@@ -682,8 +686,10 @@ namespace MIROVIA.SView.PluginBase
             XmlDocument doc = new XmlDocument();
             XmlReaderSettings settings = new XmlReaderSettings();
             settings.IgnoreComments = true;
-            XmlReader reader = XmlReader.Create(configName, settings);
-            doc.Load(reader);
+            using (XmlReader reader = XmlReader.Create(configName, settings))
+            {
+                doc.Load(reader);
+            }
 
             XmlNodeList leftPaneNode = doc.SelectNodes("Root/LeftPane");
             // A null group marks these as top-level calls; Pane elements are accepted only under a
@@ -827,6 +833,7 @@ namespace MIROVIA.SView.PluginBase
             XmlReader reader = XmlReader.Create(configName, settings);
             doc.Load(reader);      
          
+            reader.Close();
             XmlNodeList initNode = doc.SelectNodes("Root/Init");
             GetInitCommand(initNode);
 
@@ -1475,6 +1482,10 @@ namespace MIROVIA.SView.PluginBase
         private SCommand CreateCmd(Assembly assembly, CommandConfig commandConfig)
         {
             System.Type type = assembly.GetType(commandConfig.FullClassName);
+            if (type == null)
+            {
+                return null;
+            }
             sCommandManager.RegisterCommand(commandConfig.FullClassName, type);
             SCommand cmd = sCommandManager.CreateCommand(commandConfig.FullClassName);
             cmd.SetName(commandConfig.Name);
