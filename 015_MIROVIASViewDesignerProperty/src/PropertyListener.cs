@@ -273,12 +273,12 @@ namespace MIROVIA.SViewDesigner.Property
             SMaterial material = _propertyPage._viewControl.ResourceManager.GetMaterial(model);
             property.curMaterial = material;
             SProperties sProperties = model.GetProperties();
+            modelPropertyManager.RemoveAllProperties();
 
             if (sProperties != null)
             {
                 //生成动态属性：
                 Dictionary<string, string> proList = sProperties.GetAllProperties();
-                modelPropertyManager.RemoveAllProperties();
 
                 PropertyDescriptorCollection pdc = TypeDescriptor.GetProperties(property);
                 foreach (var item in proList)
@@ -364,6 +364,10 @@ namespace MIROVIA.SViewDesigner.Property
                 return;
             }
             SHotSpot hotspot = GetHotspot(shapes.Last() as SImage);
+            if (hotspot == null)
+            {
+                return;
+            }
             HotspotProperty property = new HotspotProperty(_propertyPage._viewControl, hotspot);
             property.objectName = hotspot.name;
             property.hotspotDescription = hotspot.describe;
@@ -415,9 +419,12 @@ namespace MIROVIA.SViewDesigner.Property
                 return;
             }
             
-            if (playAudioThread != null)
+            Thread oldThread = playAudioThread;
+            if (oldThread != null)
             {
+                playAudioThread = null;
                 StopVoice();
+                oldThread.Join();
             }
 
             playAudioThread = new Thread(PlayAudioThread);
@@ -432,7 +439,7 @@ namespace MIROVIA.SViewDesigner.Property
         protected void PlayAudioThread(Object obj) 
         {
             string fileName = (string)obj;
-            string extName = fileName.Substring(fileName.LastIndexOf('.'),fileName.Length-fileName.LastIndexOf('.'));
+            string extName = Path.GetExtension(fileName);
 
             try
             {
@@ -447,7 +454,7 @@ namespace MIROVIA.SViewDesigner.Property
                     {
                         waveOut.Init(baStream);
                         waveOut.Play();
-                        while (waveOut != null && waveOut.PlaybackState == PlaybackState.Playing)
+                        while (waveOut != null && waveOut.PlaybackState == PlaybackState.Playing && playAudioThread == Thread.CurrentThread)
                         {
                             Thread.Sleep(100);
                         }
@@ -460,6 +467,14 @@ namespace MIROVIA.SViewDesigner.Property
             }
             catch (Exception)
             {
+                lock (this)
+                {
+                    if (mp3Stream != null)
+                    {
+                        mp3Stream.Close();
+                        mp3Stream = null;
+                    }
+                }
             }
             finally
             {
