@@ -42,7 +42,7 @@ namespace MIROVIA.SViewDesigner.Property.Resources
             DependencyObject sender,
             DependencyPropertyChangedEventArgs e)
         {
-            string value = e.NewValue.ToString();
+            string value = e.NewValue != null ? e.NewValue.ToString() : null;
 
         }
 
@@ -50,8 +50,8 @@ namespace MIROVIA.SViewDesigner.Property.Resources
         {
             get { return (string)GetValue(ValueProperty); }
             // SetValue comes first so the stored value is already updated when PropertyChanged is
-            // raised; the event carries the name "value" in lower case.
-            set { SetValue(ValueProperty, value); OnPropertyChanged("value"); }
+            // raised.
+            set { SetValue(ValueProperty, value); OnPropertyChanged("Value"); }
         }
 
         
@@ -88,7 +88,7 @@ namespace MIROVIA.SViewDesigner.Property.Resources
             System.Windows.Forms.OpenFileDialog f = new System.Windows.Forms.OpenFileDialog();
             // The first entry gathers all the formats and each later entry lists one format.
             // FilterIndex is 1-based, so 1 opens the dialog on the combined entry.
-            f.Filter = "所有受支持的图像文件|*.bmp;*.jpg;*.jpeg;.jpe;*.tga;*.rgb;*.png|" + "Bitmap(*.bmp)|*.bmp|" + "Jpeg(*.jpg, .jpeg, .jpe)|*.jpg;*.jpeg;*.jpe|" + "Targa(*.tga)|*.tga|" + "Rgb(.rgb)|*.rgb|" + "PNG(*.png)|*.png";
+            f.Filter = "所有受支持的图像文件|*.bmp;*.jpg;*.jpeg;*.jpe;*.tga;*.rgb;*.png|" + "Bitmap(*.bmp)|*.bmp|" + "Jpeg(*.jpg, .jpeg, .jpe)|*.jpg;*.jpeg;*.jpe|" + "Targa(*.tga)|*.tga|" + "Rgb(.rgb)|*.rgb|" + "PNG(*.png)|*.png";
 
             f.Multiselect = false;
             f.RestoreDirectory = true;
