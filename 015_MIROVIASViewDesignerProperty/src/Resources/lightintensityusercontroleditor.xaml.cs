@@ -45,7 +45,7 @@ namespace MIROVIA.SViewDesigner.Property.Resources
             DependencyObject sender,
             DependencyPropertyChangedEventArgs e)
         {
-            string value = e.NewValue.ToString();
+            string value = e.NewValue == null ? null : e.NewValue.ToString();
             LightIntensityUserControlEditor uc = (LightIntensityUserControlEditor)(sender as LightIntensityUserControlEditor);
             if (uc != null)
             {
@@ -82,7 +82,7 @@ namespace MIROVIA.SViewDesigner.Property.Resources
                 if (bIsNeedUpdate)
                 {
                     SetValue(ValueProperty, value);
-                    OnPropertyChanged("value");
+                    OnPropertyChanged("Value");
                 }
             }
         }
@@ -113,13 +113,13 @@ namespace MIROVIA.SViewDesigner.Property.Resources
 
         /// <summary>
         /// Setting Handled to true stops the typed text from reaching the TextBox, so input that
-        /// matches the pattern is blocked and other input goes through.
+        /// does not match the pattern is blocked and matching input goes through.
         /// </summary>
         private void TextBox_PreviewTextInput(object sender, TextCompositionEventArgs e)
         {
 
-            Regex regex = new Regex("^(/d*)([.]{0,1})(/d{0,2})$");
-            e.Handled = regex.IsMatch(e.Text);
+            Regex regex = new Regex("^(\\d*)([.]{0,1})(\\d{0,2})$");
+            e.Handled = !regex.IsMatch(e.Text);
             return;
         }
         #endregion
