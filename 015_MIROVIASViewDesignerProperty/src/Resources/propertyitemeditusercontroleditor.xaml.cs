@@ -44,7 +44,7 @@ namespace MIROVIA.SViewDesigner.Property.Resources
             DependencyObject sender,
             DependencyPropertyChangedEventArgs e)
         {
-            string value = e.NewValue.ToString();
+            string value = e.NewValue != null ? e.NewValue.ToString() : null;
         }
 
         public ModelProperty Value
@@ -56,7 +56,7 @@ namespace MIROVIA.SViewDesigner.Property.Resources
             set
             {
                 SetValue(ValueProperty, value);
-                OnPropertyChanged("value");
+                OnPropertyChanged("Value");
             }
         }
 
@@ -104,9 +104,8 @@ namespace MIROVIA.SViewDesigner.Property.Resources
             // is found and Delete stops when it is missing, so a name is never added twice and an
             // absent name is never removed.
             PropertyDescriptorCollection props = TypeDescriptor.GetProperties(this.Value);
-            // A null name does nothing, but an empty string is not null and passes on to the
-            // lookup.
-            if (this.propertyItemName == null)
+            // A null or empty name does nothing and never reaches the lookup.
+            if (string.IsNullOrEmpty(this.propertyItemName))
             {
                 return;
             }
