@@ -39,14 +39,18 @@ namespace MIROVIA.SViewDesigner.Property.Resources
             DependencyObject sender,
             DependencyPropertyChangedEventArgs e)
         {
-            string value = e.NewValue.ToString();
+            string value = e.NewValue != null ? e.NewValue.ToString() : null;
             RoughnessSliderUserControlEditor uc = (RoughnessSliderUserControlEditor)(sender as RoughnessSliderUserControlEditor);
             if (uc != null)
             {
                 bIsNeedUpdate = false;
                 // The Slider coerces values into its range, so "25" puts the slider at 10. Value
                 // keeps "25" because the resulting write-back is dropped while the flag is false.
-                uc.slider.Value = double.Parse(value);
+                double parsed;
+                if (double.TryParse(value, out parsed))
+                {
+                    uc.slider.Value = parsed;
+                }
                 bIsNeedUpdate = true;
             }
         }
@@ -63,7 +67,7 @@ namespace MIROVIA.SViewDesigner.Property.Resources
                 {
 
                     SetValue(ValueProperty, value);
-                    OnPropertyChanged("value");
+                    OnPropertyChanged("Value");
                 }
             }
         }
@@ -94,13 +98,13 @@ namespace MIROVIA.SViewDesigner.Property.Resources
         #region 控制文本框只能输入数字
 
         /// <summary>
-        /// Setting Handled to true blocks the typed text, so any input the pattern matches never
-        /// reaches the TextBox.
+        /// Setting Handled to true blocks the typed text, so any input the pattern does not match
+        /// never reaches the TextBox.
         /// </summary>
         private void TextBox_PreviewTextInput(object sender, TextCompositionEventArgs e)
         {
-            Regex regex = new Regex(@"^-?//d+$|^(-?//d+)( //.//d+)?$");
-            e.Handled = regex.IsMatch(e.Text);
+            Regex regex = new Regex(@"^-?\d+$|^(-?\d+)(\.\d+)?$");
+            e.Handled = !regex.IsMatch(e.Text);
             return;
         }
         #endregion
