@@ -45,14 +45,18 @@ namespace MIROVIA.SViewDesigner.Property.Resources
             DependencyObject sender,
             DependencyPropertyChangedEventArgs e)
         {
-            string value = e.NewValue.ToString();
+            string value = e.NewValue != null ? e.NewValue.ToString() : null;
             SliderUserControlEditor uc = (SliderUserControlEditor)(sender as SliderUserControlEditor);
             if (uc != null)
             {
                 bIsNeedUpdate = false;
                 // The Slider coerces the parsed number into its range. For example, "12" places
                 // the slider at 10, and the write-back that follows is dropped.
-                uc.slider.Value = double.Parse(value);
+                double parsed;
+                if (double.TryParse(value, out parsed))
+                {
+                    uc.slider.Value = parsed;
+                }
                 bIsNeedUpdate = true;
             }
         }
@@ -69,7 +73,7 @@ namespace MIROVIA.SViewDesigner.Property.Resources
                 {
                    
                     SetValue(ValueProperty, value);
-                    OnPropertyChanged("value");
+                    OnPropertyChanged("Value");
                 }
             }
         }
