@@ -102,6 +102,11 @@ namespace MIROVIA.SViewDesigner.Property
             {
                 UpdateShape(propertyName);
             }
+            var handler = PropertyChanged;
+            if (handler != null)
+            {
+                handler(this, new PropertyChangedEventArgs(propertyName));
+            }
         }
 
         #endregion
