@@ -112,10 +112,12 @@ namespace MIROVIA.SView.Plugin.SignCommand
             {
                 annotation.SetBroadPos(BroadPos);
             }
-            if (annotation.ModifyObject())
+            if (!annotation.ModifyObject())
             {
-                _viewControl.AnnotationManager.Add(annotation);
+                Result = false;
+                return;
             }
+            _viewControl.AnnotationManager.Add(annotation);
             if (Undo)
             {
                 UnDoCLI.CLIUnDoRecorder unDoRecord = _viewControl?.GetUnDoRecorder();
