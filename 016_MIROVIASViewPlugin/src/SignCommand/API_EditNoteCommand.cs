@@ -101,7 +101,8 @@ namespace MIROVIA.SView.Plugin.SignCommand
             {
                 TmpAnnotation.SetFrameColor(FrameColor);
             }
-            if (TmpAnnotation.ModifyInfo())
+            Boolean modified = TmpAnnotation.ModifyInfo();
+            if (modified)
             {
                 this.EditObjectToPane("TeamworkPage", ControlResource.FindString("Model_Annotation"), "", TmpAnnotation, MosChangeType.MREO_MODIFY);
 
@@ -110,9 +111,9 @@ namespace MIROVIA.SView.Plugin.SignCommand
 
             if (Undo)
             {
-                unDoRecord.EndRecord(true);
+                unDoRecord.EndRecord(modified);
             }
-            return true;
+            return modified;
         }
     }
 }
