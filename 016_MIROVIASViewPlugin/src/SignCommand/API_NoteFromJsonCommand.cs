@@ -130,10 +130,11 @@ namespace MIROVIA.SView.Plugin.SignCommand
                 annotation.SetBroadPos(UIBroadPos);
             }
 
-            if (annotation.ModifyObject())
+            if (!annotation.ModifyObject())
             {
-                _viewControl.AnnotationManager.Add(annotation);
+                return;
             }
+            _viewControl.AnnotationManager.Add(annotation);
 
             //Undo记录
             CLIUnDoRecorder unDoRecorder = _viewControl?.GetUnDoRecorder();
