@@ -396,7 +396,7 @@ namespace MIROVIA.SView.Plugin.SignCommand
                     break;
                 case SMotionEvent.TOUCH_MASK.TOUCH_MOVE:
                     uint Limit = SParameters.GetLimitDistance();
-                    if (Math.Abs(e.X - _previousX) >= Limit && Math.Abs(e.Y - _previousY) >= Limit)
+                    if (Math.Abs(e.X - _previousX) >= Limit || Math.Abs(e.Y - _previousY) >= Limit)
                     {
                         _clickflag = false;
                     }
