@@ -81,6 +81,7 @@ namespace MIROVIA.SView.Plugin.SignCommand
             //Image
             System.Drawing.Image m_Image = System.Drawing.Image.FromFile(strPath);
             pImage.SetImageSize(imagePos, new Vector2(m_Image.Width, m_Image.Height));
+            m_Image.Dispose();
 
             pImage.SetAllowScall(true); // 允许缩放
             pImage.SetAllowRotate(true); // 允许旋转
