@@ -137,6 +137,8 @@ namespace MIROVIA.SView.Base
 
         public void GetCurrentActiveStep(ref int iProcess, ref int iStep)
         {
+            if (simulationAnimationManager == null)
+                return;
             CCLIAnimationStepManager stepManager = simulationAnimationManager.GetAnimationStepManager();
             if (stepManager != null)
             {
@@ -151,6 +153,8 @@ namespace MIROVIA.SView.Base
 
         public void SetCurrentActiveStep(int iProcess, int iStep)
         {
+            if (simulationAnimationManager == null)
+                return;
             CCLIAnimationStepManager stepManager = simulationAnimationManager.GetAnimationStepManager();
             if (stepManager != null)
             {
@@ -537,8 +541,17 @@ namespace MIROVIA.SView.Base
             catch (Exception e)
             { }
 
-            CopyDirectory(strSaresDir + "//sares", strSaresDir);
-            DeleteDirectory(strSaresDir + "//sares");
+            bool bCopied = true;
+            try
+            {
+                CopyDirectory(strSaresDir + "//sares", strSaresDir);
+            }
+            catch (Exception e)
+            {
+                bCopied = false;
+            }
+            if (bCopied)
+                DeleteDirectory(strSaresDir + "//sares");
 
             CCLISimulationAnimationManager manager = sviewcontrol?.SAManager;
             if (manager != null)
@@ -648,7 +661,9 @@ namespace MIROVIA.SView.Base
                 strAnimationPath = strAnimationPath.Substring(0, iIndex) + ".animation";
                 manager.WriteToFile(strAnimationPath);
 
-                AddAnimationToSVLX(strAnimationPath);
+                bSuccessful = AddAnimationToSVLX(strAnimationPath) == 0;
+                if (!bSuccessful)
+                    return bSuccessful;
                 string strSaresDir = strAnimationPath.Substring(0, iIndex);
                 strSaresDir += "_sares";
                 DeleteDirectory(strSaresDir);
@@ -681,7 +696,9 @@ namespace MIROVIA.SView.Base
 
                     childPlm.SaveAs(strAnimationPath);
 
-                    AddAnimationToSVLX(strAnimationPath);
+                    bSuccessful = AddAnimationToSVLX(strAnimationPath) == 0;
+                    if (!bSuccessful)
+                        return bSuccessful;
                     string strSaresDir = strAnimationPath.Substring(0, iIndex);
                     strSaresDir += "_sares";
                     DeleteDirectory(strSaresDir);
@@ -758,6 +775,7 @@ namespace MIROVIA.SView.Base
             }
             catch (Exception e)
             {
+                throw;
             }
         }
 
@@ -862,7 +880,7 @@ namespace MIROVIA.SView.Base
 
         public string GetStepNameByBehaviorActionID(int iBehaviorActionID)
         {
-            return FindProcessByBehaviorActionID(iBehaviorActionID).GetName();
+            return FindProcessByBehaviorActionID(iBehaviorActionID)?.GetName();
         }
 
         public CCLIProcess FindProcessByBehaviorActionID(int iBehaviorActionID)
