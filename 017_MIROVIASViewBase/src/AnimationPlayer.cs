@@ -512,8 +512,8 @@ namespace MIROVIA.SView.Base
 				CloseTaskList();
 				if (isSWearingPartAnimation)
 				{
-					_animationTasks = GetsWearingPartAnimationTaskList();
-					if (_animationTasks.Count > 0)
+					_animationTasks = new List<SAnimationTask>(GetsWearingPartAnimationTaskList());
+					if (_animationTasks.Count > 0 && !_animationTasks.Contains(GetActiveTask()))
 						SetActiveTask(_animationTasks.First());
 				}
 				if (GetActiveTask() == null)
