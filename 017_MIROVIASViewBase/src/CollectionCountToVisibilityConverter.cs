@@ -14,7 +14,11 @@ namespace MIROVIA.SView.Base
         public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
             System.Collections.ICollection count = value as System.Collections.ICollection;
-            // Any value that is not an ICollection, null included, throws instead of returning a
+            if (value == null)
+            {
+                return Visibility.Collapsed;
+            }
+            // Any non-null value that is not an ICollection throws instead of returning a
             // visibility.
             if (!(value is System.Collections.ICollection))
             {
