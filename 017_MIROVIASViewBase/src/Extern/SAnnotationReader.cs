@@ -96,11 +96,17 @@ namespace MIROVIA.SView.Base.Extern
                 Newtonsoft.Json.Linq.JArray Annotations = (Newtonsoft.Json.Linq.JArray)Newtonsoft.Json.Linq.JObject.Parse(new System.IO.StreamReader(annotationStream).ReadToEnd())["annotations"];
 
                 this._viewControl?.GetUnDoRecorder().BeginRecord(Utils.ControlResource.FindString("UnDoName_ImportAnnotation"));
-                foreach (Newtonsoft.Json.Linq.JObject annotation in Annotations)
+                try
                 {
-                    InitAnnotation(annotation);
+                    foreach (Newtonsoft.Json.Linq.JObject annotation in Annotations)
+                    {
+                        InitAnnotation(annotation);
+                    }
                 }
-                this._viewControl?.GetUnDoRecorder().EndRecord(true);
+                finally
+                {
+                    this._viewControl?.GetUnDoRecorder().EndRecord(true);
+                }
             }
 
             return result;
@@ -165,9 +171,8 @@ namespace MIROVIA.SView.Base.Extern
             if (annotation.ModifyObject())
             {
                 this.sManager.Add(annotation);
+                this._viewControl?.GetUnDoRecorder().CreateAnnotation(annotation);
             }
-
-            this._viewControl?.GetUnDoRecorder().CreateAnnotation(annotation);
 
             return result;
         }
