@@ -33,7 +33,7 @@ namespace MIROVIA.SView.Base.Extern
             int indexName = annotationFile.LastIndexOf('\\');
             annotationFileName = annotationFile.Substring(indexName + 1, annotationFile.Length - indexName - 1);
             File.WriteAllText(annotationFile, getAnnotationText());
-            AddAnnotationToSVLX();
+            ret = AddAnnotationToSVLX();
 			return ret;
         }
 
@@ -121,7 +121,10 @@ namespace MIROVIA.SView.Base.Extern
 					}
                 }
             }
-            catch (Exception){}
+            catch (Exception)
+            {
+                return -1;
+            }
             File.Delete(annotationFile);
             return ret;
         }
