@@ -126,7 +126,7 @@ namespace MIROVIA.SView.Base.Extern
                 stream.Write(segment, 0, (int)imageStream.Length);
                 imageStream.Close();
             }
-            InitImages(stream);
+            ret = InitImages(stream);
             return ret;
         }
 
