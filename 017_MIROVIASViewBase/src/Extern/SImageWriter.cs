@@ -118,7 +118,7 @@ namespace MIROVIA.SView.Base.Extern
 
             string strJson = jsonImage.ToString();
             System.IO.File.WriteAllText(strImageFilePath, strJson);
-            AddImageToSVLX(strImageFilePath);
+            ret = AddImageToSVLX(strImageFilePath);
             File.Delete(strImageFilePath);
             return ret;
         }
@@ -148,7 +148,7 @@ namespace MIROVIA.SView.Base.Extern
                         FileInfo[] f1 = d1.GetFiles();
                         foreach (FileInfo f in f1)
                         {
-                            zip1.AddFile(f.FullName, "./seal");
+                            zip1.UpdateFile(f.FullName, "./seal");
                         }
                     }
                     zip1.Save();   
@@ -156,8 +156,9 @@ namespace MIROVIA.SView.Base.Extern
             }
             catch (Exception)
             {
+                ret = -1;
             }
-            if (Directory.Exists(strImageDirPath))
+            if (ret == 0 && Directory.Exists(strImageDirPath))
             {
                 Directory.Delete(strImageDirPath, true);
             }
