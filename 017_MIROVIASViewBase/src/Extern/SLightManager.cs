@@ -48,8 +48,9 @@ namespace MIROVIA.SView.Base.Extern
 					directionlight.SetIntensity(this.viewControl.GetParameters().DirectionalLight_Intensity);
 
                     Vector3 targetDir = new Vector3(-1, 0.4f, 0.7f);
-                    targetDir.Normalized();
+                    targetDir.Normalize();
                     Quaternion quat = new Quaternion(new Vector3(0, 0, 1), targetDir);
+                    directionlight.SetWorldRotation(quat);
                     Vector3 position = center.Add(targetDir.Multiply(bbox.Length() * 0.5f));
                     directionlight.SetWorldPosition(position);
                     directionlight.SetShowAllSign(true);
