@@ -40,6 +40,7 @@ namespace MIROVIA.SView.Base.Extern
         public int ReadLightFile()
         {
             int result = 0;
+            lightStream = null;
             lightFile = svlxFile.Substring(0, svlxFile.LastIndexOf('.')) + ".light";
             lightFileName = lightFile.Substring(lightFile.LastIndexOf('\\') + 1, lightFile.Length - lightFile.LastIndexOf('\\') - 1);
             try
@@ -69,6 +70,7 @@ namespace MIROVIA.SView.Base.Extern
             }
             catch (Exception ex)
             {
+                result = -1;
             }
              //用文件流初始化
             InitLights();
