@@ -123,7 +123,7 @@ namespace MIROVIA.SView.Base.Extern
             String lightJson = bodyData.ToString();
             System.IO.File.WriteAllText(lightFile, lightJson);
             //添加到svlx文件
-            AddLightToSVLX();
+            result = AddLightToSVLX();
             return result;
         }
 
@@ -159,11 +159,14 @@ namespace MIROVIA.SView.Base.Extern
             }
             catch (Exception ex)
             {
-
+                result = -1;
             }
 
             //删除临时文件
-            System.IO.File.Delete(lightFile);
+            if (result == 0)
+            {
+                System.IO.File.Delete(lightFile);
+            }
 
 
             return result;
