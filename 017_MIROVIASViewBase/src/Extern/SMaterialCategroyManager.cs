@@ -163,8 +163,9 @@ namespace MIROVIA.SView.Base.Extern
 
                     foreach (SMaterialCategroyDeatilData originalDetailData in data.DetailList)
                     {
-                        SMaterialCategroyDeatilData moificationData = categroyData.DetailList.SingleOrDefault(p => p.DetailName == originalDetailData.DetailName);
-                        originalDetailData.DetailCategroyList = moificationData.DetailCategroyList;
+                        SMaterialCategroyDeatilData moificationData = categroyData.DetailList.FirstOrDefault(p => p.DetailName == originalDetailData.DetailName);
+                        if (moificationData != null)
+                            originalDetailData.DetailCategroyList = moificationData.DetailCategroyList;
                     }
                 }
             }
