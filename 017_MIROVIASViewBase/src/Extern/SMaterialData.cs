@@ -178,8 +178,14 @@ namespace MIROVIA.SView.Base.Extern
                         string tempDir = System.AppDomain.CurrentDomain.BaseDirectory + "data\\materialTemplate\\image\\texture\\";
                         if (System.IO.Directory.Exists(tempDir))
                         {
-                            tempDir = tempDir + DisplayName + "_diffuseMap.jpg";
-                            this.ImagePath = "data\\materialTemplate\\image\\texture\\" + DisplayName + "_diffuseMap.jpg";
+                            string hash;
+                            using (System.Security.Cryptography.SHA256 sha = System.Security.Cryptography.SHA256.Create())
+                            {
+                                hash = BitConverter.ToString(sha.ComputeHash(imgdata)).Replace("-", "");
+                            }
+                            string fileName = SafeFileName(DisplayName) + "_" + hash + "_diffuseMap.jpg";
+                            tempDir = tempDir + fileName;
+                            this.ImagePath = "data\\materialTemplate\\image\\texture\\" + fileName;
                             using (FileStream fs = new FileStream(tempDir, FileMode.Create))
                             {
                                 encoder.Save(fs);
@@ -188,6 +194,16 @@ namespace MIROVIA.SView.Base.Extern
                     }
                 }
             }
+        }
+
+        private static string SafeFileName(string name)
+        {
+            name = name ?? "";
+            foreach (char c in Path.GetInvalidFileNameChars())
+            {
+                name = name.Replace(c, '_');
+            }
+            return name;
         }
 
         /// <summary>
