@@ -445,7 +445,10 @@ namespace MIROVIA.SView.Base.Extern
                 default:
                     break;
             }
-            m_templateMaterials[key] = data;
+            if (data != null)
+            {
+                m_templateMaterials[key] = data;
+            }
         }
     }
 }
