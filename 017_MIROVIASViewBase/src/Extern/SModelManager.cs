@@ -306,6 +306,7 @@ namespace MIROVIA.SView.Base.Extern
             }
             if (this.afterMoveEvent != null)
                 this.afterMoveEvent(ids2);
+            result = ids2.Count == modelList.Count;
             return result;
         }
         /// <summary>
@@ -626,6 +627,8 @@ namespace MIROVIA.SView.Base.Extern
         }
         public void AsynOpenFile(ReadParameter readParameter)
         {
+            lock (this.viewControl.LockThis)
+            {
             this.viewControl.NativeShapeManager.Clear();
             var buffer = readParameter.GetByteBuffer();
             unsafe
@@ -637,6 +640,7 @@ namespace MIROVIA.SView.Base.Extern
             }
 
             this.viewControl.NativeShapeManager.Cache(this.viewControl.GetNViewer().GetTopModel());
+            }
         }
         /// <summary>
         /// 异步加载顶级模型
