@@ -103,7 +103,7 @@ namespace MIROVIA.SView.Base.Extern
                 {
                     annotationStream = new MemoryStream();
 
-                    FileStream jsonFileStream = new FileStream(fileName, FileMode.OpenOrCreate, FileAccess.Read);
+                    FileStream jsonFileStream = new FileStream(fileName, FileMode.Open, FileAccess.Read);
                     byte[] fileBtye = new byte[jsonFileStream.Length];
                     jsonFileStream.Read(fileBtye, 0, (int)jsonFileStream.Length);
                     annotationStream.Write(fileBtye, 0, (int)jsonFileStream.Length);
@@ -111,6 +111,7 @@ namespace MIROVIA.SView.Base.Extern
                 }
                 catch (Exception ex)
                 {
+                    annotationStream = null;
                 }
             }
             //解析获得annotation对象
@@ -165,7 +166,7 @@ namespace MIROVIA.SView.Base.Extern
             }
             int type = Convert.ToInt32(annotationJObject["type"]);
             Int32 id = Convert.ToInt32(annotationJObject["createID"]);
-            if (!sManager.isContainsNote(id))
+            if (sManager == null || !sManager.isContainsNote(id))
             {
                 SAnnotation create = new SAnnotation();
                 create.CreateObject();
@@ -227,7 +228,7 @@ namespace MIROVIA.SView.Base.Extern
 
                 if (create.ModifyObject())
                 {
-                    sManager.Add(create);
+                    sManager?.Add(create);
                 }
 
                 readerNoteList.Add(create);
