@@ -42,7 +42,7 @@ namespace MIROVIA.SView.Base.Extern
 
             if (isSaveSvlx)
             {
-                AddAnnotationToSVLX();
+                result = AddAnnotationToSVLX();
             }
 
             return result;
@@ -147,6 +147,7 @@ namespace MIROVIA.SView.Base.Extern
             }
             catch (Exception ex)
             {
+                return 1;
                 
             }
 
