@@ -85,6 +85,8 @@ namespace MIROVIA.SView.Base.Extern
             if (sceneStream == null) { return -1; }
 
             ZipFile viewFileZip = new ZipFile(svlxFile, System.Text.Encoding.GetEncoding("UTF-8"));
+            try
+            {
             sceneStream.Seek(0, SeekOrigin.Begin);
 
             string json = new StreamReader(sceneStream).ReadToEnd();
@@ -202,15 +204,21 @@ namespace MIROVIA.SView.Base.Extern
                     {
                         int useCullFace = Convert.ToUInt16(root["scene"]["viewPort"]["general"]["useCullFace"].ToString());
                         para.UseCullFace = useCullFace;
-                        int antialiasing = Convert.ToUInt16(root["scene"]["viewPort"]["general"]["antialiasing"].ToString());
-                        para.Antialiasing = antialiasing;
+                        if (root["scene"]["viewPort"]["general"]["antialiasing"] != null)
+                        {
+                            int antialiasing = Convert.ToUInt16(root["scene"]["viewPort"]["general"]["antialiasing"].ToString());
+                            para.Antialiasing = antialiasing;
+                        }
                     }
                     if (root["scene"]["viewPort"]["camera"] != null && root["scene"]["viewPort"]["camera"]["verticalAxis"] != null)
                     {
                         int verticalAxis = Convert.ToUInt16(root["scene"]["viewPort"]["camera"]["verticalAxis"].ToString());
-                        float fieldSize = Convert.ToSingle(root["scene"]["viewPort"]["camera"]["fieldSize"].ToString());
                         para.DefaultModelDirection = verticalAxis;
-                        para.FieldSize = fieldSize;
+                        if (root["scene"]["viewPort"]["camera"]["fieldSize"] != null)
+                        {
+                            float fieldSize = Convert.ToSingle(root["scene"]["viewPort"]["camera"]["fieldSize"].ToString());
+                            para.FieldSize = fieldSize;
+                        }
                         _sviewControl?.SetDefaultModelDirection(verticalAxis);
                     }
                 }
@@ -219,7 +227,11 @@ namespace MIROVIA.SView.Base.Extern
                 _sviewControl.Refresh();
             }
 
-            viewFileZip.Dispose();
+            }
+            finally
+            {
+                viewFileZip.Dispose();
+            }
 
             return result;
         }
