@@ -48,6 +48,8 @@ namespace MIROVIA.SView.Base.Extern
             }
 
             ZipFile zipFile = new ZipFile(svlxFileName, System.Text.Encoding.GetEncoding("UTF-8"));
+            try
+            {
             SViewDesignerParameters para = _sviewControl?.GetDesignerParameters();
 
             sceneFile = svlxFileName.Substring(0, svlxFileName.LastIndexOf('.')) + @".scene";
@@ -66,7 +68,7 @@ namespace MIROVIA.SView.Base.Extern
             {
                 viewportBackground.Add("type", new JValue(1));
 
-                string imageName = para.BackgroundImage.Substring(para.BackgroundImage.LastIndexOf(@"\") + 1, para.BackgroundImage.Length - para.BackgroundImage.LastIndexOf(@"\") - 1);
+                string imageName = para.BackgroundImage == null ? null : para.BackgroundImage.Substring(para.BackgroundImage.LastIndexOf(@"\") + 1, para.BackgroundImage.Length - para.BackgroundImage.LastIndexOf(@"\") - 1);
                 string relativePath = AppDomain.CurrentDomain.BaseDirectory + @"data\background\picture\";
                 if (string.IsNullOrEmpty(para.BackgroundImage) || para.BackgroundImage.Length == 0)
                 {
@@ -75,7 +77,7 @@ namespace MIROVIA.SView.Base.Extern
                 else
                 {
                     string fileDir = para.BackgroundImage.Substring(0, para.BackgroundImage.LastIndexOf(@"\"));
-                    if (relativePath == fileDir)
+                    if (relativePath == fileDir + @"\")
                     {
                         viewportBackground.Add("imageName", new JValue(imageName));
                     }
@@ -163,9 +165,13 @@ namespace MIROVIA.SView.Base.Extern
             string json = root.ToString();
             File.WriteAllText(sceneFile, json);
 
+            }
+            finally
+            {
             zipFile.Dispose();
+            }
 
-            AddSceneToSVLX();
+            result = AddSceneToSVLX();
 
             return result;
         }
@@ -191,6 +197,7 @@ namespace MIROVIA.SView.Base.Extern
             }
             catch (Exception ex)
             {
+                return -1;
             }
             File.Delete(sceneFile);
 
@@ -220,7 +227,7 @@ namespace MIROVIA.SView.Base.Extern
             List<ZipEntry> list = new List<ZipEntry>();
             foreach (ZipEntry item in files)
             {
-                if (item.FileName.Contains(ItemName))
+                if (item.FileName.Contains(ItemName.Replace('\\', '/')))
                 {
                     list.Add(item);
                 }
