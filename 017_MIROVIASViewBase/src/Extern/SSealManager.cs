@@ -70,7 +70,7 @@ namespace MIROVIA.SView.Base.Extern
             BitmapImage iconImg = null;
             RealPath = path;
             if (!File.Exists(path)) return;
-            using (BinaryReader reader = new BinaryReader(File.Open(path, FileMode.Open)))
+            using (BinaryReader reader = new BinaryReader(File.Open(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
             {
                 FileInfo fi = new FileInfo(path);
                 Byte[] bytes = reader.ReadBytes((int)fi.Length);
