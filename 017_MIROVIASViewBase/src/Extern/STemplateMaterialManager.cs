@@ -26,6 +26,11 @@ namespace MIROVIA.SView.Base.Extern
             bool flag = true;
             string displayName = material.GetDisplayName();
             SMaterialData materialData = this.GetMaterialData(material);
+            if (materialData == null)
+            {
+                flag = false;
+                return flag;
+            }
             this.templateMaterialDataMap[displayName] = materialData;
             return flag;
         }
@@ -33,7 +38,8 @@ namespace MIROVIA.SView.Base.Extern
         public SMaterial GenerateMaterial(string materialDataName, string newMaterialKey)
         {
             SMaterial material = null;
-            SMaterialData data = this.templateMaterialDataMap[materialDataName];
+            SMaterialData data = null;
+            this.templateMaterialDataMap.TryGetValue(materialDataName, out data);
             if (data != null)
             {
                 material = this.GenerateMaterial(data, newMaterialKey);
@@ -49,7 +55,7 @@ namespace MIROVIA.SView.Base.Extern
                 case 0:
                 case 1:
                     {
-                        material = this.resourceManager.GetOrCreateMaterial(materialData.DisplayName, 1);
+                        material = this.resourceManager.GetOrCreateMaterial(newMaterialKey, 1);
                         SPhongMaterial material2 = material as SPhongMaterial;
                         SPhongMaterialData data = materialData as SPhongMaterialData;
                         material2.SetAmbientColor(data.AmbientColor);
@@ -62,7 +68,7 @@ namespace MIROVIA.SView.Base.Extern
                     }
                 case 2:
                     {
-                        material = this.resourceManager.GetOrCreateMaterial(materialData.DisplayName, 1);
+                        material = this.resourceManager.GetOrCreateMaterial(newMaterialKey, 1);
                         SPhysicsMaterial material3 = material as SPhysicsMaterial;
                         SPhysicsMaterialData data2 = materialData as SPhysicsMaterialData;
                         material3.SetDiffuseColor(data2.DiffuseColor);
@@ -74,7 +80,7 @@ namespace MIROVIA.SView.Base.Extern
                     }
                 case 4:
                     {
-                        material = this.resourceManager.GetOrCreateMaterial(materialData.DisplayName, 1);
+                        material = this.resourceManager.GetOrCreateMaterial(newMaterialKey, 1);
                         SMatCapMaterial material4 = material as SMatCapMaterial;
                         SMatCapMaterialData data3 = materialData as SMatCapMaterialData;
                         material4.SetDiffuseColor(data3.DiffuseColor);
@@ -235,7 +241,10 @@ namespace MIROVIA.SView.Base.Extern
                         break;
                     }
             }
-            this.templateMaterialDataMap[name] = data;
+            if (data != null)
+            {
+                this.templateMaterialDataMap[name] = data;
+            }
         }
 
         private string ReadFile(string path)
@@ -254,7 +263,8 @@ namespace MIROVIA.SView.Base.Extern
 
         public bool RemoveMaterialTemplate(SMaterialData materialData)
         {
-            return this.templateMaterialDataMap.Remove(materialData.DisplayName);
+            string key = this.templateMaterialDataMap.FirstOrDefault(p => p.Value == materialData).Key ?? materialData.DisplayName;
+            return this.templateMaterialDataMap.Remove(key);
         }
 
         public bool Write(string path)
@@ -269,6 +279,10 @@ namespace MIROVIA.SView.Base.Extern
                 JObject obj3 = new JObject();
                 obj3.Add("type", new JValue((long)data.DataType));
                 obj3.Add("name", key);
+                if (data.DisplayName != null)
+                {
+                    obj3.Add("displayName", data.DisplayName);
+                }
                 if (data is SPhongMaterialData)
                 {
                     SPhongMaterialData data2 = data as SPhongMaterialData;
