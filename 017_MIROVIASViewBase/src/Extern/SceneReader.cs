@@ -63,6 +63,8 @@ namespace MIROVIA.SView.Base.Extern
             }
             catch (Exception)
             {
+                sceneStream = null;
+                return -1;
             }
             InitScene();
             return ret;
@@ -81,6 +83,8 @@ namespace MIROVIA.SView.Base.Extern
                 return -1;
             }
             ZipFile zip = new ZipFile(this.svlxFile, System.Text.Encoding.UTF8);
+            try
+            {
             sceneStream.Seek(0, SeekOrigin.Begin);
             JObject jsonScene = JObject.Parse(new StreamReader(sceneStream).ReadToEnd());
             if (jsonScene["scene"] != null)
@@ -176,7 +180,11 @@ namespace MIROVIA.SView.Base.Extern
 
                 _sviewControl.Refresh();
             }
-            zip.Dispose();
+            }
+            finally
+            {
+                zip.Dispose();
+            }
             return ret;
         }
 
