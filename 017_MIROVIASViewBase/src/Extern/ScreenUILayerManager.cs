@@ -35,7 +35,7 @@ namespace MIROVIA.SView.Base.Extern
         /// </summary>
         public void RemoveAllHuds()
         {
-            int count = 100;
+            int count = HudModels.Count;
             while (HudModels.Count > 0 && count-- > 0)
             {
                 RemoveHud(HudModels[HudModels.Count - 1]);
