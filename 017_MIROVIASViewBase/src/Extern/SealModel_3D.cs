@@ -65,7 +65,7 @@ namespace MIROVIA.SView.Base.Extern
 				return;
 			}
 
-            using (BinaryReader binaryReader = new BinaryReader(File.Open(path, FileMode.Open)))
+            using (BinaryReader binaryReader = new BinaryReader(File.Open(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
             {
                 FileInfo info = new FileInfo(path);
                 byte[] bytes = binaryReader.ReadBytes((int)info.Length);
