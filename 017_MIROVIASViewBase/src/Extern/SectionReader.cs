@@ -59,6 +59,9 @@ namespace MIROVIA.SView.Base.Extern
             catch (Exception ex)
             {
                 string error = ex.Message;
+                sectionStream = null;
+                result = -1;
+                return result;
             }
             InitSectionPlanes();
             return result;
