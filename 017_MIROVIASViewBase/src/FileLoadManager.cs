@@ -132,6 +132,8 @@ namespace MIROVIA.SView.Base
             {
                 if (LoadChanged != null)
                 {
+                    try
+                    {
                     // The state changes to Converting without raising an event.
                     State = LoadState.Converting;
                     SViewControl sView = _sViewSViewBaseControl;
@@ -162,6 +164,10 @@ namespace MIROVIA.SView.Base
                     // is cleared, it lowers the loading count, and clearing the thread lets a
                     // waiting Cancel return.
                     LoadChanged(this, loadTaskEventArgs);
+                    }
+                    catch (Exception)
+                    {
+                    }
                     State = LoadState.Completed;
                     _readThread = null;
                     LoadChanged(this, loadTaskEventArgs);
@@ -191,6 +197,7 @@ namespace MIROVIA.SView.Base
         System.Threading.Thread _loadMangaerThread;
         private bool _waitingTaskListenFlag;
         private bool _loadCompleteFlag;
+        private readonly object _listenLock = new object();
 
 
 
@@ -212,15 +219,18 @@ namespace MIROVIA.SView.Base
         }
 
         /// <summary>
-        /// A listener is started only while the field is null. Only Cancel resets the field, so
-        /// after a listener has exited on its own, Start launches no new one until Cancel runs.
+        /// A listener is started only while the field is null. Cancel and a listener that finds
+        /// the queue empty reset the field, so a later Start launches a new one.
         /// </summary>
         public void Start()
         {
-            if (_loadMangaerThread == null)
+            lock (_listenLock)
             {
-                _loadMangaerThread = new Thread(WaitingTaskListen);
-                _loadMangaerThread.Start();
+                if (_loadMangaerThread == null)
+                {
+                    _loadMangaerThread = new Thread(WaitingTaskListen);
+                    _loadMangaerThread.Start();
+                }
             }
         }
 
@@ -244,6 +254,12 @@ namespace MIROVIA.SView.Base
                     // of taking the next task.
                     if (LoadingTaskCount < LOADING_MAX_COUNT)
                     {
+                        lock (_listenLock)
+                        {
+                        if (_loadMangaerThread != Thread.CurrentThread)
+                        {
+                            break;
+                        }
                         FileloadTask loadTask;
                         _waitingTaskQueue.TryTake(out loadTask, this._takeSpan);
                         // Because Started raises the count synchronously inside Execute, an empty
@@ -258,6 +274,8 @@ namespace MIROVIA.SView.Base
                         {
                             //所有任务都已经执行了
                             _waitingTaskListenFlag = false;
+                            _loadMangaerThread = null;
+                        }
                         }
                     }
                     else
@@ -272,8 +290,16 @@ namespace MIROVIA.SView.Base
 
 
             // This runs after the loop ends on its own, after Cancel clears the flag, or after any
-            // exception, which the empty catch swallows.
-            SViewBase.AsynReadCloseFile();
+            // exception, which the empty catch swallows. The reader is closed only when no newer
+            // listener has taken over.
+            lock (_listenLock)
+            {
+                if (_loadMangaerThread == null || _loadMangaerThread == Thread.CurrentThread)
+                {
+                    _loadMangaerThread = null;
+                    SViewBase.AsynReadCloseFile();
+                }
+            }
         }
 
 
@@ -348,13 +374,16 @@ namespace MIROVIA.SView.Base
         /// </summary>
         public void Cancel()
         {
-            _loadMangaerThread = null;
-            _waitingTaskListenFlag = false;
-            foreach (var task in _executingTasks)
+            lock (_listenLock)
             {
-                task.Cancel();
+                _loadMangaerThread = null;
+                _waitingTaskListenFlag = false;
+                foreach (var task in _executingTasks)
+                {
+                    task.Cancel();
+                }
+                _executingTasks.Clear();
             }
-            _executingTasks.Clear();
 
             // TryTake without a timeout removes queued tasks one at a time until none remain.
             while (_waitingTaskQueue.Count > 0)
@@ -439,7 +468,6 @@ namespace MIROVIA.SView.Base
             // Pending and running loads are cancelled first; this blocks until any running batch
             // ends, and it resets the thread field so Start launches a fresh listener.
             Cancel();
-            Start();
             List<SModel> modelList = new List<SModel>();
             foreach (SModel m in models)
             {
