@@ -72,7 +72,7 @@ namespace MIROVIA.SView.Base
             IntPtr oldFont = Win32.SelectObject(gl.RenderContextProvider.DeviceContextHandle, font);
 
             // Generate the display lists
-            uint listBase = gl.GenLists(1);
+            uint listBase = gl.GenLists(255);
 
             // Build the font.
             Win32.wglUseFontBitmaps(gl.RenderContextProvider.DeviceContextHandle, 0, 255, listBase);
