@@ -91,7 +91,7 @@ namespace MIROVIA.SView.Base
             IntPtr oldFont = Win32.SelectObject(gl.RenderContextProvider.DeviceContextHandle, font);
 
             // Generate the display lists
-            uint listBase = gl.GenLists(1);
+            uint listBase = gl.GenLists(255);
 
             // Create the glyph metrics.
             GLYPHMETRICSFLOAT[] metrics = new GLYPHMETRICSFLOAT[255];
