@@ -53,7 +53,7 @@ namespace MIROVIA.SView.Base.GeometryModel
             }
             catch (System.Exception)
             {
-
+                return 0;
             }
             InitGeometry();
             return 1;
