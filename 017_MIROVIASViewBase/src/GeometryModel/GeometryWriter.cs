@@ -54,7 +54,7 @@ namespace MIROVIA.SView.Base.GeometryModel
 
             System.IO.File.WriteAllText(geometryFile, jstr);
 
-            AddFileToSVLX();
+            result = AddFileToSVLX();
             return result;
         }
 
@@ -190,6 +190,8 @@ namespace MIROVIA.SView.Base.GeometryModel
             }
             catch (System.Exception)
             {
+                result = -1;
+                return result;
             }
             System.IO.File.Delete(geometryFile);
 
