@@ -72,6 +72,10 @@ namespace MIROVIA.SView.Base.HotSpot
             _hotSpotCommandType = HotSpotCommandType.NOTE_NONE;
             foreach (SHotSpotCommand command in _commandsMap.Values)
             {
+                if (command == null)
+                {
+                    continue;
+                }
                 command.Close();
             }
         }
