@@ -177,7 +177,7 @@ namespace MIROVIA.SView.Base.HotSpot
                     break;
                 case SMotionEvent.TOUCH_MASK.TOUCH_MOVE:
                     uint distance = M3DCLI.SParameters.GetLimitDistance();
-                    if (Math.Abs(e.X - this._previousX) >= distance && Math.Abs(e.Y - this._previousY) >= distance)
+                    if (Math.Abs(e.X - this._previousX) >= distance || Math.Abs(e.Y - this._previousY) >= distance)
                     {
                         this._clickflag = false;
                     }
