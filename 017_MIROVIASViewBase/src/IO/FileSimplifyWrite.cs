@@ -110,7 +110,7 @@ namespace MIROVIA.SView.Base.IO
                         string sourceFullFileName = $"{tempFolder}" + "\\" + $"View_{curModelView.GetID().ToString()}.png";
                         if (File.Exists(sourceFullFileName))
                         {
-                            zip.AddFile(sourceFullFileName, "./ViewImages");
+                            zip.UpdateFile(sourceFullFileName, "./ViewImages");
                         }
                     }
                 }
