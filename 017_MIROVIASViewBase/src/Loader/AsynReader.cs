@@ -124,10 +124,10 @@ namespace MIROVIA.SView.Base.Loader
         public SModel AsynAddModel(ReadParameter readParameter, ModelLoadedResponseHandler modelLoadedHander)
         {
             SModel model = null;
+            System.Timers.Timer UpdateTimer = new System.Timers.Timer(100);
             try
             {
                 onModelLoadedResponseHandler = modelLoadedHander;
-                System.Timers.Timer UpdateTimer = new System.Timers.Timer(100);
                 UpdateTimer.Elapsed += UpdateTimer_Elapsed;
                 UpdateTimer.AutoReset = true;
                 UpdateTimer.Enabled = true;
@@ -170,6 +170,8 @@ namespace MIROVIA.SView.Base.Loader
             }
             catch (Exception e)
             {
+                UpdateTimer.Stop();
+                UpdateTimer.Close();
                 string titlestr = ControlResource.FindString("Warning");
 
                 UIHelper.ShowWarning(ViewControl, Application.Current.FindResource("Memory_Warning_stop_Fill_model")
@@ -206,6 +208,12 @@ namespace MIROVIA.SView.Base.Loader
                 {
                     _readThread = new Thread(AsynLoad);
                     _readThread.Start(topModel);
+                }
+                else
+                {
+                    loadEndHandler pending = null;
+                    pending = m => { loadEndHandlers -= pending; AsynLoad(topModel); };
+                    loadEndHandlers += pending;
                 }
             }
             else
@@ -304,10 +312,11 @@ namespace MIROVIA.SView.Base.Loader
         }
         public void Close()
         {
-            if (_readThread != null)
+            var readThread = _readThread;
+            if (readThread != null)
             {
                 CancelRead = true;
-                _readThread.Join();
+                readThread.Join();
             }
 
             readParameter = null;
