@@ -334,13 +334,11 @@ namespace MIROVIA.SView.Base.Loader
                 }
 
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-                if (task.Result != CommucatorDownloadState.WHOLE_FILEEND)
-                {
-                    if (OnCommucateProcessingEvent != null)
-                        OnCommucateProcessingEvent(this, CommucatorProcessingState.Processing_Finished);
-                }
+                LogHelper.WriteErrorLog(ex.ToString());
+                if (OnCommucateProcessingEvent != null)
+                    OnCommucateProcessingEvent(this, CommucatorProcessingState.Processing_Finished);
                 if (CommucateDownloadEndedEvent != null)
                 {
                     CommucateDownloadEndedEvent(this, task.Result);
@@ -414,7 +412,7 @@ namespace MIROVIA.SView.Base.Loader
                         response = HttpWebResponseUtility.CreatePostHttpResponse(serverAddress, parameters, null, null, Encoding.UTF8, null);
                     }
 
-                    if (response.ContentLength > 0)
+                    if (response.ContentLength != 0)
                     {
                         Stream stream = response.GetResponseStream();
                         if (response.ContentLength > 1000)
@@ -422,7 +420,9 @@ namespace MIROVIA.SView.Base.Loader
                             if (OnCommucateProcessingEvent != null)
                                 OnCommucateProcessingEvent(this, CommucatorProcessingState.Begin_Loading);
                         }
-                        _wholeFile = StreamHelper.ResponseStreamToBytes(stream, response.ContentLength, SetProcessingDownLoadingData);
+                        _wholeFile = response.ContentLength > 0
+                            ? StreamHelper.ResponseStreamToBytes(stream, response.ContentLength, SetProcessingDownLoadingData)
+                            : StreamHelper.StreamToBytes(stream);
                         if (_wholeFile.Length < 1000)
                         {
                             string t = Encoding.UTF8.GetString(_wholeFile);
@@ -489,8 +489,12 @@ namespace MIROVIA.SView.Base.Loader
             if (IsServerAddressValid())
             {
                 IDictionary<string, string> parameters = new Dictionary<string, string>();
-                HttpWebResponse response = HttpWebResponseUtility.CreatePostHttpResponse(_serverAddres, parameters, null, null, Encoding.UTF8, null);
-                Stream stream = response.GetResponseStream();
+                using (HttpWebResponse response = HttpWebResponseUtility.CreatePostHttpResponse(_serverAddres, parameters, null, null, Encoding.UTF8, null))
+                using (Stream stream = response.GetResponseStream())
+                using (FileStream fileStream = File.Create(_path))
+                {
+                    stream.CopyTo(fileStream);
+                }
             }
 
             return CommucatorDownloadState.WHOLE_FILEEND;
@@ -507,6 +511,7 @@ namespace MIROVIA.SView.Base.Loader
             //    "faceCount": 224, "fileSize": 57332256, "instanceCount":173, "modelCount":   132, 
             //    "pmiCount":   132,"previewImage": "data/pic/layer1.jpg", "triangleCount":   132,  "unit": "mm", "viewCount":  80
             //}   
+            loadInfoTask();
             JObject jobj = (JObject)JsonConvert.DeserializeObject<object>(Encoding.UTF8.GetString(this.LoadInfo, 0, this.LoadInfo.Length));
             LoadInfo loadinfo = new LoadInfo();
             loadinfo.fileSize = int.Parse(jobj["fileSize"].ToString());
