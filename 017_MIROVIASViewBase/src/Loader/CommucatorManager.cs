@@ -176,7 +176,10 @@ namespace MIROVIA.SView.Base.Loader
                 else if (commucator.State == Commucator.CommucatorExecuteState.COMMUCATE_CLOSE || commucator.State == Commucator.CommucatorExecuteState.COMMUCATE_ERROR)
                 {
                     isBusy = true;
+                    commucator.CommucateCloseEvent -= new Commucator.OnOnceCommucateCloseHandler(CommucatorOnCommucateCloseEvent);
                     commucator.CommucateCloseEvent += new Commucator.OnOnceCommucateCloseHandler(CommucatorOnCommucateCloseEvent);
+                    commucator.Reader = null;
+                    commucator.GetWholeFile();
                 }
             }
             return true;
