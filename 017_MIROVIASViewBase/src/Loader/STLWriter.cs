@@ -52,12 +52,16 @@ namespace MIROVIA.SView.Base.Loader
                 }
             }
         }
-        public void ZipFile(string srcZipFileDir, string DestZipFileAssress, string pass = null)
+        public bool ZipFile(string srcZipFileDir, string DestZipFileAssress, string pass = null)
         {
             try
             {
                 using (ZipFile zip = new ZipFile())
                 {
+                    if (pass != null)
+                    {
+                        zip.Password = pass;
+                    }
                     zip.AddDirectory(srcZipFileDir);
                     DirectoryInfo folder = new DirectoryInfo(srcZipFileDir);
                     FileInfo[] files = folder.GetFiles();
@@ -65,11 +69,11 @@ namespace MIROVIA.SView.Base.Loader
                     DirectoryInfo[] dirs = folder.GetDirectories();
                     foreach (var file in files)
                     {
-                        zip.AddFile(file.FullName);
+                        zip.UpdateFile(file.FullName, "");
                     }
                     foreach (var dir in dirs)
                     {
-                        zip.AddDirectory(dir.FullName);
+                        zip.UpdateDirectory(dir.FullName, dir.Name);
                     }
                     zip.Save(DestZipFileAssress);
                 }
@@ -77,7 +81,9 @@ namespace MIROVIA.SView.Base.Loader
             catch (Exception e)
             {
                 UIHelper.ShowError(sViewControl, "Error", "ZipFile Error..." + e.Message.ToString());
+                return false;
             }
+            return true;
 
 
 
@@ -177,21 +183,31 @@ namespace MIROVIA.SView.Base.Loader
                 string path = System.IO.Path.GetTempPath();
                 string fileName = Path.GetRandomFileName();
                 string fullDir = Path.Combine(path, fileName);
-                UnZipFile(scrPath, fullDir);
-                string destFile = GetDestFileNameWithoutSuffix(fullDir);
-                if (!string.IsNullOrEmpty(destFile))
+                try
                 {
-                    sViewControl.GetNViewer().SaveToByIncrease(fullDir, scrPath, destFile);
+                    UnZipFile(scrPath, fullDir);
+                    string destFile = GetDestFileNameWithoutSuffix(fullDir);
+                    if (!string.IsNullOrEmpty(destFile))
+                    {
+                        sViewControl.GetNViewer().SaveToByIncrease(fullDir, scrPath, destFile);
+                    }
+                    return ZipFile(fullDir, destFileName);
                 }
-                ZipFile(fullDir, destFileName);
-                DirectoryInfo folder = new DirectoryInfo(fullDir);
-                foreach (FileInfo file in folder.GetFiles())
+                finally
                 {
-                    file.Delete();
-                }
-                foreach (DirectoryInfo dir in folder.GetDirectories())
-                {
-                    dir.Delete(true);
+                    if (Directory.Exists(fullDir))
+                    {
+                        DirectoryInfo folder = new DirectoryInfo(fullDir);
+                        foreach (FileInfo file in folder.GetFiles())
+                        {
+                            file.Delete();
+                        }
+                        foreach (DirectoryInfo dir in folder.GetDirectories())
+                        {
+                            dir.Delete(true);
+                        }
+                        folder.Delete(true);
+                    }
                 }
             }
             return false;
