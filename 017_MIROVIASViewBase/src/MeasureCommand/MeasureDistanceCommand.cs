@@ -261,12 +261,12 @@ namespace MIROVIA.SView.Base.MeasureCommand
 
                 Close();
                 ExecuteNew();
+                sviewControl.MeasureTipType(SMeasure.MEASURE_SHAPE_LINE);
             }
             else
             {
                 ProcessError();
             }
-            sviewControl.MeasureTipType(SMeasure.MEASURE_SHAPE_LINE);
 
         }
 
@@ -461,12 +461,12 @@ namespace MIROVIA.SView.Base.MeasureCommand
                 SaveMeasure(md);
                 Close();
                 ExecuteNew();
+                sviewControl.MeasureTipType(SMeasure.MEASURE_SHAPE_LINE);
             }
             else
             {
                 ProcessError();
             }
-            sviewControl.MeasureTipType(SMeasure.MEASURE_SHAPE_LINE);
 
         }
 
@@ -516,12 +516,12 @@ namespace MIROVIA.SView.Base.MeasureCommand
                 SaveMeasure(md);
                 Close();
                 ExecuteNew();
+                sviewControl.MeasureTipType(SMeasure.MEASURE_SHAPE_LINE);
             }
             else
             {
                 ProcessError();
             }
-            sviewControl.MeasureTipType(SMeasure.MEASURE_SHAPE_LINE);
 
         }
         
@@ -541,12 +541,12 @@ namespace MIROVIA.SView.Base.MeasureCommand
                 Close();
                 ExecuteNew();
                 sviewControl.GetMeasureDistanceXmlValue(GetMeasureJson());
+                sviewControl.MeasureTipType(SMeasure.MEASURE_FRIST_SHAPE_PNT);
             }
             else
             {
                 ProcessError();
             }
-            sviewControl.MeasureTipType(SMeasure.MEASURE_FRIST_SHAPE_PNT);
         }
         
         private String GetMeasureJson()
@@ -633,12 +633,12 @@ namespace MIROVIA.SView.Base.MeasureCommand
                 ExecuteNew();
                 sviewControl.GetMeasureDistanceXmlValue(GetMeasureJson());
 
+                sviewControl.MeasureTipType(SMeasure.MEASURE_SHAPE_PNT);
             }
             else
             {
                 ProcessError();
             }
-            sviewControl.MeasureTipType(SMeasure.MEASURE_SHAPE_PNT);
         }
 
         private void PntToFaceStep0(SMotionEvent e)
@@ -693,12 +693,12 @@ namespace MIROVIA.SView.Base.MeasureCommand
                 Close();
                 ExecuteNew();
                 sviewControl.GetMeasureDistanceXmlValue(GetMeasureJson());
+                sviewControl.MeasureTipType(SMeasure.MEASURE_FRIST_SHAPE_PNT);
             }
             else
             {
                 ProcessError();
             }
-            sviewControl.MeasureTipType(SMeasure.MEASURE_FRIST_SHAPE_PNT);
 
         }
 
@@ -750,12 +750,12 @@ namespace MIROVIA.SView.Base.MeasureCommand
                 Close();
                 ExecuteNew();
                 sviewControl.GetMeasureDistanceXmlValue(GetMeasureJson());
+                sviewControl.MeasureTipType(SMeasure.MEASURE_SHAPE_LINE);
             }
             else
             {
                 ProcessError();
             }
-            sviewControl.MeasureTipType(SMeasure.MEASURE_SHAPE_LINE);
         }
 
         private void LineToFaceStep0(SMotionEvent e)
@@ -812,12 +812,12 @@ namespace MIROVIA.SView.Base.MeasureCommand
                 Close();
                 ExecuteNew();
                 sviewControl.GetMeasureDistanceXmlValue(GetMeasureJson());
+                sviewControl.MeasureTipType(SMeasure.MEASURE_SHAPE_LINE);
             }
             else
             {
                 ProcessError();
             }
-            sviewControl.MeasureTipType(SMeasure.MEASURE_SHAPE_LINE);
 
         }
 
@@ -880,12 +880,12 @@ namespace MIROVIA.SView.Base.MeasureCommand
                 Close();
                 ExecuteNew();
                 sviewControl.GetMeasureDistanceXmlValue(GetMeasureJson());
+                sviewControl.MeasureTipType(SMeasure.MEASURE_SHAPE_FACE);
             }
             else
             {
                 ProcessError();
             }
-            sviewControl.MeasureTipType(SMeasure.MEASURE_SHAPE_FACE);
         }
 
         private void ProcessError()
@@ -1019,6 +1019,20 @@ namespace MIROVIA.SView.Base.MeasureCommand
                 if (secondAnchid > 0)
                 {
                     sviewControl.GetNViewer().RemoveShape(secondAnchid);
+                }
+            }
+            else if ((type == SMeasure.MEASURE_TYPE_SHAFT_SHAFT_DISTANCE || type == SMeasure.MEASURE_TYPE_CENTER_CENTER_DISTANCE || type == SMeasure.MEASURE_TYPE_LENGTH || type == SMeasure.MEASURE_TYPE_ARC) && (measure is SMeasureDistance))
+            {
+                SMeasureDistance md = (SMeasureDistance)measure;
+                uint firstId = md.GetFirstShape();
+                uint secondId = md.GetSecondShape();
+                if (firstId > 0)
+                {
+                    SetShapeSelected(firstId, false);
+                }
+                if (secondId > 0)
+                {
+                    SetShapeSelected(secondId, false);
                 }
             }
             if (_prenativePntId > 0)
