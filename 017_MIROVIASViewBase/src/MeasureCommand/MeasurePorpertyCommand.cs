@@ -120,6 +120,10 @@ namespace MIROVIA.SView.Base.MeasureCommand
             {
                 ModelPorpertyStep0(e);
             }
+            else if (measureStep == 1)
+            {
+                ModelPorpertyStep1(e);
+            }
             return;
         }
 
@@ -139,6 +143,7 @@ namespace MIROVIA.SView.Base.MeasureCommand
             if (nativeShapeId != 0)
             {
                 this.sviewControl.Selector.AddShape(this.sviewControl.NativeShapeManager.GetShape(nativeShapeId));
+                measureStep++;
             }
 
             UiShowEnd(modelProperty);
@@ -332,7 +337,7 @@ namespace MIROVIA.SView.Base.MeasureCommand
                     ShowPropertiesDialog(measure);
                 }
             }
-            else
+            else if (measureStep == 0)
             {
                 ClearTmpSource();
             }
