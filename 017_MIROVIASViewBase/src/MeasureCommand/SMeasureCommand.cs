@@ -137,7 +137,7 @@ namespace MIROVIA.SView.Base.MeasureCommand
                     break;
                 case SMotionEvent.TOUCH_MASK.TOUCH_MOVE:
                     var limitDistance = SParameters.GetLimitDistance();
-                    if (Math.Abs(e.X - _previousX) < limitDistance || Math.Abs(e.Y - _previousY) < limitDistance)
+                    if (Math.Abs(e.X - _previousX) < limitDistance && Math.Abs(e.Y - _previousY) < limitDistance)
                     {
                         /// 继续保持单击的状态
                     }
