@@ -452,9 +452,9 @@ namespace MIROVIA.SView.Base.ModelView
 
         public void LoadFromFile(string filePath)
         {
+            filePath = GetValidPath(filePath);
             if (useModelView && !string.IsNullOrEmpty(filePath) && ViewControl.GetTopModel() != null)
             {
-                filePath = GetValidPath(filePath);
                 bool bSucceed = ViewControl.LoadAllUserViews(filePath);
                 if (!bSucceed)
                 {
@@ -607,6 +607,7 @@ namespace MIROVIA.SView.Base.ModelView
                 return;
             }
 
+            SModelView oldModelView = _currentModelView;
             if (_currentModelView != null)
             {
                 _currentModelView.SetViewer(ViewControl.GetNViewer());
@@ -616,7 +617,6 @@ namespace MIROVIA.SView.Base.ModelView
 
             if (modelView != null)
             {
-                SModelView oldModelView = _currentModelView;
                 _currentModelView = modelView;
                 _currentModelView.SetViewer(ViewControl.GetNViewer());
                 ShowView(_currentModelView, bAni);
@@ -677,7 +677,7 @@ namespace MIROVIA.SView.Base.ModelView
             }
             // 文本批注
             string notesTextXmlValue = ViewControl.GetViewPropertyOperator("GetNotesXMLValue", 202, iModelViewID);
-            string[] notesTextXmls = notesTextXmlValue.Split(new string[] { "--" }, StringSplitOptions.RemoveEmptyEntries);
+            string[] notesTextXmls = (notesTextXmlValue ?? string.Empty).Split(new string[] { "--" }, StringSplitOptions.RemoveEmptyEntries);
             List<string> notesTextXml = new List<string>();
             if (!string.IsNullOrEmpty(notesTextXmlValue) && notesTextXmls.Length > 0)
             {
@@ -703,7 +703,7 @@ namespace MIROVIA.SView.Base.ModelView
             }
             // OperationDescriptionNote
             string sequenceNumberNoteValue = ViewControl.GetViewPropertyOperator("GetNotesXMLValue", 203, iModelViewID);
-            string[] sequenceNumberNotes = sequenceNumberNoteValue.Split(new string[] { "--" }, StringSplitOptions.RemoveEmptyEntries);
+            string[] sequenceNumberNotes = (sequenceNumberNoteValue ?? string.Empty).Split(new string[] { "--" }, StringSplitOptions.RemoveEmptyEntries);
             List<string> sequenceNoteXml = new List<string>();
             if (!string.IsNullOrEmpty(sequenceNumberNoteValue) && sequenceNumberNotes.Length > 0)
             {
@@ -730,7 +730,7 @@ namespace MIROVIA.SView.Base.ModelView
 
             // 语音批注
             string voiceNotesValue = ViewControl.GetViewPropertyOperator("GetNotesXMLValue", 201, iModelViewID);
-            string[] voiceNotes = voiceNotesValue.Split(new string[] { "--" }, StringSplitOptions.RemoveEmptyEntries);
+            string[] voiceNotes = (voiceNotesValue ?? string.Empty).Split(new string[] { "--" }, StringSplitOptions.RemoveEmptyEntries);
             List<string> voiceNoteXml = new List<string>();
             if (!string.IsNullOrEmpty(voiceNotesValue) && voiceNotes.Length > 0)
             {
@@ -880,8 +880,10 @@ namespace MIROVIA.SView.Base.ModelView
                 Directory.CreateDirectory(sviewDestTempPath);
             }
             string sViewPath = sviewDestTempPath + "\\View_" + curView.GetID().ToString() + ".png";
-            Image snapShot = this.ViewControl.SnapShot();
-            snapShot.Save(sViewPath, System.Drawing.Imaging.ImageFormat.Png);
+            using (Image snapShot = this.ViewControl.SnapShot())
+            {
+                snapShot.Save(sViewPath, System.Drawing.Imaging.ImageFormat.Png);
+            }
             return true;
         }
     }
