@@ -90,11 +90,17 @@ namespace MIROVIA.SView.Base.ModelView
             if (viewsJArray != null)
             {
                 _modelViewManager.ViewControl.GetUnDoRecorder().BeginRecord(ControlResource.FindString("UnDoName_ImportView"));
+                try
+                {
                 foreach (JObject viewObject in viewsJArray)
                 {
                     DecodeModelView(viewObject);    
                 }
+                }
+                finally
+                {
                 _modelViewManager.ViewControl.GetUnDoRecorder().EndRecord(true);
+                }
             }
 
             //查找视图Pmi
@@ -228,7 +234,7 @@ namespace MIROVIA.SView.Base.ModelView
             {              
                 return result;
             }
-            UInt32 id = Convert.ToUInt16(modelViewObject["id"].ToString());
+            UInt32 id = Convert.ToUInt32(modelViewObject["id"].ToString());
             if (!modelViewDictionary.ContainsKey(id))
             {
                 return result;
