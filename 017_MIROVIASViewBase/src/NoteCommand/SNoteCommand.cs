@@ -205,7 +205,7 @@ namespace MIROVIA.SView.Base.NoteCommand
                         var limitDistance = SParameters.GetLimitDistance();
                         //Motion down, click again
                         if ((Math.Abs(e.X - _previousX) >= limitDistance)
-                            && (Math.Abs(e.Y - _previousY) >= limitDistance))
+                            || (Math.Abs(e.Y - _previousY) >= limitDistance))
                         {
                             _clickflag = false;
                         }
