@@ -263,7 +263,7 @@ namespace MIROVIA.SView.Plugin.ClipPlaneCommand
                         {
                             M3DCLI.SShape _touchDownSelectedShape_1 = sviewControl.NativeShapeManager.GetShape(selectedNativeId);
                             if (_touchDownSelectedShape_1 != null 
-                                && _touchDownSelectedShape_1.GetType() == typeof(M3DCLI.SMeasure))
+                                && _touchDownSelectedShape_1 is M3DCLI.SMeasure)
                             {
                                 _touchDownSelectedShape = (M3DCLI.SMeasure)_touchDownSelectedShape_1;
                             }

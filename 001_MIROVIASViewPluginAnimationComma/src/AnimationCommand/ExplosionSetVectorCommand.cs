@@ -146,7 +146,7 @@ namespace AnimationCommand
                         if (touchSelectedId > 0)
                         {
                             SShape s = sviewControl.NativeShapeManager.GetShape(touchSelectedId);
-                            if (s != null && s.GetType() == typeof(SMeasure))
+                            if (s is SMeasure)
                             {
                                 _touchDownSelectedShape = (SMeasure)s;
                             }
