@@ -33,7 +33,7 @@ namespace MIROVIA.SView.Base.Extern
         /// <summary>
         /// 写剖切面json文件(*.section)并添加到svlx文件中
         /// </summary>
-        /// <returns>返回0</returns>
+        /// <returns>为0：成功</returns>
         public int WriteSectionFile()
         {
             int result = 0;
@@ -50,6 +50,7 @@ namespace MIROVIA.SView.Base.Extern
             }
             catch (Exception)
             {
+                return -1;
             }
             File.Delete(sectionFile);
             return result;

@@ -34,14 +34,14 @@ namespace MIROVIA.SView.Base.Native
         /// <summary>
         /// 写测量json文件并添加到svlx文件中
         /// </summary>
-        /// <returns>返回0</returns>
+        /// <returns>为0：成功</returns>
         public int WriteMeasureFile()
         {
             int result = 0;
             measureFile = svlxFileName.Substring(0, svlxFileName.LastIndexOf('.')) + ".measure";  //*.measure路径
             measureFileName = measureFile.Substring(measureFile.LastIndexOf('\\') + 1, measureFile.Length - measureFile.LastIndexOf('\\') - 1);  //*.measure文件名
             File.WriteAllText(measureFile, GetMeasureText(_measureManager.GetMeasures()));
-            AddMeasureToSVLX();
+            result = AddMeasureToSVLX();
 
             return result;
         }
@@ -186,6 +186,7 @@ namespace MIROVIA.SView.Base.Native
             }
             catch (Exception)
             {
+                return -1;
             }
             System.IO.File.Delete(measureFile);
             return result;

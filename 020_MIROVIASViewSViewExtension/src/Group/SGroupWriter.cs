@@ -67,7 +67,7 @@ namespace MIROVIA.SView.SViewExtension.Group
 
             File.WriteAllText(groupFile, resultGroupString);
 
-            AddFileToSVLX();
+            ret = AddFileToSVLX();
 
             return ret;
         }
@@ -92,7 +92,7 @@ namespace MIROVIA.SView.SViewExtension.Group
             }
             catch (Exception ex)
             {
-
+                return -1;
             }
 
             File.Delete(groupFile);

@@ -30,7 +30,7 @@ namespace MIROVIA.SView.SViewExtension.HotSpot
             hotspotFile = svlxFileName.Substring(0, svlxFileName.LastIndexOf('.')) + ".shotspot";
             hotspotFileName = hotspotFile.Substring(hotspotFile.LastIndexOf('\\') + 1, hotspotFile.Length - hotspotFile.LastIndexOf('\\') - 1);
             System.IO.File.WriteAllText(hotspotFile, GetHotSpotJson(_hotspotManager.GetAllHotSpotList()));
-            AddHotspotToSVLX();
+            ret = AddHotspotToSVLX();
             return ret;
         }
 
@@ -196,6 +196,7 @@ namespace MIROVIA.SView.SViewExtension.HotSpot
             }
             catch (Exception e)
             {
+                return -1;
             }
             System.IO.File.Delete(hotspotFile);
             return ret;

@@ -56,7 +56,7 @@ namespace MIROVIA.SView.SViewExtension.Link
             linkRoot.Add("links", linkArray);
             String content = linkRoot.ToString();
             File.WriteAllText(_linkFile, content);
-            AddLinkToSVLX();
+            result = AddLinkToSVLX();
             return result;
         }
 
@@ -82,7 +82,7 @@ namespace MIROVIA.SView.SViewExtension.Link
             }
             catch (Exception)
             {
-
+                return -1;
             }
             File.Delete(_linkFile);
             return result;

@@ -78,7 +78,7 @@ namespace MIROVIA.SView.SViewExtension.Pivot
             System.IO.File.WriteAllText(pivotFile, json);
 
             //3.
-            AddFileToSVLX();
+            iSt = AddFileToSVLX();
 
             //end.
             return iSt;
@@ -110,7 +110,7 @@ namespace MIROVIA.SView.SViewExtension.Pivot
             }
             catch (Exception)
             {
-                ;
+                return -1;
             }//try-catch
 
             //4.Delete temp file...

@@ -58,7 +58,7 @@ namespace MIROVIA.SView.SViewExtension.Selection
             File.WriteAllText(this.selectionFile, jsonString);
 
             //Ìí¼Óµ½svlxÖÐ
-            AddFileToSVLX();
+            ret = AddFileToSVLX();
             return ret;
         }
         private int AddFileToSVLX()
@@ -75,7 +75,9 @@ namespace MIROVIA.SView.SViewExtension.Selection
                 }
             }
             catch (System.Exception ex)
-            { }
+            {
+                return -1;
+            }
             File.Delete(this.selectionFile);
             return ret;
         }

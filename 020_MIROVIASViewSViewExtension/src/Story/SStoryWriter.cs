@@ -58,7 +58,7 @@ namespace MIROVIA.SView.SViewExtension.Story
             File.WriteAllText(_storyFile, jsonString);
 
             //添加到svlx中
-            AddStoryToSVLX();
+            ret = AddStoryToSVLX();
             return ret;
         }
 
@@ -76,7 +76,9 @@ namespace MIROVIA.SView.SViewExtension.Story
                 }
             }
             catch (System.Exception ex)
-            { }
+            {
+                return -1;
+            }
             File.Delete(_storyFile);
             return ret;
         }

@@ -54,7 +54,7 @@ namespace MIROVIA.SView.SViewExtension.UserDefinedAttribute
 
             File.WriteAllText(attributeFile, strTotal);
 
-            AddFileToSVLX();
+            iCode = AddFileToSVLX();
 
             return iCode;
         }
@@ -77,6 +77,7 @@ namespace MIROVIA.SView.SViewExtension.UserDefinedAttribute
             }
             catch (System.Exception swwE)
             {
+                return -1;
             }
             File.Delete(attributeFile);
 
