@@ -92,10 +92,13 @@ namespace MIROVIA.SView.Base.Native {
         public void CreateMasuresFromJson( string jsonData) {
             JArray measuresArray = (JArray)JObject.Parse(jsonData)["measures"];
             this._viewControl.GetUnDoRecorder().BeginRecord(MIROVIA.SView.Base.Utils.ControlResource.FindString("UnDoName_ImportMeasure"));
-            foreach (JObject measureJArray in measuresArray) {
-                InitMeasure(measureJArray);
+            try {
+                foreach (JObject measureJArray in measuresArray) {
+                    InitMeasure(measureJArray);
+                }
+            } finally {
+                this._viewControl.GetUnDoRecorder().EndRecord(true);
             }
-            this._viewControl.GetUnDoRecorder().EndRecord(true);
         }
 
         public void CreateSingleMeasureFromJson(string jsonData) {
