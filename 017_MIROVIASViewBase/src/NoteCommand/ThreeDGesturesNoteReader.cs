@@ -73,7 +73,7 @@ namespace MIROVIA.SView.Base.NoteCommand
                 try
                 {
                     threeDGesturesNoteStream = new MemoryStream();
-                    FileStream fileStream = new FileStream(fileName, FileMode.OpenOrCreate, FileAccess.Read);
+                    FileStream fileStream = new FileStream(fileName, FileMode.Open, FileAccess.Read);
                     var fileLength = fileStream.Length;
                     byte[] bytes = new byte[fileStream.Length];
                     fileStream.Read(bytes, 0, (int)fileStream.Length);
@@ -82,7 +82,7 @@ namespace MIROVIA.SView.Base.NoteCommand
                 }
                 catch (Exception)
                 {
-
+                    threeDGesturesNoteStream = null;
                 }
             }
             InitThreeDGesturesNotes();
