@@ -578,7 +578,7 @@ namespace MIROVIA.SView.Base
                     directionLight.SetLightColor(new Color(1, 1, 1));
                     directionLight.SetIntensity(0.4f);
                     Vector3 direction = new Vector3(-1, 0.4f, 0.7f);
-                    direction.Normalized();
+                    direction.Normalize();
                     Quaternion rot = new Quaternion(new Vector3(0, 0, 1), direction);
                     Vector3 position = center.Add(direction.Multiply(bbox.Length() * 0.5f));
                     directionLight.SetWorldRotation(rot);
