@@ -129,7 +129,7 @@ namespace MIROVIA.SView.Plugin.GeometryCommand
 
         public void setPointValue(Vector3 pos)
         {
-            textPointCoordinates.Text = string.Format("{0:F}", pos.m_x) + "," + string.Format("{0:F}", pos.m_y) + "," + string.Format("{0:F}", pos.m_z);
+            textPointCoordinates.Text = string.Format("{0:R}", pos.m_x) + "," + string.Format("{0:R}", pos.m_y) + "," + string.Format("{0:R}", pos.m_z);
         }
     }
 }
