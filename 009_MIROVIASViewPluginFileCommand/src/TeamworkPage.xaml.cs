@@ -179,7 +179,7 @@ namespace MIROVIA.SView.Plugin.FileCommand
                     M3DCLI.SGeoGroup newGroup = new M3DCLI.SGeoGroup();
                     newGroup.SetName(Base.Utils.ControlResource.FindString("GeoGrounp") + (_pModelPage.ViewControl.GetGeometryModelManager().getGroupCount(geoGroup) + 1));
                     newGroup.SetID(_pModelPage.ViewControl.GetUUID());
-                    newGroup.SetID(Convert.ToUInt64(DateTime.Now.Millisecond));
+                    newGroup.SetID(Convert.ToUInt64(DateTime.Now.Ticks));
                     newGroup.Mark = "BaseGeoGroup";
                     selectedItem.IsExpanded = true;
                     _pModelPage.InsertModelNode(geoGroup.GetName(), newGroup, _pModelPage.ViewControl.GetGeometryModelManager().getGroupCount(geoGroup), false);
@@ -259,7 +259,7 @@ namespace MIROVIA.SView.Plugin.FileCommand
                 M3DCLI.SGeoGroup geoGroup = _pModelPage.ViewControl.GetGeometryModelManager().GetRoot();
                 M3DCLI.SGeoGroup newGroup = new M3DCLI.SGeoGroup();
                 newGroup.SetName(Base.Utils.ControlResource.FindString("MergeGroup") + _pModelPage.ViewControl.GetGeometryModelManager().getGroupCount(geoGroup));
-                newGroup.SetID(Convert.ToUInt64(DateTime.Now.Millisecond));
+                newGroup.SetID(Convert.ToUInt64(DateTime.Now.Ticks));
                 newGroup.Mark = "BaseGeoGroup";
                 _pModelPage.InsertModelNode(geoGroup.GetName(), newGroup, _pModelPage.ViewControl.GetGeometryModelManager().getGroupCount(geoGroup), false);
                 _pModelPage.ViewControl.GetGeometryModelManager().AddGeoDataTreeRoot(newGroup);
