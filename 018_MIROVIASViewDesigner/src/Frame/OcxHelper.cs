@@ -5102,7 +5102,7 @@ namespace MIROVIA.SViewDesigner.Frame
             filePath = filePath.Substring(0, idx);
             string fileFolder = "";
             string fileName = "";
-            idx = strFileName.IndexOf('.');
+            idx = strFileName.LastIndexOf('.') > Math.Max(strFileName.LastIndexOf('\\'), strFileName.LastIndexOf('/')) ? 0 : -1;
             if (idx != -1)
             {
                 idx = strFileName.LastIndexOf('\\');
@@ -5121,13 +5121,15 @@ namespace MIROVIA.SViewDesigner.Frame
                     fileFolder = strFileName.Substring(0, strFileName.Length - 1);
                 else
                     fileFolder = strFileName;
-                fileName = _viewControl.ReadFilePath.Substring(0, _viewControl.ReadFilePath.IndexOf('.'));
+                fileName = _viewControl.ReadFilePath;
                 idx = fileName.LastIndexOf('\\');
                 if (idx == -1)
                     idx = fileName.LastIndexOf('/');
                 if (idx == -1)
                     return false;
                 fileName = fileName.Substring(idx + 1);
+                if (fileName.IndexOf('.') != -1)
+                    fileName = fileName.Substring(0, fileName.IndexOf('.'));
             }
 
             fileFolder = fileFolder + "\\" + fileName + ".svlx";
@@ -5152,7 +5154,7 @@ namespace MIROVIA.SViewDesigner.Frame
             filePath = filePath.Substring(0, idx);
             string fileFolder = "";
             string fileName = "";
-            idx = strFileName.IndexOf('.');
+            idx = strFileName.LastIndexOf('.') > Math.Max(strFileName.LastIndexOf('\\'), strFileName.LastIndexOf('/')) ? 0 : -1;
             if (idx != -1)
             {
                 idx = strFileName.LastIndexOf('\\');
@@ -5170,13 +5172,15 @@ namespace MIROVIA.SViewDesigner.Frame
                     fileFolder = strFileName.Substring(0, strFileName.Length - 1);
                 else
                     fileFolder = strFileName;
-                fileName = _viewControl.ReadFilePath.Substring(0, _viewControl.ReadFilePath.IndexOf('.'));
+                fileName = _viewControl.ReadFilePath;
                 idx = fileName.LastIndexOf('\\');
                 if (idx == -1)
                     idx = fileName.LastIndexOf('/');
                 if (idx == -1)
                     return false;
                 fileName = fileName.Substring(idx + 1);
+                if (fileName.IndexOf('.') != -1)
+                    fileName = fileName.Substring(0, fileName.IndexOf('.'));
             }
 
             if (filePath == fileFolder)
@@ -5210,7 +5214,7 @@ namespace MIROVIA.SViewDesigner.Frame
             filePath = filePath.Substring(0, idx);
             string fileFolder = "";
             string fileName = "";
-            idx = strFileName.IndexOf('.');
+            idx = strFileName.LastIndexOf('.') > Math.Max(strFileName.LastIndexOf('\\'), strFileName.LastIndexOf('/')) ? 0 : -1;
             if (idx != -1)
             {
                 idx = strFileName.LastIndexOf('\\');
@@ -5228,13 +5232,15 @@ namespace MIROVIA.SViewDesigner.Frame
                     fileFolder = strFileName.Substring(0, strFileName.Length - 1);
                 else
                     fileFolder = strFileName;
-                fileName = _viewControl.ReadFilePath.Substring(0, _viewControl.ReadFilePath.IndexOf('.'));
+                fileName = _viewControl.ReadFilePath;
                 idx = fileName.LastIndexOf('\\');
                 if (idx == -1)
                     idx = fileName.LastIndexOf('/');
                 if (idx == -1)
                     return false;
                 fileName = fileName.Substring(idx + 1);
+                if (fileName.IndexOf('.') != -1)
+                    fileName = fileName.Substring(0, fileName.IndexOf('.'));
             }
 
             if (filePath == fileFolder)
@@ -5268,7 +5274,7 @@ namespace MIROVIA.SViewDesigner.Frame
             filePath = filePath.Substring(0, idx);
             string fileFolder = "";
             string fileName = "";
-            idx = strFileName.IndexOf('.');
+            idx = strFileName.LastIndexOf('.') > Math.Max(strFileName.LastIndexOf('\\'), strFileName.LastIndexOf('/')) ? 0 : -1;
             if (idx != -1)
             {
                 idx = strFileName.LastIndexOf('\\');
@@ -5286,13 +5292,15 @@ namespace MIROVIA.SViewDesigner.Frame
                     fileFolder = strFileName.Substring(0, strFileName.Length - 1);
                 else
                     fileFolder = strFileName;
-                fileName = _viewControl.ReadFilePath.Substring(0, _viewControl.ReadFilePath.IndexOf('.'));
+                fileName = _viewControl.ReadFilePath;
                 idx = fileName.LastIndexOf('\\');
                 if (idx == -1)
                     idx = fileName.LastIndexOf('/');
                 if (idx == -1)
                     return false;
                 fileName = fileName.Substring(idx + 1);
+                if (fileName.IndexOf('.') != -1)
+                    fileName = fileName.Substring(0, fileName.IndexOf('.'));
             }
 
             if (filePath == fileFolder)
@@ -5322,7 +5330,7 @@ namespace MIROVIA.SViewDesigner.Frame
             filePath = filePath.Substring(0, idx);
             string fileFolder = "";
             string fileName = "";
-            idx = strFileName.IndexOf('.');
+            idx = strFileName.LastIndexOf('.') > Math.Max(strFileName.LastIndexOf('\\'), strFileName.LastIndexOf('/')) ? 0 : -1;
             if (idx != -1)
             {
                 idx = strFileName.LastIndexOf('\\');
@@ -5340,13 +5348,15 @@ namespace MIROVIA.SViewDesigner.Frame
                     fileFolder = strFileName.Substring(0, strFileName.Length - 1);
                 else
                     fileFolder = strFileName;
-                fileName = _viewControl.ReadFilePath.Substring(0, _viewControl.ReadFilePath.IndexOf('.'));
+                fileName = _viewControl.ReadFilePath;
                 idx = fileName.LastIndexOf('\\');
                 if (idx == -1)
                     idx = fileName.LastIndexOf('/');
                 if (idx == -1)
                     return false;
                 fileName = fileName.Substring(idx + 1);
+                if (fileName.IndexOf('.') != -1)
+                    fileName = fileName.Substring(0, fileName.IndexOf('.'));
             }
 
             if (filePath == fileFolder)
