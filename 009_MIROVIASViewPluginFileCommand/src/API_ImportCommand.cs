@@ -107,7 +107,14 @@ namespace MIROVIA.SView.Plugin.FileCommand
                 }
                 string srcdir = FilePath.Substring(0, lastpos + 1) + "\\" + "ViewImages";
                 string desdir = sviewControl.GetSViewDesignerTempPath() + "\\ViewImages";
-                CopyDirectory(srcdir, desdir);
+                try
+                {
+                    CopyDirectory(srcdir, desdir);
+                }
+                catch (System.Exception)
+                {
+                    return false;
+                }
             }
             sviewControl.Refresh();
             return true;
@@ -155,6 +162,7 @@ namespace MIROVIA.SView.Plugin.FileCommand
             }
             catch (System.Exception)
             {
+                throw;
             }
         }
     }
