@@ -85,7 +85,11 @@ namespace ViewCommand.UI
                 sviewControl?.SetDefaultModelDirection((int)RenderEvents.Direction.ZNegative);
                 _designParams.DefaultModelDirection = (int)RenderEvents.Direction.ZNegative;
             }
-            _designParams.FieldSize = float.Parse(textBox_Camera_ViewAngles.Text);
+            float fieldSize;
+            if (float.TryParse(textBox_Camera_ViewAngles.Text, out fieldSize))
+            {
+                _designParams.FieldSize = fieldSize;
+            }
 
             CameraHandle?.Invoke();
 
