@@ -454,7 +454,7 @@ namespace MIROVIA.SView.Plugin.FileCommand
             foreach (var item in items)
             {
                 bool isEnd = item == anchorPropertyModelItem || item == actionPropertyModelItem;
-                if (isEnd)
+                if (isEnd && anchorPropertyModelItem != actionPropertyModelItem)
                     selecting = !selecting;
 
                 if (selecting || isEnd)
