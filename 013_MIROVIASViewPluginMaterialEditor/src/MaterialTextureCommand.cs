@@ -84,7 +84,7 @@ namespace MIROVIA.SView.Plugin.MaterialEditorCommand
                     if (e.TouchCount == 1)
                     {
                         System.Windows.Input.MouseEventArgs me = e.MouseEvent;
-                        if (me.LeftButton == MouseButtonState.Released && _textureSettingControl.NeedPickTexture && !_isRotationOperation)
+                        if (me.LeftButton == MouseButtonState.Pressed && _textureSettingControl.NeedPickTexture && !_isRotationOperation)
                         {
                             // 单触点移动的时候进行设置
 
