@@ -77,7 +77,7 @@ namespace MIROVIA.SView.Plugin.MaterialEditorCommand
             openFileDialog.Filter = "图片(*.jpg;*.png;*.bmp)|*.jpg;*.png;*.bmp";
             // Cancel leaves the texture unchanged. Otherwise the path is assigned to the Texture
             // object that Value refers to, changing that object in place.
-            if (openFileDialog.ShowDialog() != DialogResult.Cancel && openFileDialog.CheckFileExists)
+            if (openFileDialog.ShowDialog() != DialogResult.Cancel && openFileDialog.CheckFileExists && Value != null)
             {
                 Value.FilePath = openFileDialog.FileName;
                 LoadImagePath(openFileDialog.FileName);
