@@ -42,7 +42,7 @@ namespace MIROVIA.SViewDesigner.Property.Resources
             DependencyObject sender,
             DependencyPropertyChangedEventArgs e)
         {
-            string value = e.NewValue.ToString();
+            string value = e.NewValue != null ? e.NewValue.ToString() : null;
             TextBoxFigureUserControlEditor uc = sender as TextBoxFigureUserControlEditor;
             if (uc != null)
             {
@@ -67,7 +67,7 @@ namespace MIROVIA.SViewDesigner.Property.Resources
                 {
                     
                     SetValue(ValueProperty, value);
-                    OnPropertyChanged("value");
+                    OnPropertyChanged("Value");
                 }
             }
         }
