@@ -74,14 +74,15 @@ namespace MIROVIA.SView.Plugin.SignCommand
             annotation.SetText(data.Text);
             annotation.SetFillColor(fillColor);
             annotation.SetFrameColor(frameColor);
-            if (annotation.ModifyInfo())
+            bool modified = annotation.ModifyInfo();
+            if (modified)
             {
                 this.EditObjectToPane("TeamworkPage", ControlResource.FindString("Model_Annotation"), "", annotation, MosChangeType.MREO_MODIFY);
 
                 sviewControl.Refresh();
                 this.Close();
             }
-            unDoRecord.EndRecord(true);
+            unDoRecord.EndRecord(modified);
         }
 
         private void CancelCommand()
