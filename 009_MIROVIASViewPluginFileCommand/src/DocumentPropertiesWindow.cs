@@ -131,7 +131,7 @@ namespace MIROVIA.SView.Plugin.FileCommand
             System.Windows.Forms.OpenFileDialog openFileDialog = new System.Windows.Forms.OpenFileDialog();
 
             //设置 OpenFileDialog 的格式筛选器
-            openFileDialog.Filter = "所有受支持的图像文件|*.bmp;*.jpg;*.jpeg;.jpe;*.tga;*.rgb;*.png|Bitmap(*.bmp)|*.bmp|Jpeg(*.jpg, .jpeg, .jpe)|*.jpg;*.jpeg;*.jpe|Targa(*.tga)|*.tga|Rgb(.rgb)|*.rgb|PNG(*.png)|*.png";
+            openFileDialog.Filter = "所有受支持的图像文件|*.bmp;*.jpg;*.jpeg;*.jpe;*.tga;*.rgb;*.png|Bitmap(*.bmp)|*.bmp|Jpeg(*.jpg, .jpeg, .jpe)|*.jpg;*.jpeg;*.jpe|Targa(*.tga)|*.tga|Rgb(.rgb)|*.rgb|PNG(*.png)|*.png";
             openFileDialog.Multiselect = false;
             openFileDialog.RestoreDirectory = true;
             openFileDialog.FilterIndex = 1;

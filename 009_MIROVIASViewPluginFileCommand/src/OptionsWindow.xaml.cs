@@ -1199,7 +1199,7 @@ namespace MIROVIA.SView.Plugin.FileCommand
         private void button_BackgroundImagePath_Click(object sender, RoutedEventArgs e)
         {
             OpenFileDialog dialog = new OpenFileDialog();
-            dialog.Filter = "所有受支持的图像文件|*.bmp;*.jpg;*.jpeg;.jpe;*.tga;*.rgb;*.png|Bitmap(*.bmp)|*.bmp|Jpeg(*.jpg, .jpeg, .jpe)|*.jpg;*.jpeg;*.jpe|Targa(*.tga)|*.tga|Rgb(.rgb)|*.rgb|PNG(*.png)|*.png";
+            dialog.Filter = "所有受支持的图像文件|*.bmp;*.jpg;*.jpeg;*.jpe;*.tga;*.rgb;*.png|Bitmap(*.bmp)|*.bmp|Jpeg(*.jpg, .jpeg, .jpe)|*.jpg;*.jpeg;*.jpe|Targa(*.tga)|*.tga|Rgb(.rgb)|*.rgb|PNG(*.png)|*.png";
             dialog.Multiselect = false;
             dialog.RestoreDirectory = true;
             dialog.FilterIndex = 1;
