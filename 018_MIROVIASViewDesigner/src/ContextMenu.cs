@@ -37,6 +37,7 @@ namespace MIROVIA.SViewDesigner
             XmlReader reader = XmlReader.Create(configName, readerSetting);
 
             doc.Load(reader);
+            reader.Close();
             XmlNode root = doc.SelectSingleNode("Root");
             ReadMenuItems(root);
 
