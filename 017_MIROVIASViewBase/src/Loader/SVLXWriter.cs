@@ -59,7 +59,7 @@ namespace MIROVIA.SView.Base.Loader
             }
         }
 
-        public void ZipFile(string srcZipFileDir, //待压缩的文件
+        public bool ZipFile(string srcZipFileDir, //待压缩的文件
                             string DestZipFileAssress,   //目标存储路径
                             string pass = null   //压缩文件的密码
                                 )
@@ -69,6 +69,8 @@ namespace MIROVIA.SView.Base.Loader
             {
                 using (ZipFile zip = new ZipFile())
                 {
+                    if (pass != null)
+                        zip.Password = pass;
                     zip.AddDirectory(srcZipFileDir);
 
                     DirectoryInfo dir = new DirectoryInfo(srcZipFileDir);
@@ -78,12 +80,12 @@ namespace MIROVIA.SView.Base.Loader
 
                     foreach (FileInfo fileItem in fileInfoes)
                     {
-                        zip.AddFile(fileItem.FullName);
+                        zip.UpdateFile(fileItem.FullName, "");
                     }
 
                     foreach (DirectoryInfo dirItem in dirInfoes)
                     {
-                        zip.AddDirectory(dirItem.FullName);
+                        zip.UpdateDirectory(dirItem.FullName, dirItem.Name);
                     }
 
                     zip.Save(DestZipFileAssress);
@@ -95,7 +97,9 @@ namespace MIROVIA.SView.Base.Loader
             {
                 UIHelper.ShowError(sViewControl, "Error", "ZipFile Error..." + ex.Message.ToString(),
                                     ToasterPosition.BottomRight, ToasterAnimation.Scale, 10);
+                return false;
             }
+            return true;
         }
 
         public SVLXWriter(SViewControl sViewControl)
@@ -315,26 +319,24 @@ namespace MIROVIA.SView.Base.Loader
                 string tempFileNameNoExt = Path.GetRandomFileName();
                 string subTempPathDir = Path.Combine(tempPath, tempFileNameNoExt);
 
+                try
+                {
                 UnZipFile(scrPath, subTempPathDir);
                 string destName = GetDestFileNameWithoutSuffix(subTempPathDir);
                 if (!string.IsNullOrEmpty(destName))
                 {
                     sViewControl.GetNViewer().SaveToByIncrease(subTempPathDir, scrPath, destName);
                 }
-                ZipFile(subTempPathDir, destFileName);
-
+                return ZipFile(subTempPathDir, destFileName);
+                }
+                finally
+                {
                 //清除临时路径下的所有文件
-                DirectoryInfo saveToTempDir = new DirectoryInfo(subTempPathDir);
-                foreach (FileInfo fileItem in saveToTempDir.GetFiles())
+                if (Directory.Exists(subTempPathDir))
                 {
-                    fileItem.Delete();
+                    Directory.Delete(subTempPathDir, true);
                 }
-
-                foreach (DirectoryInfo dirItem in saveToTempDir.GetDirectories())
-                {
-                    dirItem.Delete(true);
                 }
-
             }
             return false;
         }
