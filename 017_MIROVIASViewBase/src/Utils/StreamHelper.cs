@@ -260,9 +260,15 @@ namespace MIROVIA.SView.Base.Utils
 
         public static byte[] StreamToBytes(Stream stream)
         {
-            // Needs a seekable stream with a known Length. It rewinds to the start first, so the
-            // result covers the whole stream whatever the current position was, and the read
-            // leaves the position moved.
+            // A stream that cannot seek, such as an HTTP response body, is read to its end.
+            if (!stream.CanSeek)
+            {
+                MemoryStream memoryStream = new MemoryStream();
+                stream.CopyTo(memoryStream);
+                return memoryStream.ToArray();
+            }
+            // A seekable stream is rewound to the start first, so the result covers the whole
+            // stream whatever the current position was, and the read leaves the position moved.
             byte[] bytes = new byte[stream.Length];
             stream.Seek(0, SeekOrigin.Begin);
             stream.Read(bytes, 0, bytes.Length);

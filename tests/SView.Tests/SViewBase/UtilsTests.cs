@@ -51,5 +51,22 @@ namespace SView.Tests.SViewBase
             Assert.Equal(data.Concat(new byte[2]), StreamHelper.ResponseStreamToBytes(new TrickleStream(data), 10, null));
             Assert.Null(StreamHelper.ResponseStreamToBytes(new TrickleStream(data, true), 10, null));
         }
+
+        /// <summary>A response body whose length is unknown (chunked): it cannot seek and has no Length.</summary>
+        private class ChunkedStream : TrickleStream
+        {
+            public ChunkedStream(byte[] data) : base(data) { }
+            public override bool CanSeek { get { return false; } }
+            public override long Length { get { throw new NotSupportedException(); } }
+        }
+
+        /// <summary>A download without a content length (and the load info) is read to its end.</summary>
+        [Fact]
+        public void StreamToBytes_ReadsAResponseWithoutLengthToItsEnd()
+        {
+            byte[] data = Enumerable.Range(1, 8).Select(i => (byte)i).ToArray();
+
+            Assert.Equal(data, StreamHelper.StreamToBytes(new ChunkedStream(data)));
+        }
     }
 }
