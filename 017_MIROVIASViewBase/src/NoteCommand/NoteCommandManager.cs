@@ -66,6 +66,10 @@ namespace MIROVIA.SView.Base.NoteCommand
             _noteCommandType = NoteCommandType.NOTE_NONE;
             foreach (SNoteCommand command in _commandsMap.Values)
             {
+                if (command == null)
+                {
+                    continue;
+                }
                 command.Close();
             }
         }
