@@ -667,12 +667,12 @@ namespace MIROVIA.SView.Plugin.MeasureCommand
                 measureStep = 0;
                 SaveMeasure(measure);               
                 ReExecute();
+                sviewControl.MeasureTipType(SMeasure.MEASURE_FRIST_SHAPE_PNT);
             }
             else
             {              
                 ProcessError();
             }
-            sviewControl.MeasureTipType(SMeasure.MEASURE_FRIST_SHAPE_PNT);
         }
 
         /// <summary>
