@@ -161,6 +161,7 @@ namespace MIROVIA.CalriNex.QuickPass
 				{
 					UploadWithLink anchor3 = new UploadWithLink(set);
 					anchor3.ShowDialog();
+					anchor3.Dispose();
 				}
 			}
 		}
@@ -243,7 +244,7 @@ namespace MIROVIA.CalriNex.QuickPass
 
 		private void ApplyResource()
 		{
-			ComponentResourceManager componentResourceManager = new ComponentResourceManager(typeof(UploadForm));
+			ComponentResourceManager componentResourceManager = new ComponentResourceManager(typeof(MainForm));
 			foreach (Control control in this.Controls)
 			{
 				componentResourceManager.ApplyResources(control, control.Name);

@@ -61,6 +61,7 @@ namespace MIROVIA.CalriNex.QuickPass
 		public void BindGrid()
 		{
 			DBManager anchor = new DBManager();
+			List<PassModel> oldModelList = this.curModelList;
 			this.curModelList = anchor.getAllUploadFileLogList();
 			foreach (PassModel set in this.curModelList)
 			{
@@ -80,6 +81,26 @@ namespace MIROVIA.CalriNex.QuickPass
 				}
 			}
 			this.dgvFileUpdateLog.DataSource = this.curModelList;
+			foreach (PassModel old in oldModelList)
+			{
+				if (old.thumbnailImg != null)
+				{
+					old.thumbnailImg.Dispose();
+				}
+				if (old.QRCodeImg != null)
+				{
+					old.QRCodeImg.Dispose();
+				}
+			}
+		}
+
+		private void dgvFileUpdateLog_CellMouseDown(object sender, DataGridViewCellMouseEventArgs e)
+		{
+			if (e.Button == MouseButtons.Right && e.RowIndex > -1)
+			{
+				this.dgvFileUpdateLog.ClearSelection();
+				this.dgvFileUpdateLog.Rows[e.RowIndex].Selected = true;
+			}
 		}
 
 		private void tsmiRefresh_Click(object sender, EventArgs e)
@@ -232,6 +253,7 @@ namespace MIROVIA.CalriNex.QuickPass
 			this.dgvFileUpdateLog.RowTemplate.Height = 40;
 			this.dgvFileUpdateLog.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
 			this.dgvFileUpdateLog.MouseDoubleClick += new MouseEventHandler(this.dgvFileUpdateLog_MouseDoubleClick);
+			this.dgvFileUpdateLog.CellMouseDown += new DataGridViewCellMouseEventHandler(this.dgvFileUpdateLog_CellMouseDown);
 			this.Column5.DataPropertyName = "thumbnailImg";
 			componentResourceManager.ApplyResources(this.Column5, "Column5");
 			this.Column5.ImageLayout = DataGridViewImageCellLayout.Zoom;
