@@ -51,10 +51,9 @@ namespace MIROVIA.SView.Base.Native
                 if (types.Contains(measure.GetMeasureType()))
                 {
                     ulong id = measure.GetID();
-                    measure.Delete();
                     sviewControl.NativeShapeManager.RemoveShape(id);
                     sviewControl.Selector.RemoveShape(measure);
-                    this.Remove(measure);
+                    flag = this.Remove(measure);
                     break;
                 }
             }
