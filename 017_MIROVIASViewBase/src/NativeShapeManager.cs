@@ -110,6 +110,7 @@ namespace MIROVIA.SView.Base
                     {
                         foreach (SBody i in model.GetBodies())
                         {
+                            NativeShapeCache.Remove(i.GetID());
                             if (i.GetFaces() != null)
                             {
                                 foreach (SFace g in i.GetFaces())
@@ -197,7 +198,7 @@ namespace MIROVIA.SView.Base
         {
             if (model != null)
             {
-                if (model.GetName() != null && model.GetName().ToLower().Contains(name))
+                if (model.GetName() != null && model.GetName().ToLower().Contains(name.ToLower()))
                 {
                     shapes.Add((SShape)model);
                 }
@@ -280,8 +281,12 @@ namespace MIROVIA.SView.Base
             patterName = GetPatterName(patterName);
             if (NativeShapeCacheName.ContainsKey(patterName))
             {
-                _ = NativeShapeCacheName[patterName];
-                NativeShapeCacheName.Remove(patterName);
+                List<SShape> list = NativeShapeCacheName[patterName];
+                list.RemoveAll(s => s.GetID() == model.GetID());
+                if (list.Count == 0)
+                {
+                    NativeShapeCacheName.Remove(patterName);
+                }
             }
         }
 
