@@ -261,7 +261,8 @@ namespace MIROVIA.SView.Base.NoteCommand
             FinishCreate(" " + GetModelOrder().ToString() + " ");
             sviewControl.MeasureTipType(1);//第一步
 
-            sviewControl.GetSequenceNoteXmlValue(GetNoteJson());
+            if (lastCreateSucceeded)
+                sviewControl.GetSequenceNoteXmlValue(GetNoteJson());
         }
 
         /// <summary>
@@ -294,7 +295,8 @@ namespace MIROVIA.SView.Base.NoteCommand
             if (text != null)
             {
                 FinishCreate(text);
-                sviewControl.GetNoteXmlValue(GetNoteJson());
+                if (lastCreateSucceeded)
+                    sviewControl.GetNoteXmlValue(GetNoteJson());
             }
             else
             {
@@ -318,6 +320,8 @@ namespace MIROVIA.SView.Base.NoteCommand
             return writer.GetSingleObject((sviewControl.AnnotationManager.Annotations).Last()).ToString();
         }
 
+        private bool lastCreateSucceeded;
+
         /// <summary>
         /// finish create
         /// </summary>
@@ -333,7 +337,8 @@ namespace MIROVIA.SView.Base.NoteCommand
             CurAnnotation.SetHaveEnvelope(true);
             CurAnnotation.SetHaveStub(true);
             CurAnnotation.SetFixed(false);
-            if (CurAnnotation.Create())
+            lastCreateSucceeded = CurAnnotation.Create();
+            if (lastCreateSucceeded)
             {
                 CurAnnotation.SetGUID(Guid.NewGuid().ToString());
                 CurAnnotation.SetAuthor(Environment.GetEnvironmentVariable("ComputerName"));
