@@ -29,10 +29,10 @@ namespace MIROVIA.SView.Base.NoteCommand
                     continue;
                 }
                 var nativeId = note.GetID();
-                note.Delete();
                 sviewControl.NativeShapeManager.RemoveShape(nativeId);
                 sviewControl.Selector.RemoveShape(note);
-                this.Remove(note);
+                removed = this.RemoveWithoutDelete(note);
+                note.Delete();
 
                 break;
             }
@@ -241,6 +241,10 @@ namespace MIROVIA.SView.Base.NoteCommand
 
         public void SetsView(SViewControl sView)
         {
+            if (sviewControl != null)
+            {
+                sviewControl.UnDoManager.RestoreEvent -= UndoRestoreEventHandler;
+            }
             sviewControl = sView;
             if (sviewControl != null)
             {
