@@ -27,6 +27,9 @@ namespace MIROVIA.SView.Base.NoteCommand {
 
             foreach (SMeasure item in notelist) {
                 sNoteAnnotateData = item as SThreeDGestureNote;
+                if (sNoteAnnotateData == null) {
+                    continue;
+                }
                 jsonObj = ThreeDGestureToJson(sNoteAnnotateData);
                 measuresJArray.Add(jsonObj);
             }
@@ -94,7 +97,7 @@ namespace MIROVIA.SView.Base.NoteCommand {
             string noteJSONString = GetNotesJSONString(sviewControl.GetMeasureManager().GetMeasures());
             File.WriteAllText(gesturesNoteFile, noteJSONString);
             if (isSaveSvlx) {
-                AddThreeDGestureNoteToSVLX();
+                ret = AddThreeDGestureNoteToSVLX();
             }
             return ret;
         }
@@ -105,13 +108,16 @@ namespace MIROVIA.SView.Base.NoteCommand {
                 using (ZipFile zipFile = new ZipFile(sviewControl.ReadFilePath, System.Text.Encoding.UTF8)) {
                     if (File.Exists(gesturesNoteFile)) {
                         RemoveFile(zipFile, "annotation");
-                        zipFile.AddFile(gesturesNoteFile, "./");
+                        zipFile.UpdateFile(gesturesNoteFile, "./");
                         zipFile.Save();
                     }
                 }
             } catch (Exception) {
+                ret = -1;
             }
-            File.Delete(gesturesNoteFile);
+            if (ret == 0) {
+                File.Delete(gesturesNoteFile);
+            }
             return ret;
         }
 
