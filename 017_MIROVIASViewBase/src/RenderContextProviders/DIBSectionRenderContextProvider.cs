@@ -7,6 +7,7 @@
  * before the base releases the render context.
  */
 using System;
+using System.Runtime.InteropServices;
 using MIROVIA.SView.Base.Version;
 using SharpGL;
 
@@ -55,13 +56,16 @@ namespace  MIROVIA.SView.Base.RenderContextProviders
         dibSection.Destroy();
 
         //	Cleanup.
-        Win32.ReleaseDC(IntPtr.Zero, deviceContextHandle);
+        DeleteDC(deviceContextHandle);
 
         //	Let the base destroy the render context.
         base.Destroy();
     }
  
     protected DIBSection dibSection = new DIBSection();
+
+    [DllImport("gdi32.dll")]
+    private static extern bool DeleteDC(IntPtr hdc);
 
 
     /// <summary>
