@@ -50,6 +50,8 @@ namespace MIROVIA.SView.Base
 
         public Delegate[] GetEventHandlers()
         {
+            if (_commandEvent == null)
+                return new Delegate[0];
             return _commandEvent.GetInvocationList();
         }
 
