@@ -141,9 +141,9 @@ namespace MIROVIA.SView.Base
         {
             SCommand findcmd = null;
 
-            // The scan starts at index 0 and stops at the first match, so among several running
-            // commands with the same name it returns the one added earliest.
-            for (int i = 0; i < _commandList.Count; i++)
+            // The scan starts at the last index and stops at the first match, so among several running
+            // commands with the same name it returns the one added most recently.
+            for (int i = _commandList.Count - 1; i >= 0; i--)
             {
                 if (strName == _commandList[i].GetName())
                 {
