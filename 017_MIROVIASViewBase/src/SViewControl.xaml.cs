@@ -151,6 +151,7 @@ namespace MIROVIA.SView.Base
         {
             System.Timers.Timer temp = sender as System.Timers.Timer;
             temp.Stop();
+            temp.Dispose();
 
             Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(delegate()
             {
@@ -252,8 +253,11 @@ namespace MIROVIA.SView.Base
 
             StopRender();
 
+            Dispose(true);
+
             //  Dispose the context.
             gl.RenderContextProvider.Dispose();
+            GC.SuppressFinalize(this);
         }
 
         #endregion
@@ -890,7 +894,7 @@ namespace MIROVIA.SView.Base
                 {
                     return false;
                 }
-                return Keyboard.IsKeyDown(Key.LeftCtrl) || Keyboard.IsKeyDown(Key.RightCtrl);
+                return _IsFrameSelect || Keyboard.IsKeyDown(Key.LeftCtrl) || Keyboard.IsKeyDown(Key.RightCtrl);
 
             }
             set { _IsFrameSelect = value; }
@@ -1885,6 +1889,10 @@ namespace MIROVIA.SView.Base
                     touchEvent.TouchCount = 2;
                     if (OnCommandTouchHandle(this, touchEvent))
                     {
+                        _mouseState[0] = 0;
+                        _mouseState[2] = 0;
+                        _singleClickFlag = false;
+                        ((IInputElement)e.OriginalSource).ReleaseMouseCapture();
                         return;
                     }
                     _touchDown = false;
@@ -2106,7 +2114,7 @@ namespace MIROVIA.SView.Base
         {
             lock (LockThis)
             {
-                this.Dispose(false);
+                this.Dispose(true);
                 this.Dispose();
             }
         }
@@ -2196,6 +2204,7 @@ namespace MIROVIA.SView.Base
         {
             System.Timers.Timer temp = sender as System.Timers.Timer;
             temp.Stop();
+            temp.Dispose();
 
             Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(delegate()
             {
@@ -2233,6 +2242,7 @@ namespace MIROVIA.SView.Base
         {
             System.Timers.Timer temp = sender as System.Timers.Timer;
             temp.Stop();
+            temp.Dispose();
 
             Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(delegate ()
             {
@@ -2247,6 +2257,7 @@ namespace MIROVIA.SView.Base
         {
             System.Timers.Timer temp = sender as System.Timers.Timer;
             temp.Stop();
+            temp.Dispose();
 
             Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(delegate()
             {
@@ -2278,8 +2289,9 @@ namespace MIROVIA.SView.Base
                     if (ReadFilePath.ToLower().EndsWith(".svlx"))
                     {
 
-                        AsynReader.LoadFile(ReadFilePath);
+                        AsynReader.ModelLaodedEvent -= new AsynReader.ModelLoadedHandler(AsynReader_ModelLaodedEvent);
                         AsynReader.ModelLaodedEvent += new AsynReader.ModelLoadedHandler(AsynReader_ModelLaodedEvent);
+                        AsynReader.LoadFile(ReadFilePath);
                         isAsynLoading = true;
                     }
                 }
@@ -2326,9 +2338,7 @@ namespace MIROVIA.SView.Base
                     Refresh();
                 }
             }
-            if (ReadFilePath != null) {
-                ModelViewManager.DefaultViewFilePath = ReadFilePath + ".views";
-            }
+            ModelViewManager.DefaultViewFilePath = string.IsNullOrEmpty(ReadFilePath) ? null : ReadFilePath + ".views";
         }
 
         private void AsynReader_ModelLaodedEvent(object sender, EventArgs arg)
@@ -2368,7 +2378,10 @@ namespace MIROVIA.SView.Base
             lock (LockThis)
             {
                 if (IndicatorPoint != null)
+                {
                     GetGeometryModelManager().RemoveGeoData(IndicatorPoint);
+                    IndicatorPoint = null;
+                }
                 if (null != _asynReader)
                 {
                     _asynReader.Close();
@@ -2448,7 +2461,10 @@ namespace MIROVIA.SView.Base
                 {
                     if (null != _nViewer)
                     {
-                        CloseFile();
+                        if (disposing)
+                            CloseFile();
+                        else
+                            _nViewer.CloseFile();
                         _nViewer.Dispose();
                         _nViewer = null;
                     }
@@ -2502,6 +2518,7 @@ namespace MIROVIA.SView.Base
         {
             System.Timers.Timer temp = sender as System.Timers.Timer;
             temp.Stop();
+            temp.Dispose();
 
             Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(delegate()
             {
@@ -4190,6 +4207,13 @@ namespace MIROVIA.SView.Base
             {
                 SetCameraFov(60.0f);
 
+                if (frmActStereo != null)
+                {
+                    frmActStereo.M3dDrawEvent -= new OpenGLEventHandler(SViewBaseControlOpenGlDraw);
+                    frmActStereo.Close();
+                    frmActStereo = null;
+                }
+
                 if (2 == iMode)
                 {
                 frmActStereo = new ActiveStereoFrm(_nViewer);
@@ -4467,6 +4491,7 @@ namespace MIROVIA.SView.Base
             UpdateOpenGLControl((int)this.RenderSize.Width, (int)this.RenderSize.Height);
             //设置刷新帧速率
             timer.Interval = new TimeSpan(100000);
+            timer.Tick -= new EventHandler(dispatcherTimer_Tick);
             timer.Tick += new EventHandler(dispatcherTimer_Tick);
             timer.Start();
 
