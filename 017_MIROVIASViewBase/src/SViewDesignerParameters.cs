@@ -2342,8 +2342,8 @@ namespace MIROVIA.SView.Base
             strNetWorkDownLoadAddress = GetString(_sviewDesignerSetting, "strNetWorkDownLoadAddress");
             IsPreview = GetBool(_sviewDesignerSetting, "IsPreview");
             IsMultiSelect = GetBool(_sviewDesignerSetting, "IsMultiSelect");
-            HighLightColor = GetColor(GetString(_sviewDesignerSetting, "HighLightColor"));
-            BackgroudColor = GetColor(GetString(_sviewDesignerSetting, "BackgroudColor"));
+            HighLightColor = GetColor(GetString(_sviewDesignerSetting, "HighLightColor"), HighLightColor);
+            BackgroudColor = GetColor(GetString(_sviewDesignerSetting, "BackgroudColor"), BackgroudColor);
             Coordinate = GetBool(_sviewDesignerSetting, "Coordinate");
             Browseframe = GetBool(_sviewDesignerSetting, "Browseframe");
             ShowBoundingBox = GetBool(_sviewDesignerSetting, "ShowBoundingBox");
@@ -2362,7 +2362,7 @@ namespace MIROVIA.SView.Base
             LoadPMI = GetBool(_sviewDesignerSetting, "LoadPMI");
             LoadView = GetBool(_sviewDesignerSetting, "LoadView");
             PlaySpeed = GetFloat(_sviewDesignerSetting, "PlaySpeed");
-            CollisionDelay = GetInt(_sviewDesignerSetting, "CollisionDelay");
+            CollisionDelay = GetFloat(_sviewDesignerSetting, "CollisionDelay");
             IsStopPlayAfterCollision = GetBool(_sviewDesignerSetting, "IsStopPlayAfterCollision");
             IsPlayScene = GetBool(_sviewDesignerSetting, "IsPlayScene");
             IsPlayShowHide = GetBool(_sviewDesignerSetting, "IsPlayShowHide");
@@ -2378,20 +2378,20 @@ namespace MIROVIA.SView.Base
             IsAutoSave = GetBool(_sviewDesignerSetting, "IsAutoSave");
             if (_sviewDesignerSetting.Settings["IsSAAutoRecordInsState"] != null)
                 IsSAAutoRecordInsState = GetBool(_sviewDesignerSetting, "IsSAAutoRecordInsState");
-            PMIHighlightColor = GetColor(GetString(_sviewDesignerSetting, "PMIHighlightColor"));
-            PMIDispColor = GetColor(GetString(_sviewDesignerSetting, "PMIDispColor"));
-            PMIEnvelopeBackColor = GetColor(GetString(_sviewDesignerSetting, "PMIEnvelopeBackColor"));
-            PMIEnvelopeFrameColor = GetColor(GetString(_sviewDesignerSetting, "PMIEnvelopeFrameColor"));
+            PMIHighlightColor = GetColor(GetString(_sviewDesignerSetting, "PMIHighlightColor"), PMIHighlightColor);
+            PMIDispColor = GetColor(GetString(_sviewDesignerSetting, "PMIDispColor"), PMIDispColor);
+            PMIEnvelopeBackColor = GetColor(GetString(_sviewDesignerSetting, "PMIEnvelopeBackColor"), PMIEnvelopeBackColor);
+            PMIEnvelopeFrameColor = GetColor(GetString(_sviewDesignerSetting, "PMIEnvelopeFrameColor"), PMIEnvelopeFrameColor);
             TagType = GetInt(_sviewDesignerSetting, "TagType");
             M3DCLI.SParameters.SetTagType(TagType);
-            MagneticlineHighLight = GetColor(GetString(_sviewDesignerSetting, "MagneticlineHighLight"));
-            MagneticlineDisplay = GetColor(GetString(_sviewDesignerSetting, "MagneticlineDisplay"));
+            MagneticlineHighLight = GetColor(GetString(_sviewDesignerSetting, "MagneticlineHighLight"), MagneticlineHighLight);
+            MagneticlineDisplay = GetColor(GetString(_sviewDesignerSetting, "MagneticlineDisplay"), MagneticlineDisplay);
             IsShowHotSpot = GetBool(_sviewDesignerSetting, "IsShowHotSpot");
             IsShowTrochoid = GetBool(_sviewDesignerSetting, "IsShowTrochoid");
             IsShowLeader = GetBool(_sviewDesignerSetting, "IsShowLeader");
-            ClipPlaneColor = GetColor(GetString(_sviewDesignerSetting, "ClipPlaneColor"));
-            ClipLineColor = GetColor(GetString(_sviewDesignerSetting, "ClipLineColor"));
-            CapColor = GetColor(GetString(_sviewDesignerSetting, "CapColor"));
+            ClipPlaneColor = GetColor(GetString(_sviewDesignerSetting, "ClipPlaneColor"), ClipPlaneColor);
+            ClipLineColor = GetColor(GetString(_sviewDesignerSetting, "ClipLineColor"), ClipLineColor);
+            CapColor = GetColor(GetString(_sviewDesignerSetting, "CapColor"), CapColor);
             UseTsl = GetBool(_sviewDesignerSetting, "UseTsl");
             UseCullFace = GetInt(_sviewDesignerSetting, "UseCullFace");
             strUpdate = GetBool(_sviewDesignerSetting, "strUpdate");
@@ -2399,8 +2399,8 @@ namespace MIROVIA.SView.Base
             Department = GetString(_sviewDesignerSetting, "Department");
             Role = GetString(_sviewDesignerSetting, "Role");
             KeyFile = GetString(_sviewDesignerSetting, "KeyFile");
-            NoteHighlightColor = GetColor(GetString(_sviewDesignerSetting, "NoteHighlightColor"));
-            NoteDispColor = GetColor(GetString(_sviewDesignerSetting, "NoteDispColor"));
+            NoteHighlightColor = GetColor(GetString(_sviewDesignerSetting, "NoteHighlightColor"), NoteHighlightColor);
+            NoteDispColor = GetColor(GetString(_sviewDesignerSetting, "NoteDispColor"), NoteDispColor);
             SaveUserNoteToSVL = GetBool(_sviewDesignerSetting, "SaveUserNoteToSVL");
             RemoveMode = GetInt(_sviewDesignerSetting, "RemoveMode");
             RemoveSize = GetInt(_sviewDesignerSetting, "RemoveSize");
@@ -2434,7 +2434,8 @@ namespace MIROVIA.SView.Base
             AutoSaveTimeSpan = GetInt(_sviewDesignerSetting, "AutoSaveTimeSpan");
             AsynLoadMesh = GetBool(_sviewDesignerSetting, "AsynLoadMesh");
 
-            FieldSize = GetFloat(_sviewDesignerSetting, "FieldSize");
+            float fieldSize = GetFloat(_sviewDesignerSetting, "FieldSize");
+            FieldSize = fieldSize > 0 ? fieldSize : 77.396f;
             DefaultSpecularity = GetInt(_sviewDesignerSetting, "DefaultSpecularity");
             SelectionEffect = GetInt(_sviewDesignerSetting, "SelectionEffect");
             BackgroundTransparent = GetBool(_sviewDesignerSetting, "BackgroundTransparent");
@@ -2457,6 +2458,10 @@ namespace MIROVIA.SView.Base
                 tempColor.B = byte.Parse(temp.Last());
             }
             return tempColor;
+        }
+        private System.Windows.Media.Color GetColor(string strColor, System.Windows.Media.Color defaultColor)
+        {
+            return strColor.Split(' ').Count() == 4 ? GetColor(strColor) : defaultColor;
         }
         /// <summary>
         /// 处理颜色
@@ -2486,6 +2491,13 @@ namespace MIROVIA.SView.Base
         {
             if (this.SViewControl == null)
                 return;
+            if (_sviewDesignerSetting == null)
+            {
+                ExeConfigurationFileMap exeFileMap = new ExeConfigurationFileMap();
+                exeFileMap.ExeConfigFilename = SViewDesignerParameters.ConfigPath;
+                _sviewDesignerConfiguration = ConfigurationManager.OpenMappedExeConfiguration(exeFileMap, ConfigurationUserLevel.None);
+                _sviewDesignerSetting = _sviewDesignerConfiguration.AppSettings;
+            }
             WriteOptions(_sviewDesignerSetting, "strLanguage", strLanguage.ToString());
             WriteOptions(_sviewDesignerSetting, "DrawDataBufferType", DrawBufferType.ToString());
             WriteOptions(_sviewDesignerSetting, "GLES", OpenGlesVersion.ToString());
