@@ -1138,7 +1138,7 @@ namespace MIROVIA.SView.Base
             setNativeParameter("fixTextFront", IsPmiFrontDisplay);
 
             setNativeParameter("useBoxMoving", UseBoxMoving);
-            setNativeParameter("bigModelRenderAdjust", UseBoxMoving);
+            setNativeParameter("bigModelRenderAdjust", BigModelRenderAdjust);
 
             setNativeParameter("isConRotate", IsConRotate);
             setNativeParameter("removeSize", RemoveSize);
@@ -1167,7 +1167,7 @@ namespace MIROVIA.SView.Base
             setNativeParameter("backTransparent", BackTransparent);
             setNativeParameter("IsShowSceneBoxNote", IsShowSceneBoxNote);
             setNativeParameter("UseCullFace", UseCullFace);
-            setNativeParameter("_ObservationPattern", ObservationPattern);
+            setNativeParameter("ObservationPattern", ObservationPattern);
             setNativeParameter("WheelDirection", WheelDirection);
         }
 
@@ -1186,7 +1186,7 @@ namespace MIROVIA.SView.Base
             setNativeParameter("fixTextFront", IsPmiFrontDisplay);
 
             setNativeParameter("useBoxMoving", UseBoxMoving);
-            setNativeParameter("bigModelRenderAdjust", UseBoxMoving);
+            setNativeParameter("bigModelRenderAdjust", BigModelRenderAdjust);
 
 
             setNativeParameter("isConRotate", IsConRotate);
@@ -1729,7 +1729,7 @@ namespace MIROVIA.SView.Base
             set
             {
                 _isShowAxisText = value;
-                setNativeParameter("axisImage", IsShowAxis);
+                setNativeParameter("axisImage", IsShowAxisText);
             }
         }
 
