@@ -121,10 +121,11 @@ namespace MIROVIA.SView.Base
                         preSelectShape.SetSelected(false);
                         sView.Refresh();
                     }
+                    SShape removedShape = preSelectShape;
                     preSelectShape = null;
                     foreach (Listener listener2 in selListeners)
                     {
-                        listener2.OnAddPreSelectShape(this, preSelectShape);
+                        listener2.OnRemovePreSelectShape(this, removedShape);
                     }
                 }
             }
