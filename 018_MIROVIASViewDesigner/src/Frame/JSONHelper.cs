@@ -62,14 +62,16 @@ namespace MIROVIA.SViewDesigner.Frame
         /// <returns></returns>
         public static string GetJson(string url)
         {
-            WebClient wc = new WebClient
+            using (WebClient wc = new WebClient
             {
                 Credentials = CredentialCache.DefaultCredentials,
                 Encoding = Encoding.UTF8
-            };
-            string returnText = wc.DownloadString(url);
+            })
+            {
+                string returnText = wc.DownloadString(url);
 
-            return returnText;
+                return returnText;
+            }
         }
     }
 }
