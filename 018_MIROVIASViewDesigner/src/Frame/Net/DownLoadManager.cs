@@ -41,7 +41,7 @@ namespace MIROVIA.SViewDesigner.Frame.Net
         public DownLoadManager(SViewDesignerFrame sViewFrame)
         {
             this.sViewFrame = sViewFrame;
-            strCacheDir = ".\\Temp\\"+Guid.NewGuid();
+            strCacheDir = Path.Combine(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Temp"), Guid.NewGuid().ToString());
         }
 
         public void AddTask(DownloadTask task)
@@ -85,6 +85,10 @@ namespace MIROVIA.SViewDesigner.Frame.Net
 
         public void DownloadCorporationModel(string url, string downName)
         {
+            if (downloadList.Count == 0)
+            {
+                cacheFilesList.Clear();
+            }
             downloadList.Add(new DownloadTask(new Uri(url), downName, this));
             if ((downloadList.Count > 0) && (downloadList[0].webClient == null))
             {
@@ -120,7 +124,16 @@ namespace MIROVIA.SViewDesigner.Frame.Net
             }
             else
             {
-                ControlResource.FindString("DownloadFailure");
+                lock (lockobj)
+                {
+                    DownloadTask task = (DownloadTask) sender;
+                    RemoveTask(task);
+                    StartNextTask();
+                    if ((ce.Error != null) && !ce.Cancelled)
+                    {
+                        MessageBox.Show(ControlResource.FindString("DownloadFailure"));
+                    }
+                }
             }
         }
 
@@ -310,7 +323,7 @@ namespace MIROVIA.SViewDesigner.Frame.Net
 
             private void DownloadCompleted(object sender, AsyncCompletedEventArgs ce)
             {
-                if ((ce.Error == null) && !ce.Cancelled && (downloadManager != null))
+                if (downloadManager != null)
                 {
                     downloadManager.DownloadCompleted(this, ce);
                 }
