@@ -298,27 +298,34 @@ namespace MIROVIA.SViewDesigner.Frame
         /// <summary>
         /// 用户文件ID
         /// </summary>
+        [DataMember]
         public string id { get; set; }
         /// <summary>
         /// 文件类型：1：sv3d; 2：svlx; 3：资料
         /// </summary>
+        [DataMember]
         public string type { get; set; }
         /// <summary>
         /// 文件图片
         /// </summary>
+        [DataMember]
         public string img { get; set; }
         /// <summary>
         /// 文件URL
         /// </summary>
+        [DataMember]
         public string file { get; set; }
         /// <summary>
         /// 文件名
         /// </summary>
+        [DataMember]
         public string name { get; set; }
         /// <summary>
         /// 文件大小
         /// </summary>
+        [DataMember]
         public string size { get; set; }
+        [DataMember]
         public string desc { get; set; }
     }
     [DataContract]
