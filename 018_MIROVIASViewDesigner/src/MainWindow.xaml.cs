@@ -133,16 +133,31 @@ namespace MIROVIA.SViewDesigner
 
             //创建指定目录
             RegistryKey extendKey = Registry.ClassesRoot.CreateSubKey(sExtend);
-            extendKey.SetValue("", sName);
-            extendKey.Close();
+            try
+            {
+                extendKey.SetValue("", sName);
+            }
+            finally
+            {
+                extendKey.Close();
+            }
 
             //设置扩展名相关的应用程序名称
             RegistryKey nameKey = Microsoft.Win32.Registry.ClassesRoot.CreateSubKey(sName);
-            nameKey.SetValue("", "SView");
+            try
+            {
+                nameKey.SetValue("", "SView");
 
-            String sIconPath = Process.GetCurrentProcess().MainModule.FileName;
-            nameKey.CreateSubKey("DefaultIcon").SetValue("", sIconPath);
-            nameKey.Close();
+                String sIconPath = Process.GetCurrentProcess().MainModule.FileName;
+                using (RegistryKey iconKey = nameKey.CreateSubKey("DefaultIcon"))
+                {
+                    iconKey.SetValue("", sIconPath);
+                }
+            }
+            finally
+            {
+                nameKey.Close();
+            }
             SHChangeNotify(0x08000000, 0, IntPtr.Zero, IntPtr.Zero);
         }
 
@@ -158,6 +173,7 @@ namespace MIROVIA.SViewDesigner
             RegistryKey extendKey = Registry.ClassesRoot.OpenSubKey(extendName);
             if (extendKey != null)
             {
+                extendKey.Close();
                 return true;
             }
             return false;
