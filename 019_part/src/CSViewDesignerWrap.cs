@@ -31,6 +31,7 @@ partial class CSViewDesignerWrap : IDisposable
 	protected virtual void Dispose(bool disposing) {
 		if (disposing) {
 			// get rid of managed resources
+			OcxHelper.DownloadFinishEvent -= downloadFinishEvent;
 			CloseFile();
 		}
 	}
@@ -478,7 +479,7 @@ partial class CSViewDesignerWrap : IDisposable
 		// Adds the listener to the selector of the frame's view control. The call is ignored when
 		// no frame is attached.
 		SViewDesignerFrame sviewDesignerFrame = m_sviewDesignerFrame;
-		if (null != sviewDesignerFrame){
+		if (null != sviewDesignerFrame && sviewDesignerFrame.GetViewControl() != null){
 			sviewDesignerFrame.GetViewControl().Selector.AddListener(selListener);
 		}
 	}
