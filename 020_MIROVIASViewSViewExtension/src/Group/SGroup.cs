@@ -21,8 +21,11 @@ namespace MIROVIA.SView.SViewExtension.Group
         /// </summary>
         public void AllotGroupID()
         {
-            ID = Convert.ToUInt64(DateTime.Now.Millisecond);
+            ID = Convert.ToUInt64(System.Threading.Interlocked.Increment(ref s_lastGroupID) % 65536);
         }
+
+        //SGroupReader reads the ID as UInt16
+        private static long s_lastGroupID = DateTime.Now.Ticks % 65536;
 
         /// <summary>
         /// 是否可见
