@@ -209,7 +209,8 @@ namespace MIROVIA.SView.SViewExtension.Group
             {
                 foreach (SAssemblyNode item in nodeArray)
                 {
-                    AddNodeToGroup(sID, item);
+                    if (!AddNodeToGroup(sID, item))
+                        return false;
                     item.ParentID = sID;
                 }
             }
