@@ -72,12 +72,15 @@ namespace MIROVIA.SView.SViewExtension.HotSpot
             string resName = "hotspotres/";
             try
             {
+                string extractRoot = System.IO.Path.GetFullPath(extractPath).TrimEnd('\\') + "\\";
                 using (ZipFile zip = new ZipFile(svlxFile, System.Text.Encoding.UTF8))
                 {
                     foreach (ZipEntry e in zip.Entries)
                     {
                         if (e.FileName.Length > 11 && e.FileName.Substring(0, 11) == resName)//首先确定是否为热点资源文件
                         {
+                            if (!System.IO.Path.GetFullPath(System.IO.Path.Combine(extractRoot, e.FileName)).StartsWith(extractRoot, StringComparison.OrdinalIgnoreCase))
+                                continue;
                             e.Extract(extractPath, ExtractExistingFileAction.OverwriteSilently);
                         }
                     }
@@ -127,7 +130,7 @@ namespace MIROVIA.SView.SViewExtension.HotSpot
                         {
                             System.IO.Directory.CreateDirectory(secdir);
                         }
-                        this.CopyDirectory(path, desdir);
+                        this.CopyDirectory(path, secdir);
                     }
                     else    //不是文件夹就直接拷贝文件
                     {
@@ -301,6 +304,7 @@ namespace MIROVIA.SView.SViewExtension.HotSpot
 
                         System.IO.MemoryStream memStream = new System.IO.MemoryStream();
                         entry.Extract(memStream);//提取出来的文件数据
+                        memStream.Seek(0, System.IO.SeekOrigin.Begin);
                         //将数据输到文件系统中
                         System.IO.FileStream fileStream = new System.IO.FileStream(voicePath, System.IO.FileMode.Create, System.IO.FileAccess.Write);
                         byte[] fileBytes = new byte[memStream.Length];
