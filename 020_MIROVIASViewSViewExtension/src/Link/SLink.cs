@@ -109,6 +109,30 @@ namespace MIROVIA.SView.SViewExtension.Link
 
             Condition = condition;
 
+            _action = null;
+            if (targetType == TargetType_View && TargetPath != "")
+            {
+                _action = new SLinkOpenViewAction(int.Parse(TargetPath));
+            }
+            else if (targetType == TargetType_Animation)
+            {
+                char[] strArray = "|".ToCharArray();
+                string[] tempArray = TargetPath.Split(strArray);
+                if (tempArray.Length == 1)
+                {
+                    _action = new SLinkOpenAniAction(tempArray[0], "");
+                }
+                else if (tempArray.Length == 2)
+                {
+                    _action = new SLinkOpenAniAction(tempArray[0], tempArray[1]);
+                }
+            }
+
+            HasPosCondition = false;
+            PosX = 0f;
+            PosY = 0f;
+            PosZ = 0f;
+
             if (condition != "")
             {
                 char[] conditionArr = ";;".ToCharArray();
