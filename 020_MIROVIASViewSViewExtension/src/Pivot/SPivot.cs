@@ -23,8 +23,11 @@ namespace MIROVIA.SView.SViewExtension.Pivot
         /// </summary>
         public void AllotPivotID()
         {
-            ID = Convert.ToUInt64(DateTime.Now.Millisecond);
+            ID = Convert.ToUInt64(System.Threading.Interlocked.Increment(ref s_lastPivotID) % 65536);
         }
+
+        //SPivotReader reads the ID as UInt16
+        private static long s_lastPivotID = DateTime.Now.Ticks % 65536;
 
 
         public bool IsVisible
