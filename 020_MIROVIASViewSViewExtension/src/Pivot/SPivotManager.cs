@@ -218,7 +218,10 @@ namespace MIROVIA.SView.SViewExtension.Pivot
             {
                 foreach (SAssemblyNode node in nodeArray)
                 {
-                    AddNodeToPivot(sID, node);
+                    if (!AddNodeToPivot(sID, node))
+                    {
+                        return false;
+                    }
                     node.ParentID = sID;
                 }
             }
@@ -252,7 +255,10 @@ namespace MIROVIA.SView.SViewExtension.Pivot
                 {
                     //Find target set...
                     //Erase exchange pivot in the target set...
-                    EraseNodeToPivot(sID, nodeId);
+                    if (!EraseNodeToPivot(sID, nodeId))
+                    {
+                        return false;
+                    }
                 }
             }
             catch (Exception ex)
