@@ -145,7 +145,7 @@ namespace MIROVIA.SView.SViewExtension.Pivot
             foreach (JObject nObject in (JArray)pivotObject["nodeArray"])
             {
                 SAssemblyNode newNode = new SAssemblyNode();
-                newNode.NodeID = Convert.ToUInt16(nObject["nodeID"].ToString());
+                newNode.NodeID = Convert.ToUInt64(nObject["nodeID"].ToString());
                 newNode.NodeName = nObject["nodeName"].ToString();
 
                 //6.Add to pivot object...
