@@ -35,8 +35,11 @@ namespace MIROVIA.SView.SViewExtension.Selection
         /// </summary>
         public void AllotSelectionID()
         {
-            ID = Convert.ToUInt64(DateTime.Now.Millisecond);
+            ID = Convert.ToUInt64(System.Threading.Interlocked.Increment(ref s_lastID) % 65536);
         }
+
+        //SSelectionReader reads the ID as UInt16
+        private static long s_lastID = DateTime.Now.Ticks % 65536;
 
 
         public bool isVisible
