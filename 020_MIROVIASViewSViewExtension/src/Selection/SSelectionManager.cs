@@ -148,7 +148,10 @@ namespace MIROVIA.SView.SViewExtension.Selection
             {
                 foreach (SAssemblyNode node in nodeArray)
                 {
-                    AddNodeToSelection(sID, node);
+                    if (!AddNodeToSelection(sID, node))
+                    {
+                        return false;
+                    }
                     node.ParentID = sID;
                 }
             }
