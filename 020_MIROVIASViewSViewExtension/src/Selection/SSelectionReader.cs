@@ -56,7 +56,7 @@ namespace MIROVIA.SView.SViewExtension.Selection
                 }
             }
             catch (System.Exception ex)
-            { }
+            { ret = -1; }
             decodeSelectionArray();
 
             return ret;
@@ -155,11 +155,11 @@ namespace MIROVIA.SView.SViewExtension.Selection
                     SAssemblyNode node = new SAssemblyNode();
                     if (nodeObject["NodeID"] != null)
                     {
-                        node.NodeID = (UInt16)(Convert.ToUInt16(nodeObject["NodeID"].ToString()));
+                        node.NodeID = Convert.ToUInt64(nodeObject["NodeID"].ToString());
                     }
                     else if (nodeObject["nodeID"] != null)
                     {
-                        node.NodeID = (UInt16)(Convert.ToUInt16(nodeObject["nodeID"].ToString()));
+                        node.NodeID = Convert.ToUInt64(nodeObject["nodeID"].ToString());
                     }
                     if (nodeObject["NodeName"] != null)
                     {
