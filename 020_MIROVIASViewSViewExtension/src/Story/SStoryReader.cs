@@ -62,6 +62,8 @@ namespace MIROVIA.SView.SViewExtension.Story
             }
             catch(System.Exception)
             {
+                iRc = -1;
+                return iRc;
             }
 
             //init story
