@@ -61,6 +61,8 @@ namespace MIROVIA.SView.SViewExtension.UserDefinedAttribute
             }
             catch (System.Exception swwE)
             {
+                iCode = -1;
+                attributeStream = null;
             }
             if (!_bIsInsertMode)
             {
