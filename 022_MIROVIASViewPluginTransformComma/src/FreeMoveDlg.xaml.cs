@@ -843,7 +843,9 @@ namespace MIROVIA.SView.Plugin.TransformCommand {
                 return;
 
             Vector3 offsetVec = new Vector3(0, 0, 0);
-            float fOffset = Convert.ToSingle(offset);
+            float fOffset;
+            if (!float.TryParse(offset, out fOffset))
+                return;
             Vector3 dir = new Vector3(1, 0, 0);
             string[] strDir = vecDirValue.Content.ToString().Split(',');
             dir.m_x = float.Parse(strDir[0]);
@@ -901,7 +903,8 @@ namespace MIROVIA.SView.Plugin.TransformCommand {
 
             float fAngel = 0f;
             Vector3 rotAxis = new Vector3(0, 0, 0);
-            fAngel = Convert.ToSingle(offset);
+            if (!float.TryParse(offset, out fAngel))
+                return;
             string[] strDir = vecDirValue.Content.ToString().Split(',');
             rotAxis.m_x = float.Parse(strDir[0]);
             rotAxis.m_y = float.Parse(strDir[1]);
@@ -1052,6 +1055,7 @@ namespace MIROVIA.SView.Plugin.TransformCommand {
                 if (nNewPickShapeType != -1 && nNewPickShapeType1 != -1) {
                     m_selectEdge = null;
                     m_selectFace = null;
+                    m_selectLine = null;
                     UnBindDragger();
                     m_sviewControl.PickShapeType = nNewPickShapeType;
                     m_sviewControl.PickGeoType = nNewPickShapeType1;
