@@ -73,7 +73,7 @@ namespace MIROVIA.SView.Plugin.ViewCommand
             bool showAllSign = (bool)(lightNode["showAllSign"]);
             bool visible = (bool)(lightNode["visible"]);
 
-            SLight createLight = lightManager.CreateLight(SLight.DIRECTION_LIGHT);
+            SLight createLight = lightManager.CreateLight(nLightType);
             if (lightName != null)
             {
                 createLight.SetName(lightName);
