@@ -94,6 +94,8 @@ namespace MIROVIA.SView.Plugin.ViewCommand
             {
                 return;
             }
+            int retIdLength = strRetId.Length;
+            SModelView newView = null;
             try
             {
                 string viewName = "";
@@ -101,7 +103,7 @@ namespace MIROVIA.SView.Plugin.ViewCommand
                 {
                     viewName = (string)viewObj["name"];
                 }
-                SModelView newView = _viewControl.ModelViewManager.CreateEmptyView(SModelViewType.UserView, viewName);
+                newView = _viewControl.ModelViewManager.CreateEmptyView(SModelViewType.UserView, viewName);
                 if (newView == null)
                 {
                     return;
@@ -217,7 +219,8 @@ namespace MIROVIA.SView.Plugin.ViewCommand
             }
             catch (Exception)
             {
-
+                strRetId = strRetId.Substring(0, retIdLength);
+                _viewControl.ModelViewManager.RemoveView(newView);
             }
         }
 
