@@ -19,6 +19,8 @@ namespace MIROVIA.SView.Plugin.ViewCommand
     {
         bool _isMultiSelect = true;
 
+        bool _isMultiSelectSaved = false;
+
         ObservableCollection<SelectedObjectInfo> _selectedObjectInfoList;
 
         SViewControl _sviewControl;
@@ -249,7 +251,11 @@ namespace MIROVIA.SView.Plugin.ViewCommand
             _sviewControl.PickShapeType = 4;  //设置拾取模式
             _sviewControl.PickGeoType = 0;
 
-            _isMultiSelect = _sviewControl.IsMultiSelect;
+            if (!_isMultiSelectSaved)
+            {
+                _isMultiSelect = _sviewControl.IsMultiSelect;
+                _isMultiSelectSaved = true;
+            }
             _sviewControl.IsMultiSelect = false;
 
             _selectModel = null;
@@ -288,6 +294,7 @@ namespace MIROVIA.SView.Plugin.ViewCommand
             }
 
             _sviewControl.IsMultiSelect = _isMultiSelect; 
+            _isMultiSelectSaved = false;
 
             if (_searchListener != null)
             {
@@ -313,6 +320,10 @@ namespace MIROVIA.SView.Plugin.ViewCommand
                 pickModel.IsEnabled = true;
                 comboBoxPropertyName.IsEnabled = selectIndex == 5; //是否在模型属性中查找
                 comboboxLookRule.IsEnabled = selectIndex != 5;
+                if (selectIndex == 5)
+                {
+                    comboboxLookRule.SelectedIndex = 0;
+                }
                 comboBoxSearchCondition.IsEnabled = selectIndex != 5;
             }
             else                //非模型不用拾取模型，必须搜索所有的
