@@ -512,7 +512,7 @@ namespace MIROVIA.SView.Plugin.ViewCommand
                 return;
             else
             {
-                if (modelView == null || viewList.IndexOf(modelView) >= viewList.Count - 1)
+                if (modelView == null)
                 {
                     if (viewItemList.Count > 0)
                         modelView = viewItemList[0].ModelView;
@@ -982,7 +982,7 @@ namespace MIROVIA.SView.Plugin.ViewCommand
         /// </summary>
         public void ReNameTreeViewItem()
         {
-            string curViewName = modelSlectItem.Name;
+            string curViewName = modelSlectItem?.Name;
             ListBoxItem firstSelectedItem = null;
             GetFirstSelectedItem(listView, ref firstSelectedItem);
             if (firstSelectedItem == null) return;
@@ -1230,7 +1230,7 @@ namespace MIROVIA.SView.Plugin.ViewCommand
             else if (e.Key == Key.Delete)
             {
                 PropertyViewItem selectedItem = listView.SelectedItem as PropertyViewItem;
-                var selectedItems = listView.SelectedItems as List<PropertyViewItem>;
+                var selectedItems = listView.SelectedItems.OfType<PropertyViewItem>().ToList();
                 if (selectedItems == null)
                 {
                     selectedItems = new List<PropertyViewItem>();
@@ -1281,7 +1281,7 @@ namespace MIROVIA.SView.Plugin.ViewCommand
                 PropertyViewItem selectedItem = _pViewPage.listView.SelectedItem as PropertyViewItem;
                 if (commandName == "UnDoName_DeleteView")
                 {
-                    var selectedItems = _pViewPage.listView.SelectedItems as List<PropertyViewItem>;
+                    var selectedItems = _pViewPage.listView.SelectedItems.OfType<PropertyViewItem>().ToList();
                     if (selectedItems == null)
                     {
                         selectedItems = new List<PropertyViewItem>();
@@ -1311,6 +1311,7 @@ namespace MIROVIA.SView.Plugin.ViewCommand
                 else if (commandName == "UnDoName_EditView") /*编辑*/
                 {
                     PropertyViewItem curSelectedItem = _pViewPage.GetSelectedModelItem();
+                    if (curSelectedItem == null) return;
                     Dictionary<string, object> paraDic = new Dictionary<string, object>();
                     paraDic.Add("CurrentSModelView", curSelectedItem.ModelView);
                     GetPluginManager().ExecuteCmd("UpdateView", paraDic);
@@ -1318,6 +1319,7 @@ namespace MIROVIA.SView.Plugin.ViewCommand
                 else if (commandName == "SpecialPart_UpdateView")
                 {
                     PropertyViewItem curSelectedItem = _pViewPage.GetSelectedModelItem();
+                    if (curSelectedItem == null) return;
                     Dictionary<string, object> paraDic = new Dictionary<string, object>();
                     paraDic.Add("CurrentSModelView", curSelectedItem.ModelView);
                     GetPluginManager().ExecuteCmd("UpdateSpecialView", paraDic);
@@ -1325,6 +1327,7 @@ namespace MIROVIA.SView.Plugin.ViewCommand
                 else if (commandName == "SetInitView")
                 {
                     PropertyViewItem curSelectedItem = _pViewPage.GetSelectedModelItem();
+                    if (curSelectedItem == null) return;
                     Dictionary<string, object> paraDic = new Dictionary<string, object>();
                     paraDic.Add("CurrentSModelView", curSelectedItem.ModelView);
                     GetPluginManager().ExecuteCmd("SetDefaultView", paraDic);
