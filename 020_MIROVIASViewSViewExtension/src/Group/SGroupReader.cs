@@ -162,7 +162,7 @@ namespace MIROVIA.SView.SViewExtension.Group
 
                     if (nodeObject["NodeID"] != null)
                     {
-                        node.NodeID = Convert.ToUInt16(nodeObject["NodeID"].ToString());
+                        node.NodeID = Convert.ToUInt64(nodeObject["NodeID"].ToString());
                     }
                     if (nodeObject["NodeName"] != null)
                     {
