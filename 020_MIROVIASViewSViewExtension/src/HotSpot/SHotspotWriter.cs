@@ -141,7 +141,7 @@ namespace MIROVIA.SView.SViewExtension.HotSpot
                         {
                             System.IO.Directory.CreateDirectory(secdir);
                         }
-                        CopyDirectory(path, desDire);
+                        CopyDirectory(path, secdir);
                     }
                     else    //不是文件夹就直接拷贝文件
                     {
@@ -219,7 +219,7 @@ namespace MIROVIA.SView.SViewExtension.HotSpot
             {
                 using (ZipFile zip = new ZipFile(svlxFileName, Encoding.UTF8))
                 {
-                    zip.AddDirectory(fileNamePath, "./hotspotres");
+                    zip.UpdateDirectory(fileNamePath, "./hotspotres");
                     zip.Save();
                 }
             }
