@@ -288,6 +288,10 @@ namespace MIROVIA.SView.Base.Native
         public SViewControl GetsView() { return sviewControl; }
         public void SetsView(SViewControl sView) 
         { 
+            if (sviewControl != null)
+            {
+                sviewControl.UnDoManager.RestoreEvent -= new CLIUnDoManager.RestoreEventHandler(UndoRestoreEventHandler);
+            }
             this.sviewControl = sView;
             // 绑定事件
             if (sviewControl != null)
