@@ -56,6 +56,8 @@ namespace MIROVIA.SView.Base.Native {
                     }
                 }
             } catch (Exception) {
+                measureStream = null;
+                ret = -1;
             }
             InitMeasures();
             return ret;
