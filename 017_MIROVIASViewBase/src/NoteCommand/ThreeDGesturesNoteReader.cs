@@ -58,7 +58,7 @@ namespace MIROVIA.SView.Base.NoteCommand
             }
             catch (Exception)
             {
-
+                threeDGesturesNoteStream = null;
             }
             InitThreeDGesturesNotes();
             return nRet;
