@@ -345,6 +345,9 @@ namespace MIROVIA.SView.Base
 
         public void Dispose()
         {
+            timer.Stop();
+            Dispose(true);
+            GC.SuppressFinalize(this);
             gl.RenderContextProvider.Dispose();
         }
 
@@ -658,6 +661,7 @@ namespace MIROVIA.SView.Base
                     _touchPnts[1] = GetTouchControlY(e);
                     _nViewer.OperaDown(_touchPnts, 1);
                     _touchDown = true;
+                    _leftButtonDownMousePosition = _lastMousePosition;
                     _singleClickFlag = true;
                 }
             }
@@ -672,6 +676,8 @@ namespace MIROVIA.SView.Base
 
                 if (_touchDown)
                 {
+                    if (Math.Abs(GetTouchControlX(e) - _leftButtonDownMousePosition.X) > 5 || Math.Abs(GetTouchControlY(e) - _leftButtonDownMousePosition.Y) > 5)
+                        _singleClickFlag = false;
                     if (Math.Abs(_lastMousePosition.X - GetTouchControlX(e)) < TOLERANCE && Math.Abs(_lastMousePosition.Y - GetTouchControlY(e)) < TOLERANCE)
                         return;
                     if (_touchPoints.Count >= 2)
@@ -712,7 +718,11 @@ namespace MIROVIA.SView.Base
                 _touchPnts[1] = GetTouchControlY(e);
                 _nViewer.OperaUp(_touchPnts, 1);
                 _touchDown = false;
-                SelectShape(GetTouchControlX(e), GetTouchControlY(e), PickShapeType, PickGeoType);
+                if (_singleClickFlag)
+                {
+                    SelectShape(GetTouchControlX(e), GetTouchControlY(e), PickShapeType, PickGeoType);
+                }
+                _singleClickFlag = false;
                 Refresh();
             }
         }
@@ -1137,6 +1147,17 @@ namespace MIROVIA.SView.Base
                     _lastMousePosition = new Point(GetControlX(e), GetControlY(e));
                     Refresh();
                 }
+                else if (e.MiddleButton == MouseButtonState.Pressed && _mouseState[1] == 1)//移动时中键按下，平移操作
+                {
+                    float fDelte = (float)this.Width * 0.001f;
+                    _touchPnts[0] = GetControlX(e) + fDelte;
+                    _touchPnts[1] = GetControlY(e) + fDelte;
+                    _touchPnts[2] = GetControlX(e) - fDelte;
+                    _touchPnts[3] = GetControlY(e) - fDelte;
+                    _nViewer.OperaMove(_touchPnts, 2, 0);
+                    _lastMousePosition = new Point(GetControlX(e), GetControlY(e));
+                    Refresh();
+                }
 
             }
 
@@ -1171,6 +1192,16 @@ namespace MIROVIA.SView.Base
                     {
                         SelectShape(GetControlX(e), GetControlY(e), PickShapeType, PickGeoType);
                     }
+                }
+                if (_mouseState[1] == 1)
+                {
+                    float fDelte = (float)this.Width * 0.001f;
+                    _touchPnts[0] = GetControlX(e) + fDelte;
+                    _touchPnts[1] = GetControlY(e) + fDelte;
+                    _touchPnts[2] = GetControlX(e) - fDelte;
+                    _touchPnts[3] = GetControlY(e) - fDelte;
+                    _nViewer.OperaUp(_touchPnts, 2);
+                    _mouseState[1] = 0;
                 }
                 Refresh();
             }
@@ -1302,7 +1333,7 @@ namespace MIROVIA.SView.Base
                 _nViewer.AsynReadCloseFile();
                 _nViewer.RequestRestoreViewIfNeed();
                 _nViewer.CloseReader();
-                this.ViewControl.ResourceManager.Clear();
+                this.ViewControl?.ResourceManager.Clear();
                 isLoadlFile = false;
             }
 
