@@ -99,6 +99,41 @@ namespace SView.Tests.SViewExtension
         }
 
         [Fact]
+        public unsafe void ManySets_AreAllKeptWithLargeModelIds()
+        {
+            using (SvlxFixture f = new SvlxFixture())
+            {
+                M3DNative::M3D.Model native = default(M3DNative::M3D.Model);
+                List<SModel> models = new List<SModel> { SvlxFixture.Model(&native, 70000, 1, "Frame") };
+                SGroupManager groups = new SGroupManager();
+                SPivotManager pivots = new SPivotManager();
+                SSelectionManager selections = new SSelectionManager();
+                SPivot pivot = null;
+                // More sets than a clock's millisecond has values.
+                for (int i = 0; i < 1001; i++)
+                {
+                    Assert.True(groups.AddGroup(models, "Group"));
+                    Assert.True(pivots.AddPivot(ref pivot, models, "1;0 0 0;1 1 1", "Pivot"));
+                    Assert.True(selections.AddSelection(models, "Selection"));
+                }
+
+                new SGroupWriter(f.Svlx, groups).WriteFile();
+                new SPivotWriter(f.Svlx, pivots).WriteFile();
+                new SSelectionWriter(f.Svlx, selections).WriteFile();
+                SGroupManager readGroups = new SGroupManager();
+                SPivotManager readPivots = new SPivotManager();
+                SSelectionManager readSelections = new SSelectionManager();
+                new SGroupReader(readGroups, f.Svlx).ReadGroupFile();
+                new SPivotReader(readPivots, f.Svlx).ReadPivotFile();
+                new SSelectionReader(readSelections, f.Svlx).ReadSelectionFile();
+
+                Assert.Equal(1001, readGroups.GroupArray.Values.Count(g => g.GetNodeById(70000).NodeName == "Frame"));
+                Assert.Equal(1001, readPivots.PivotArray.Values.Count(p => p.GetNodeById(70000).NodeName == "Frame"));
+                Assert.Equal(1001, readSelections.SelectionArray.Values.Count(s => s.GetNodeById(70000).NodeName == "Frame"));
+            }
+        }
+
+        [Fact]
         public void Links()
         {
             using (SvlxFixture f = new SvlxFixture())
