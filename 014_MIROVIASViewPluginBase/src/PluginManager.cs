@@ -830,10 +830,10 @@ namespace MIROVIA.SView.PluginBase
             XmlDocument doc = new XmlDocument();
             XmlReaderSettings settings = new XmlReaderSettings();
             settings.IgnoreComments = true;
-            XmlReader reader = XmlReader.Create(configName, settings);
-            doc.Load(reader);      
-         
-            reader.Close();
+            using (XmlReader reader = XmlReader.Create(configName, settings))
+            {
+                doc.Load(reader);
+            }
             XmlNodeList initNode = doc.SelectNodes("Root/Init");
             GetInitCommand(initNode);
 

@@ -2766,8 +2766,10 @@ namespace MIROVIA.SView.Base
             XmlDocument xmlDoc = new XmlDocument();
             XmlReaderSettings settings = new XmlReaderSettings();
             settings.IgnoreComments = true;//忽略文档里面的注释
-            XmlReader reader = XmlReader.Create(sealsCfg, settings);
-            xmlDoc.Load(reader);
+            using (XmlReader reader = XmlReader.Create(sealsCfg, settings))
+            {
+                xmlDoc.Load(reader);
+            }
             //获取根节点的所有子节点
             XmlNodeList nodeList = xmlDoc.SelectNodes("SealsData/SealsList/Seal");
             if (nodeList != null)
@@ -2788,7 +2790,6 @@ namespace MIROVIA.SView.Base
                 }
 
             }
-            reader.Close();
         }
         /// <summary>
         /// 获取印章库中内容
@@ -2800,8 +2801,10 @@ namespace MIROVIA.SView.Base
             XmlDocument xmlDoc = new XmlDocument();
             XmlReaderSettings settings = new XmlReaderSettings();
             settings.IgnoreComments = true;//忽略文档里面的注释
-            XmlReader reader = XmlReader.Create(sealsCfg_3D, settings);
-            xmlDoc.Load(reader);
+            using (XmlReader reader = XmlReader.Create(sealsCfg_3D, settings))
+            {
+                xmlDoc.Load(reader);
+            }
             //获取根节点的所有子节点
             XmlNodeList nodeList = xmlDoc.SelectNodes("SealsData/SealsList/Seal");
             if (nodeList != null)
@@ -2822,7 +2825,6 @@ namespace MIROVIA.SView.Base
                 }
 
             }
-            reader.Close();
         }
 
         #region 保存印章库
@@ -2863,8 +2865,10 @@ namespace MIROVIA.SView.Base
             {
                 XmlReaderSettings settings = new XmlReaderSettings();
                 settings.IgnoreComments = true;//忽略文档里面的注释
-                XmlReader reader = XmlReader.Create(sealsCfg, settings);
-                xmlDoc.Load(reader);
+                using (XmlReader reader = XmlReader.Create(sealsCfg, settings))
+                {
+                    xmlDoc.Load(reader);
+                }
                 XmlNode nodeRoot = xmlDoc.SelectSingleNode("SealsData/SealsList");
                 nodeRoot.RemoveAll();//清除顶级节点下的所有子包括属性
                 //创建属性
@@ -2879,7 +2883,6 @@ namespace MIROVIA.SView.Base
                         nodeRoot.AppendChild(ele);
                     }
                 }
-                reader.Close();
             }
             xmlDoc.Save(sealsCfg);
         }
@@ -2921,8 +2924,10 @@ namespace MIROVIA.SView.Base
             {
                 XmlReaderSettings settings = new XmlReaderSettings();
                 settings.IgnoreComments = true;//忽略文档里面的注释
-                XmlReader reader = XmlReader.Create(sealsCfg_3D, settings);
-                xmlDoc.Load(reader);
+                using (XmlReader reader = XmlReader.Create(sealsCfg_3D, settings))
+                {
+                    xmlDoc.Load(reader);
+                }
                 XmlNode nodeRoot = xmlDoc.SelectSingleNode("SealsData/SealsList");
                 nodeRoot.RemoveAll();//清除顶级节点下的所有子包括属性
                 //创建属性
@@ -2937,7 +2942,6 @@ namespace MIROVIA.SView.Base
                         nodeRoot.AppendChild(ele);
                     }
                 }
-                reader.Close();
             }
             xmlDoc.Save(sealsCfg_3D);
         }

@@ -34,10 +34,10 @@ namespace MIROVIA.SViewDesigner
             XmlDocument doc = new XmlDocument();
             XmlReaderSettings readerSetting = new XmlReaderSettings();
             readerSetting.IgnoreComments = true;
-            XmlReader reader = XmlReader.Create(configName, readerSetting);
-
-            doc.Load(reader);
-            reader.Close();
+            using (XmlReader reader = XmlReader.Create(configName, readerSetting))
+            {
+                doc.Load(reader);
+            }
             XmlNode root = doc.SelectSingleNode("Root");
             ReadMenuItems(root);
 
