@@ -2474,7 +2474,7 @@ namespace MIROVIA.SViewDesigner.Frame
                 }
                 catch (IOException)
                 {
-
+                    return res;
                 }
                 hotSpot.voiceFileName = resFileName;
                 res = true;
@@ -2545,7 +2545,7 @@ namespace MIROVIA.SViewDesigner.Frame
                 SModel temp = pShapeList[i] as SModel;
                 if (temp != null)
                 {
-                    if (i != 0)
+                    if (strRes != "")
                         strRes += ";";
                     string tempPath = temp.GetPath();
                     tempPath = tempPath.Replace("M3D|MAIN|", "");
@@ -3182,6 +3182,7 @@ namespace MIROVIA.SViewDesigner.Frame
             if (_sviewDesignerFrame == null)
                 return bRes;
             _sviewDesignerFrame.SetCurStep(stepID);
+            bRes = true;
             return bRes;
         }
 
@@ -3295,8 +3296,8 @@ namespace MIROVIA.SViewDesigner.Frame
                 }
                 else if (parName == "renderMode")
                 {
-                    bValue = Convert.ToBoolean(parValue);
-                    pPar.RemoveMode = iValue;
+                    iValue = Convert.ToInt32(parValue);
+                    pPar.RenderMode = iValue;
                 }
                 else if (parName == "antialiasing")
                 {
@@ -3554,7 +3555,7 @@ namespace MIROVIA.SViewDesigner.Frame
                 if (json["renderMode"] != null)
                 {
                     iValue = (int)json["renderMode"];
-                    pPar.RemoveMode = iValue;
+                    pPar.RenderMode = iValue;
                 }
                 if (json["antialiasing"] != null)
                 {
@@ -4869,6 +4870,8 @@ namespace MIROVIA.SViewDesigner.Frame
             for (int i = 0; i < ids.Length; i++)
             {
                 visible = "false";
+                if (string.IsNullOrEmpty(ids[i]))
+                    continue;
 
                 SMeasure pMeasure = _viewControl.GetMeasureManager().GetMeasureById(ulong.Parse(ids[i]));
                 if (pMeasure != null)
