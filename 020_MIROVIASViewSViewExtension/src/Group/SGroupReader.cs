@@ -68,7 +68,7 @@ namespace MIROVIA.SView.SViewExtension.Group
             }
             catch (Exception ex)
             {
-
+                ret = -1;
             }
 
             DecodeGroupArray();

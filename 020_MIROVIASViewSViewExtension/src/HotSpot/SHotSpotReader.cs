@@ -60,6 +60,7 @@ namespace MIROVIA.SView.SViewExtension.HotSpot
             }
             catch (Exception e)
             {
+                ret = -1;
             }
             InitHotspots();
             ExtractRes();//获取热点图片资源

@@ -72,7 +72,7 @@ namespace MIROVIA.SView.SViewExtension.Pivot
 		    catch( Exception ) 
             {
                 //2.1 Read error...
-                ;
+                iSt = -1;
             }//try-catch..
 
             //3.Convert...
