@@ -7,7 +7,6 @@
  * before the base releases the render context.
  */
 using System;
-using System.Runtime.InteropServices;
 using MIROVIA.SView.Base.Version;
 using SharpGL;
 
@@ -56,16 +55,13 @@ namespace  MIROVIA.SView.Base.RenderContextProviders
         dibSection.Destroy();
 
         //	Cleanup.
-        DeleteDC(deviceContextHandle);
+        Win32.DeleteDC(deviceContextHandle);
 
         //	Let the base destroy the render context.
         base.Destroy();
     }
  
     protected DIBSection dibSection = new DIBSection();
-
-    [DllImport("gdi32.dll")]
-    private static extern bool DeleteDC(IntPtr hdc);
 
 
     /// <summary>
