@@ -1229,13 +1229,7 @@ namespace MIROVIA.SView.Plugin.ViewCommand
             }
             else if (e.Key == Key.Delete)
             {
-                PropertyViewItem selectedItem = listView.SelectedItem as PropertyViewItem;
                 var selectedItems = listView.SelectedItems.OfType<PropertyViewItem>().ToList();
-                if (selectedItems == null)
-                {
-                    selectedItems = new List<PropertyViewItem>();
-                    selectedItems.Add(selectedItem);
-                }
                 var SModelViewList = new List<SModelView>();
                 for (int i = 0; i < selectedItems.Count; i++)
                 {
@@ -1278,15 +1272,9 @@ namespace MIROVIA.SView.Plugin.ViewCommand
             protected override void ExcuteCmd(string commandName)
             {
                 if (_pViewPage == null) return;
-                PropertyViewItem selectedItem = _pViewPage.listView.SelectedItem as PropertyViewItem;
                 if (commandName == "UnDoName_DeleteView")
                 {
                     var selectedItems = _pViewPage.listView.SelectedItems.OfType<PropertyViewItem>().ToList();
-                    if (selectedItems == null)
-                    {
-                        selectedItems = new List<PropertyViewItem>();
-                        selectedItems.Add(selectedItem);
-                    }
                     var SModelViewList = new List<SModelView>();
                     for(int i=0;i<selectedItems.Count;i++)
                     {
