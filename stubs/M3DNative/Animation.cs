@@ -1,7 +1,7 @@
 /*
  * Stands in for the native engine's animation control file player (AnimationController, whose
  * first int is read as the playing state, and AnimationControlParser) as SAnimationControl in
- * 012_M3DCLI calls it, and for the processes and steps of an opened .sa animation (AnimationTask)
+ * M3DCLI calls it, and for the processes and steps of an opened .sa animation (AnimationTask)
  * as SAnimationTask calls them. Nothing is parsed or played.
  */
 using System.Runtime.InteropServices;

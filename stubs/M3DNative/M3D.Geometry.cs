@@ -1,7 +1,7 @@
 /*
  * Stands in for the native engine's math and geometry types (M3D.Vector2, Vector3, Quaternion,
  * Color, Matrix3x4, String, vertex and decal records, 2D shapes, points, lines, curves and the
- * scene's geometry group) and the geometry functions that 012_M3DCLI calls. Layouts follow the
+ * scene's geometry group) and the geometry functions that M3DCLI calls. Layouts follow the
  * offsets the wrappers read; points, lines and curves (which begin with the shape's flags) keep
  * what is set on them, nothing is computed (a curve has no path, no pipe is built) and the group
  * holds nothing.

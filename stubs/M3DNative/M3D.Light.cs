@@ -1,6 +1,6 @@
 /*
  * Stands in for the native engine's lights (M3D.BaseLight, PointLight, SpotLight, HemisphereLight)
- * and the light manager's creation as 012_M3DCLI calls them. Getters return the value last set
+ * and the light manager's creation as M3DCLI calls them. Getters return the value last set
  * through their setter, or zero; the manager makes no light and nothing is lit.
  */
 using System;

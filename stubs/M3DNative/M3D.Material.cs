@@ -1,7 +1,7 @@
 /*
  * Stands in for the native engine's materials and textures (M3D.BaseMaterial, Material,
  * InnerMaterial, PbrMaterial, MatCapMaterial, Texture, Image and the material type codes) as
- * 012_M3DCLI calls them. Getters return the value last set through their setter, or zero, false or
+ * M3DCLI calls them. Getters return the value last set through their setter, or zero, false or
  * null; colors, scales and images are read from the material's own zeroed fields. No image is
  * loaded and nothing is rendered; the view's resource manager holds and creates no material or
  * texture.

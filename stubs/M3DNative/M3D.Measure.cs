@@ -1,6 +1,6 @@
 /*
  * Stands in for the native engine's measures, notes and annotations and its model reduction and
- * merge processes (M3D.Measure, Note, Annotation, Reduction, MergeProcess, Envelope, GlueObj) as 012_M3DCLI
+ * merge processes (M3D.Measure, Note, Annotation, Reduction, MergeProcess, Envelope, GlueObj) as M3DCLI
  * calls them. Nothing is measured, reduced or merged and no measure or note is created: getters
  * return the value last set through their setter, or zero, false or null. An annotation its wrapper
  * makes itself (a reader filling one) keeps what is set on it; the view takes none.

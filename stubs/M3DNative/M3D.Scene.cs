@@ -1,7 +1,7 @@
 /*
  * Stands in for the native engine's scene graph (namespace M3D: objects, shapes, models, bodies,
  * faces, edges, PMI, images, model views, cameras, the scene and its managers, the view's model
- * manager) as the wrappers in 012_M3DCLI call it.
+ * manager) as the wrappers in M3DCLI call it.
  * The native namespace M3D is a static class in the stand-in, because the wrappers call its free functions as
  * M3D.Function(...); its nested structs are the native types. Nothing is drawn, read or computed
  * and the managers make, move and delete nothing: getters return the value last set through their

@@ -1,6 +1,6 @@
 /*
  * Stands in for the native engine's section (clipping) planes and their manager (M3D.SectionManager,
- * SectionPlane) as 012_M3DCLI calls them. Nothing is clipped and no plane is created or added. The manager
+ * SectionPlane) as M3DCLI calls them. Nothing is clipped and no plane is created or added. The manager
  * functions may be handed a null manager, so they keep nothing; plane getters return the value last
  * set through their setter, or zero.
  */

@@ -1,5 +1,5 @@
 /*
- * Stands in for the native engine's global functions that the decompiled wrappers in 012_M3DCLI
+ * Stands in for the native engine's global functions that the decompiled wrappers in M3DCLI
  * call through their module class (Module1.xxx, many under short mangled names). Module1 derives
  * from this class, so each call reaches the static function of this class. This file holds the heap, C
  * runtime and standard library functions and the engine's global constants; each M3D.*.cs file

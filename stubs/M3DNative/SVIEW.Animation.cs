@@ -1,6 +1,6 @@
 /*
  * Stands in for the native view and model functions that the animation plugin (001) reaches through
- * 012_M3DCLI: the scene's bounding box, the orthographic camera size, the tool models of the tool
+ * M3DCLI: the scene's bounding box, the orthographic camera size, the tool models of the tool
  * library (read from a file and tagged in the view) and a model's placement id and total bounding
  * box. Like SVIEW.cs: nothing is read or computed, so no model, box or size is given back (null or
  * zero) and adding a tool model fails.

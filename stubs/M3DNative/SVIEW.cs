@@ -1,6 +1,6 @@
 /*
  * Stands in for the native engine's view side (namespace SVIEW: the view, its touch handler, the
- * software model and the engine parameters) and the view functions that 012_M3DCLI calls. Nothing
+ * software model and the engine parameters) and the view functions that M3DCLI calls. Nothing
  * is read, shown, saved or navigated: the view keeps the settings last set on it and gives them
  * back, everything else returns zero, false or null, and a save reports -1 (nothing written). The
  * touch-handler functions keep nothing (the wrappers may hand them a null handler). The licence

@@ -1,6 +1,6 @@
 /*
  * Stands in for the rest of the native animation library (namespace NS_SimulationAnimation) that
- * 002_AnimationDesignerCLI wraps for the animation plugin (001): the animations of a behavior action
+ * AnimationDesignerCLI wraps for the animation plugin (001): the animations of a behavior action
  * and their timelines, key-frame editing, steps and processes, child animations and recording.
  * Like SimulationAnimation.cs: getters return the value last set through their setter, or zero,
  * false or null; the engine creates no animation, timeline, step or process, so nothing is

@@ -1,6 +1,6 @@
 /*
  * Stands in for the native engine's animation library (namespace NS_SimulationAnimation) that
- * 002_AnimationDesignerCLI wraps. Getters return the value last set through their setter, or zero,
+ * AnimationDesignerCLI wraps. Getters return the value last set through their setter, or zero,
  * false or null; nothing is played, scheduled, loaded, written, cloned or converted, and no
  * callback is made.
  */

@@ -1,6 +1,6 @@
 /*
  * Stands in for the native engine's C++ standard library types (32-bit layout) that the
- * decompiled wrappers in 012_M3DCLI name by their short mangled names: vectors and their
+ * decompiled wrappers in M3DCLI name by their short mangled names: vectors and their
  * iterators, lists, std::string, and the iterator tags. Sizes follow the offsets the wrappers read
  * (a vector is three pointers, an iterator one, a string 16 bytes of text plus size and capacity).
  * They hold no data of their own.

@@ -1,6 +1,6 @@
 /*
  * Stands in for the native engine's undo library (namespace UnDo and the std vector of restore
- * operations) that 023_UnDoCLI wraps. It keeps what was set (the recording state, the callbacks
+ * operations) that UnDoCLI wraps. It keeps what was set (the recording state, the callbacks
  * handed over) and records, undoes and restores nothing: counts are zero and no callback is made.
  */
 using System;

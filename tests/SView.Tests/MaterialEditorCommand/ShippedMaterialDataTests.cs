@@ -17,12 +17,12 @@ namespace SView.Tests.MaterialEditorCommand
         private static string DataDir()
         {
             DirectoryInfo dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
-            while (dir != null && !Directory.Exists(Path.Combine(dir.FullName, "013_MIROVIASViewPluginMaterialEditor")))
+            while (dir != null && !Directory.Exists(Path.Combine(dir.FullName, "MIROVIA.SView.Plugin.MaterialEditorCommand")))
             {
                 dir = dir.Parent;
             }
             Assert.NotNull(dir);
-            return Path.Combine(dir.FullName, "013_MIROVIASViewPluginMaterialEditor", "data", "materialTemplate");
+            return Path.Combine(dir.FullName, "MIROVIA.SView.Plugin.MaterialEditorCommand", "data", "materialTemplate");
         }
 
         private static JObject[] Materials(string file)
