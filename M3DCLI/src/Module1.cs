@@ -9,13 +9,13 @@ using real_mnt = System.Single;
 
 internal unsafe partial class Module1
 {
-    internal static int clh(ky* self, ky* rhs)
+    internal static int clh(StringVectorConstIterator* self, StringVectorConstIterator* rhs)
     {
         return (*(int*)self - *(int*)rhs) / 12;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static bool cli(ky* self, ky* rhs)
+    internal static bool cli(StringVectorConstIterator* self, StringVectorConstIterator* rhs)
     {
         int num;
         if (*(int*)self == *(int*)rhs)
@@ -29,19 +29,19 @@ internal unsafe partial class Module1
         return (byte)num != 0;
     }
 
-    internal static lk* clj(lk* self, lk* result, int value)
+    internal static StringVectorIterator* clj(StringVectorIterator* self, StringVectorIterator* result, int value)
     {
         *(int*)result = value * 12 + *(int*)self;
         return result;
     }
 
-    internal static lk* clk(lk* self, M3D.String* ptr)
+    internal static StringVectorIterator* clk(StringVectorIterator* self, M3D.String* ptr)
     {
         *(int*)self = (int)ptr;
         return self;
     }
 
-    internal static Vector3* cll(au _First, au _Last, Vector3* _Dest, fv* _Al)
+    internal static Vector3* cll(Vector3VectorIterator _First, Vector3VectorIterator _Last, Vector3* _Dest, Vector3Allocator* _Al)
     {
         _Nonscalar_ptr_iterator_tag nonscalar_ptr_iterator_tag = new _Nonscalar_ptr_iterator_tag();
         return cma(_First, _Last, _Dest, _Al, nonscalar_ptr_iterator_tag);
@@ -67,7 +67,7 @@ internal unsafe partial class Module1
         return _Dest;
     }
 
-    internal static Vector3* cln(Vector3* _First, Vector3* _Last, Vector3* _Dest, fv* _Al)
+    internal static Vector3* cln(Vector3* _First, Vector3* _Last, Vector3* _Dest, Vector3Allocator* _Al)
     {
         _Nonscalar_ptr_iterator_tag nonscalar_ptr_iterator_tag = new _Nonscalar_ptr_iterator_tag();
         return cmb(_First, _Last, _Dest, _Al, nonscalar_ptr_iterator_tag);
@@ -78,7 +78,7 @@ internal unsafe partial class Module1
         return _Arg;
     }
 
-    internal static void clp(fv* self, Vector3* _Ptr, Vector3* _Val)
+    internal static void clp(Vector3Allocator* self, Vector3* _Ptr, Vector3* _Val)
     {
         Vector3* ptr = _Ptr;
         var flag = false;
@@ -104,7 +104,7 @@ internal unsafe partial class Module1
         return _Arg;
     }
 
-    internal static VtxPnt* clr(kx _First, kx _Last, VtxPnt* _Dest, global::std.lg* _Al)
+    internal static VtxPnt* clr(VtxPntVectorIterator _First, VtxPntVectorIterator _Last, VtxPnt* _Dest, global::std.VtxPntAllocator* _Al)
     {
         _Nonscalar_ptr_iterator_tag nonscalar_ptr_iterator_tag = new _Nonscalar_ptr_iterator_tag();
         return cmd(_First, _Last, _Dest, _Al, nonscalar_ptr_iterator_tag);
@@ -120,7 +120,7 @@ internal unsafe partial class Module1
         return _Arg;
     }
 
-    internal static void ckw(Vector3* _First, Vector3* _Last, fv* _Al, _Nonscalar_ptr_iterator_tag __unnamed003)
+    internal static void ckw(Vector3* _First, Vector3* _Last, Vector3Allocator* _Al, _Nonscalar_ptr_iterator_tag __unnamed003)
     {
     }
 
@@ -135,7 +135,7 @@ internal unsafe partial class Module1
         return _Dest;
     }
 
-    internal static VtxPnt* clv(VtxPnt* _First, VtxPnt* _Last, VtxPnt* _Dest, global::std.lg* _Al)
+    internal static VtxPnt* clv(VtxPnt* _First, VtxPnt* _Last, VtxPnt* _Dest, global::std.VtxPntAllocator* _Al)
     {
         _Nonscalar_ptr_iterator_tag nonscalar_ptr_iterator_tag = new _Nonscalar_ptr_iterator_tag();
         return cmh(_First, _Last, _Dest, _Al, 0, nonscalar_ptr_iterator_tag);
@@ -147,7 +147,7 @@ internal unsafe partial class Module1
         return result;
     }
 
-    internal static void cla(VtxPnt* _First, VtxPnt* _Last, global::std.lg* _Al, _Nonscalar_ptr_iterator_tag __unnamed003)
+    internal static void cla(VtxPnt* _First, VtxPnt* _Last, global::std.VtxPntAllocator* _Al, _Nonscalar_ptr_iterator_tag __unnamed003)
     {
     }
 
@@ -174,19 +174,19 @@ internal unsafe partial class Module1
         }
     }
 
-    internal static _Nonscalar_ptr_iterator_tag clz(au* first, Vector3** last)
+    internal static _Nonscalar_ptr_iterator_tag clz(Vector3VectorIterator* first, Vector3** last)
     {
         _Nonscalar_ptr_iterator_tag result = default(_Nonscalar_ptr_iterator_tag);
         return result;
     }
 
-    internal static _Nonscalar_ptr_iterator_tag cmc(kx* first, VtxPnt** last)
+    internal static _Nonscalar_ptr_iterator_tag cmc(VtxPntVectorIterator* first, VtxPnt** last)
     {
         _Nonscalar_ptr_iterator_tag result = default(_Nonscalar_ptr_iterator_tag);
         return result;
     }
 
-    internal static void cme(fv* _Alval, Vector3* _Pdest)
+    internal static void cme(Vector3Allocator* _Alval, Vector3* _Pdest)
     {
     }
 
@@ -200,53 +200,53 @@ internal unsafe partial class Module1
         return (VtxPnt*)0;
     }
 
-    internal static void cmi(global::std.lg* _Alval, VtxPnt* _Pdest)
+    internal static void cmi(global::std.VtxPntAllocator* _Alval, VtxPnt* _Pdest)
     {
     }
 
-    internal static void cmj(fv* self, Vector3* _Ptr)
+    internal static void cmj(Vector3Allocator* self, Vector3* _Ptr)
     {
     }
 
-    internal static void cmk(global::std.lg* self, VtxPnt* _Ptr)
+    internal static void cmk(global::std.VtxPntAllocator* self, VtxPnt* _Ptr)
     {
     }
 
-    internal static Vector3* cml(au* self)
+    internal static Vector3* cml(Vector3VectorIterator* self)
     {
         return *(Vector3**)self;
     }
 
-    internal static au* cmm(au* self)
+    internal static Vector3VectorIterator* cmm(Vector3VectorIterator* self)
     {
         *(int*)self = *(int*)self + 12;
         return self;
     }
 
-    internal static VtxPnt* cmn(kx* self)
+    internal static VtxPnt* cmn(VtxPntVectorIterator* self)
     {
         return *(VtxPnt**)self;
     }
 
-    internal static kx* cmo(kx* self)
+    internal static VtxPntVectorIterator* cmo(VtxPntVectorIterator* self)
     {
         *(int*)self = *(int*)self + 24;
         return self;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static bool cmp(kx* self, kx* _Right)
+    internal static bool cmp(VtxPntVectorIterator* self, VtxPntVectorIterator* _Right)
     {
         return (byte)((*(int*)self != *(int*)_Right) ? 1 : 0) != 0;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static bool cmq(kx* self, kx* _Right)
+    internal static bool cmq(VtxPntVectorIterator* self, VtxPntVectorIterator* _Right)
     {
         return (byte)((*(int*)self == *(int*)_Right) ? 1 : 0) != 0;
     }
 
-    internal static void cmr(kx* self, kx* other)
+    internal static void cmr(VtxPntVectorIterator* self, VtxPntVectorIterator* other)
     {
     }
 
@@ -287,7 +287,7 @@ internal unsafe partial class Module1
         return self;
     }
 
-    internal static ls* cnb(ls* self)
+    internal static DecalPointerVector* cnb(DecalPointerVector* self)
     {
         *(int*)self = 0;
         *(int*)((int)self + 4) = 0;
@@ -295,7 +295,7 @@ internal unsafe partial class Module1
         return self;
     }
 
-    internal static void cnc(ls* self)
+    internal static void cnc(DecalPointerVector* self)
     {
         if (*(int*)self != 0)
         {
@@ -307,17 +307,17 @@ internal unsafe partial class Module1
         *(int*)((int)self + 8) = 0;
     }
 
-    internal static uint cnd(ls* self)
+    internal static uint cnd(DecalPointerVector* self)
     {
         return (uint)(*(int*)((int)self + 4) - (int)(*(int*)self) >> 2);
     }
 
-    internal static Decal** cne(ls* self, uint _Pos)
+    internal static Decal** cne(DecalPointerVector* self, uint _Pos)
     {
         return (Decal**)((_Pos * 4) + (uint32_t)(*(int*)self));
     }
 
-    internal static void cnf(ls* self, Decal** _Val)
+    internal static void cnf(DecalPointerVector* self, Decal** _Val)
     {
         void* value;
         Decal** ptr;
@@ -410,20 +410,20 @@ internal unsafe partial class Module1
         *(int*)((int)_Right + 8) = 0;
     }
 
-    internal static lv* cni(ls* self, lv* result)
+    internal static DecalPointerVectorIterator* cni(DecalPointerVector* self, DecalPointerVectorIterator* result)
     {
         *(int*)result = *(int*)self;
         return result;
     }
 
-    internal static lv* cnj(ls* self, lv* result)
+    internal static DecalPointerVectorIterator* cnj(DecalPointerVector* self, DecalPointerVectorIterator* result)
     {
         *(int*)result = *(int*)((int)self + 4);
         return result;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static bool cnl(ls* self, Decal** _Ptr)
+    internal static bool cnl(DecalPointerVector* self, Decal** _Ptr)
     {
         int num;
         if (!((uint)_Ptr >= (uint)(*(int*)((int)self + 4))) && !((uint)(*(int*)self) > (uint32_t)_Ptr))
@@ -437,7 +437,7 @@ internal unsafe partial class Module1
         return (byte)num != 0;
     }
 
-    internal static void cnn(ls* self)
+    internal static void cnn(DecalPointerVector* self)
     {
         if (*(int*)self != 0)
         {
@@ -449,11 +449,11 @@ internal unsafe partial class Module1
         *(int*)((int)self + 8) = 0;
     }
 
-    internal static void cno(ls* self, Decal** first, Decal** last)
+    internal static void cno(DecalPointerVector* self, Decal** first, Decal** last)
     {
     }
 
-    internal static lw* cnp(lw* self, lt* _Al)
+    internal static DecalPointerVectorStorage* cnp(DecalPointerVectorStorage* self, DecalPointerAllocator* _Al)
     {
         *(int*)self = 0;
         *(int*)((int)self + 4) = 0;
@@ -461,28 +461,28 @@ internal unsafe partial class Module1
         return self;
     }
 
-    internal static void cnq(lw* self)
+    internal static void cnq(DecalPointerVectorStorage* self)
     {
     }
 
-    internal static lt* cnr(lt* self)
+    internal static DecalPointerAllocator* cnr(DecalPointerAllocator* self)
     {
         return self;
     }
 
     [SpecialName]
-    internal static lt* cnr(lt* self, lt* other)
+    internal static DecalPointerAllocator* cnr(DecalPointerAllocator* self, DecalPointerAllocator* other)
     {
         return self;
     }
 
-    internal static lx* cdq(jq* self, lx* result)
+    internal static ModelPointerVectorIterator* cdq(jq* self, ModelPointerVectorIterator* result)
     {
         *(int*)result = *(int*)self;
         return result;
     }
 
-    internal static lx* cdr(jq* self, lx* result)
+    internal static ModelPointerVectorIterator* cdr(jq* self, ModelPointerVectorIterator* result)
     {
         *(int*)result = *(int*)((int)self + 4);
         return result;
@@ -493,21 +493,21 @@ internal unsafe partial class Module1
         return result;
     }
 
-    internal static uint cnv(ls* self)
+    internal static uint cnv(DecalPointerVector* self)
     {
         return (uint)(*(int*)((int)self + 8) - (int)(*(int*)self) >> 2);
     }
 
-    internal static uint cnx(ls* self)
+    internal static uint cnx(DecalPointerVector* self)
     {
         return (uint)1073741823;
     }
 
-    internal static void cny(ls* self, Decal** _First, Decal** _Last)
+    internal static void cny(DecalPointerVector* self, Decal** _First, Decal** _Last)
     {
     }
 
-    internal static uint cnz(ls* self, uint _Count)
+    internal static uint cnz(DecalPointerVector* self, uint _Count)
     {
         uint num;
         uint num2 = (uint)(*(int*)((int)self + 8) - (int)(*(int*)self) >> 2);
@@ -528,68 +528,68 @@ internal unsafe partial class Module1
         return result;
     }
 
-    internal static void cob(lt* self, Decal** _Ptr, uint __unnamed001)
+    internal static void cob(DecalPointerAllocator* self, Decal** _Ptr, uint __unnamed001)
     {
         delete(_Ptr);
     }
 
-    internal static lv* coc(lv* self, Decal** _Parg, _Container_base0* _Pvector)
+    internal static DecalPointerVectorIterator* coc(DecalPointerVectorIterator* self, Decal** _Parg, _Container_base0* _Pvector)
     {
         *(int*)self = (int)_Parg;
         return self;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static bool cod(lr* self, lr* _Right)
+    internal static bool cod(DecalPointerVectorConstIterator* self, DecalPointerVectorConstIterator* _Right)
     {
         return (byte)((*(int*)self != *(int*)_Right) ? 1 : 0) != 0;
     }
 
-    internal static Model** coe(lx* self)
+    internal static Model** coe(ModelPointerVectorIterator* self)
     {
         return *(Model***)self;
     }
 
-    internal static lx* cof(lx* self)
+    internal static ModelPointerVectorIterator* cof(ModelPointerVectorIterator* self)
     {
         *(int*)self = *(int*)self + 4;
         return self;
     }
 
-    internal static Decal** coh(lt* self, uint _Count)
+    internal static Decal** coh(DecalPointerAllocator* self, uint _Count)
     {
         return coz(_Count, (Decal**)0);
     }
 
-    internal static uint coi(lt* self)
+    internal static uint coi(DecalPointerAllocator* self)
     {
         return (uint)1073741823;
     }
 
-    internal static lr* coj(lr* self, Decal** _Parg, _Container_base0* _Pvector)
+    internal static DecalPointerVectorConstIterator* coj(DecalPointerVectorConstIterator* self, Decal** _Parg, _Container_base0* _Pvector)
     {
         *(int*)self = (int)_Parg;
         return self;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static bool cok(lr* self, lr* _Right)
+    internal static bool cok(DecalPointerVectorConstIterator* self, DecalPointerVectorConstIterator* _Right)
     {
         return (byte)((*(int*)self == *(int*)_Right) ? 1 : 0) != 0;
     }
 
-    internal static lx* col(lx* self, Model** _Parg, _Container_base0* _Pvector)
+    internal static ModelPointerVectorIterator* col(ModelPointerVectorIterator* self, Model** _Parg, _Container_base0* _Pvector)
     {
         *(int*)self = (int)_Parg;
         return self;
     }
 
-    internal static void con(lr* self, lr* other)
+    internal static void con(DecalPointerVectorConstIterator* self, DecalPointerVectorConstIterator* other)
     {
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static bool cop(sbyte* _Left, cb* _Right)
+    internal static bool cop(sbyte* _Left, NativeStdString* _Right)
     {
         sbyte* ptr = _Left;
         if (*_Left != 0)
@@ -614,7 +614,7 @@ internal unsafe partial class Module1
         return _Val;
     }
 
-    internal static void cos(lt* _Alval, Decal** _Pdest, Decal** _Src)
+    internal static void cos(DecalPointerAllocator* _Alval, Decal** _Pdest, Decal** _Src)
     {
         Decal** ptr = _Pdest;
         var flag = false;
@@ -635,7 +635,7 @@ internal unsafe partial class Module1
         }
     }
 
-    internal static void cot(lt* _Alval, Decal** _Pdest, Decal** _Src)
+    internal static void cot(DecalPointerAllocator* _Alval, Decal** _Pdest, Decal** _Src)
     {
         Decal** ptr;
         void* value = _Pdest;
@@ -671,13 +671,13 @@ internal unsafe partial class Module1
         return (Decal**)((int)num + (int)_Dest);
     }
 
-    internal static Decal** cow(ls* self, Decal** _First, Decal** _Last, Decal** _Ptr)
+    internal static Decal** cow(DecalPointerVector* self, Decal** _First, Decal** _Last, Decal** _Ptr)
     {
         uint size = (uint)(int)((((int)_Last - (int)_First) >> 2) * 4);
         return (Decal**)((int)memmove(_Ptr, _First, size) + (int)size);
     }
 
-    internal static void cox(Decal** _First, Decal** _Last, lt* _Al)
+    internal static void cox(Decal** _First, Decal** _Last, DecalPointerAllocator* _Al)
     {
     }
 
@@ -688,7 +688,7 @@ internal unsafe partial class Module1
         return (Model**)((int)num + (int)_Dest);
     }
 
-    internal static cb* cpa(cb* self, uint _Off, sbyte* _Ptr)
+    internal static NativeStdString* cpa(NativeStdString* self, uint _Off, sbyte* _Ptr)
     {
         sbyte* ptr = _Ptr;
         if (*_Ptr != 0)
@@ -702,7 +702,7 @@ internal unsafe partial class Module1
         return cpa(self, _Off, _Ptr, (uint)num);
     }
 
-    internal static void cpb(lt* self, Decal** _Ptr, Decal** _Val)
+    internal static void cpb(DecalPointerAllocator* self, Decal** _Ptr, Decal** _Val)
     {
         Decal** ptr;
         void* value = _Ptr;
@@ -725,7 +725,7 @@ internal unsafe partial class Module1
         }
     }
 
-    internal static cb* cpc(cb* _Arg)
+    internal static NativeStdString* cpc(NativeStdString* _Arg)
     {
         return _Arg;
     }
@@ -735,7 +735,7 @@ internal unsafe partial class Module1
         return _Arg;
     }
 
-    internal static void cpe(lt* self, Decal** _Ptr, Decal** _Val)
+    internal static void cpe(DecalPointerAllocator* self, Decal** _Ptr, Decal** _Val)
     {
         Decal** ptr = _Ptr;
         var flag = false;
@@ -780,13 +780,13 @@ internal unsafe partial class Module1
         return (Decal**)((int)num + (int)_Dest);
     }
 
-    internal static Decal** cpi(Decal** _First, Decal** _Last, Decal** _Dest, lt* _Al)
+    internal static Decal** cpi(Decal** _First, Decal** _Last, Decal** _Dest, DecalPointerAllocator* _Al)
     {
         uint size = (uint)(int)((((int)_Last - (int)_First) >> 2) * 4);
         return (Decal**)((int)memmove(_Dest, _First, size) + (int)size);
     }
 
-    internal static void cox(Decal** _First, Decal** _Last, lt* _Al, _Scalar_ptr_iterator_tag __unnamed003)
+    internal static void cox(Decal** _First, Decal** _Last, DecalPointerAllocator* _Al, _Scalar_ptr_iterator_tag __unnamed003)
     {
     }
 
@@ -825,7 +825,7 @@ internal unsafe partial class Module1
         return (Decal**)0;
     }
 
-    internal static Decal** cpl(Decal** _First, Decal** _Last, Decal** _Dest, lt* __unnamed003, Decal** __unnamed004, _Scalar_ptr_iterator_tag __unnamed005)
+    internal static Decal** cpl(Decal** _First, Decal** _Last, Decal** _Dest, DecalPointerAllocator* __unnamed003, Decal** __unnamed004, _Scalar_ptr_iterator_tag __unnamed005)
     {
         uint num = (uint)(int)((((int)_Last - (int)_First) >> 2) * 4);
         return (Decal**)((int)memmove(_Dest, _First, num) + (int)num);
@@ -836,18 +836,18 @@ internal unsafe partial class Module1
         ahh = (real_mnt)(1.0 / ahi);
     }
 
-    internal static uint cpo(mc* self)
+    internal static uint cpo(Shape2DPointerVector* self)
     {
         return (uint)(*(int*)((int)self + 4) - (int)(*(int*)self) >> 2);
     }
 
-    internal static Shape2D** cpp(mc* self, uint _Pos)
+    internal static Shape2D** cpp(Shape2DPointerVector* self, uint _Pos)
     {
         return (Shape2D**)((_Pos * 4) + (uint32_t)(*(int*)self));
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static bool cpq(cb* _Left, sbyte* _Right)
+    internal static bool cpq(NativeStdString* _Left, sbyte* _Right)
     {
         sbyte* ptr = _Right;
         if (*_Right != 0)
@@ -863,7 +863,7 @@ internal unsafe partial class Module1
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static bool cop(cb* _Left, sbyte* _Right)
+    internal static bool cop(NativeStdString* _Left, sbyte* _Right)
     {
         sbyte* ptr = _Right;
         if (*_Right != 0)
@@ -883,7 +883,7 @@ internal unsafe partial class Module1
         ahs = (real_mnt)(1.0 / aht);
     }
 
-    internal static cb* ffr(cb* self, cb* _Right)
+    internal static NativeStdString* ffr(NativeStdString* self, NativeStdString* _Right)
     {
         return bot(self, _Right);
     }
@@ -922,22 +922,22 @@ internal unsafe partial class Module1
         return _time64(_Time);
     }
 
-    internal static uint cqe(md* self)
+    internal static uint cqe(PointPointerVector* self)
     {
         return (uint)(*(int*)((int)self + 4) - (int)(*(int*)self) >> 2);
     }
 
-    internal static Point** cqf(md* self, uint _Pos)
+    internal static Point** cqf(PointPointerVector* self, uint _Pos)
     {
         return (Point**)((_Pos * 4) + (uint32_t)(*(int*)self));
     }
 
-    internal static uint cqg(me* self)
+    internal static uint cqg(Line3DPointerVector* self)
     {
         return (uint)(*(int*)((int)self + 4) - (int)(*(int*)self) >> 2);
     }
 
-    internal static Line3D** cqh(me* self, uint _Pos)
+    internal static Line3D** cqh(Line3DPointerVector* self, uint _Pos)
     {
         return (Line3D**)((_Pos * 4) + (uint32_t)(*(int*)self));
     }
@@ -967,19 +967,19 @@ internal unsafe partial class Module1
         return self;
     }
 
-    internal static mi* cqw(mh* self, mi* result)
+    internal static ModelListIterator* cqw(ModelList* self, ModelListIterator* result)
     {
         *(int*)result = *(int*)self;
         return result;
     }
 
-    internal static Model** cqx(mi* self)
+    internal static Model** cqx(ModelListIterator* self)
     {
         return (Model**)(*(int*)self + 8);
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static bool cqz(mj* self, mj* _Right)
+    internal static bool cqz(ModelListConstIterator* self, ModelListConstIterator* _Right)
     {
         return (byte)((*(int*)self != *(int*)_Right) ? 1 : 0) != 0;
     }
@@ -989,19 +989,19 @@ internal unsafe partial class Module1
         return (mm._Node**)_Pnode;
     }
 
-    internal static mi* crb(mi* self, mm._Node* _Pnode, ml* _Plist)
+    internal static ModelListIterator* crb(ModelListIterator* self, mm._Node* _Pnode, ml* _Plist)
     {
         *(int*)self = (int)_Pnode;
         return self;
     }
 
-    internal static Model** crc(mj* self)
+    internal static Model** crc(ModelListConstIterator* self)
     {
         return (Model**)(*(int*)self + 8);
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static bool crd(mj* self, mj* _Right)
+    internal static bool crd(ModelListConstIterator* self, ModelListConstIterator* _Right)
     {
         return (byte)((*(int*)self == *(int*)_Right) ? 1 : 0) != 0;
     }
@@ -1011,7 +1011,7 @@ internal unsafe partial class Module1
         return (Model**)((int)_Pnode + 8);
     }
 
-    internal static mj* crf(mj* self, mm._Node* _Pnode, ml* _Plist)
+    internal static ModelListConstIterator* crf(ModelListConstIterator* self, mm._Node* _Pnode, ml* _Plist)
     {
         *(int*)self = (int)_Pnode;
         return self;
@@ -1053,7 +1053,7 @@ internal unsafe partial class Module1
         alw = (real_mnt)(1.0 / alx);
     }
 
-    internal static void crt(dv* self, Vector3* _Val)
+    internal static void crt(Vector3Vector* self, Vector3* _Val)
     {
         void* value;
         Vector3* ptr;
@@ -1130,7 +1130,7 @@ internal unsafe partial class Module1
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static bool cru(dv* self, Vector3* _Ptr)
+    internal static bool cru(Vector3Vector* self, Vector3* _Ptr)
     {
         int num;
         if (!((uint)_Ptr >= (uint)(*(int*)((int)self + 4))) && !((uint)(*(int*)self) > (uint32_t)_Ptr))
@@ -1144,17 +1144,17 @@ internal unsafe partial class Module1
         return (byte)num != 0;
     }
 
-    internal static void crx(dv* self, Vector3* first, Vector3* last)
+    internal static void crx(Vector3Vector* self, Vector3* first, Vector3* last)
     {
     }
 
-    internal static au* ckb(au* self)
+    internal static Vector3VectorIterator* ckb(Vector3VectorIterator* self)
     {
         *(int*)self = 0;
         return self;
     }
 
-    internal static uint crz(dv* self, uint _Count)
+    internal static uint crz(Vector3Vector* self, uint _Count)
     {
         uint num;
         uint num2 = (uint)((*(int*)((int)self + 8) - (int)(*(int*)self)) / 12);

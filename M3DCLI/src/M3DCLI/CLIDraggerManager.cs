@@ -330,7 +330,7 @@ namespace M3DCLI
             }
         }
 
-        private unsafe void OnDragger(int* nCmdType, std.cl* strDraggerName)
+        private unsafe void OnDragger(int* nCmdType, std.NativeStdWString* strDraggerName)
         {
             CLIDRAGGERCB draggerCB = m_draggerCB;
             if (draggerCB != null && nCmdType != null)
@@ -342,7 +342,7 @@ namespace M3DCLI
             }
         }
 
-        private unsafe void OnPivot(int* nCmdType, std.cl* strDraggerName, M3D.Matrix3x4* matrix3x4, std.jq* vecModels)
+        private unsafe void OnPivot(int* nCmdType, std.NativeStdWString* strDraggerName, M3D.Matrix3x4* matrix3x4, std.jq* vecModels)
         {
             CLIPIVOTCB pivotCB = m_pivotCB;
             if (pivotCB != null && nCmdType != null)
@@ -366,7 +366,7 @@ namespace M3DCLI
                     models = new string[count];
                     for (int i = 0; i < count; i++)
                     {
-                        models[i] = ReadWString((std.cl*)(first + i * 24));
+                        models[i] = ReadWString((std.NativeStdWString*)(first + i * 24));
                     }
                 }
                 pivotCB(ref type, ref name, ref matrix, ref models);
@@ -378,7 +378,7 @@ namespace M3DCLI
         /// Reads a std::wstring by the 32-bit MSVC layout, as SMaterial.GetName reads a
         /// std::string: a capacity of 8 or more at byte 20 means the text is on the heap.
         /// </summary>
-        private static unsafe string ReadWString(std.cl* text)
+        private static unsafe string ReadWString(std.NativeStdWString* text)
         {
             if (text == null)
             {

@@ -8,9 +8,9 @@ using SyriNex;
 
 namespace M3DCLI
 {
-    public unsafe delegate void PivotCBDelegate(int* nCmdType, std.cl* strDraggerName, M3D.Matrix3x4* matrix3x4, std.jq* vecModels);
+    public unsafe delegate void PivotCBDelegate(int* nCmdType, std.NativeStdWString* strDraggerName, M3D.Matrix3x4* matrix3x4, std.jq* vecModels);
 
-    public unsafe delegate void DraggerCBDelegate(int* nCmdType, std.cl* strDraggerName);
+    public unsafe delegate void DraggerCBDelegate(int* nCmdType, std.NativeStdWString* strDraggerName);
 
     [return: MarshalAs(UnmanagedType.U1)]
     public unsafe delegate bool EventDelegate(void* data, sbyte* text);
