@@ -9,13 +9,13 @@ using real_mnt = System.Single;
 
 internal unsafe partial class Module1
 {
-    internal static int clh(StringVectorConstIterator* self, StringVectorConstIterator* rhs)
+    internal static int StringVectorConstIteratorDifference(StringVectorConstIterator* self, StringVectorConstIterator* rhs)
     {
         return (*(int*)self - *(int*)rhs) / 12;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static bool cli(StringVectorConstIterator* self, StringVectorConstIterator* rhs)
+    internal static bool StringVectorConstIteratorNotEqual(StringVectorConstIterator* self, StringVectorConstIterator* rhs)
     {
         int num;
         if (*(int*)self == *(int*)rhs)
@@ -29,37 +29,37 @@ internal unsafe partial class Module1
         return (byte)num != 0;
     }
 
-    internal static StringVectorIterator* clj(StringVectorIterator* self, StringVectorIterator* result, int value)
+    internal static StringVectorIterator* StringVectorIteratorAdd(StringVectorIterator* self, StringVectorIterator* result, int value)
     {
         *(int*)result = value * 12 + *(int*)self;
         return result;
     }
 
-    internal static StringVectorIterator* clk(StringVectorIterator* self, M3D.String* ptr)
+    internal static StringVectorIterator* ConstructStringVectorIterator(StringVectorIterator* self, M3D.String* ptr)
     {
         *(int*)self = (int)ptr;
         return self;
     }
 
-    internal static Vector3* cll(Vector3VectorIterator _First, Vector3VectorIterator _Last, Vector3* _Dest, Vector3Allocator* _Al)
+    internal static Vector3* UninitializedCopyVector3(Vector3VectorIterator _First, Vector3VectorIterator _Last, Vector3* _Dest, Vector3Allocator* _Al)
     {
         _Nonscalar_ptr_iterator_tag nonscalar_ptr_iterator_tag = new _Nonscalar_ptr_iterator_tag();
-        return cma(_First, _Last, _Dest, _Al, nonscalar_ptr_iterator_tag);
+        return UninitializedCopyVector3(_First, _Last, _Dest, _Al, nonscalar_ptr_iterator_tag);
     }
 
-    internal static _Nonscalar_ptr_iterator_tag clm(Vector3* first, Vector3* last)
+    internal static _Nonscalar_ptr_iterator_tag PointerCategory(Vector3* first, Vector3* last)
     {
         _Nonscalar_ptr_iterator_tag result = default(_Nonscalar_ptr_iterator_tag);
         return result;
     }
 
-    internal static Vector3* ckn(Vector3* _First, Vector3* _Last, Vector3* _Dest, _Nonscalar_ptr_iterator_tag __unnamed003)
+    internal static Vector3* CopyVector3(Vector3* _First, Vector3* _Last, Vector3* _Dest, _Nonscalar_ptr_iterator_tag __unnamed003)
     {
         if (_First != _Last)
         {
             do
             {
-                dzr(_Dest, _First);
+                AssignVector3(_Dest, _First);
                 _Dest = (Vector3*)((int)_Dest + 12);
                 _First = (Vector3*)((int)_First + 12);
             }			while (_First != _Last);
@@ -67,10 +67,10 @@ internal unsafe partial class Module1
         return _Dest;
     }
 
-    internal static Vector3* cln(Vector3* _First, Vector3* _Last, Vector3* _Dest, Vector3Allocator* _Al)
+    internal static Vector3* UninitializedCopyVector3(Vector3* _First, Vector3* _Last, Vector3* _Dest, Vector3Allocator* _Al)
     {
         _Nonscalar_ptr_iterator_tag nonscalar_ptr_iterator_tag = new _Nonscalar_ptr_iterator_tag();
-        return cmb(_First, _Last, _Dest, _Al, nonscalar_ptr_iterator_tag);
+        return UninitializedCopyVector3(_First, _Last, _Dest, _Al, nonscalar_ptr_iterator_tag);
     }
 
     internal static Vector3* clo(Vector3* _Arg)
@@ -78,7 +78,7 @@ internal unsafe partial class Module1
         return _Arg;
     }
 
-    internal static void clp(Vector3Allocator* self, Vector3* _Ptr, Vector3* _Val)
+    internal static void Vector3AllocatorConstruct(Vector3Allocator* self, Vector3* _Ptr, Vector3* _Val)
     {
         Vector3* ptr = _Ptr;
         var flag = false;
@@ -86,7 +86,7 @@ internal unsafe partial class Module1
         {
             if (_Ptr != null)
             {
-                dyl(_Ptr, _Val);
+                CopyConstructVector3(_Ptr, _Val);
             }
             flag = true;
         }
@@ -104,10 +104,10 @@ internal unsafe partial class Module1
         return _Arg;
     }
 
-    internal static VtxPnt* clr(VtxPntVectorIterator _First, VtxPntVectorIterator _Last, VtxPnt* _Dest, global::std.VtxPntAllocator* _Al)
+    internal static VtxPnt* UninitializedCopyVtxPnt(VtxPntVectorIterator _First, VtxPntVectorIterator _Last, VtxPnt* _Dest, global::std.VtxPntAllocator* _Al)
     {
         _Nonscalar_ptr_iterator_tag nonscalar_ptr_iterator_tag = new _Nonscalar_ptr_iterator_tag();
-        return cmd(_First, _Last, _Dest, _Al, nonscalar_ptr_iterator_tag);
+        return UninitializedCopyVtxPnt(_First, _Last, _Dest, _Al, nonscalar_ptr_iterator_tag);
     }
 
     internal static VtxPnt* cls(VtxPnt* _Arg)
@@ -120,7 +120,7 @@ internal unsafe partial class Module1
         return _Arg;
     }
 
-    internal static void ckw(Vector3* _First, Vector3* _Last, Vector3Allocator* _Al, _Nonscalar_ptr_iterator_tag __unnamed003)
+    internal static void DestroyVector3Range(Vector3* _First, Vector3* _Last, Vector3Allocator* _Al, _Nonscalar_ptr_iterator_tag __unnamed003)
     {
     }
 
@@ -128,30 +128,30 @@ internal unsafe partial class Module1
     {
         while (_First != _Last)
         {
-            dzr(_Dest, _First);
+            AssignVector3(_Dest, _First);
             _Dest = (Vector3*)((int)_Dest + 12);
             _First = (Vector3*)((int)_First + 12);
         }
         return _Dest;
     }
 
-    internal static VtxPnt* clv(VtxPnt* _First, VtxPnt* _Last, VtxPnt* _Dest, global::std.VtxPntAllocator* _Al)
+    internal static VtxPnt* UninitializedCopyVtxPnt(VtxPnt* _First, VtxPnt* _Last, VtxPnt* _Dest, global::std.VtxPntAllocator* _Al)
     {
         _Nonscalar_ptr_iterator_tag nonscalar_ptr_iterator_tag = new _Nonscalar_ptr_iterator_tag();
-        return cmh(_First, _Last, _Dest, _Al, 0, nonscalar_ptr_iterator_tag);
+        return UninitializedCopyVtxPnt(_First, _Last, _Dest, _Al, 0, nonscalar_ptr_iterator_tag);
     }
 
-    internal static _Nonscalar_ptr_iterator_tag clw(VtxPnt* first, VtxPnt* last)
+    internal static _Nonscalar_ptr_iterator_tag PointerCategory(VtxPnt* first, VtxPnt* last)
     {
         _Nonscalar_ptr_iterator_tag result = default(_Nonscalar_ptr_iterator_tag);
         return result;
     }
 
-    internal static void cla(VtxPnt* _First, VtxPnt* _Last, global::std.VtxPntAllocator* _Al, _Nonscalar_ptr_iterator_tag __unnamed003)
+    internal static void DestroyVtxPntRange(VtxPnt* _First, VtxPnt* _Last, global::std.VtxPntAllocator* _Al, _Nonscalar_ptr_iterator_tag __unnamed003)
     {
     }
 
-    internal static void clx(Vector3* _Ptr, Vector3* _Val)
+    internal static void ConstructVector3(Vector3* _Ptr, Vector3* _Val)
     {
         Vector3* ptr;
         void* value = _Ptr;
@@ -161,7 +161,7 @@ internal unsafe partial class Module1
         {
             if (_Ptr != null)
             {
-                dyl(_Ptr, _Val);
+                CopyConstructVector3(_Ptr, _Val);
             }
             flag = true;
         }
@@ -174,19 +174,19 @@ internal unsafe partial class Module1
         }
     }
 
-    internal static _Nonscalar_ptr_iterator_tag clz(Vector3VectorIterator* first, Vector3** last)
+    internal static _Nonscalar_ptr_iterator_tag PointerCategory(Vector3VectorIterator* first, Vector3** last)
     {
         _Nonscalar_ptr_iterator_tag result = default(_Nonscalar_ptr_iterator_tag);
         return result;
     }
 
-    internal static _Nonscalar_ptr_iterator_tag cmc(VtxPntVectorIterator* first, VtxPnt** last)
+    internal static _Nonscalar_ptr_iterator_tag PointerCategory(VtxPntVectorIterator* first, VtxPnt** last)
     {
         _Nonscalar_ptr_iterator_tag result = default(_Nonscalar_ptr_iterator_tag);
         return result;
     }
 
-    internal static void cme(Vector3Allocator* _Alval, Vector3* _Pdest)
+    internal static void DestroyVector3(Vector3Allocator* _Alval, Vector3* _Pdest)
     {
     }
 
@@ -200,48 +200,48 @@ internal unsafe partial class Module1
         return (VtxPnt*)0;
     }
 
-    internal static void cmi(global::std.VtxPntAllocator* _Alval, VtxPnt* _Pdest)
+    internal static void DestroyVtxPnt(global::std.VtxPntAllocator* _Alval, VtxPnt* _Pdest)
     {
     }
 
-    internal static void cmj(Vector3Allocator* self, Vector3* _Ptr)
+    internal static void Vector3AllocatorDestroy(Vector3Allocator* self, Vector3* _Ptr)
     {
     }
 
-    internal static void cmk(global::std.VtxPntAllocator* self, VtxPnt* _Ptr)
+    internal static void VtxPntAllocatorDestroy(global::std.VtxPntAllocator* self, VtxPnt* _Ptr)
     {
     }
 
-    internal static Vector3* cml(Vector3VectorIterator* self)
+    internal static Vector3* Vector3VectorIteratorDereference(Vector3VectorIterator* self)
     {
         return *(Vector3**)self;
     }
 
-    internal static Vector3VectorIterator* cmm(Vector3VectorIterator* self)
+    internal static Vector3VectorIterator* Vector3VectorIteratorIncrement(Vector3VectorIterator* self)
     {
         *(int*)self = *(int*)self + 12;
         return self;
     }
 
-    internal static VtxPnt* cmn(VtxPntVectorIterator* self)
+    internal static VtxPnt* VtxPntVectorIteratorDereference(VtxPntVectorIterator* self)
     {
         return *(VtxPnt**)self;
     }
 
-    internal static VtxPntVectorIterator* cmo(VtxPntVectorIterator* self)
+    internal static VtxPntVectorIterator* VtxPntVectorIteratorIncrement(VtxPntVectorIterator* self)
     {
         *(int*)self = *(int*)self + 24;
         return self;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static bool cmp(VtxPntVectorIterator* self, VtxPntVectorIterator* _Right)
+    internal static bool VtxPntVectorIteratorNotEqual(VtxPntVectorIterator* self, VtxPntVectorIterator* _Right)
     {
         return (byte)((*(int*)self != *(int*)_Right) ? 1 : 0) != 0;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static bool cmq(VtxPntVectorIterator* self, VtxPntVectorIterator* _Right)
+    internal static bool VtxPntVectorIteratorEqual(VtxPntVectorIterator* self, VtxPntVectorIterator* _Right)
     {
         return (byte)((*(int*)self == *(int*)_Right) ? 1 : 0) != 0;
     }
@@ -250,11 +250,11 @@ internal unsafe partial class Module1
     {
     }
 
-    internal static void cmt(Vector3* _Ptr)
+    internal static void DestroyVector3(Vector3* _Ptr)
     {
     }
 
-    internal static void cmu(VtxPnt* _Ptr)
+    internal static void DestroyVtxPnt(VtxPnt* _Ptr)
     {
     }
 
@@ -268,9 +268,9 @@ internal unsafe partial class Module1
         agx = (real_mnt)(1.0 / agy);
     }
 
-    internal static void* cna(Reduction* self, uint flags)
+    internal static void* ReductionDeletingDestructor(Reduction* self, uint flags)
     {
-        edh(self);
+        ReductionDestructor(self);
         if ((flags & 1) != 0)
         {
             delete(self);
@@ -287,7 +287,7 @@ internal unsafe partial class Module1
         return self;
     }
 
-    internal static DecalPointerVector* cnb(DecalPointerVector* self)
+    internal static DecalPointerVector* ConstructDecalPointerVector(DecalPointerVector* self)
     {
         *(int*)self = 0;
         *(int*)((int)self + 4) = 0;
@@ -295,7 +295,7 @@ internal unsafe partial class Module1
         return self;
     }
 
-    internal static void cnc(DecalPointerVector* self)
+    internal static void DecalPointerVectorTidy(DecalPointerVector* self)
     {
         if (*(int*)self != 0)
         {
@@ -307,17 +307,17 @@ internal unsafe partial class Module1
         *(int*)((int)self + 8) = 0;
     }
 
-    internal static uint cnd(DecalPointerVector* self)
+    internal static uint DecalPointerVectorSize(DecalPointerVector* self)
     {
         return (uint)(*(int*)((int)self + 4) - (int)(*(int*)self) >> 2);
     }
 
-    internal static Decal** cne(DecalPointerVector* self, uint _Pos)
+    internal static Decal** DecalPointerVectorAt(DecalPointerVector* self, uint _Pos)
     {
         return (Decal**)((_Pos * 4) + (uint32_t)(*(int*)self));
     }
 
-    internal static void cnf(DecalPointerVector* self, Decal** _Val)
+    internal static void DecalPointerVectorPushBack(DecalPointerVector* self, Decal** _Val)
     {
         void* value;
         Decal** ptr;
@@ -337,7 +337,7 @@ internal unsafe partial class Module1
             int index = ((int)_Val - *(int*)self) >> 2;
             if ((int)num == *(int*)((int)self + 8))
             {
-                cnm(self, (uint)1);
+                DecalPointerVectorReserve(self, (uint)1);
             }
             Decal** slot;
             Decal** source = (Decal**)(index * 4 + *(int*)self);
@@ -364,7 +364,7 @@ internal unsafe partial class Module1
         }
         if ((int)num == *(int*)((int)self + 8))
         {
-            cnm(self, (uint)1);
+            DecalPointerVectorReserve(self, (uint)1);
         }
         value = *(void**)((int)self + 4);
         ptr2 = (Decal**)value;
@@ -401,7 +401,7 @@ internal unsafe partial class Module1
         *(int*)self = 0;
         *(int*)((int)self + 4) = 0;
         *(int*)((int)self + 8) = 0;
-        ecl((_Container_base0*)self, (_Container_base0*)_Right);
+        Container_SwapAll((_Container_base0*)self, (_Container_base0*)_Right);
         *(int*)self = *(int*)_Right;
         *(int*)((int)self + 4) = *(int*)((int)_Right + 4);
         *(int*)((int)self + 8) = *(int*)((int)_Right + 8);
@@ -410,20 +410,20 @@ internal unsafe partial class Module1
         *(int*)((int)_Right + 8) = 0;
     }
 
-    internal static DecalPointerVectorIterator* cni(DecalPointerVector* self, DecalPointerVectorIterator* result)
+    internal static DecalPointerVectorIterator* DecalPointerVectorBegin(DecalPointerVector* self, DecalPointerVectorIterator* result)
     {
         *(int*)result = *(int*)self;
         return result;
     }
 
-    internal static DecalPointerVectorIterator* cnj(DecalPointerVector* self, DecalPointerVectorIterator* result)
+    internal static DecalPointerVectorIterator* DecalPointerVectorEnd(DecalPointerVector* self, DecalPointerVectorIterator* result)
     {
         *(int*)result = *(int*)((int)self + 4);
         return result;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static bool cnl(DecalPointerVector* self, Decal** _Ptr)
+    internal static bool DecalPointerVectorContains(DecalPointerVector* self, Decal** _Ptr)
     {
         int num;
         if (!((uint)_Ptr >= (uint)(*(int*)((int)self + 4))) && !((uint)(*(int*)self) > (uint32_t)_Ptr))
@@ -453,7 +453,7 @@ internal unsafe partial class Module1
     {
     }
 
-    internal static DecalPointerVectorStorage* cnp(DecalPointerVectorStorage* self, DecalPointerAllocator* _Al)
+    internal static DecalPointerVectorStorage* ConstructDecalPointerVectorStorage(DecalPointerVectorStorage* self, DecalPointerAllocator* _Al)
     {
         *(int*)self = 0;
         *(int*)((int)self + 4) = 0;
@@ -461,17 +461,17 @@ internal unsafe partial class Module1
         return self;
     }
 
-    internal static void cnq(DecalPointerVectorStorage* self)
+    internal static void DestroyDecalPointerVectorStorage(DecalPointerVectorStorage* self)
     {
     }
 
-    internal static DecalPointerAllocator* cnr(DecalPointerAllocator* self)
+    internal static DecalPointerAllocator* ConstructDecalPointerAllocator(DecalPointerAllocator* self)
     {
         return self;
     }
 
     [SpecialName]
-    internal static DecalPointerAllocator* cnr(DecalPointerAllocator* self, DecalPointerAllocator* other)
+    internal static DecalPointerAllocator* ConstructDecalPointerAllocator(DecalPointerAllocator* self, DecalPointerAllocator* other)
     {
         return self;
     }
@@ -493,12 +493,12 @@ internal unsafe partial class Module1
         return result;
     }
 
-    internal static uint cnv(DecalPointerVector* self)
+    internal static uint DecalPointerVectorCapacity(DecalPointerVector* self)
     {
         return (uint)(*(int*)((int)self + 8) - (int)(*(int*)self) >> 2);
     }
 
-    internal static uint cnx(DecalPointerVector* self)
+    internal static uint DecalPointerVectorMaxSize(DecalPointerVector* self)
     {
         return (uint)1073741823;
     }
@@ -507,7 +507,7 @@ internal unsafe partial class Module1
     {
     }
 
-    internal static uint cnz(DecalPointerVector* self, uint _Count)
+    internal static uint DecalPointerVectorGrowTo(DecalPointerVector* self, uint _Count)
     {
         uint num;
         uint num2 = (uint)(*(int*)((int)self + 8) - (int)(*(int*)self) >> 2);
@@ -528,57 +528,57 @@ internal unsafe partial class Module1
         return result;
     }
 
-    internal static void cob(DecalPointerAllocator* self, Decal** _Ptr, uint __unnamed001)
+    internal static void DecalPointerAllocatorDeallocate(DecalPointerAllocator* self, Decal** _Ptr, uint __unnamed001)
     {
         delete(_Ptr);
     }
 
-    internal static DecalPointerVectorIterator* coc(DecalPointerVectorIterator* self, Decal** _Parg, _Container_base0* _Pvector)
+    internal static DecalPointerVectorIterator* ConstructDecalPointerVectorIterator(DecalPointerVectorIterator* self, Decal** _Parg, _Container_base0* _Pvector)
     {
         *(int*)self = (int)_Parg;
         return self;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static bool cod(DecalPointerVectorConstIterator* self, DecalPointerVectorConstIterator* _Right)
+    internal static bool DecalPointerVectorConstIteratorNotEqual(DecalPointerVectorConstIterator* self, DecalPointerVectorConstIterator* _Right)
     {
         return (byte)((*(int*)self != *(int*)_Right) ? 1 : 0) != 0;
     }
 
-    internal static Model** coe(ModelPointerVectorIterator* self)
+    internal static Model** ModelPointerVectorIteratorDereference(ModelPointerVectorIterator* self)
     {
         return *(Model***)self;
     }
 
-    internal static ModelPointerVectorIterator* cof(ModelPointerVectorIterator* self)
+    internal static ModelPointerVectorIterator* ModelPointerVectorIteratorIncrement(ModelPointerVectorIterator* self)
     {
         *(int*)self = *(int*)self + 4;
         return self;
     }
 
-    internal static Decal** coh(DecalPointerAllocator* self, uint _Count)
+    internal static Decal** DecalPointerAllocatorAllocate(DecalPointerAllocator* self, uint _Count)
     {
-        return coz(_Count, (Decal**)0);
+        return AllocateDecalPointers(_Count, (Decal**)0);
     }
 
-    internal static uint coi(DecalPointerAllocator* self)
+    internal static uint DecalPointerAllocatorMaxSize(DecalPointerAllocator* self)
     {
         return (uint)1073741823;
     }
 
-    internal static DecalPointerVectorConstIterator* coj(DecalPointerVectorConstIterator* self, Decal** _Parg, _Container_base0* _Pvector)
+    internal static DecalPointerVectorConstIterator* ConstructDecalPointerVectorConstIterator(DecalPointerVectorConstIterator* self, Decal** _Parg, _Container_base0* _Pvector)
     {
         *(int*)self = (int)_Parg;
         return self;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static bool cok(DecalPointerVectorConstIterator* self, DecalPointerVectorConstIterator* _Right)
+    internal static bool DecalPointerVectorConstIteratorEqual(DecalPointerVectorConstIterator* self, DecalPointerVectorConstIterator* _Right)
     {
         return (byte)((*(int*)self == *(int*)_Right) ? 1 : 0) != 0;
     }
 
-    internal static ModelPointerVectorIterator* col(ModelPointerVectorIterator* self, Model** _Parg, _Container_base0* _Pvector)
+    internal static ModelPointerVectorIterator* ConstructModelPointerVectorIterator(ModelPointerVectorIterator* self, Model** _Parg, _Container_base0* _Pvector)
     {
         *(int*)self = (int)_Parg;
         return self;
@@ -589,7 +589,7 @@ internal unsafe partial class Module1
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static bool cop(sbyte* _Left, NativeStdString* _Right)
+    internal static bool StringEquals(sbyte* _Left, NativeStdString* _Right)
     {
         sbyte* ptr = _Left;
         if (*_Left != 0)
@@ -600,7 +600,7 @@ internal unsafe partial class Module1
             }			while (*ptr != 0);
         }
         int num = (int)((int)ptr - (int)_Left);
-        return (byte)(((cdb(_Right, 0u, (uint)(*(int*)((int)_Right + 16)), _Left,
+        return (byte)(((StringCompare(_Right, 0u, (uint)(*(int*)((int)_Right + 16)), _Left,
             (uint)num) == 0u)) ? 1 : 0) != 0;
     }
 
@@ -664,31 +664,31 @@ internal unsafe partial class Module1
         return false;
     }
 
-    internal static Decal** cov(Decal** _First, Decal** _Last, Decal** _Dest)
+    internal static Decal** CopyDecalPointers(Decal** _First, Decal** _Last, Decal** _Dest)
     {
         uint num = (uint)(int)((((int)_Last - (int)_First) >> 2) * 4);
         memmove(_Dest, _First, num);
         return (Decal**)((int)num + (int)_Dest);
     }
 
-    internal static Decal** cow(DecalPointerVector* self, Decal** _First, Decal** _Last, Decal** _Ptr)
+    internal static Decal** DecalPointerVectorUninitializedMove(DecalPointerVector* self, Decal** _First, Decal** _Last, Decal** _Ptr)
     {
         uint size = (uint)(int)((((int)_Last - (int)_First) >> 2) * 4);
         return (Decal**)((int)memmove(_Ptr, _First, size) + (int)size);
     }
 
-    internal static void cox(Decal** _First, Decal** _Last, DecalPointerAllocator* _Al)
+    internal static void DestroyDecalPointerRange(Decal** _First, Decal** _Last, DecalPointerAllocator* _Al)
     {
     }
 
-    internal static Model** coy(Model** _First, Model** _Last, Model** _Dest)
+    internal static Model** CopyModelPointers(Model** _First, Model** _Last, Model** _Dest)
     {
         uint num = (uint)(int)((((int)_Last - (int)_First) >> 2) * 4);
         memmove(_Dest, _First, num);
         return (Model**)((int)num + (int)_Dest);
     }
 
-    internal static NativeStdString* cpa(NativeStdString* self, uint _Off, sbyte* _Ptr)
+    internal static NativeStdString* StringInsert(NativeStdString* self, uint _Off, sbyte* _Ptr)
     {
         sbyte* ptr = _Ptr;
         if (*_Ptr != 0)
@@ -699,10 +699,10 @@ internal unsafe partial class Module1
             }			while (*ptr != 0);
         }
         int num = (int)((int)ptr - (int)_Ptr);
-        return cpa(self, _Off, _Ptr, (uint)num);
+        return StringInsert(self, _Off, _Ptr, (uint)num);
     }
 
-    internal static void cpb(DecalPointerAllocator* self, Decal** _Ptr, Decal** _Val)
+    internal static void DecalPointerAllocatorConstruct(DecalPointerAllocator* self, Decal** _Ptr, Decal** _Val)
     {
         Decal** ptr;
         void* value = _Ptr;
@@ -767,37 +767,37 @@ internal unsafe partial class Module1
         return true;
     }
 
-    internal static _Scalar_ptr_iterator_tag cph(Decal** first, Decal** last)
+    internal static _Scalar_ptr_iterator_tag PointerCategory(Decal** first, Decal** last)
     {
         _Scalar_ptr_iterator_tag result = default(_Scalar_ptr_iterator_tag);
         return result;
     }
 
-    internal static Decal** cov(Decal** _First, Decal** _Last, Decal** _Dest, _Scalar_ptr_iterator_tag __unnamed003)
+    internal static Decal** CopyDecalPointers(Decal** _First, Decal** _Last, Decal** _Dest, _Scalar_ptr_iterator_tag __unnamed003)
     {
         uint num = (uint)(int)((((int)_Last - (int)_First) >> 2) * 4);
         memmove(_Dest, _First, num);
         return (Decal**)((int)num + (int)_Dest);
     }
 
-    internal static Decal** cpi(Decal** _First, Decal** _Last, Decal** _Dest, DecalPointerAllocator* _Al)
+    internal static Decal** UninitializedCopyDecalPointers(Decal** _First, Decal** _Last, Decal** _Dest, DecalPointerAllocator* _Al)
     {
         uint size = (uint)(int)((((int)_Last - (int)_First) >> 2) * 4);
         return (Decal**)((int)memmove(_Dest, _First, size) + (int)size);
     }
 
-    internal static void cox(Decal** _First, Decal** _Last, DecalPointerAllocator* _Al, _Scalar_ptr_iterator_tag __unnamed003)
+    internal static void DestroyDecalPointerRange(Decal** _First, Decal** _Last, DecalPointerAllocator* _Al, _Scalar_ptr_iterator_tag __unnamed003)
     {
     }
 
-    internal static Model** coy(Model** _First, Model** _Last, Model** _Dest, _Scalar_ptr_iterator_tag __unnamed003)
+    internal static Model** CopyModelPointers(Model** _First, Model** _Last, Model** _Dest, _Scalar_ptr_iterator_tag __unnamed003)
     {
         uint num = (uint)(int)((((int)_Last - (int)_First) >> 2) * 4);
         memmove(_Dest, _First, num);
         return (Model**)((int)num + (int)_Dest);
     }
 
-    internal static void cpj(Decal** _Ptr, Decal** _Val)
+    internal static void ConstructDecalPointer(Decal** _Ptr, Decal** _Val)
     {
         Decal** ptr;
         void* value = _Ptr;
@@ -825,7 +825,7 @@ internal unsafe partial class Module1
         return (Decal**)0;
     }
 
-    internal static Decal** cpl(Decal** _First, Decal** _Last, Decal** _Dest, DecalPointerAllocator* __unnamed003, Decal** __unnamed004, _Scalar_ptr_iterator_tag __unnamed005)
+    internal static Decal** UninitializedCopyDecalPointers(Decal** _First, Decal** _Last, Decal** _Dest, DecalPointerAllocator* __unnamed003, Decal** __unnamed004, _Scalar_ptr_iterator_tag __unnamed005)
     {
         uint num = (uint)(int)((((int)_Last - (int)_First) >> 2) * 4);
         return (Decal**)((int)memmove(_Dest, _First, num) + (int)num);
@@ -836,18 +836,18 @@ internal unsafe partial class Module1
         ahh = (real_mnt)(1.0 / ahi);
     }
 
-    internal static uint cpo(Shape2DPointerVector* self)
+    internal static uint Shape2DPointerVectorSize(Shape2DPointerVector* self)
     {
         return (uint)(*(int*)((int)self + 4) - (int)(*(int*)self) >> 2);
     }
 
-    internal static Shape2D** cpp(Shape2DPointerVector* self, uint _Pos)
+    internal static Shape2D** Shape2DPointerVectorAt(Shape2DPointerVector* self, uint _Pos)
     {
         return (Shape2D**)((_Pos * 4) + (uint32_t)(*(int*)self));
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static bool cpq(NativeStdString* _Left, sbyte* _Right)
+    internal static bool StringNotEquals(NativeStdString* _Left, sbyte* _Right)
     {
         sbyte* ptr = _Right;
         if (*_Right != 0)
@@ -858,12 +858,12 @@ internal unsafe partial class Module1
             }			while (*ptr != 0);
         }
         int num = (int)((int)ptr - (int)_Right);
-        return (byte)(((cdb(_Left, 0u, (uint)(*(int*)((int)_Left + 16)), _Right,
+        return (byte)(((StringCompare(_Left, 0u, (uint)(*(int*)((int)_Left + 16)), _Right,
             (uint)num) != 0u)) ? 1 : 0) != 0;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static bool cop(NativeStdString* _Left, sbyte* _Right)
+    internal static bool StringEquals(NativeStdString* _Left, sbyte* _Right)
     {
         sbyte* ptr = _Right;
         if (*_Right != 0)
@@ -874,7 +874,7 @@ internal unsafe partial class Module1
             }			while (*ptr != 0);
         }
         int num = (int)((int)ptr - (int)_Right);
-        return (byte)(((cdb(_Left, 0u, (uint)(*(int*)((int)_Left + 16)), _Right,
+        return (byte)(((StringCompare(_Left, 0u, (uint)(*(int*)((int)_Left + 16)), _Right,
             (uint)num) == 0u)) ? 1 : 0) != 0;
     }
 
@@ -885,7 +885,7 @@ internal unsafe partial class Module1
 
     internal static NativeStdString* ffr(NativeStdString* self, NativeStdString* _Right)
     {
-        return bot(self, _Right);
+        return StringAssign(self, _Right);
     }
 
     internal static void cpu()
@@ -912,32 +912,32 @@ internal unsafe partial class Module1
         ajo = (real_mnt)(1.0 / ajp);
     }
 
-    internal static tm* cqc(long* _Time)
+    internal static tm* localtime(long* _Time)
     {
         return _localtime64(_Time);
     }
 
-    internal static long cqd(long* _Time)
+    internal static long time(long* _Time)
     {
         return _time64(_Time);
     }
 
-    internal static uint cqe(PointPointerVector* self)
+    internal static uint PointPointerVectorSize(PointPointerVector* self)
     {
         return (uint)(*(int*)((int)self + 4) - (int)(*(int*)self) >> 2);
     }
 
-    internal static Point** cqf(PointPointerVector* self, uint _Pos)
+    internal static Point** PointPointerVectorAt(PointPointerVector* self, uint _Pos)
     {
         return (Point**)((_Pos * 4) + (uint32_t)(*(int*)self));
     }
 
-    internal static uint cqg(Line3DPointerVector* self)
+    internal static uint Line3DPointerVectorSize(Line3DPointerVector* self)
     {
         return (uint)(*(int*)((int)self + 4) - (int)(*(int*)self) >> 2);
     }
 
-    internal static Line3D** cqh(Line3DPointerVector* self, uint _Pos)
+    internal static Line3D** Line3DPointerVectorAt(Line3DPointerVector* self, uint _Pos)
     {
         return (Line3D**)((_Pos * 4) + (uint32_t)(*(int*)self));
     }
@@ -957,9 +957,9 @@ internal unsafe partial class Module1
         alb = (real_mnt)(1.0 / alc);
     }
 
-    internal static void* cqu(MergeProcess* self, uint flags)
+    internal static void* MergeProcessDeletingDestructor(MergeProcess* self, uint flags)
     {
-        eft(self);
+        MergeProcessDestructor(self);
         if ((flags & 1) != 0)
         {
             delete(self);
@@ -967,51 +967,51 @@ internal unsafe partial class Module1
         return self;
     }
 
-    internal static ModelListIterator* cqw(ModelList* self, ModelListIterator* result)
+    internal static ModelListIterator* ModelListBegin(ModelList* self, ModelListIterator* result)
     {
         *(int*)result = *(int*)self;
         return result;
     }
 
-    internal static Model** cqx(ModelListIterator* self)
+    internal static Model** ModelListIteratorDereference(ModelListIterator* self)
     {
         return (Model**)(*(int*)self + 8);
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static bool cqz(ModelListConstIterator* self, ModelListConstIterator* _Right)
+    internal static bool ModelListConstIteratorNotEqual(ModelListConstIterator* self, ModelListConstIterator* _Right)
     {
         return (byte)((*(int*)self != *(int*)_Right) ? 1 : 0) != 0;
     }
 
-    internal static mm._Node** cra(mm._Node* _Pnode)
+    internal static mm._Node** ModelListNextNode(mm._Node* _Pnode)
     {
         return (mm._Node**)_Pnode;
     }
 
-    internal static ModelListIterator* crb(ModelListIterator* self, mm._Node* _Pnode, ml* _Plist)
+    internal static ModelListIterator* ConstructModelListIterator(ModelListIterator* self, mm._Node* _Pnode, ml* _Plist)
     {
         *(int*)self = (int)_Pnode;
         return self;
     }
 
-    internal static Model** crc(ModelListConstIterator* self)
+    internal static Model** ModelListConstIteratorDereference(ModelListConstIterator* self)
     {
         return (Model**)(*(int*)self + 8);
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static bool crd(ModelListConstIterator* self, ModelListConstIterator* _Right)
+    internal static bool ModelListConstIteratorEqual(ModelListConstIterator* self, ModelListConstIterator* _Right)
     {
         return (byte)((*(int*)self == *(int*)_Right) ? 1 : 0) != 0;
     }
 
-    internal static Model** cre(mm._Node* _Pnode)
+    internal static Model** ModelListNodeValue(mm._Node* _Pnode)
     {
         return (Model**)((int)_Pnode + 8);
     }
 
-    internal static ModelListConstIterator* crf(ModelListConstIterator* self, mm._Node* _Pnode, ml* _Plist)
+    internal static ModelListConstIterator* ConstructModelListConstIterator(ModelListConstIterator* self, mm._Node* _Pnode, ml* _Plist)
     {
         *(int*)self = (int)_Pnode;
         return self;
@@ -1053,7 +1053,7 @@ internal unsafe partial class Module1
         alw = (real_mnt)(1.0 / alx);
     }
 
-    internal static void crt(Vector3Vector* self, Vector3* _Val)
+    internal static void Vector3VectorPushBack(Vector3Vector* self, Vector3* _Val)
     {
         void* value;
         Vector3* ptr;
@@ -1073,7 +1073,7 @@ internal unsafe partial class Module1
             int index = ((int)_Val - *(int*)self) / 12;
             if ((int)num == *(int*)((int)self + 8))
             {
-                crv(self, (uint)1);
+                Vector3VectorReserve(self, (uint)1);
             }
             Vector3* ptr3;
             Vector3* ptr4 = (Vector3*)(index * 12 + *(int*)self);
@@ -1084,7 +1084,7 @@ internal unsafe partial class Module1
             {
                 if (ptr != null)
                 {
-                    dyl(ptr, ptr4);
+                    CopyConstructVector3(ptr, ptr4);
                 }
                 flag = true;
             }
@@ -1100,7 +1100,7 @@ internal unsafe partial class Module1
         }
         if ((int)num == *(int*)((int)self + 8))
         {
-            crv(self, (uint)1);
+            Vector3VectorReserve(self, (uint)1);
         }
         value = *(void**)((int)self + 4);
         ptr2 = (Vector3*)value;
@@ -1109,7 +1109,7 @@ internal unsafe partial class Module1
         {
             if (value != null)
             {
-                dyl((Vector3*)value, _Val);
+                CopyConstructVector3((Vector3*)value, _Val);
             }
             flag2 = true;
         }
@@ -1130,7 +1130,7 @@ internal unsafe partial class Module1
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static bool cru(Vector3Vector* self, Vector3* _Ptr)
+    internal static bool Vector3VectorContains(Vector3Vector* self, Vector3* _Ptr)
     {
         int num;
         if (!((uint)_Ptr >= (uint)(*(int*)((int)self + 4))) && !((uint)(*(int*)self) > (uint32_t)_Ptr))
@@ -1148,13 +1148,13 @@ internal unsafe partial class Module1
     {
     }
 
-    internal static Vector3VectorIterator* ckb(Vector3VectorIterator* self)
+    internal static Vector3VectorIterator* ConstructVector3VectorIterator(Vector3VectorIterator* self)
     {
         *(int*)self = 0;
         return self;
     }
 
-    internal static uint crz(Vector3Vector* self, uint _Count)
+    internal static uint Vector3VectorGrowTo(Vector3Vector* self, uint _Count)
     {
         uint num;
         uint num2 = (uint)((*(int*)((int)self + 8) - (int)(*(int*)self)) / 12);

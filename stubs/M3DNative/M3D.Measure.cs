@@ -106,11 +106,11 @@ public abstract unsafe partial class NativeModule
     // Reduction, MergeProcess
     public static void Reduction_Clear(M3D.Reduction* self) { }
     public static int Reduction_GetReductionStep(M3D.Reduction* self) { return 0; }
-    public static void edh(M3D.Reduction* self) { }
+    public static void ReductionDestructor(M3D.Reduction* self) { }
     public static M3D.MergeProcess* MergeProcess_Construct(M3D.MergeProcess* self) { return self; }
     public static void MergeProcess_EndMerge(M3D.MergeProcess* self) { }
     public static int MergeProcess_GetMergeStep(M3D.MergeProcess* self) { return 0; }
-    public static void eft(M3D.MergeProcess* self) { }
+    public static void MergeProcessDestructor(M3D.MergeProcess* self) { }
     public static M3D.Reduction* Reduction_Construct(M3D.Reduction* self) { return self; }
     public static bool Reduction_ReductionByMesh(M3D.Reduction* self, M3D.Model** models, int count, float resolution) { return false; }
     public static M3D.Model* MergeProcess_MergeModels(M3D.MergeProcess* self, SVIEW.View* view, M3D.Model** models, int count, int mergeType, int eliminateType, sbyte* name, bool option) { return null; }

@@ -34,22 +34,22 @@ public abstract unsafe partial class NativeModule
     public static tm* _localtime64(long* time) { return null; }
 
     // Standard library internals: vector growth and copy, container bookkeeping, string compare
-    public static M3D.Vector3* dzr(M3D.Vector3* self, M3D.Vector3* other) { *self = *other; return self; }
-    public static void dyl(M3D.Vector3* ptr, M3D.Vector3* val) { *ptr = *val; }
-    public static M3D.Vector3* cma(Vector3VectorIterator first, Vector3VectorIterator last, M3D.Vector3* dest, Vector3Allocator* al, _Nonscalar_ptr_iterator_tag tag) { return dest; }
-    public static M3D.Vector3* cmb(M3D.Vector3* first, M3D.Vector3* last, M3D.Vector3* dest, Vector3Allocator* al, _Nonscalar_ptr_iterator_tag tag) { return dest; }
-    public static M3D.VtxPnt* cmd(VtxPntVectorIterator first, VtxPntVectorIterator last, M3D.VtxPnt* dest, VtxPntAllocator* al, _Nonscalar_ptr_iterator_tag tag) { return dest; }
-    public static M3D.VtxPnt* cmh(M3D.VtxPnt* first, M3D.VtxPnt* last, M3D.VtxPnt* dest, VtxPntAllocator* al, int unused, _Nonscalar_ptr_iterator_tag tag) { return dest; }
-    public static void cnm(DecalPointerVector* self, uint count) { }
-    public static void crv(Vector3Vector* self, uint count) { }
-    public static M3D.Decal** coz(uint count, M3D.Decal** unused) { return null; }
+    public static M3D.Vector3* AssignVector3(M3D.Vector3* self, M3D.Vector3* other) { *self = *other; return self; }
+    public static void CopyConstructVector3(M3D.Vector3* ptr, M3D.Vector3* val) { *ptr = *val; }
+    public static M3D.Vector3* UninitializedCopyVector3(Vector3VectorIterator first, Vector3VectorIterator last, M3D.Vector3* dest, Vector3Allocator* al, _Nonscalar_ptr_iterator_tag tag) { return dest; }
+    public static M3D.Vector3* UninitializedCopyVector3(M3D.Vector3* first, M3D.Vector3* last, M3D.Vector3* dest, Vector3Allocator* al, _Nonscalar_ptr_iterator_tag tag) { return dest; }
+    public static M3D.VtxPnt* UninitializedCopyVtxPnt(VtxPntVectorIterator first, VtxPntVectorIterator last, M3D.VtxPnt* dest, VtxPntAllocator* al, _Nonscalar_ptr_iterator_tag tag) { return dest; }
+    public static M3D.VtxPnt* UninitializedCopyVtxPnt(M3D.VtxPnt* first, M3D.VtxPnt* last, M3D.VtxPnt* dest, VtxPntAllocator* al, int unused, _Nonscalar_ptr_iterator_tag tag) { return dest; }
+    public static void DecalPointerVectorReserve(DecalPointerVector* self, uint count) { }
+    public static void Vector3VectorReserve(Vector3Vector* self, uint count) { }
+    public static M3D.Decal** AllocateDecalPointers(uint count, M3D.Decal** unused) { return null; }
     public static void dwc(_Container_base0* self) { }
     public static void Container_OrphanAll(_Container_base0* self) { }
-    public static void ecl(_Container_base0* self, _Container_base0* right) { }
+    public static void Container_SwapAll(_Container_base0* self, _Container_base0* right) { }
     public static void CopyVector(void* target, void* source) { }
-    public static int cdb(NativeStdString* self, uint off, uint n0, sbyte* ptr, uint count) { return 0; }
-    public static NativeStdString* bot(NativeStdString* self, NativeStdString* right) { return self; }
-    public static NativeStdString* cpa(NativeStdString* self, uint off, sbyte* ptr, uint count) { return self; }
+    public static int StringCompare(NativeStdString* self, uint off, uint n0, sbyte* ptr, uint count) { return 0; }
+    public static NativeStdString* StringAssign(NativeStdString* self, NativeStdString* right) { return self; }
+    public static NativeStdString* StringInsert(NativeStdString* self, uint off, sbyte* ptr, uint count) { return self; }
 
     // Engine constants whose reciprocals the module's initialisers compute
     public static float agx, agy, ahh, ahi, ahs, aht, aij, aik, ait, aiu, ajd, aje;
