@@ -2,10 +2,10 @@
  * Keeps a process-wide lock with a reference count, plus growable tables of exit callbacks for
  * this module. InitializeLock or AcquireLockCount must run first. They create the lock object when
  * HasLockObject reports none, and each call raises lockRefCount; ReleaseLockCount lowers it and
- * calls dvq when it reaches zero. The _initatexit routines then allocate a 128-byte table, store
- * its start as an encoded pointer and set the capacity to 32 entries. _atexit_helper later appends
- * function pointers to such a table under the monitor, decoding and re-encoding the begin and end
- * pointers around each append and growing the block when it is full.
+ * calls FreeLockHandle when it reaches zero. The _initatexit routines then allocate a 128-byte
+ * table, store its start as an encoded pointer and set the capacity to 32 entries. _atexit_helper
+ * later appends function pointers to such a table under the monitor, decoding and re-encoding the
+ * begin and end pointers around each append and growing the block when it is full.
  */
 using std;
 using System;
@@ -39,7 +39,7 @@ internal partial class Module1
 	internal unsafe static void SetExitHandle(object value)
 	{
         Module1.exitListHandle = null;
-		Module1.dvo(value);
+		Module1.AllocateLockHandle(value);
 	}
 
 	[DebuggerStepThrough]
@@ -48,9 +48,9 @@ internal partial class Module1
 	internal static bool HasLockObject()
 	{
 		int num;
-		// Only whether dvp returns null matters; the detour through int and byte yields true for
-		// any non-null result.
-		if (Module1.dvp() == null)
+		// Only whether GetLockObject returns null matters; the detour through int and byte yields
+		// true for any non-null result.
+		if (Module1.GetLockObject() == null)
 		{
 			num = 0;
 		}
@@ -81,11 +81,11 @@ internal partial class Module1
 	internal static void ReleaseLockCount()
 	{
         // Each call must pair with an earlier AcquireLockCount; when the count returns to zero,
-        // dvq runs.
+        // FreeLockHandle runs.
         Module1.lockRefCount--;
 		if (Module1.lockRefCount == 0)
 		{
-			Module1.dvq();
+			Module1.FreeLockHandle();
 		}
 	}
 
@@ -93,14 +93,14 @@ internal partial class Module1
 	[SecurityCritical]
 	internal static void EnterMonitor()
 	{
-		Monitor.Enter(Module1.dvp());
+		Monitor.Enter(Module1.GetLockObject());
 	}
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
 	internal static void ExitMonitor()
 	{
-		Monitor.Exit(Module1.dvp());
+		Monitor.Exit(Module1.GetLockObject());
 	}
 
 	[DebuggerStepThrough]
@@ -262,13 +262,13 @@ internal partial class Module1
 		// allocated and 0 is returned.
 		if (Module1.InitializeLock() == flag)
 		{
-			// 128 bytes hold 32 four-byte entries, matching the 32 stored in bjk. bjm starts equal
-			// to bjl, the same start-equals-end pattern _initatexit_app_domain uses for an empty
-			// table.
+			// 128 bytes hold 32 four-byte entries, matching the 32 stored in __exit_list_size_m.
+			// __onexitend_m starts equal to __onexitbegin_m, the same start-equals-end pattern
+			// _initatexit_app_domain uses for an empty table.
 			IntPtr intPtr = Marshal.AllocHGlobal(128);
-            Module1.bjl = (delegate*<void>*)Module1.EncodePointer(intPtr.ToPointer());
-            Module1.bjm = Module1.bjl;
-            Module1.bjk = 32U;
+            Module1.__onexitbegin_m = (delegate*<void>*)Module1.EncodePointer(intPtr.ToPointer());
+            Module1.__onexitend_m = Module1.__onexitbegin_m;
+            Module1.__exit_list_size_m = 32U;
 			result = 1;
 		}
 		return result;

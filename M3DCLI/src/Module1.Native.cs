@@ -11,22 +11,22 @@ internal unsafe partial class Module1 : NativeModule
 {
 	// Capacity, begin and end of the module's exit list (set up by _initatexit_m).
 	[FixedAddressValueType]
-	internal static uint bjk;
+	internal static uint __exit_list_size_m;
 
 	[FixedAddressValueType]
-	internal static delegate*<void>* bjl;
+	internal static delegate*<void>* __onexitbegin_m;
 
 	[FixedAddressValueType]
-	internal static delegate*<void>* bjm;
+	internal static delegate*<void>* __onexitend_m;
 
 	// Keeps the lock object alive through a GCHandle whose IntPtr form is stored in
 	// exitListHandle.
-	internal static void dvo(object value)
+	internal static void AllocateLockHandle(object value)
 	{
 		Module1.exitListHandle = GCHandle.ToIntPtr(GCHandle.Alloc(value)).ToPointer();
 	}
 
-	internal static object dvp()
+	internal static object GetLockObject()
 	{
 		object value = Module1.GetExitHandle();
 		if (value == null)
@@ -36,7 +36,7 @@ internal unsafe partial class Module1 : NativeModule
 		return ((GCHandle)value).Target;
 	}
 
-	internal static void dvq()
+	internal static void FreeLockHandle()
 	{
 		if (Module1.exitListHandle != null)
 		{
