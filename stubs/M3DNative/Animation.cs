@@ -13,11 +13,11 @@ public struct AnimationControlParser { }
 
 public abstract unsafe partial class NativeModule
 {
-    public static void dxv(AnimationController* self) { }
-    public static void dxx(AnimationController* self) { }
-    public static void dxy(AnimationController* self) { }
-    public static void dxt(AnimationController* self) { }
-    public static void dxl(AnimationControlParser* self) { }
+    public static void AnimationController_Play(AnimationController* self) { }
+    public static void AnimationController_Resume(AnimationController* self) { }
+    public static void AnimationController_Reset(AnimationController* self) { }
+    public static void AnimationController_Destruct(AnimationController* self) { }
+    public static void AnimationControlParser_Destruct(AnimationControlParser* self) { }
 }
 
 // One process or step of the animation the view opened (.sa): its kind (0 process, 1 step), ids

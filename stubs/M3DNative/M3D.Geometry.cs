@@ -62,7 +62,7 @@ public static unsafe partial class M3D
 public abstract unsafe partial class NativeModule
 {
     // The matrix's twelve floats.
-    public static float* eis(M3D.Matrix3x4* self) { return (float*)self; }
+    public static float* Matrix3x4_Data(M3D.Matrix3x4* self) { return (float*)self; }
 
     // Point, Line3D, CurveLine: made by their wrappers on a block from NativeHeap.New (zero-filled)
     public static M3D.Point* Point_Construct(M3D.Point* self) { return self; }

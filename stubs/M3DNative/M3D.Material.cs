@@ -164,7 +164,7 @@ public static unsafe partial class M3D
 public abstract unsafe partial class NativeModule
 {
     // The material's name as a std::string.
-    public static std.NativeStdString* emv(M3D.BaseMaterial* self) { return &self->m_name; }
+    public static std.NativeStdString* BaseMaterial_GetName(M3D.BaseMaterial* self) { return &self->m_name; }
     public static int BaseMaterial_GetMaterialType(M3D.BaseMaterial* self) { return self->m_iMaterialType; }
 
     // Writes the name into the std::string by the 32-bit MSVC layout SMaterial.GetName reads:

@@ -72,20 +72,20 @@ public abstract unsafe partial class NativeModule
     public static void Note_SetVoiceFile(M3D.Note* self, sbyte* voiceFile) { }
 
     // Annotation
-    public static bool dza(M3D.Annotation* self) { return self->m_bStub; }
-    public static void dzb(M3D.Annotation* self, bool value) { self->m_bStub = value; }
-    public static bool dzc(M3D.Annotation* self) { return self->m_bEnvelope; }
-    public static void dzd(M3D.Annotation* self, bool value) { self->m_bEnvelope = value; }
-    public static bool dze(M3D.Annotation* self) { return self->m_bLeaderLine; }
-    public static void dzf(M3D.Annotation* self, bool value) { self->m_bLeaderLine = value; }
-    public static bool dzg(M3D.Annotation* self) { return self->m_bFixed; }
-    public static void dzh(M3D.Annotation* self, bool value) { self->m_bFixed = value; }
+    public static bool Annotation_GetHaveStub(M3D.Annotation* self) { return self->m_bStub; }
+    public static void Annotation_SetHaveStub(M3D.Annotation* self, bool value) { self->m_bStub = value; }
+    public static bool Annotation_GetHaveEnvelope(M3D.Annotation* self) { return self->m_bEnvelope; }
+    public static void Annotation_SetHaveEnvelope(M3D.Annotation* self, bool value) { self->m_bEnvelope = value; }
+    public static bool Annotation_GetHaveLeaderLine(M3D.Annotation* self) { return self->m_bLeaderLine; }
+    public static void Annotation_SetHaveLeaderLine(M3D.Annotation* self, bool value) { self->m_bLeaderLine = value; }
+    public static bool Annotation_GetFixed(M3D.Annotation* self) { return self->m_bFixed; }
+    public static void Annotation_SetFixed(M3D.Annotation* self, bool value) { self->m_bFixed = value; }
     public static float dyq(M3D.Annotation* self, float gap, M3D.SceneManager* sceneManager) { return 0; }
-    public static void dzi(M3D.Annotation* self, float width) { self->m_fWidth = width; }
-    public static M3D.Color* dzl(M3D.Annotation* self) { return &self->m_frameColor; }
-    public static ulong dzm(M3D.Annotation* self) { return self->m_createID; }
-    public static void dzn(M3D.Annotation* self, ulong createID) { self->m_createID = createID; }
-    public static void dzo(M3D.Annotation* self, int type) { self->m_iType = type; }
+    public static void Annotation_SetWidth(M3D.Annotation* self, float width) { self->m_fWidth = width; }
+    public static M3D.Color* Annotation_GetFrameColor(M3D.Annotation* self) { return &self->m_frameColor; }
+    public static ulong Annotation_GetCreateID(M3D.Annotation* self) { return self->m_createID; }
+    public static void Annotation_SetCreateID(M3D.Annotation* self, ulong createID) { self->m_createID = createID; }
+    public static void Annotation_SetType(M3D.Annotation* self, int type) { self->m_iType = type; }
     public static int dyr(M3D.Vector2* pos, int shapeId, M3D.SceneManager* sceneManager) { return 0; }
     // Annotation_Create builds none; Annotation_Construct readies one its wrapper made on a
     // zero-filled block, which keeps what is set on it. The view takes no annotation.

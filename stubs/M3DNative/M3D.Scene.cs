@@ -100,8 +100,8 @@ public abstract unsafe partial class NativeModule
     // Object, Shape
     public static int Object_Use(M3D.Object* self) { return 0; }
     public static int dyo(M3D.Object* self) { return 0; }
-    public static void dym(M3D.Shape* self, bool selectable) { self->m_bSelectable = selectable; }
-    public static bool dyn(M3D.Shape* self) { return self->m_bSelectable; }
+    public static void Shape_SetSelectable(M3D.Shape* self, bool selectable) { self->m_bSelectable = selectable; }
+    public static bool Shape_IsSelectable(M3D.Shape* self) { return self->m_bSelectable; }
     public static ulong Shape_GetID(M3D.Shape* self) { return 0; }
     public static bool Shape_IsVisible(M3D.Shape* self) { return self->m_bVisible; }
     public static void Shape_SetVisible(M3D.Shape* self, bool visible) { self->m_bVisible = visible; }
@@ -109,31 +109,31 @@ public abstract unsafe partial class NativeModule
     public static void Shape_SetSelected(M3D.Shape* self, bool selected) { self->m_bSelected = selected; }
 
     // Model
-    public static bool eja(M3D.Model* self) { return self->m_bSelectable; }
-    public static void eja(M3D.Model* self, bool selectable, bool resub) { self->m_bSelectable = selectable; }
-    public static void ejb(M3D.Model* self, M3D.BaseMaterial* material, bool resub) { }
-    public static void ejc(M3D.Model* self, ulong rotation) { }
-    public static void ejf(M3D.Model* self, int index, M3D.ModelView* view) { }
-    public static void ejg(M3D.Model* self, int viewId, int preViewId) { }
+    public static bool Model_Selectable(M3D.Model* self) { return self->m_bSelectable; }
+    public static void Model_Selectable(M3D.Model* self, bool selectable, bool resub) { self->m_bSelectable = selectable; }
+    public static void Model_SetMaterial(M3D.Model* self, M3D.BaseMaterial* material, bool resub) { }
+    public static void Model_SetWorldRotation(M3D.Model* self, ulong rotation) { }
+    public static void Model_InsertModelView(M3D.Model* self, int index, M3D.ModelView* view) { }
+    public static void Model_MoveModelView(M3D.Model* self, int viewId, int preViewId) { }
     public static void Model_RemoveModelView(M3D.Model* self, int viewId) { }
-    public static void ejh(M3D.Model* self) { }
-    public static M3D.Matrix3x4* egx(M3D.Model* self) { return null; }
-    public static void eiz(M3D.Model* self, ulong matrix) { }
+    public static void Model_ClearDrawData(M3D.Model* self) { }
+    public static M3D.Matrix3x4* Model_GetWorldTransform(M3D.Model* self) { return null; }
+    public static void Model_SetWorldTransform(M3D.Model* self, ulong matrix) { }
     public static M3D.Matrix3x4* Model_GetPlcMatrix(M3D.Model* self) { return null; }
     public static void Model_SetPlcMatrix(M3D.Model* self, ulong matrix) { }
     public static M3D.Vector3* Model_GetWorldPosition(M3D.Model* self) { return null; }
     public static void Model_SetWorldPosition(M3D.Model* self, ulong position) { }
-    public static M3D.Matrix3x4* ejk(M3D.Model* self) { return null; }
-    public static void ejl(M3D.Model* self, ulong matrix) { }
-    public static bool ejm(M3D.Model* self, bool force) { return false; }
-    public static int ejo(M3D.Model* self) { return 0; }
-    public static void ejp(M3D.Model* self, bool needClip) { }
-    public static void ejq(M3D.Model* self, float transparency) { self->m_fOriginTransparency = transparency; }
-    public static float ejr(M3D.Model* self) { return self->m_fOriginTransparency; }
-    public static void ejs(M3D.Model* self, int drawMode, bool relSub) { self->m_iDrawMode = drawMode; }
-    public static int ejt(M3D.Model* self) { return self->m_iDrawMode; }
-    public static void eju(M3D.Model* self, int pmiId) { }
-    public static void ejv(M3D.Model* self, ulong rotation) { }
+    public static M3D.Matrix3x4* Model_GetOrigPlcMatrix(M3D.Model* self) { return null; }
+    public static void Model_SetOrigPlcMatrix(M3D.Model* self, ulong matrix) { }
+    public static bool Model_GenTextureCoords(M3D.Model* self, bool force) { return false; }
+    public static int Model_GetBodiesCount(M3D.Model* self) { return 0; }
+    public static void Model_SetNeedClip(M3D.Model* self, bool needClip) { }
+    public static void Model_SetOriginTransparency(M3D.Model* self, float transparency) { self->m_fOriginTransparency = transparency; }
+    public static float Model_GetOriginTransparency(M3D.Model* self) { return self->m_fOriginTransparency; }
+    public static void Model_SetDrawMode(M3D.Model* self, int drawMode, bool relSub) { self->m_iDrawMode = drawMode; }
+    public static int Model_GetDrawMode(M3D.Model* self) { return self->m_iDrawMode; }
+    public static void Model_RemoveModelPMI(M3D.Model* self, int pmiId) { }
+    public static void Model_SetModelRotation(M3D.Model* self, ulong rotation) { }
     public static ulong Model_GetID(M3D.Model* self) { return self->m_uID; }
     public static sbyte* Model_GetName(M3D.Model* self) { return null; }
     public static void Model_SetName(M3D.Model* self, sbyte* name) { }
@@ -203,27 +203,27 @@ public abstract unsafe partial class NativeModule
     public static M3D.Vector3* Edge_GetPoint(M3D.Edge* self, int index) { return null; }
     public static bool Edge_GetLineStartEnd(M3D.Edge* self, M3D.Vector3* start, M3D.Vector3* end) { return false; }
     public static bool Edge_GetArcCenter(M3D.Edge* self, M3D.Vector3* center) { return false; }
-    public static M3D.GeometryAttribute* ehq(M3D.Face* self) { return null; }
-    public static int egp(M3D.GeometryAttribute* self) { return 0; }
+    public static M3D.GeometryAttribute* Face_GetGeometryAttribute(M3D.Face* self) { return null; }
+    public static int GeometryAttribute_GetType(M3D.GeometryAttribute* self) { return 0; }
 
     // ModelView
-    public static void ela(M3D.ModelView* self, int id) { self->m_iID = id; }
-    public static int eli(M3D.ModelView* self) { return self->m_iID; }
-    public static void ekg(M3D.ModelView* self, M3D.ModelView.ViewTypeEnum type) { self->m_eViewType = type; }
-    public static M3D.ModelView.ViewTypeEnum ekh(M3D.ModelView* self) { return self->m_eViewType; }
-    public static void eki(M3D.ModelView* self, int type) { self->m_iSvlUseType = type; }
-    public static int ekj(M3D.ModelView* self) { return self->m_iSvlUseType; }
-    public static void elf(M3D.ModelView* self, int noteId) { }
-    public static void eld(M3D.ModelView* self, int pmiId) { }
-    public static void elg(M3D.ModelView* self, int signId) { }
-    public static M3D.CameraNode* elk(M3D.ModelView* self) { return null; }
+    public static void ModelView_SetID(M3D.ModelView* self, int id) { self->m_iID = id; }
+    public static int ModelView_GetID(M3D.ModelView* self) { return self->m_iID; }
+    public static void ModelView_SetViewType(M3D.ModelView* self, M3D.ModelView.ViewTypeEnum type) { self->m_eViewType = type; }
+    public static M3D.ModelView.ViewTypeEnum ModelView_GetViewType(M3D.ModelView* self) { return self->m_eViewType; }
+    public static void ModelView_SetSvlUseType(M3D.ModelView* self, int type) { self->m_iSvlUseType = type; }
+    public static int ModelView_GetSvlUseType(M3D.ModelView* self) { return self->m_iSvlUseType; }
+    public static void ModelView_AddNoteId(M3D.ModelView* self, int noteId) { }
+    public static void ModelView_AddPMIId(M3D.ModelView* self, int pmiId) { }
+    public static void ModelView_AddSignId(M3D.ModelView* self, int signId) { }
+    public static M3D.CameraNode* ModelView_GetCamera(M3D.ModelView* self) { return null; }
     public static bool ekc(M3D.CameraNode* camera) { return false; }
-    public static void ekk(M3D.ModelView* self, bool init) { self->m_bInitView = init; }
-    public static bool ekl(M3D.ModelView* self) { return self->m_bInitView; }
-    public static void elo(M3D.ModelView* self, bool state) { self->m_bUpDataModel = state; }
-    public static bool elp(M3D.ModelView* self) { return self->m_bUpDataModel; }
-    public static void elm(M3D.ModelView* self, bool state) { self->m_bUpDataCamera = state; }
-    public static bool eln(M3D.ModelView* self) { return self->m_bUpDataCamera; }
+    public static void ModelView_SetIsInitView(M3D.ModelView* self, bool init) { self->m_bInitView = init; }
+    public static bool ModelView_IsInitView(M3D.ModelView* self) { return self->m_bInitView; }
+    public static void ModelView_SetUpDataModel(M3D.ModelView* self, bool state) { self->m_bUpDataModel = state; }
+    public static bool ModelView_GetUpDataModelState(M3D.ModelView* self) { return self->m_bUpDataModel; }
+    public static void ModelView_SetUpDataCamera(M3D.ModelView* self, bool state) { self->m_bUpDataCamera = state; }
+    public static bool ModelView_GetUpDataCameraState(M3D.ModelView* self) { return self->m_bUpDataCamera; }
     // A view made by its wrapper on a zero-filled block; it keeps its name. Its camera values,
     // instance states and note/PMI/sign/section id lists are kept by the engine only, so in the
     // stand-in they stay empty.

@@ -74,8 +74,8 @@ public abstract unsafe partial class NativeModule
     public static SVIEW.View* View_Construct(SVIEW.View* self) { return self; }
     public static void View_Destruct(SVIEW.View* self) { NativeHeap.SetString(ref self->m_backgroundImage, null); }
     public static M3D.Model* View_GetModelHandle(SVIEW.View* view) { return null; }
-    public static M3D.SceneManager* dzp(SVIEW.View* view) { return null; }
-    public static void dzq(SVIEW.View* view, int annotationId) { }
+    public static M3D.SceneManager* View_GetSceneManager(SVIEW.View* view) { return null; }
+    public static void Viewer_DeleteAnnotation(SVIEW.View* view, int annotationId) { }
     public static void Viewer_DeleteMeasureSpatial(SVIEW.View* view, int measureId) { }
     public static void Viewer_RemoveShape(SVIEW.View* view, int shapeId) { }
     public static void Viewer_UpdateMeasurePos(SVIEW.View* view, M3D.Measure* measure, float x, float y) { }

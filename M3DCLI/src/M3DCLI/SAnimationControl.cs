@@ -22,7 +22,7 @@ namespace M3DCLI
             AnimationController* ptr = this.m_pController;
 			if (ptr != null)
 			{
-				Module1.dxv(ptr);
+				Module1.AnimationController_Play(ptr);
 			}
 		}
 
@@ -31,7 +31,7 @@ namespace M3DCLI
             AnimationController* ptr = this.m_pController;
 			if (ptr != null)
 			{
-				Module1.dxx(ptr);
+				Module1.AnimationController_Resume(ptr);
 			}
 		}
 
@@ -50,7 +50,7 @@ namespace M3DCLI
 			if (ptr != null)
 			{
 				AnimationControlParser* ptr2 = ptr;
-				Module1.dxl(ptr2);
+				Module1.AnimationControlParser_Destruct(ptr2);
 				Module1.delete((void*)ptr2);
 				// Pointers are nulled after delete, so a second Dispose skips them instead of
 				// freeing twice.
@@ -60,7 +60,7 @@ namespace M3DCLI
 			if (ptr3 != null)
 			{
 				AnimationController* ptr4 = ptr3;
-				Module1.dxt(ptr4);
+				Module1.AnimationController_Destruct(ptr4);
 				Module1.delete((void*)ptr4);
 				this.m_pController = null;
 			}
@@ -73,8 +73,8 @@ namespace M3DCLI
 			{
                 *(int*)ptr = 0;
 				// The 0 written here goes into the same first int that IsPlaying tests for 1, so
-				// IsPlaying reads false afterwards unless dxy changes it.
-				Module1.dxy(this.m_pController);
+				// IsPlaying reads false afterwards unless AnimationController_Reset changes it.
+				Module1.AnimationController_Reset(this.m_pController);
 			}
 		}
 

@@ -37,7 +37,7 @@ namespace M3DCLI
             M3D.Annotation* a = this.m_nativeNote;
             if (a != null)
             {
-                Module1.dym((M3D.Shape*)a, bFlg);
+                Module1.Shape_SetSelectable((M3D.Shape*)a, bFlg);
             }
         }
         public virtual unsafe bool Selectable()
@@ -46,7 +46,7 @@ namespace M3DCLI
             var n = this.m_nativeNote;
             if (n != null)
             {
-                result = Module1.dyn((M3D.Shape*)n);
+                result = Module1.Shape_IsSelectable((M3D.Shape*)n);
             }
             else
             {
@@ -130,7 +130,7 @@ namespace M3DCLI
             var i = this.m_annotationObj;
             if (i != null)
             {
-                a = Module1.dzl(i);
+                a = Module1.Annotation_GetFrameColor(i);
                 result = new SyriNex.Color(*(float*)a, *(float*)((IntPtr)a + 4),*(float*)((IntPtr)a + 8), *(float*)((IntPtr)a + 12));
             }
             this.m_frameColor = result;
@@ -143,7 +143,7 @@ namespace M3DCLI
             M3D.Annotation* a = this.m_annotationObj;
             if (a != null)
             {
-                this.m_bLenderLine = Module1.dze(a);
+                this.m_bLenderLine = Module1.Annotation_GetHaveLeaderLine(a);
             }
             return this.m_bLenderLine;
         }
@@ -152,7 +152,7 @@ namespace M3DCLI
             M3D.Annotation* a = this.m_annotationObj;
             if (a != null)
             {
-                Module1.dzf(a, value);
+                Module1.Annotation_SetHaveLeaderLine(a, value);
             }
             this.m_bLenderLine = value;
         }
@@ -163,7 +163,7 @@ namespace M3DCLI
             M3D.Annotation* a = this.m_annotationObj;
             if (a != null)
             {
-                this.m_bEnvelope = Module1.dzc(a);
+                this.m_bEnvelope = Module1.Annotation_GetHaveEnvelope(a);
             }
             return this.m_bEnvelope;
         }
@@ -172,7 +172,7 @@ namespace M3DCLI
             M3D.Annotation* a = this.m_annotationObj;
             if (a != null)
             {
-                Module1.dzd(a, value);
+                Module1.Annotation_SetHaveEnvelope(a, value);
             }
             this.m_bEnvelope = value;
         }
@@ -182,7 +182,7 @@ namespace M3DCLI
             M3D.Annotation* a = this.m_annotationObj;
             if (a != null)
             {
-                this.m_bStub = Module1.dza(a);
+                this.m_bStub = Module1.Annotation_GetHaveStub(a);
             }
             return this.m_bStub;
         }
@@ -191,7 +191,7 @@ namespace M3DCLI
             M3D.Annotation* a = this.m_annotationObj;
             if (a != null)
             {
-                Module1.dzb(a, value);
+                Module1.Annotation_SetHaveStub(a, value);
             }
             this.m_bStub = value;
         }
@@ -202,7 +202,7 @@ namespace M3DCLI
             M3D.Annotation* a = this.m_annotationObj;
             if (a != null)
             {
-                this.m_bFixed = Module1.dzg(a);
+                this.m_bFixed = Module1.Annotation_GetFixed(a);
             }
             return this.m_bFixed;
         }
@@ -212,7 +212,7 @@ namespace M3DCLI
             M3D.Annotation* a = this.m_annotationObj;
             if (a != null)
             {
-                Module1.dzh(a, value);
+                Module1.Annotation_SetFixed(a, value);
             }
             this.m_bFixed = value;
         }
@@ -259,8 +259,8 @@ namespace M3DCLI
         {
             if (this.m_annotationObj != null)
             {
-                var width = Module1.dyq(this.m_annotationObj, data, Module1.dzp(this.m_viewer.GetView()));
-                Module1.dzi(this.m_annotationObj, width);
+                var width = Module1.dyq(this.m_annotationObj, data, Module1.View_GetSceneManager(this.m_viewer.GetView()));
+                Module1.Annotation_SetWidth(this.m_annotationObj, width);
             }
         }
 
@@ -280,7 +280,7 @@ namespace M3DCLI
             M3D.Annotation* a = this.m_nativeNote;
             if (a != null)
             {
-                Module1.dzo(a, annotationType);
+                Module1.Annotation_SetType(a, annotationType);
             }
         }
       
@@ -289,7 +289,7 @@ namespace M3DCLI
             M3D.Annotation* a = this.m_nativeNote;
             if (a != null)
             {
-                return Module1.dzm(a);
+                return Module1.Annotation_GetCreateID(a);
             }
             return 0uL;
         }
@@ -299,7 +299,7 @@ namespace M3DCLI
             M3D.Annotation* a = this.m_nativeNote;
             if (a != null)
             {
-                Module1.dzn(a, createID);
+                Module1.Annotation_SetCreateID(a, createID);
             }
         }
     
@@ -315,7 +315,7 @@ namespace M3DCLI
                 {
                     this.m_nativeNote = null;
                 }
-                Module1.dzq(m_viewer.GetView(), id);
+                Module1.Viewer_DeleteAnnotation(m_viewer.GetView(), id);
             }
             return true;
         }
@@ -332,7 +332,7 @@ namespace M3DCLI
                 {
                     this.m_nativeNote = null;
                 }
-                Module1.dzq(this.m_viewer.GetView(), id);
+                Module1.Viewer_DeleteAnnotation(this.m_viewer.GetView(), id);
             }
             return false;
         }
@@ -525,7 +525,7 @@ namespace M3DCLI
 
         protected unsafe uint CreatePoint(M3D.Vector2* pos, uint ShapeId)
         {
-            return (uint)Module1.dyr(pos, (int)ShapeId, Module1.dzp(m_viewer.GetView()));
+            return (uint)Module1.dyr(pos, (int)ShapeId, Module1.View_GetSceneManager(m_viewer.GetView()));
         }
 
         private unsafe void FinalRelease()

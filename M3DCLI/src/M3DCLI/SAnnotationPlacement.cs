@@ -123,11 +123,11 @@ namespace M3DCLI
             {
                 return;
             }
-            Module1.dzf(a, this.m_bLenderLine);
-            Module1.dzd(a, this.m_bEnvelope);
-            Module1.dzb(a, this.m_bStub);
-            Module1.dzh(a, this.m_bFixed);
-            Module1.dzo(a, this.m_annotationType);
+            Module1.Annotation_SetHaveLeaderLine(a, this.m_bLenderLine);
+            Module1.Annotation_SetHaveEnvelope(a, this.m_bEnvelope);
+            Module1.Annotation_SetHaveStub(a, this.m_bStub);
+            Module1.Annotation_SetFixed(a, this.m_bFixed);
+            Module1.Annotation_SetType(a, this.m_annotationType);
             if (this.m_frameColor != null)
             {
                 Module1.Annotation_SetFrameColor(a, this.m_frameColor.Address());

@@ -133,7 +133,7 @@ namespace M3DCLI
 		{
 			if (m_nativeCurve != null)
 			{
-				Module1.dym((M3D.Shape*)m_nativeCurve, selectable);
+				Module1.Shape_SetSelectable((M3D.Shape*)m_nativeCurve, selectable);
 			}
 		}
 

@@ -1,7 +1,7 @@
 /*
  * Wraps a native face pointer as a shape and classifies its surface geometry. GetFaceType fetches
- * the face's geometry attribute with ehq and maps the code from egp to FaceTypeEnum. The other
- * virtual members return fixed values. Name, property, color, children and path come back null,
+ * the face's geometry attribute with Face_GetGeometryAttribute and maps the code from
+ * GeometryAttribute_GetType to FaceTypeEnum. The other virtual members return fixed values. Name, property, color, children and path come back null,
  * Visible and Clear return true, and the setters and restore calls do nothing.
  */
 using SyriNex;
@@ -120,14 +120,14 @@ namespace M3DCLI
             M3D.Face* ptr = this.nativeFace;
             if (ptr != null)
             {
-                M3D.GeometryAttribute* ptr2 = Module1.ehq(ptr);
+                M3D.GeometryAttribute* ptr2 = Module1.Face_GetGeometryAttribute(ptr);
                 if (ptr2 == null)
                 {
                     return FaceTypeEnum.M3D_FACE_TYPE_UNKNOWN;
                 }
                 // Worked case: code 3 gives M3D_FACE_TYPE_CYLINDER, while 0 or 5 match no case and
                 // leave UNKNOWN.
-                switch ((int)Module1.egp(ptr2))
+                switch ((int)Module1.GeometryAttribute_GetType(ptr2))
                 {
                     case 1:
                         result = FaceTypeEnum.M3D_FACE_TYPE_PLANE;

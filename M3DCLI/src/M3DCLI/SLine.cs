@@ -138,7 +138,7 @@ namespace M3DCLI
 		{
 			if (m_nativeLine != null)
 			{
-				Module1.dym((M3D.Shape*)m_nativeLine, selectable);
+				Module1.Shape_SetSelectable((M3D.Shape*)m_nativeLine, selectable);
 			}
 		}
 

@@ -54,7 +54,7 @@ namespace M3DCLI
             M3D.BaseMaterial* ptr = this.m_native;
             if (ptr != null)
             {
-                std.NativeStdString* ptr2 = Module1.emv(ptr);
+                std.NativeStdString* ptr2 = Module1.BaseMaterial_GetName(ptr);
                 sbyte* chars;
                 // Reads the returned std::string by the 32-bit MSVC layout. A capacity field at
                 // byte 20 of 16 or more means the text is on the heap and the first word points to

@@ -66,7 +66,7 @@ namespace M3DCLI
             M3D.Model* a = this.nativeModel;
             if (a != null)
             {
-                return Module1.eja(a);
+                return Module1.Model_Selectable(a);
             }
             return false;
         }
@@ -75,7 +75,7 @@ namespace M3DCLI
             M3D.Model* a = this.nativeModel;
             if (a != null)
             {
-                Module1.eja(a, selectable, resub);
+                Module1.Model_Selectable(a, selectable, resub);
             }
         }
         public virtual System.Collections.ArrayList GetChildren()
@@ -100,7 +100,7 @@ namespace M3DCLI
             M3D.Model* a = this.nativeModel;
             if (a != null)
             {
-                Module1.ejc(a, rotation.Address());
+                Module1.Model_SetWorldRotation(a, rotation.Address());
             }
         }
         public unsafe void ClearDrawData()
@@ -108,7 +108,7 @@ namespace M3DCLI
             M3D.Model* a = this.nativeModel;
             if (a != null)
             {
-                Module1.ejh(a);
+                Module1.Model_ClearDrawData(a);
             }
         }
         public unsafe SyriNex.Matrix3x4 GetWorldTransform()
@@ -118,7 +118,7 @@ namespace M3DCLI
             if (n != null)
             {
                 a = new SyriNex.Matrix3x4();
-                a.FillByAddress((ulong)(void*)Module1.eis(Module1.egx(n)));
+                a.FillByAddress((ulong)(void*)Module1.Matrix3x4_Data(Module1.Model_GetWorldTransform(n)));
             }
             return a;
         }
@@ -127,7 +127,7 @@ namespace M3DCLI
         {
             if (this.nativeModel != null)
             {
-                Module1.eiz(this.nativeModel, matrix.Address());
+                Module1.Model_SetWorldTransform(this.nativeModel, matrix.Address());
             }
         }
 
@@ -141,7 +141,7 @@ namespace M3DCLI
             if (n != null)
             {
                 a = new SyriNex.Matrix3x4();
-                a.FillByAddress((ulong)(void*)Module1.eis(Module1.Model_GetPlcMatrix(n)));
+                a.FillByAddress((ulong)(void*)Module1.Matrix3x4_Data(Module1.Model_GetPlcMatrix(n)));
             }
             return a;
         }
@@ -174,7 +174,7 @@ namespace M3DCLI
         {
             if (this.nativeModel != null)
             {
-                Module1.ejf(this.nativeModel, iIndex, view.GetModelView());
+                Module1.Model_InsertModelView(this.nativeModel, iIndex, view.GetModelView());
             }
         }
   
@@ -192,7 +192,7 @@ namespace M3DCLI
             M3D.Model* a = this.nativeModel;
             if (a != null)
             {
-                Module1.ejg(a, viewId, preViewId);
+                Module1.Model_MoveModelView(a, viewId, preViewId);
             }
         }
 
@@ -201,7 +201,7 @@ namespace M3DCLI
             M3D.Model* a = this.nativeModel;
             if (a != null)
             {
-                return Module1.ejo(a);
+                return Module1.Model_GetBodiesCount(a);
             }
             return 0;
         }
@@ -280,7 +280,7 @@ namespace M3DCLI
                 var BaseMaterial = material.GetNatvie();
                 if (BaseMaterial != null)
                 {
-                    Module1.ejb(this.nativeModel, BaseMaterial, resub);
+                    Module1.Model_SetMaterial(this.nativeModel, BaseMaterial, resub);
                 }
             }
         }
@@ -332,7 +332,7 @@ namespace M3DCLI
             if (a != null && this.bodies == null)
             {
                 this.bodies = new ArrayList();
-                int count = Module1.ejo(a);
+                int count = Module1.Model_GetBodiesCount(a);
                 for (int i = 0; i < count; i++)
                 {
                     M3D.Body* body = Module1.Model_GetBody(a, i);
@@ -460,7 +460,7 @@ namespace M3DCLI
             a = this.nativeModel;
             if (a != null)
             {
-                b = Module1.ejm(a, force);
+                b = Module1.Model_GenTextureCoords(a, force);
             }
             return b;
         }
@@ -473,7 +473,7 @@ namespace M3DCLI
             if (n != null)
             {
                 a = new SyriNex.Matrix3x4();
-                a.FillByAddress((ulong)(void*)Module1.eis(Module1.ejk(n)));
+                a.FillByAddress((ulong)(void*)Module1.Matrix3x4_Data(Module1.Model_GetOrigPlcMatrix(n)));
             }
             return a;
         }
@@ -482,7 +482,7 @@ namespace M3DCLI
         {
             if (this.nativeModel != null)
             {
-                Module1.ejl(this.nativeModel, origPlcMatrix.Address());
+                Module1.Model_SetOrigPlcMatrix(this.nativeModel, origPlcMatrix.Address());
             }
         }
       
@@ -498,9 +498,9 @@ namespace M3DCLI
                 a = this.nativeModel;
                 if (a != null)
                 {
-                    M3D.Matrix3x4* q = Module1.ejk(a);
+                    M3D.Matrix3x4* q = Module1.Model_GetOrigPlcMatrix(a);
                     m = new SyriNex.Matrix3x4();
-                    m.FillByAddress((ulong)(void*)Module1.eis(q));
+                    m.FillByAddress((ulong)(void*)Module1.Matrix3x4_Data(q));
                 }
                 return i.GetOrigWldMartirx().Multiply(m);
             }
@@ -508,9 +508,9 @@ namespace M3DCLI
             a = nativeModel;
             if (a != null)
             {
-                n = Module1.ejk(a);
+                n = Module1.Model_GetOrigPlcMatrix(a);
                 B = new SyriNex.Matrix3x4();
-                B.FillByAddress((ulong)(void*)Module1.eis(n));
+                B.FillByAddress((ulong)(void*)Module1.Matrix3x4_Data(n));
             }
             return B;
         }
@@ -520,7 +520,7 @@ namespace M3DCLI
             M3D.Model* a = this.nativeModel;
             if (a != null)
             {
-                Module1.ejp(a, val);
+                Module1.Model_SetNeedClip(a, val);
             }
         }
    
@@ -529,7 +529,7 @@ namespace M3DCLI
             M3D.Model* a = this.nativeModel;
             if (a != null)
             {
-                Module1.ejv(a, rotation.Address());
+                Module1.Model_SetModelRotation(a, rotation.Address());
             }
         }
 
@@ -538,7 +538,7 @@ namespace M3DCLI
             M3D.Model* a = this.nativeModel;
             if (a != null)
             {
-                Module1.ejq(a, fTrans);
+                Module1.Model_SetOriginTransparency(a, fTrans);
             }
         }
 
@@ -549,7 +549,7 @@ namespace M3DCLI
             a = this.nativeModel;
             if (a != null)
             {
-                b = Module1.ejr(a);
+                b = Module1.Model_GetOriginTransparency(a);
             }
             return b;
         }
@@ -559,7 +559,7 @@ namespace M3DCLI
             M3D.Model* a = this.nativeModel;
             if (a != null)
             {
-                Module1.ejs(a, iType, relSub);
+                Module1.Model_SetDrawMode(a, iType, relSub);
             }
         }
        
@@ -568,7 +568,7 @@ namespace M3DCLI
             M3D.Model* a = this.nativeModel;
             if (a != null)
             {
-                return Module1.ejt(a);
+                return Module1.Model_GetDrawMode(a);
             }
             return 0;
         }
@@ -578,7 +578,7 @@ namespace M3DCLI
             M3D.Model* a = this.nativeModel;
             if (a != null)
             {
-                Module1.eju(a, PMIID);
+                Module1.Model_RemoveModelPMI(a, PMIID);
             }
         }
 

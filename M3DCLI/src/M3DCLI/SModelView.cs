@@ -240,7 +240,7 @@ namespace M3DCLI
             M3D.ModelView* ptr = this.nativeModelView;
             if (ptr != null)
             {
-                Module1.ela(ptr, id);
+                Module1.ModelView_SetID(ptr, id);
             }
         }
 
@@ -251,7 +251,7 @@ namespace M3DCLI
             {
                 // 0 doubles as the no-view result, so a view whose native ID is 0 cannot be told
                 // apart from a missing one.
-                return Module1.eli(ptr);
+                return Module1.ModelView_GetID(ptr);
             }
             return 0;
         }
@@ -266,7 +266,7 @@ namespace M3DCLI
                 // in GetID; without a viewer the removal is skipped.
                 if (this.cliViewer != null)
                 {
-                    this.cliViewer.GetTopModel().RemoveModelView(Module1.eli(ptr));
+                    this.cliViewer.GetTopModel().RemoveModelView(Module1.ModelView_GetID(ptr));
                 }
                 // Only this wrapper's pointer is cleared, which turns later calls into no-ops; the
                 // method returns true whether or not a view was attached.
@@ -292,7 +292,7 @@ namespace M3DCLI
             {
                 // The int is cast straight to ViewTypeEnum with no range check, so any value
                 // reaches native code.
-                Module1.ekg(ptr, (M3D.ModelView.ViewTypeEnum)type);
+                Module1.ModelView_SetViewType(ptr, (M3D.ModelView.ViewTypeEnum)type);
             }
         }
 
@@ -301,7 +301,7 @@ namespace M3DCLI
             M3D.ModelView* ptr = this.nativeModelView;
             if (ptr != null)
             {
-                return (int)Module1.ekh(ptr);
+                return (int)Module1.ModelView_GetViewType(ptr);
             }
             return 0;
         }
@@ -311,7 +311,7 @@ namespace M3DCLI
             M3D.ModelView* ptr = this.nativeModelView;
             if (ptr != null)
             {
-                Module1.eki(ptr, (int)type);
+                Module1.ModelView_SetSvlUseType(ptr, (int)type);
             }
         }
 
@@ -320,7 +320,7 @@ namespace M3DCLI
             M3D.ModelView* ptr = this.nativeModelView;
             if (ptr != null)
             {
-                return (SModelViewSvlUseType)Module1.ekj(ptr);
+                return (SModelViewSvlUseType)Module1.ModelView_GetSvlUseType(ptr);
             }
             // VIEW_USAGE_UNKNOWN is the fallback only when no native view is attached; native
             // values are cast without checking.
@@ -332,7 +332,7 @@ namespace M3DCLI
             M3D.ModelView* ptr = this.nativeModelView;
             if (ptr != null)
             {
-                Module1.elf(ptr, id);
+                Module1.ModelView_AddNoteId(ptr, id);
             }
         }
 
@@ -341,7 +341,7 @@ namespace M3DCLI
             M3D.ModelView* ptr = this.nativeModelView;
             if (ptr != null)
             {
-                Module1.eld(ptr, id);
+                Module1.ModelView_AddPMIId(ptr, id);
             }
         }
 
@@ -352,9 +352,9 @@ namespace M3DCLI
             if (ptr != null)
             {
                 int result2;
-                // Inverts the flag ekc returns for elk's result: false gives 1 and true gives 0. A
-                // missing view also gives 0, so a result of 0 has two meanings.
-                if (!Module1.ekc(Module1.elk(ptr)))
+                // Inverts the flag ekc returns for ModelView_GetCamera's result: false gives 1 and true
+                // gives 0. A missing view also gives 0, so a result of 0 has two meanings.
+                if (!Module1.ekc(Module1.ModelView_GetCamera(ptr)))
                 {
                     result2 = 1;
                 }
@@ -372,7 +372,7 @@ namespace M3DCLI
             M3D.ModelView* ptr = this.nativeModelView;
             if (ptr != null)
             {
-                Module1.ekk(ptr, bInit);
+                Module1.ModelView_SetIsInitView(ptr, bInit);
             }
         }
 
@@ -383,7 +383,7 @@ namespace M3DCLI
             bool result = false;
             if (ptr != null)
             {
-                result = Module1.ekl(ptr);
+                result = Module1.ModelView_IsInitView(ptr);
             }
             return result;
         }
@@ -395,7 +395,7 @@ namespace M3DCLI
             bool result = false;
             if (ptr != null)
             {
-                result = Module1.elp(ptr);
+                result = Module1.ModelView_GetUpDataModelState(ptr);
             }
             return result;
         }
@@ -405,7 +405,7 @@ namespace M3DCLI
             M3D.ModelView* ptr = this.nativeModelView;
             if (ptr != null)
             {
-                Module1.elo(ptr, state);
+                Module1.ModelView_SetUpDataModel(ptr, state);
             }
         }
 
@@ -414,7 +414,7 @@ namespace M3DCLI
             M3D.ModelView* ptr = this.nativeModelView;
             if (ptr != null)
             {
-                Module1.elm(ptr, state);
+                Module1.ModelView_SetUpDataCamera(ptr, state);
             }
         }
 
@@ -425,7 +425,7 @@ namespace M3DCLI
             bool result = false;
             if (ptr != null)
             {
-                result = Module1.eln(ptr);
+                result = Module1.ModelView_GetUpDataCameraState(ptr);
             }
             return result;
         }
@@ -435,7 +435,7 @@ namespace M3DCLI
             M3D.ModelView* ptr = this.nativeModelView;
             if (ptr != null)
             {
-                Module1.elg(ptr, id);
+                Module1.ModelView_AddSignId(ptr, id);
             }
         }
 
@@ -444,7 +444,7 @@ namespace M3DCLI
             M3D.ModelView* ptr = this.nativeModelView;
             if (ptr != null)
             {
-                Module1.elg(ptr, id);
+                Module1.ModelView_AddSignId(ptr, id);
             }
         }
 

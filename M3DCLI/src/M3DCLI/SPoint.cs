@@ -125,7 +125,7 @@ namespace M3DCLI
 		{
 			if (m_nativePoint != null)
 			{
-				Module1.dym((M3D.Shape*)m_nativePoint, selectable);
+				Module1.Shape_SetSelectable((M3D.Shape*)m_nativePoint, selectable);
 			}
 		}
 
