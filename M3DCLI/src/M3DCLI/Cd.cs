@@ -573,19 +573,18 @@ namespace M3DCLI
 		
 		public SMeasureProperty()
 		{
-			bool flag = false;
+			bool constructed = false;
 			try
 			{
 				m_propertyShape = 0u;
 				m_showType = UI_SHOW;
 				m_measureProperties = null;
 				Init();
-				flag = true;
+				constructed = true;
 			}
 			finally
 			{
-				bool flag2 = flag;
-				if (!flag2)
+				if (!constructed)
 				{
 					base.Dispose(true);
 				}
@@ -694,18 +693,17 @@ namespace M3DCLI
 
 		public SMeasureAngle()
 		{
-			bool flag = false;
+			bool constructed = false;
 			try
 			{
 				m_firstShape = 0u;
 				m_secondShape = 0u;
 				Init();
-				flag = true;
+				constructed = true;
 			}
 			finally
 			{
-				bool flag2 = flag;
-				if (!flag2)
+				if (!constructed)
 				{
 					base.Dispose(true);
 				}
@@ -837,17 +835,16 @@ namespace M3DCLI
 
 		public SMeasureDiametre()
 		{
-			bool flag = false;
+			bool constructed = false;
 			try
 			{
 				m_Shape = 0u;
 				Init();
-				flag = true;
+				constructed = true;
 			}
 			finally
 			{
-				bool flag2 = flag;
-				if (!flag2)
+				if (!constructed)
 				{
 					base.Dispose(true);
 				}
@@ -936,7 +933,7 @@ namespace M3DCLI
 
 		public SMeasureDistance()
 		{
-			bool flag = false;
+			bool constructed = false;
 			try
 			{
 				m_fristAnChorShape = 0;
@@ -944,12 +941,11 @@ namespace M3DCLI
 				m_firstShape = 0u;
 				m_secondShape = 0u;
 				Init();
-				flag = true;
+				constructed = true;
 			}
 			finally
 			{
-				bool flag2 = flag;
-				if (!flag2)
+				if (!constructed)
 				{
 					base.Dispose(true);
 				}
@@ -1017,21 +1013,21 @@ namespace M3DCLI
 			int measureType = GetMeasureType();
 			bool result = false;
 			M3D.Measure* ptr;
-			int num;
-			int num2;
+			int firstShape;
+			int secondShape;
 			if (measureType == 3 || measureType == 5 || measureType == 6)
 			{
 				int fristAnChorShape = m_fristAnChorShape;
 				int secondAnChorShape = m_secondAnChorShape;
-				num = (int)m_firstShape;
-				num2 = (int)m_secondShape;
-				ptr = Module1.Measure_CreateMeasureDistanceEx(Module1.View_GetModelHandle(m_viewer.GetView()), num, num2, fristAnChorShape, secondAnChorShape, measureType);
+				firstShape = (int)m_firstShape;
+				secondShape = (int)m_secondShape;
+				ptr = Module1.Measure_CreateMeasureDistanceEx(Module1.View_GetModelHandle(m_viewer.GetView()), firstShape, secondShape, fristAnChorShape, secondAnChorShape, measureType);
 			}
 			else
 			{
-				num = (int)m_firstShape;
-				num2 = (int)m_secondShape;
-				ptr = Module1.Measure_CreateMeasureDistance(num, num2, measureType, Module1.View_GetModelHandle(m_viewer.GetView()));
+				firstShape = (int)m_firstShape;
+				secondShape = (int)m_secondShape;
+				ptr = Module1.Measure_CreateMeasureDistance(firstShape, secondShape, measureType, Module1.View_GetModelHandle(m_viewer.GetView()));
 			}
 			if (ptr != null)
 			{
@@ -1218,24 +1214,23 @@ namespace M3DCLI
 				if (m_process == null)
 				{
 					M3D.MergeProcess* ptr = (M3D.MergeProcess*)Module1.@new(16u);
-					bool flag = false;
+					bool constructed = false;
 					try
 					{
 						if (ptr != null)
 						{
 							ptr = Module1.MergeProcess_Construct(ptr);
-							flag = true;
+							constructed = true;
 						}
 						else
 						{
 							ptr = null;
-							flag = true;
+							constructed = true;
 						}
 					}
 					finally
 					{
-						bool flag2 = flag;
-						if (!flag2)
+						if (!constructed)
 						{
 							Module1.delete((void*)ptr);
 						}

@@ -46,22 +46,20 @@ namespace M3DCLI
 
 		private unsafe void DestroyNative()
 		{
-			AnimationControlParser* ptr = this.m_pParser;
-			if (ptr != null)
+			AnimationControlParser* parser = this.m_pParser;
+			if (parser != null)
 			{
-				AnimationControlParser* ptr2 = ptr;
-				Module1.AnimationControlParser_Destruct(ptr2);
-				Module1.delete((void*)ptr2);
+				Module1.AnimationControlParser_Destruct(parser);
+				Module1.delete((void*)parser);
 				// Pointers are nulled after delete, so a second Dispose skips them instead of
 				// freeing twice.
 				this.m_pParser = null;
 			}
-			AnimationController* ptr3 = this.m_pController;
-			if (ptr3 != null)
+			AnimationController* controller = this.m_pController;
+			if (controller != null)
 			{
-				AnimationController* ptr4 = ptr3;
-				Module1.AnimationController_Destruct(ptr4);
-				Module1.delete((void*)ptr4);
+				Module1.AnimationController_Destruct(controller);
+				Module1.delete((void*)controller);
 				this.m_pController = null;
 			}
 		}
@@ -93,14 +91,9 @@ namespace M3DCLI
 			}
 			else
 			{
-				bool result2 = false;
 				// Playing means exactly the value 1 in the controller's first int; 0 and any other
 				// value read as not playing.
-				if (*(int*)ptr == 1)
-				{
-					result2 = true;
-				}
-				result = result2;
+				result = *(int*)ptr == 1;
 			}
 			return result;
 		}

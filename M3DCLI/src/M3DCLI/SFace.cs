@@ -120,14 +120,14 @@ namespace M3DCLI
             M3D.Face* ptr = this.nativeFace;
             if (ptr != null)
             {
-                M3D.GeometryAttribute* ptr2 = Module1.Face_GetGeometryAttribute(ptr);
-                if (ptr2 == null)
+                M3D.GeometryAttribute* geometryAttribute = Module1.Face_GetGeometryAttribute(ptr);
+                if (geometryAttribute == null)
                 {
                     return FaceTypeEnum.M3D_FACE_TYPE_UNKNOWN;
                 }
                 // Worked case: code 3 gives M3D_FACE_TYPE_CYLINDER, while 0 or 5 match no case and
                 // leave UNKNOWN.
-                switch ((int)Module1.GeometryAttribute_GetType(ptr2))
+                switch ((int)Module1.GeometryAttribute_GetType(geometryAttribute))
                 {
                     case 1:
                         result = FaceTypeEnum.M3D_FACE_TYPE_PLANE;

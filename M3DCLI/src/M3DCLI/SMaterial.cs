@@ -54,18 +54,18 @@ namespace M3DCLI
             M3D.BaseMaterial* ptr = this.m_native;
             if (ptr != null)
             {
-                std.NativeStdString* ptr2 = Module1.BaseMaterial_GetName(ptr);
+                std.NativeStdString* name = Module1.BaseMaterial_GetName(ptr);
                 sbyte* chars;
                 // Reads the returned std::string by the 32-bit MSVC layout. A capacity field at
                 // byte 20 of 16 or more means the text is on the heap and the first word points to
                 // it; a smaller value means the characters sit inline in the object.
-                if (*(uint*)((byte*)ptr2 + 20) >= 16U)
+                if (*(uint*)((byte*)name + 20) >= 16U)
                 {
-                    chars = *(sbyte**)ptr2;
+                    chars = *(sbyte**)name;
                 }
                 else
                 {
-                    chars = (sbyte*)ptr2;
+                    chars = (sbyte*)name;
                 }
                 // new string(sbyte*) reads up to the first zero byte and decodes with the system
                 // ANSI code page.

@@ -351,18 +351,16 @@ namespace M3DCLI
             int result = 0;
             if (ptr != null)
             {
-                int result2;
                 // Inverts the flag ekc returns for ModelView_GetCamera's result: false gives 1 and true
                 // gives 0. A missing view also gives 0, so a result of 0 has two meanings.
                 if (!Module1.ekc(Module1.ModelView_GetCamera(ptr)))
                 {
-                    result2 = 1;
+                    result = 1;
                 }
                 else
                 {
-                    result2 = 0;
+                    result = 0;
                 }
-                result = result2;
             }
             return result;
         }
