@@ -62,13 +62,13 @@ namespace M3DCLI
          public unsafe void RemoveLight(SLight light)
          {
              M3D.LightManager* manager;
-             M3D.BaseLight* l = (M3D.BaseLight*)light.GetModel();
-             if (l != null)
+             M3D.BaseLight* nativeLight = (M3D.BaseLight*)light.GetModel();
+             if (nativeLight != null)
              {
                  manager = m_lightManager;
                  if (manager != null)
                  {
-                     M3DHelpMethod.lightManager_removeLight(manager, l);
+                     M3DHelpMethod.lightManager_removeLight(manager, nativeLight);
                  }
              }
              light.Clear();
@@ -80,13 +80,13 @@ namespace M3DCLI
          public unsafe void AddLight(SLight light)
          {
              M3D.LightManager* manager;
-             M3D.BaseLight* l = (M3D.BaseLight*)light.GetModel();
-             if (l != null)
+             M3D.BaseLight* nativeLight = (M3D.BaseLight*)light.GetModel();
+             if (nativeLight != null)
              {
                  manager = m_lightManager;
                  if (manager != null)
                  {
-                     M3DHelpMethod.lightManager_addLight(manager, l);
+                     M3DHelpMethod.lightManager_addLight(manager, nativeLight);
                  }
              }
          }

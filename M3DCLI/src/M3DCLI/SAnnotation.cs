@@ -34,19 +34,19 @@ namespace M3DCLI
         private string m_guid;
         public virtual unsafe void SetSetSelectable(bool bFlg)
         {
-            M3D.Annotation* a = this.m_nativeNote;
-            if (a != null)
+            M3D.Annotation* annotation = this.m_nativeNote;
+            if (annotation != null)
             {
-                Module1.Shape_SetSelectable((M3D.Shape*)a, bFlg);
+                Module1.Shape_SetSelectable((M3D.Shape*)annotation, bFlg);
             }
         }
         public virtual unsafe bool Selectable()
         {
             bool result;
-            var n = this.m_nativeNote;
-            if (n != null)
+            var annotation = this.m_nativeNote;
+            if (annotation != null)
             {
-                result = Module1.Shape_IsSelectable((M3D.Shape*)n);
+                result = Module1.Shape_IsSelectable((M3D.Shape*)annotation);
             }
             else
             {
@@ -125,13 +125,13 @@ namespace M3DCLI
 
         public unsafe SyriNex.Color GetFrameColor()
         {
-            M3D.Color* a;
+            M3D.Color* color;
             SyriNex.Color result = null;
-            var i = this.m_annotationObj;
-            if (i != null)
+            var annotation = this.m_annotationObj;
+            if (annotation != null)
             {
-                a = Module1.Annotation_GetFrameColor(i);
-                result = new SyriNex.Color(*(float*)a, *(float*)((IntPtr)a + 4),*(float*)((IntPtr)a + 8), *(float*)((IntPtr)a + 12));
+                color = Module1.Annotation_GetFrameColor(annotation);
+                result = new SyriNex.Color(*(float*)color, *(float*)((IntPtr)color + 4),*(float*)((IntPtr)color + 8), *(float*)((IntPtr)color + 12));
             }
             this.m_frameColor = result;
             return result;
@@ -140,19 +140,19 @@ namespace M3DCLI
         [return: MarshalAs(UnmanagedType.U1)]
         public unsafe bool GetHaveLenderLine()
         {
-            M3D.Annotation* a = this.m_annotationObj;
-            if (a != null)
+            M3D.Annotation* annotation = this.m_annotationObj;
+            if (annotation != null)
             {
-                this.m_bLenderLine = Module1.Annotation_GetHaveLeaderLine(a);
+                this.m_bLenderLine = Module1.Annotation_GetHaveLeaderLine(annotation);
             }
             return this.m_bLenderLine;
         }
         public unsafe void SetHaveLenderLine([MarshalAs(UnmanagedType.U1)] bool value)
         {
-            M3D.Annotation* a = this.m_annotationObj;
-            if (a != null)
+            M3D.Annotation* annotation = this.m_annotationObj;
+            if (annotation != null)
             {
-                Module1.Annotation_SetHaveLeaderLine(a, value);
+                Module1.Annotation_SetHaveLeaderLine(annotation, value);
             }
             this.m_bLenderLine = value;
         }
@@ -160,38 +160,38 @@ namespace M3DCLI
         [return: MarshalAs(UnmanagedType.U1)]
         public unsafe bool GetHaveEnvelope()
         {
-            M3D.Annotation* a = this.m_annotationObj;
-            if (a != null)
+            M3D.Annotation* annotation = this.m_annotationObj;
+            if (annotation != null)
             {
-                this.m_bEnvelope = Module1.Annotation_GetHaveEnvelope(a);
+                this.m_bEnvelope = Module1.Annotation_GetHaveEnvelope(annotation);
             }
             return this.m_bEnvelope;
         }
         public unsafe void SetHaveEnvelope([MarshalAs(UnmanagedType.U1)] bool value)
         {
-            M3D.Annotation* a = this.m_annotationObj;
-            if (a != null)
+            M3D.Annotation* annotation = this.m_annotationObj;
+            if (annotation != null)
             {
-                Module1.Annotation_SetHaveEnvelope(a, value);
+                Module1.Annotation_SetHaveEnvelope(annotation, value);
             }
             this.m_bEnvelope = value;
         }
         [return: MarshalAs(UnmanagedType.U1)]
         public unsafe bool GetHaveStub()
         {
-            M3D.Annotation* a = this.m_annotationObj;
-            if (a != null)
+            M3D.Annotation* annotation = this.m_annotationObj;
+            if (annotation != null)
             {
-                this.m_bStub = Module1.Annotation_GetHaveStub(a);
+                this.m_bStub = Module1.Annotation_GetHaveStub(annotation);
             }
             return this.m_bStub;
         }
         public unsafe void SetHaveStub([MarshalAs(UnmanagedType.U1)] bool value)
         {
-            M3D.Annotation* a = this.m_annotationObj;
-            if (a != null)
+            M3D.Annotation* annotation = this.m_annotationObj;
+            if (annotation != null)
             {
-                Module1.Annotation_SetHaveStub(a, value);
+                Module1.Annotation_SetHaveStub(annotation, value);
             }
             this.m_bStub = value;
         }
@@ -199,20 +199,20 @@ namespace M3DCLI
         [return: MarshalAs(UnmanagedType.U1)]
         public unsafe bool GetFixed()
         {
-            M3D.Annotation* a = this.m_annotationObj;
-            if (a != null)
+            M3D.Annotation* annotation = this.m_annotationObj;
+            if (annotation != null)
             {
-                this.m_bFixed = Module1.Annotation_GetFixed(a);
+                this.m_bFixed = Module1.Annotation_GetFixed(annotation);
             }
             return this.m_bFixed;
         }
      
         public unsafe void SetFixed([MarshalAs(UnmanagedType.U1)] bool value)
         {
-            M3D.Annotation* a = this.m_annotationObj;
-            if (a != null)
+            M3D.Annotation* annotation = this.m_annotationObj;
+            if (annotation != null)
             {
-                Module1.Annotation_SetFixed(a, value);
+                Module1.Annotation_SetFixed(annotation, value);
             }
             this.m_bFixed = value;
         }
@@ -277,41 +277,41 @@ namespace M3DCLI
         public unsafe void SetAnnotationType(int annotationType)
         {
             this.m_annotationType = annotationType;
-            M3D.Annotation* a = this.m_nativeNote;
-            if (a != null)
+            M3D.Annotation* annotation = this.m_nativeNote;
+            if (annotation != null)
             {
-                Module1.Annotation_SetType(a, annotationType);
+                Module1.Annotation_SetType(annotation, annotationType);
             }
         }
       
         public unsafe UInt64 GetCreateID()
         {
-            M3D.Annotation* a = this.m_nativeNote;
-            if (a != null)
+            M3D.Annotation* annotation = this.m_nativeNote;
+            if (annotation != null)
             {
-                return Module1.Annotation_GetCreateID(a);
+                return Module1.Annotation_GetCreateID(annotation);
             }
             return 0uL;
         }
 
         public unsafe void SetCreateID(UInt64 createID)
         {
-            M3D.Annotation* a = this.m_nativeNote;
-            if (a != null)
+            M3D.Annotation* annotation = this.m_nativeNote;
+            if (annotation != null)
             {
-                Module1.Annotation_SetCreateID(a, createID);
+                Module1.Annotation_SetCreateID(annotation, createID);
             }
         }
     
         [return: MarshalAs(UnmanagedType.U1)]
         public virtual unsafe bool Delete()
         {
-            M3D.Annotation* a;
+            M3D.Annotation* annotation;
             int id = (int)GetID();
             if (id > 0)
             {
-                a = this.m_nativeNote;
-                if (a != null && Module1.dyo((M3D.Object*)a) <= 1)
+                annotation = this.m_nativeNote;
+                if (annotation != null && Module1.dyo((M3D.Object*)annotation) <= 1)
                 {
                     this.m_nativeNote = null;
                 }
@@ -323,12 +323,12 @@ namespace M3DCLI
         [return: MarshalAs(UnmanagedType.U1)]
         public virtual unsafe bool Clear()
         {
-            M3D.Annotation* a;
+            M3D.Annotation* annotation;
             int id = (int)GetID();
             if (id > 0)
             {
-                a = this.m_nativeNote;
-                if (a != null && Module1.dyo((M3D.Object*)a) <= 1)
+                annotation = this.m_nativeNote;
+                if (annotation != null && Module1.dyo((M3D.Object*)annotation) <= 1)
                 {
                     this.m_nativeNote = null;
                 }
@@ -344,10 +344,10 @@ namespace M3DCLI
 
         public virtual unsafe ulong GetID()
         {
-            M3D.Annotation* a = this.m_nativeNote;
-            if (a != null)
+            M3D.Annotation* annotation = this.m_nativeNote;
+            if (annotation != null)
             {
-                return Module1.Shape_GetID((M3D.Shape*)a);
+                return Module1.Shape_GetID((M3D.Shape*)annotation);
             }
             return 0uL;
         }
@@ -355,40 +355,40 @@ namespace M3DCLI
         [return: MarshalAs(UnmanagedType.U1)]
         public virtual unsafe bool Visible()
         {
-            M3D.Annotation* a = this.m_nativeNote;
-            if (a != null)
+            M3D.Annotation* annotation = this.m_nativeNote;
+            if (annotation != null)
             {
-                return Module1.Shape_IsVisible((M3D.Shape*)a);
+                return Module1.Shape_IsVisible((M3D.Shape*)annotation);
             }
             return false;
         }
 
         public virtual unsafe void SetVisible([MarshalAs(UnmanagedType.U1)] bool visible)
         {
-            M3D.Annotation* a = this.m_nativeNote;
-            if (a != null)
+            M3D.Annotation* annotation = this.m_nativeNote;
+            if (annotation != null)
             {
-                Module1.Shape_SetVisible((M3D.Shape*)a, visible);
+                Module1.Shape_SetVisible((M3D.Shape*)annotation, visible);
             }
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
         public virtual unsafe bool IsSelected()
         {
-            M3D.Annotation* a = this.m_nativeNote;
-            if (a != null)
+            M3D.Annotation* annotation = this.m_nativeNote;
+            if (annotation != null)
             {
-                return Module1.Shape_IsSelected((M3D.Shape*)a);
+                return Module1.Shape_IsSelected((M3D.Shape*)annotation);
             }
             return false;
         }
 
         public virtual unsafe void SetSelected([MarshalAs(UnmanagedType.U1)] bool selected)
         {
-            M3D.Annotation* a = this.m_nativeNote;
-            if (a != null)
+            M3D.Annotation* annotation = this.m_nativeNote;
+            if (annotation != null)
             {
-                Module1.Shape_SetSelected((M3D.Shape*)a, selected);
+                Module1.Shape_SetSelected((M3D.Shape*)annotation, selected);
             }
         }
 
@@ -494,19 +494,19 @@ namespace M3DCLI
 
         public virtual void UpdateImagePos(float x, float y)
         {
-            Viewer a = this.m_viewer;
-            if (a != null)
+            Viewer viewer = this.m_viewer;
+            if (viewer != null)
             {
-                a.UpdateAnnotationImagePos(this,x, y);
+                viewer.UpdateAnnotationImagePos(this,x, y);
             }
         }
 
         public virtual void UpdatePos(float x, float y)
         {
-            Viewer a = this.m_viewer;
-            if (a != null)
+            Viewer viewer = this.m_viewer;
+            if (viewer != null)
             {
-                a.UpdateAnnotationImagePos(this, x,y);
+                viewer.UpdateAnnotationImagePos(this, x,y);
             }
         }
 

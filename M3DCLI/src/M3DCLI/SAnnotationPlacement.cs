@@ -19,19 +19,19 @@ namespace M3DCLI
             {
                 return false;
             }
-            M3D.Annotation* a;
+            M3D.Annotation* annotation;
             using (NativeText nativeText = new NativeText(this.m_noteText))
             {
-                a = Module1.Annotation_Create(Module1.View_GetModelHandle(viewer.GetView()), (int)this.m_firstShape,
+                annotation = Module1.Annotation_Create(Module1.View_GetModelHandle(viewer.GetView()), (int)this.m_firstShape,
                     this.m_firstAnchorX, this.m_firsteAnchorY, this.m_secondAnchorX, this.m_secondAnchorY,
                     this.m_thirdAnchorX, this.m_thirdAnchorY, nativeText.Ptr, this.m_annotationType);
             }
-            if (a == null)
+            if (annotation == null)
             {
                 return false;
             }
-            this.m_annotationObj = a;
-            this.m_nativeNote = a;
+            this.m_annotationObj = annotation;
+            this.m_nativeNote = annotation;
             ApplyToNative();
             return true;
         }
@@ -41,13 +41,13 @@ namespace M3DCLI
         /// </summary>
         public unsafe void CreateObject()
         {
-            M3D.Annotation* a = (M3D.Annotation*)Module1.@new((uint)sizeof(M3D.Annotation));
-            if (a != null)
+            M3D.Annotation* annotation = (M3D.Annotation*)Module1.@new((uint)sizeof(M3D.Annotation));
+            if (annotation != null)
             {
-                a = Module1.Annotation_Construct(a);
+                annotation = Module1.Annotation_Construct(annotation);
             }
-            this.m_annotationObj = a;
-            this.m_nativeNote = a;
+            this.m_annotationObj = annotation;
+            this.m_nativeNote = annotation;
             ApplyToNative();
         }
 
@@ -57,12 +57,12 @@ namespace M3DCLI
         public unsafe bool ModifyObject()
         {
             Viewer viewer = this.m_viewer;
-            M3D.Annotation* a = this.m_annotationObj;
-            if (viewer != null && viewer.GetView() != null && a != null)
+            M3D.Annotation* annotation = this.m_annotationObj;
+            if (viewer != null && viewer.GetView() != null && annotation != null)
             {
                 using (NativeText nativeText = new NativeText(this.m_noteText))
                 {
-                    return Module1.Viewer_ModifyAnnotation(viewer.GetView(), a, nativeText.Ptr);
+                    return Module1.Viewer_ModifyAnnotation(viewer.GetView(), annotation, nativeText.Ptr);
                 }
             }
             return false;
@@ -105,12 +105,12 @@ namespace M3DCLI
         public unsafe bool ModifyInfo()
         {
             Viewer viewer = this.m_viewer;
-            M3D.Annotation* a = this.m_annotationObj;
-            if (viewer != null && viewer.GetView() != null && a != null)
+            M3D.Annotation* annotation = this.m_annotationObj;
+            if (viewer != null && viewer.GetView() != null && annotation != null)
             {
                 using (NativeText nativeText = new NativeText(this.m_noteText))
                 {
-                    return Module1.Viewer_ModifyAnnotationInfo(viewer.GetView(), a, nativeText.Ptr);
+                    return Module1.Viewer_ModifyAnnotationInfo(viewer.GetView(), annotation, nativeText.Ptr);
                 }
             }
             return false;
@@ -118,42 +118,42 @@ namespace M3DCLI
 
         private unsafe void ApplyToNative()
         {
-            M3D.Annotation* a = this.m_annotationObj;
-            if (a == null)
+            M3D.Annotation* annotation = this.m_annotationObj;
+            if (annotation == null)
             {
                 return;
             }
-            Module1.Annotation_SetHaveLeaderLine(a, this.m_bLenderLine);
-            Module1.Annotation_SetHaveEnvelope(a, this.m_bEnvelope);
-            Module1.Annotation_SetHaveStub(a, this.m_bStub);
-            Module1.Annotation_SetFixed(a, this.m_bFixed);
-            Module1.Annotation_SetType(a, this.m_annotationType);
+            Module1.Annotation_SetHaveLeaderLine(annotation, this.m_bLenderLine);
+            Module1.Annotation_SetHaveEnvelope(annotation, this.m_bEnvelope);
+            Module1.Annotation_SetHaveStub(annotation, this.m_bStub);
+            Module1.Annotation_SetFixed(annotation, this.m_bFixed);
+            Module1.Annotation_SetType(annotation, this.m_annotationType);
             if (this.m_frameColor != null)
             {
-                Module1.Annotation_SetFrameColor(a, this.m_frameColor.Address());
+                Module1.Annotation_SetFrameColor(annotation, this.m_frameColor.Address());
             }
             if (this.m_fillColor != null)
             {
-                Module1.Annotation_SetFillColor(a, this.m_fillColor.Address());
+                Module1.Annotation_SetFillColor(annotation, this.m_fillColor.Address());
             }
         }
 
         public unsafe void SetFrameColor(Color color)
         {
             this.m_frameColor = color;
-            M3D.Annotation* a = this.m_annotationObj;
-            if (a != null && color != null)
+            M3D.Annotation* annotation = this.m_annotationObj;
+            if (annotation != null && color != null)
             {
-                Module1.Annotation_SetFrameColor(a, color.Address());
+                Module1.Annotation_SetFrameColor(annotation, color.Address());
             }
         }
 
         public unsafe Color GetFillColor()
         {
-            M3D.Annotation* a = this.m_annotationObj;
-            if (a != null)
+            M3D.Annotation* annotation = this.m_annotationObj;
+            if (annotation != null)
             {
-                M3D.Color* c = Module1.Annotation_GetFillColor(a);
+                M3D.Color* c = Module1.Annotation_GetFillColor(annotation);
                 this.m_fillColor = new Color(c->m_r, c->m_g, c->m_b, c->m_a);
             }
             return this.m_fillColor;
@@ -162,10 +162,10 @@ namespace M3DCLI
         public unsafe void SetFillColor(Color color)
         {
             this.m_fillColor = color;
-            M3D.Annotation* a = this.m_annotationObj;
-            if (a != null && color != null)
+            M3D.Annotation* annotation = this.m_annotationObj;
+            if (annotation != null && color != null)
             {
-                Module1.Annotation_SetFillColor(a, color.Address());
+                Module1.Annotation_SetFillColor(annotation, color.Address());
             }
         }
 
@@ -174,10 +174,10 @@ namespace M3DCLI
         /// </summary>
         public unsafe Vector3 GetAnnotationPos()
         {
-            M3D.Annotation* a = this.m_annotationObj;
-            if (a != null)
+            M3D.Annotation* annotation = this.m_annotationObj;
+            if (annotation != null)
             {
-                M3D.Vector3* v = Module1.Annotation_GetAnnotationPos(a);
+                M3D.Vector3* v = Module1.Annotation_GetAnnotationPos(annotation);
                 return new Vector3(v->m_x, v->m_y, v->m_z);
             }
             return null;
@@ -185,10 +185,10 @@ namespace M3DCLI
 
         public unsafe void SetAnnotationPos(Vector3 pos)
         {
-            M3D.Annotation* a = this.m_annotationObj;
-            if (a != null && pos != null)
+            M3D.Annotation* annotation = this.m_annotationObj;
+            if (annotation != null && pos != null)
             {
-                Module1.Annotation_SetAnnotationPos(a, pos.Address());
+                Module1.Annotation_SetAnnotationPos(annotation, pos.Address());
             }
         }
 
@@ -197,10 +197,10 @@ namespace M3DCLI
         /// </summary>
         public unsafe Vector3 GetCenterPos()
         {
-            M3D.Annotation* a = this.m_annotationObj;
-            if (a != null)
+            M3D.Annotation* annotation = this.m_annotationObj;
+            if (annotation != null)
             {
-                M3D.Vector3* v = Module1.Annotation_GetCenterPos(a);
+                M3D.Vector3* v = Module1.Annotation_GetCenterPos(annotation);
                 return new Vector3(v->m_x, v->m_y, v->m_z);
             }
             return null;
@@ -208,10 +208,10 @@ namespace M3DCLI
 
         public unsafe void SetCenterPos(Vector3 pos)
         {
-            M3D.Annotation* a = this.m_annotationObj;
-            if (a != null && pos != null)
+            M3D.Annotation* annotation = this.m_annotationObj;
+            if (annotation != null && pos != null)
             {
-                Module1.Annotation_SetCenterPos(a, pos.Address());
+                Module1.Annotation_SetCenterPos(annotation, pos.Address());
             }
         }
 
@@ -220,10 +220,10 @@ namespace M3DCLI
         /// </summary>
         public unsafe Vector2 GetBroadPos()
         {
-            M3D.Annotation* a = this.m_annotationObj;
-            if (a != null)
+            M3D.Annotation* annotation = this.m_annotationObj;
+            if (annotation != null)
             {
-                M3D.Vector2* v = Module1.Annotation_GetBroadPos(a);
+                M3D.Vector2* v = Module1.Annotation_GetBroadPos(annotation);
                 return new Vector2(v->m_x, v->m_y);
             }
             return null;
@@ -231,10 +231,10 @@ namespace M3DCLI
 
         public unsafe void SetBroadPos(Vector2 pos)
         {
-            M3D.Annotation* a = this.m_annotationObj;
-            if (a != null && pos != null)
+            M3D.Annotation* annotation = this.m_annotationObj;
+            if (annotation != null && pos != null)
             {
-                Module1.Annotation_SetBroadPos(a, pos.Address());
+                Module1.Annotation_SetBroadPos(annotation, pos.Address());
             }
         }
     }

@@ -14,10 +14,10 @@ namespace M3DCLI
         /// </summary>
         public unsafe int GetPlcId()
         {
-            M3D.Model* a = this.nativeModel;
-            if (a != null)
+            M3D.Model* model = this.nativeModel;
+            if (model != null)
             {
-                return Module1.Model_GetPlcId(a);
+                return Module1.Model_GetPlcId(model);
             }
             return 0;
         }
@@ -27,10 +27,10 @@ namespace M3DCLI
         /// </summary>
         public unsafe SyriNex.BoundingBox GetTotalBoundingBox()
         {
-            M3D.Model* a = this.nativeModel;
-            if (a != null)
+            M3D.Model* model = this.nativeModel;
+            if (model != null)
             {
-                M3D.BoundingBox* box = Module1.Model_GetTotalBoundingBox(a);
+                M3D.BoundingBox* box = Module1.Model_GetTotalBoundingBox(model);
                 if (box != null)
                 {
                     SyriNex.BoundingBox result = new SyriNex.BoundingBox();

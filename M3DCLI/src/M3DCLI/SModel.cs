@@ -45,10 +45,10 @@ namespace M3DCLI
             IEnumerator enumerator;
             if (resub)
             {
-                ArrayList a = this.children;
-                if (a != null)
+                ArrayList children = this.children;
+                if (children != null)
                 {
-                    enumerator = a.GetEnumerator();
+                    enumerator = children.GetEnumerator();
                     if (enumerator.MoveNext())
                     {
                         do
@@ -63,19 +63,19 @@ namespace M3DCLI
   
         public unsafe bool Selectable()
         {
-            M3D.Model* a = this.nativeModel;
-            if (a != null)
+            M3D.Model* model = this.nativeModel;
+            if (model != null)
             {
-                return Module1.Model_Selectable(a);
+                return Module1.Model_Selectable(model);
             }
             return false;
         }
         public unsafe void Selectable(bool selectable, bool resub)
         {
-            M3D.Model* a = this.nativeModel;
-            if (a != null)
+            M3D.Model* model = this.nativeModel;
+            if (model != null)
             {
-                Module1.Model_Selectable(a, selectable, resub);
+                Module1.Model_Selectable(model, selectable, resub);
             }
         }
         public virtual System.Collections.ArrayList GetChildren()
@@ -97,30 +97,30 @@ namespace M3DCLI
         }
         public unsafe void SetWorldRotation(SyriNex.Quaternion rotation)
         {
-            M3D.Model* a = this.nativeModel;
-            if (a != null)
+            M3D.Model* model = this.nativeModel;
+            if (model != null)
             {
-                Module1.Model_SetWorldRotation(a, rotation.Address());
+                Module1.Model_SetWorldRotation(model, rotation.Address());
             }
         }
         public unsafe void ClearDrawData()
         {
-            M3D.Model* a = this.nativeModel;
-            if (a != null)
+            M3D.Model* model = this.nativeModel;
+            if (model != null)
             {
-                Module1.Model_ClearDrawData(a);
+                Module1.Model_ClearDrawData(model);
             }
         }
         public unsafe SyriNex.Matrix3x4 GetWorldTransform()
         {
-            SyriNex.Matrix3x4 a = null;
-            M3D.Model* n = this.nativeModel;
-            if (n != null)
+            SyriNex.Matrix3x4 matrix = null;
+            M3D.Model* model = this.nativeModel;
+            if (model != null)
             {
-                a = new SyriNex.Matrix3x4();
-                a.FillByAddress((ulong)(void*)Module1.Matrix3x4_Data(Module1.Model_GetWorldTransform(n)));
+                matrix = new SyriNex.Matrix3x4();
+                matrix.FillByAddress((ulong)(void*)Module1.Matrix3x4_Data(Module1.Model_GetWorldTransform(model)));
             }
-            return a;
+            return matrix;
         }
         
         public unsafe void SetWorldTransform(SyriNex.Matrix3x4 matrix)
@@ -136,14 +136,14 @@ namespace M3DCLI
         /// </summary>
         public unsafe SyriNex.Matrix3x4 GetPlcMatrix()
         {
-            SyriNex.Matrix3x4 a = null;
-            M3D.Model* n = this.nativeModel;
-            if (n != null)
+            SyriNex.Matrix3x4 matrix = null;
+            M3D.Model* model = this.nativeModel;
+            if (model != null)
             {
-                a = new SyriNex.Matrix3x4();
-                a.FillByAddress((ulong)(void*)Module1.Matrix3x4_Data(Module1.Model_GetPlcMatrix(n)));
+                matrix = new SyriNex.Matrix3x4();
+                matrix.FillByAddress((ulong)(void*)Module1.Matrix3x4_Data(Module1.Model_GetPlcMatrix(model)));
             }
-            return a;
+            return matrix;
         }
 
         public unsafe void SetPlcMatrix(SyriNex.Matrix3x4 matrix)
@@ -159,10 +159,10 @@ namespace M3DCLI
         /// </summary>
         public unsafe SyriNex.Vector3 GetWorldPosition()
         {
-            M3D.Model* n = this.nativeModel;
-            if (n != null)
+            M3D.Model* model = this.nativeModel;
+            if (model != null)
             {
-                M3D.Vector3* v = Module1.Model_GetWorldPosition(n);
+                M3D.Vector3* v = Module1.Model_GetWorldPosition(model);
                 if (v != null)
                 {
                     return new SyriNex.Vector3(v->m_x, v->m_y, v->m_z);
@@ -180,28 +180,28 @@ namespace M3DCLI
   
         public unsafe void RemoveModelView(int viewId)
         {
-            M3D.Model* a = this.nativeModel;
-            if (a != null)
+            M3D.Model* model = this.nativeModel;
+            if (model != null)
             {
-                Module1.Model_RemoveModelView(a, viewId);
+                Module1.Model_RemoveModelView(model, viewId);
             }
         }
 
         public unsafe void MoveModelView(int viewId, int preViewId)
         {
-            M3D.Model* a = this.nativeModel;
-            if (a != null)
+            M3D.Model* model = this.nativeModel;
+            if (model != null)
             {
-                Module1.Model_MoveModelView(a, viewId, preViewId);
+                Module1.Model_MoveModelView(model, viewId, preViewId);
             }
         }
 
         public unsafe int GetBodiesCount()
         {
-            M3D.Model* a = this.nativeModel;
-            if (a != null)
+            M3D.Model* model = this.nativeModel;
+            if (model != null)
             {
-                return Module1.Model_GetBodiesCount(a);
+                return Module1.Model_GetBodiesCount(model);
             }
             return 0;
         }
@@ -223,10 +223,10 @@ namespace M3DCLI
         {
             if (this.nativeModel != null)
             {
-                ArrayList a = this.children;
-                if (a != null)
+                ArrayList children = this.children;
+                if (children != null)
                 {
-                    a.Remove(subModel);
+                    children.Remove(subModel);
                 }
                 if (subModel != null && subModel.parentModel == this)
                 {
@@ -250,8 +250,8 @@ namespace M3DCLI
   
         public int GetIndex(SModel subModel)
         {
-            var a = this.children;
-            if (a != null && a.Count > 0 && subModel != null)
+            var children = this.children;
+            if (children != null && children.Count > 0 && subModel != null)
             {
                 for (var i = 0; i < this.children.Count; i++)
                 {
@@ -307,13 +307,13 @@ namespace M3DCLI
         public unsafe ArrayList GetModelViewList()
         {
             ArrayList views = new ArrayList();
-            M3D.Model* a = this.nativeModel;
-            if (a != null)
+            M3D.Model* model = this.nativeModel;
+            if (model != null)
             {
-                int count = Module1.Model_GetModelViewCount(a);
+                int count = Module1.Model_GetModelViewCount(model);
                 for (int i = 0; i < count; i++)
                 {
-                    M3D.ModelView* view = Module1.Model_GetModelView(a, i);
+                    M3D.ModelView* view = Module1.Model_GetModelView(model, i);
                     if (view != null)
                     {
                         views.Add(new SModelView(view));
@@ -328,14 +328,14 @@ namespace M3DCLI
         /// </summary>
         public unsafe ArrayList GetBodies()
         {
-            M3D.Model* a = this.nativeModel;
-            if (a != null && this.bodies == null)
+            M3D.Model* model = this.nativeModel;
+            if (model != null && this.bodies == null)
             {
                 this.bodies = new ArrayList();
-                int count = Module1.Model_GetBodiesCount(a);
+                int count = Module1.Model_GetBodiesCount(model);
                 for (int i = 0; i < count; i++)
                 {
-                    M3D.Body* body = Module1.Model_GetBody(a, i);
+                    M3D.Body* body = Module1.Model_GetBody(model, i);
                     if (body != null)
                     {
                         this.bodies.Add(new SBody(body));
@@ -351,13 +351,13 @@ namespace M3DCLI
         public unsafe ArrayList GetPMIList()
         {
             ArrayList pmis = new ArrayList();
-            M3D.Model* a = this.nativeModel;
-            if (a != null)
+            M3D.Model* model = this.nativeModel;
+            if (model != null)
             {
-                int count = Module1.Model_GetPMICount(a);
+                int count = Module1.Model_GetPMICount(model);
                 for (int i = 0; i < count; i++)
                 {
-                    M3D.PMIData* pmi = Module1.Model_GetPMI(a, i);
+                    M3D.PMIData* pmi = Module1.Model_GetPMI(model, i);
                     if (pmi != null)
                     {
                         pmis.Add(new SPMIData(pmi));
@@ -369,10 +369,10 @@ namespace M3DCLI
 
         public unsafe int GetProtoTypeId()
         {
-            M3D.Model* a = this.nativeModel;
-            if (a != null)
+            M3D.Model* model = this.nativeModel;
+            if (model != null)
             {
-                return Module1.Model_GetProtoTypeId(a);
+                return Module1.Model_GetProtoTypeId(model);
             }
             return -1;
         }
@@ -383,10 +383,10 @@ namespace M3DCLI
         /// </summary>
         public unsafe SyriNex.Color GetSelfColor()
         {
-            M3D.Model* a = this.nativeModel;
-            if (a != null)
+            M3D.Model* model = this.nativeModel;
+            if (model != null)
             {
-                M3D.Color* c = Module1.Model_GetSelfColor(a);
+                M3D.Color* c = Module1.Model_GetSelfColor(model);
                 if (c != null)
                 {
                     return new SyriNex.Color(c->m_r, c->m_g, c->m_b, c->m_a);
@@ -397,10 +397,10 @@ namespace M3DCLI
 
         public unsafe SyriNex.BoundingBox GetWorldBoudingBox()
         {
-            M3D.Model* a = this.nativeModel;
-            if (a != null)
+            M3D.Model* model = this.nativeModel;
+            if (model != null)
             {
-                M3D.BoundingBox* box = Module1.Model_GetWorldBoundingBox(a);
+                M3D.BoundingBox* box = Module1.Model_GetWorldBoundingBox(model);
                 if (box != null)
                 {
                     SyriNex.BoundingBox result = new SyriNex.BoundingBox();
@@ -416,10 +416,10 @@ namespace M3DCLI
         /// </summary>
         public unsafe bool LoadComplete()
         {
-            M3D.Model* a = this.nativeModel;
-            if (a != null)
+            M3D.Model* model = this.nativeModel;
+            if (model != null)
             {
-                return Module1.Model_IsLoadComplete(a);
+                return Module1.Model_IsLoadComplete(model);
             }
             return false;
         }
@@ -430,10 +430,10 @@ namespace M3DCLI
         /// </summary>
         public unsafe void ReLoad(bool reloadChildren)
         {
-            M3D.Model* a = this.nativeModel;
-            if (a != null)
+            M3D.Model* model = this.nativeModel;
+            if (model != null)
             {
-                Module1.Model_ReLoad(a, reloadChildren);
+                Module1.Model_ReLoad(model, reloadChildren);
                 if (this.properties != null)
                 {
                     this.properties.clear();
@@ -455,27 +455,27 @@ namespace M3DCLI
     
         public unsafe bool GenTextureCoords(bool force)
         {
-            M3D.Model* a;
-            var b = false;
-            a = this.nativeModel;
-            if (a != null)
+            M3D.Model* model;
+            var generated = false;
+            model = this.nativeModel;
+            if (model != null)
             {
-                b = Module1.Model_GenTextureCoords(a, force);
+                generated = Module1.Model_GenTextureCoords(model, force);
             }
-            return b;
+            return generated;
         }
      
         public unsafe SyriNex.Matrix3x4 GetOrigPlcMartirx()
         {
-            M3D.Model* n;
-            SyriNex.Matrix3x4 a = null;
-            n = this.nativeModel;
-            if (n != null)
+            M3D.Model* model;
+            SyriNex.Matrix3x4 matrix = null;
+            model = this.nativeModel;
+            if (model != null)
             {
-                a = new SyriNex.Matrix3x4();
-                a.FillByAddress((ulong)(void*)Module1.Matrix3x4_Data(Module1.Model_GetOrigPlcMatrix(n)));
+                matrix = new SyriNex.Matrix3x4();
+                matrix.FillByAddress((ulong)(void*)Module1.Matrix3x4_Data(Module1.Model_GetOrigPlcMatrix(model)));
             }
-            return a;
+            return matrix;
         }
      
         public unsafe void SetOrigPlcMatrix(SyriNex.Matrix3x4 origPlcMatrix)
@@ -488,97 +488,97 @@ namespace M3DCLI
       
         public unsafe SyriNex.Matrix3x4 GetOrigWldMartirx()
         {
-            M3D.Model* a;
-            SyriNex.Matrix3x4 B,m;
-            M3D.Matrix3x4* n;
-            var i = this.parentModel;
-            if (i != null)
+            M3D.Model* model;
+            SyriNex.Matrix3x4 matrix,placementMatrix;
+            M3D.Matrix3x4* nativeMatrix;
+            var parent = this.parentModel;
+            if (parent != null)
             {
-                m = null;
-                a = this.nativeModel;
-                if (a != null)
+                placementMatrix = null;
+                model = this.nativeModel;
+                if (model != null)
                 {
-                    M3D.Matrix3x4* q = Module1.Model_GetOrigPlcMatrix(a);
-                    m = new SyriNex.Matrix3x4();
-                    m.FillByAddress((ulong)(void*)Module1.Matrix3x4_Data(q));
+                    M3D.Matrix3x4* nativePlacementMatrix = Module1.Model_GetOrigPlcMatrix(model);
+                    placementMatrix = new SyriNex.Matrix3x4();
+                    placementMatrix.FillByAddress((ulong)(void*)Module1.Matrix3x4_Data(nativePlacementMatrix));
                 }
-                return i.GetOrigWldMartirx().Multiply(m);
+                return parent.GetOrigWldMartirx().Multiply(placementMatrix);
             }
-            B = null;
-            a = nativeModel;
-            if (a != null)
+            matrix = null;
+            model = nativeModel;
+            if (model != null)
             {
-                n = Module1.Model_GetOrigPlcMatrix(a);
-                B = new SyriNex.Matrix3x4();
-                B.FillByAddress((ulong)(void*)Module1.Matrix3x4_Data(n));
+                nativeMatrix = Module1.Model_GetOrigPlcMatrix(model);
+                matrix = new SyriNex.Matrix3x4();
+                matrix.FillByAddress((ulong)(void*)Module1.Matrix3x4_Data(nativeMatrix));
             }
-            return B;
+            return matrix;
         }
 
         public unsafe void SetNeedClip(bool val)
         {
-            M3D.Model* a = this.nativeModel;
-            if (a != null)
+            M3D.Model* model = this.nativeModel;
+            if (model != null)
             {
-                Module1.Model_SetNeedClip(a, val);
+                Module1.Model_SetNeedClip(model, val);
             }
         }
    
         public unsafe void SetModelRotation(SyriNex.Quaternion rotation)
         {
-            M3D.Model* a = this.nativeModel;
-            if (a != null)
+            M3D.Model* model = this.nativeModel;
+            if (model != null)
             {
-                Module1.Model_SetModelRotation(a, rotation.Address());
+                Module1.Model_SetModelRotation(model, rotation.Address());
             }
         }
 
         public unsafe void SetOriginTransparency(float fTrans)
         {
-            M3D.Model* a = this.nativeModel;
-            if (a != null)
+            M3D.Model* model = this.nativeModel;
+            if (model != null)
             {
-                Module1.Model_SetOriginTransparency(a, fTrans);
+                Module1.Model_SetOriginTransparency(model, fTrans);
             }
         }
 
         public unsafe float GetOriginTransparency()
         {
-            M3D.Model* a;
-            var b = 1f;
-            a = this.nativeModel;
-            if (a != null)
+            M3D.Model* model;
+            var transparency = 1f;
+            model = this.nativeModel;
+            if (model != null)
             {
-                b = Module1.Model_GetOriginTransparency(a);
+                transparency = Module1.Model_GetOriginTransparency(model);
             }
-            return b;
+            return transparency;
         }
      
         public unsafe void SetDrawMode(int iType,bool relSub)
         {
-            M3D.Model* a = this.nativeModel;
-            if (a != null)
+            M3D.Model* model = this.nativeModel;
+            if (model != null)
             {
-                Module1.Model_SetDrawMode(a, iType, relSub);
+                Module1.Model_SetDrawMode(model, iType, relSub);
             }
         }
        
         public unsafe int GetDrawMode()
         {
-            M3D.Model* a = this.nativeModel;
-            if (a != null)
+            M3D.Model* model = this.nativeModel;
+            if (model != null)
             {
-                return Module1.Model_GetDrawMode(a);
+                return Module1.Model_GetDrawMode(model);
             }
             return 0;
         }
        
         public unsafe void RemoveModelPMI(int PMIID)
         {
-            M3D.Model* a = this.nativeModel;
-            if (a != null)
+            M3D.Model* model = this.nativeModel;
+            if (model != null)
             {
-                Module1.Model_RemoveModelPMI(a, PMIID);
+                Module1.Model_RemoveModelPMI(model, PMIID);
             }
         }
 
@@ -595,46 +595,46 @@ namespace M3DCLI
 
         public virtual unsafe void InitProperties()
         {
-            M3D.Model* a = this.nativeModel;
+            M3D.Model* model = this.nativeModel;
             if (this.properties == null)
             {
                 this.properties = new SProperties();
             }
-            if (a != null)
+            if (model != null)
             {
-                int count = Module1.Model_GetPropertyCount(a);
+                int count = Module1.Model_GetPropertyCount(model);
                 for (int i = 0; i < count; i++)
                 {
-                    this.properties.AddProperty(new string(Module1.Model_GetPropertyKey(a, i)), new string(Module1.Model_GetPropertyValue(a, i)));
+                    this.properties.AddProperty(new string(Module1.Model_GetPropertyKey(model, i)), new string(Module1.Model_GetPropertyValue(model, i)));
                 }
             }
         }
 
         public unsafe void SetInitHighlight(bool isHighlight)
         {
-            M3D.Model* a = this.nativeModel;
-            if (a != null)
+            M3D.Model* model = this.nativeModel;
+            if (model != null)
             {
-                Module1.Model_SetInitHighlight(a, isHighlight);
+                Module1.Model_SetInitHighlight(model, isHighlight);
             }
         }
 
         public unsafe virtual ulong GetID()
         {
-            M3D.Model* a = this.nativeModel;
-            if (a != null)
+            M3D.Model* model = this.nativeModel;
+            if (model != null)
             {
-                return Module1.Model_GetID(a);
+                return Module1.Model_GetID(model);
             }
             return 0uL;
         }
 
         public unsafe virtual string GetName()
         {
-            M3D.Model* a = this.nativeModel;
-            if (a != null)
+            M3D.Model* model = this.nativeModel;
+            if (model != null)
             {
-                sbyte* name = Module1.Model_GetName(a);
+                sbyte* name = Module1.Model_GetName(model);
                 if (name != null)
                 {
                     this.modelName = new string(name);
@@ -646,13 +646,13 @@ namespace M3DCLI
         public unsafe virtual void SetName(string name)
         {
             this.modelName = name;
-            M3D.Model* a = this.nativeModel;
-            if (a != null)
+            M3D.Model* model = this.nativeModel;
+            if (model != null)
             {
                 IntPtr p = Marshal.StringToHGlobalAnsi(name);
                 try
                 {
-                    Module1.Model_SetName(a, (sbyte*)p.ToPointer());
+                    Module1.Model_SetName(model, (sbyte*)p.ToPointer());
                 }
                 finally
                 {
@@ -668,30 +668,30 @@ namespace M3DCLI
 
         public unsafe virtual bool Visible()
         {
-            M3D.Model* a = this.nativeModel;
-            if (a != null)
+            M3D.Model* model = this.nativeModel;
+            if (model != null)
             {
-                return Module1.Model_IsVisible(a);
+                return Module1.Model_IsVisible(model);
             }
             return false;
         }
 
         public unsafe virtual void SetVisible(bool visible)
         {
-            M3D.Model* a = this.nativeModel;
-            if (a != null)
+            M3D.Model* model = this.nativeModel;
+            if (model != null)
             {
-                Module1.Model_SetVisible(a, visible);
+                Module1.Model_SetVisible(model, visible);
             }
         }
 
         public unsafe virtual SyriNex.Color GetColor()
         {
             SyriNex.Color result = null;
-            M3D.Model* a = this.nativeModel;
-            if (a != null)
+            M3D.Model* model = this.nativeModel;
+            if (model != null)
             {
-                M3D.Color* c = Module1.Model_GetColor(a);
+                M3D.Color* c = Module1.Model_GetColor(model);
                 if (c != null)
                 {
                     result = new SyriNex.Color(c->m_r, c->m_g, c->m_b, c->m_a);
@@ -702,73 +702,73 @@ namespace M3DCLI
 
         public unsafe virtual void SetColor(SyriNex.Color color)
         {
-            M3D.Model* a = this.nativeModel;
-            if (a != null && color != null)
+            M3D.Model* model = this.nativeModel;
+            if (model != null && color != null)
             {
-                Module1.Model_SetColor(a, color.Address());
+                Module1.Model_SetColor(model, color.Address());
             }
         }
 
         public unsafe virtual void SetAlpha(float alpha)
         {
-            M3D.Model* a = this.nativeModel;
-            if (a != null)
+            M3D.Model* model = this.nativeModel;
+            if (model != null)
             {
-                Module1.Model_SetAlpha(a, alpha);
+                Module1.Model_SetAlpha(model, alpha);
             }
         }
 
         public unsafe virtual void ResetAlpha()
         {
-            M3D.Model* a = this.nativeModel;
-            if (a != null)
+            M3D.Model* model = this.nativeModel;
+            if (model != null)
             {
-                Module1.Model_ResetAlpha(a);
+                Module1.Model_ResetAlpha(model);
             }
         }
 
         public unsafe virtual void RestoreColor()
         {
-            M3D.Model* a = this.nativeModel;
-            if (a != null)
+            M3D.Model* model = this.nativeModel;
+            if (model != null)
             {
-                Module1.Model_RestoreColor(a);
+                Module1.Model_RestoreColor(model);
             }
         }
 
         public unsafe virtual void RestoreAlpha()
         {
-            M3D.Model* a = this.nativeModel;
-            if (a != null)
+            M3D.Model* model = this.nativeModel;
+            if (model != null)
             {
-                Module1.Model_RestoreAlpha(a);
+                Module1.Model_RestoreAlpha(model);
             }
         }
 
         public unsafe virtual void Restore()
         {
-            M3D.Model* a = this.nativeModel;
-            if (a != null)
+            M3D.Model* model = this.nativeModel;
+            if (model != null)
             {
-                Module1.Model_Restore(a);
+                Module1.Model_Restore(model);
             }
         }
 
         public unsafe virtual void SetSelected(bool selected)
         {
-            M3D.Model* a = this.nativeModel;
-            if (a != null)
+            M3D.Model* model = this.nativeModel;
+            if (model != null)
             {
-                Module1.Model_SetSelected(a, selected);
+                Module1.Model_SetSelected(model, selected);
             }
         }
 
         public unsafe virtual bool IsSelected()
         {
-            M3D.Model* a = this.nativeModel;
-            if (a != null)
+            M3D.Model* model = this.nativeModel;
+            if (model != null)
             {
-                return Module1.Model_IsSelected(a);
+                return Module1.Model_IsSelected(model);
             }
             return false;
         }
@@ -781,10 +781,10 @@ namespace M3DCLI
 
         public unsafe virtual string GetSVLPath()
         {
-            M3D.Model* a = this.nativeModel;
-            if (a != null)
+            M3D.Model* model = this.nativeModel;
+            if (model != null)
             {
-                sbyte* path = Module1.Model_GetSVLPath(a);
+                sbyte* path = Module1.Model_GetSVLPath(model);
                 if (path != null)
                 {
                     return new string(path);
@@ -795,10 +795,10 @@ namespace M3DCLI
 
         public unsafe virtual string GetPath()
         {
-            M3D.Model* a = this.nativeModel;
-            if (a != null)
+            M3D.Model* model = this.nativeModel;
+            if (model != null)
             {
-                sbyte* path = Module1.Model_GetPath(a);
+                sbyte* path = Module1.Model_GetPath(model);
                 if (path != null)
                 {
                     return new string(path);
@@ -812,30 +812,30 @@ namespace M3DCLI
         /// </summary>
         public unsafe float GetArea()
         {
-            M3D.Model* a = this.nativeModel;
-            if (a != null)
+            M3D.Model* model = this.nativeModel;
+            if (model != null)
             {
-                return Module1.Model_GetArea(a);
+                return Module1.Model_GetArea(model);
             }
             return 0f;
         }
 
         public unsafe float GetVolume()
         {
-            M3D.Model* a = this.nativeModel;
-            if (a != null)
+            M3D.Model* model = this.nativeModel;
+            if (model != null)
             {
-                return Module1.Model_GetVolume(a);
+                return Module1.Model_GetVolume(model);
             }
             return 0f;
         }
 
         public unsafe virtual int GetSVLId()
         {
-            M3D.Model* a = this.nativeModel;
-            if (a != null)
+            M3D.Model* model = this.nativeModel;
+            if (model != null)
             {
-                return Module1.Model_GetSVLId(a);
+                return Module1.Model_GetSVLId(model);
             }
             return -1;
         }
@@ -845,10 +845,10 @@ namespace M3DCLI
         /// </summary>
         public unsafe float GetAlpha()
         {
-            M3D.Model* a = this.nativeModel;
-            if (a != null)
+            M3D.Model* model = this.nativeModel;
+            if (model != null)
             {
-                return Module1.Model_GetAlpha(a);
+                return Module1.Model_GetAlpha(model);
             }
             return 0f;
         }
@@ -867,10 +867,10 @@ namespace M3DCLI
         /// </summary>
         public unsafe void SetWorldPosition(SyriNex.Vector3 position)
         {
-            M3D.Model* a = this.nativeModel;
-            if (a != null && position != null)
+            M3D.Model* model = this.nativeModel;
+            if (model != null && position != null)
             {
-                Module1.Model_SetWorldPosition(a, position.Address());
+                Module1.Model_SetWorldPosition(model, position.Address());
             }
         }
 

@@ -109,11 +109,11 @@ namespace M3DCLI
         public virtual unsafe bool Visible()
         {
             M3D.SectionPlane* plane;
-            bool v = false;
+            bool visible = false;
             plane = sectionPlane;
             if (plane != null)
-                v = M3DHelpMethod.sectionPlane_isVisible(plane);
-            return v;
+                visible = M3DHelpMethod.sectionPlane_isVisible(plane);
+            return visible;
         }
 
     
@@ -295,11 +295,11 @@ namespace M3DCLI
             M3D.SectionPlane* sPlane;
             // Defaults to true when no native plane is attached, unlike Visible, which defaults to
             // false.
-            bool v = true;
+            bool showCappingPlane = true;
             sPlane = sectionPlane;
             if (sPlane != null)
-                v = M3DHelpMethod.sectionPlane_getShowCappingPlane(sPlane);
-            return v;
+                showCappingPlane = M3DHelpMethod.sectionPlane_getShowCappingPlane(sPlane);
+            return showCappingPlane;
         }
 
         /// <summary>
@@ -319,11 +319,11 @@ namespace M3DCLI
         {
             M3D.SectionPlane* sPlane;
             // Also defaults to true without a native plane.
-            bool v = true;
+            bool showClipPlane = true;
             sPlane = sectionPlane;
             if (sPlane != null)
-                v = M3DHelpMethod.sectionPlane_getShowClipPlane(sPlane);
-            return v;
+                showClipPlane = M3DHelpMethod.sectionPlane_getShowClipPlane(sPlane);
+            return showClipPlane;
         }
 
         #region IDisposable member
@@ -505,11 +505,11 @@ namespace M3DCLI
         /// </summary>
         public unsafe bool RemovePlane(SSectionPlane plane)
         {
-            bool v = false;
+            bool removed = false;
             if (plane.GetSectionPlane() != null)
-                v = M3DHelpMethod.sectionManager_removePlane(m_sectionManager, plane.GetSectionPlane());
+                removed = M3DHelpMethod.sectionManager_removePlane(m_sectionManager, plane.GetSectionPlane());
 
-            return v;
+            return removed;
         }
 
         /// <summary>
