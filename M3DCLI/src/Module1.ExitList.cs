@@ -47,19 +47,7 @@ internal partial class Module1
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static bool HasLockObject()
 	{
-		int num;
-		// Only whether GetLockObject returns null matters; the detour through int and byte yields
-		// true for any non-null result.
-		if (Module1.GetLockObject() == null)
-		{
-			num = 0;
-		}
-		else
-		{
-			num = 1;
-		}
-		byte b = (byte)num;
-		return b > 0;
+		return Module1.GetLockObject() != null;
 	}
 
 	[DebuggerStepThrough]
@@ -156,14 +144,13 @@ internal partial class Module1
 	[SecurityCritical]
 	internal unsafe static int _atexit_helper(delegate*<void> func, uint* __pexit_list_size, delegate*<void>** __ponexitend_e, delegate*<void>** __ponexitbegin_e)
 	{
-		bool flag = true;
 		// A null callback is rejected with -1 before any locking.
 		if (func == null)
 		{
 			return -1;
 		}
         // If the lock cannot be entered, nothing is appended and control falls through to -1.
-        if (Module1.TryEnterMonitor() == flag)
+        if (Module1.TryEnterMonitor())
 		{
 			try
 			{
@@ -256,11 +243,10 @@ internal partial class Module1
 	[SecurityCritical]
 	internal unsafe static int _initatexit_m()
 	{
-		bool flag = true;
 		int result = 0;
 		// Returns 1 only when the lock object exists after InitializeLock; otherwise no table is
 		// allocated and 0 is returned.
-		if (Module1.InitializeLock() == flag)
+		if (Module1.InitializeLock())
 		{
 			// 128 bytes hold 32 four-byte entries, matching the 32 stored in __exit_list_size_m.
 			// __onexitend_m starts equal to __onexitbegin_m, the same start-equals-end pattern
@@ -278,10 +264,9 @@ internal partial class Module1
 	[DebuggerStepThrough]
 	internal unsafe static int _initatexit_app_domain()
 	{
-		bool flag = true;
 		// Unlike _initatexit_m, this returns 1 even when the lock is missing and no table was
 		// allocated.
-		if (Module1.InitializeLock() == flag)
+		if (Module1.InitializeLock())
 		{
 			IntPtr intPtr = Marshal.AllocHGlobal(128);
 			Module1.__onexitbegin_app_domain = (delegate*<void>*)Module1.EncodePointer(intPtr.ToPointer());

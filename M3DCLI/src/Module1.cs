@@ -17,16 +17,7 @@ internal unsafe partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal static bool StringVectorConstIteratorNotEqual(StringVectorConstIterator* self, StringVectorConstIterator* rhs)
     {
-        int num;
-        if (*(int*)self == *(int*)rhs)
-        {
-            num = 0;
-        }
-        else
-        {
-            num = 1;
-        }
-        return (byte)num != 0;
+        return *(int*)self != *(int*)rhs;
     }
 
     internal static StringVectorIterator* StringVectorIteratorAdd(StringVectorIterator* self, StringVectorIterator* result, int value)
@@ -43,14 +34,12 @@ internal unsafe partial class Module1
 
     internal static Vector3* UninitializedCopyVector3(Vector3VectorIterator _First, Vector3VectorIterator _Last, Vector3* _Dest, Vector3Allocator* _Al)
     {
-        _Nonscalar_ptr_iterator_tag nonscalar_ptr_iterator_tag = new _Nonscalar_ptr_iterator_tag();
-        return UninitializedCopyVector3(_First, _Last, _Dest, _Al, nonscalar_ptr_iterator_tag);
+        return UninitializedCopyVector3(_First, _Last, _Dest, _Al, new _Nonscalar_ptr_iterator_tag());
     }
 
     internal static _Nonscalar_ptr_iterator_tag PointerCategory(Vector3* first, Vector3* last)
     {
-        _Nonscalar_ptr_iterator_tag result = default(_Nonscalar_ptr_iterator_tag);
-        return result;
+        return default(_Nonscalar_ptr_iterator_tag);
     }
 
     internal static Vector3* CopyVector3(Vector3* _First, Vector3* _Last, Vector3* _Dest, _Nonscalar_ptr_iterator_tag __unnamed003)
@@ -69,8 +58,7 @@ internal unsafe partial class Module1
 
     internal static Vector3* UninitializedCopyVector3(Vector3* _First, Vector3* _Last, Vector3* _Dest, Vector3Allocator* _Al)
     {
-        _Nonscalar_ptr_iterator_tag nonscalar_ptr_iterator_tag = new _Nonscalar_ptr_iterator_tag();
-        return UninitializedCopyVector3(_First, _Last, _Dest, _Al, nonscalar_ptr_iterator_tag);
+        return UninitializedCopyVector3(_First, _Last, _Dest, _Al, new _Nonscalar_ptr_iterator_tag());
     }
 
     internal static Vector3* clo(Vector3* _Arg)
@@ -106,8 +94,7 @@ internal unsafe partial class Module1
 
     internal static VtxPnt* UninitializedCopyVtxPnt(VtxPntVectorIterator _First, VtxPntVectorIterator _Last, VtxPnt* _Dest, global::std.VtxPntAllocator* _Al)
     {
-        _Nonscalar_ptr_iterator_tag nonscalar_ptr_iterator_tag = new _Nonscalar_ptr_iterator_tag();
-        return UninitializedCopyVtxPnt(_First, _Last, _Dest, _Al, nonscalar_ptr_iterator_tag);
+        return UninitializedCopyVtxPnt(_First, _Last, _Dest, _Al, new _Nonscalar_ptr_iterator_tag());
     }
 
     internal static VtxPnt* cls(VtxPnt* _Arg)
@@ -137,14 +124,12 @@ internal unsafe partial class Module1
 
     internal static VtxPnt* UninitializedCopyVtxPnt(VtxPnt* _First, VtxPnt* _Last, VtxPnt* _Dest, global::std.VtxPntAllocator* _Al)
     {
-        _Nonscalar_ptr_iterator_tag nonscalar_ptr_iterator_tag = new _Nonscalar_ptr_iterator_tag();
-        return UninitializedCopyVtxPnt(_First, _Last, _Dest, _Al, 0, nonscalar_ptr_iterator_tag);
+        return UninitializedCopyVtxPnt(_First, _Last, _Dest, _Al, 0, new _Nonscalar_ptr_iterator_tag());
     }
 
     internal static _Nonscalar_ptr_iterator_tag PointerCategory(VtxPnt* first, VtxPnt* last)
     {
-        _Nonscalar_ptr_iterator_tag result = default(_Nonscalar_ptr_iterator_tag);
-        return result;
+        return default(_Nonscalar_ptr_iterator_tag);
     }
 
     internal static void DestroyVtxPntRange(VtxPnt* _First, VtxPnt* _Last, global::std.VtxPntAllocator* _Al, _Nonscalar_ptr_iterator_tag __unnamed003)
@@ -176,14 +161,12 @@ internal unsafe partial class Module1
 
     internal static _Nonscalar_ptr_iterator_tag PointerCategory(Vector3VectorIterator* first, Vector3** last)
     {
-        _Nonscalar_ptr_iterator_tag result = default(_Nonscalar_ptr_iterator_tag);
-        return result;
+        return default(_Nonscalar_ptr_iterator_tag);
     }
 
     internal static _Nonscalar_ptr_iterator_tag PointerCategory(VtxPntVectorIterator* first, VtxPnt** last)
     {
-        _Nonscalar_ptr_iterator_tag result = default(_Nonscalar_ptr_iterator_tag);
-        return result;
+        return default(_Nonscalar_ptr_iterator_tag);
     }
 
     internal static void DestroyVector3(Vector3Allocator* _Alval, Vector3* _Pdest)
@@ -197,7 +180,7 @@ internal unsafe partial class Module1
 
     internal static VtxPnt* cmg(VtxPnt* self)
     {
-        return (VtxPnt*)0;
+        return null;
     }
 
     internal static void DestroyVtxPnt(global::std.VtxPntAllocator* _Alval, VtxPnt* _Pdest)
@@ -237,13 +220,13 @@ internal unsafe partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal static bool VtxPntVectorIteratorNotEqual(VtxPntVectorIterator* self, VtxPntVectorIterator* _Right)
     {
-        return (byte)((*(int*)self != *(int*)_Right) ? 1 : 0) != 0;
+        return *(int*)self != *(int*)_Right;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
     internal static bool VtxPntVectorIteratorEqual(VtxPntVectorIterator* self, VtxPntVectorIterator* _Right)
     {
-        return (byte)((*(int*)self == *(int*)_Right) ? 1 : 0) != 0;
+        return *(int*)self == *(int*)_Right;
     }
 
     internal static void cmr(VtxPntVectorIterator* self, VtxPntVectorIterator* other)
@@ -309,7 +292,7 @@ internal unsafe partial class Module1
 
     internal static uint DecalPointerVectorSize(DecalPointerVector* self)
     {
-        return (uint)(*(int*)((int)self + 4) - (int)(*(int*)self) >> 2);
+        return (uint)(*(int*)((int)self + 4) - *(int*)self >> 2);
     }
 
     internal static Decal** DecalPointerVectorAt(DecalPointerVector* self, uint _Pos)
@@ -337,7 +320,7 @@ internal unsafe partial class Module1
             int index = ((int)_Val - *(int*)self) >> 2;
             if ((int)num == *(int*)((int)self + 8))
             {
-                DecalPointerVectorReserve(self, (uint)1);
+                DecalPointerVectorReserve(self, 1);
             }
             Decal** slot;
             Decal** source = (Decal**)(index * 4 + *(int*)self);
@@ -364,7 +347,7 @@ internal unsafe partial class Module1
         }
         if ((int)num == *(int*)((int)self + 8))
         {
-            DecalPointerVectorReserve(self, (uint)1);
+            DecalPointerVectorReserve(self, 1);
         }
         value = *(void**)((int)self + 4);
         ptr2 = (Decal**)value;
@@ -425,16 +408,7 @@ internal unsafe partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal static bool DecalPointerVectorContains(DecalPointerVector* self, Decal** _Ptr)
     {
-        int num;
-        if (!((uint)_Ptr >= (uint)(*(int*)((int)self + 4))) && !((uint)(*(int*)self) > (uint32_t)_Ptr))
-        {
-            num = 1;
-        }
-        else
-        {
-            num = 0;
-        }
-        return (byte)num != 0;
+        return !((uint)_Ptr >= (uint)(*(int*)((int)self + 4))) && !((uint)(*(int*)self) > (uint32_t)_Ptr);
     }
 
     internal static void cnn(DecalPointerVector* self)
@@ -495,7 +469,7 @@ internal unsafe partial class Module1
 
     internal static uint DecalPointerVectorCapacity(DecalPointerVector* self)
     {
-        return (uint)(*(int*)((int)self + 8) - (int)(*(int*)self) >> 2);
+        return (uint)(*(int*)((int)self + 8) - *(int*)self >> 2);
     }
 
     internal static uint DecalPointerVectorMaxSize(DecalPointerVector* self)
@@ -510,7 +484,7 @@ internal unsafe partial class Module1
     internal static uint DecalPointerVectorGrowTo(DecalPointerVector* self, uint _Count)
     {
         uint num;
-        uint num2 = (uint)(*(int*)((int)self + 8) - (int)(*(int*)self) >> 2);
+        uint num2 = (uint)(*(int*)((int)self + 8) - *(int*)self >> 2);
         uint num3 = num2 >> 1;
         if (1073741823u - num3 < num2)
         {
@@ -542,7 +516,7 @@ internal unsafe partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal static bool DecalPointerVectorConstIteratorNotEqual(DecalPointerVectorConstIterator* self, DecalPointerVectorConstIterator* _Right)
     {
-        return (byte)((*(int*)self != *(int*)_Right) ? 1 : 0) != 0;
+        return *(int*)self != *(int*)_Right;
     }
 
     internal static Model** ModelPointerVectorIteratorDereference(ModelPointerVectorIterator* self)
@@ -575,7 +549,7 @@ internal unsafe partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal static bool DecalPointerVectorConstIteratorEqual(DecalPointerVectorConstIterator* self, DecalPointerVectorConstIterator* _Right)
     {
-        return (byte)((*(int*)self == *(int*)_Right) ? 1 : 0) != 0;
+        return *(int*)self == *(int*)_Right;
     }
 
     internal static ModelPointerVectorIterator* ConstructModelPointerVectorIterator(ModelPointerVectorIterator* self, Model** _Parg, _Container_base0* _Pvector)
@@ -599,9 +573,9 @@ internal unsafe partial class Module1
                 ptr = (sbyte*)((int)ptr + 1);
             }			while (*ptr != 0);
         }
-        int num = (int)((int)ptr - (int)_Left);
-        return (byte)(((StringCompare(_Right, 0u, (uint)(*(int*)((int)_Right + 16)), _Left,
-            (uint)num) == 0u)) ? 1 : 0) != 0;
+        int num = (int)ptr - (int)_Left;
+        return StringCompare(_Right, 0u, (uint)(*(int*)((int)_Right + 16)), _Left,
+            (uint)num) == 0u;
     }
 
     internal static jq* coq(jq* _Arg)
@@ -666,14 +640,14 @@ internal unsafe partial class Module1
 
     internal static Decal** CopyDecalPointers(Decal** _First, Decal** _Last, Decal** _Dest)
     {
-        uint num = (uint)(int)((((int)_Last - (int)_First) >> 2) * 4);
+        uint num = (uint)((((int)_Last - (int)_First) >> 2) * 4);
         memmove(_Dest, _First, num);
         return (Decal**)((int)num + (int)_Dest);
     }
 
     internal static Decal** DecalPointerVectorUninitializedMove(DecalPointerVector* self, Decal** _First, Decal** _Last, Decal** _Ptr)
     {
-        uint size = (uint)(int)((((int)_Last - (int)_First) >> 2) * 4);
+        uint size = (uint)((((int)_Last - (int)_First) >> 2) * 4);
         return (Decal**)((int)memmove(_Ptr, _First, size) + (int)size);
     }
 
@@ -683,7 +657,7 @@ internal unsafe partial class Module1
 
     internal static Model** CopyModelPointers(Model** _First, Model** _Last, Model** _Dest)
     {
-        uint num = (uint)(int)((((int)_Last - (int)_First) >> 2) * 4);
+        uint num = (uint)((((int)_Last - (int)_First) >> 2) * 4);
         memmove(_Dest, _First, num);
         return (Model**)((int)num + (int)_Dest);
     }
@@ -698,7 +672,7 @@ internal unsafe partial class Module1
                 ptr = (sbyte*)((int)ptr + 1);
             }			while (*ptr != 0);
         }
-        int num = (int)((int)ptr - (int)_Ptr);
+        int num = (int)ptr - (int)_Ptr;
         return StringInsert(self, _Off, _Ptr, (uint)num);
     }
 
@@ -769,20 +743,19 @@ internal unsafe partial class Module1
 
     internal static _Scalar_ptr_iterator_tag PointerCategory(Decal** first, Decal** last)
     {
-        _Scalar_ptr_iterator_tag result = default(_Scalar_ptr_iterator_tag);
-        return result;
+        return default(_Scalar_ptr_iterator_tag);
     }
 
     internal static Decal** CopyDecalPointers(Decal** _First, Decal** _Last, Decal** _Dest, _Scalar_ptr_iterator_tag __unnamed003)
     {
-        uint num = (uint)(int)((((int)_Last - (int)_First) >> 2) * 4);
+        uint num = (uint)((((int)_Last - (int)_First) >> 2) * 4);
         memmove(_Dest, _First, num);
         return (Decal**)((int)num + (int)_Dest);
     }
 
     internal static Decal** UninitializedCopyDecalPointers(Decal** _First, Decal** _Last, Decal** _Dest, DecalPointerAllocator* _Al)
     {
-        uint size = (uint)(int)((((int)_Last - (int)_First) >> 2) * 4);
+        uint size = (uint)((((int)_Last - (int)_First) >> 2) * 4);
         return (Decal**)((int)memmove(_Dest, _First, size) + (int)size);
     }
 
@@ -792,7 +765,7 @@ internal unsafe partial class Module1
 
     internal static Model** CopyModelPointers(Model** _First, Model** _Last, Model** _Dest, _Scalar_ptr_iterator_tag __unnamed003)
     {
-        uint num = (uint)(int)((((int)_Last - (int)_First) >> 2) * 4);
+        uint num = (uint)((((int)_Last - (int)_First) >> 2) * 4);
         memmove(_Dest, _First, num);
         return (Model**)((int)num + (int)_Dest);
     }
@@ -822,12 +795,12 @@ internal unsafe partial class Module1
 
     internal static Decal** cpk(Decal** self)
     {
-        return (Decal**)0;
+        return null;
     }
 
     internal static Decal** UninitializedCopyDecalPointers(Decal** _First, Decal** _Last, Decal** _Dest, DecalPointerAllocator* __unnamed003, Decal** __unnamed004, _Scalar_ptr_iterator_tag __unnamed005)
     {
-        uint num = (uint)(int)((((int)_Last - (int)_First) >> 2) * 4);
+        uint num = (uint)((((int)_Last - (int)_First) >> 2) * 4);
         return (Decal**)((int)memmove(_Dest, _First, num) + (int)num);
     }
 
@@ -838,7 +811,7 @@ internal unsafe partial class Module1
 
     internal static uint Shape2DPointerVectorSize(Shape2DPointerVector* self)
     {
-        return (uint)(*(int*)((int)self + 4) - (int)(*(int*)self) >> 2);
+        return (uint)(*(int*)((int)self + 4) - *(int*)self >> 2);
     }
 
     internal static Shape2D** Shape2DPointerVectorAt(Shape2DPointerVector* self, uint _Pos)
@@ -857,9 +830,9 @@ internal unsafe partial class Module1
                 ptr = (sbyte*)((int)ptr + 1);
             }			while (*ptr != 0);
         }
-        int num = (int)((int)ptr - (int)_Right);
-        return (byte)(((StringCompare(_Left, 0u, (uint)(*(int*)((int)_Left + 16)), _Right,
-            (uint)num) != 0u)) ? 1 : 0) != 0;
+        int num = (int)ptr - (int)_Right;
+        return StringCompare(_Left, 0u, (uint)(*(int*)((int)_Left + 16)), _Right,
+            (uint)num) != 0u;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
@@ -873,9 +846,9 @@ internal unsafe partial class Module1
                 ptr = (sbyte*)((int)ptr + 1);
             }			while (*ptr != 0);
         }
-        int num = (int)((int)ptr - (int)_Right);
-        return (byte)(((StringCompare(_Left, 0u, (uint)(*(int*)((int)_Left + 16)), _Right,
-            (uint)num) == 0u)) ? 1 : 0) != 0;
+        int num = (int)ptr - (int)_Right;
+        return StringCompare(_Left, 0u, (uint)(*(int*)((int)_Left + 16)), _Right,
+            (uint)num) == 0u;
     }
 
     internal static void cps()
@@ -924,7 +897,7 @@ internal unsafe partial class Module1
 
     internal static uint PointPointerVectorSize(PointPointerVector* self)
     {
-        return (uint)(*(int*)((int)self + 4) - (int)(*(int*)self) >> 2);
+        return (uint)(*(int*)((int)self + 4) - *(int*)self >> 2);
     }
 
     internal static Point** PointPointerVectorAt(PointPointerVector* self, uint _Pos)
@@ -934,7 +907,7 @@ internal unsafe partial class Module1
 
     internal static uint Line3DPointerVectorSize(Line3DPointerVector* self)
     {
-        return (uint)(*(int*)((int)self + 4) - (int)(*(int*)self) >> 2);
+        return (uint)(*(int*)((int)self + 4) - *(int*)self >> 2);
     }
 
     internal static Line3D** Line3DPointerVectorAt(Line3DPointerVector* self, uint _Pos)
@@ -981,7 +954,7 @@ internal unsafe partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal static bool ModelListConstIteratorNotEqual(ModelListConstIterator* self, ModelListConstIterator* _Right)
     {
-        return (byte)((*(int*)self != *(int*)_Right) ? 1 : 0) != 0;
+        return *(int*)self != *(int*)_Right;
     }
 
     internal static mm._Node** ModelListNextNode(mm._Node* _Pnode)
@@ -1003,7 +976,7 @@ internal unsafe partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal static bool ModelListConstIteratorEqual(ModelListConstIterator* self, ModelListConstIterator* _Right)
     {
-        return (byte)((*(int*)self == *(int*)_Right) ? 1 : 0) != 0;
+        return *(int*)self == *(int*)_Right;
     }
 
     internal static Model** ModelListNodeValue(mm._Node* _Pnode)
@@ -1030,12 +1003,12 @@ internal unsafe partial class Module1
 
     internal static uint crk(mo* self)
     {
-        return (uint)(*(int*)((int)self + 4) - (int)(*(int*)self) >> 2);
+        return (uint)(*(int*)((int)self + 4) - *(int*)self >> 2);
     }
 
     internal static uint crm(mp* self)
     {
-        return (uint)(*(int*)((int)self + 4) - (int)(*(int*)self) >> 2);
+        return (uint)(*(int*)((int)self + 4) - *(int*)self >> 2);
     }
 
     internal static float fabsf(float _X)
@@ -1073,7 +1046,7 @@ internal unsafe partial class Module1
             int index = ((int)_Val - *(int*)self) / 12;
             if ((int)num == *(int*)((int)self + 8))
             {
-                Vector3VectorReserve(self, (uint)1);
+                Vector3VectorReserve(self, 1);
             }
             Vector3* ptr3;
             Vector3* ptr4 = (Vector3*)(index * 12 + *(int*)self);
@@ -1100,7 +1073,7 @@ internal unsafe partial class Module1
         }
         if ((int)num == *(int*)((int)self + 8))
         {
-            Vector3VectorReserve(self, (uint)1);
+            Vector3VectorReserve(self, 1);
         }
         value = *(void**)((int)self + 4);
         ptr2 = (Vector3*)value;
@@ -1132,16 +1105,7 @@ internal unsafe partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal static bool Vector3VectorContains(Vector3Vector* self, Vector3* _Ptr)
     {
-        int num;
-        if (!((uint)_Ptr >= (uint)(*(int*)((int)self + 4))) && !((uint)(*(int*)self) > (uint32_t)_Ptr))
-        {
-            num = 1;
-        }
-        else
-        {
-            num = 0;
-        }
-        return (byte)num != 0;
+        return !((uint)_Ptr >= (uint)(*(int*)((int)self + 4))) && !((uint)(*(int*)self) > (uint32_t)_Ptr);
     }
 
     internal static void crx(Vector3Vector* self, Vector3* first, Vector3* last)
@@ -1157,7 +1121,7 @@ internal unsafe partial class Module1
     internal static uint Vector3VectorGrowTo(Vector3Vector* self, uint _Count)
     {
         uint num;
-        uint num2 = (uint)((*(int*)((int)self + 8) - (int)(*(int*)self)) / 12);
+        uint num2 = (uint)((*(int*)((int)self + 8) - *(int*)self) / 12);
         uint num3 = num2 >> 1;
         if (0x15555555 - num3 < num2)
         {

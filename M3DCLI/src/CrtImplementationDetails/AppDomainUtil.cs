@@ -25,7 +25,7 @@ namespace CrtImplementationDetails
 
                 RuntimeHelpers.PrepareDelegate(handler);
 
-                Push((object)handler);
+                Push(handler);
             }
             finally
             {

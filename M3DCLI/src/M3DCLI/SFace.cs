@@ -127,7 +127,7 @@ namespace M3DCLI
                 }
                 // Worked case: code 3 gives M3D_FACE_TYPE_CYLINDER, while 0 or 5 match no case and
                 // leave UNKNOWN.
-                switch ((int)Module1.GeometryAttribute_GetType(geometryAttribute))
+                switch (Module1.GeometryAttribute_GetType(geometryAttribute))
                 {
                     case 1:
                         result = FaceTypeEnum.M3D_FACE_TYPE_PLANE;
