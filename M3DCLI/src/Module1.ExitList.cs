@@ -158,71 +158,69 @@ internal partial class Module1
 				{
 					// The stored begin and end pointers are kept encoded with EncodePointer, so
 					// they are decoded before use and re-encoded after the append.
-					delegate*<void>* ptr = (delegate*<void>*)Module1.DecodePointer(*(void**)__ponexitbegin_e);
-					delegate*<void>* ptr2 = (delegate*<void>*)Module1.DecodePointer(*(void**)__ponexitend_e);
-					// num is the byte span of used entries; each entry is counted as 4 bytes, so
-					// num >> 2 is the entry count.
-					int num = (int)((long)ptr2 - (long)ptr);
+					delegate*<void>* tableBegin = (delegate*<void>*)Module1.DecodePointer(*(void**)__ponexitbegin_e);
+					delegate*<void>* tableEnd = (delegate*<void>*)Module1.DecodePointer(*(void**)__ponexitend_e);
+					// usedBytes is the byte span of used entries; each entry is counted as 4 bytes, so
+					// usedBytes >> 2 is the entry count.
+					int usedBytes = (int)((long)tableEnd - (long)tableBegin);
 					// Growth happens when the used count exceeds size - 1, that is, when the table
-					// is full. With size 32 and 32 entries stored (num 128), 31 < 32 triggers
+					// is full. With size 32 and 32 entries stored (usedBytes 128), 31 < 32 triggers
 					// growth; with 31 stored, 31 < 31 fails and the new entry takes the last slot.
-					if (*__pexit_list_size - 1U < (uint)num >> 2)
+					if (*__pexit_list_size - 1U < (uint)usedBytes >> 2)
 					{
 						try
 						{
 							// The new byte size adds min(size*4, 2048) to the current size*4, so
 							// small tables double and large ones grow by 2048 bytes; size 32 gives
 							// 128 + 128 = 256 bytes.
-							uint num2 = *__pexit_list_size * 4U;
-							uint num3;
-							if (num2 >= 2048U)
+							uint currentBytes = *__pexit_list_size * 4U;
+							uint addedBytes;
+							if (currentBytes >= 2048U)
 							{
-								num3 = 2048U;
+								addedBytes = 2048U;
 							}
 							else
 							{
-								num3 = num2;
+								addedBytes = currentBytes;
 							}
-							IntPtr value = new IntPtr((int)(num2 + num3));
-							IntPtr intPtr = new IntPtr((void*)ptr);
-							IntPtr intPtr2 = Marshal.ReAllocHGlobal(intPtr, value);
-							IntPtr intPtr3 = intPtr2;
+							IntPtr newSize = new IntPtr((int)(currentBytes + addedBytes));
+							IntPtr oldBlock = new IntPtr((void*)tableBegin);
+							IntPtr newBlock = Marshal.ReAllocHGlobal(oldBlock, newSize);
 							// ReAllocHGlobal may move the block, so the end pointer is rebuilt
-							// from the new base plus the old byte offset num.
-							ptr2 = (delegate*<void>*)((byte*)intPtr3.ToPointer() + num);
-							ptr = (delegate*<void>*)intPtr3.ToPointer();
+							// from the new base plus the old byte offset usedBytes.
+							tableEnd = (delegate*<void>*)((byte*)newBlock.ToPointer() + usedBytes);
+							tableBegin = (delegate*<void>*)newBlock.ToPointer();
 							// Capacity grows by min(size, 512) entries, matching the bytes added
 							// above: 32 becomes 64, and 1024 becomes 1536.
-							uint num4 = *__pexit_list_size;
-							uint num5;
-							if (512U < num4)
+							uint capacity = *__pexit_list_size;
+							uint addedEntries;
+							if (512U < capacity)
 							{
-								num5 = 512U;
+								addedEntries = 512U;
 							}
 							else
 							{
-								num5 = num4;
+								addedEntries = capacity;
 							}
-							*__pexit_list_size = num4 + num5;
+							*__pexit_list_size = capacity + addedEntries;
 						}
 						catch (OutOfMemoryException)
 						{
 							// If the larger reallocation throws OutOfMemoryException, a smaller
 							// one is tried, and the end pointer is moved by the same distance as
 							// the base.
-							IntPtr value2 = new IntPtr(*__pexit_list_size * 4U + 16U);
-							IntPtr intPtr4 = new IntPtr((void*)ptr);
-							IntPtr intPtr5 = Marshal.ReAllocHGlobal(intPtr4, value2);
-							IntPtr intPtr6 = intPtr5;
-							ptr2 = (delegate*<void>*)((byte*)intPtr6.ToPointer() - (byte*)ptr + (byte*)ptr2);
-							ptr = (delegate*<void>*)intPtr6.ToPointer();
+							IntPtr fallbackSize = new IntPtr(*__pexit_list_size * 4U + 16U);
+							IntPtr oldBlock = new IntPtr((void*)tableBegin);
+							IntPtr newBlock = Marshal.ReAllocHGlobal(oldBlock, fallbackSize);
+							tableEnd = (delegate*<void>*)((byte*)newBlock.ToPointer() - (byte*)tableBegin + (byte*)tableEnd);
+							tableBegin = (delegate*<void>*)newBlock.ToPointer();
 							*__pexit_list_size += 4U;
 						}
 					}
-					*ptr2 = func;
-					ptr2 = (delegate*<void>*)((byte*)ptr2 + 4);
-					*__ponexitbegin_e = (delegate*<void>*)Module1.EncodePointer(ptr);
-					*__ponexitend_e = (delegate*<void>*)Module1.EncodePointer(ptr2);
+					*tableEnd = func;
+					tableEnd = (delegate*<void>*)((byte*)tableEnd + 4);
+					*__ponexitbegin_e = (delegate*<void>*)Module1.EncodePointer(tableBegin);
+					*__ponexitend_e = (delegate*<void>*)Module1.EncodePointer(tableEnd);
 					return 0;
 				}
 				catch (OutOfMemoryException)
@@ -251,8 +249,8 @@ internal partial class Module1
 			// 128 bytes hold 32 four-byte entries, matching the 32 stored in __exit_list_size_m.
 			// __onexitend_m starts equal to __onexitbegin_m, the same start-equals-end pattern
 			// _initatexit_app_domain uses for an empty table.
-			IntPtr intPtr = Marshal.AllocHGlobal(128);
-            Module1.__onexitbegin_m = (delegate*<void>*)Module1.EncodePointer(intPtr.ToPointer());
+			IntPtr table = Marshal.AllocHGlobal(128);
+            Module1.__onexitbegin_m = (delegate*<void>*)Module1.EncodePointer(table.ToPointer());
             Module1.__onexitend_m = Module1.__onexitbegin_m;
             Module1.__exit_list_size_m = 32U;
 			result = 1;
@@ -268,8 +266,8 @@ internal partial class Module1
 		// allocated.
 		if (Module1.InitializeLock())
 		{
-			IntPtr intPtr = Marshal.AllocHGlobal(128);
-			Module1.__onexitbegin_app_domain = (delegate*<void>*)Module1.EncodePointer(intPtr.ToPointer());
+			IntPtr table = Marshal.AllocHGlobal(128);
+			Module1.__onexitbegin_app_domain = (delegate*<void>*)Module1.EncodePointer(table.ToPointer());
 			Module1.__onexitend_app_domain = Module1.__onexitbegin_app_domain;
 			Module1.__exit_list_size_app_domain = 32U;
 		}

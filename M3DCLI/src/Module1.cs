@@ -69,18 +69,18 @@ internal unsafe partial class Module1
     internal static void Vector3AllocatorConstruct(Vector3Allocator* self, Vector3* _Ptr, Vector3* _Val)
     {
         Vector3* ptr = _Ptr;
-        var flag = false;
+        var constructed = false;
         try
         {
             if (_Ptr != null)
             {
                 CopyConstructVector3(_Ptr, _Val);
             }
-            flag = true;
+            constructed = true;
         }
         finally
         {
-            if (!flag)
+            if (!constructed)
             {
                 delete(ptr, _Ptr);
             }
@@ -141,18 +141,18 @@ internal unsafe partial class Module1
         Vector3* ptr;
         void* value = _Ptr;
         ptr = _Ptr;
-        var flag = false;
+        var constructed = false;
         try
         {
             if (_Ptr != null)
             {
                 CopyConstructVector3(_Ptr, _Val);
             }
-            flag = true;
+            constructed = true;
         }
         finally
         {
-            if (!flag)
+            if (!constructed)
             {
                 delete(ptr, value);
             }
@@ -304,21 +304,13 @@ internal unsafe partial class Module1
     {
         void* value;
         Decal** ptr;
-        uint num = (uint)(*(int*)((int)self + 4));
-        int num3;
-        if (!((uint)_Val >= num) && !((uint)(*(int*)self) > (uint)_Val))
-        {
-            num3 = 1;
-        }
-        else
-        {
-            num3 = 0;
-        }
+        uint last = (uint)(*(int*)((int)self + 4));
+        bool valueInside = !((uint)_Val >= last) && !((uint)(*(int*)self) > (uint)_Val);
         Decal** ptr2;
-        if ((byte)num3 != 0)
+        if (valueInside)
         {
             int index = ((int)_Val - *(int*)self) >> 2;
-            if ((int)num == *(int*)((int)self + 8))
+            if ((int)last == *(int*)((int)self + 8))
             {
                 DecalPointerVectorReserve(self, 1);
             }
@@ -326,18 +318,18 @@ internal unsafe partial class Module1
             Decal** source = (Decal**)(index * 4 + *(int*)self);
             ptr = *(Decal***)((int)self + 4);
             slot = ptr;
-            var flag = false;
+            var copyConstructed = false;
             try
             {
                 if (ptr != null)
                 {
                     *(int*)ptr = *(int*)source;
                 }
-                flag = true;
+                copyConstructed = true;
             }
             finally
             {
-                if (!flag)
+                if (!copyConstructed)
                 {
                     delete(slot, ptr);
                 }
@@ -345,24 +337,24 @@ internal unsafe partial class Module1
             *(int*)((int)self + 4) = *(int*)((int)self + 4) + 4;
             return;
         }
-        if ((int)num == *(int*)((int)self + 8))
+        if ((int)last == *(int*)((int)self + 8))
         {
             DecalPointerVectorReserve(self, 1);
         }
         value = *(void**)((int)self + 4);
         ptr2 = (Decal**)value;
-        var flag2 = false;
+        var constructed = false;
         try
         {
             if (value != null)
             {
                 *(int*)value = *(int*)_Val;
             }
-            flag2 = true;
+            constructed = true;
         }
         finally
         {
-            if (!flag2)
+            if (!constructed)
             {
                 delete(ptr2, value);
             }
@@ -483,19 +475,19 @@ internal unsafe partial class Module1
 
     internal static uint DecalPointerVectorGrowTo(DecalPointerVector* self, uint _Count)
     {
-        uint num;
-        uint num2 = (uint)(*(int*)((int)self + 8) - *(int*)self >> 2);
-        uint num3 = num2 >> 1;
-        if (1073741823u - num3 < num2)
+        uint grown;
+        uint capacity = (uint)(*(int*)((int)self + 8) - *(int*)self >> 2);
+        uint halfCapacity = capacity >> 1;
+        if (1073741823u - halfCapacity < capacity)
         {
-            num = 0;
+            grown = 0;
         }
         else
         {
-            num = num3 + num2;
+            grown = halfCapacity + capacity;
         }
-        uint result = num;
-        if (num < _Count)
+        uint result = grown;
+        if (grown < _Count)
         {
             result = _Count;
         }
@@ -565,17 +557,17 @@ internal unsafe partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal static bool StringEquals(sbyte* _Left, NativeStdString* _Right)
     {
-        sbyte* ptr = _Left;
+        sbyte* end = _Left;
         if (*_Left != 0)
         {
             do
             {
-                ptr = (sbyte*)((int)ptr + 1);
-            }			while (*ptr != 0);
+                end = (sbyte*)((int)end + 1);
+            }			while (*end != 0);
         }
-        int num = (int)ptr - (int)_Left;
+        int length = (int)end - (int)_Left;
         return StringCompare(_Right, 0u, (uint)(*(int*)((int)_Right + 16)), _Left,
-            (uint)num) == 0u;
+            (uint)length) == 0u;
     }
 
     internal static jq* coq(jq* _Arg)
@@ -591,18 +583,18 @@ internal unsafe partial class Module1
     internal static void cos(DecalPointerAllocator* _Alval, Decal** _Pdest, Decal** _Src)
     {
         Decal** ptr = _Pdest;
-        var flag = false;
+        var constructed = false;
         try
         {
             if (_Pdest != null)
             {
                 *(int*)_Pdest = *(int*)_Src;
             }
-            flag = true;
+            constructed = true;
         }
         finally
         {
-            if (!flag)
+            if (!constructed)
             {
                 delete(ptr, _Pdest);
             }
@@ -614,18 +606,18 @@ internal unsafe partial class Module1
         Decal** ptr;
         void* value = _Pdest;
         ptr = _Pdest;
-        var flag = false;
+        var constructed = false;
         try
         {
             if (_Pdest != null)
             {
                 *(int*)_Pdest = *(int*)_Src;
             }
-            flag = true;
+            constructed = true;
         }
         finally
         {
-            if (!flag)
+            if (!constructed)
             {
                 delete(ptr, value);
             }
@@ -664,16 +656,16 @@ internal unsafe partial class Module1
 
     internal static NativeStdString* StringInsert(NativeStdString* self, uint _Off, sbyte* _Ptr)
     {
-        sbyte* ptr = _Ptr;
+        sbyte* end = _Ptr;
         if (*_Ptr != 0)
         {
             do
             {
-                ptr = (sbyte*)((int)ptr + 1);
-            }			while (*ptr != 0);
+                end = (sbyte*)((int)end + 1);
+            }			while (*end != 0);
         }
-        int num = (int)ptr - (int)_Ptr;
-        return StringInsert(self, _Off, _Ptr, (uint)num);
+        int length = (int)end - (int)_Ptr;
+        return StringInsert(self, _Off, _Ptr, (uint)length);
     }
 
     internal static void DecalPointerAllocatorConstruct(DecalPointerAllocator* self, Decal** _Ptr, Decal** _Val)
@@ -681,18 +673,18 @@ internal unsafe partial class Module1
         Decal** ptr;
         void* value = _Ptr;
         ptr = _Ptr;
-        var flag = false;
+        var constructed = false;
         try
         {
             if (_Ptr != null)
             {
                 *(int*)_Ptr = *(int*)_Val;
             }
-            flag = true;
+            constructed = true;
         }
         finally
         {
-            if (!flag)
+            if (!constructed)
             {
                 delete(ptr, value);
             }
@@ -712,18 +704,18 @@ internal unsafe partial class Module1
     internal static void cpe(DecalPointerAllocator* self, Decal** _Ptr, Decal** _Val)
     {
         Decal** ptr = _Ptr;
-        var flag = false;
+        var constructed = false;
         try
         {
             if (_Ptr != null)
             {
                 *(int*)_Ptr = *(int*)_Val;
             }
-            flag = true;
+            constructed = true;
         }
         finally
         {
-            if (!flag)
+            if (!constructed)
             {
                 delete(ptr, _Ptr);
             }
@@ -775,18 +767,18 @@ internal unsafe partial class Module1
         Decal** ptr;
         void* value = _Ptr;
         ptr = _Ptr;
-        var flag = false;
+        var constructed = false;
         try
         {
             if (_Ptr != null)
             {
                 *(int*)_Ptr = *(int*)_Val;
             }
-            flag = true;
+            constructed = true;
         }
         finally
         {
-            if (!flag)
+            if (!constructed)
             {
                 delete(ptr, value);
             }
@@ -822,33 +814,33 @@ internal unsafe partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal static bool StringNotEquals(NativeStdString* _Left, sbyte* _Right)
     {
-        sbyte* ptr = _Right;
+        sbyte* end = _Right;
         if (*_Right != 0)
         {
             do
             {
-                ptr = (sbyte*)((int)ptr + 1);
-            }			while (*ptr != 0);
+                end = (sbyte*)((int)end + 1);
+            }			while (*end != 0);
         }
-        int num = (int)ptr - (int)_Right;
+        int length = (int)end - (int)_Right;
         return StringCompare(_Left, 0u, (uint)(*(int*)((int)_Left + 16)), _Right,
-            (uint)num) != 0u;
+            (uint)length) != 0u;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
     internal static bool StringEquals(NativeStdString* _Left, sbyte* _Right)
     {
-        sbyte* ptr = _Right;
+        sbyte* end = _Right;
         if (*_Right != 0)
         {
             do
             {
-                ptr = (sbyte*)((int)ptr + 1);
-            }			while (*ptr != 0);
+                end = (sbyte*)((int)end + 1);
+            }			while (*end != 0);
         }
-        int num = (int)ptr - (int)_Right;
+        int length = (int)end - (int)_Right;
         return StringCompare(_Left, 0u, (uint)(*(int*)((int)_Left + 16)), _Right,
-            (uint)num) == 0u;
+            (uint)length) == 0u;
     }
 
     internal static void cps()
@@ -1030,21 +1022,13 @@ internal unsafe partial class Module1
     {
         void* value;
         Vector3* ptr;
-        uint num = (uint)(*(int*)((int)self + 4));
-        int num3;
-        if (!((uint)_Val >= num) && !((uint)(*(int*)self) > (uint)_Val))
-        {
-            num3 = 1;
-        }
-        else
-        {
-            num3 = 0;
-        }
+        uint last = (uint)(*(int*)((int)self + 4));
+        bool valueInside = !((uint)_Val >= last) && !((uint)(*(int*)self) > (uint)_Val);
         Vector3* ptr2;
-        if ((byte)num3 != 0)
+        if (valueInside)
         {
             int index = ((int)_Val - *(int*)self) / 12;
-            if ((int)num == *(int*)((int)self + 8))
+            if ((int)last == *(int*)((int)self + 8))
             {
                 Vector3VectorReserve(self, 1);
             }
@@ -1052,18 +1036,18 @@ internal unsafe partial class Module1
             Vector3* ptr4 = (Vector3*)(index * 12 + *(int*)self);
             ptr = *(Vector3**)((int)self + 4);
             ptr3 = ptr;
-            var flag = false;
+            var copyConstructed = false;
             try
             {
                 if (ptr != null)
                 {
                     CopyConstructVector3(ptr, ptr4);
                 }
-                flag = true;
+                copyConstructed = true;
             }
             finally
             {
-                if (!flag)
+                if (!copyConstructed)
                 {
                     delete(ptr3, ptr);
                 }
@@ -1071,24 +1055,24 @@ internal unsafe partial class Module1
             *(int*)((int)self + 4) = *(int*)((int)self + 4) + 12;
             return;
         }
-        if ((int)num == *(int*)((int)self + 8))
+        if ((int)last == *(int*)((int)self + 8))
         {
             Vector3VectorReserve(self, 1);
         }
         value = *(void**)((int)self + 4);
         ptr2 = (Vector3*)value;
-        var flag2 = false;
+        var constructed = false;
         try
         {
             if (value != null)
             {
                 CopyConstructVector3((Vector3*)value, _Val);
             }
-            flag2 = true;
+            constructed = true;
         }
         finally
         {
-            if (!flag2)
+            if (!constructed)
             {
                 delete(ptr2, value);
             }
@@ -1120,19 +1104,19 @@ internal unsafe partial class Module1
 
     internal static uint Vector3VectorGrowTo(Vector3Vector* self, uint _Count)
     {
-        uint num;
-        uint num2 = (uint)((*(int*)((int)self + 8) - *(int*)self) / 12);
-        uint num3 = num2 >> 1;
-        if (0x15555555 - num3 < num2)
+        uint grown;
+        uint capacity = (uint)((*(int*)((int)self + 8) - *(int*)self) / 12);
+        uint halfCapacity = capacity >> 1;
+        if (0x15555555 - halfCapacity < capacity)
         {
-            num = 0;
+            grown = 0;
         }
         else
         {
-            num = num3 + num2;
+            grown = halfCapacity + capacity;
         }
-        uint result = num;
-        if (num < _Count)
+        uint result = grown;
+        if (grown < _Count)
         {
             result = _Count;
         }
