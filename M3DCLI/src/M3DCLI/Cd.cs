@@ -334,12 +334,12 @@ namespace M3DCLI
 
 		public virtual unsafe bool CreateMeasure()
 		{
-			M3D.Measure* ptr = null;
+			M3D.Measure* measure = null;
 			bool result = false;
-			ptr = Module1.Measure_CreateMeasure3D(m_measureType, Module1.View_GetModelHandle(m_viewer.GetView()));
-			if (ptr != null)
+			measure = Module1.Measure_CreateMeasure3D(m_measureType, Module1.View_GetModelHandle(m_viewer.GetView()));
+			if (measure != null)
 			{
-				m_nativeMeasure = ptr;
+				m_nativeMeasure = measure;
 				result = true;
 			}
 			return result;
@@ -509,12 +509,12 @@ namespace M3DCLI
 			}
 			if (m_reduction == null)
 			{
-				M3D.Reduction* ptr = (M3D.Reduction*)Module1.@new((uint)sizeof(M3D.Reduction));
-				if (ptr != null)
+				M3D.Reduction* reduction = (M3D.Reduction*)Module1.@new((uint)sizeof(M3D.Reduction));
+				if (reduction != null)
 				{
-					ptr = Module1.Reduction_Construct(ptr);
+					reduction = Module1.Reduction_Construct(reduction);
 				}
-				m_reduction = ptr;
+				m_reduction = reduction;
 			}
 			M3D.Model** natives = stackalloc M3D.Model*[models.Count + 1];
 			for (int i = 0; i < models.Count; i++)
@@ -768,17 +768,17 @@ namespace M3DCLI
 		[return: MarshalAs(UnmanagedType.U1)]
 		public unsafe bool CreateTempMeasure()
 		{
-			M3D.Measure* ptr = null;
+			M3D.Measure* measure = null;
 			bool result = false;
 			int measureType = GetMeasureType();
 			uint firstShape = m_firstShape;
 			int secondShape = (int)m_secondShape;
 			int fristAnChorShape = m_fristAnChorShape;
 			int secondAnChorShape = m_secondAnChorShape;
-			ptr = Module1.Measure_CreateMeasureAngle((int)firstShape, secondShape, fristAnChorShape, secondAnChorShape, measureType, Module1.View_GetModelHandle(m_viewer.GetView()));
-			if (ptr != null)
+			measure = Module1.Measure_CreateMeasureAngle((int)firstShape, secondShape, fristAnChorShape, secondAnChorShape, measureType, Module1.View_GetModelHandle(m_viewer.GetView()));
+			if (measure != null)
 			{
-				m_nativeMeasure = ptr;
+				m_nativeMeasure = measure;
 				result = true;
 			}
 			return result;
@@ -868,13 +868,13 @@ namespace M3DCLI
 		[return: MarshalAs(UnmanagedType.U1)]
 		public unsafe bool CreateTempMeasure()
 		{
-			M3D.Measure* ptr = null;
+			M3D.Measure* measure = null;
 			bool result = false;
 			int measureType = GetMeasureType();
-			ptr = Module1.Measure_CreateMeasureDiameter((int)m_Shape, measureType, Module1.View_GetModelHandle(m_viewer.GetView()));
-			if (ptr != null)
+			measure = Module1.Measure_CreateMeasureDiameter((int)m_Shape, measureType, Module1.View_GetModelHandle(m_viewer.GetView()));
+			if (measure != null)
 			{
-				m_nativeMeasure = ptr;
+				m_nativeMeasure = measure;
 				result = true;
 			}
 			return result;
@@ -1012,7 +1012,7 @@ namespace M3DCLI
 		{
 			int measureType = GetMeasureType();
 			bool result = false;
-			M3D.Measure* ptr;
+			M3D.Measure* measure;
 			int firstShape;
 			int secondShape;
 			if (measureType == 3 || measureType == 5 || measureType == 6)
@@ -1021,17 +1021,17 @@ namespace M3DCLI
 				int secondAnChorShape = m_secondAnChorShape;
 				firstShape = (int)m_firstShape;
 				secondShape = (int)m_secondShape;
-				ptr = Module1.Measure_CreateMeasureDistanceEx(Module1.View_GetModelHandle(m_viewer.GetView()), firstShape, secondShape, fristAnChorShape, secondAnChorShape, measureType);
+				measure = Module1.Measure_CreateMeasureDistanceEx(Module1.View_GetModelHandle(m_viewer.GetView()), firstShape, secondShape, fristAnChorShape, secondAnChorShape, measureType);
 			}
 			else
 			{
 				firstShape = (int)m_firstShape;
 				secondShape = (int)m_secondShape;
-				ptr = Module1.Measure_CreateMeasureDistance(firstShape, secondShape, measureType, Module1.View_GetModelHandle(m_viewer.GetView()));
+				measure = Module1.Measure_CreateMeasureDistance(firstShape, secondShape, measureType, Module1.View_GetModelHandle(m_viewer.GetView()));
 			}
-			if (ptr != null)
+			if (measure != null)
 			{
-				m_nativeMeasure = ptr;
+				m_nativeMeasure = measure;
 				result = true;
 			}
 			return result;
@@ -1213,18 +1213,18 @@ namespace M3DCLI
 			{
 				if (m_process == null)
 				{
-					M3D.MergeProcess* ptr = (M3D.MergeProcess*)Module1.@new(16u);
+					M3D.MergeProcess* mergeProcess = (M3D.MergeProcess*)Module1.@new(16u);
 					bool constructed = false;
 					try
 					{
-						if (ptr != null)
+						if (mergeProcess != null)
 						{
-							ptr = Module1.MergeProcess_Construct(ptr);
+							mergeProcess = Module1.MergeProcess_Construct(mergeProcess);
 							constructed = true;
 						}
 						else
 						{
-							ptr = null;
+							mergeProcess = null;
 							constructed = true;
 						}
 					}
@@ -1232,10 +1232,10 @@ namespace M3DCLI
 					{
 						if (!constructed)
 						{
-							Module1.delete((void*)ptr);
+							Module1.delete((void*)mergeProcess);
 						}
 					}
-					m_process = ptr;
+					m_process = mergeProcess;
 				}
 			}
 		}
@@ -1347,12 +1347,12 @@ namespace M3DCLI
 			}
 			if (m_process == null)
 			{
-				M3D.MergeProcess* ptr = (M3D.MergeProcess*)Module1.@new(16u);
-				if (ptr != null)
+				M3D.MergeProcess* mergeProcess = (M3D.MergeProcess*)Module1.@new(16u);
+				if (mergeProcess != null)
 				{
-					ptr = Module1.MergeProcess_Construct(ptr);
+					mergeProcess = Module1.MergeProcess_Construct(mergeProcess);
 				}
-				m_process = ptr;
+				m_process = mergeProcess;
 			}
 			return m_process;
 		}

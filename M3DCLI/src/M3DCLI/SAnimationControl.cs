@@ -19,19 +19,19 @@ namespace M3DCLI
 	{
 		private unsafe void PlayThreadFun()
 		{
-            AnimationController* ptr = this.m_pController;
-			if (ptr != null)
+            AnimationController* controller = this.m_pController;
+			if (controller != null)
 			{
-				Module1.AnimationController_Play(ptr);
+				Module1.AnimationController_Play(controller);
 			}
 		}
 
 		private unsafe void ResumeThreadFun()
 		{
-            AnimationController* ptr = this.m_pController;
-			if (ptr != null)
+            AnimationController* controller = this.m_pController;
+			if (controller != null)
 			{
-				Module1.AnimationController_Resume(ptr);
+				Module1.AnimationController_Resume(controller);
 			}
 		}
 
@@ -66,10 +66,10 @@ namespace M3DCLI
 
 		public unsafe void Reset()
 		{
-			AnimationController* ptr = this.m_pController;
-			if (ptr != null)
+			AnimationController* controller = this.m_pController;
+			if (controller != null)
 			{
-                *(int*)ptr = 0;
+                *(int*)controller = 0;
 				// The 0 written here goes into the same first int that IsPlaying tests for 1, so
 				// IsPlaying reads false afterwards unless AnimationController_Reset changes it.
 				Module1.AnimationController_Reset(this.m_pController);
@@ -83,9 +83,9 @@ namespace M3DCLI
 		[return: MarshalAs(UnmanagedType.U1)]
 		public unsafe bool IsPlaying()
 		{
-			AnimationController* ptr = this.m_pController;
+			AnimationController* controller = this.m_pController;
 			bool result;
-			if (ptr == null)
+			if (controller == null)
 			{
 				result = false;
 			}
@@ -93,7 +93,7 @@ namespace M3DCLI
 			{
 				// Playing means exactly the value 1 in the controller's first int; 0 and any other
 				// value read as not playing.
-				result = *(int*)ptr == 1;
+				result = *(int*)controller == 1;
 			}
 			return result;
 		}

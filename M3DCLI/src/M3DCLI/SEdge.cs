@@ -110,10 +110,10 @@ namespace M3DCLI
         /// </summary>
         public unsafe int GetBodyId()
         {
-            M3D.Edge* ptr = this.nativeEdge;
-            if (ptr != null)
+            M3D.Edge* edge = this.nativeEdge;
+            if (edge != null)
             {
-                return Module1.Edge_GetBodyId(ptr);
+                return Module1.Edge_GetBodyId(edge);
             }
             return -1;
         }
@@ -124,13 +124,13 @@ namespace M3DCLI
         public unsafe ArrayList GetNativePoints()
         {
             ArrayList points = new ArrayList();
-            M3D.Edge* ptr = this.nativeEdge;
-            if (ptr != null)
+            M3D.Edge* edge = this.nativeEdge;
+            if (edge != null)
             {
-                int count = Module1.Edge_GetPointCount(ptr);
+                int count = Module1.Edge_GetPointCount(edge);
                 for (int i = 0; i < count; i++)
                 {
-                    M3D.Vector3* v = Module1.Edge_GetPoint(ptr, i);
+                    M3D.Vector3* v = Module1.Edge_GetPoint(edge, i);
                     if (v != null)
                     {
                         points.Add(new SyriNex.Vector3(v->m_x, v->m_y, v->m_z));

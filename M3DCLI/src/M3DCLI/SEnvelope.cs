@@ -56,12 +56,12 @@ namespace M3DCLI
 			}
 			if (m_process == null)
 			{
-				M3D.Envelope* ptr = (M3D.Envelope*)Module1.@new((uint)sizeof(M3D.Envelope));
-				if (ptr != null)
+				M3D.Envelope* envelope = (M3D.Envelope*)Module1.@new((uint)sizeof(M3D.Envelope));
+				if (envelope != null)
 				{
-					ptr = Module1.Envelope_Construct(ptr);
+					envelope = Module1.Envelope_Construct(envelope);
 				}
-				m_process = ptr;
+				m_process = envelope;
 			}
 			return m_process != null && Module1.Envelope_MakeEnvelope(m_process, m_viewer.GetView(), model.GetModel(), m_bRmvInner, m_bRmvLittle, m_percent);
 		}

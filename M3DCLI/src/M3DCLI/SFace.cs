@@ -117,10 +117,10 @@ namespace M3DCLI
             // UNKNOWN is the result for a null face, a face without a geometry attribute, and any
             // code outside 1 to 4.
             FaceTypeEnum result = FaceTypeEnum.M3D_FACE_TYPE_UNKNOWN;
-            M3D.Face* ptr = this.nativeFace;
-            if (ptr != null)
+            M3D.Face* face = this.nativeFace;
+            if (face != null)
             {
-                M3D.GeometryAttribute* geometryAttribute = Module1.Face_GetGeometryAttribute(ptr);
+                M3D.GeometryAttribute* geometryAttribute = Module1.Face_GetGeometryAttribute(face);
                 if (geometryAttribute == null)
                 {
                     return FaceTypeEnum.M3D_FACE_TYPE_UNKNOWN;
@@ -151,10 +151,10 @@ namespace M3DCLI
         /// </summary>
         public unsafe int GetBodyId()
         {
-            M3D.Face* ptr = this.nativeFace;
-            if (ptr != null)
+            M3D.Face* face = this.nativeFace;
+            if (face != null)
             {
-                return Module1.Face_GetBodyId(ptr);
+                return Module1.Face_GetBodyId(face);
             }
             return -1;
         }

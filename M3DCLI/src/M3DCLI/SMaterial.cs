@@ -51,10 +51,10 @@ namespace M3DCLI
 
         public virtual unsafe string GetName()
         {
-            M3D.BaseMaterial* ptr = this.m_native;
-            if (ptr != null)
+            M3D.BaseMaterial* material = this.m_native;
+            if (material != null)
             {
-                std.NativeStdString* name = Module1.BaseMaterial_GetName(ptr);
+                std.NativeStdString* name = Module1.BaseMaterial_GetName(material);
                 sbyte* chars;
                 // Reads the returned std::string by the 32-bit MSVC layout. A capacity field at
                 // byte 20 of 16 or more means the text is on the heap and the first word points to
@@ -82,12 +82,12 @@ namespace M3DCLI
         public virtual unsafe void SetName(string name)
         {
             this.m_name = name;
-            M3D.BaseMaterial* ptr = this.m_native;
-            if (ptr != null)
+            M3D.BaseMaterial* material = this.m_native;
+            if (material != null)
             {
                 using (NativeText nativeName = new NativeText(name))
                 {
-                    Module1.BaseMaterial_SetName(ptr, nativeName.Ptr);
+                    Module1.BaseMaterial_SetName(material, nativeName.Ptr);
                 }
             }
         }

@@ -39,34 +39,34 @@ namespace M3DCLI
         public unsafe SModelView(int viewType, string name)
         {
             this.m_previewImage = null;
-            M3D.ModelView* ptr = (M3D.ModelView*)Module1.@new((uint)sizeof(M3D.ModelView));
-            if (ptr != null)
+            M3D.ModelView* modelView = (M3D.ModelView*)Module1.@new((uint)sizeof(M3D.ModelView));
+            if (modelView != null)
             {
-                ptr = Module1.ModelView_Construct(ptr);
+                modelView = Module1.ModelView_Construct(modelView);
             }
-            this.nativeModelView = ptr;
+            this.nativeModelView = modelView;
             SetViewType(viewType);
             SetName(name);
         }
 
         public unsafe string GetName()
         {
-            M3D.ModelView* ptr = this.nativeModelView;
-            if (ptr != null)
+            M3D.ModelView* modelView = this.nativeModelView;
+            if (modelView != null)
             {
-                return NativeText.ToManaged(Module1.ModelView_GetName(ptr));
+                return NativeText.ToManaged(Module1.ModelView_GetName(modelView));
             }
             return null;
         }
 
         public unsafe void SetName(string name)
         {
-            M3D.ModelView* ptr = this.nativeModelView;
-            if (ptr != null)
+            M3D.ModelView* modelView = this.nativeModelView;
+            if (modelView != null)
             {
                 using (NativeText nativeName = new NativeText(name))
                 {
-                    Module1.ModelView_SetName(ptr, nativeName.Ptr);
+                    Module1.ModelView_SetName(modelView, nativeName.Ptr);
                 }
             }
         }
@@ -77,16 +77,16 @@ namespace M3DCLI
         public unsafe Dictionary<string, string> GetCamera()
         {
             Dictionary<string, string> camera = new Dictionary<string, string>();
-            M3D.ModelView* ptr = this.nativeModelView;
-            if (ptr != null)
+            M3D.ModelView* modelView = this.nativeModelView;
+            if (modelView != null)
             {
-                int count = Module1.ModelView_GetCameraValueCount(ptr);
+                int count = Module1.ModelView_GetCameraValueCount(modelView);
                 for (int i = 0; i < count; i++)
                 {
-                    string key = NativeText.ToManaged(Module1.ModelView_GetCameraKey(ptr, i));
+                    string key = NativeText.ToManaged(Module1.ModelView_GetCameraKey(modelView, i));
                     if (key != null)
                     {
-                        camera[key] = NativeText.ToManaged(Module1.ModelView_GetCameraValue(ptr, i));
+                        camera[key] = NativeText.ToManaged(Module1.ModelView_GetCameraValue(modelView, i));
                     }
                 }
             }
@@ -95,15 +95,15 @@ namespace M3DCLI
 
         public unsafe void SetCamera(Dictionary<string, string> camera)
         {
-            M3D.ModelView* ptr = this.nativeModelView;
-            if (ptr != null && camera != null)
+            M3D.ModelView* modelView = this.nativeModelView;
+            if (modelView != null && camera != null)
             {
                 foreach (KeyValuePair<string, string> item in camera)
                 {
                     using (NativeText nativeKey = new NativeText(item.Key))
                     using (NativeText nativeValue = new NativeText(item.Value))
                     {
-                        Module1.ModelView_SetCameraValue(ptr, nativeKey.Ptr, nativeValue.Ptr);
+                        Module1.ModelView_SetCameraValue(modelView, nativeKey.Ptr, nativeValue.Ptr);
                     }
                 }
             }
@@ -114,10 +114,10 @@ namespace M3DCLI
         /// </summary>
         public unsafe void AddInstanceAttribute(Dictionary<string, string> attribute)
         {
-            M3D.ModelView* ptr = this.nativeModelView;
-            if (ptr != null && attribute != null)
+            M3D.ModelView* modelView = this.nativeModelView;
+            if (modelView != null && attribute != null)
             {
-                M3D.InstanceAttribute* native = Module1.ModelView_AddInstanceAttribute(ptr);
+                M3D.InstanceAttribute* native = Module1.ModelView_AddInstanceAttribute(modelView);
                 if (native != null)
                 {
                     foreach (KeyValuePair<string, string> item in attribute)
@@ -138,13 +138,13 @@ namespace M3DCLI
         public unsafe Dictionary<int, SInstanceAttribute> GetInstanceAttributeDictionary()
         {
             Dictionary<int, SInstanceAttribute> attributes = new Dictionary<int, SInstanceAttribute>();
-            M3D.ModelView* ptr = this.nativeModelView;
-            if (ptr != null)
+            M3D.ModelView* modelView = this.nativeModelView;
+            if (modelView != null)
             {
-                int count = Module1.ModelView_GetInstanceAttributeCount(ptr);
+                int count = Module1.ModelView_GetInstanceAttributeCount(modelView);
                 for (int i = 0; i < count; i++)
                 {
-                    M3D.InstanceAttribute* native = Module1.ModelView_GetInstanceAttribute(ptr, i);
+                    M3D.InstanceAttribute* native = Module1.ModelView_GetInstanceAttribute(modelView, i);
                     if (native != null)
                     {
                         SInstanceAttribute attribute = new SInstanceAttribute(native);
@@ -161,13 +161,13 @@ namespace M3DCLI
         public unsafe ArrayList GetNoteList()
         {
             ArrayList ids = new ArrayList();
-            M3D.ModelView* ptr = this.nativeModelView;
-            if (ptr != null)
+            M3D.ModelView* modelView = this.nativeModelView;
+            if (modelView != null)
             {
-                int count = Module1.ModelView_GetNoteCount(ptr);
+                int count = Module1.ModelView_GetNoteCount(modelView);
                 for (int i = 0; i < count; i++)
                 {
-                    ids.Add(Module1.ModelView_GetNoteId(ptr, i));
+                    ids.Add(Module1.ModelView_GetNoteId(modelView, i));
                 }
             }
             return ids;
@@ -176,13 +176,13 @@ namespace M3DCLI
         public unsafe ArrayList GetPMIList()
         {
             ArrayList ids = new ArrayList();
-            M3D.ModelView* ptr = this.nativeModelView;
-            if (ptr != null)
+            M3D.ModelView* modelView = this.nativeModelView;
+            if (modelView != null)
             {
-                int count = Module1.ModelView_GetPMICount(ptr);
+                int count = Module1.ModelView_GetPMICount(modelView);
                 for (int i = 0; i < count; i++)
                 {
-                    ids.Add(Module1.ModelView_GetPMIId(ptr, i));
+                    ids.Add(Module1.ModelView_GetPMIId(modelView, i));
                 }
             }
             return ids;
@@ -191,13 +191,13 @@ namespace M3DCLI
         public unsafe ArrayList GetSignList()
         {
             ArrayList ids = new ArrayList();
-            M3D.ModelView* ptr = this.nativeModelView;
-            if (ptr != null)
+            M3D.ModelView* modelView = this.nativeModelView;
+            if (modelView != null)
             {
-                int count = Module1.ModelView_GetSignCount(ptr);
+                int count = Module1.ModelView_GetSignCount(modelView);
                 for (int i = 0; i < count; i++)
                 {
-                    ids.Add(Module1.ModelView_GetSignId(ptr, i));
+                    ids.Add(Module1.ModelView_GetSignId(modelView, i));
                 }
             }
             return ids;
@@ -206,13 +206,13 @@ namespace M3DCLI
         public unsafe ArrayList GetSectionList()
         {
             ArrayList ids = new ArrayList();
-            M3D.ModelView* ptr = this.nativeModelView;
-            if (ptr != null)
+            M3D.ModelView* modelView = this.nativeModelView;
+            if (modelView != null)
             {
-                int count = Module1.ModelView_GetSectionPlaneCount(ptr);
+                int count = Module1.ModelView_GetSectionPlaneCount(modelView);
                 for (int i = 0; i < count; i++)
                 {
-                    ids.Add(Module1.ModelView_GetSectionPlaneId(ptr, i));
+                    ids.Add(Module1.ModelView_GetSectionPlaneId(modelView, i));
                 }
             }
             return ids;
@@ -237,21 +237,21 @@ namespace M3DCLI
 
         public unsafe void SetID(int id)
         {
-            M3D.ModelView* ptr = this.nativeModelView;
-            if (ptr != null)
+            M3D.ModelView* modelView = this.nativeModelView;
+            if (modelView != null)
             {
-                Module1.ModelView_SetID(ptr, id);
+                Module1.ModelView_SetID(modelView, id);
             }
         }
 
         public unsafe int GetID()
         {
-            M3D.ModelView* ptr = this.nativeModelView;
-            if (ptr != null)
+            M3D.ModelView* modelView = this.nativeModelView;
+            if (modelView != null)
             {
                 // 0 doubles as the no-view result, so a view whose native ID is 0 cannot be told
                 // apart from a missing one.
-                return Module1.ModelView_GetID(ptr);
+                return Module1.ModelView_GetID(modelView);
             }
             return 0;
         }
@@ -259,14 +259,14 @@ namespace M3DCLI
         [return: MarshalAs(UnmanagedType.U1)]
         public unsafe bool Delete()
         {
-            M3D.ModelView* ptr = this.nativeModelView;
-            if (ptr != null)
+            M3D.ModelView* modelView = this.nativeModelView;
+            if (modelView != null)
             {
                 // The top model is told to drop the view by its ID, which is read the same way as
                 // in GetID; without a viewer the removal is skipped.
                 if (this.cliViewer != null)
                 {
-                    this.cliViewer.GetTopModel().RemoveModelView(Module1.ModelView_GetID(ptr));
+                    this.cliViewer.GetTopModel().RemoveModelView(Module1.ModelView_GetID(modelView));
                 }
                 // Only this wrapper's pointer is cleared, which turns later calls into no-ops; the
                 // method returns true whether or not a view was attached.
@@ -287,40 +287,40 @@ namespace M3DCLI
 
         public unsafe void SetViewType(int type)
         {
-            M3D.ModelView* ptr = this.nativeModelView;
-            if (ptr != null)
+            M3D.ModelView* modelView = this.nativeModelView;
+            if (modelView != null)
             {
                 // The int is cast straight to ViewTypeEnum with no range check, so any value
                 // reaches native code.
-                Module1.ModelView_SetViewType(ptr, (M3D.ModelView.ViewTypeEnum)type);
+                Module1.ModelView_SetViewType(modelView, (M3D.ModelView.ViewTypeEnum)type);
             }
         }
 
         public unsafe int GetViewType()
         {
-            M3D.ModelView* ptr = this.nativeModelView;
-            if (ptr != null)
+            M3D.ModelView* modelView = this.nativeModelView;
+            if (modelView != null)
             {
-                return (int)Module1.ModelView_GetViewType(ptr);
+                return (int)Module1.ModelView_GetViewType(modelView);
             }
             return 0;
         }
 
         public unsafe void SetSvlUseType(SModelViewSvlUseType type)
         {
-            M3D.ModelView* ptr = this.nativeModelView;
-            if (ptr != null)
+            M3D.ModelView* modelView = this.nativeModelView;
+            if (modelView != null)
             {
-                Module1.ModelView_SetSvlUseType(ptr, (int)type);
+                Module1.ModelView_SetSvlUseType(modelView, (int)type);
             }
         }
 
         public unsafe SModelViewSvlUseType GetSvlUseType()
         {
-            M3D.ModelView* ptr = this.nativeModelView;
-            if (ptr != null)
+            M3D.ModelView* modelView = this.nativeModelView;
+            if (modelView != null)
             {
-                return (SModelViewSvlUseType)Module1.ModelView_GetSvlUseType(ptr);
+                return (SModelViewSvlUseType)Module1.ModelView_GetSvlUseType(modelView);
             }
             // VIEW_USAGE_UNKNOWN is the fallback only when no native view is attached; native
             // values are cast without checking.
@@ -329,31 +329,31 @@ namespace M3DCLI
 
         public unsafe void AddNoteId(int id)
         {
-            M3D.ModelView* ptr = this.nativeModelView;
-            if (ptr != null)
+            M3D.ModelView* modelView = this.nativeModelView;
+            if (modelView != null)
             {
-                Module1.ModelView_AddNoteId(ptr, id);
+                Module1.ModelView_AddNoteId(modelView, id);
             }
         }
 
         public unsafe void AddPMIId(int id)
         {
-            M3D.ModelView* ptr = this.nativeModelView;
-            if (ptr != null)
+            M3D.ModelView* modelView = this.nativeModelView;
+            if (modelView != null)
             {
-                Module1.ModelView_AddPMIId(ptr, id);
+                Module1.ModelView_AddPMIId(modelView, id);
             }
         }
 
         public unsafe int GetCameraProjectionType()
         {
-            M3D.ModelView* ptr = this.nativeModelView;
+            M3D.ModelView* modelView = this.nativeModelView;
             int result = 0;
-            if (ptr != null)
+            if (modelView != null)
             {
                 // Inverts the flag ekc returns for ModelView_GetCamera's result: false gives 1 and true
                 // gives 0. A missing view also gives 0, so a result of 0 has two meanings.
-                if (!Module1.ekc(Module1.ModelView_GetCamera(ptr)))
+                if (!Module1.ekc(Module1.ModelView_GetCamera(modelView)))
                 {
                     result = 1;
                 }
@@ -367,21 +367,21 @@ namespace M3DCLI
 
         public unsafe void SetIsInitView([MarshalAs(UnmanagedType.U1)] bool bInit)
         {
-            M3D.ModelView* ptr = this.nativeModelView;
-            if (ptr != null)
+            M3D.ModelView* modelView = this.nativeModelView;
+            if (modelView != null)
             {
-                Module1.ModelView_SetIsInitView(ptr, bInit);
+                Module1.ModelView_SetIsInitView(modelView, bInit);
             }
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
         public unsafe bool IsInitView()
         {
-            M3D.ModelView* ptr = this.nativeModelView;
+            M3D.ModelView* modelView = this.nativeModelView;
             bool result = false;
-            if (ptr != null)
+            if (modelView != null)
             {
-                result = Module1.ModelView_IsInitView(ptr);
+                result = Module1.ModelView_IsInitView(modelView);
             }
             return result;
         }
@@ -389,60 +389,60 @@ namespace M3DCLI
         [return: MarshalAs(UnmanagedType.U1)]
         public unsafe bool GetUpDataModelState()
         {
-            M3D.ModelView* ptr = this.nativeModelView;
+            M3D.ModelView* modelView = this.nativeModelView;
             bool result = false;
-            if (ptr != null)
+            if (modelView != null)
             {
-                result = Module1.ModelView_GetUpDataModelState(ptr);
+                result = Module1.ModelView_GetUpDataModelState(modelView);
             }
             return result;
         }
 
         public unsafe void SetUpDataModel([MarshalAs(UnmanagedType.U1)] bool state)
         {
-            M3D.ModelView* ptr = this.nativeModelView;
-            if (ptr != null)
+            M3D.ModelView* modelView = this.nativeModelView;
+            if (modelView != null)
             {
-                Module1.ModelView_SetUpDataModel(ptr, state);
+                Module1.ModelView_SetUpDataModel(modelView, state);
             }
         }
 
         public unsafe void SetUpCamera([MarshalAs(UnmanagedType.U1)] bool state)
         {
-            M3D.ModelView* ptr = this.nativeModelView;
-            if (ptr != null)
+            M3D.ModelView* modelView = this.nativeModelView;
+            if (modelView != null)
             {
-                Module1.ModelView_SetUpDataCamera(ptr, state);
+                Module1.ModelView_SetUpDataCamera(modelView, state);
             }
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
         public unsafe bool GetUpDataCameraState()
         {
-            M3D.ModelView* ptr = this.nativeModelView;
+            M3D.ModelView* modelView = this.nativeModelView;
             bool result = false;
-            if (ptr != null)
+            if (modelView != null)
             {
-                result = Module1.ModelView_GetUpDataCameraState(ptr);
+                result = Module1.ModelView_GetUpDataCameraState(modelView);
             }
             return result;
         }
 
         public unsafe void AddSignId(int id)
         {
-            M3D.ModelView* ptr = this.nativeModelView;
-            if (ptr != null)
+            M3D.ModelView* modelView = this.nativeModelView;
+            if (modelView != null)
             {
-                Module1.ModelView_AddSignId(ptr, id);
+                Module1.ModelView_AddSignId(modelView, id);
             }
         }
 
         public unsafe void AddSectionPlaneId(int id)
         {
-            M3D.ModelView* ptr = this.nativeModelView;
-            if (ptr != null)
+            M3D.ModelView* modelView = this.nativeModelView;
+            if (modelView != null)
             {
-                Module1.ModelView_AddSignId(ptr, id);
+                Module1.ModelView_AddSignId(modelView, id);
             }
         }
 
