@@ -103,11 +103,11 @@ namespace M3DCLI
 			this.m_strControlFilePath = strControlFilePath;
 		}
 
-		protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool a)
+		protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
 		{
 			// No finalizer is declared, so the native objects are freed only when Dispose is
 			// called explicitly.
-			if (a)
+			if (disposing)
 			{
                 this.DestroyNative();
 			}

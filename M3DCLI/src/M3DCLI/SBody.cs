@@ -176,9 +176,9 @@ namespace M3DCLI
             this.nativeBody = nativeBody;
         }
 
-        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool a)
+        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
         {
-            if (a)
+            if (disposing)
             {
                 this.DestroyBody();
             }

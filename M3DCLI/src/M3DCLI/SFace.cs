@@ -189,9 +189,9 @@ namespace M3DCLI
             this.nativeFace = nativeFace;
         }
 
-        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool a)
+        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
         {
-            if (a)
+            if (disposing)
             {
                 this.DestroyFace();
             }

@@ -14,9 +14,9 @@ namespace M3DCLI
 
 		}
 
-		protected override void Dispose(bool a)
+		protected override void Dispose(bool disposing)
 		{
-			base.Dispose(a);
+			base.Dispose(disposing);
 		}
 
 		public unsafe string GetImagePath() {

@@ -26,9 +26,9 @@ namespace M3DCLI
 			return GetModel();
 		}
 
-		protected override void Dispose(bool a)
+		protected override void Dispose(bool disposing)
 		{
-			base.Dispose(a);
+			base.Dispose(disposing);
 		}
 
 		/// <summary>
