@@ -353,7 +353,7 @@ namespace M3DCLI
                 if (matrix3x4 != null)
                 {
                     matrix = new Matrix3x4();
-                    matrix.FillByAddress((ulong)(void*)matrix3x4);
+                    matrix.FillByAddress((ulong)matrix3x4);
                 }
                 // The models come as a std::vector of std::wstring paths (32-bit layout: first and
                 // last element pointers, 24 bytes each).

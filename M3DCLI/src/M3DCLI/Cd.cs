@@ -439,7 +439,7 @@ namespace M3DCLI
 		{
 			if (m_obj != null)
 			{
-				Module1.delete((void*)m_obj);
+				Module1.delete(m_obj);
 				m_obj = null;
 			}
 			if (delegateHandle.IsAllocated)
@@ -492,7 +492,7 @@ namespace M3DCLI
 			if (reduction != null)
 			{
 				Module1.Reduction_Clear(reduction);
-				Module1.delete((void*)reduction);
+				Module1.delete(reduction);
 			}
 			m_reduction = null;
 		}
@@ -542,7 +542,7 @@ namespace M3DCLI
 			if (reduction != null)
 			{
 				Module1.Reduction_Clear(reduction);
-				Module1.delete((void*)reduction);
+				Module1.delete(reduction);
 			}
 			m_reduction = null;
 		}
@@ -1232,7 +1232,7 @@ namespace M3DCLI
 					{
 						if (!constructed)
 						{
-							Module1.delete((void*)mergeProcess);
+							Module1.delete(mergeProcess);
 						}
 					}
 					m_process = mergeProcess;
@@ -1399,7 +1399,7 @@ namespace M3DCLI
 			if (process != null)
 			{
 				Module1.MergeProcess_EndMerge(process);
-				Module1.delete((void*)process);
+				Module1.delete(process);
 			}
 			m_process = null;
 		}

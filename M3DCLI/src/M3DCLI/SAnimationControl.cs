@@ -50,7 +50,7 @@ namespace M3DCLI
 			if (parser != null)
 			{
 				Module1.AnimationControlParser_Destruct(parser);
-				Module1.delete((void*)parser);
+				Module1.delete(parser);
 				// Pointers are nulled after delete, so a second Dispose skips them instead of
 				// freeing twice.
 				this.m_pParser = null;
@@ -59,7 +59,7 @@ namespace M3DCLI
 			if (controller != null)
 			{
 				Module1.AnimationController_Destruct(controller);
-				Module1.delete((void*)controller);
+				Module1.delete(controller);
 				this.m_pController = null;
 			}
 		}

@@ -82,7 +82,7 @@ namespace M3DCLI
 			if (process != null)
 			{
 				Module1.Envelope_Clear(process);
-				Module1.delete((void*)process);
+				Module1.delete(process);
 			}
 			m_process = null;
 		}

@@ -53,7 +53,7 @@ namespace M3DCLI
                 if (data != null)
                 {
                     Matrix4 matrix = new Matrix4();
-                    matrix.FillByAddress((ulong)(void*)data);
+                    matrix.FillByAddress((ulong)data);
                     return matrix;
                 }
             }

@@ -118,7 +118,7 @@ namespace M3DCLI
             if (model != null)
             {
                 matrix = new SyriNex.Matrix3x4();
-                matrix.FillByAddress((ulong)(void*)Module1.Matrix3x4_Data(Module1.Model_GetWorldTransform(model)));
+                matrix.FillByAddress((ulong)Module1.Matrix3x4_Data(Module1.Model_GetWorldTransform(model)));
             }
             return matrix;
         }
@@ -141,7 +141,7 @@ namespace M3DCLI
             if (model != null)
             {
                 matrix = new SyriNex.Matrix3x4();
-                matrix.FillByAddress((ulong)(void*)Module1.Matrix3x4_Data(Module1.Model_GetPlcMatrix(model)));
+                matrix.FillByAddress((ulong)Module1.Matrix3x4_Data(Module1.Model_GetPlcMatrix(model)));
             }
             return matrix;
         }
@@ -404,7 +404,7 @@ namespace M3DCLI
                 if (box != null)
                 {
                     SyriNex.BoundingBox result = new SyriNex.BoundingBox();
-                    result.FillByAddress((ulong)(void*)box);
+                    result.FillByAddress((ulong)box);
                     return result;
                 }
             }
@@ -473,7 +473,7 @@ namespace M3DCLI
             if (model != null)
             {
                 matrix = new SyriNex.Matrix3x4();
-                matrix.FillByAddress((ulong)(void*)Module1.Matrix3x4_Data(Module1.Model_GetOrigPlcMatrix(model)));
+                matrix.FillByAddress((ulong)Module1.Matrix3x4_Data(Module1.Model_GetOrigPlcMatrix(model)));
             }
             return matrix;
         }
@@ -500,7 +500,7 @@ namespace M3DCLI
                 {
                     M3D.Matrix3x4* nativePlacementMatrix = Module1.Model_GetOrigPlcMatrix(model);
                     placementMatrix = new SyriNex.Matrix3x4();
-                    placementMatrix.FillByAddress((ulong)(void*)Module1.Matrix3x4_Data(nativePlacementMatrix));
+                    placementMatrix.FillByAddress((ulong)Module1.Matrix3x4_Data(nativePlacementMatrix));
                 }
                 return parent.GetOrigWldMartirx().Multiply(placementMatrix);
             }
@@ -510,7 +510,7 @@ namespace M3DCLI
             {
                 nativeMatrix = Module1.Model_GetOrigPlcMatrix(model);
                 matrix = new SyriNex.Matrix3x4();
-                matrix.FillByAddress((ulong)(void*)Module1.Matrix3x4_Data(nativeMatrix));
+                matrix.FillByAddress((ulong)Module1.Matrix3x4_Data(nativeMatrix));
             }
             return matrix;
         }

@@ -20,7 +20,7 @@ namespace M3DCLI
                 if (box != null)
                 {
                     SyriNex.BoundingBox result = new SyriNex.BoundingBox();
-                    result.FillByAddress((ulong)(void*)box);
+                    result.FillByAddress((ulong)box);
                     return result;
                 }
             }

@@ -39,7 +39,7 @@ namespace M3DCLI
             {
                 m_view = null;
                 Module1.View_Destruct(view);
-                Module1.delete((void*)view);
+                Module1.delete(view);
             }
             m_topModel = null;
         }
