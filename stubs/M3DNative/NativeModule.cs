@@ -1,9 +1,10 @@
 /*
  * Stands in for the native engine's global functions that the decompiled wrappers in M3DCLI
- * call through their module class (Module1.xxx, many under short mangled names). Module1 derives
- * from this class, so each call reaches the static function of this class. This file holds the heap, C
- * runtime and standard library functions and the engine's global constants; each M3D.*.cs file
- * holds those of its own area. Bodies are plain: nothing, zero, null, or the value last set.
+ * call through their module class (Module1.xxx; those whose use does not show their meaning keep
+ * short mangled names). Module1 derives from this class, so each call reaches the static function
+ * of this class. This file holds the heap, C runtime and standard library functions and the
+ * engine's global constants; each M3D.*.cs file holds those of its own area. Bodies are plain:
+ * nothing, zero, null, or the value last set.
  */
 using System;
 using std;
