@@ -23,16 +23,16 @@ namespace MIROVIA.SView.Base.Extern
 
         public bool AddMaterialTemplate(SMaterial material)
         {
-            bool flag = true;
+            bool added = true;
             string displayName = material.GetDisplayName();
             SMaterialData materialData = this.GetMaterialData(material);
             if (materialData == null)
             {
-                flag = false;
-                return flag;
+                added = false;
+                return added;
             }
             this.templateMaterialDataMap[displayName] = materialData;
-            return flag;
+            return added;
         }
 
         public SMaterial GenerateMaterial(string materialDataName, string newMaterialKey)
@@ -56,35 +56,35 @@ namespace MIROVIA.SView.Base.Extern
                 case 1:
                     {
                         material = this.resourceManager.GetOrCreateMaterial(newMaterialKey, 1);
-                        SPhongMaterial material2 = material as SPhongMaterial;
-                        SPhongMaterialData data = materialData as SPhongMaterialData;
-                        material2.SetAmbientColor(data.AmbientColor);
-                        material2.SetDiffuseColor(data.DiffuseColor);
-                        material2.SetSpecularColor(data.SpecularColor);
-                        material2.SetEmissiveColor(data.EmissiveColor);
-                        material2.SetShininess(data.Shininess);
-                        material2.SetOpacity(data.Transparent);
+                        SPhongMaterial phongMaterial = material as SPhongMaterial;
+                        SPhongMaterialData phongData = materialData as SPhongMaterialData;
+                        phongMaterial.SetAmbientColor(phongData.AmbientColor);
+                        phongMaterial.SetDiffuseColor(phongData.DiffuseColor);
+                        phongMaterial.SetSpecularColor(phongData.SpecularColor);
+                        phongMaterial.SetEmissiveColor(phongData.EmissiveColor);
+                        phongMaterial.SetShininess(phongData.Shininess);
+                        phongMaterial.SetOpacity(phongData.Transparent);
                         break;
                     }
                 case 2:
                     {
                         material = this.resourceManager.GetOrCreateMaterial(newMaterialKey, 1);
-                        SPhysicsMaterial material3 = material as SPhysicsMaterial;
-                        SPhysicsMaterialData data2 = materialData as SPhysicsMaterialData;
-                        material3.SetDiffuseColor(data2.DiffuseColor);
-                        material3.SetEmissiveColor(data2.EmissiveColor);
-                        material3.SetOpacity(data2.Transparent);
-                        material3.SetMetalnessFactor(data2.Metalness);
-                        material3.SetRougthnessFactor(data2.Roughness);
+                        SPhysicsMaterial physicsMaterial = material as SPhysicsMaterial;
+                        SPhysicsMaterialData physicsData = materialData as SPhysicsMaterialData;
+                        physicsMaterial.SetDiffuseColor(physicsData.DiffuseColor);
+                        physicsMaterial.SetEmissiveColor(physicsData.EmissiveColor);
+                        physicsMaterial.SetOpacity(physicsData.Transparent);
+                        physicsMaterial.SetMetalnessFactor(physicsData.Metalness);
+                        physicsMaterial.SetRougthnessFactor(physicsData.Roughness);
                         break;
                     }
                 case 4:
                     {
                         material = this.resourceManager.GetOrCreateMaterial(newMaterialKey, 1);
-                        SMatCapMaterial material4 = material as SMatCapMaterial;
-                        SMatCapMaterialData data3 = materialData as SMatCapMaterialData;
-                        material4.SetDiffuseColor(data3.DiffuseColor);
-                        material4.SetOpacity(data3.Transparent);
+                        SMatCapMaterial matCapMaterial = material as SMatCapMaterial;
+                        SMatCapMaterialData matCapData = materialData as SMatCapMaterialData;
+                        matCapMaterial.SetDiffuseColor(matCapData.DiffuseColor);
+                        matCapMaterial.SetOpacity(matCapData.Transparent);
                         break;
                     }
             }
@@ -116,127 +116,126 @@ namespace MIROVIA.SView.Base.Extern
 
         public bool Load(string path)
         {
-            bool flag = true;
+            bool loaded = true;
             this.templateMaterialDataMap.Clear();
             string json = this.ReadFile(path);
             if (json == "")
             {
-                flag = false;
-                return flag;
+                loaded = false;
+                return loaded;
             }
-            JObject obj2 = JObject.Parse(json);
-            foreach (JObject obj3 in (JArray)obj2["materials"])
+            JObject rootObject = JObject.Parse(json);
+            foreach (JObject materialObject in (JArray)rootObject["materials"])
             {
-                this.ProcessMaterial(obj3);
+                this.ProcessMaterial(materialObject);
             }
-            return flag;
+            return loaded;
         }
 
         private void ProcessMaterial(JObject materialObject)
         {
             SMaterialData data = null;
-            string str = materialObject["name"].ToString();
-            string name = str;
+            string name = materialObject["name"].ToString();
             switch (Convert.ToUInt16(materialObject["type"].ToString()))
             {
                 case 0:
                 case 1:
                     {
-                        SPhongMaterialData data2 = new SPhongMaterialData();
-                        data = data2;
-                        if (data2 != null)
+                        SPhongMaterialData phongData = new SPhongMaterialData();
+                        data = phongData;
+                        if (phongData != null)
                         {
                             float transparent = Convert.ToSingle(materialObject["transparency"].ToString());
-                            data2.Transparent = transparent;
+                            phongData.Transparent = transparent;
                             float shininess = Convert.ToSingle(materialObject["shininess"].ToString());
-                            data2.Shininess = shininess;
+                            phongData.Shininess = shininess;
                             if (materialObject["displayName"] == null)
                             {
-                                data2.DisplayName = str;
+                                phongData.DisplayName = name;
                             }
                             else
                             {
-                                data2.DisplayName = materialObject["displayName"].ToString();
+                                phongData.DisplayName = materialObject["displayName"].ToString();
                             }
-                            data2.Name = name;
-                            JToken[] takenArray = ((IEnumerable<JToken>)materialObject["diffuseColor"]).ToArray<JToken>();
-                            Color diffuseColor = new Color(Convert.ToSingle(takenArray[0].ToString()), Convert.ToSingle(takenArray[1].ToString()), Convert.ToSingle(takenArray[2].ToString()));
-                            data2.DiffuseColor = diffuseColor;
-                            takenArray = ((IEnumerable<JToken>)materialObject["ambientColor"]).ToArray<JToken>();
-                            diffuseColor = new Color(Convert.ToSingle(takenArray[0].ToString()), Convert.ToSingle(takenArray[1].ToString()), Convert.ToSingle(takenArray[2].ToString()));
-                            data2.AmbientColor = diffuseColor;
-                            takenArray = ((IEnumerable<JToken>)materialObject["emissiveColor"]).ToArray<JToken>();
-                            diffuseColor = new Color(Convert.ToSingle(takenArray[0].ToString()), Convert.ToSingle(takenArray[1].ToString()), Convert.ToSingle(takenArray[2].ToString()));
-                            data2.EmissiveColor = diffuseColor;
-                            takenArray = ((IEnumerable<JToken>)materialObject["specularColor"]).ToArray<JToken>();
-                            diffuseColor = new Color(Convert.ToSingle(takenArray[0].ToString()), Convert.ToSingle(takenArray[1].ToString()), Convert.ToSingle(takenArray[2].ToString()));
-                            data2.SpecularColor = diffuseColor;
-                            data2.DataType = 1;
+                            phongData.Name = name;
+                            JToken[] colorTokens = ((IEnumerable<JToken>)materialObject["diffuseColor"]).ToArray<JToken>();
+                            Color color = new Color(Convert.ToSingle(colorTokens[0].ToString()), Convert.ToSingle(colorTokens[1].ToString()), Convert.ToSingle(colorTokens[2].ToString()));
+                            phongData.DiffuseColor = color;
+                            colorTokens = ((IEnumerable<JToken>)materialObject["ambientColor"]).ToArray<JToken>();
+                            color = new Color(Convert.ToSingle(colorTokens[0].ToString()), Convert.ToSingle(colorTokens[1].ToString()), Convert.ToSingle(colorTokens[2].ToString()));
+                            phongData.AmbientColor = color;
+                            colorTokens = ((IEnumerable<JToken>)materialObject["emissiveColor"]).ToArray<JToken>();
+                            color = new Color(Convert.ToSingle(colorTokens[0].ToString()), Convert.ToSingle(colorTokens[1].ToString()), Convert.ToSingle(colorTokens[2].ToString()));
+                            phongData.EmissiveColor = color;
+                            colorTokens = ((IEnumerable<JToken>)materialObject["specularColor"]).ToArray<JToken>();
+                            color = new Color(Convert.ToSingle(colorTokens[0].ToString()), Convert.ToSingle(colorTokens[1].ToString()), Convert.ToSingle(colorTokens[2].ToString()));
+                            phongData.SpecularColor = color;
+                            phongData.DataType = 1;
                             if (materialObject["diffuseMapImage"] != null)
                             {
-                                data2.ImagePath = materialObject["diffuseMapImage"].ToString();
+                                phongData.ImagePath = materialObject["diffuseMapImage"].ToString();
                             }
                         }
                         break;
                     }
                 case 2:
                     {
-                        SPhysicsMaterialData data3 = new SPhysicsMaterialData();
-                        data = data3;
-                        if (data3 != null)
+                        SPhysicsMaterialData physicsData = new SPhysicsMaterialData();
+                        data = physicsData;
+                        if (physicsData != null)
                         {
                             if (materialObject["displayName"] == null)
                             {
-                                data3.DisplayName = str;
+                                physicsData.DisplayName = name;
                             }
                             else
                             {
-                                data3.DisplayName = materialObject["displayName"].ToString();
+                                physicsData.DisplayName = materialObject["displayName"].ToString();
                             }
-                            data3.Name = name;
-                            float num3 = Convert.ToSingle(materialObject["transparency"].ToString());
-                            data3.Transparent = num3;
+                            physicsData.Name = name;
+                            float transparent = Convert.ToSingle(materialObject["transparency"].ToString());
+                            physicsData.Transparent = transparent;
                             float metalness = Convert.ToSingle(materialObject["metalnessFactor"].ToString());
-                            data3.Metalness = metalness;
+                            physicsData.Metalness = metalness;
                             float roughness = Convert.ToSingle(materialObject["roughnessFactor"].ToString());
-                            data3.Roughness = roughness;
-                            JToken[] diffuseColorArray = ((IEnumerable<JToken>)materialObject["diffuseColor"]).ToArray<JToken>();
-                            Color color2 = new Color(Convert.ToSingle(diffuseColorArray[0].ToString()), Convert.ToSingle(diffuseColorArray[1].ToString()), Convert.ToSingle(diffuseColorArray[2].ToString()));
-                            data3.DiffuseColor = color2;
-                            diffuseColorArray = ((IEnumerable<JToken>)materialObject["emissiveColor"]).ToArray<JToken>();
-                            color2 = new Color(Convert.ToSingle(diffuseColorArray[0].ToString()), Convert.ToSingle(diffuseColorArray[1].ToString()), Convert.ToSingle(diffuseColorArray[2].ToString()));
-                            data3.EmissiveColor = color2;
-                            data3.DataType = 2;
+                            physicsData.Roughness = roughness;
+                            JToken[] colorTokens = ((IEnumerable<JToken>)materialObject["diffuseColor"]).ToArray<JToken>();
+                            Color color = new Color(Convert.ToSingle(colorTokens[0].ToString()), Convert.ToSingle(colorTokens[1].ToString()), Convert.ToSingle(colorTokens[2].ToString()));
+                            physicsData.DiffuseColor = color;
+                            colorTokens = ((IEnumerable<JToken>)materialObject["emissiveColor"]).ToArray<JToken>();
+                            color = new Color(Convert.ToSingle(colorTokens[0].ToString()), Convert.ToSingle(colorTokens[1].ToString()), Convert.ToSingle(colorTokens[2].ToString()));
+                            physicsData.EmissiveColor = color;
+                            physicsData.DataType = 2;
                         }
                         break;
                     }
                 case 4:
                     {
-                        SMatCapMaterialData data4 = new SMatCapMaterialData();
-                        data = data4;
-                        if (data4 != null)
+                        SMatCapMaterialData matCapData = new SMatCapMaterialData();
+                        data = matCapData;
+                        if (matCapData != null)
                         {
                             if (materialObject["transparency"] != null)
                             {
-                                float num6 = Convert.ToSingle(materialObject["transparency"].ToString());
-                                data4.Transparent = num6;
+                                float transparent = Convert.ToSingle(materialObject["transparency"].ToString());
+                                matCapData.Transparent = transparent;
                             }
                             if (materialObject["displayName"] == null)
                             {
-                                data4.DisplayName = str;
+                                matCapData.DisplayName = name;
                             }
                             else
                             {
-                                data4.DisplayName = materialObject["displayName"].ToString();
+                                matCapData.DisplayName = materialObject["displayName"].ToString();
                             }
-                            data4.Name = name;
+                            matCapData.Name = name;
                             if (materialObject["diffuseColor"] != null)
                             {
-                                JToken[] tokenArray3 = ((IEnumerable<JToken>)materialObject["diffuseColor"]).ToArray<JToken>();
-                                Color color3 = new Color(Convert.ToSingle(tokenArray3[0].ToString()), Convert.ToSingle(tokenArray3[1].ToString()), Convert.ToSingle(tokenArray3[2].ToString()));
-                                data4.DiffuseColor = color3;
+                                JToken[] colorTokens = ((IEnumerable<JToken>)materialObject["diffuseColor"]).ToArray<JToken>();
+                                Color color = new Color(Convert.ToSingle(colorTokens[0].ToString()), Convert.ToSingle(colorTokens[1].ToString()), Convert.ToSingle(colorTokens[2].ToString()));
+                                matCapData.DiffuseColor = color;
                             }
-                            data4.DataType = 4;
+                            matCapData.DataType = 4;
                         }
                         break;
                     }
@@ -250,10 +249,9 @@ namespace MIROVIA.SView.Base.Extern
         private string ReadFile(string path)
         {
             StreamReader reader = new StreamReader(path, Encoding.UTF8);
-            string str = "";
-            str = reader.ReadToEnd();
+            string text = reader.ReadToEnd();
             reader.Close();
-            return str;
+            return text;
         }
 
         public bool RemoveMaterialTemplate(string materialName)
@@ -269,87 +267,87 @@ namespace MIROVIA.SView.Base.Extern
 
         public bool Write(string path)
         {
-            bool flag = true;
-            JObject obj2 = new JObject();
-            JArray array = new JArray();
+            bool written = true;
+            JObject rootObject = new JObject();
+            JArray materialArray = new JArray();
             foreach (KeyValuePair<string, SMaterialData> pair in this.templateMaterialDataMap)
             {
                 string key = pair.Key;
                 SMaterialData data = pair.Value;
-                JObject obj3 = new JObject();
-                obj3.Add("type", new JValue((long)data.DataType));
-                obj3.Add("name", key);
+                JObject materialObject = new JObject();
+                materialObject.Add("type", new JValue((long)data.DataType));
+                materialObject.Add("name", key);
                 if (data.DisplayName != null)
                 {
-                    obj3.Add("displayName", data.DisplayName);
+                    materialObject.Add("displayName", data.DisplayName);
                 }
                 if (data is SPhongMaterialData)
                 {
-                    SPhongMaterialData data2 = data as SPhongMaterialData;
-                    obj3.Add("transparency", new JValue(data2.Transparent));
-                    JArray array2 = new JArray();
-                    array2.Add(data2.DiffuseColor.m_r);
-                    array2.Add(data2.DiffuseColor.m_g);
-                    array2.Add(data2.DiffuseColor.m_b);
-                    array2.Add(data2.DiffuseColor.m_a);
-                    obj3.Add("diffuseColor", array2);
-                    array2 = new JArray();
-                    array2.Add(data2.AmbientColor.m_r);
-                    array2.Add(data2.AmbientColor.m_g);
-                    array2.Add(data2.AmbientColor.m_b);
-                    array2.Add(data2.AmbientColor.m_a);
-                    obj3.Add("ambientColor", array2);
-                    array2 = new JArray();
-                    array2.Add(data2.EmissiveColor.m_r);
-                    array2.Add(data2.EmissiveColor.m_g);
-                    array2.Add(data2.EmissiveColor.m_b);
-                    array2.Add(data2.EmissiveColor.m_a);
-                    obj3.Add("emissiveColor", array2);
-                    array2 = new JArray();
-                    array2.Add(data2.SpecularColor.m_r);
-                    array2.Add(data2.SpecularColor.m_g);
-                    array2.Add(data2.SpecularColor.m_b);
-                    array2.Add(data2.SpecularColor.m_a);
-                    obj3.Add("specularColor", array2);
-                    obj3.Add("shininess", new JValue(data2.Shininess));
-                    obj3.Add("diffuseMapImage", new JValue(data2.ImagePath));
+                    SPhongMaterialData phongData = data as SPhongMaterialData;
+                    materialObject.Add("transparency", new JValue(phongData.Transparent));
+                    JArray colorArray = new JArray();
+                    colorArray.Add(phongData.DiffuseColor.m_r);
+                    colorArray.Add(phongData.DiffuseColor.m_g);
+                    colorArray.Add(phongData.DiffuseColor.m_b);
+                    colorArray.Add(phongData.DiffuseColor.m_a);
+                    materialObject.Add("diffuseColor", colorArray);
+                    colorArray = new JArray();
+                    colorArray.Add(phongData.AmbientColor.m_r);
+                    colorArray.Add(phongData.AmbientColor.m_g);
+                    colorArray.Add(phongData.AmbientColor.m_b);
+                    colorArray.Add(phongData.AmbientColor.m_a);
+                    materialObject.Add("ambientColor", colorArray);
+                    colorArray = new JArray();
+                    colorArray.Add(phongData.EmissiveColor.m_r);
+                    colorArray.Add(phongData.EmissiveColor.m_g);
+                    colorArray.Add(phongData.EmissiveColor.m_b);
+                    colorArray.Add(phongData.EmissiveColor.m_a);
+                    materialObject.Add("emissiveColor", colorArray);
+                    colorArray = new JArray();
+                    colorArray.Add(phongData.SpecularColor.m_r);
+                    colorArray.Add(phongData.SpecularColor.m_g);
+                    colorArray.Add(phongData.SpecularColor.m_b);
+                    colorArray.Add(phongData.SpecularColor.m_a);
+                    materialObject.Add("specularColor", colorArray);
+                    materialObject.Add("shininess", new JValue(phongData.Shininess));
+                    materialObject.Add("diffuseMapImage", new JValue(phongData.ImagePath));
                 }
                 else if (data is SPhysicsMaterialData)
                 {
-                    SPhysicsMaterialData data3 = data as SPhysicsMaterialData;
-                    obj3.Add("transparency", new JValue(data3.Transparent));
-                    JArray array3 = new JArray();
-                    array3.Add(data3.DiffuseColor.m_r);
-                    array3.Add(data3.DiffuseColor.m_g);
-                    array3.Add(data3.DiffuseColor.m_b);
-                    array3.Add(data3.DiffuseColor.m_a);
-                    obj3.Add("diffuseColor", array3);
-                    array3 = new JArray();
-                    array3.Add(data3.EmissiveColor.m_r);
-                    array3.Add(data3.EmissiveColor.m_g);
-                    array3.Add(data3.EmissiveColor.m_b);
-                    array3.Add(data3.EmissiveColor.m_a);
-                    obj3.Add("emissiveColor", array3);
-                    obj3.Add("metalnessFactor", new JValue(data3.Metalness));
-                    obj3.Add("roughnessFactor", new JValue(data3.Roughness));
+                    SPhysicsMaterialData physicsData = data as SPhysicsMaterialData;
+                    materialObject.Add("transparency", new JValue(physicsData.Transparent));
+                    JArray colorArray = new JArray();
+                    colorArray.Add(physicsData.DiffuseColor.m_r);
+                    colorArray.Add(physicsData.DiffuseColor.m_g);
+                    colorArray.Add(physicsData.DiffuseColor.m_b);
+                    colorArray.Add(physicsData.DiffuseColor.m_a);
+                    materialObject.Add("diffuseColor", colorArray);
+                    colorArray = new JArray();
+                    colorArray.Add(physicsData.EmissiveColor.m_r);
+                    colorArray.Add(physicsData.EmissiveColor.m_g);
+                    colorArray.Add(physicsData.EmissiveColor.m_b);
+                    colorArray.Add(physicsData.EmissiveColor.m_a);
+                    materialObject.Add("emissiveColor", colorArray);
+                    materialObject.Add("metalnessFactor", new JValue(physicsData.Metalness));
+                    materialObject.Add("roughnessFactor", new JValue(physicsData.Roughness));
                 }
                 else if (data is SMatCapMaterialData)
                 {
-                    SMatCapMaterialData data4 = data as SMatCapMaterialData;
-                    obj3.Add("transparency", new JValue(data4.Transparent));
-                    JArray array4 = new JArray();
-                    array4.Add(data4.DiffuseColor.m_r);
-                    array4.Add(data4.DiffuseColor.m_g);
-                    array4.Add(data4.DiffuseColor.m_b);
-                    array4.Add(data4.DiffuseColor.m_a);
-                    obj3.Add("diffuseColor", array4);
+                    SMatCapMaterialData matCapData = data as SMatCapMaterialData;
+                    materialObject.Add("transparency", new JValue(matCapData.Transparent));
+                    JArray colorArray = new JArray();
+                    colorArray.Add(matCapData.DiffuseColor.m_r);
+                    colorArray.Add(matCapData.DiffuseColor.m_g);
+                    colorArray.Add(matCapData.DiffuseColor.m_b);
+                    colorArray.Add(matCapData.DiffuseColor.m_a);
+                    materialObject.Add("diffuseColor", colorArray);
                 }
-                array.Add(obj3);
+                materialArray.Add(materialObject);
             }
-            obj2.Add("materials", array);
-            string contents = obj2.ToString();
+            rootObject.Add("materials", materialArray);
+            string contents = rootObject.ToString();
             File.WriteAllText(path, contents);
-            return flag;
+            return written;
         }
 
         public bool bHasLoadded
