@@ -330,7 +330,7 @@ namespace MIROVIA.SView.Base.Extern
             ushort m_type = Convert.ToUInt16(((JObject)materialObject)["type"].ToString());
             switch (m_type)
             {
-                case 0:
+                case SMaterial.MaterialType_Base:
                 case MaterialTypePhong:
                     {
                         SPhongMaterial material = resourceManager.GetOrCreateMaterial(key, SMaterial.MaterialType_Phong) as SPhongMaterial;

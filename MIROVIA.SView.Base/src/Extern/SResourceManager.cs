@@ -212,7 +212,7 @@ namespace MIROVIA.SView.Base.Extern
                 int type = matTmp.GetMaterialType();
                 switch (type)
                 {
-                    case 1:
+                    case SMaterial.MaterialType_Phong:
                     {
                         SPhongMaterial matPhong = matTmp as SPhongMaterial;
                         Color diffuse = matPhong.GetDiffuseColor();
@@ -224,7 +224,7 @@ namespace MIROVIA.SView.Base.Extern
 
                         break;
                     }
-                    case 2:
+                    case SMaterial.MaterialType_Pbr:
                     {
                         SPhysicsMaterial matPbr = matTmp as SPhysicsMaterial;
                         Color diffuse = matPbr.GetDiffuseColor();
@@ -236,7 +236,7 @@ namespace MIROVIA.SView.Base.Extern
                         break;
                     }
                   
-                    case 4:
+                    case SMaterial.MaterialType_MatCap:
                     {
                         SMatCapMaterial matMatcap = matTmp as SMatCapMaterial;
                         Color diffuse = matMatcap.GetDiffuseColor();
@@ -332,7 +332,7 @@ namespace MIROVIA.SView.Base.Extern
                 int type = mat.GetMaterialType();
                 switch (type)
                 {
-                    case 1:
+                    case SMaterial.MaterialType_Phong:
                     {
                         SPhongMaterial matPhong = mat as SPhongMaterial;
                         diffuse = matPhong.GetDiffuseColor();
@@ -344,7 +344,7 @@ namespace MIROVIA.SView.Base.Extern
                         }
                         break;
                     }
-                    case 2:
+                    case SMaterial.MaterialType_Pbr:
                     {
                         SPhysicsMaterial matPhysics = mat as SPhysicsMaterial;
                         diffuse = matPhysics.GetDiffuseColor();
@@ -356,7 +356,7 @@ namespace MIROVIA.SView.Base.Extern
                         }
                         break;
                     }
-                    case 4:
+                    case SMaterial.MaterialType_MatCap:
                     {
                         SMatCapMaterial matMatcap = mat as SMatCapMaterial;
                         diffuse = matMatcap.GetDiffuseColor();
@@ -381,7 +381,7 @@ namespace MIROVIA.SView.Base.Extern
             int type = material.GetMaterialType();
             switch (type)
             {
-                case 1:
+                case SMaterial.MaterialType_Phong:
                 {
                     SPhongMaterial matPhong = material as SPhongMaterial;
                     SPhongMaterial newMatPhong = this.GetOrCreateMaterial("material_phong_" + Guid.NewGuid().ToString(), SMaterial.MaterialType_Phong) as SPhongMaterial;
@@ -389,7 +389,7 @@ namespace MIROVIA.SView.Base.Extern
                     copyMaterial = newMatPhong;
                     break;
                 }
-                case 2:
+                case SMaterial.MaterialType_Pbr:
                 {
                     SPhysicsMaterial matPhysics = material as SPhysicsMaterial;
                     SPhysicsMaterial newMatPhysics = this.GetOrCreateMaterial("material_pbr_" + Guid.NewGuid().ToString(), SMaterial.MaterialType_Pbr) as SPhysicsMaterial;
@@ -397,7 +397,7 @@ namespace MIROVIA.SView.Base.Extern
                     copyMaterial = newMatPhysics;
                     break;
                 }
-                case 4:
+                case SMaterial.MaterialType_MatCap:
                 {
                     SMatCapMaterial matMatcap = material as SMatCapMaterial;
                     SMatCapMaterial newMatMatcap = this.GetOrCreateMaterial("material_matcap_" + Guid.NewGuid().ToString(), SMaterial.MaterialType_MatCap) as SMatCapMaterial;

@@ -52,10 +52,10 @@ namespace MIROVIA.SView.Base.Extern
             SMaterial material = null;
             switch (materialData.DataType)
             {
-                case 0:
-                case 1:
+                case SMaterial.MaterialType_Base:
+                case SMaterial.MaterialType_Phong:
                     {
-                        material = this.resourceManager.GetOrCreateMaterial(newMaterialKey, 1);
+                        material = this.resourceManager.GetOrCreateMaterial(newMaterialKey, SMaterial.MaterialType_Phong);
                         SPhongMaterial phongMaterial = material as SPhongMaterial;
                         SPhongMaterialData phongData = materialData as SPhongMaterialData;
                         phongMaterial.SetAmbientColor(phongData.AmbientColor);
@@ -66,9 +66,9 @@ namespace MIROVIA.SView.Base.Extern
                         phongMaterial.SetOpacity(phongData.Transparent);
                         break;
                     }
-                case 2:
+                case SMaterial.MaterialType_Pbr:
                     {
-                        material = this.resourceManager.GetOrCreateMaterial(newMaterialKey, 1);
+                        material = this.resourceManager.GetOrCreateMaterial(newMaterialKey, SMaterial.MaterialType_Phong);
                         SPhysicsMaterial physicsMaterial = material as SPhysicsMaterial;
                         SPhysicsMaterialData physicsData = materialData as SPhysicsMaterialData;
                         physicsMaterial.SetDiffuseColor(physicsData.DiffuseColor);
@@ -78,9 +78,9 @@ namespace MIROVIA.SView.Base.Extern
                         physicsMaterial.SetRougthnessFactor(physicsData.Roughness);
                         break;
                     }
-                case 4:
+                case SMaterial.MaterialType_MatCap:
                     {
-                        material = this.resourceManager.GetOrCreateMaterial(newMaterialKey, 1);
+                        material = this.resourceManager.GetOrCreateMaterial(newMaterialKey, SMaterial.MaterialType_Phong);
                         SMatCapMaterial matCapMaterial = material as SMatCapMaterial;
                         SMatCapMaterialData matCapData = materialData as SMatCapMaterialData;
                         matCapMaterial.SetDiffuseColor(matCapData.DiffuseColor);
@@ -138,8 +138,8 @@ namespace MIROVIA.SView.Base.Extern
             string name = materialObject["name"].ToString();
             switch (Convert.ToUInt16(materialObject["type"].ToString()))
             {
-                case 0:
-                case 1:
+                case SMaterial.MaterialType_Base:
+                case SMaterial.MaterialType_Phong:
                     {
                         SPhongMaterialData phongData = new SPhongMaterialData();
                         data = phongData;
@@ -170,7 +170,7 @@ namespace MIROVIA.SView.Base.Extern
                             colorTokens = ((IEnumerable<JToken>)materialObject["specularColor"]).ToArray<JToken>();
                             color = new Color(Convert.ToSingle(colorTokens[0].ToString()), Convert.ToSingle(colorTokens[1].ToString()), Convert.ToSingle(colorTokens[2].ToString()));
                             phongData.SpecularColor = color;
-                            phongData.DataType = 1;
+                            phongData.DataType = SMaterial.MaterialType_Phong;
                             if (materialObject["diffuseMapImage"] != null)
                             {
                                 phongData.ImagePath = materialObject["diffuseMapImage"].ToString();
@@ -178,7 +178,7 @@ namespace MIROVIA.SView.Base.Extern
                         }
                         break;
                     }
-                case 2:
+                case SMaterial.MaterialType_Pbr:
                     {
                         SPhysicsMaterialData physicsData = new SPhysicsMaterialData();
                         data = physicsData;
@@ -205,11 +205,11 @@ namespace MIROVIA.SView.Base.Extern
                             colorTokens = ((IEnumerable<JToken>)materialObject["emissiveColor"]).ToArray<JToken>();
                             color = new Color(Convert.ToSingle(colorTokens[0].ToString()), Convert.ToSingle(colorTokens[1].ToString()), Convert.ToSingle(colorTokens[2].ToString()));
                             physicsData.EmissiveColor = color;
-                            physicsData.DataType = 2;
+                            physicsData.DataType = SMaterial.MaterialType_Pbr;
                         }
                         break;
                     }
-                case 4:
+                case SMaterial.MaterialType_MatCap:
                     {
                         SMatCapMaterialData matCapData = new SMatCapMaterialData();
                         data = matCapData;
@@ -235,7 +235,7 @@ namespace MIROVIA.SView.Base.Extern
                                 Color color = new Color(Convert.ToSingle(colorTokens[0].ToString()), Convert.ToSingle(colorTokens[1].ToString()), Convert.ToSingle(colorTokens[2].ToString()));
                                 matCapData.DiffuseColor = color;
                             }
-                            matCapData.DataType = 4;
+                            matCapData.DataType = SMaterial.MaterialType_MatCap;
                         }
                         break;
                     }
