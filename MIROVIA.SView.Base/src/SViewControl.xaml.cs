@@ -2362,10 +2362,10 @@ namespace MIROVIA.SView.Base
 
         public List<SPMIData> GetPMIsData()
         {
-            var array = GetTopModel().GetPMIList();
-            if (array != null && array.Count > 0)
+            var pmiArrayList = GetTopModel().GetPMIList();
+            if (pmiArrayList != null && pmiArrayList.Count > 0)
             {
-                var pmiList = new List<SPMIData>((SPMIData[])array.ToArray(typeof(SPMIData)));
+                var pmiList = new List<SPMIData>((SPMIData[])pmiArrayList.ToArray(typeof(SPMIData)));
                 if (pmiList != null && pmiList.Count > 0)
                 {
                     return pmiList;

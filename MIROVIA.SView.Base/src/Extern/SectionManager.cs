@@ -29,8 +29,8 @@ namespace MIROVIA.SView.Base.Extern
 
         public bool AddPlane(SSectionPlane plane)
         {
-            bool flag = this.cliModelManager.AddPlane(plane);
-            if (flag)
+            bool added = this.cliModelManager.AddPlane(plane);
+            if (added)
             {
                 this.viewControl.NativeShapeManager.Cache(plane, false);
                 if ((plane != null) && !this.sectionPlanes.Contains(plane))
@@ -38,7 +38,7 @@ namespace MIROVIA.SView.Base.Extern
                     this.SectionPlanes.Add(plane);
                 }
             }
-            return flag;
+            return added;
         }
 
         public void Clear()
@@ -60,16 +60,16 @@ namespace MIROVIA.SView.Base.Extern
 
         public SSectionPlane GetPlaneByCreateID(ulong createID)
         {
-            SSectionPlane plane = null;
-            foreach (SSectionPlane plane2 in this.sectionPlanes)
+            SSectionPlane foundPlane = null;
+            foreach (SSectionPlane plane in this.sectionPlanes)
             {
-                if (plane2.GetCreateId() == createID)
+                if (plane.GetCreateId() == createID)
                 {
-                    plane = plane2;
+                    foundPlane = plane;
                     break;
                 }
             }
-            return plane;
+            return foundPlane;
         }
 
         public void OpenThreePlaneSection()
@@ -82,12 +82,12 @@ namespace MIROVIA.SView.Base.Extern
         {
             this.viewControl.Selector.RemoveShape(plane);
             this.viewControl.NativeShapeManager.UnCache(plane, true);
-            bool flag = this.cliModelManager.RemovePlane(plane);
-            if (flag && this.SectionPlanes.Contains(plane))
+            bool removed = this.cliModelManager.RemovePlane(plane);
+            if (removed && this.SectionPlanes.Contains(plane))
             {
                 this.SectionPlanes.Remove(plane);
             }
-            return flag;
+            return removed;
         }
 
         public void ResetThreePlaneSection()

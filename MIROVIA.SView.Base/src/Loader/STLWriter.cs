@@ -128,16 +128,16 @@ namespace MIROVIA.SView.Base.Loader
         }
         public bool Save()
         {
-            bool flag = false;
+            bool saved = false;
 
             if (sViewControl == null)
             {
-                return flag;
+                return saved;
             }
 
             string strFilePathReadfile = sViewControl.ReadFilePath;
-            flag = SaveAs(strFilePathReadfile);
-            return flag;
+            saved = SaveAs(strFilePathReadfile);
+            return saved;
         }
 
         #region 保存文件

@@ -76,12 +76,12 @@ namespace MIROVIA.SView.Base.MeasureCommand
         {
 
             var bHandle = false;
-            var flag = ProcessEditAndDrag(sender, e);
-            if (flag == 1)
+            var editOrDrag = ProcessEditAndDrag(sender, e);
+            if (editOrDrag == 1)
             {
                 return true;
             }
-            if (flag == 2)
+            if (editOrDrag == 2)
             {
                 return false;
             }

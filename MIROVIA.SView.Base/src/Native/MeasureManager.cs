@@ -44,7 +44,7 @@ namespace MIROVIA.SView.Base.Native
         /// <param name="types">指定移除的测量类型</param>
         public bool RemoveLastMeasure(List<int> types)
         {
-            bool flag = false;
+            bool removed = false;
             for (int i = measures.Count - 1; i >= 0; i--)
             {
                 M3DCLI.SMeasure measure = measures.ElementAt(i);
@@ -53,11 +53,11 @@ namespace MIROVIA.SView.Base.Native
                     ulong id = measure.GetID();
                     sviewControl.NativeShapeManager.RemoveShape(id);
                     sviewControl.Selector.RemoveShape(measure);
-                    flag = this.Remove(measure);
+                    removed = this.Remove(measure);
                     break;
                 }
             }
-            return flag;
+            return removed;
         }
         /// <summary>
         /// 添加测量
@@ -66,16 +66,16 @@ namespace MIROVIA.SView.Base.Native
         /// <returns>返回添加成功或者失败</returns>
         public bool Add(M3DCLI.SMeasure measure)
         {
-            bool flag = false;
+            bool added = false;
             if (measure != null)
             {
                 if (!measures.Contains(measure))
                 {
                     measures.Add(measure);
-                    flag = true;
+                    added = true;
                 }
             }
-            return flag;
+            return added;
         }
 
         /// <summary>
@@ -85,7 +85,7 @@ namespace MIROVIA.SView.Base.Native
         /// <returns>返回移除成功或者失败</returns>
         public bool Remove(M3DCLI.SMeasure measure)
         {
-            bool flag = false;
+            bool removed = false;
             if (measure != null)
             {
                 if (measures.Contains(measure))
@@ -94,11 +94,11 @@ namespace MIROVIA.SView.Base.Native
                     sviewControl.NativeShapeManager.RemoveShape(id);
                     sviewControl.Selector.RemoveShape(measure);
                     measures.Remove(measure);
-                    flag = true;
+                    removed = true;
                     measure.Delete();
                 }
             }
-            return flag;
+            return removed;
         }  
 
         /// <summary>
@@ -108,7 +108,7 @@ namespace MIROVIA.SView.Base.Native
         /// <returns>返回移除成功或者失败</returns>
         public bool RemoveWithoutDelete(M3DCLI.SMeasure measure)
         {
-            bool flag = false;
+            bool removed = false;
             if (measure != null)
             {
                 if (measures.Contains(measure))
@@ -117,10 +117,10 @@ namespace MIROVIA.SView.Base.Native
                     sviewControl.NativeShapeManager.RemoveShape(id);
                     sviewControl.Selector.RemoveShape(measure);
                     measures.Remove(measure);
-                    flag = true;
+                    removed = true;
                 }
             }
-            return flag;
+            return removed;
         }
 
         /// <summary>
@@ -139,7 +139,6 @@ namespace MIROVIA.SView.Base.Native
         /// </summary>
         public bool Clear()
         {
-            bool flag = false;
             //清楚 选择器
             sviewControl.Selector.Clear();
             foreach (var item in measures)
@@ -150,7 +149,7 @@ namespace MIROVIA.SView.Base.Native
                 item.Delete();
             }
             measures.Clear();
-            return flag;
+            return false;
         }
 
         /// <summary>
@@ -201,7 +200,7 @@ namespace MIROVIA.SView.Base.Native
         /// <param name="types"></param>
         public bool RemoveMeasuresByType(List<int> types)
         {
-            bool flag = false;
+            bool removed = false;
             List<M3DCLI.SMeasure> temp = new List<M3DCLI.SMeasure>();
             foreach (var item in measures)
             {
@@ -216,9 +215,9 @@ namespace MIROVIA.SView.Base.Native
                 {
                     Remove(item);
                 }
-                flag = true;
+                removed = true;
             }
-            return flag;
+            return removed;
         }
 
         /// <summary>
@@ -227,7 +226,7 @@ namespace MIROVIA.SView.Base.Native
         /// <param name="guid"></param>
         public bool RemoveMeasureByGUID(string guid)
         {
-            bool flag = false;
+            bool removed = false;
             if (guid != null)
             {
                 List<M3DCLI.SMeasure> temp = new List<M3DCLI.SMeasure>();
@@ -248,10 +247,10 @@ namespace MIROVIA.SView.Base.Native
                     {
                         Remove(item);
                     }
-                    flag = true;
+                    removed = true;
                 }
             }
-            return flag;
+            return removed;
         }
 
         public M3DCLI.SMeasure GetMeasureByGUId(string guid)

@@ -73,14 +73,14 @@ namespace MIROVIA.SView.Base.NoteCommand
             var annotationType = tmpresnote.GetAnnotationType();
             
             //是否选中，选中则拖动
-            var I = ProcessEditAndDrag(sender, e);
+            var editOrDrag = ProcessEditAndDrag(sender, e);
             //拖动标
-            if (I == 1)
+            if (editOrDrag == 1)
             {
                 return true;
             }
             //用户左键按着拖动
-            if (I == 2)
+            if (editOrDrag == 2)
             {
                 return false;
             }
