@@ -42,11 +42,11 @@ namespace MIROVIA.SView.Base.HotSpot
             }
             //检测是否编辑和拖动
             int dragResult = this.ProcessEditAndDrag(sender, e);
-            if (dragResult == 1)
+            if (dragResult == (int)SViewControl.DragMask.ValueChanged)
             {
                 return true;
             }
-            else if (dragResult == 2)
+            else if (dragResult == (int)SViewControl.DragMask.Dragging)
             {
                 return false;
             }

@@ -169,11 +169,11 @@ namespace MIROVIA.SView.Base.MeasureCommand
         {
             bool rbool = false;
             int rstate = ProcessEditAndDrag(sender, e);
-            if (rstate == 1)
+            if (rstate == (int)SViewControl.DragMask.ValueChanged)
             {
                 return true;
             }
-            if (rstate == 2)
+            if (rstate == (int)SViewControl.DragMask.Dragging)
             {
                 return false;
             }

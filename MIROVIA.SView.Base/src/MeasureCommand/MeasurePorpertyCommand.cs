@@ -77,11 +77,11 @@ namespace MIROVIA.SView.Base.MeasureCommand
 
             var bHandle = false;
             var editOrDrag = ProcessEditAndDrag(sender, e);
-            if (editOrDrag == 1)
+            if (editOrDrag == (int)SViewControl.DragMask.ValueChanged)
             {
                 return true;
             }
-            if (editOrDrag == 2)
+            if (editOrDrag == (int)SViewControl.DragMask.Dragging)
             {
                 return false;
             }

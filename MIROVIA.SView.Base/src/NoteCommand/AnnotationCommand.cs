@@ -75,12 +75,12 @@ namespace MIROVIA.SView.Base.NoteCommand
             //是否选中，选中则拖动
             var editOrDrag = ProcessEditAndDrag(sender, e);
             //拖动标
-            if (editOrDrag == 1)
+            if (editOrDrag == (int)SViewControl.DragMask.ValueChanged)
             {
                 return true;
             }
             //用户左键按着拖动
-            if (editOrDrag == 2)
+            if (editOrDrag == (int)SViewControl.DragMask.Dragging)
             {
                 return false;
             }

@@ -22,11 +22,11 @@ namespace MIROVIA.SView.Base.NoteCommand
             bool ret = false;
 
             int editOrDrag = ProcessEditAndDrag(sender, e);
-            if (editOrDrag == 1)
+            if (editOrDrag == (int)SViewControl.DragMask.ValueChanged)
             {
                 return true;
             }
-            else if (editOrDrag == 2)
+            else if (editOrDrag == (int)SViewControl.DragMask.Dragging)
             {
                 return false;
             }
