@@ -733,7 +733,7 @@ namespace MIROVIA.SView.Base
             {
                 if (_nViewer != null)
                 {
-                    ulong id = (ulong)_nViewer.SelectShape(x, y, pickShapeType, pickGeoType);
+                    ulong id = _nViewer.SelectShape(x, y, pickShapeType, pickGeoType);
                     if (_preSelectShape != id)
                     {
                         if (_preSelectShape > 0)
@@ -758,7 +758,7 @@ namespace MIROVIA.SView.Base
             {
                 if (_nViewer != null)
                 {
-                    ulong selectedId = (ulong)_nViewer.SelectShape(x, y, pickShapeType, pickGeoType);
+                    ulong selectedId = _nViewer.SelectShape(x, y, pickShapeType, pickGeoType);
                     if (selectedId <= 0)
                     {
                         return;

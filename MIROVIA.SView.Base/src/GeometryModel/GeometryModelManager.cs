@@ -83,7 +83,7 @@ namespace MIROVIA.SView.Base.GeometryModel
             else if (data is M3DCLI.SBaseGeoData)
             {
                 M3DCLI.SBaseGeoData geo = (M3DCLI.SBaseGeoData)data;
-                if ((int)M3DCLI.ShapeType.VIRTUAL_GROUP == ((int)geo.GetType()))
+                if (M3DCLI.ShapeType.VIRTUAL_GROUP == geo.GetType())
                 {
                     geoRoot.insertChildren(getGroupCount(geoRoot), data);
                 }
@@ -358,7 +358,7 @@ namespace MIROVIA.SView.Base.GeometryModel
                 {
                     M3DCLI.SBaseGeoData geo = (M3DCLI.SBaseGeoData)data;
                     geo.SetParentID(parentId);
-                    if ((int)M3DCLI.ShapeType.VIRTUAL_GROUP == ((int)geo.GetType()))
+                    if (M3DCLI.ShapeType.VIRTUAL_GROUP == geo.GetType())
                     {
                         parent.insertChildren(getGroupCount(parent), geo);
                     }
@@ -366,7 +366,7 @@ namespace MIROVIA.SView.Base.GeometryModel
                     {
                         parent.addChildren(data);
                     }
-                    this.AddGeoData((M3DCLI.SBaseGeoData)geo);
+                    this.AddGeoData(geo);
                 }
                 return true;
             }
@@ -376,7 +376,7 @@ namespace MIROVIA.SView.Base.GeometryModel
                 {
                     if (child is M3DCLI.SBaseGeoData)
                     {
-                        if ((int)((M3DCLI.SBaseGeoData)child).GetType() == (int)M3DCLI.ShapeType.VIRTUAL_GROUP)
+                        if (((M3DCLI.SBaseGeoData)child).GetType() == M3DCLI.ShapeType.VIRTUAL_GROUP)
                         {
                             this.AddGeoDataByID((M3DCLI.SGeoGroup)child, parentId, data);
                         }
@@ -516,7 +516,7 @@ namespace MIROVIA.SView.Base.GeometryModel
             {
                 if (childs[i] is M3DCLI.SBaseGeoData)
                 {
-                    if ((int)((M3DCLI.SBaseGeoData)childs[i]).GetType() == (int)M3DCLI.ShapeType.VIRTUAL_GROUP)
+                    if (((M3DCLI.SBaseGeoData)childs[i]).GetType() == M3DCLI.ShapeType.VIRTUAL_GROUP)
                     {
                         count = i + 1;
                     }

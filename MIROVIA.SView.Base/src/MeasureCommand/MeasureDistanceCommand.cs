@@ -281,7 +281,7 @@ namespace MIROVIA.SView.Base.MeasureCommand
             {
                 sviewControl.MeasureTipType(SMeasure.MEASURE_SECOND_SHAPE_LINE);
                 SetShapeSelected(shape_id, true);
-                md.SetFirstShape((uint)shape_id);
+                md.SetFirstShape(shape_id);
                 measureStep++;
             }
         }
@@ -426,7 +426,7 @@ namespace MIROVIA.SView.Base.MeasureCommand
             {
                 sviewControl.MeasureTipType(SMeasure.MEASURE_SECOND_SHAPE_LINE);
                 SetShapeSelected(shape_id, true);
-                md.SetFirstShape((uint)shape_id);
+                md.SetFirstShape(shape_id);
                 measureStep++;
             }
         }
@@ -442,7 +442,7 @@ namespace MIROVIA.SView.Base.MeasureCommand
             {
                 sviewControl.MeasureTipType(SMeasure.MEASURE_SHOW_RESULT);
                 SetShapeSelected(shape_id, true);
-                md.SetSecondShape((uint)shape_id);
+                md.SetSecondShape(shape_id);
                 measureStep++;
             }
         }
@@ -481,7 +481,7 @@ namespace MIROVIA.SView.Base.MeasureCommand
             {
                 sviewControl.MeasureTipType(SMeasure.MEASURE_SECOND_SHAPE_LINE);
                 SetShapeSelected(shape_id, true);
-                md.SetFirstShape((uint)shape_id);
+                md.SetFirstShape(shape_id);
                 measureStep++;
             }
         }
@@ -497,7 +497,7 @@ namespace MIROVIA.SView.Base.MeasureCommand
             {
                 sviewControl.MeasureTipType(SMeasure.MEASURE_SHOW_RESULT);
                 SetShapeSelected(shape_id, true);
-                md.SetSecondShape((uint)shape_id);
+                md.SetSecondShape(shape_id);
                 measureStep++;
             }
         }
@@ -565,7 +565,7 @@ namespace MIROVIA.SView.Base.MeasureCommand
             if (shape_id != 0)
             {
                 sviewControl.MeasureTipType(SMeasure.MEASURE_SHOW_RESULT);
-                md.SetSecondShape((uint)shape_id);
+                md.SetSecondShape(shape_id);
                 measureStep++;
             }
         }
@@ -580,7 +580,7 @@ namespace MIROVIA.SView.Base.MeasureCommand
             if (shape_id != 0)
             {
                 sviewControl.MeasureTipType(SMeasure.MEASURE_SECOND_SHAPE_PNT);
-                md.SetFirstShape((uint)shape_id);
+                md.SetFirstShape(shape_id);
                 measureStep++;
             }
         }
@@ -595,7 +595,7 @@ namespace MIROVIA.SView.Base.MeasureCommand
             if (shape_id != 0)
             {
                 sviewControl.MeasureTipType(SMeasure.MEASURE_SHAPE_LINE);
-                md.SetSecondShape((uint)shape_id);
+                md.SetSecondShape(shape_id);
                 measureStep++;
             }
         }
@@ -611,7 +611,7 @@ namespace MIROVIA.SView.Base.MeasureCommand
             {
                 sviewControl.MeasureTipType(SMeasure.MEASURE_SHOW_RESULT);
                 SetShapeSelected(shape_id, true);
-                md.SetFirstShape((uint)shape_id);
+                md.SetFirstShape(shape_id);
                 measureStep++;
             }
         }
@@ -651,7 +651,7 @@ namespace MIROVIA.SView.Base.MeasureCommand
             if (shape_id != 0)
             {
                 sviewControl.MeasureTipType(SMeasure.MEASURE_SHAPE_FACE);
-                md.SetSecondShape((uint)shape_id);
+                md.SetSecondShape(shape_id);
                 measureStep++;
             }
         }
@@ -670,8 +670,8 @@ namespace MIROVIA.SView.Base.MeasureCommand
                 {
                     sviewControl.MeasureTipType(SMeasure.MEASURE_SHOW_RESULT);
                     SetShapeSelected(shape_id, true);
-                    md.SetFirstShape((uint)shape_id);
-                    md.SetFristAnChorShape((uint)selectPntId);
+                    md.SetFirstShape(shape_id);
+                    md.SetFristAnChorShape(selectPntId);
                     measureStep++;
                 }
             }
@@ -713,7 +713,7 @@ namespace MIROVIA.SView.Base.MeasureCommand
             {
                 sviewControl.MeasureTipType(SMeasure.MEASURE_SECOND_SHAPE_LINE);
                 SetShapeSelected(shape_id, true);
-                md.SetFirstShape((uint)shape_id);
+                md.SetFirstShape(shape_id);
                 measureStep++;
             }
         }
@@ -729,7 +729,7 @@ namespace MIROVIA.SView.Base.MeasureCommand
             {
                 sviewControl.MeasureTipType(SMeasure.MEASURE_SHOW_RESULT);
                 SetShapeSelected(shape_id, true);
-                md.SetSecondShape((uint)shape_id);
+                md.SetSecondShape(shape_id);
                 measureStep++;
             }
         }
@@ -769,7 +769,7 @@ namespace MIROVIA.SView.Base.MeasureCommand
             {
                 sviewControl.MeasureTipType(SMeasure.MEASURE_SHAPE_FACE);
                 SetShapeSelected(shape_id, true);
-                md.SetSecondShape((uint)shape_id);
+                md.SetSecondShape(shape_id);
                 measureStep++;
             }
 
@@ -789,8 +789,8 @@ namespace MIROVIA.SView.Base.MeasureCommand
                 {
                     sviewControl.MeasureTipType(SMeasure.MEASURE_SHOW_RESULT);
                     SetShapeSelected(shape_id, true);
-                    md.SetFirstShape((uint)shape_id);
-                    md.SetFristAnChorShape((uint)selectPntId);
+                    md.SetFirstShape(shape_id);
+                    md.SetFristAnChorShape(selectPntId);
                     measureStep++;
                 }
             }
@@ -834,9 +834,9 @@ namespace MIROVIA.SView.Base.MeasureCommand
                 if (selectPntId != 0)
                 {
                     sviewControl.MeasureTipType(SMeasure.MEASURE_SECOND_SHAPE_FACE);
-                    md.SetFristAnChorShape((uint)selectPntId);
+                    md.SetFristAnChorShape(selectPntId);
                     SetShapeSelected(shape_id, true);
-                    md.SetFirstShape((uint)shape_id);
+                    md.SetFirstShape(shape_id);
                     measureStep++;
                 }
             }
@@ -855,9 +855,9 @@ namespace MIROVIA.SView.Base.MeasureCommand
                 if (selectPntId != 0)
                 {
                     sviewControl.MeasureTipType(SMeasure.MEASURE_SHOW_RESULT);
-                    md.SetSecondAnChorShape((uint)selectPntId);
+                    md.SetSecondAnChorShape(selectPntId);
                     SetShapeSelected(shape_id, true);
-                    md.SetSecondShape((uint)shape_id);
+                    md.SetSecondShape(shape_id);
                     measureStep++;
                 }
             }
