@@ -83,7 +83,7 @@ namespace MIROVIA.SView.Base.GeometryModel
             ulong id = ulong.Parse(job["id"].ToString());
             ulong parentId = ulong.Parse(job["parentId"].ToString());
             M3DCLI.SGeoGroup parentGroup = (M3DCLI.SGeoGroup)_geoManager.GetGeoDataByID(parentId);
-            if (0 == type)
+            if ((int)M3DCLI.ShapeType.SHAPE_POINT == type)
             {
                 Color color = ParseColor((JArray)job["color"]);
                 Vector3 postion = ParseVector3((JArray)job["position"]);
@@ -104,7 +104,7 @@ namespace MIROVIA.SView.Base.GeometryModel
                     _geoManager.AddGeoDataTreeRoot(pt);
                 }
             }
-            else if (9 == type)
+            else if ((int)M3DCLI.ShapeType.CURVE_LINE == type)
             {
                 Color color = ParseColor((JArray)job["color"]);
                 Vector3 startPtisition = ParseVector3((JArray)job["startPos"]);
@@ -128,7 +128,7 @@ namespace MIROVIA.SView.Base.GeometryModel
                     _geoManager.AddGeoDataTreeRoot(line);
                 }
             }
-            else if (7 == type || 10 == type)
+            else if ((int)M3DCLI.ShapeType.CURVE_POLYLINE == type || (int)M3DCLI.ShapeType.CURVE_NURBSCURVE == type)
             {
                 M3DCLI.SCurve curve = new M3DCLI.SCurve((M3DCLI.ShapeType)type);
                 Color color = ParseColor((JArray)job["color"]);
@@ -155,7 +155,7 @@ namespace MIROVIA.SView.Base.GeometryModel
                     _geoManager.AddGeoDataTreeRoot(curve);
                 }
             }
-            else if (502 == type)
+            else if ((int)M3DCLI.ShapeType.SHAPE_SCANNINGBODY == type)
             {
                 int pathType = int.Parse(job["pathType"].ToString());
                 Color color = ParseColor((JArray)job["color"]);
@@ -186,7 +186,7 @@ namespace MIROVIA.SView.Base.GeometryModel
                     _geoManager.AddGeoDataTreeRoot(scanBody);
                 }
             }
-            else if (501 == type)
+            else if ((int)M3DCLI.ShapeType.VIRTUAL_GROUP == type)
             {
                 M3DCLI.SGeoGroup group = new M3DCLI.SGeoGroup();
                 group.SetName(name);

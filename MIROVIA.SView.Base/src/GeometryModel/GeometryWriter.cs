@@ -138,7 +138,7 @@ namespace MIROVIA.SView.Base.GeometryModel
                         jItem.Add("points", jPoints);
                         jItem.Add("pathPoints", jPathPoints);
                     }
-                    else if ((int)type == 501)
+                    else if (type == ShapeType.VIRTUAL_GROUP)
                     {
                         ArrayList childList = ((SGeoGroup)obj).GetChildrenList();
                         Newtonsoft.Json.Linq.JArray jChild = new Newtonsoft.Json.Linq.JArray();
@@ -160,7 +160,7 @@ namespace MIROVIA.SView.Base.GeometryModel
                     {
                         jPoints.Add(FormatPosition(p));
                     }
-                    jItem.Add("type", 502);
+                    jItem.Add("type", (int)ShapeType.SHAPE_SCANNINGBODY);
                     jItem.Add("name", ((SModel)scanBody).GetName());
                     jItem.Add("id", ((SModel)scanBody).GetID());
                     jItem.Add("parentId", scanBody.GetParentID());
