@@ -4,6 +4,7 @@ using M3DCLI;
 using System.Windows;
 
 using MIROVIA.SView.Base.Native;
+using MIROVIA.SView.Base.Interaction;
 using SyriNex;
 
 namespace MIROVIA.SView.Base.MeasureCommand
@@ -276,7 +277,7 @@ namespace MIROVIA.SView.Base.MeasureCommand
             uint shape_id = 0;
             float x = e.X;
             float y = e.Y;
-            shape_id = sviewControl.GetNViewer().SelectTempShape(x, y, 1, 0);
+            shape_id = sviewControl.GetNViewer().SelectTempShape(x, y, (int)INTERACTIVE_SELECT_TYPE.INTERACTIVE_SELECT_DESIGNER_LINE, (int)SELECT_TYPE_PRE_SELECT.PRESELECT_TYPE_NONE);
             if (shape_id != 0)
             {
                 sviewControl.MeasureTipType(SMeasure.MEASURE_SECOND_SHAPE_LINE);
@@ -421,7 +422,7 @@ namespace MIROVIA.SView.Base.MeasureCommand
             uint shape_id = 0;
             float x = e.X;
             float y = e.Y;
-            shape_id = sviewControl.GetNViewer().SelectTempShape(x, y, 1, 0);
+            shape_id = sviewControl.GetNViewer().SelectTempShape(x, y, (int)INTERACTIVE_SELECT_TYPE.INTERACTIVE_SELECT_DESIGNER_LINE, (int)SELECT_TYPE_PRE_SELECT.PRESELECT_TYPE_NONE);
             if (shape_id != 0)
             {
                 sviewControl.MeasureTipType(SMeasure.MEASURE_SECOND_SHAPE_LINE);
@@ -437,7 +438,7 @@ namespace MIROVIA.SView.Base.MeasureCommand
             uint shape_id = 0;
             float x = e.X;
             float y = e.Y;
-            shape_id = sviewControl.GetNViewer().SelectTempShape(x, y, 1, 0);
+            shape_id = sviewControl.GetNViewer().SelectTempShape(x, y, (int)INTERACTIVE_SELECT_TYPE.INTERACTIVE_SELECT_DESIGNER_LINE, (int)SELECT_TYPE_PRE_SELECT.PRESELECT_TYPE_NONE);
             if (shape_id != 0)
             {
                 sviewControl.MeasureTipType(SMeasure.MEASURE_SHOW_RESULT);
@@ -476,7 +477,7 @@ namespace MIROVIA.SView.Base.MeasureCommand
             uint shape_id = 0;
             float x = e.X;
             float y = e.Y;
-            shape_id = sviewControl.GetNViewer().SelectTempShape(x, y, 1, 0);
+            shape_id = sviewControl.GetNViewer().SelectTempShape(x, y, (int)INTERACTIVE_SELECT_TYPE.INTERACTIVE_SELECT_DESIGNER_LINE, (int)SELECT_TYPE_PRE_SELECT.PRESELECT_TYPE_NONE);
             if (shape_id != 0)
             {
                 sviewControl.MeasureTipType(SMeasure.MEASURE_SECOND_SHAPE_LINE);
@@ -492,7 +493,7 @@ namespace MIROVIA.SView.Base.MeasureCommand
             uint shape_id = 0;
             float x = e.X;
             float y = e.Y;
-            shape_id = sviewControl.GetNViewer().SelectTempShape(x, y, 1, 0);
+            shape_id = sviewControl.GetNViewer().SelectTempShape(x, y, (int)INTERACTIVE_SELECT_TYPE.INTERACTIVE_SELECT_DESIGNER_LINE, (int)SELECT_TYPE_PRE_SELECT.PRESELECT_TYPE_NONE);
             if (shape_id != 0)
             {
                 sviewControl.MeasureTipType(SMeasure.MEASURE_SHOW_RESULT);
@@ -606,7 +607,7 @@ namespace MIROVIA.SView.Base.MeasureCommand
             uint shape_id = 0;
             float x = e.X;
             float y = e.Y;
-            shape_id = sviewControl.GetNViewer().SelectTempShape(x, y, 1, 0);
+            shape_id = sviewControl.GetNViewer().SelectTempShape(x, y, (int)INTERACTIVE_SELECT_TYPE.INTERACTIVE_SELECT_DESIGNER_LINE, (int)SELECT_TYPE_PRE_SELECT.PRESELECT_TYPE_NONE);
             if (shape_id != 0)
             {
                 sviewControl.MeasureTipType(SMeasure.MEASURE_SHOW_RESULT);
@@ -662,7 +663,7 @@ namespace MIROVIA.SView.Base.MeasureCommand
             uint shape_id = 0;
             float x = e.X;
             float y = e.Y;
-            shape_id = sviewControl.GetNViewer().SelectTempShape(x, y, 2, 0);
+            shape_id = sviewControl.GetNViewer().SelectTempShape(x, y, (int)INTERACTIVE_SELECT_TYPE.INTERACTIVE_SELECT_DESIGNER_ENTITY, (int)SELECT_TYPE_PRE_SELECT.PRESELECT_TYPE_NONE);
             if (shape_id != 0)
             {
                 uint selectPntId = SelectedPnt(x, y,false);
@@ -708,7 +709,7 @@ namespace MIROVIA.SView.Base.MeasureCommand
             uint shape_id = 0;
             float x = e.X;
             float y = e.Y;
-            shape_id = sviewControl.GetNViewer().SelectTempShape(x, y, 1, 0);
+            shape_id = sviewControl.GetNViewer().SelectTempShape(x, y, (int)INTERACTIVE_SELECT_TYPE.INTERACTIVE_SELECT_DESIGNER_LINE, (int)SELECT_TYPE_PRE_SELECT.PRESELECT_TYPE_NONE);
             if (shape_id != 0)
             {
                 sviewControl.MeasureTipType(SMeasure.MEASURE_SECOND_SHAPE_LINE);
@@ -724,7 +725,7 @@ namespace MIROVIA.SView.Base.MeasureCommand
             uint shape_id = 0;
             float x = e.X;
             float y = e.Y;
-            shape_id = sviewControl.GetNViewer().SelectTempShape(x, y, 1, 0);
+            shape_id = sviewControl.GetNViewer().SelectTempShape(x, y, (int)INTERACTIVE_SELECT_TYPE.INTERACTIVE_SELECT_DESIGNER_LINE, (int)SELECT_TYPE_PRE_SELECT.PRESELECT_TYPE_NONE);
             if (shape_id != 0)
             {
                 sviewControl.MeasureTipType(SMeasure.MEASURE_SHOW_RESULT);
@@ -764,7 +765,7 @@ namespace MIROVIA.SView.Base.MeasureCommand
             uint shape_id = 0;
             float x = e.X;
             float y = e.Y;
-            shape_id = sviewControl.GetNViewer().SelectTempShape(x, y, 1, 0);
+            shape_id = sviewControl.GetNViewer().SelectTempShape(x, y, (int)INTERACTIVE_SELECT_TYPE.INTERACTIVE_SELECT_DESIGNER_LINE, (int)SELECT_TYPE_PRE_SELECT.PRESELECT_TYPE_NONE);
             if (shape_id != 0)
             {
                 sviewControl.MeasureTipType(SMeasure.MEASURE_SHAPE_FACE);
@@ -781,7 +782,7 @@ namespace MIROVIA.SView.Base.MeasureCommand
             uint shape_id = 0;
             float x = e.X;
             float y = e.Y;
-            shape_id = sviewControl.GetNViewer().SelectTempShape(x, y, 2, 0);
+            shape_id = sviewControl.GetNViewer().SelectTempShape(x, y, (int)INTERACTIVE_SELECT_TYPE.INTERACTIVE_SELECT_DESIGNER_ENTITY, (int)SELECT_TYPE_PRE_SELECT.PRESELECT_TYPE_NONE);
             if (shape_id != 0)
             {
                 uint selectPntId = SelectedPnt(x, y,false);
@@ -827,7 +828,7 @@ namespace MIROVIA.SView.Base.MeasureCommand
             uint shape_id = 0;
             float x = e.X;
             float y = e.Y;
-            shape_id = sviewControl.GetNViewer().SelectTempShape(x, y, 2, 0);
+            shape_id = sviewControl.GetNViewer().SelectTempShape(x, y, (int)INTERACTIVE_SELECT_TYPE.INTERACTIVE_SELECT_DESIGNER_ENTITY, (int)SELECT_TYPE_PRE_SELECT.PRESELECT_TYPE_NONE);
             if (shape_id != 0)
             {
                 uint selectPntId = SelectedPnt(x, y,false);
@@ -848,7 +849,7 @@ namespace MIROVIA.SView.Base.MeasureCommand
             uint shape_id = 0;
             float x = e.X;
             float y = e.Y;
-            shape_id = sviewControl.GetNViewer().SelectTempShape(x, y, 2, 0);
+            shape_id = sviewControl.GetNViewer().SelectTempShape(x, y, (int)INTERACTIVE_SELECT_TYPE.INTERACTIVE_SELECT_DESIGNER_ENTITY, (int)SELECT_TYPE_PRE_SELECT.PRESELECT_TYPE_NONE);
             if (shape_id != 0)
             {
                 uint selectPntId = SelectedPnt(x, y,false);

@@ -1,6 +1,7 @@
 using System;
 using System.Windows.Input;
 using M3DCLI;
+using MIROVIA.SView.Base.Interaction;
 using MouseEventArgs = System.Windows.Input.MouseEventArgs;
 
 namespace MIROVIA.SView.Base.NoteCommand
@@ -129,11 +130,11 @@ namespace MIROVIA.SView.Base.NoteCommand
             uint id = 0;
             if (isFerture)
             {
-                id = sviewControl.GetNViewer().SelectTempShape(x, y, -2, 0);
+                id = sviewControl.GetNViewer().SelectTempShape(x, y, (int)INTERACTIVE_SELECT_TYPE.INTERACTIVE_SELECT_FEATURE, (int)SELECT_TYPE_PRE_SELECT.PRESELECT_TYPE_NONE);
             }
             if (id <= 0)
             {
-                id = sviewControl.GetNViewer().SelectTempShape(x, y, -1, 0);
+                id = sviewControl.GetNViewer().SelectTempShape(x, y, (int)INTERACTIVE_SELECT_TYPE.INTERACTIVE_SELECT_DESIGNER_POINT, (int)SELECT_TYPE_PRE_SELECT.PRESELECT_TYPE_NONE);
             }
 
             return id;
