@@ -145,9 +145,9 @@ namespace MIROVIA.SView.Base
                     UnCacheSingle(sModel);
                     if (sModel.GetChildren() != null && resub)
                     {
-                        foreach (SModel autoVariable in sModel.GetChildren())
+                        foreach (SModel child in sModel.GetChildren())
                         {
-                            UnCache(autoVariable, resub);
+                            UnCache(child, resub);
                         }
                     }
                 }
@@ -204,9 +204,9 @@ namespace MIROVIA.SView.Base
                 }
                 else if (model.GetChildren() != null)
                 {
-                    foreach (SModel autoVariable in model.GetChildren())
+                    foreach (SModel child in model.GetChildren())
                     {
-                        SearchModelByFuzzyName(autoVariable, shapes, name);
+                        SearchModelByFuzzyName(child, shapes, name);
                     }
                 }
             }

@@ -100,9 +100,9 @@ namespace MIROVIA.SView.Base
                     preSelectShape = preSelShape;
                     preSelectShape.SetSelected(true);
                     sView.Refresh();
-                    foreach (Listener listener2 in selListeners)
+                    foreach (Listener listener in selListeners)
                     {
-                        listener2.OnAddPreSelectShape(this, preSelectShape);
+                        listener.OnAddPreSelectShape(this, preSelectShape);
                     }
                 }
             }
@@ -123,9 +123,9 @@ namespace MIROVIA.SView.Base
                     }
                     SShape removedShape = preSelectShape;
                     preSelectShape = null;
-                    foreach (Listener listener2 in selListeners)
+                    foreach (Listener listener in selListeners)
                     {
-                        listener2.OnRemovePreSelectShape(this, removedShape);
+                        listener.OnRemovePreSelectShape(this, removedShape);
                     }
                 }
             }
@@ -245,13 +245,13 @@ namespace MIROVIA.SView.Base
                         shape.SetSelected(true);
                         for (int i = 0; i < selListeners.Count; i++)
                         {
-                            Listener listener2 = selListeners[i];
-                            if (listener2 != null)
+                            Listener listener = selListeners[i];
+                            if (listener != null)
                             {
-                                listener2.OnAddShape(this, shape);
+                                listener.OnAddShape(this, shape);
                                 if (shape is SPMIData)
                                 {
-                                    listener2.OnAddPMI(this, (SPMIData)shape);
+                                    listener.OnAddPMI(this, (SPMIData)shape);
                                 }
                             }
                         }
@@ -292,10 +292,10 @@ namespace MIROVIA.SView.Base
                 }
                 for (int i = 0; i < selListeners.Count; i++)
                 {
-                    Listener listener2 = selListeners[i];
-                    if (listener2 != null)
+                    Listener listener = selListeners[i];
+                    if (listener != null)
                     {
-                        listener2.OnAddShapes(this, shapes);
+                        listener.OnAddShapes(this, shapes);
                     }
                 }
             }
@@ -315,9 +315,9 @@ namespace MIROVIA.SView.Base
                 }
                 if (selListeners != null)
                 {
-                    foreach (Listener listener2 in selListeners)
+                    foreach (Listener listener in selListeners)
                     {
-                        listener2.OnClear(this);
+                        listener.OnClear(this);
                     }
                 }
                 shapeList.Clear();
@@ -344,9 +344,9 @@ namespace MIROVIA.SView.Base
         {
             lock (sView.LockThis)
             {
-                foreach (Listener listener2 in selListeners)
+                foreach (Listener listener in selListeners)
                 {
-                    listener2.OnHandle(this, msg);
+                    listener.OnHandle(this, msg);
                 }
             }
         }
@@ -423,9 +423,9 @@ namespace MIROVIA.SView.Base
                     }
                     shape.SetSelected(false);
                     shapeList.Remove(shape);
-                    foreach (Listener listener2 in selListeners)
+                    foreach (Listener listener in selListeners)
                     {
-                        listener2.OnRemoveShape(this, shape);
+                        listener.OnRemoveShape(this, shape);
                     }
                 }
             }
@@ -442,9 +442,9 @@ namespace MIROVIA.SView.Base
                         sView.RemoveSelectorModel((SModel)shape);
                     }
                     shape.SetSelected(false);
-                    foreach (Listener listener2 in selListeners)
+                    foreach (Listener listener in selListeners)
                     {
-                        listener2.OnRemoveShape(this, shape);
+                        listener.OnRemoveShape(this, shape);
                     }
                 }
             }
@@ -463,9 +463,9 @@ namespace MIROVIA.SView.Base
                     shape.SetSelected(false);
                     shapeList.Remove(shape);
                 }
-                foreach (Listener listener2 in selListeners)
+                foreach (Listener listener in selListeners)
                 {
-                    listener2.OnRemoveShapes(this, shapes);
+                    listener.OnRemoveShapes(this, shapes);
                 }
             }
             Refresh();

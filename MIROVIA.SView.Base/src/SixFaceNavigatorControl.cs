@@ -1066,9 +1066,9 @@ namespace MIROVIA.SView.Base
                 _singleClickFlag = false;
                 if (e.LeftButton == MouseButtonState.Pressed)//左键按下，旋转操作
                 {
-                    SMotionEvent evenatDown = new SMotionEvent(e, GetControlX(e), GetControlY(e));
-                    evenatDown.EventType = SMotionEvent.TOUCH_MASK.TOUCH_DOWN;
-                    evenatDown.TouchCount = 1;
+                    SMotionEvent motionEvent = new SMotionEvent(e, GetControlX(e), GetControlY(e));
+                    motionEvent.EventType = SMotionEvent.TOUCH_MASK.TOUCH_DOWN;
+                    motionEvent.TouchCount = 1;
                     _lastMousePosition = new Point(GetControlX(e), GetControlY(e));
                     _leftButtonDownMousePosition = _lastMousePosition;
                     _touchPnts[0] = GetControlX(e);
@@ -1115,9 +1115,9 @@ namespace MIROVIA.SView.Base
             {
                 if (e.LeftButton != MouseButtonState.Pressed && e.MiddleButton != MouseButtonState.Pressed && e.RightButton != MouseButtonState.Pressed)
                 {
-                    SMotionEvent evenatDown = new SMotionEvent(e, GetControlX(e), GetControlY(e));
-                    evenatDown.EventType = SMotionEvent.TOUCH_MASK.TOUCH_MOVE;
-                    evenatDown.TouchCount = 1;
+                    SMotionEvent motionEvent = new SMotionEvent(e, GetControlX(e), GetControlY(e));
+                    motionEvent.EventType = SMotionEvent.TOUCH_MASK.TOUCH_MOVE;
+                    motionEvent.TouchCount = 1;
 
                     PreSelectShape(e);
                 }
@@ -1133,9 +1133,9 @@ namespace MIROVIA.SView.Base
 
                 if (e.LeftButton == MouseButtonState.Pressed && _mouseState[0] == 1)//移动时左键按下，旋转操作
                 {
-                    SMotionEvent evenatDown = new SMotionEvent(e, GetControlX(e), GetControlY(e));
-                    evenatDown.EventType = SMotionEvent.TOUCH_MASK.TOUCH_MOVE;
-                    evenatDown.TouchCount = 1;
+                    SMotionEvent motionEvent = new SMotionEvent(e, GetControlX(e), GetControlY(e));
+                    motionEvent.EventType = SMotionEvent.TOUCH_MASK.TOUCH_MOVE;
+                    motionEvent.TouchCount = 1;
 
                     if (Math.Abs(_lastMousePosition.X - GetControlX(e)) < TOLERANCE && Math.Abs(_lastMousePosition.Y - GetControlY(e)) < TOLERANCE)
                         return;
@@ -1179,9 +1179,9 @@ namespace MIROVIA.SView.Base
                 }
                 if (_mouseState[0] == 1)
                 {
-                    SMotionEvent evenatDown = new SMotionEvent(e, GetControlX(e), GetControlY(e));
-                    evenatDown.EventType = SMotionEvent.TOUCH_MASK.TOUCH_UP;
-                    evenatDown.TouchCount = 1;
+                    SMotionEvent motionEvent = new SMotionEvent(e, GetControlX(e), GetControlY(e));
+                    motionEvent.EventType = SMotionEvent.TOUCH_MASK.TOUCH_UP;
+                    motionEvent.TouchCount = 1;
                     _mouseState[0] = 0;
                     _touchPnts[0] = GetControlX(e);
                     _touchPnts[1] = GetControlY(e);

@@ -111,13 +111,13 @@ namespace MIROVIA.SView.Base.Extern
             int ret = 0;
             try
             {
-                using (ZipFile zip1 = new ZipFile(fileName, System.Text.Encoding.UTF8))
+                using (ZipFile zip = new ZipFile(fileName, System.Text.Encoding.UTF8))
                 {
 					if (File.Exists(annotationFile))
 					{
-						RemoveFile(zip1, "annotation");
-						zip1.AddFile(annotationFile,"./");
-						zip1.Save();
+						RemoveFile(zip, "annotation");
+						zip.AddFile(annotationFile,"./");
+						zip.Save();
 					}
                 }
             }
@@ -137,20 +137,20 @@ namespace MIROVIA.SView.Base.Extern
         private void RemoveFile(ZipFile zipFile, string fileExt)
         {
             System.Collections.Generic.ICollection<ZipEntry> collectionEntries = zipFile.Entries;
-            System.Collections.Generic.List<ZipEntry> delFileNameList = new System.Collections.Generic.List<ZipEntry>();
+            System.Collections.Generic.List<ZipEntry> entriesToRemove = new System.Collections.Generic.List<ZipEntry>();
 
-            foreach (ZipEntry zip in collectionEntries)
+            foreach (ZipEntry entry in collectionEntries)
             {
-                if (zip.FileName.Substring(zip.FileName.LastIndexOf('.') + 1,
-                    zip.FileName.Length - zip.FileName.LastIndexOf('.') - 1) == fileExt)
+                if (entry.FileName.Substring(entry.FileName.LastIndexOf('.') + 1,
+                    entry.FileName.Length - entry.FileName.LastIndexOf('.') - 1) == fileExt)
                 {
-                    delFileNameList.Add(zip);
+                    entriesToRemove.Add(entry);
                 }
             }
 
-            foreach (ZipEntry filename in delFileNameList)
+            foreach (ZipEntry entry in entriesToRemove)
             {
-                zipFile.RemoveEntry(filename);
+                zipFile.RemoveEntry(entry);
             }
         }
     }

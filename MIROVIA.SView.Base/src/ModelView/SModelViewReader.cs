@@ -213,10 +213,10 @@ namespace MIROVIA.SView.Base.ModelView
                         {
                             JArray viewsArray = ((JArray)modelViewObject["views"]);
                 
-                            foreach (JValue viewObejct in viewsArray)
+                            foreach (JValue viewIdValue in viewsArray)
                             {
                                  //视图ID作为键，视图作为值
-                                modelViewDictionary.Add(Convert.ToUInt32(viewObejct.ToString()), null);
+                                modelViewDictionary.Add(Convert.ToUInt32(viewIdValue.ToString()), null);
                              }
                         }
                         break;

@@ -148,7 +148,7 @@ namespace MIROVIA.SView.Base.NoteCommand
 
         public bool RemoveNotesByType(List<int> types)
         {
-            var isSux = false;
+            var removed = false;
             var delNotes = new List<SAnnotation>();
             foreach (var note in notes)
             {
@@ -164,16 +164,16 @@ namespace MIROVIA.SView.Base.NoteCommand
                 {
                     Remove(note);
                 }
-                isSux = true;
+                removed = true;
             }
 
-            return isSux;
+            return removed;
         }
 
 
         public bool RemoveNoteByGUID(string guid)
         {
-            var isSux = false;
+            var removed = false;
 
             if (guid != null)
             {
@@ -193,11 +193,11 @@ namespace MIROVIA.SView.Base.NoteCommand
                     {
                         Remove(note);
                     }
-                    isSux = true;
+                    removed = true;
                 }
             }
 
-            return isSux;
+            return removed;
         }
 
         public SAnnotation GetNoteByGUId(string guid)
