@@ -613,12 +613,12 @@ namespace MIROVIA.SView.Base
             {
                 string folderPath = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal);
                 string bit = System.Environment.Is64BitProcess ? "64" : "32";
-                string pw = System.IO.Path.Combine(System.IO.Path.Combine(folderPath, "TalraTo\\SView Designer", bit, "BackgroundImg"), _backgroundImage);
-                FileInfo fpw = new FileInfo(pw);
-                if (fpw.Exists)
+                string imagePath = System.IO.Path.Combine(System.IO.Path.Combine(folderPath, "TalraTo\\SView Designer", bit, "BackgroundImg"), _backgroundImage);
+                FileInfo imageFile = new FileInfo(imagePath);
+                if (imageFile.Exists)
                 {
                     if (SViewControl != null)
-                        SViewControl.SetBackgroundImage(pw, 0);
+                        SViewControl.SetBackgroundImage(imagePath, 0);
                 }
             }
         }
@@ -661,8 +661,8 @@ namespace MIROVIA.SView.Base
         {
             if (UseSkybox && !string.IsNullOrEmpty(_skyboxName))
             {
-                DirectoryInfo fpw = new System.IO.DirectoryInfo(_skyboxName);
-                if (fpw.Exists)
+                DirectoryInfo skyboxDirectory = new System.IO.DirectoryInfo(_skyboxName);
+                if (skyboxDirectory.Exists)
                 {
                     if (SViewControl != null)
                         SViewControl.SetSkybox(_skyboxName);
@@ -719,12 +719,12 @@ namespace MIROVIA.SView.Base
             {
                 string folderPath = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal);
                 string bit = System.Environment.Is64BitProcess ? "64" : "32";
-                string pw = System.IO.Path.Combine(System.IO.Path.Combine(folderPath, "TalraTo\\SView Designer", bit, "WatermarkImg"), _waterMarkFile);
-                FileInfo fpw = new FileInfo(pw);
-                if (fpw.Exists)
+                string imagePath = System.IO.Path.Combine(System.IO.Path.Combine(folderPath, "TalraTo\\SView Designer", bit, "WatermarkImg"), _waterMarkFile);
+                FileInfo imageFile = new FileInfo(imagePath);
+                if (imageFile.Exists)
                 {
                     if (SViewControl != null)
-                        SViewControl.SetBackgroundWaterMark(pw, 0);
+                        SViewControl.SetBackgroundWaterMark(imagePath, 0);
                 }
             }
         }
