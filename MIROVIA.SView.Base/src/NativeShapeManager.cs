@@ -200,7 +200,7 @@ namespace MIROVIA.SView.Base
             {
                 if (model.GetName() != null && model.GetName().ToLower().Contains(name.ToLower()))
                 {
-                    shapes.Add((SShape)model);
+                    shapes.Add(model);
                 }
                 else if (model.GetChildren() != null)
                 {
@@ -261,13 +261,13 @@ namespace MIROVIA.SView.Base
                 {
                     List<SShape> value = new List<SShape>
                     {
-                        (SShape)model
+                        model
                     };
                     NativeShapeCacheName.Add(str, value);
                 }
                 else if (NativeShapeCacheName.ContainsKey(str))
                 {
-                    NativeShapeCacheName[str].Add((SShape)model);
+                    NativeShapeCacheName[str].Add(model);
                 }
             }
         }

@@ -323,11 +323,11 @@ namespace MIROVIA.SView.Base.Extern
             SMaterial data = null;
 
             // 数据类型
-            string originalName = ((JObject)materialObject)["name"].ToString();
+            string originalName = materialObject["name"].ToString();
 
             string key = originalName;
 
-            ushort m_type = Convert.ToUInt16(((JObject)materialObject)["type"].ToString());
+            ushort m_type = Convert.ToUInt16(materialObject["type"].ToString());
             switch (m_type)
             {
                 case SMaterial.MaterialType_Base:
@@ -337,19 +337,19 @@ namespace MIROVIA.SView.Base.Extern
                         data = material;
                         if (material != null)
                         {
-                            float m_transparent = Convert.ToSingle(((JObject)materialObject)["transparency"].ToString());
+                            float m_transparent = Convert.ToSingle(materialObject["transparency"].ToString());
                             material.SetOpacity(m_transparent);
 
-                            float m_shininess = Convert.ToSingle(((JObject)materialObject)["shininess"].ToString());
+                            float m_shininess = Convert.ToSingle(materialObject["shininess"].ToString());
                             material.SetShininess(m_shininess);
 
-                            if (((JObject)materialObject)["displayName"] == null)
+                            if (materialObject["displayName"] == null)
                             {
-                                material.SetDisplayName(((JObject)materialObject)["name"].ToString());
+                                material.SetDisplayName(materialObject["name"].ToString());
                             }
                             else
                             {
-                                material.SetDisplayName(((JObject)materialObject)["displayName"].ToString());
+                                material.SetDisplayName(materialObject["displayName"].ToString());
                             }
 
                             material.SetName(originalName);
@@ -379,24 +379,24 @@ namespace MIROVIA.SView.Base.Extern
                         if (material != null)
                         {
 
-                            if (((JObject)materialObject)["displayName"] == null)
+                            if (materialObject["displayName"] == null)
                             {
-                                material.SetDisplayName(((JObject)materialObject)["name"].ToString());
+                                material.SetDisplayName(materialObject["name"].ToString());
                             }
                             else
                             {
-                                material.SetDisplayName(((JObject)materialObject)["displayName"].ToString());
+                                material.SetDisplayName(materialObject["displayName"].ToString());
                             }
 
                             material.SetName(originalName);
 
-                            float m_transparent = Convert.ToSingle(((JObject)materialObject)["transparency"].ToString());
+                            float m_transparent = Convert.ToSingle(materialObject["transparency"].ToString());
                             material.SetOpacity(m_transparent);
 
-                            float m_metal = Convert.ToSingle(((JObject)materialObject)["metalnessFactor"].ToString());
+                            float m_metal = Convert.ToSingle(materialObject["metalnessFactor"].ToString());
                             material.SetMetalnessFactor(m_metal);
 
-                            float m_rough = Convert.ToSingle(((JObject)materialObject)["roughnessFactor"].ToString());
+                            float m_rough = Convert.ToSingle(materialObject["roughnessFactor"].ToString());
                             material.SetRougthnessFactor(m_rough);
 
                             JToken[] diffuseColorValues = materialObject["diffuseColor"].ToArray();
@@ -416,24 +416,24 @@ namespace MIROVIA.SView.Base.Extern
                         data = material;
                         if (material != null)
                         {
-                            if (((JObject)materialObject)["displayName"] == null)
+                            if (materialObject["displayName"] == null)
                             {
-                                material.SetDisplayName(((JObject)materialObject)["name"].ToString());
+                                material.SetDisplayName(materialObject["name"].ToString());
                             }
                             else
                             {
-                                material.SetDisplayName(((JObject)materialObject)["displayName"].ToString());
+                                material.SetDisplayName(materialObject["displayName"].ToString());
                             }
 
                             material.SetName(originalName);
 
-                            if (((JObject)materialObject)["transparency"] != null)
+                            if (materialObject["transparency"] != null)
                             {
-                                float m_transparent = Convert.ToSingle(((JObject)materialObject)["transparency"].ToString());
+                                float m_transparent = Convert.ToSingle(materialObject["transparency"].ToString());
                                 material.SetOpacity(m_transparent);
                             }
 
-                            if (((JObject)materialObject)["diffuseColor"] != null)
+                            if (materialObject["diffuseColor"] != null)
                             {
                                 JToken[] diffuseColorValues = materialObject["diffuseColor"].ToArray();
                                 Color diffuseColor = new Color(Convert.ToSingle(diffuseColorValues[0].ToString()), Convert.ToSingle(diffuseColorValues[1].ToString()), Convert.ToSingle(diffuseColorValues[2].ToString()));
