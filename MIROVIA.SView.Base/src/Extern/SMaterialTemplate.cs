@@ -327,8 +327,8 @@ namespace MIROVIA.SView.Base.Extern
 
             string key = originalName;
 
-            ushort m_type = Convert.ToUInt16(materialObject["type"].ToString());
-            switch (m_type)
+            ushort type = Convert.ToUInt16(materialObject["type"].ToString());
+            switch (type)
             {
                 case SMaterial.MaterialType_Base:
                 case MaterialTypePhong:
@@ -337,11 +337,11 @@ namespace MIROVIA.SView.Base.Extern
                         data = material;
                         if (material != null)
                         {
-                            float m_transparent = Convert.ToSingle(materialObject["transparency"].ToString());
-                            material.SetOpacity(m_transparent);
+                            float transparent = Convert.ToSingle(materialObject["transparency"].ToString());
+                            material.SetOpacity(transparent);
 
-                            float m_shininess = Convert.ToSingle(materialObject["shininess"].ToString());
-                            material.SetShininess(m_shininess);
+                            float shininess = Convert.ToSingle(materialObject["shininess"].ToString());
+                            material.SetShininess(shininess);
 
                             if (materialObject["displayName"] == null)
                             {
@@ -354,21 +354,21 @@ namespace MIROVIA.SView.Base.Extern
 
                             material.SetName(originalName);
 
-                            JToken[] diffuseColorValues = materialObject["diffuseColor"].ToArray();
-                            Color diffuseColor = new Color(Convert.ToSingle(diffuseColorValues[0].ToString()), Convert.ToSingle(diffuseColorValues[1].ToString()), Convert.ToSingle(diffuseColorValues[2].ToString()));
-                            material.SetDiffuseColor(diffuseColor);
+                            JToken[] colorValues = materialObject["diffuseColor"].ToArray();
+                            Color color = new Color(Convert.ToSingle(colorValues[0].ToString()), Convert.ToSingle(colorValues[1].ToString()), Convert.ToSingle(colorValues[2].ToString()));
+                            material.SetDiffuseColor(color);
 
-                            diffuseColorValues = materialObject["ambientColor"].ToArray();
-                            diffuseColor = new Color(Convert.ToSingle(diffuseColorValues[0].ToString()), Convert.ToSingle(diffuseColorValues[1].ToString()), Convert.ToSingle(diffuseColorValues[2].ToString()));
-                            material.SetAmbientColor(diffuseColor);
+                            colorValues = materialObject["ambientColor"].ToArray();
+                            color = new Color(Convert.ToSingle(colorValues[0].ToString()), Convert.ToSingle(colorValues[1].ToString()), Convert.ToSingle(colorValues[2].ToString()));
+                            material.SetAmbientColor(color);
 
-                            diffuseColorValues = materialObject["emissiveColor"].ToArray();
-                            diffuseColor = new Color(Convert.ToSingle(diffuseColorValues[0].ToString()), Convert.ToSingle(diffuseColorValues[1].ToString()), Convert.ToSingle(diffuseColorValues[2].ToString()));
-                            material.SetEmissiveColor(diffuseColor);
+                            colorValues = materialObject["emissiveColor"].ToArray();
+                            color = new Color(Convert.ToSingle(colorValues[0].ToString()), Convert.ToSingle(colorValues[1].ToString()), Convert.ToSingle(colorValues[2].ToString()));
+                            material.SetEmissiveColor(color);
 
-                            diffuseColorValues = materialObject["specularColor"].ToArray();
-                            diffuseColor = new Color(Convert.ToSingle(diffuseColorValues[0].ToString()), Convert.ToSingle(diffuseColorValues[1].ToString()), Convert.ToSingle(diffuseColorValues[2].ToString()));
-                            material.SetSpecularColor(diffuseColor);
+                            colorValues = materialObject["specularColor"].ToArray();
+                            color = new Color(Convert.ToSingle(colorValues[0].ToString()), Convert.ToSingle(colorValues[1].ToString()), Convert.ToSingle(colorValues[2].ToString()));
+                            material.SetSpecularColor(color);
                         }
                     }
                     break;
@@ -390,22 +390,22 @@ namespace MIROVIA.SView.Base.Extern
 
                             material.SetName(originalName);
 
-                            float m_transparent = Convert.ToSingle(materialObject["transparency"].ToString());
-                            material.SetOpacity(m_transparent);
+                            float transparent = Convert.ToSingle(materialObject["transparency"].ToString());
+                            material.SetOpacity(transparent);
 
-                            float m_metal = Convert.ToSingle(materialObject["metalnessFactor"].ToString());
-                            material.SetMetalnessFactor(m_metal);
+                            float metalness = Convert.ToSingle(materialObject["metalnessFactor"].ToString());
+                            material.SetMetalnessFactor(metalness);
 
-                            float m_rough = Convert.ToSingle(materialObject["roughnessFactor"].ToString());
-                            material.SetRougthnessFactor(m_rough);
+                            float roughness = Convert.ToSingle(materialObject["roughnessFactor"].ToString());
+                            material.SetRougthnessFactor(roughness);
 
-                            JToken[] diffuseColorValues = materialObject["diffuseColor"].ToArray();
-                            Color diffuseColor = new Color(Convert.ToSingle(diffuseColorValues[0].ToString()), Convert.ToSingle(diffuseColorValues[1].ToString()), Convert.ToSingle(diffuseColorValues[2].ToString()));
-                            material.SetDiffuseColor(diffuseColor);
+                            JToken[] colorValues = materialObject["diffuseColor"].ToArray();
+                            Color color = new Color(Convert.ToSingle(colorValues[0].ToString()), Convert.ToSingle(colorValues[1].ToString()), Convert.ToSingle(colorValues[2].ToString()));
+                            material.SetDiffuseColor(color);
 
-                            diffuseColorValues = materialObject["emissiveColor"].ToArray();
-                            diffuseColor = new Color(Convert.ToSingle(diffuseColorValues[0].ToString()), Convert.ToSingle(diffuseColorValues[1].ToString()), Convert.ToSingle(diffuseColorValues[2].ToString()));
-                            material.SetEmissiveColor(diffuseColor);
+                            colorValues = materialObject["emissiveColor"].ToArray();
+                            color = new Color(Convert.ToSingle(colorValues[0].ToString()), Convert.ToSingle(colorValues[1].ToString()), Convert.ToSingle(colorValues[2].ToString()));
+                            material.SetEmissiveColor(color);
 
                         }
                     }
@@ -429,15 +429,15 @@ namespace MIROVIA.SView.Base.Extern
 
                             if (materialObject["transparency"] != null)
                             {
-                                float m_transparent = Convert.ToSingle(materialObject["transparency"].ToString());
-                                material.SetOpacity(m_transparent);
+                                float transparent = Convert.ToSingle(materialObject["transparency"].ToString());
+                                material.SetOpacity(transparent);
                             }
 
                             if (materialObject["diffuseColor"] != null)
                             {
-                                JToken[] diffuseColorValues = materialObject["diffuseColor"].ToArray();
-                                Color diffuseColor = new Color(Convert.ToSingle(diffuseColorValues[0].ToString()), Convert.ToSingle(diffuseColorValues[1].ToString()), Convert.ToSingle(diffuseColorValues[2].ToString()));
-                                material.SetDiffuseColor(diffuseColor);
+                                JToken[] colorValues = materialObject["diffuseColor"].ToArray();
+                                Color color = new Color(Convert.ToSingle(colorValues[0].ToString()), Convert.ToSingle(colorValues[1].ToString()), Convert.ToSingle(colorValues[2].ToString()));
+                                material.SetDiffuseColor(color);
                             }
                         }
                     }
