@@ -135,19 +135,18 @@ namespace MIROVIA.SView.Base.ModelView
             JArray jpmis = new JArray();
             foreach (int vid in pmis.Keys)
             {
-                JObject jid = new JObject();
-                int id = vid;
-                jid.Add("id", new JValue(id));
-                JArray jpmis2 = new JArray();
-                ArrayList list = pmis[id];
+                JObject jview = new JObject();
+                jview.Add("id", new JValue(vid));
+                JArray jpmiIds = new JArray();
+                ArrayList list = pmis[vid];
                 for (int i = 0; i < list.Count; i++)
                 {
                     int pid = (int)(list[i]);
-                    jpmis2.Add(new JValue(pid));
+                    jpmiIds.Add(new JValue(pid));
                 }
-                jid.Add("pmis", jpmis2);
+                jview.Add("pmis", jpmiIds);
 
-                jpmis.Add(jid);
+                jpmis.Add(jview);
             }
             jsText.Add("view_pmis", jpmis);
             #region Other
@@ -167,19 +166,18 @@ namespace MIROVIA.SView.Base.ModelView
                     JArray jnotes = new JArray();
                     foreach (int vid in notes.Keys)
                     {
-                        JObject jid = new JObject();
-                        int id = vid;
-                        jid.Add("id", new JValue(id));
-                        JArray jnotes2 = new JArray();
-                        ArrayList list = notes[id];
+                        JObject jview = new JObject();
+                        jview.Add("id", new JValue(vid));
+                        JArray jnoteIds = new JArray();
+                        ArrayList list = notes[vid];
                         for (int i = 0; i < list.Count; i++)
                         {
                             int pid = (int)(list[i]);
-                            jnotes2.Add(new JValue(pid));
+                            jnoteIds.Add(new JValue(pid));
                         }
-                        jid.Add("notes", jnotes2);
+                        jview.Add("notes", jnoteIds);
 
-                        jnotes.Add(jid);
+                        jnotes.Add(jview);
                     }
                     jsText.Add("view_notes", jnotes);
                 }
@@ -199,19 +197,18 @@ namespace MIROVIA.SView.Base.ModelView
             JArray jsigns = new JArray();
             foreach (int vid in signs.Keys)
             {
-                JObject jid = new JObject();
-                int id = vid;
-                jid.Add("id", new JValue(id));
-                JArray jsigns2 = new JArray();
-                ArrayList list = signs[id];
+                JObject jview = new JObject();
+                jview.Add("id", new JValue(vid));
+                JArray jsignIds = new JArray();
+                ArrayList list = signs[vid];
                 for (int i = 0; i < list.Count; i++)
                 {
                     int pid = (int)(list[i]);
-                    jsigns2.Add(new JValue(pid));
+                    jsignIds.Add(new JValue(pid));
                 }
-                jid.Add("signs", jsigns2);
+                jview.Add("signs", jsignIds);
 
-                jsigns.Add(jid);
+                jsigns.Add(jview);
             }
             jsText.Add("view_signs", jsigns);
 
@@ -232,18 +229,17 @@ namespace MIROVIA.SView.Base.ModelView
                     JArray jsections = new JArray();
                     foreach (int vid in sections.Keys)
                     {
-                        JObject jid = new JObject();
-                        int id = vid;
-                        jid.Add("id", new JValue(id));
-                        JArray jsections2 = new JArray();
-                        ArrayList list = sections[id];
+                        JObject jview = new JObject();
+                        jview.Add("id", new JValue(vid));
+                        JArray jsectionIds = new JArray();
+                        ArrayList list = sections[vid];
                         for (int i = 0; i < list.Count; i++)
                         {
                             int pid = (int)(list[i]);
-                            jsections2.Add(new JValue(pid));
+                            jsectionIds.Add(new JValue(pid));
                         }
-                        jid.Add("sections", jsections2);
-                        jsections.Add(jid);
+                        jview.Add("sections", jsectionIds);
+                        jsections.Add(jview);
                     }
                     jsText.Add("view_sections", jsections);
                 }
