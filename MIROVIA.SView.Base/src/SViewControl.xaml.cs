@@ -149,9 +149,9 @@ namespace MIROVIA.SView.Base
       
         private void ReadEndEventTimerOut(object sender, System.Timers.ElapsedEventArgs e)
         {
-            System.Timers.Timer temp = sender as System.Timers.Timer;
-            temp.Stop();
-            temp.Dispose();
+            System.Timers.Timer timer = sender as System.Timers.Timer;
+            timer.Stop();
+            timer.Dispose();
 
             Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(delegate()
             {
@@ -772,15 +772,15 @@ namespace MIROVIA.SView.Base
 
         private void GetTouchPoints()
         {
-            bool i = true;
+            bool isFirstPoint = true;
             var keys = _touchPoints.Keys;
             foreach (int key in keys)
             {
-                if (i)
+                if (isFirstPoint)
                 {
                     _touchPnts[0] = (float)_touchPoints[key].Position.X;
                     _touchPnts[1] = (float)_touchPoints[key].Position.Y;
-                    i = false;
+                    isFirstPoint = false;
                 }
                 else
                 {
@@ -1399,8 +1399,8 @@ namespace MIROVIA.SView.Base
                     Vector3 pos = GetNViewer().GetPickPosition(new Vector2(GetControlX(e), GetControlY(e)), true);
                     if (pos != null)
                     {
-                        _rotationPoint1?.SetVisible(true);
-                        _rotationPoint1?.SetPoint(pos);
+                        _windowsRotationPoint?.SetVisible(true);
+                        _windowsRotationPoint?.SetPoint(pos);
                     }
                 }
 
@@ -1465,7 +1465,7 @@ namespace MIROVIA.SView.Base
         }
 
         private M3DCLI.SPoint _rotationPoint;
-        private M3DCLI.SPoint _rotationPoint1;
+        private M3DCLI.SPoint _windowsRotationPoint;
         private System.Windows.Shapes.Rectangle rect;
         private Point _firstLocation;
         private Point _endLocation;
@@ -2202,9 +2202,9 @@ namespace MIROVIA.SView.Base
 
         private void FireLoadBeginEventTimerOut(object sender, System.Timers.ElapsedEventArgs e)
         {
-            System.Timers.Timer temp = sender as System.Timers.Timer;
-            temp.Stop();
-            temp.Dispose();
+            System.Timers.Timer timer = sender as System.Timers.Timer;
+            timer.Stop();
+            timer.Dispose();
 
             Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(delegate()
             {
@@ -2240,9 +2240,9 @@ namespace MIROVIA.SView.Base
 
         private void FileLoadFinishedEventTimerOut(object sender, System.Timers.ElapsedEventArgs e,int viewID, string fileUri, string modelID)
         {
-            System.Timers.Timer temp = sender as System.Timers.Timer;
-            temp.Stop();
-            temp.Dispose();
+            System.Timers.Timer timer = sender as System.Timers.Timer;
+            timer.Stop();
+            timer.Dispose();
 
             Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(delegate ()
             {
@@ -2255,9 +2255,9 @@ namespace MIROVIA.SView.Base
 
         private void FireLoadEndEventTimerOut(object sender, System.Timers.ElapsedEventArgs e)
         {
-            System.Timers.Timer temp = sender as System.Timers.Timer;
-            temp.Stop();
-            temp.Dispose();
+            System.Timers.Timer timer = sender as System.Timers.Timer;
+            timer.Stop();
+            timer.Dispose();
 
             Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(delegate()
             {
@@ -2516,9 +2516,9 @@ namespace MIROVIA.SView.Base
 
         private void FireRestoreViewEventTimerOut(object sender, System.Timers.ElapsedEventArgs e)
         {
-            System.Timers.Timer temp = sender as System.Timers.Timer;
-            temp.Stop();
-            temp.Dispose();
+            System.Timers.Timer timer = sender as System.Timers.Timer;
+            timer.Stop();
+            timer.Dispose();
 
             Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(delegate()
             {
@@ -3673,22 +3673,22 @@ namespace MIROVIA.SView.Base
 
         public void InitWindowsRotationCenter()
         {
-            _rotationPoint1 = new SPoint();
+            _windowsRotationPoint = new SPoint();
             Color color = new Color(1.0f, 0.0f, 0.0f, 1.0f);
-            _rotationPoint1.SetColor(color);
-            _rotationPoint1.SetVisible(false);
-            _rotationPoint1.SetStyle((SBaseGeoData.SPoint_Style.Point));
-            _rotationPoint1.SetName("RotationPoint");
-            _rotationPoint1.SetSetSelectable(false);
-            GetGeometryModelManager().AddGeoData(_rotationPoint1);
+            _windowsRotationPoint.SetColor(color);
+            _windowsRotationPoint.SetVisible(false);
+            _windowsRotationPoint.SetStyle((SBaseGeoData.SPoint_Style.Point));
+            _windowsRotationPoint.SetName("RotationPoint");
+            _windowsRotationPoint.SetSetSelectable(false);
+            GetGeometryModelManager().AddGeoData(_windowsRotationPoint);
         }
 
         public void RemoveRotationCenter()
         {
-            GetGeometryModelManager().RemoveGeoData(_rotationPoint1);
+            GetGeometryModelManager().RemoveGeoData(_windowsRotationPoint);
             GetGeometryModelManager().RemoveGeoData(_rotationPoint);
             _rotationPoint = null;
-            _rotationPoint1 = null;
+            _windowsRotationPoint = null;
         }
 
         public void FillModelExternInfo()
