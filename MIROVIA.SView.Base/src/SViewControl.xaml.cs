@@ -4214,7 +4214,7 @@ namespace MIROVIA.SView.Base
                     frmActStereo = null;
                 }
 
-                if (2 == iMode)
+                if ((int)OpenGL.StereoTypeEM.ST_ACTIVE == iMode)
                 {
                 frmActStereo = new ActiveStereoFrm(_nViewer);
                 frmActStereo.M3dDrawEvent += new OpenGLEventHandler(SViewBaseControlOpenGlDraw);
@@ -4223,7 +4223,7 @@ namespace MIROVIA.SView.Base
                 frmActStereo.Show();
                 }
             }
-            else if (iMode == 0)
+            else if (iMode == (int)OpenGL.StereoTypeEM.ST_NONE)
             {
                 if (frmActStereo != null)
                 {

@@ -55,7 +55,7 @@ namespace MIROVIA.SView.Base.MeasureCommand
                 nType = -100;
             }
 
-            if (nType == -1)
+            if (nType == (int)INTERACTIVE_SELECT_TYPE.INTERACTIVE_SELECT_DESIGNER_POINT)
             {
                 if (_prenativePntId > 0)
                 {

@@ -369,7 +369,7 @@ namespace MIROVIA.SView.Base.ModelView
             bool isDeleted = false;
             if (modelView != null && _modelViewList.Contains(modelView))
             {
-                if (modelView.GetViewType() == 1)
+                if (modelView.GetViewType() == (int)SModelViewType.OrignalView)
                 {
                     if (modelView.GetSvlUseType() == SModelViewSvlUseType.VIEW_USAGE_UNKNOWN
                         || modelView.GetSvlUseType() == SModelViewSvlUseType.VIEW_USAGE_SV_BASE_VIEW
@@ -399,7 +399,7 @@ namespace MIROVIA.SView.Base.ModelView
         {
             foreach (SModelView modelView in this._modelViewList)
             {
-                if (modelView.GetViewType() == 0)
+                if (modelView.GetViewType() == (int)SModelViewType.DefaultView)
                 {
                     modelView.Delete();
                     _modelViewList.Remove(modelView);
@@ -553,7 +553,7 @@ namespace MIROVIA.SView.Base.ModelView
             {
                 foreach (SModelView view in _modelViewList)
                 {
-                    if (view.GetViewType() == 0)
+                    if (view.GetViewType() == (int)SModelViewType.DefaultView)
                     {
                         modelView = view;
                         break;
