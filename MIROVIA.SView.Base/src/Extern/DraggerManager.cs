@@ -95,7 +95,7 @@ namespace MIROVIA.SView.Base.Extern
         /// Bind dragger to model
         /// Attention:If the old dragger is in CLIDraggerManager, delete it and bind a new one.
         /// </summary>
-        public ulong BindDragger(M3DCLI.SModel model, int DrggerType, int iAxisType = 1)
+        public ulong BindDragger(M3DCLI.SModel model, int DrggerType, int iAxisType = (int)SModelManager.DraggerReferencePointType.ReferencePoint_Model)
         {
             ulong result = cliModelManager.BindDragger(model, DrggerType, iAxisType);
             SViewControl viewControl = ViewControl;
@@ -111,7 +111,7 @@ namespace MIROVIA.SView.Base.Extern
         /// Bind dragger to models.
         /// Attention:If the old dragger is in CLIDraggerManager, delete it and bind a new one.
         /// </summary>
-        public ulong BindDragger(M3DCLI.SModel[] models, int DrggerType, int iAxisType = 1)
+        public ulong BindDragger(M3DCLI.SModel[] models, int DrggerType, int iAxisType = (int)SModelManager.DraggerReferencePointType.ReferencePoint_Model)
         {
             ulong result = cliModelManager.BindDragger(models, DrggerType, iAxisType);
             SViewControl viewControl = ViewControl;
@@ -128,7 +128,7 @@ namespace MIROVIA.SView.Base.Extern
         /// Attention:If the old dragger is in CLIDraggerManager, delete it and bind a new one.
         /// </summary>
         public ulong BindDragger(M3DCLI.SModel model, int DrggerType, SyriNex.Matrix3x4 ma,
-            bool bMove = true, bool bMulGizm = false, int iAxisType = 1)
+            bool bMove = true, bool bMulGizm = false, int iAxisType = (int)SModelManager.DraggerReferencePointType.ReferencePoint_Model)
         {
             ulong result = cliModelManager.BindDragger(model, DrggerType, ma, bMove, bMulGizm, iAxisType);
             SViewControl viewControl = ViewControl;
@@ -145,7 +145,7 @@ namespace MIROVIA.SView.Base.Extern
         /// Attention:If the old dragger is in CLIDraggerManager, delete it and bind a new one.
         /// </summary>
         public ulong BindDragger(M3DCLI.SModel[] models, int DrggerType, SyriNex.Matrix3x4 ma,
-            bool bMove = true, bool bMulGizm = false, int iAxisType = 1)
+            bool bMove = true, bool bMulGizm = false, int iAxisType = (int)SModelManager.DraggerReferencePointType.ReferencePoint_Model)
         {
             ulong result = cliModelManager.BindDragger(models, DrggerType, ma, bMove, bMulGizm, iAxisType);
             SViewControl viewControl = ViewControl;
@@ -157,7 +157,7 @@ namespace MIROVIA.SView.Base.Extern
             return result;
         }
 
-        public ulong BindMultiDragger(M3DCLI.SModel[] models, int DrggerType, SyriNex.Matrix3x4[] mas, int iAxisType = 1)
+        public ulong BindMultiDragger(M3DCLI.SModel[] models, int DrggerType, SyriNex.Matrix3x4[] mas, int iAxisType = (int)SModelManager.DraggerReferencePointType.ReferencePoint_Model)
         {
             ulong result = cliModelManager.BindMultiDragger(models, DrggerType, mas, iAxisType);
             SViewControl viewControl = ViewControl;

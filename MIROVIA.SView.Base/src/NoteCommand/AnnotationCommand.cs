@@ -135,7 +135,7 @@ namespace MIROVIA.SView.Base.NoteCommand
             if (id != 0)
             {
                 CurAnnotation.SetFirstShape(id);
-                sviewControl.MeasureTipType(2);//第二步
+                sviewControl.MeasureTipType((int)OperateTipType.SECOND_STEP);//第二步
                 noteStep++;
 
             }
@@ -215,7 +215,7 @@ namespace MIROVIA.SView.Base.NoteCommand
             if (id != 0)
             {
                 CurAnnotation.SetFirstShape(id);
-                sviewControl.MeasureTipType(2);//第二步
+                sviewControl.MeasureTipType((int)OperateTipType.SECOND_STEP);//第二步
                 noteStep++;
 
             }
@@ -259,7 +259,7 @@ namespace MIROVIA.SView.Base.NoteCommand
             CurAnnotation.SetThirdAnchorX(imageX);
             CurAnnotation.SetThirdAnchorY(imageY);
             FinishCreate(" " + GetModelOrder().ToString() + " ");
-            sviewControl.MeasureTipType(1);//第一步
+            sviewControl.MeasureTipType((int)OperateTipType.FIRST_STEP);//第一步
 
             if (lastCreateSucceeded)
                 sviewControl.GetSequenceNoteXmlValue(GetNoteJson());
