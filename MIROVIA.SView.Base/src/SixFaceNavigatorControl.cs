@@ -380,45 +380,45 @@ namespace MIROVIA.SView.Base
 
         private void btn_Rot_Y_Click(object sender, RoutedEventArgs e)
         {
-            float m_fAngle = 45;
-            Vector3 m_direction = new Vector3(0, 1, 0);
-            CameraRotate(m_fAngle, m_direction);
+            float angle = 45;
+            Vector3 axis = new Vector3(0, 1, 0);
+            CameraRotate(angle, axis);
         }
 
         private void btn_Rot_Y1_Click(object sender, RoutedEventArgs e)
         {
-            float m_fAngle = -45;
-            Vector3 m_direction = new Vector3(0, 1, 0);
-            CameraRotate(m_fAngle, m_direction);
+            float angle = -45;
+            Vector3 axis = new Vector3(0, 1, 0);
+            CameraRotate(angle, axis);
         }
 
         private void btn_Rot_X_Click(object sender, RoutedEventArgs e)
         {
-            float m_fAngle = 45;
-            Vector3 m_direction = new Vector3(1, 0, 0);
-            CameraRotate(m_fAngle, m_direction);
+            float angle = 45;
+            Vector3 axis = new Vector3(1, 0, 0);
+            CameraRotate(angle, axis);
         }
 
         private void btn_Rot_X1_Click(object sender, RoutedEventArgs e)
         {
-            float m_fAngle = -45;
-            Vector3 m_direction = new Vector3(1, 0, 0);
-            CameraRotate(m_fAngle, m_direction);
+            float angle = -45;
+            Vector3 axis = new Vector3(1, 0, 0);
+            CameraRotate(angle, axis);
         }
 
         private void btn_Rot_Z_Click(object sender, RoutedEventArgs e)
         {
-            float m_fAngle = -45;
-            Vector3 m_direction = new Vector3(0, 0, 1);
-            CameraRotate(m_fAngle, m_direction);
+            float angle = -45;
+            Vector3 axis = new Vector3(0, 0, 1);
+            CameraRotate(angle, axis);
         }
 
 
         private void btn_Rot_Z1_Click(object sender, RoutedEventArgs e)
         {
-            float m_fAngle = 45;
-            Vector3 m_direction = new Vector3(0, 0, 1);
-            CameraRotate(m_fAngle, m_direction);
+            float angle = 45;
+            Vector3 axis = new Vector3(0, 0, 1);
+            CameraRotate(angle, axis);
         }
 
         private void CameraRotate(float fAngle, Vector3 dir)

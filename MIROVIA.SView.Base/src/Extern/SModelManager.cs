@@ -271,10 +271,10 @@ namespace MIROVIA.SView.Base.Extern
             bool result = this.cliModelManager.MoveTo(model, parentModel);
             if (result)
             {
-                List<ulong> ids2 = new List<ulong>();
-                ids2.Add(model.GetID());
+                List<ulong> movedIds = new List<ulong>();
+                movedIds.Add(model.GetID());
                 if (this.afterMoveEvent != null)
-                    this.afterMoveEvent(ids2);
+                    this.afterMoveEvent(movedIds);
             }
             return result;
         }
@@ -296,17 +296,17 @@ namespace MIROVIA.SView.Base.Extern
             }
             if (this.beforeMoveEvent != null)
                 this.beforeMoveEvent(ids);
-            List<ulong> ids2 = new List<ulong>();
+            List<ulong> movedIds = new List<ulong>();
             for (int i = 0; i < modelList.Count; i++)
             {
                 if (this.cliModelManager.MoveTo(modelList[i], parentModel))
                 {
-                    ids2.Add(modelList[i].GetID());
+                    movedIds.Add(modelList[i].GetID());
                 }
             }
             if (this.afterMoveEvent != null)
-                this.afterMoveEvent(ids2);
-            result = ids2.Count == modelList.Count;
+                this.afterMoveEvent(movedIds);
+            result = movedIds.Count == modelList.Count;
             return result;
         }
         /// <summary>
@@ -386,8 +386,8 @@ namespace MIROVIA.SView.Base.Extern
             {
                 this.viewControl.NativeShapeManager.Cache(model);              
             }
-            bool reslut= this.cliModelManager.AddToTemp(model);
-            return reslut;
+            bool added= this.cliModelManager.AddToTemp(model);
+            return added;
         }
         /// <summary>
         ///  从临时区删除
@@ -440,7 +440,7 @@ namespace MIROVIA.SView.Base.Extern
         /// <returns></returns>
         public List<SModel> CopyTo(List<SModel> modelList, SModel parentModel)
         {
-            List<SModel> modelList2 = new List<SModel>();
+            List<SModel> newModels = new List<SModel>();
 
             this.viewControl.Selector.Clear();
             for (int i = 0; i < modelList.Count; i++)
@@ -449,17 +449,17 @@ namespace MIROVIA.SView.Base.Extern
                 if (newModel != null)
                 {
                     this.viewControl.NativeShapeManager.Cache(newModel);
-                    modelList2.Add(newModel);
+                    newModels.Add(newModel);
                 }
             }
             List<ulong> ids = new List<ulong>();
-            for (int i = 0; i < modelList2.Count; i++)
+            for (int i = 0; i < newModels.Count; i++)
             {
-                ids.Add(modelList2[i].GetID());
+                ids.Add(newModels[i].GetID());
             }
             if (this.pasteEvent != null)
                 this.pasteEvent(ids);
-            return modelList2;
+            return newModels;
         }
         /// <summary>
         /// 增加到

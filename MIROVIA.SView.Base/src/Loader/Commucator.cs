@@ -463,14 +463,14 @@ namespace MIROVIA.SView.Base.Loader
 
             TaskFactory taskFactory = new TaskFactory();
 
-            Task t1 = Task.Factory.StartNew(() => { GetLoadInfo(); });
-            Task t2 = Task.Factory.StartNew(() => { GetBom(); });
-            Task t3 = Task.Factory.StartNew(() => { GetLod(); });
-            Task t4 = Task.Factory.StartNew(() => { GetMaterial(); });
-            Task t5 = Task.Factory.StartNew(() => { GetModelInfo(); });
+            Task loadInfoTask = Task.Factory.StartNew(() => { GetLoadInfo(); });
+            Task bomTask = Task.Factory.StartNew(() => { GetBom(); });
+            Task lodTask = Task.Factory.StartNew(() => { GetLod(); });
+            Task materialTask = Task.Factory.StartNew(() => { GetMaterial(); });
+            Task modelInfoTask = Task.Factory.StartNew(() => { GetModelInfo(); });
 
-            Task[] tArray = { t1, t2, t3, t4, t5 };
-            taskFactory.ContinueWhenAll(tArray, LoadWholeFileEnd, CancellationToken.None);
+            Task[] tasks = { loadInfoTask, bomTask, lodTask, materialTask, modelInfoTask };
+            taskFactory.ContinueWhenAll(tasks, LoadWholeFileEnd, CancellationToken.None);
         }
 
         private bool IsServerAddressValid()
