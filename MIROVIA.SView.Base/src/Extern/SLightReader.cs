@@ -183,9 +183,9 @@ namespace MIROVIA.SView.Base.Extern
                     if (spotLight != null)
                     {
                         light = spotLight;
-                        SyriNex.Vector3 cent = new SyriNex.Vector3(1, 1, 1);
-                        cent.Normalize();
-                        spotLight.SetWorldPosition(modelCenter.Add(cent.Multiply(boundingBox.Length() * 0.2f)));
+                        SyriNex.Vector3 offsetDirection = new SyriNex.Vector3(1, 1, 1);
+                        offsetDirection.Normalize();
+                        spotLight.SetWorldPosition(modelCenter.Add(offsetDirection.Multiply(boundingBox.Length() * 0.2f)));
                         Quaternion Rotation = new Quaternion(45, new SyriNex.Vector3(-1, 0, 0));
                         spotLight.SetWorldRotation(Rotation);
                         spotLight.SetDistance(Convert.ToSingle(lightJObject["distance"].ToString()));

@@ -96,10 +96,10 @@ namespace MIROVIA.SView.Base.Extern
                 materialCategroy.CategroyList.Add(categroy);
             }
 
-            foreach (JObject materialObject1 in detailMaterials)
+            foreach (JObject detailObject in detailMaterials)
             {
-                SMaterialCategroyDeatilData deatilData = ProcessCategoryData(materialObject1);
-                materialCategroy.DetailList.Add(deatilData);
+                SMaterialCategroyDeatilData detailData = ProcessCategoryData(detailObject);
+                materialCategroy.DetailList.Add(detailData);
             }
 
             m_templateMaterials[key] = materialCategroy;
@@ -163,9 +163,9 @@ namespace MIROVIA.SView.Base.Extern
 
                     foreach (SMaterialCategroyDeatilData originalDetailData in data.DetailList)
                     {
-                        SMaterialCategroyDeatilData moificationData = categroyData.DetailList.FirstOrDefault(p => p.DetailName == originalDetailData.DetailName);
-                        if (moificationData != null)
-                            originalDetailData.DetailCategroyList = moificationData.DetailCategroyList;
+                        SMaterialCategroyDeatilData modifiedData = categroyData.DetailList.FirstOrDefault(p => p.DetailName == originalDetailData.DetailName);
+                        if (modifiedData != null)
+                            originalDetailData.DetailCategroyList = modifiedData.DetailCategroyList;
                     }
                 }
             }

@@ -206,15 +206,15 @@ namespace MIROVIA.SView.Base.Extern
         public bool IsMaterialUsed(SModel smodel,Color color,float alpha)
         {
             bool used = false;
-            SMaterial matTmp = this.GetMaterial(smodel);
-            if (null != matTmp)
+            SMaterial material = this.GetMaterial(smodel);
+            if (null != material)
             {
-                int type = matTmp.GetMaterialType();
+                int type = material.GetMaterialType();
                 switch (type)
                 {
                     case SMaterial.MaterialType_Phong:
                     {
-                        SPhongMaterial matPhong = matTmp as SPhongMaterial;
+                        SPhongMaterial matPhong = material as SPhongMaterial;
                         Color diffuse = matPhong.GetDiffuseColor();
                         float opacity = matPhong.GetOpacity();
                         if(diffuse.Equals(color) && alpha == opacity)
@@ -226,7 +226,7 @@ namespace MIROVIA.SView.Base.Extern
                     }
                     case SMaterial.MaterialType_Pbr:
                     {
-                        SPhysicsMaterial matPbr = matTmp as SPhysicsMaterial;
+                        SPhysicsMaterial matPbr = material as SPhysicsMaterial;
                         Color diffuse = matPbr.GetDiffuseColor();
                         float opacity = matPbr.GetOpacity();
                         if(diffuse.Equals(color) && alpha == opacity)
@@ -238,7 +238,7 @@ namespace MIROVIA.SView.Base.Extern
                   
                     case SMaterial.MaterialType_MatCap:
                     {
-                        SMatCapMaterial matMatcap = matTmp as SMatCapMaterial;
+                        SMatCapMaterial matMatcap = material as SMatCapMaterial;
                         Color diffuse = matMatcap.GetDiffuseColor();
                         float opacity = matMatcap.GetOpacity();
                         if(diffuse.Equals(color) && alpha == opacity)
@@ -260,13 +260,13 @@ namespace MIROVIA.SView.Base.Extern
             else
             {
                 //遍历模型树
-                System.Collections.ArrayList ms = smodel.GetChildren();
-                if (ms != null)
+                System.Collections.ArrayList children = smodel.GetChildren();
+                if (children != null)
                 {
-                    for (int i = 0; i < ms.Count; i++)
+                    for (int i = 0; i < children.Count; i++)
                     {
-                        SModel mTmp = ms[i] as SModel;
-                        used = this.IsMaterialUsed(mTmp, color, alpha);
+                        SModel child = children[i] as SModel;
+                        used = this.IsMaterialUsed(child, color, alpha);
                         if (used)
                         {
                             break;
@@ -282,19 +282,19 @@ namespace MIROVIA.SView.Base.Extern
         public bool IsMaterialUsed(SModel smodel, SMaterial smaterial, SModel smodelExcept)
         {
             /*未被其他模型节点使用*/
-            SMaterial matTmp = this.GetMaterial(smodel);
-            if (null != matTmp && matTmp.Compare(smaterial) && !smodel.Equals(smodelExcept))
+            SMaterial material = this.GetMaterial(smodel);
+            if (null != material && material.Compare(smaterial) && !smodel.Equals(smodelExcept))
             {
                 return true;
             }
             //遍历模型树
-            System.Collections.ArrayList ms = smodel.GetChildren();
-            if (ms != null)
+            System.Collections.ArrayList children = smodel.GetChildren();
+            if (children != null)
             {
-                for (int i = 0; i < ms.Count; i++)
+                for (int i = 0; i < children.Count; i++)
                 {
-                    SModel mTmp = ms[i] as SModel;
-                    if (this.IsMaterialUsed(mTmp, smaterial, smodelExcept))
+                    SModel child = children[i] as SModel;
+                    if (this.IsMaterialUsed(child, smaterial, smodelExcept))
                     {
                         return true;
                     }

@@ -52,12 +52,12 @@ namespace MIROVIA.SView.Base.Extern
                     ICollection<ZipEntry> files = viewFileZip.Entries;
 
                     ZipEntry target = null;
-                    foreach (ZipEntry en in files)
+                    foreach (ZipEntry entry in files)
                     {
-                        string subFix = en.FileName.Substring(en.FileName.LastIndexOf('.') + 1, en.FileName.Length - en.FileName.LastIndexOf('.') - 1);
-                        if (en.FileName == sceneFileName || subFix == "scene")
+                        string extension = entry.FileName.Substring(entry.FileName.LastIndexOf('.') + 1, entry.FileName.Length - entry.FileName.LastIndexOf('.') - 1);
+                        if (entry.FileName == sceneFileName || extension == "scene")
                         {
-                            target = en;
+                            target = entry;
                             break;
                         }
                     }
