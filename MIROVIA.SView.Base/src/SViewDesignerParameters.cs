@@ -1743,10 +1743,10 @@ namespace MIROVIA.SView.Base
                 M3DCLI.SParameters.SetFieldSize(value);
                 if (this.SViewControl.GetNViewer() != null)
                 {
-                    SCamera m_camera = SViewControl.CameraManager.GetMainCamera();
-                   if (m_camera != null)
+                    SCamera camera = SViewControl.CameraManager.GetMainCamera();
+                   if (camera != null)
                    {
-                       m_camera.SetFov(_fieldSize);
+                       camera.SetFov(_fieldSize);
                    }
                 }
             }
@@ -2404,17 +2404,17 @@ namespace MIROVIA.SView.Base
             SaveUserNoteToSVL = GetBool(_sviewDesignerSetting, "SaveUserNoteToSVL");
             RemoveMode = GetInt(_sviewDesignerSetting, "RemoveMode");
             RemoveSize = GetInt(_sviewDesignerSetting, "RemoveSize");
-            string[] toptemp = GetString(_sviewDesignerSetting, "BackgroundTopColor").Split(' ');
-            if (toptemp.Count() == 4)
+            string[] topColorParts = GetString(_sviewDesignerSetting, "BackgroundTopColor").Split(' ');
+            if (topColorParts.Count() == 4)
             {
-                this.BackgroudTopColor = new SyriNex.Color(float.Parse(toptemp.First()), float.Parse(toptemp[1]),
-                    float.Parse(toptemp[2]), float.Parse(toptemp.Last()));
+                this.BackgroudTopColor = new SyriNex.Color(float.Parse(topColorParts.First()), float.Parse(topColorParts[1]),
+                    float.Parse(topColorParts[2]), float.Parse(topColorParts.Last()));
             }
-            string[] bottemp = GetString(_sviewDesignerSetting, "BackgroundBottomColor").Split(' ');
-            if (bottemp.Count() == 4)
+            string[] bottomColorParts = GetString(_sviewDesignerSetting, "BackgroundBottomColor").Split(' ');
+            if (bottomColorParts.Count() == 4)
             {
-                this.BackgroudBottomColor = new SyriNex.Color(float.Parse(bottemp.First()), float.Parse(bottemp[1]),
-                    float.Parse(bottemp[2]), float.Parse(bottemp.Last()));
+                this.BackgroudBottomColor = new SyriNex.Color(float.Parse(bottomColorParts.First()), float.Parse(bottomColorParts[1]),
+                    float.Parse(bottomColorParts[2]), float.Parse(bottomColorParts.Last()));
             }
             VerticalAxis = GetString(_sviewDesignerSetting, "VerticalAxis");
             KeyBoard = GetString(_sviewDesignerSetting, "KeyBoard");
@@ -2449,13 +2449,13 @@ namespace MIROVIA.SView.Base
         private System.Windows.Media.Color GetColor(string strColor)
         {
             System.Windows.Media.Color tempColor = new System.Windows.Media.Color();
-            string[] temp = strColor.Split(' ');
-            if (temp.Count() == 4)
+            string[] colorParts = strColor.Split(' ');
+            if (colorParts.Count() == 4)
             {
-                tempColor.A = byte.Parse(temp.First());
-                tempColor.R = byte.Parse(temp[1]);
-                tempColor.G = byte.Parse(temp[2]);
-                tempColor.B = byte.Parse(temp.Last());
+                tempColor.A = byte.Parse(colorParts.First());
+                tempColor.R = byte.Parse(colorParts[1]);
+                tempColor.G = byte.Parse(colorParts[2]);
+                tempColor.B = byte.Parse(colorParts.Last());
             }
             return tempColor;
         }
@@ -2471,11 +2471,11 @@ namespace MIROVIA.SView.Base
         private SyriNex.Color GetSharpColor(string strColor)
         {
             SyriNex.Color sharpColor = new SyriNex.Color();
-            string[] temp = strColor.Split(' ');
-            if (temp.Count() == 4)
+            string[] colorParts = strColor.Split(' ');
+            if (colorParts.Count() == 4)
             {
-                sharpColor = new SyriNex.Color(float.Parse(temp.First()), float.Parse(temp[1]),
-                    float.Parse(temp[2]), float.Parse(temp.Last()));
+                sharpColor = new SyriNex.Color(float.Parse(colorParts.First()), float.Parse(colorParts[1]),
+                    float.Parse(colorParts[2]), float.Parse(colorParts.Last()));
             }
             return sharpColor;
         }
@@ -2575,12 +2575,12 @@ namespace MIROVIA.SView.Base
             WriteOptions(_sviewDesignerSetting, "UserCameraViewSavePosAndZoom", UserCameraViewSavePosAndZoom.ToString());
             WriteOptions(_sviewDesignerSetting, "ChangeViewTimes", ChangeViewTimes.ToString());
             WriteOptions(_sviewDesignerSetting, "DesignerMode", DesignerMode.ToString());
-            SyriNex.Color temp = this.BackgroudTopColor;
-            string toptemp = temp.m_r + " " + temp.m_g + " " + temp.m_b + " " + temp.m_a;
-            WriteOptions(_sviewDesignerSetting, "BackgroundTopColor", toptemp);
-            temp = this.BackgroudBottomColor;
-            string bottemp = temp.m_r + " " + temp.m_g + " " + temp.m_b + " " + temp.m_a;
-            WriteOptions(_sviewDesignerSetting, "BackgroundBottomColor", bottemp);
+            SyriNex.Color color = this.BackgroudTopColor;
+            string topColorText = color.m_r + " " + color.m_g + " " + color.m_b + " " + color.m_a;
+            WriteOptions(_sviewDesignerSetting, "BackgroundTopColor", topColorText);
+            color = this.BackgroudBottomColor;
+            string bottomColorText = color.m_r + " " + color.m_g + " " + color.m_b + " " + color.m_a;
+            WriteOptions(_sviewDesignerSetting, "BackgroundBottomColor", bottomColorText);
             WriteOptions(_sviewDesignerSetting, "VerticalAxis", this.VerticalAxis.ToString());
             WriteOptions(_sviewDesignerSetting, "KeyBoard", this.KeyBoard.ToString());
             WriteOptions(_sviewDesignerSetting, "UseBackImage", this.UseBackImage.ToString());
