@@ -830,8 +830,7 @@ namespace MIROVIA.SView.Base
             Encoding unicode = Encoding.Unicode;
             byte[] unicodeBytes = unicode.GetBytes(strUnicode);
             byte[] utf8Bytes = Encoding.Convert(unicode, utf8, unicodeBytes);
-            string utf8String = Encoding.Default.GetString(utf8Bytes);
-            return utf8String;
+            return Encoding.Default.GetString(utf8Bytes);
         }
 
         public void ZipFile(string srcZipFileDir, string DestZipFileAssress)

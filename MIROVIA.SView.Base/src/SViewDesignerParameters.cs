@@ -2180,8 +2180,7 @@ namespace MIROVIA.SView.Base
         {
             if (sviewDesignerSetting.Settings[key] == null)
                 return 0.0f;
-            float ret = float.Parse(sviewDesignerSetting.Settings[key].Value??"0.0");
-            return ret;
+            return float.Parse(sviewDesignerSetting.Settings[key].Value??"0.0");
         }
         #endregion
 

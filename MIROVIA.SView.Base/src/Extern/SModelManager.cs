@@ -386,8 +386,7 @@ namespace MIROVIA.SView.Base.Extern
             {
                 this.viewControl.NativeShapeManager.Cache(model);              
             }
-            bool added= this.cliModelManager.AddToTemp(model);
-            return added;
+            return this.cliModelManager.AddToTemp(model);
         }
         /// <summary>
         ///  从临时区删除

@@ -279,8 +279,7 @@ namespace MIROVIA.SView.Base.GeometryModel
         }
         public object GetGeoDataByID(ulong id)
         {
-            object result = GetGeoDataByID(geoRoot, id);
-            return result;
+            return GetGeoDataByID(geoRoot, id);
         }
         private object GetGeoDataByID(M3DCLI.SGeoGroup group, ulong id)
         {

@@ -333,8 +333,7 @@ namespace MIROVIA.SView.Base.ModelView
 
         public SModelView CreateByXmlStr(int viewType, string name, string xmlStr)
         {
-            SModelView modelView = new SModelView(viewType, name);
-            return modelView;
+            return new SModelView(viewType, name);
         }
 
         public void Insert(int iIndex, SModelView modelView)

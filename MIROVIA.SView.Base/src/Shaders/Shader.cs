@@ -46,8 +46,7 @@ namespace  MIROVIA.SView.Base.Shaders
             int logLengthInt = (int)logLength[0];
             StringBuilder stringBuilderInfo=new StringBuilder(logLengthInt);
             gl.GetShaderInfoLog(shaderObject, logLengthInt, IntPtr.Zero, stringBuilderInfo);
-            string infor=stringBuilderInfo.ToString();
-            return  infor;
+            return stringBuilderInfo.ToString();
         }
         public UInt32 ShaderObject { get { return shaderObject; } }
         UInt32 shaderObject;

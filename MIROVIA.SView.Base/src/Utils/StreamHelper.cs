@@ -163,8 +163,7 @@ namespace MIROVIA.SView.Base.Utils
             fileStream.Close();
             // 把 byte[] 转换成 Stream
             {
-                Stream stream = new MemoryStream(bytes);
-                return stream;
+                return new MemoryStream(bytes);
             }
         }
         /// <summary>
@@ -209,8 +208,7 @@ namespace MIROVIA.SView.Base.Utils
 
         public static Stream BytesToStream(byte[] bytes)
         {
-            Stream stream = new MemoryStream(bytes);
-            return stream;
+            return new MemoryStream(bytes);
         }
         /// <summary>
         /// 流数据转byte数组
