@@ -262,8 +262,7 @@ namespace MIROVIA.SView.Base.Extern
         public bool MoveTo(SModel model, SModel parentModel)
         {
             this.viewControl.Selector.Clear();
-            ulong id = 0;
-            id = model.GetID();
+            ulong id = model.GetID();
             List<ulong> ids = new List<ulong>();
             ids.Add(id);
             if (beforeMoveEvent != null)

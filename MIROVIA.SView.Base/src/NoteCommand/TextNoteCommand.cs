@@ -65,8 +65,7 @@ namespace MIROVIA.SView.Base.NoteCommand {
 
 
         private void GetNoteText() {
-            string noteText = "";
-            noteText = sviewControl.MeasureTextNoteStr();
+            string noteText = sviewControl.MeasureTextNoteStr();
             noteText = MIROVIA.SView.Base.Utils.StringHelper.DefaultToUtf8(noteText);  // 输入框以Default编码编写，winform界面以及控件默认为utf8编码
             if (noteText != null) {
                 SMeasure measure = this.Measure;  
