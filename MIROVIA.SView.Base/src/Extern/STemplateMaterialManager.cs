@@ -158,16 +158,16 @@ namespace MIROVIA.SView.Base.Extern
                                 phongData.DisplayName = materialObject["displayName"].ToString();
                             }
                             phongData.Name = name;
-                            JToken[] colorTokens = ((IEnumerable<JToken>)materialObject["diffuseColor"]).ToArray<JToken>();
+                            JToken[] colorTokens = materialObject["diffuseColor"].ToArray();
                             Color color = new Color(Convert.ToSingle(colorTokens[0].ToString()), Convert.ToSingle(colorTokens[1].ToString()), Convert.ToSingle(colorTokens[2].ToString()));
                             phongData.DiffuseColor = color;
-                            colorTokens = ((IEnumerable<JToken>)materialObject["ambientColor"]).ToArray<JToken>();
+                            colorTokens = materialObject["ambientColor"].ToArray();
                             color = new Color(Convert.ToSingle(colorTokens[0].ToString()), Convert.ToSingle(colorTokens[1].ToString()), Convert.ToSingle(colorTokens[2].ToString()));
                             phongData.AmbientColor = color;
-                            colorTokens = ((IEnumerable<JToken>)materialObject["emissiveColor"]).ToArray<JToken>();
+                            colorTokens = materialObject["emissiveColor"].ToArray();
                             color = new Color(Convert.ToSingle(colorTokens[0].ToString()), Convert.ToSingle(colorTokens[1].ToString()), Convert.ToSingle(colorTokens[2].ToString()));
                             phongData.EmissiveColor = color;
-                            colorTokens = ((IEnumerable<JToken>)materialObject["specularColor"]).ToArray<JToken>();
+                            colorTokens = materialObject["specularColor"].ToArray();
                             color = new Color(Convert.ToSingle(colorTokens[0].ToString()), Convert.ToSingle(colorTokens[1].ToString()), Convert.ToSingle(colorTokens[2].ToString()));
                             phongData.SpecularColor = color;
                             phongData.DataType = SMaterial.MaterialType_Phong;
@@ -199,10 +199,10 @@ namespace MIROVIA.SView.Base.Extern
                             physicsData.Metalness = metalness;
                             float roughness = Convert.ToSingle(materialObject["roughnessFactor"].ToString());
                             physicsData.Roughness = roughness;
-                            JToken[] colorTokens = ((IEnumerable<JToken>)materialObject["diffuseColor"]).ToArray<JToken>();
+                            JToken[] colorTokens = materialObject["diffuseColor"].ToArray();
                             Color color = new Color(Convert.ToSingle(colorTokens[0].ToString()), Convert.ToSingle(colorTokens[1].ToString()), Convert.ToSingle(colorTokens[2].ToString()));
                             physicsData.DiffuseColor = color;
-                            colorTokens = ((IEnumerable<JToken>)materialObject["emissiveColor"]).ToArray<JToken>();
+                            colorTokens = materialObject["emissiveColor"].ToArray();
                             color = new Color(Convert.ToSingle(colorTokens[0].ToString()), Convert.ToSingle(colorTokens[1].ToString()), Convert.ToSingle(colorTokens[2].ToString()));
                             physicsData.EmissiveColor = color;
                             physicsData.DataType = SMaterial.MaterialType_Pbr;
@@ -231,7 +231,7 @@ namespace MIROVIA.SView.Base.Extern
                             matCapData.Name = name;
                             if (materialObject["diffuseColor"] != null)
                             {
-                                JToken[] colorTokens = ((IEnumerable<JToken>)materialObject["diffuseColor"]).ToArray<JToken>();
+                                JToken[] colorTokens = materialObject["diffuseColor"].ToArray();
                                 Color color = new Color(Convert.ToSingle(colorTokens[0].ToString()), Convert.ToSingle(colorTokens[1].ToString()), Convert.ToSingle(colorTokens[2].ToString()));
                                 matCapData.DiffuseColor = color;
                             }
