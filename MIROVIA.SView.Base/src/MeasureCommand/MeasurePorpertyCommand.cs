@@ -13,11 +13,11 @@ namespace MIROVIA.SView.Base.MeasureCommand
         }
         protected override int OnPreSelected(object sender, SMotionEvent e)//预选中
         {
-            int tempflag = 1;
+            int result = 1;
             var measure = Measure;
             if (measure == null)
             {
-                return tempflag;
+                return result;
             }
             var nMeasureType = measure.GetMeasureType();
             int nType = 0;
@@ -69,7 +69,7 @@ namespace MIROVIA.SView.Base.MeasureCommand
                 sviewControl.PreSelectShape(e.X, e.Y, nType, nAssistType);
             }
 
-            return tempflag;
+            return result;
         }
 
         public override bool OnTouchHandle(object sender, SMotionEvent e)//鼠标键碰时所调用的方法

@@ -247,7 +247,7 @@ namespace MIROVIA.SView.Base.NoteCommand
         /// <returns></returns>
         public int ProcessEditAndDrag(Object sender, SMotionEvent e)
         {
-            int isProcess = 0;
+            int result = 0;
 
             uint shapeId;
             switch (e.EventType)
@@ -329,7 +329,7 @@ namespace MIROVIA.SView.Base.NoteCommand
                 if (shape != null)
                 {
                     sviewControl.Selector.AddShape(shape);
-                    isProcess = 1; //返回1，停止下一步操作。返回0，继续下一步操作
+                    result = 1; //返回1，停止下一步操作。返回0，继续下一步操作
                 }
             }
             else
@@ -337,7 +337,7 @@ namespace MIROVIA.SView.Base.NoteCommand
                 // 取消批注选中的状态 -- 根据类型
                 sviewControl.GetNoteManager().ClearSelected();
             }
-            return isProcess;
+            return result;
         }
     }
 }
