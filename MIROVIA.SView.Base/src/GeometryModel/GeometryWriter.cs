@@ -41,11 +41,11 @@ namespace MIROVIA.SView.Base.GeometryModel
             geometryFile = svlxFileName.Substring(0, svlxFileName.LastIndexOf('.')) + ".geometry";
             geometryFileName = geometryFile.Substring(geometryFile.LastIndexOf('\\') + 1, geometryFile.Length - geometryFile.LastIndexOf('\\') - 1);
 
-            ArrayList child = gMmanager.GetRoot().GetChildrenList();
+            ArrayList children = gMmanager.GetRoot().GetChildrenList();
             Newtonsoft.Json.Linq.JObject jObject = new Newtonsoft.Json.Linq.JObject();
             Newtonsoft.Json.Linq.JArray jArray = new Newtonsoft.Json.Linq.JArray();
 
-            fillData(ref jArray, child);
+            fillData(ref jArray, children);
 
             jObject.Add("version", new Newtonsoft.Json.Linq.JValue("1.0.0"));
             jObject.Add("geometry", jArray);
@@ -64,19 +64,19 @@ namespace MIROVIA.SView.Base.GeometryModel
             {
                 return;
             }
-            foreach (Object obj in list)
+            foreach (Object geoItem in list)
             {
                 Newtonsoft.Json.Linq.JObject jItem = new Newtonsoft.Json.Linq.JObject();
-                if (obj is SBaseGeoData)
+                if (geoItem is SBaseGeoData)
                 {
-                    ShapeType type = ((SBaseGeoData)obj).GetType();
+                    ShapeType type = ((SBaseGeoData)geoItem).GetType();
                     jItem.Add("type", (int)type);
-                    jItem.Add("name", ((SBaseGeoData)obj).GetName());
-                    jItem.Add("id", ((SBaseGeoData)obj).GetID());
-                    jItem.Add("parentId", ((SBaseGeoData)obj).GetParentID());
+                    jItem.Add("name", ((SBaseGeoData)geoItem).GetName());
+                    jItem.Add("id", ((SBaseGeoData)geoItem).GetID());
+                    jItem.Add("parentId", ((SBaseGeoData)geoItem).GetParentID());
                     if (type == ShapeType.SHAPE_POINT)
                     {
-                        SPoint pointObj = (SPoint)obj;
+                        SPoint pointObj = (SPoint)geoItem;
                         Newtonsoft.Json.Linq.JArray jPosition = FormatPosition(pointObj.GetPoint()); ;
                         Newtonsoft.Json.Linq.JArray jColor = FormatColor(((SBaseGeoData)pointObj).GetColor());
                         jItem.Add("size", pointObj.GetSize());
@@ -86,7 +86,7 @@ namespace MIROVIA.SView.Base.GeometryModel
                     }
                     else if (type == ShapeType.CURVE_LINE)
                     {
-                        SLine lineObj = (SLine)obj;
+                        SLine lineObj = (SLine)geoItem;
                         Newtonsoft.Json.Linq.JArray jStartPos = FormatPosition(lineObj.GetStartPoint());
                         Newtonsoft.Json.Linq.JArray jEndPos = FormatPosition(lineObj.GetEndPoint());
                         Newtonsoft.Json.Linq.JArray jColor = FormatColor(((SBaseGeoData)lineObj).GetColor());
@@ -98,7 +98,7 @@ namespace MIROVIA.SView.Base.GeometryModel
                     }
                     else if (type == ShapeType.CURVE_POLYLINE)
                     {
-                        SCurve curveObj = (SCurve)obj;
+                        SCurve curveObj = (SCurve)geoItem;
                         ArrayList pointArray = curveObj.GetPointList();
                         Newtonsoft.Json.Linq.JArray jColor = FormatColor(((SBaseGeoData)curveObj).GetColor());
                         Newtonsoft.Json.Linq.JArray jPoints = new Newtonsoft.Json.Linq.JArray();
@@ -115,7 +115,7 @@ namespace MIROVIA.SView.Base.GeometryModel
                     }
                     else if (type == ShapeType.CURVE_NURBSCURVE)
                     {
-                        SCurve curveObj = (SCurve)obj;
+                        SCurve curveObj = (SCurve)geoItem;
                         ArrayList pointArray = curveObj.GetPointList();
                         ArrayList pathPointArray = curveObj.GetPathPointList();
                         Newtonsoft.Json.Linq.JArray jColor = FormatColor(((SBaseGeoData)curveObj).GetColor());
@@ -140,7 +140,7 @@ namespace MIROVIA.SView.Base.GeometryModel
                     }
                     else if (type == ShapeType.VIRTUAL_GROUP)
                     {
-                        ArrayList childList = ((SGeoGroup)obj).GetChildrenList();
+                        ArrayList childList = ((SGeoGroup)geoItem).GetChildrenList();
                         Newtonsoft.Json.Linq.JArray jChild = new Newtonsoft.Json.Linq.JArray();
                         if (childList.Count > 0)
                         {
@@ -149,9 +149,9 @@ namespace MIROVIA.SView.Base.GeometryModel
                         jItem.Add("children", jChild);
                     }
                 }
-                else if (obj is ScanBody)
+                else if (geoItem is ScanBody)
                 {
-                    ScanBody scanBody = (ScanBody)obj;
+                    ScanBody scanBody = (ScanBody)geoItem;
                     ArrayList pointArray = scanBody.GetPointList();
                     Newtonsoft.Json.Linq.JArray jColor = FormatColor(((SModel)scanBody).GetColor());
                     Newtonsoft.Json.Linq.JArray jPoints = new Newtonsoft.Json.Linq.JArray();
