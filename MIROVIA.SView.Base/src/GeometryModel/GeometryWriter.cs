@@ -78,7 +78,7 @@ namespace MIROVIA.SView.Base.GeometryModel
                     {
                         SPoint pointObj = (SPoint)geoItem;
                         Newtonsoft.Json.Linq.JArray jPosition = FormatPosition(pointObj.GetPoint()); ;
-                        Newtonsoft.Json.Linq.JArray jColor = FormatColor(((SBaseGeoData)pointObj).GetColor());
+                        Newtonsoft.Json.Linq.JArray jColor = FormatColor(pointObj.GetColor());
                         jItem.Add("size", pointObj.GetSize());
                         jItem.Add("style", pointObj.GetStyle());
                         jItem.Add("position", jPosition);
@@ -89,7 +89,7 @@ namespace MIROVIA.SView.Base.GeometryModel
                         SLine lineObj = (SLine)geoItem;
                         Newtonsoft.Json.Linq.JArray jStartPos = FormatPosition(lineObj.GetStartPoint());
                         Newtonsoft.Json.Linq.JArray jEndPos = FormatPosition(lineObj.GetEndPoint());
-                        Newtonsoft.Json.Linq.JArray jColor = FormatColor(((SBaseGeoData)lineObj).GetColor());
+                        Newtonsoft.Json.Linq.JArray jColor = FormatColor(lineObj.GetColor());
                         jItem.Add("size", lineObj.GetWidth());
                         jItem.Add("style", lineObj.GetStyle());
                         jItem.Add("startPos", jStartPos);
@@ -100,7 +100,7 @@ namespace MIROVIA.SView.Base.GeometryModel
                     {
                         SCurve curveObj = (SCurve)geoItem;
                         ArrayList pointArray = curveObj.GetPointList();
-                        Newtonsoft.Json.Linq.JArray jColor = FormatColor(((SBaseGeoData)curveObj).GetColor());
+                        Newtonsoft.Json.Linq.JArray jColor = FormatColor(curveObj.GetColor());
                         Newtonsoft.Json.Linq.JArray jPoints = new Newtonsoft.Json.Linq.JArray();
 
                         foreach (Vector3 p in pointArray)
@@ -118,7 +118,7 @@ namespace MIROVIA.SView.Base.GeometryModel
                         SCurve curveObj = (SCurve)geoItem;
                         ArrayList pointArray = curveObj.GetPointList();
                         ArrayList pathPointArray = curveObj.GetPathPointList();
-                        Newtonsoft.Json.Linq.JArray jColor = FormatColor(((SBaseGeoData)curveObj).GetColor());
+                        Newtonsoft.Json.Linq.JArray jColor = FormatColor(curveObj.GetColor());
                         Newtonsoft.Json.Linq.JArray jPoints = new Newtonsoft.Json.Linq.JArray();
                         Newtonsoft.Json.Linq.JArray jPathPoints = new Newtonsoft.Json.Linq.JArray();
 
@@ -153,7 +153,7 @@ namespace MIROVIA.SView.Base.GeometryModel
                 {
                     ScanBody scanBody = (ScanBody)geoItem;
                     ArrayList pointArray = scanBody.GetPointList();
-                    Newtonsoft.Json.Linq.JArray jColor = FormatColor(((SModel)scanBody).GetColor());
+                    Newtonsoft.Json.Linq.JArray jColor = FormatColor(scanBody.GetColor());
                     Newtonsoft.Json.Linq.JArray jPoints = new Newtonsoft.Json.Linq.JArray();
 
                     foreach (Vector3 p in pointArray)
@@ -161,8 +161,8 @@ namespace MIROVIA.SView.Base.GeometryModel
                         jPoints.Add(FormatPosition(p));
                     }
                     jItem.Add("type", (int)ShapeType.SHAPE_SCANNINGBODY);
-                    jItem.Add("name", ((SModel)scanBody).GetName());
-                    jItem.Add("id", ((SModel)scanBody).GetID());
+                    jItem.Add("name", scanBody.GetName());
+                    jItem.Add("id", scanBody.GetID());
                     jItem.Add("parentId", scanBody.GetParentID());
                     jItem.Add("pathType", (int)scanBody.GetPathType());
                     jItem.Add("size", scanBody.GetPipeRadiu());
