@@ -32,117 +32,117 @@ namespace MIROVIA.SView.Base.MeasureCommand
         /// <returns>状态</returns>
         protected override int OnPreSelected(object sender, SMotionEvent e)
         {
-            int rstate = 1;
+            int result = 1;
             SMeasure measure = Measure;
             if (measure == null)
             {
-                return rstate;
+                return result;
             }
             int type = measure.GetMeasureType();
-            int reserve = 0;
-            int subReserve = 0;
+            int selectType = 0;
+            int assistType = 0;
             if (type == SMeasure.MEASURE_TYPE_PNT_PNT_DISTANCE)
             {
                 if (measureStep == 0)
                 {
-                    reserve = -1;
+                    selectType = -1;
                 }
                 else if (measureStep == 1)
                 {
-                    reserve = -1;
+                    selectType = -1;
                 }
             }
             else if (type == SMeasure.MEASURE_TYPE_PNT_LINE_DISTANCE)
             {
                 if (measureStep == 0)
                 {
-                    reserve = -1;
+                    selectType = -1;
                 }
                 else if (measureStep == 1)
                 {
-                    reserve = 1;
+                    selectType = 1;
                 }
             }
             else if (type == SMeasure.MEASURE_TYPE_PNT_FACE_DISTANCE)
             {
                 if (measureStep == 0)
                 {
-                    reserve = -1;
+                    selectType = -1;
                 }
                 else if (measureStep == 1)
                 {
-                    reserve = 2;
+                    selectType = 2;
                 }
             }
             else if (type == SMeasure.MEASURE_TYPE_LINE_LINE_DISTANCE)
             {
                 if (measureStep == 0)
                 {
-                    reserve = 1;
+                    selectType = 1;
                 }
                 else if (measureStep == 1)
                 {
-                    reserve = 1;
+                    selectType = 1;
                 }
             }
             else if (type == SMeasure.MEASURE_TYPE_LINE_FACE_DISTANCE)
             {
                 if (measureStep == 0)
                 {
-                    reserve = 1;
+                    selectType = 1;
                 }
                 else if (measureStep == 1)
                 {
-                    reserve = 2;
+                    selectType = 2;
                 }
             }
             else if (type == SMeasure.MEASURE_TYPE_FACE_FACE_DISTANCE)
             {
                 if (measureStep == 0)
                 {
-                    reserve = 2;
+                    selectType = 2;
                 }
                 else if (measureStep == 1)
                 {
-                    reserve = 2;
+                    selectType = 2;
                 }
             }
             else if (type == SMeasure.MEASURE_TYPE_SHAFT_SHAFT_DISTANCE)
             {
                 if (measureStep == 0)
                 {
-                    reserve = 1;
+                    selectType = 1;
                 }
                 else if (measureStep == 1)
                 {
-                    reserve = 1;
+                    selectType = 1;
                 }
             }
             else if (type == SMeasure.MEASURE_TYPE_CENTER_CENTER_DISTANCE)
             {
                 if (measureStep == 0)
                 {
-                    reserve = 1;
+                    selectType = 1;
                 }
                 else if (measureStep == 1)
                 {
-                    reserve = 1;
+                    selectType = 1;
                 }
             }
             else if (type == SMeasure.MEASURE_TYPE_LENGTH || type == SMeasure.MEASURE_TYPE_ARC)
             {
                 if (measureStep == 0)
                 {
-                    reserve = 1;
+                    selectType = 1;
                 }
             }
 
             if (measureStep == 2)
             {
-                reserve = -100;
+                selectType = -100;
             }
 
-            if (reserve == -1)
+            if (selectType == -1)
             {
 
                 if (_prenativePntId > 0)
@@ -152,13 +152,13 @@ namespace MIROVIA.SView.Base.MeasureCommand
                 }
                 _prenativePntId = SelectedPnt(e.X, e.Y,IsUseFeaturePnt());
             }
-            else if (reserve != -100)
+            else if (selectType != -100)
             {
-                sviewControl.PreSelectShape(e.X, e.Y, reserve, subReserve);
+                sviewControl.PreSelectShape(e.X, e.Y, selectType, assistType);
             }
           
 
-            return rstate;
+            return result;
         }
         /// <summary>
         /// 鼠标事件处理
@@ -168,13 +168,13 @@ namespace MIROVIA.SView.Base.MeasureCommand
         /// <returns>布尔值</returns>
         public override bool OnTouchHandle(object sender, SMotionEvent e)
         {
-            bool rbool = false;
-            int rstate = ProcessEditAndDrag(sender, e);
-            if (rstate == (int)SViewControl.DragMask.ValueChanged)
+            bool handled = false;
+            int editOrDrag = ProcessEditAndDrag(sender, e);
+            if (editOrDrag == (int)SViewControl.DragMask.ValueChanged)
             {
                 return true;
             }
-            if (rstate == (int)SViewControl.DragMask.Dragging)
+            if (editOrDrag == (int)SViewControl.DragMask.Dragging)
             {
                 return false;
             }
@@ -187,49 +187,49 @@ namespace MIROVIA.SView.Base.MeasureCommand
             if (type == SMeasure.MEASURE_TYPE_PNT_PNT_DISTANCE)
             {
                 PntToPntDistance(e);
-                rbool = true;
+                handled = true;
             }
             else if (type == SMeasure.MEASURE_TYPE_PNT_LINE_DISTANCE)
             {
                 PntToLineDistance(e);
-                rbool = true;
+                handled = true;
             }
             else if (type == SMeasure.MEASURE_TYPE_PNT_FACE_DISTANCE)
             {
                 PntToFaceDistance(e);
-                rbool = true;
+                handled = true;
             }
             else if (type == SMeasure.MEASURE_TYPE_LINE_LINE_DISTANCE)
             {
                 LineToLineDistance(e);
-                rbool = true;
+                handled = true;
             }
             else if (type == SMeasure.MEASURE_TYPE_LINE_FACE_DISTANCE)
             {
                 LineToFaceDistance(e);
-                rbool = true;
+                handled = true;
             }
             else if (type == SMeasure.MEASURE_TYPE_FACE_FACE_DISTANCE)
             {
                 FaceToFaceDistance(e);
-                rbool = true;
+                handled = true;
             }
             else if (type == SMeasure.MEASURE_TYPE_SHAFT_SHAFT_DISTANCE)
             {
                 ShaftToShaftDistance(e);
-                rbool = true;
+                handled = true;
             }
             else if (type == SMeasure.MEASURE_TYPE_CENTER_CENTER_DISTANCE)
             {
                 CenterToCentreDistance(e);
-                rbool = true;
+                handled = true;
             }
             else if (type == SMeasure.MEASURE_TYPE_LENGTH || type == SMeasure.MEASURE_TYPE_ARC)
             {
                 MeasureLength(e);
-                rbool = true;
+                handled = true;
             }
-            return rbool;
+            return handled;
 
         }
 

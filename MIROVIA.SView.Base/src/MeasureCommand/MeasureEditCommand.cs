@@ -36,12 +36,12 @@ namespace MIROVIA.SView.Base.MeasureCommand
         {
 
             bool rbool = false;
-            int rstate = ProcessEditAndDrag(sender, e);
-            if (rstate == (int)SViewControl.DragMask.ValueChanged)
+            int editOrDrag = ProcessEditAndDrag(sender, e);
+            if (editOrDrag == (int)SViewControl.DragMask.ValueChanged)
             {
                 return true;
             }
-            if (rstate == (int)SViewControl.DragMask.Dragging)
+            if (editOrDrag == (int)SViewControl.DragMask.Dragging)
             {
                 return false;
             }

@@ -75,7 +75,7 @@ namespace MIROVIA.SView.Base.MeasureCommand
         public override bool OnTouchHandle(object sender, SMotionEvent e)//鼠标键碰时所调用的方法
         {
 
-            var bHandle = false;
+            var handled = false;
             var editOrDrag = ProcessEditAndDrag(sender, e);
             if (editOrDrag == (int)SViewControl.DragMask.ValueChanged)
             {
@@ -94,24 +94,24 @@ namespace MIROVIA.SView.Base.MeasureCommand
             if (measureType == M3DCLI.SMeasure.MEASURE_TYPE_PNT_COORD)
             {
                 CoordPorperty(e);
-                bHandle = true;
+                handled = true;
             }
             else if (measureType == M3DCLI.SMeasure.MEASURE_TYPE_LENGTH)
             {
                 LengthPorperty(e);
-                bHandle = true;
+                handled = true;
             }
             else if (measureType == M3DCLI.SMeasure.MEASURE_TYPE_CIRCLE)
             {
                 CirclePorperty(e);
-                bHandle = true;
+                handled = true;
             }
             else if (measureType == M3DCLI.SMeasure.MEASURE_TYPE_MODEL)
             {
                 ModelPorperty(e);
-                bHandle = true;
+                handled = true;
             }
-            return bHandle;
+            return handled;
         }
 
         private void ModelPorperty(SMotionEvent e)
