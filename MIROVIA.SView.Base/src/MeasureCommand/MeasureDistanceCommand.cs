@@ -45,95 +45,95 @@ namespace MIROVIA.SView.Base.MeasureCommand
             {
                 if (measureStep == 0)
                 {
-                    selectType = -1;
+                    selectType = (int)INTERACTIVE_SELECT_TYPE.INTERACTIVE_SELECT_DESIGNER_POINT;
                 }
                 else if (measureStep == 1)
                 {
-                    selectType = -1;
+                    selectType = (int)INTERACTIVE_SELECT_TYPE.INTERACTIVE_SELECT_DESIGNER_POINT;
                 }
             }
             else if (type == SMeasure.MEASURE_TYPE_PNT_LINE_DISTANCE)
             {
                 if (measureStep == 0)
                 {
-                    selectType = -1;
+                    selectType = (int)INTERACTIVE_SELECT_TYPE.INTERACTIVE_SELECT_DESIGNER_POINT;
                 }
                 else if (measureStep == 1)
                 {
-                    selectType = 1;
+                    selectType = (int)INTERACTIVE_SELECT_TYPE.INTERACTIVE_SELECT_DESIGNER_LINE;
                 }
             }
             else if (type == SMeasure.MEASURE_TYPE_PNT_FACE_DISTANCE)
             {
                 if (measureStep == 0)
                 {
-                    selectType = -1;
+                    selectType = (int)INTERACTIVE_SELECT_TYPE.INTERACTIVE_SELECT_DESIGNER_POINT;
                 }
                 else if (measureStep == 1)
                 {
-                    selectType = 2;
+                    selectType = (int)INTERACTIVE_SELECT_TYPE.INTERACTIVE_SELECT_DESIGNER_ENTITY;
                 }
             }
             else if (type == SMeasure.MEASURE_TYPE_LINE_LINE_DISTANCE)
             {
                 if (measureStep == 0)
                 {
-                    selectType = 1;
+                    selectType = (int)INTERACTIVE_SELECT_TYPE.INTERACTIVE_SELECT_DESIGNER_LINE;
                 }
                 else if (measureStep == 1)
                 {
-                    selectType = 1;
+                    selectType = (int)INTERACTIVE_SELECT_TYPE.INTERACTIVE_SELECT_DESIGNER_LINE;
                 }
             }
             else if (type == SMeasure.MEASURE_TYPE_LINE_FACE_DISTANCE)
             {
                 if (measureStep == 0)
                 {
-                    selectType = 1;
+                    selectType = (int)INTERACTIVE_SELECT_TYPE.INTERACTIVE_SELECT_DESIGNER_LINE;
                 }
                 else if (measureStep == 1)
                 {
-                    selectType = 2;
+                    selectType = (int)INTERACTIVE_SELECT_TYPE.INTERACTIVE_SELECT_DESIGNER_ENTITY;
                 }
             }
             else if (type == SMeasure.MEASURE_TYPE_FACE_FACE_DISTANCE)
             {
                 if (measureStep == 0)
                 {
-                    selectType = 2;
+                    selectType = (int)INTERACTIVE_SELECT_TYPE.INTERACTIVE_SELECT_DESIGNER_ENTITY;
                 }
                 else if (measureStep == 1)
                 {
-                    selectType = 2;
+                    selectType = (int)INTERACTIVE_SELECT_TYPE.INTERACTIVE_SELECT_DESIGNER_ENTITY;
                 }
             }
             else if (type == SMeasure.MEASURE_TYPE_SHAFT_SHAFT_DISTANCE)
             {
                 if (measureStep == 0)
                 {
-                    selectType = 1;
+                    selectType = (int)INTERACTIVE_SELECT_TYPE.INTERACTIVE_SELECT_DESIGNER_LINE;
                 }
                 else if (measureStep == 1)
                 {
-                    selectType = 1;
+                    selectType = (int)INTERACTIVE_SELECT_TYPE.INTERACTIVE_SELECT_DESIGNER_LINE;
                 }
             }
             else if (type == SMeasure.MEASURE_TYPE_CENTER_CENTER_DISTANCE)
             {
                 if (measureStep == 0)
                 {
-                    selectType = 1;
+                    selectType = (int)INTERACTIVE_SELECT_TYPE.INTERACTIVE_SELECT_DESIGNER_LINE;
                 }
                 else if (measureStep == 1)
                 {
-                    selectType = 1;
+                    selectType = (int)INTERACTIVE_SELECT_TYPE.INTERACTIVE_SELECT_DESIGNER_LINE;
                 }
             }
             else if (type == SMeasure.MEASURE_TYPE_LENGTH || type == SMeasure.MEASURE_TYPE_ARC)
             {
                 if (measureStep == 0)
                 {
-                    selectType = 1;
+                    selectType = (int)INTERACTIVE_SELECT_TYPE.INTERACTIVE_SELECT_DESIGNER_LINE;
                 }
             }
 
@@ -142,7 +142,7 @@ namespace MIROVIA.SView.Base.MeasureCommand
                 selectType = -100;
             }
 
-            if (selectType == -1)
+            if (selectType == (int)INTERACTIVE_SELECT_TYPE.INTERACTIVE_SELECT_DESIGNER_POINT)
             {
 
                 if (_prenativePntId > 0)
