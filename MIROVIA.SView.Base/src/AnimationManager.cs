@@ -638,7 +638,7 @@ namespace MIROVIA.SView.Base
         public int GetPlayMode()
         {
             if (simulationAnimationManager == null || simulationAnimationManager.GetAnimationStepManager() == null)
-                return 0;
+                return (int)CLIAnimationPlayMode.PLAY_MODE_NONE;
             return (int)simulationAnimationManager.GetAnimationStepManager().GetPlayMode();
         }
 
