@@ -1081,9 +1081,7 @@ namespace MIROVIA.SView.Base
                 else if (e.MiddleButton == MouseButtonState.Pressed)//中键按下，平移操作
                 {
                     _lastMousePosition = new Point(GetControlX(e), GetControlY(e));
-                    var w = (float)this.Width;
-                    var h = (float)this.Height;
-                    float fDelte = w * 0.001f;
+                    float fDelte = (float)this.Width * 0.001f;
 
                     _touchPnts[0] = GetControlX(e) + fDelte;
                     _touchPnts[1] = GetControlY(e) + fDelte;
