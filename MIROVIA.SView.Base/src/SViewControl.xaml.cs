@@ -1365,18 +1365,18 @@ namespace MIROVIA.SView.Base
 
                 float factor = 1.0f - e.Delta * 0.001f * wheelDirection;
 
-                float dis = (float)this.Width * 0.1f;
+                float touchOffset = (float)this.Width * 0.1f;
 
-                _touchPnts[0] = GetControlX(e) + dis;
-                _touchPnts[1] = GetControlY(e) + dis;
-                _touchPnts[2] = GetControlX(e) - dis;
-                _touchPnts[3] = GetControlY(e) - dis;
+                _touchPnts[0] = GetControlX(e) + touchOffset;
+                _touchPnts[1] = GetControlY(e) + touchOffset;
+                _touchPnts[2] = GetControlX(e) - touchOffset;
+                _touchPnts[3] = GetControlY(e) - touchOffset;
                 _nViewer.OperaDown(_touchPnts, 2);
 
-                _touchPnts[0] = GetControlX(e) + dis * factor;
-                _touchPnts[1] = GetControlY(e) + dis * factor;
-                _touchPnts[2] = GetControlX(e) - dis * factor;
-                _touchPnts[3] = GetControlY(e) - dis * factor;
+                _touchPnts[0] = GetControlX(e) + touchOffset * factor;
+                _touchPnts[1] = GetControlY(e) + touchOffset * factor;
+                _touchPnts[2] = GetControlX(e) - touchOffset * factor;
+                _touchPnts[3] = GetControlY(e) - touchOffset * factor;
 
                 strText = strText + e.Delta.ToString() + "  ";
                 _nViewer.OperaMove(_touchPnts, 2, 0);
@@ -1590,11 +1590,11 @@ namespace MIROVIA.SView.Base
 
                     //按下鼠标滑轮缩放
                     var width = this.Width;
-                    float dis = (float)width * 0.001f;
-                    _touchPnts[0] = GetControlX(e) + dis;
-                    _touchPnts[1] = GetControlY(e) + dis;
-                    _touchPnts[2] = GetControlX(e) - dis;
-                    _touchPnts[3] = GetControlY(e) - dis;
+                    float touchOffset = (float)width * 0.001f;
+                    _touchPnts[0] = GetControlX(e) + touchOffset;
+                    _touchPnts[1] = GetControlY(e) + touchOffset;
+                    _touchPnts[2] = GetControlX(e) - touchOffset;
+                    _touchPnts[3] = GetControlY(e) - touchOffset;
                     _mouseState[1] = 1;
 
 
@@ -1757,11 +1757,11 @@ namespace MIROVIA.SView.Base
                     _lastMousePosition = new Point(GetControlX(e), GetControlY(e));
 
                     var width = this.Width;
-                    float dis = (float)width * 0.001f;
-                    _touchPnts[0] = GetControlX(e) + dis;
-                    _touchPnts[1] = GetControlY(e) + dis;
-                    _touchPnts[2] = GetControlX(e) - dis;
-                    _touchPnts[3] = GetControlY(e) - dis;
+                    float touchOffset = (float)width * 0.001f;
+                    _touchPnts[0] = GetControlX(e) + touchOffset;
+                    _touchPnts[1] = GetControlY(e) + touchOffset;
+                    _touchPnts[2] = GetControlX(e) - touchOffset;
+                    _touchPnts[3] = GetControlY(e) - touchOffset;
 
                     _nViewer.OperaMove(_touchPnts, 2, _operaType);
                     _lastMousePosition = new Point(GetControlX(e), GetControlY(e));
@@ -1877,11 +1877,11 @@ namespace MIROVIA.SView.Base
                     _mouseState[1] = 0;
                     _lastMousePosition = new Point(GetControlX(e), GetControlY(e));
                     var width = this.Width;
-                    float dis = (float)width * 0.001f;
-                    _touchPnts[0] = GetControlX(e) + dis;
-                    _touchPnts[1] = GetControlY(e) + dis;
-                    _touchPnts[2] = GetControlX(e) - dis;
-                    _touchPnts[3] = GetControlY(e) - dis;
+                    float touchOffset = (float)width * 0.001f;
+                    _touchPnts[0] = GetControlX(e) + touchOffset;
+                    _touchPnts[1] = GetControlY(e) + touchOffset;
+                    _touchPnts[2] = GetControlX(e) - touchOffset;
+                    _touchPnts[3] = GetControlY(e) - touchOffset;
                     _nViewer.OperaUp(_touchPnts, 2);
 
                     SMotionEvent touchEvent = new SMotionEvent(e, GetControlX(e), GetControlY(e));

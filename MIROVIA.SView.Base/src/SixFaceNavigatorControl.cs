@@ -1081,12 +1081,12 @@ namespace MIROVIA.SView.Base
                 else if (e.MiddleButton == MouseButtonState.Pressed)//中键按下，平移操作
                 {
                     _lastMousePosition = new Point(GetControlX(e), GetControlY(e));
-                    float fDelte = (float)this.Width * 0.001f;
+                    float touchOffset = (float)this.Width * 0.001f;
 
-                    _touchPnts[0] = GetControlX(e) + fDelte;
-                    _touchPnts[1] = GetControlY(e) + fDelte;
-                    _touchPnts[2] = GetControlX(e) - fDelte;
-                    _touchPnts[3] = GetControlY(e) - fDelte;
+                    _touchPnts[0] = GetControlX(e) + touchOffset;
+                    _touchPnts[1] = GetControlY(e) + touchOffset;
+                    _touchPnts[2] = GetControlX(e) - touchOffset;
+                    _touchPnts[3] = GetControlY(e) - touchOffset;
                     _mouseState[1] = 1;
                     _nViewer.OperaDown(_touchPnts, 2);
                 }
@@ -1147,11 +1147,11 @@ namespace MIROVIA.SView.Base
                 }
                 else if (e.MiddleButton == MouseButtonState.Pressed && _mouseState[1] == 1)//移动时中键按下，平移操作
                 {
-                    float fDelte = (float)this.Width * 0.001f;
-                    _touchPnts[0] = GetControlX(e) + fDelte;
-                    _touchPnts[1] = GetControlY(e) + fDelte;
-                    _touchPnts[2] = GetControlX(e) - fDelte;
-                    _touchPnts[3] = GetControlY(e) - fDelte;
+                    float touchOffset = (float)this.Width * 0.001f;
+                    _touchPnts[0] = GetControlX(e) + touchOffset;
+                    _touchPnts[1] = GetControlY(e) + touchOffset;
+                    _touchPnts[2] = GetControlX(e) - touchOffset;
+                    _touchPnts[3] = GetControlY(e) - touchOffset;
                     _nViewer.OperaMove(_touchPnts, 2, 0);
                     _lastMousePosition = new Point(GetControlX(e), GetControlY(e));
                     Refresh();
@@ -1193,11 +1193,11 @@ namespace MIROVIA.SView.Base
                 }
                 if (_mouseState[1] == 1)
                 {
-                    float fDelte = (float)this.Width * 0.001f;
-                    _touchPnts[0] = GetControlX(e) + fDelte;
-                    _touchPnts[1] = GetControlY(e) + fDelte;
-                    _touchPnts[2] = GetControlX(e) - fDelte;
-                    _touchPnts[3] = GetControlY(e) - fDelte;
+                    float touchOffset = (float)this.Width * 0.001f;
+                    _touchPnts[0] = GetControlX(e) + touchOffset;
+                    _touchPnts[1] = GetControlY(e) + touchOffset;
+                    _touchPnts[2] = GetControlX(e) - touchOffset;
+                    _touchPnts[3] = GetControlY(e) - touchOffset;
                     _nViewer.OperaUp(_touchPnts, 2);
                     _mouseState[1] = 0;
                 }
