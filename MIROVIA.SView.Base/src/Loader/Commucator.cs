@@ -211,9 +211,9 @@ namespace MIROVIA.SView.Base.Loader
 
         public void GetWholeFile()
         {
-            Task<CommucatorDownloadState> t = new Task<CommucatorDownloadState>(GetWholeFileTask);
-            t.Start();
-            t.ContinueWith(OnTaskEnd);
+            Task<CommucatorDownloadState> downloadTask = new Task<CommucatorDownloadState>(GetWholeFileTask);
+            downloadTask.Start();
+            downloadTask.ContinueWith(OnTaskEnd);
 
         }
 
@@ -425,8 +425,8 @@ namespace MIROVIA.SView.Base.Loader
                             : StreamHelper.StreamToBytes(stream);
                         if (_wholeFile.Length < 1000)
                         {
-                            string t = Encoding.UTF8.GetString(_wholeFile);
-                            LogHelper.WriteErrorLog("获取数据失败\n" + t);
+                            string responseText = Encoding.UTF8.GetString(_wholeFile);
+                            LogHelper.WriteErrorLog("获取数据失败\n" + responseText);
                             this.WholeFile = null;
                         }
                     }
@@ -449,8 +449,8 @@ namespace MIROVIA.SView.Base.Loader
         {
             if (allSum > 100)
             {
-                int sum = allSum / 100;
-                this.processingData=downSum / sum;
+                int onePercent = allSum / 100;
+                this.processingData=downSum / onePercent;
                 if (OnCommucateProcessingEvent != null)
                     OnCommucateProcessingEvent(this, CommucatorProcessingState.DownLoading);
             }
