@@ -4110,9 +4110,9 @@ namespace MIROVIA.SView.Base
             {
                 return "";
             }
-            int index1 = this.ReadFilePath.LastIndexOf("\\");            
-            int index2 = this.ReadFilePath.LastIndexOf(".");
-            string fileName = this.ReadFilePath.Substring(index1 + 1, index2 - index1 - 1);
+            int separatorIndex = this.ReadFilePath.LastIndexOf("\\");            
+            int extensionIndex = this.ReadFilePath.LastIndexOf(".");
+            string fileName = this.ReadFilePath.Substring(separatorIndex + 1, extensionIndex - separatorIndex - 1);
 
             if (fileName != null && fileName != "")
             {
@@ -4140,9 +4140,9 @@ namespace MIROVIA.SView.Base
             {
                 return "";
             }
-            int index1 = this.ReadFilePath.LastIndexOf("\\");
-            int index2 = this.ReadFilePath.LastIndexOf(".");
-            string fileName = this.ReadFilePath.Substring(index1 + 1, index2 - index1 - 1);
+            int separatorIndex = this.ReadFilePath.LastIndexOf("\\");
+            int extensionIndex = this.ReadFilePath.LastIndexOf(".");
+            string fileName = this.ReadFilePath.Substring(separatorIndex + 1, extensionIndex - separatorIndex - 1);
 
             if (fileName != null && fileName != "")
             {

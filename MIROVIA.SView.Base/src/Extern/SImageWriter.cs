@@ -134,24 +134,24 @@ namespace MIROVIA.SView.Base.Extern
             string strSealDirPath = strImageDirPath + "\\seal";   
             try
             {
-                using (ZipFile zip1 = new ZipFile(_svlxFilePath, System.Text.Encoding.UTF8))
+                using (ZipFile zip = new ZipFile(_svlxFilePath, System.Text.Encoding.UTF8))
                 {
                     if (File.Exists(strImagePath))
                     {
-                        RemoveFile(zip1, "image");
-                        zip1.AddFile(strImagePath, "./");
+                        RemoveFile(zip, "image");
+                        zip.AddFile(strImagePath, "./");
                     }
 
                     if (Directory.Exists(strSealDirPath))
                     {
-                        DirectoryInfo d1 = new DirectoryInfo(strSealDirPath);
-                        FileInfo[] f1 = d1.GetFiles();
-                        foreach (FileInfo f in f1)
+                        DirectoryInfo sealDirectory = new DirectoryInfo(strSealDirPath);
+                        FileInfo[] sealFiles = sealDirectory.GetFiles();
+                        foreach (FileInfo sealFile in sealFiles)
                         {
-                            zip1.UpdateFile(f.FullName, "./seal");
+                            zip.UpdateFile(sealFile.FullName, "./seal");
                         }
                     }
-                    zip1.Save();   
+                    zip.Save();   
                 }
             }
             catch (Exception)
