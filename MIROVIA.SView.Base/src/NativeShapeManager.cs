@@ -36,28 +36,28 @@ namespace MIROVIA.SView.Base
                 }
                 if (SViewParameters.UseBodyObject && model.GetBodies() != null)
                 {
-                    foreach (SBody i in model.GetBodies())
+                    foreach (SBody body in model.GetBodies())
                     {
-                        if (!NativeShapeCache.ContainsKey(i.GetID()))
+                        if (!NativeShapeCache.ContainsKey(body.GetID()))
                         {
-                            NativeShapeCache.Add(i.GetID(), (SShape)i);
-                            if (i.GetFaces() != null)
+                            NativeShapeCache.Add(body.GetID(), (SShape)body);
+                            if (body.GetFaces() != null)
                             {
-                                foreach (SFace o in i.GetFaces())
+                                foreach (SFace face in body.GetFaces())
                                 {
-                                    if (!NativeShapeCache.ContainsKey(o.GetID()))
+                                    if (!NativeShapeCache.ContainsKey(face.GetID()))
                                     {
-                                        NativeShapeCache.Add(o.GetID(), (SShape)o);
+                                        NativeShapeCache.Add(face.GetID(), (SShape)face);
                                     }
                                 }
                             }
-                            if (i.GetEdges() != null)
+                            if (body.GetEdges() != null)
                             {
-                                foreach (SEdge i2 in i.GetEdges())
+                                foreach (SEdge edge in body.GetEdges())
                                 {
-                                    if (!NativeShapeCache.ContainsKey(i2.GetID()))
+                                    if (!NativeShapeCache.ContainsKey(edge.GetID()))
                                     {
-                                        NativeShapeCache.Add(i2.GetID(), (SShape)i2);
+                                        NativeShapeCache.Add(edge.GetID(), (SShape)edge);
                                     }
                                 }
                             }

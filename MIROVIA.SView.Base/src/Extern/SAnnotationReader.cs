@@ -41,12 +41,12 @@ namespace MIROVIA.SView.Base.Extern
                     ICollection<ZipEntry> entrys = zipFile.Entries;
                     ZipEntry annotaionEntry = null;
 
-                    foreach (ZipEntry en in entrys)
+                    foreach (ZipEntry entry in entrys)
                     {
-                        string s2 = en.FileName.Substring(en.FileName.LastIndexOf('.') + 1, en.FileName.Length - en.FileName.LastIndexOf('.') - 1);
-                        if (en.FileName == annotationFileName || s2 == "annotation")
+                        string extension = entry.FileName.Substring(entry.FileName.LastIndexOf('.') + 1, entry.FileName.Length - entry.FileName.LastIndexOf('.') - 1);
+                        if (entry.FileName == annotationFileName || extension == "annotation")
                         {
-                            annotaionEntry = en;
+                            annotaionEntry = entry;
                             break;
                         }
                     }

@@ -203,17 +203,17 @@ namespace MIROVIA.SView.Base.GeometryModel
             System.Collections.Generic.ICollection<ZipEntry> entrys = zipFile.Entries;
             List<ZipEntry> removeEntrys = new List<ZipEntry>();
 
-            foreach (ZipEntry en in entrys)
+            foreach (ZipEntry entry in entrys)
             {
-                string s2 = en.FileName.Substring(en.FileName.LastIndexOf('.')+1, en.FileName.Length - en.FileName.LastIndexOf('.') - 1);
-                if (s2 == fileExt)
+                string extension = entry.FileName.Substring(entry.FileName.LastIndexOf('.')+1, entry.FileName.Length - entry.FileName.LastIndexOf('.') - 1);
+                if (extension == fileExt)
                 {
-                    removeEntrys.Add(en);
+                    removeEntrys.Add(entry);
                 }
             }
-            foreach (ZipEntry en in removeEntrys)
+            foreach (ZipEntry entry in removeEntrys)
             {
-                zipFile.RemoveEntry(en);
+                zipFile.RemoveEntry(entry);
             }
 
         }

@@ -59,20 +59,20 @@ namespace MIROVIA.SView.Base.ModelView
         /// </summary>
         public void DecodeModelViewFromJson(string json)
         {
-            JObject object1 = JObject.Parse(json);
+            JObject rootObject = JObject.Parse(json);
 
-            if (object1["version"]!=null)
+            if (rootObject["version"]!=null)
             {
-                string VersionString = object1["version"].ToString();
+                string VersionString = rootObject["version"].ToString();
  
             }
 
             
             //查找所有的视图模型
             JArray Model_viewsJArray = null;
-		   if (object1["model_views"] != null)
+		   if (rootObject["model_views"] != null)
            {
-               Model_viewsJArray = (JArray)object1["model_views"];
+               Model_viewsJArray = (JArray)rootObject["model_views"];
               
             }
             if (Model_viewsJArray != null)
@@ -81,9 +81,9 @@ namespace MIROVIA.SView.Base.ModelView
             }
 
             JArray viewsJArray = null;
-            if (object1["views"] != null)
+            if (rootObject["views"] != null)
             {
-                viewsJArray = (JArray)object1["views"];
+                viewsJArray = (JArray)rootObject["views"];
 
             }
             //查找视图
@@ -104,9 +104,9 @@ namespace MIROVIA.SView.Base.ModelView
             }
 
             //查找视图Pmi
-            if (object1["view_pmis"] != null)
+            if (rootObject["view_pmis"] != null)
             {
-                JArray viewpmisJArray = (JArray)object1["view_pmis"];
+                JArray viewpmisJArray = (JArray)rootObject["view_pmis"];
                 foreach (JObject viewpmisObjects in viewpmisJArray )
                 {
                     if (viewpmisObjects["id"] != null)
@@ -126,15 +126,15 @@ namespace MIROVIA.SView.Base.ModelView
             }
 
             //查找视图view
-            if (object1["view_views"] != null)
+            if (rootObject["view_views"] != null)
             {
-                JArray viewviewsJArray = (JArray)object1["view_views"];
+                JArray viewviewsJArray = (JArray)rootObject["view_views"];
             }
 
             //查找视图note
-            if (object1["view_notes"] != null)
+            if (rootObject["view_notes"] != null)
             {
-                JArray viewNoteJArray = (JArray)object1["view_notes"];
+                JArray viewNoteJArray = (JArray)rootObject["view_notes"];
                 foreach (JObject viewnoteObjects in viewNoteJArray)
                 {
                     if (viewnoteObjects["id"] != null)
@@ -155,9 +155,9 @@ namespace MIROVIA.SView.Base.ModelView
 
 
             //查找视图签到
-            if (object1["view_signs"] != null)
+            if (rootObject["view_signs"] != null)
             {
-                JArray viewsignsJArray = (JArray)object1["view_signs"];
+                JArray viewsignsJArray = (JArray)rootObject["view_signs"];
                 foreach (JObject viewSignObjects in viewsignsJArray)
                 {
                     if (viewSignObjects["id"] != null)
@@ -177,9 +177,9 @@ namespace MIROVIA.SView.Base.ModelView
  
             }
 
-            if (object1["view_sections"] != null)
+            if (rootObject["view_sections"] != null)
             {
-                JArray viewSectionsJArray = (JArray)object1["view_sections"];
+                JArray viewSectionsJArray = (JArray)rootObject["view_sections"];
                 foreach (JObject viewSectionObjects in viewSectionsJArray)
                 {
                     if (viewSectionObjects["id"] != null)
