@@ -108,21 +108,21 @@ namespace MIROVIA.SView.Base
                     NativeShapeCache.Remove(model.GetID());
                     if (SViewParameters.UseBodyObject && model.GetBodies() != null)
                     {
-                        foreach (SBody i in model.GetBodies())
+                        foreach (SBody body in model.GetBodies())
                         {
-                            NativeShapeCache.Remove(i.GetID());
-                            if (i.GetFaces() != null)
+                            NativeShapeCache.Remove(body.GetID());
+                            if (body.GetFaces() != null)
                             {
-                                foreach (SFace g in i.GetFaces())
+                                foreach (SFace face in body.GetFaces())
                                 {
-                                    NativeShapeCache.Remove(g.GetID());
+                                    NativeShapeCache.Remove(face.GetID());
                                 }
                             }
-                            if (i.GetEdges() != null)
+                            if (body.GetEdges() != null)
                             {
-                                foreach (SEdge last in i.GetEdges())
+                                foreach (SEdge edge in body.GetEdges())
                                 {
-                                    NativeShapeCache.Remove(last.GetID());
+                                    NativeShapeCache.Remove(edge.GetID());
                                 }
                             }
                         }
