@@ -49,12 +49,12 @@ namespace MIROVIA.SView.Base.Loader
                 string baseDir = Path.GetFullPath(unZipFileExistAssress);
                 if (!baseDir.EndsWith(Path.DirectorySeparatorChar.ToString()))
                     baseDir += Path.DirectorySeparatorChar;
-                foreach (ZipEntry z in zip)
+                foreach (ZipEntry entry in zip)
                 {
-                    string entryPath = Path.GetFullPath(Path.Combine(baseDir, z.FileName));
+                    string entryPath = Path.GetFullPath(Path.Combine(baseDir, entry.FileName));
                     if (!entryPath.StartsWith(baseDir, StringComparison.OrdinalIgnoreCase))
                         continue;
-                    z.Extract(unZipFileExistAssress);
+                    entry.Extract(unZipFileExistAssress);
                 }
             }
         }
