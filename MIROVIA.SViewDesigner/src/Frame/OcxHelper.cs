@@ -54,9 +54,9 @@ namespace MIROVIA.SViewDesigner.Frame
             if (_sviewDesignerFrame == null || filePaths == null)
                 return;
 
-            string[] FilePathtest = Regex.Split(filePaths, ";;", RegexOptions.IgnoreCase);
+            string[] filePathList = Regex.Split(filePaths, ";;", RegexOptions.IgnoreCase);
 
-            if (FilePathtest.Length == 0)
+            if (filePathList.Length == 0)
             {
                 return;
             }
@@ -68,9 +68,9 @@ namespace MIROVIA.SViewDesigner.Frame
                     useURL = true;
                 }
                 if (useURL)
-                    _sviewDesignerFrame.OpenUrls(FilePathtest);
+                    _sviewDesignerFrame.OpenUrls(filePathList);
                 else  //本地路径
-                    _sviewDesignerFrame.OpenFile(FilePathtest[0]);
+                    _sviewDesignerFrame.OpenFile(filePathList[0]);
             }
         }
 
@@ -91,19 +91,19 @@ namespace MIROVIA.SViewDesigner.Frame
             }
             else
             {
-                string[] FilePathtest = Regex.Split(strModelPath, ";", RegexOptions.IgnoreCase);
+                string[] modelPaths = Regex.Split(strModelPath, ";", RegexOptions.IgnoreCase);
 
-                if (FilePathtest.Length == 1)
+                if (modelPaths.Length == 1)
                 {
                     return _sviewDesignerFrame.SaveSinglePart(PathToLower(strModelPath), strFileName);
                 }
-                else if (FilePathtest.Length > 1)
+                else if (modelPaths.Length > 1)
                 {
-                    string[] FilePathtest1 = Regex.Split(strModelPath, ";", RegexOptions.IgnoreCase);
+                    string[] partPaths = Regex.Split(strModelPath, ";", RegexOptions.IgnoreCase);
                     List<string> data = new List<string>();
-                    for (int i = 0; i < FilePathtest1.Length; i++)
+                    for (int i = 0; i < partPaths.Length; i++)
                     {
-                        data.Add(PathToLower(FilePathtest1[i]));
+                        data.Add(PathToLower(partPaths[i]));
                     }
                     // 多零件保存
                     int idx = strFileName.IndexOf("svlx");
@@ -148,11 +148,11 @@ namespace MIROVIA.SViewDesigner.Frame
         {
             if (_sviewDesignerFrame == null || strPlcPaths == null || strFolderPath == null)
                 return false;
-            string[] FilePathtest1 = Regex.Split(strPlcPaths, ";", RegexOptions.IgnoreCase);
+            string[] plcPaths = Regex.Split(strPlcPaths, ";", RegexOptions.IgnoreCase);
             List<string> data = new List<string>();
-            for (int i = 0; i < FilePathtest1.Length; i++)
+            for (int i = 0; i < plcPaths.Length; i++)
             {
-                data.Add(PathToLower(FilePathtest1[i]));
+                data.Add(PathToLower(plcPaths[i]));
             }
             if (data.Count < 1)
                 return false;
@@ -208,11 +208,11 @@ namespace MIROVIA.SViewDesigner.Frame
         /// </summary>
         public static void RestoreOrigin(string strPath)
         {
-            string[] FilePathtest = Regex.Split(strPath, ";", RegexOptions.IgnoreCase);
+            string[] modelPaths = Regex.Split(strPath, ";", RegexOptions.IgnoreCase);
             List<string> data = new List<string>();
-            for (int i = 0; i < FilePathtest.Length; i++)
+            for (int i = 0; i < modelPaths.Length; i++)
             {
-                data.Add(PathToLower(FilePathtest[i]));
+                data.Add(PathToLower(modelPaths[i]));
             }
             if (_sviewDesignerFrame == null)
                 return;
@@ -383,29 +383,29 @@ namespace MIROVIA.SViewDesigner.Frame
             string strRes = "";
 
             string strPlcPath = PathToLower(strPath);
-            string strPath1 = "M3D|MAIN|" + strPlcPath;
+            string fullPath = "M3D|MAIN|" + strPlcPath;
 
             Color color = null;
-            SModel mode1 = _viewControl.GetModelByPath(strPath1);
-            if (mode1 != null)
-                color = mode1.GetColor();
+            SModel model = _viewControl.GetModelByPath(fullPath);
+            if (model != null)
+                color = model.GetColor();
             if (color != null)
             {
-                float color1 = 0.0f;
+                float colorValue = 0.0f;
                 if (color.m_r != -1.0f)
                 {
-                    color1 += color.m_r * 256 * 256 * 255;
+                    colorValue += color.m_r * 256 * 256 * 255;
                 }
                 if (color.m_g != -1.0f)
                 {
-                    color1 += color.m_g * 256 * 255;
+                    colorValue += color.m_g * 256 * 255;
                 }
                 if (color.m_b != -1.0f)
                 {
-                    color1 += color.m_b * 255;
+                    colorValue += color.m_b * 255;
                 }
 
-                strRes = String.Format("{0:X6}", (int)color1);
+                strRes = String.Format("{0:X6}", (int)colorValue);
                 strRes = "0x" + strRes;
             }
             return strRes;
@@ -420,15 +420,15 @@ namespace MIROVIA.SViewDesigner.Frame
         {
             if (_viewControl == null || modelPath == null)
                 return 0.0f;
-            float strRes = 0.0f;
+            float alpha = 0.0f;
 
             string strPlcPath = PathToLower(modelPath);
-            string strPath1 = "M3D|MAIN|" + strPlcPath;
+            string fullPath = "M3D|MAIN|" + strPlcPath;
 
-            SModel mode1 = _viewControl.GetModelByPath(strPath1);
-            if (mode1 != null)
-                strRes = mode1.GetAlpha();
-            return strRes;
+            SModel model = _viewControl.GetModelByPath(fullPath);
+            if (model != null)
+                alpha = model.GetAlpha();
+            return alpha;
         }
 
         /// <summary>
@@ -814,20 +814,20 @@ namespace MIROVIA.SViewDesigner.Frame
                     Color color = model.GetColor();
                     if (color != null)
                     {
-                        float color1 = 0.0f;
+                        float colorValue = 0.0f;
                         if (color.m_r != -1.0f)
                         {
-                            color1 += color.m_r * 256 * 256 * 255;
+                            colorValue += color.m_r * 256 * 256 * 255;
                         }
                         if (color.m_g != -1.0f)
                         {
-                            color1 += color.m_g * 256 * 255;
+                            colorValue += color.m_g * 256 * 255;
                         }
                         if (color.m_b != -1.0f)
                         {
-                            color1 += color.m_b * 255;
+                            colorValue += color.m_b * 255;
                         }
-                        strRes += "0x" + String.Format("{0:X6}", (int)color1);
+                        strRes += "0x" + String.Format("{0:X6}", (int)colorValue);
                     }
                 }
                 strRes += ";";
@@ -1326,9 +1326,9 @@ namespace MIROVIA.SViewDesigner.Frame
             bool visible = false;
             if (_viewControl == null)
                 return visible;
-            SShape model1 = (SShape)_viewControl.GetGeometryModelManager().GetGeoDataByID(ulong.Parse(shapeID));
-            if (model1 != null)
-                visible = model1.Visible();
+            SShape shape = (SShape)_viewControl.GetGeometryModelManager().GetGeoDataByID(ulong.Parse(shapeID));
+            if (shape != null)
+                visible = shape.Visible();
             return visible;
         }
 
@@ -1347,8 +1347,8 @@ namespace MIROVIA.SViewDesigner.Frame
                 return visible;
             foreach (SHotSpot hotspotTemp in hotspotList)
             {
-                String p1 = hotspotTemp.GetID().ToString();
-                if (p1 == shapeID)
+                String hotspotID = hotspotTemp.GetID().ToString();
+                if (hotspotID == shapeID)
                 {
                     visible = hotspotTemp.IsVisible();
                     break;
@@ -1441,8 +1441,8 @@ namespace MIROVIA.SViewDesigner.Frame
                         break;
                     foreach (SHotSpot hotspotTemp in hotspotList)
                     {
-                        String p1 = hotspotTemp.GetID().ToString();
-                        if (p1.Equals(list[idx]))
+                        String hotspotID = hotspotTemp.GetID().ToString();
+                        if (hotspotID.Equals(list[idx]))
                         {
                             hotspotTemp.hotspotImage.SetVisible(bVisible);
                             break;
@@ -1682,15 +1682,15 @@ namespace MIROVIA.SViewDesigner.Frame
             if (_viewControl == null)
                 return "";
             string strPath = PathToLower(strPlcPath);
-            string strPath1 = "M3D|MAIN|" + strPath;
+            string fullPath = "M3D|MAIN|" + strPath;
 
-            SModel mode1 = _viewControl.GetModelByPath(strPath1);
-            if (mode1 == null)
+            SModel model = _viewControl.GetModelByPath(fullPath);
+            if (model == null)
                 return "";
             SUserDefinedAttributeManager manager = SUserDefinedAttributeManager.GetUserDefinedAttributeManager();
             if (manager == null)
                 return "";
-            Dictionary<string, SUserDefinedAttribute> list = manager.GetInstanceAttributes(mode1.GetSVLId());
+            Dictionary<string, SUserDefinedAttribute> list = manager.GetInstanceAttributes(model.GetSVLId());
             Dictionary<string, string> dic = new Dictionary<string, string>();
             foreach (KeyValuePair<string, SUserDefinedAttribute> kv in list)
             {
@@ -1857,43 +1857,43 @@ namespace MIROVIA.SViewDesigner.Frame
             string res = "";
             SViewDesignerParameters pPar = _viewControl?.GetDesignerParameters();
             string colorTop = "";
-            Color clr1 = pPar.BackgroudTopColor;
-            if (clr1 != null)
+            Color topColor = pPar.BackgroudTopColor;
+            if (topColor != null)
             {
-                float color1 = 0.0f;
-                if (clr1.m_r != -1.0f)
+                float colorValue = 0.0f;
+                if (topColor.m_r != -1.0f)
                 {
-                    color1 += clr1.m_r * 256 * 256 * 255;
+                    colorValue += topColor.m_r * 256 * 256 * 255;
                 }
-                if (clr1.m_g != -1.0f)
+                if (topColor.m_g != -1.0f)
                 {
-                    color1 += clr1.m_g * 256 * 255;
+                    colorValue += topColor.m_g * 256 * 255;
                 }
-                if (clr1.m_b != -1.0f)
+                if (topColor.m_b != -1.0f)
                 {
-                    color1 += clr1.m_b * 255;
+                    colorValue += topColor.m_b * 255;
                 }
-                colorTop += String.Format("{0:X6}", (int)color1);
+                colorTop += String.Format("{0:X6}", (int)colorValue);
                 colorTop = "0x" + colorTop;
             }
             string colorBottom = "";
-            Color clr2 = pPar.BackgroudBottomColor;
-            if (clr2 != null)
+            Color bottomColor = pPar.BackgroudBottomColor;
+            if (bottomColor != null)
             {
-                float color1 = 0.0f;
-                if (clr2.m_r != -1.0f)
+                float colorValue = 0.0f;
+                if (bottomColor.m_r != -1.0f)
                 {
-                    color1 += clr2.m_r * 256 * 256 * 255;
+                    colorValue += bottomColor.m_r * 256 * 256 * 255;
                 }
-                if (clr2.m_g != -1.0f)
+                if (bottomColor.m_g != -1.0f)
                 {
-                    color1 += clr2.m_g * 256 * 255;
+                    colorValue += bottomColor.m_g * 256 * 255;
                 }
-                if (clr2.m_b != -1.0f)
+                if (bottomColor.m_b != -1.0f)
                 {
-                    color1 += clr2.m_b * 255;
+                    colorValue += bottomColor.m_b * 255;
                 }
-                colorBottom += String.Format("{0:X6}", (int)color1);
+                colorBottom += String.Format("{0:X6}", (int)colorValue);
                 colorBottom = "0x" + colorBottom;
             }
             res = colorTop + ";" + colorBottom;
@@ -2123,12 +2123,12 @@ namespace MIROVIA.SViewDesigner.Frame
         {
             if (_viewControl == null)
                 return false;
-            string strPath1 = PathToLower(strPath);
-            string strPath2 = "M3D|MAIN|" + strPath1;
-            SModel mode1 = _viewControl.GetModelByPath(strPath2);
-            if (mode1 == null)
+            string lowerPath = PathToLower(strPath);
+            string fullPath = "M3D|MAIN|" + lowerPath;
+            SModel model = _viewControl.GetModelByPath(fullPath);
+            if (model == null)
                 return false;
-            return mode1.IsAssembly();
+            return model.IsAssembly();
         }
 
         /// <summary>
@@ -2140,14 +2140,14 @@ namespace MIROVIA.SViewDesigner.Frame
         {
             if (_viewControl == null)
                 return "";
-            string strPath1 = PathToLower(strPath);
-            string strPath2 = "M3D|MAIN|" + strPath1;
-            SModel mode = _viewControl.GetModelByPath(strPath2);
-            if (mode == null)
+            string lowerPath = PathToLower(strPath);
+            string fullPath = "M3D|MAIN|" + lowerPath;
+            SModel model = _viewControl.GetModelByPath(fullPath);
+            if (model == null)
                 return "";
-            if (mode.GetParent() == null)
+            if (model.GetParent() == null)
                 return "";
-            return mode.GetParent().GetPath().Replace("M3D|MAIN|", "");
+            return model.GetParent().GetPath().Replace("M3D|MAIN|", "");
         }
 
         /// <summary>
@@ -2159,12 +2159,12 @@ namespace MIROVIA.SViewDesigner.Frame
         {
             if (_viewControl == null)
                 return "";
-            string strPath1 = PathToLower(strPath);
-            string strPath2 = "M3D|MAIN|" + strPath1;
-            SModel mode = _viewControl.GetModelByPath(strPath2);
-            if (mode == null)
+            string lowerPath = PathToLower(strPath);
+            string fullPath = "M3D|MAIN|" + lowerPath;
+            SModel model = _viewControl.GetModelByPath(fullPath);
+            if (model == null)
                 return "";
-            return mode.GetName();
+            return model.GetName();
         }
 
         /// <summary>
@@ -2305,8 +2305,8 @@ namespace MIROVIA.SViewDesigner.Frame
 
             if (strModelPath != "")
             {
-                string temp = PathToLower(strModelPath);
-                string strPath = "M3D|MAIN|" + temp;
+                string lowerPath = PathToLower(strModelPath);
+                string strPath = "M3D|MAIN|" + lowerPath;
                 SModel pModel = _viewControl.GetModelByPath(strPath);
                 if (pModel == null)
                 {
@@ -2465,8 +2465,8 @@ namespace MIROVIA.SViewDesigner.Frame
                 resPath = _viewControl.ReadFilePath.Substring(0, _viewControl.ReadFilePath.LastIndexOf('.')) + "_hotspotres";
                 if (!Directory.Exists(resPath))
                     Directory.CreateDirectory(resPath);
-                int nn = voiceFilePath.LastIndexOf('\\');
-                string resFileName = voiceFilePath.Substring(nn + 1);
+                int separatorIndex = voiceFilePath.LastIndexOf('\\');
+                string resFileName = voiceFilePath.Substring(separatorIndex + 1);
                 string newFilePath = resPath + "\\" + resFileName;
                 try
                 {
@@ -4987,11 +4987,11 @@ namespace MIROVIA.SViewDesigner.Frame
             //去除M3D | MAIN |
             id = id.Replace("M3D|MAIN|", "");
             string parentID = "0";
-            SModel pm = model.GetParent();
+            SModel parentModel = model.GetParent();
             System.Xml.XmlElement ele = doc.CreateElement("Item");
-            if (pm != null)
+            if (parentModel != null)
             {
-                parentID = pm.GetPath();
+                parentID = parentModel.GetPath();
                 //去除M3D | MAIN |
                 parentID = parentID.Replace("M3D|MAIN|", "");
             }
@@ -5000,13 +5000,13 @@ namespace MIROVIA.SViewDesigner.Frame
                 ele = doc.CreateElement("PBom");
             }
             string name = model.GetName();
-            string plcid = model.GetSVLId().ToString();
+            string placeID = model.GetSVLId().ToString();
             System.Xml.XmlAttribute attr = doc.CreateAttribute("ID");
             attr.Value = id; ele.Attributes.Append(attr);
             attr = doc.CreateAttribute("ParentID"); attr.Value = parentID;
             ele.Attributes.Append(attr);
             attr = doc.CreateAttribute("Name"); attr.Value = name; ele.Attributes.Append(attr);
-            attr = doc.CreateAttribute("PlaceID"); attr.Value = plcid; ele.Attributes.Append(attr);
+            attr = doc.CreateAttribute("PlaceID"); attr.Value = placeID; ele.Attributes.Append(attr);
             MakePropertyElement(doc, ele, model);
             if (model.GetChildren() != null && model.GetChildren().ToArray().Length != 0)
             {
@@ -5031,13 +5031,13 @@ namespace MIROVIA.SViewDesigner.Frame
                 Dictionary<string, string> attributes = properties.GetAllProperties();
                 if (attributes != null && attributes.Count > 0)
                 {
-                    foreach (KeyValuePair<string, string> p in attributes)
+                    foreach (KeyValuePair<string, string> property in attributes)
                     {
                         System.Xml.XmlElement subEle = doc.CreateElement("Property");
-                        System.Xml.XmlAttribute attr = doc.CreateAttribute("Name"); attr.Value = p.Key;
-                        subEle.Attributes.Append(attr);
-                        System.Xml.XmlAttribute attr1 = doc.CreateAttribute("Value"); attr1.Value = p.Value;
-                        subEle.Attributes.Append(attr1);
+                        System.Xml.XmlAttribute nameAttribute = doc.CreateAttribute("Name"); nameAttribute.Value = property.Key;
+                        subEle.Attributes.Append(nameAttribute);
+                        System.Xml.XmlAttribute valueAttribute = doc.CreateAttribute("Value"); valueAttribute.Value = property.Value;
+                        subEle.Attributes.Append(valueAttribute);
                         ele.AppendChild(subEle);
                     }
                 }
