@@ -131,7 +131,7 @@ namespace MIROVIA.SView.Plugin.MaterialEditorCommand
             int materiType = inMaterial.GetMaterialType();
             switch (materiType)
             {
-                case 1://phong
+                case SMaterial.MaterialType_Phong://phong
                     {
                         // With _mode already 1, the selection handler ignores this change, so no
                         // extra default material is built.
@@ -154,7 +154,7 @@ namespace MIROVIA.SView.Plugin.MaterialEditorCommand
                         AddMaterialData(phongDataTemp);
                     }
                     break;
-                case 2://physics
+                case SMaterial.MaterialType_Pbr://physics
                     {
                         comboBoxMaterialType.SelectedIndex = 1;
                         SPhysicsMaterial inPhysicsMaterial = inMaterial as SPhysicsMaterial;
@@ -168,7 +168,7 @@ namespace MIROVIA.SView.Plugin.MaterialEditorCommand
 
                     }
                     break;
-                case 4: //MatCap
+                case SMaterial.MaterialType_MatCap: //MatCap
                     {
                         comboBoxMaterialType.SelectedIndex = 2;
                         SMatCapMaterial inMatcapMaterial = inMaterial as SMatCapMaterial;
@@ -454,7 +454,7 @@ namespace MIROVIA.SView.Plugin.MaterialEditorCommand
             int materialTypeSelected = _editedMaterial.GetMaterialType();
             switch (materialTypeSelected)
             {
-                case 1://phong
+                case SMaterial.MaterialType_Phong://phong
                     {
                         // EditMaterial runs only in mode 1, so the selection handler ignores this
                         // re-selection.
@@ -469,7 +469,7 @@ namespace MIROVIA.SView.Plugin.MaterialEditorCommand
                     }
                     break;
 
-                case 2: //Pbr,physicMaterial
+                case SMaterial.MaterialType_Pbr: //Pbr,physicMaterial
                     {
                         comboBoxMaterialType.SelectedIndex = 1;
                         SPhysicsMaterial mainPhysicsMaterial = _editedMaterial as SPhysicsMaterial;
@@ -482,7 +482,7 @@ namespace MIROVIA.SView.Plugin.MaterialEditorCommand
                     }
                     break;
 
-                case 4: //MatCap
+                case SMaterial.MaterialType_MatCap: //MatCap
                     {
                         comboBoxMaterialType.SelectedIndex = 2;
                         SMatCapMaterial mainMatcapMaterial = _editedMaterial as SMatCapMaterial;

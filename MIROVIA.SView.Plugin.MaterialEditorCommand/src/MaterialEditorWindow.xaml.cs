@@ -64,7 +64,7 @@ namespace MIROVIA.SView.Plugin.MaterialEditorCommand
                     {
                         mat.SetDisplayName(mat.GetName());
                     }
-                    if (mat.GetMaterialType().Equals(1) || mat.GetMaterialType().Equals(2) || mat.GetMaterialType().Equals(4))
+                    if (mat.GetMaterialType().Equals(SMaterial.MaterialType_Phong) || mat.GetMaterialType().Equals(SMaterial.MaterialType_Pbr) || mat.GetMaterialType().Equals(SMaterial.MaterialType_MatCap))
                     {
                         dataCollection.Add(ConvertDataToMaterialModel(mat, MaterialModelData.MaterialKind.ModelMaterial));
                     }

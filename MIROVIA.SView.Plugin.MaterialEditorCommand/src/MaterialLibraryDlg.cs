@@ -643,19 +643,19 @@ namespace MIROVIA.SView.Plugin.MaterialEditorCommand
             int materialType = smaterial.GetMaterialType();
             switch (materialType)
             {
-                case 1://Phong材质
+                case SMaterial.MaterialType_Phong://Phong材质
                     SPhongMaterial phong = smaterial as SPhongMaterial;
                     SPhongMaterial newMaterial = _sviewControl.ResourceManager.GetOrCreateMaterial("material_phong_" + RegisterMaterialID(), SMaterial.MaterialType_Phong) as SPhongMaterial;
                     newMaterial.clone(phong);
                     newMaterial.SetDisplayName(phong.GetDisplayName() + "(1)");
                     break;
-                case 2://Pbr材质
+                case SMaterial.MaterialType_Pbr://Pbr材质
                     SPhysicsMaterial physicsPhong = smaterial as SPhysicsMaterial;
                     SPhysicsMaterial newPhysicsPhong = _sviewControl.ResourceManager.GetOrCreateMaterial("material_pbr_" + RegisterMaterialID(), SMaterial.MaterialType_Pbr) as SPhysicsMaterial;
                     newPhysicsPhong.clone(physicsPhong);
                     newPhysicsPhong.SetDisplayName(physicsPhong.GetDisplayName() + "(1)");
                     break;
-                case 4://matcap材质
+                case SMaterial.MaterialType_MatCap://matcap材质
                     SMatCapMaterial matCap = smaterial as SMatCapMaterial;
                     SMatCapMaterial newMatcap = _sviewControl.ResourceManager.GetOrCreateMaterial("material_matCap_" + RegisterMaterialID(), SMaterial.MaterialType_MatCap) as SMatCapMaterial;
                     newMatcap.clone(matCap);
