@@ -196,9 +196,9 @@ namespace MIROVIA.SView.Plugin.MaterialEditorCommand
         private void CreatePhongMaterial()
         {
             //材质球展示区域创建phong材质模型
-            SPhongMaterial mate = materialBallSViewControl.ResourceManager.GetOrCreateMaterial("material_phong_" + RegisterMaterialID(), SMaterial.MaterialType_Phong) as SPhongMaterial;
-            mate.SetDisplayName("Phong");
-            MaterialModelData phongData = new MaterialModelData(mate, materialBallSViewControl);
+            SPhongMaterial phongMaterial = materialBallSViewControl.ResourceManager.GetOrCreateMaterial("material_phong_" + RegisterMaterialID(), SMaterial.MaterialType_Phong) as SPhongMaterial;
+            phongMaterial.SetDisplayName("Phong");
+            MaterialModelData phongData = new MaterialModelData(phongMaterial, materialBallSViewControl);
             AddMaterialData(phongData);
         }
 
@@ -325,8 +325,8 @@ namespace MIROVIA.SView.Plugin.MaterialEditorCommand
                             // A fixed rotation of 45 about the negative X axis, so the preview
                             // direction does not follow the scene light. Only color, intensity,
                             // sign flags and name are taken from the scene.
-                            Quaternion qua = new Quaternion(45, new Vector3(-1, 0, 0));
-                            materialPreviewDirect.SetWorldRotation(qua);
+                            Quaternion rotation = new Quaternion(45, new Vector3(-1, 0, 0));
+                            materialPreviewDirect.SetWorldRotation(rotation);
                             //方向光源照射在模型的中心
                             materialPreviewDirect.SetWorldPosition(center);
                             materialPreviewDirect.SetShowAllSign(sceneDirect.GetShowAllSign());
@@ -389,13 +389,13 @@ namespace MIROVIA.SView.Plugin.MaterialEditorCommand
                             materialPreviewSpotLight.SetWorldPosition(center.Add(direction.Multiply((box.Length()) * 0.2f)));
                             // Uses the same fixed tilt as the directional light. It is applied
                             // after the cone angle, penumbra, distance and decay are copied.
-                            Quaternion qua = new Quaternion(45, new Vector3(-1, 0, 0));
+                            Quaternion rotation = new Quaternion(45, new Vector3(-1, 0, 0));
                             materialPreviewSpotLight.SetLightColor(sceneSpotLight.GetLightColor());
                             materialPreviewSpotLight.SetDistance(sceneSpotLight.GetDistance());
                             materialPreviewSpotLight.SetDecay(sceneSpotLight.GetDecay());
                             materialPreviewSpotLight.SetAngle(sceneSpotLight.GetAngle());
                             materialPreviewSpotLight.SetPenumbra(sceneSpotLight.GetPenumbra());
-                            materialPreviewSpotLight.SetWorldRotation(qua);
+                            materialPreviewSpotLight.SetWorldRotation(rotation);
                             materialPreviewSpotLight.SetName(sceneSpotLight.GetName());
                             materialPreviewSpotLight.SetShowAllSign(sceneSpotLight.GetShowAllSign());
                             materialBallSViewControl.LightManager.AddLight(materialPreviewSpotLight);

@@ -769,31 +769,31 @@ namespace MIROVIA.SView.Plugin.MaterialEditorCommand
                     case MaterialModelData.MaterialTypes.Phong:
                         {
                             string name = "material_phong_" + System.Guid.NewGuid().ToString();
-                            SPhongMaterial mtr = modelData.PhongData._phongMaterial as SPhongMaterial;
-                            SPhongMaterial mat = this.viewControl.ResourceManager.GetOrCreateMaterial(name, SMaterial.MaterialType_Phong) as SPhongMaterial;
-                            mat.clone(mtr);
-                            mat.SetDisplayName(mtr.GetDisplayName());
-                            materialData = new MaterialModelData(mat, this.viewControl);
+                            SPhongMaterial sourceMaterial = modelData.PhongData._phongMaterial as SPhongMaterial;
+                            SPhongMaterial newMaterial = this.viewControl.ResourceManager.GetOrCreateMaterial(name, SMaterial.MaterialType_Phong) as SPhongMaterial;
+                            newMaterial.clone(sourceMaterial);
+                            newMaterial.SetDisplayName(sourceMaterial.GetDisplayName());
+                            materialData = new MaterialModelData(newMaterial, this.viewControl);
                             break;
                         }
                     case MaterialModelData.MaterialTypes.Physical:
                         {
                             string name = "material_pbr_" + System.Guid.NewGuid().ToString();
-                            SPhysicsMaterial mtr = modelData.PhysicalData._physicalMaterial as SPhysicsMaterial;
-                            SPhysicsMaterial mat = this.viewControl.ResourceManager.GetOrCreateMaterial(name, SMaterial.MaterialType_Pbr) as SPhysicsMaterial;
-                            mat.clone(mtr);
-                            mat.SetDisplayName(mtr.GetDisplayName());
-                            materialData = new MaterialModelData(mat, this.viewControl);
+                            SPhysicsMaterial sourceMaterial = modelData.PhysicalData._physicalMaterial as SPhysicsMaterial;
+                            SPhysicsMaterial newMaterial = this.viewControl.ResourceManager.GetOrCreateMaterial(name, SMaterial.MaterialType_Pbr) as SPhysicsMaterial;
+                            newMaterial.clone(sourceMaterial);
+                            newMaterial.SetDisplayName(sourceMaterial.GetDisplayName());
+                            materialData = new MaterialModelData(newMaterial, this.viewControl);
                             break;
                         }
                     case MaterialModelData.MaterialTypes.MatCap:
                         {
                             string name = "material_matCap_" + System.Guid.NewGuid().ToString();
-                            SMatCapMaterial mtr = modelData.PhongData._phongMaterial as SMatCapMaterial;
-                            SMatCapMaterial mat = this.viewControl.ResourceManager.GetOrCreateMaterial(name, SMaterial.MaterialType_MatCap) as SMatCapMaterial;
-                            mat.clone(mtr);
-                            mat.SetDisplayName(mtr.GetDisplayName());
-                            materialData = new MaterialModelData(mat, this.viewControl);
+                            SMatCapMaterial sourceMaterial = modelData.PhongData._phongMaterial as SMatCapMaterial;
+                            SMatCapMaterial newMaterial = this.viewControl.ResourceManager.GetOrCreateMaterial(name, SMaterial.MaterialType_MatCap) as SMatCapMaterial;
+                            newMaterial.clone(sourceMaterial);
+                            newMaterial.SetDisplayName(sourceMaterial.GetDisplayName());
+                            materialData = new MaterialModelData(newMaterial, this.viewControl);
                             break;
                         }
                     default: break;
@@ -821,10 +821,10 @@ namespace MIROVIA.SView.Plugin.MaterialEditorCommand
             }
 
             string showName = null;
-            TextBox tb = this.FindVisualChild<TextBox>(treeItem);
-            if (tb != null)
+            TextBox nameTextBox = this.FindVisualChild<TextBox>(treeItem);
+            if (nameTextBox != null)
             {
-                showName = tb.Text;
+                showName = nameTextBox.Text;
             }
             else
             {
@@ -837,9 +837,9 @@ namespace MIROVIA.SView.Plugin.MaterialEditorCommand
                 return;
             }
 
-            if (tb != null)
+            if (nameTextBox != null)
             {
-                tb.Visibility = Visibility.Hidden;
+                nameTextBox.Visibility = Visibility.Hidden;
             }
 
             if (tbkName != null)
@@ -1006,29 +1006,29 @@ namespace MIROVIA.SView.Plugin.MaterialEditorCommand
         }
 
 
-        private TreeViewItem GetTreeViewItem(ItemsControl Node, String name)  //在树中查找名字为 name 的节点
+        private TreeViewItem GetTreeViewItem(ItemsControl node, String name)  //在树中查找名字为 name 的节点
         {  
-            TreeViewItem nd = null;
-            if (Node == null)
+            TreeViewItem resultItem = null;
+            if (node == null)
             {
-                return nd;
+                return resultItem;
             }
-            bool bfound = false;
-            for (int i = 0; i < Node.Items.Count; i++)
+            bool found = false;
+            for (int i = 0; i < node.Items.Count; i++)
             {
-                TreeViewItem tnd = Node.ItemContainerGenerator.ContainerFromIndex(i) as TreeViewItem;
-                if (tnd != null)
+                TreeViewItem item = node.ItemContainerGenerator.ContainerFromIndex(i) as TreeViewItem;
+                if (item != null)
                 {
-                    if ((tnd.DataContext as MaterialTreeData.PropertyMaterialItem).Name == name)
+                    if ((item.DataContext as MaterialTreeData.PropertyMaterialItem).Name == name)
                     {
-                        nd = tnd;
-                        bfound = true;
+                        resultItem = item;
+                        found = true;
                         break;
                     }
-                    if (!bfound)
+                    if (!found)
                     {
-                        nd = GetTreeViewItem(tnd, name);
-                        if (nd != null)
+                        resultItem = GetTreeViewItem(item, name);
+                        if (resultItem != null)
                         {
                             break;
                         }
@@ -1038,7 +1038,7 @@ namespace MIROVIA.SView.Plugin.MaterialEditorCommand
 
             }
             
-            return nd;
+            return resultItem;
         }
 
         private void CreateNewItem_Click(object sender, RoutedEventArgs e, TreeViewItem  treeItemr)

@@ -129,8 +129,8 @@ namespace MIROVIA.SView.Plugin.MaterialEditorCommand
         {
             if (this._sviewControl.MaterialWindow == null)
             {
-                MaterialEditorWindow mew = new MaterialEditorWindow(this._sviewControl);
-                _sviewControl.MaterialWindow = mew;
+                MaterialEditorWindow newWindow = new MaterialEditorWindow(this._sviewControl);
+                _sviewControl.MaterialWindow = newWindow;
                 MaterialEditorWindow window = this._sviewControl.MaterialWindow as MaterialEditorWindow;
                 window.Owner = Application.Current.MainWindow;
                 window.MaterialChangedDelegate += MaterialWindow_MaterialChangedDelegate;
@@ -147,22 +147,22 @@ namespace MIROVIA.SView.Plugin.MaterialEditorCommand
 
         public void MaterialWindowShow(SViewControl viewControl)
         {
-            bool bshow = false;
+            bool windowShown = false;
             foreach (Window item in Application.Current.Windows)
             {
                 if (item is MaterialEditorWindow)
                 {
-                    bshow = true;
+                    windowShown = true;
                     item.Activate();
                 }
             }
 
-            if (!bshow)
+            if (!windowShown)
             {
                 if (viewControl.MaterialWindow == null)
                 {
-                    MaterialEditorWindow mew = new MaterialEditorWindow(viewControl);
-                    viewControl.MaterialWindow = mew;
+                    MaterialEditorWindow newWindow = new MaterialEditorWindow(viewControl);
+                    viewControl.MaterialWindow = newWindow;
                     MaterialEditorWindow window = viewControl.MaterialWindow as MaterialEditorWindow;
                     window.Owner = Application.Current.MainWindow;
                     window.MaterialChangedDelegate += MaterialWindow_MaterialChangedDelegate;
@@ -400,27 +400,27 @@ namespace MIROVIA.SView.Plugin.MaterialEditorCommand
             SaveSystemMaterial();
         }
 
-        private TreeViewItem GetTreeViewItem(ItemsControl Node, string name)
+        private TreeViewItem GetTreeViewItem(ItemsControl node, string name)
         {
-            TreeViewItem resultitem = null;
-            if (Node == null)
-                return resultitem;
-            bool flag = false;
-            for (int a = 0; a < Node.Items.Count; a++)
+            TreeViewItem resultItem = null;
+            if (node == null)
+                return resultItem;
+            bool found = false;
+            for (int index = 0; index < node.Items.Count; index++)
             {
-                TreeViewItem item = (TreeViewItem)Node.ItemContainerGenerator.ContainerFromIndex(a);
+                TreeViewItem item = (TreeViewItem)node.ItemContainerGenerator.ContainerFromIndex(index);
                 if (item != null)
                 {
                     if ((item.DataContext as MaterialTreeData.PropertyMaterialItem).Name == name)
                     {
-                        resultitem = item;
-                        flag = true;
+                        resultItem = item;
+                        found = true;
                         break;
                     }
-                    else if (!flag)
+                    else if (!found)
                     {
-                        resultitem = GetTreeViewItem(item, name);
-                        if (resultitem != null)
+                        resultItem = GetTreeViewItem(item, name);
+                        if (resultItem != null)
                         {
                             break;
                         }
@@ -429,7 +429,7 @@ namespace MIROVIA.SView.Plugin.MaterialEditorCommand
                 }
             }
 
-            return resultitem;
+            return resultItem;
         }
 
         private TreeViewItem GetParentObjectEx<TreeViewItem>(DependencyObject obj) where TreeViewItem : FrameworkElement

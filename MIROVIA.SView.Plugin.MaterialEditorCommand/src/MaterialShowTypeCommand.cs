@@ -42,7 +42,7 @@ namespace MIROVIA.SView.Plugin.MaterialEditorCommand
         //更换模型材质材质
         private void SelectMaterial()
         {
-            Dictionary<string, SMaterial> _pbrMaterials = new Dictionary<string, SMaterial>();
+            Dictionary<string, SMaterial> pbrMaterials = new Dictionary<string, SMaterial>();
 
             string glassPbrMaterial = AppDomain.CurrentDomain.BaseDirectory + "data\\materialTemplate\\glass.material";
             //Initialize PBR material    
@@ -53,7 +53,7 @@ namespace MIROVIA.SView.Plugin.MaterialEditorCommand
             string pbrMaterialPath = AppDomain.CurrentDomain.BaseDirectory + "data\\materialTemplate\\metal.smat";
             sviewControl.ResourceManager.MaterialTemplate.Path = pbrMaterialPath;
             sviewControl.ResourceManager.MaterialTemplate.Load();
-            _pbrMaterials = sviewControl.ResourceManager.MaterialTemplate.TemplateMaterials; 
+            pbrMaterials = sviewControl.ResourceManager.MaterialTemplate.TemplateMaterials; 
 
             switch (MaterialType)
             {
@@ -66,15 +66,15 @@ namespace MIROVIA.SView.Plugin.MaterialEditorCommand
                     SetModelMaterial(clearGlassMaterial);
                     break;
                 case 2:
-                    SMaterial goldMaterial = _pbrMaterials.Values.First();
+                    SMaterial goldMaterial = pbrMaterials.Values.First();
                     SetModelMaterial(goldMaterial);
                     break;
                 case 3:
-                    SMaterial ironMaterial = _pbrMaterials.Values.ToArray()[1];
+                    SMaterial ironMaterial = pbrMaterials.Values.ToArray()[1];
                     SetModelMaterial(ironMaterial);
                     break;
                 case 4:
-                    SMaterial whiteMaterial = _pbrMaterials.Values.Last();
+                    SMaterial whiteMaterial = pbrMaterials.Values.Last();
                     SetModelMaterial(whiteMaterial);
                     break;
                 case 5:break;
@@ -105,10 +105,10 @@ namespace MIROVIA.SView.Plugin.MaterialEditorCommand
         /// <summary>
         /// 设置单个模型的颜色
         /// </summary>
-        private void SetSingleModelColor(SModel _shape, SMaterial useMaterial)
+        private void SetSingleModelColor(SModel model, SMaterial useMaterial)
         {
-            SMaterial material = sviewControl.ResourceManager.GetMaterial(_shape);
-            Color dif = _shape.GetColor();
+            SMaterial material = sviewControl.ResourceManager.GetMaterial(model);
+            Color diffuseColor = model.GetColor();
 
             if (material != null)
             {
@@ -117,40 +117,40 @@ namespace MIROVIA.SView.Plugin.MaterialEditorCommand
                     switch (material.GetMaterialType())
                     {
                         case MaterialTypePhong:
-                            SPhongMaterial _materialPhong = (material as SPhongMaterial);
+                            SPhongMaterial shapePhongMaterial = (material as SPhongMaterial);
                             SPhongMaterial phongMaterial = (useMaterial as SPhongMaterial);
                             SModel topModel = sviewControl.GetTopModel();
-                            if (sviewControl.ResourceManager.IsMaterialUsed(topModel, _materialPhong, _shape))
+                            if (sviewControl.ResourceManager.IsMaterialUsed(topModel, shapePhongMaterial, model))
                             {
                                 SPhongMaterial newPhong = sviewControl.ResourceManager.GetOrCreateMaterial("material_phong_" + Guid.NewGuid().ToString(), SMaterial.MaterialType_Phong) as SPhongMaterial;
                                 newPhong.clone(phongMaterial);
-                                newPhong.SetDiffuseColor(dif);
-                                _shape.SetMaterial(newPhong);
+                                newPhong.SetDiffuseColor(diffuseColor);
+                                model.SetMaterial(newPhong);
                             }
                             else
                             {
-                                _materialPhong.clone(phongMaterial);
-                                _materialPhong.SetDiffuseColor(dif);
-                                _shape.SetMaterial(_materialPhong);
+                                shapePhongMaterial.clone(phongMaterial);
+                                shapePhongMaterial.SetDiffuseColor(diffuseColor);
+                                model.SetMaterial(shapePhongMaterial);
                             }
                             break;
                         case MaterialTypePbr:
-                            SPhysicsMaterial _materialPhysics = (material as SPhysicsMaterial);
+                            SPhysicsMaterial shapePhysicsMaterial = (material as SPhysicsMaterial);
                             SPhysicsMaterial physicsMaterial = (useMaterial as SPhysicsMaterial);
                             SModel topModel1 = sviewControl.GetTopModel();
-                            dif = _materialPhysics.GetDiffuseColor();
-                            if (sviewControl.ResourceManager.IsMaterialUsed(topModel1, _materialPhysics, _shape))
+                            diffuseColor = shapePhysicsMaterial.GetDiffuseColor();
+                            if (sviewControl.ResourceManager.IsMaterialUsed(topModel1, shapePhysicsMaterial, model))
                             {
                                 SPhysicsMaterial newPhysicsMaterial = sviewControl.ResourceManager.GetOrCreateMaterial("material_pbr_" + Guid.NewGuid().ToString(), SMaterial.MaterialType_Pbr) as SPhysicsMaterial;
                                 newPhysicsMaterial.clone(physicsMaterial);
-                                newPhysicsMaterial.SetDiffuseColor(dif);
-                                _shape.SetMaterial(newPhysicsMaterial);
+                                newPhysicsMaterial.SetDiffuseColor(diffuseColor);
+                                model.SetMaterial(newPhysicsMaterial);
                             }
                             else
                             {
-                                _materialPhysics.clone(physicsMaterial);
-                                _materialPhysics.SetDiffuseColor(dif);
-                                _shape.SetMaterial(_materialPhysics);
+                                shapePhysicsMaterial.clone(physicsMaterial);
+                                shapePhysicsMaterial.SetDiffuseColor(diffuseColor);
+                                model.SetMaterial(shapePhysicsMaterial);
                             }
                             break;
                     }
@@ -163,28 +163,28 @@ namespace MIROVIA.SView.Plugin.MaterialEditorCommand
                         switch (material.GetMaterialType())
                         {
                             case MaterialTypePhong:
-                                dif = (material as SPhongMaterial).GetDiffuseColor();
-                                SPhysicsMaterial matPhy1 = sviewControl.ResourceManager.GetOrCreateMaterial("material_pbr_" + Guid.NewGuid().ToString(), SMaterial.MaterialType_Pbr) as SPhysicsMaterial;
-                                matPhy1.clone(physicsMaterial);
-                                matPhy1.SetDiffuseColor(dif);
-                                _shape.SetMaterial(matPhy1);                              
+                                diffuseColor = (material as SPhongMaterial).GetDiffuseColor();
+                                SPhysicsMaterial convertedMaterial = sviewControl.ResourceManager.GetOrCreateMaterial("material_pbr_" + Guid.NewGuid().ToString(), SMaterial.MaterialType_Pbr) as SPhysicsMaterial;
+                                convertedMaterial.clone(physicsMaterial);
+                                convertedMaterial.SetDiffuseColor(diffuseColor);
+                                model.SetMaterial(convertedMaterial);                              
                                 break;
                             case MaterialTypePbr:
-                                SPhysicsMaterial _materialPhysics = (material as SPhysicsMaterial);
-                                dif = _materialPhysics.GetDiffuseColor();
+                                SPhysicsMaterial shapePhysicsMaterial = (material as SPhysicsMaterial);
+                                diffuseColor = shapePhysicsMaterial.GetDiffuseColor();
                                 SModel topModel1 = sviewControl.GetTopModel();
-                                if (sviewControl.ResourceManager.IsMaterialUsed(topModel1, _materialPhysics, _shape))
+                                if (sviewControl.ResourceManager.IsMaterialUsed(topModel1, shapePhysicsMaterial, model))
                                 {
                                     SPhysicsMaterial newPhysicsMaterial = sviewControl.ResourceManager.GetOrCreateMaterial("material_pbr_" + Guid.NewGuid().ToString(), SMaterial.MaterialType_Pbr) as SPhysicsMaterial;
                                     newPhysicsMaterial.clone(physicsMaterial);
-                                    newPhysicsMaterial.SetDiffuseColor(dif);
-                                    _shape.SetMaterial(newPhysicsMaterial);
+                                    newPhysicsMaterial.SetDiffuseColor(diffuseColor);
+                                    model.SetMaterial(newPhysicsMaterial);
                                 }
                                 else
                                 {
-                                    _materialPhysics.clone(physicsMaterial);
-                                    _materialPhysics.SetDiffuseColor(dif);
-                                    _shape.SetMaterial(_materialPhysics);
+                                    shapePhysicsMaterial.clone(physicsMaterial);
+                                    shapePhysicsMaterial.SetDiffuseColor(diffuseColor);
+                                    model.SetMaterial(shapePhysicsMaterial);
                                 }
                                 break;
                         }

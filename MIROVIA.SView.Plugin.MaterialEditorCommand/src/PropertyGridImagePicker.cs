@@ -46,15 +46,15 @@ namespace MIROVIA.SView.Plugin.MaterialEditorCommand
 
         private static void ValuePropertyChangedCallback(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            Texture par = e.NewValue as Texture;
-            PropertyGridImagePicker image = d as PropertyGridImagePicker;
+            Texture texture = e.NewValue as Texture;
+            PropertyGridImagePicker picker = d as PropertyGridImagePicker;
             // A null texture, or one without an Image, leaves the button as it was, so an earlier
             // thumbnail stays.
-            if (image != null && par != null)
+            if (picker != null && texture != null)
             {
-                if(par.Image != null)
+                if(texture.Image != null)
                 {
-                    image.LoadImage(par.Image);
+                    picker.LoadImage(texture.Image);
 
                 }
             }

@@ -27,12 +27,12 @@ namespace MIROVIA.SView.Plugin.MaterialEditorCommand
 
         private static void ValuePropertyChangedCallback(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            Texture data = e.NewValue as Texture;
-            PropertyScaleControl obj = d as PropertyScaleControl;
-            if (obj != null && data != null)
+            Texture texture = e.NewValue as Texture;
+            PropertyScaleControl control = d as PropertyScaleControl;
+            if (control != null && texture != null)
             {
-                obj.SetScale(data);
-                obj.SetLabelName(data);
+                control.SetScale(texture);
+                control.SetLabelName(texture);
             }
         }
 

@@ -32,11 +32,11 @@ namespace MIROVIA.SView.Plugin.MaterialEditorCommand
             {
                 return;
             }
-            SViewDesignerParameters m = _sviewControl?.GetDesignerParameters();
-            comboBox_BackCulling.SelectedIndex = m.UseCullFace;
-            checkBox_FPS.IsChecked = m.Browseframe;
-            checkBox_Shadow.IsChecked = m.ShadowMapEnable;
-            switch (m.DefaultModelDirection)
+            SViewDesignerParameters parameters = _sviewControl?.GetDesignerParameters();
+            comboBox_BackCulling.SelectedIndex = parameters.UseCullFace;
+            checkBox_FPS.IsChecked = parameters.Browseframe;
+            checkBox_Shadow.IsChecked = parameters.ShadowMapEnable;
+            switch (parameters.DefaultModelDirection)
             {
                 case 0:
                     radioButton_XForward.IsChecked = true;
@@ -60,7 +60,7 @@ namespace MIROVIA.SView.Plugin.MaterialEditorCommand
                     radioButton_YForward.IsChecked = true;
                     break;
             }
-            checkBox_Grid.IsChecked = m.UseGroundGrid;
+            checkBox_Grid.IsChecked = parameters.UseGroundGrid;
             textBox_ViewAngles.Text = _sviewControl.GetCameraFov().ToString();
         }
 
@@ -86,48 +86,48 @@ namespace MIROVIA.SView.Plugin.MaterialEditorCommand
             {
                 return;
             }
-            SViewDesignerParameters m = _sviewControl?.GetDesignerParameters();
-            m.UseCullFace = comboBox_BackCulling.SelectedIndex;
-            m.Browseframe = checkBox_FPS.IsChecked.Value;
-            m.ShadowMapEnable = checkBox_Shadow.IsChecked.Value;
+            SViewDesignerParameters parameters = _sviewControl?.GetDesignerParameters();
+            parameters.UseCullFace = comboBox_BackCulling.SelectedIndex;
+            parameters.Browseframe = checkBox_FPS.IsChecked.Value;
+            parameters.ShadowMapEnable = checkBox_Shadow.IsChecked.Value;
             if (radioButton_XForward.IsChecked == true)
             {
-                m.VerticalAxis = "X+";
+                parameters.VerticalAxis = "X+";
                 _sviewControl?.SetDefaultModelDirection(0);
             }
             else
             {
                 if (radioButton_YForward.IsChecked == true)
                 {
-                    m.VerticalAxis = "Y+";
+                    parameters.VerticalAxis = "Y+";
                     _sviewControl?.SetDefaultModelDirection(2);
                 }
                 else
                 {
                     if (radioButton_ZForward.IsChecked == true)
                     {
-                        m.VerticalAxis = "Z+";
+                        parameters.VerticalAxis = "Z+";
                         _sviewControl?.SetDefaultModelDirection(4);
                     }
                     else
                     {
                         if (radioButton_XNegative.IsChecked == true)
                         {
-                            m.VerticalAxis = "X-";
+                            parameters.VerticalAxis = "X-";
                             _sviewControl?.SetDefaultModelDirection(1);
                         }
                         else
                         {
                             if (radioButton_YNegative.IsChecked == true)
                             {
-                                m.VerticalAxis = "Y-";
+                                parameters.VerticalAxis = "Y-";
                                 _sviewControl?.SetDefaultModelDirection(3);
                             }
                             else
                             {
                                 if (radioButton_ZNegative.IsChecked == true)
                                 {
-                                    m.VerticalAxis = "Z-";
+                                    parameters.VerticalAxis = "Z-";
                                     _sviewControl?.SetDefaultModelDirection(5);
                                 }
 
@@ -136,11 +136,11 @@ namespace MIROVIA.SView.Plugin.MaterialEditorCommand
                     }
                 }
             }
-            m.UseGroundGrid = checkBox_Grid.IsChecked.Value;
-            float num;
-            if (float.TryParse(textBox_ViewAngles.Text, out num) && num > 0f && num <= 180f)
+            parameters.UseGroundGrid = checkBox_Grid.IsChecked.Value;
+            float fieldOfView;
+            if (float.TryParse(textBox_ViewAngles.Text, out fieldOfView) && fieldOfView > 0f && fieldOfView <= 180f)
             {
-                _sviewControl.SetCameraFov(num);
+                _sviewControl.SetCameraFov(fieldOfView);
             }
         }
 
