@@ -87,20 +87,20 @@ namespace MIROVIA.SView.SViewExtension.Group
             for (int i = 0; i < ChangedProperties.Count; i++)
             {
                 var item = ChangedProperties.ElementAt(i);
-                string ci = item.Key;
+                string propertyName = item.Key;
                 string conVal = item.Value;
                 //Name属性修改
-                if (ci == "Name")
+                if (propertyName == "Name")
                 {
                     string tempValue = conVal;
-                    ChangedProperties[ci] = NodeName;//保存替换掉的数据
+                    ChangedProperties[propertyName] = NodeName;//保存替换掉的数据
                     NodeName = tempValue;
                 }
                 //Visible属性修改
-                if (ci == "Visible")
+                if (propertyName == "Visible")
                 {
                     string tempValue = conVal;
-                    ChangedProperties[ci] = IsVisible.ToString();//保存替换掉的数据
+                    ChangedProperties[propertyName] = IsVisible.ToString();//保存替换掉的数据
                     IsVisible = bool.Parse(tempValue);
                 }
             }

@@ -107,19 +107,19 @@ namespace MIROVIA.SView.SViewExtension.Group
             if (groupStream != null)
             {
                 groupStream.Seek(0, SeekOrigin.Begin);
-                StreamReader r = new StreamReader(groupStream);
-                string json = r.ReadToEnd();
-                JObject jo = JObject.Parse(json);
+                StreamReader reader = new StreamReader(groupStream);
+                string json = reader.ReadToEnd();
+                JObject rootObject = JObject.Parse(json);
 
-                if (jo["Version"] != null)
+                if (rootObject["Version"] != null)
                 {
-                    _groupManager.SVersion = jo["Version"].ToString();
+                    _groupManager.SVersion = rootObject["Version"].ToString();
                 }
 
                 JArray groupArray = null;
-                if (jo["GroupArray"] != null)
+                if (rootObject["GroupArray"] != null)
                 {
-                    groupArray = (JArray)jo["GroupArray"];
+                    groupArray = (JArray)rootObject["GroupArray"];
                 }
 
                 if (groupArray != null)

@@ -111,9 +111,9 @@ namespace MIROVIA.SView.SViewExtension.Group
             List<ZipEntry> removes = new List<ZipEntry>();
             foreach (ZipEntry item in entries)
             {
-                string fe = item.FileName.Substring(item.FileName.LastIndexOf('.') + 1,
+                string entryExtension = item.FileName.Substring(item.FileName.LastIndexOf('.') + 1,
                                                 item.FileName.Length - item.FileName.LastIndexOf('.') - 1);
-                if (fe == fileExt)
+                if (entryExtension == fileExt)
                 {
                     removes.Add(item);
                 }

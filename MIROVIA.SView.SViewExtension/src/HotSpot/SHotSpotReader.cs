@@ -42,12 +42,12 @@ namespace MIROVIA.SView.SViewExtension.HotSpot
                 {
                     ICollection<ZipEntry> entries = zip.Entries;
                     ZipEntry entry= null;
-                    foreach (ZipEntry ze in entries)
+                    foreach (ZipEntry zipEntry in entries)
                     {
-                        string fileExt = ze.FileName.Substring(ze.FileName.LastIndexOf('.') + 1, ze.FileName.Length - ze.FileName.LastIndexOf('.') - 1);
-                        if (ze.FileName == hotspotFileName||fileExt == "shotspot")
+                        string fileExt = zipEntry.FileName.Substring(zipEntry.FileName.LastIndexOf('.') + 1, zipEntry.FileName.Length - zipEntry.FileName.LastIndexOf('.') - 1);
+                        if (zipEntry.FileName == hotspotFileName||fileExt == "shotspot")
                         {
-                            entry = ze;
+                            entry = zipEntry;
                             break;
                         }
                     }
@@ -476,18 +476,18 @@ namespace MIROVIA.SView.SViewExtension.HotSpot
                     else if (type.Equals(SHotSpotActionType.HIGHLIGHTPARTS))
                     {
                         List<string> parts = new List<string>();
-                        XmlNodeList childs2 = item.ChildNodes;
-                        for (int j = 0; j < childs2.Count; j++)
+                        XmlNodeList partNodes = item.ChildNodes;
+                        for (int j = 0; j < partNodes.Count; j++)
                         {
-                            XmlElement part = (XmlElement)childs2.Item(j);
+                            XmlElement part = (XmlElement)partNodes.Item(j);
                             if ("Part".Equals(part.Name))
                             {
                                 string inner = part.InnerText;
                                 parts.Add(inner);
                             }
                         }
-                        SHotSpotHighLightPartAction hlalart = new SHotSpotHighLightPartAction(int.Parse(actionID), type, parts);
-                        actions.Add(hlalart);
+                        SHotSpotHighLightPartAction highlightAction = new SHotSpotHighLightPartAction(int.Parse(actionID), type, parts);
+                        actions.Add(highlightAction);
                     }
                 }
             }

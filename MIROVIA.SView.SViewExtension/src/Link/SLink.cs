@@ -178,17 +178,17 @@ namespace MIROVIA.SView.SViewExtension.Link
 
 
 
-        public bool Equals(SLink slk)
+        public bool Equals(SLink other)
         {
-            if (this.HasPosCondition != slk.HasPosCondition)
+            if (this.HasPosCondition != other.HasPosCondition)
             {
                 return false;     
             }
-            if(!this.TargetPath.Equals(slk.TargetPath))
+            if(!this.TargetPath.Equals(other.TargetPath))
             {
                 return false;
             }
-            if(!this.TargetType.Equals(slk.TargetType))
+            if(!this.TargetType.Equals(other.TargetType))
             {
                 return false;
             }          

@@ -97,15 +97,15 @@ namespace MIROVIA.SView.SViewExtension.Link
 
         public List<SLink> GetLinkByPart(string modelPath)
         {
-            List<SLink> slks = new List<SLink>();
-            foreach (SLink slk in GetAllLinkList())
+            List<SLink> partLinks = new List<SLink>();
+            foreach (SLink link in GetAllLinkList())
             {
-                if (modelPath == slk.SrcPath)
+                if (modelPath == link.SrcPath)
                 {
-                    slks.Add(slk);
+                    partLinks.Add(link);
                 }
             }//for each-
-            return slks;
+            return partLinks;
         }
 
 
@@ -158,27 +158,27 @@ namespace MIROVIA.SView.SViewExtension.Link
         }//end AddLink method...
 
 
-        private string GetCondition(object obj)
+        private string GetCondition(object shape)
         {
-            string cond = "";
-            if (obj is SModel)
+            string condition = "";
+            if (shape is SModel)
             {
                 //pos=0.00 0.00 0.00 
-                Vector3 vec3 = ((SModel)obj).GetWorldTransform().Translation();
-                cond = "pos=" + vec3.m_x.ToString("0.00") + " " + vec3.m_y.ToString("0.00") + " " + vec3.m_z.ToString("0.00");
+                Vector3 translation = ((SModel)shape).GetWorldTransform().Translation();
+                condition = "pos=" + translation.m_x.ToString("0.00") + " " + translation.m_y.ToString("0.00") + " " + translation.m_z.ToString("0.00");
             }
-            return cond;
+            return condition;
 
         }// end GetCondition method...
 
 
-        public void DeleteLink(SLink Link)
+        public void DeleteLink(SLink link)
         {
             if (UnDoRecorder != null)
             {
-                UnDoRecorder.DeleteObject(Link, this, CLIObjectType.CLI_Link, CLIObjectType.CLI_Link_Invalid);
+                UnDoRecorder.DeleteObject(link, this, CLIObjectType.CLI_Link, CLIObjectType.CLI_Link_Invalid);
             }
-            _links.Remove(Link);
+            _links.Remove(link);
 
         }//DeleteLink1-
 

@@ -41,13 +41,13 @@ namespace MIROVIA.SView.SViewExtension.Selection
                 selectionObj.Add("selectionID", new JValue(pair.Value.ID));
                 selectionObj.Add("selectionName", new JValue(pair.Value.Name));
                 JArray nodeArray = new JArray();
-                foreach (KeyValuePair<UInt64, SAssemblyNode> pair2 in pair.Value.AssemblyNodeArray)
+                foreach (KeyValuePair<UInt64, SAssemblyNode> nodePair in pair.Value.AssemblyNodeArray)
                 {
                     JObject nodeObj = new JObject();
-                    nodeObj.Add("nodeID", new JValue(pair2.Value.NodeID));
-                    nodeObj.Add("nodeName", new JValue(pair2.Value.NodeName));
-                    nodeObj.Add("parentID", new JValue(pair2.Value.ParentID));
-                    nodeObj.Add("isBaseModel", new JValue(pair2.Value.IsBaseModel));
+                    nodeObj.Add("nodeID", new JValue(nodePair.Value.NodeID));
+                    nodeObj.Add("nodeName", new JValue(nodePair.Value.NodeName));
+                    nodeObj.Add("parentID", new JValue(nodePair.Value.ParentID));
+                    nodeObj.Add("isBaseModel", new JValue(nodePair.Value.IsBaseModel));
                     nodeArray.Add(nodeObj);
                 }
                 selectionObj.Add("nodeArray", nodeArray);

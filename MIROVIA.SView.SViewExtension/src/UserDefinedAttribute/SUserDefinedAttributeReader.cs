@@ -133,8 +133,8 @@ namespace MIROVIA.SView.SViewExtension.UserDefinedAttribute
             Int32 propertyCount = ((Newtonsoft.Json.Linq.JContainer)instanceAttributesObject).Count;
             foreach (Newtonsoft.Json.Linq.JToken token in ((Newtonsoft.Json.Linq.JToken)instanceAttributesObject).Children())
             {
-                Newtonsoft.Json.Linq.JProperty jp = (Newtonsoft.Json.Linq.JProperty)token;
-                if (jp.Name != "id")
+                Newtonsoft.Json.Linq.JProperty property = (Newtonsoft.Json.Linq.JProperty)token;
+                if (property.Name != "id")
                 {
                     int iOffset = 0;
 
@@ -145,7 +145,7 @@ namespace MIROVIA.SView.SViewExtension.UserDefinedAttribute
                     Int32 attributeId = (Int32)Convert.ToUInt32((string)(instanceAttributesObject["id"].ToString())) + iOffset;
                     
                     
-                    _userDefinedAttributeManager.AddInstanceAttribute(attributeId, jp.Name, jp.Value.ToString());
+                    _userDefinedAttributeManager.AddInstanceAttribute(attributeId, property.Name, property.Value.ToString());
                 }
             }
             return iRc;
