@@ -214,13 +214,13 @@ namespace MIROVIA.SViewDesigner.Property
             {
                 return;
             }
-            SSectionPlane sc = (SSectionPlane)(shapes.Last());
-            SectionPlaneProperty property = new SectionPlaneProperty(_propertyPage._viewControl, sc);
-            property.sectionPlaneName = sc.GetName();
-            property.enableCut = sc.Visible();
+            SSectionPlane sectionPlane = (SSectionPlane)(shapes.Last());
+            SectionPlaneProperty property = new SectionPlaneProperty(_propertyPage._viewControl, sectionPlane);
+            property.sectionPlaneName = sectionPlane.GetName();
+            property.enableCut = sectionPlane.Visible();
             property.enableClipLine = _propertyPage._viewControl.GetDesignerParameters().IsShowCutLine;
             property.reverseSectionPlane = _propertyPage._viewControl.SectionManager.ReverseClipPlane;
-            property.showClipPlane = sc.GetShowClipPlane();
+            property.showClipPlane = sectionPlane.GetShowClipPlane();
             property.bIsNeedUpdate = true;
             _propertyPage.SetSectionPlaneData(property);
         }
@@ -341,16 +341,16 @@ namespace MIROVIA.SViewDesigner.Property
 
         private void UpdateImageProperty(SImage image)
         {
-            SHotSpot hot = GetHotspot(image);
+            SHotSpot hotspot = GetHotspot(image);
         }
 
         private SHotSpot GetHotspot(SImage image)
         {
-            foreach (SHotSpot hot in _propertyPage._viewControl.SHotSpotManager.GetAllHotSpotList())
+            foreach (SHotSpot hotspot in _propertyPage._viewControl.SHotSpotManager.GetAllHotSpotList())
             {
-                if (hot.hotspotImage.Equals(image))
+                if (hotspot.hotspotImage.Equals(image))
                 {
-                    return hot;
+                    return hotspot;
                 }
             }
             return null;
@@ -532,7 +532,7 @@ namespace MIROVIA.SViewDesigner.Property
             {
                 return null;
             }
-            string dd = manager.GetName();
+            string managerName = manager.GetName();
             if (manager != null)
             {
                 process = manager.GetProcessByID(stepID);

@@ -70,10 +70,10 @@ namespace MIROVIA.SViewDesigner.Property
             {
                 _listner.StopVoice();
             }
-            SHotSpot hot = _viewControl.SHotSpotManager.GetHotspot(hotspotName);
-            if (hot != null)
+            SHotSpot hotspot = _viewControl.SHotSpotManager.GetHotspot(hotspotName);
+            if (hotspot != null)
             {
-                _viewControl.ModelManager.DeleteFromTemp((SModel)(hot.hotspotImage));
+                _viewControl.ModelManager.DeleteFromTemp((SModel)(hotspot.hotspotImage));
             }
         }
 

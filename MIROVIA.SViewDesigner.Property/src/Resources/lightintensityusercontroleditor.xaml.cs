@@ -46,26 +46,26 @@ namespace MIROVIA.SViewDesigner.Property.Resources
             DependencyPropertyChangedEventArgs e)
         {
             string value = e.NewValue == null ? null : e.NewValue.ToString();
-            LightIntensityUserControlEditor uc = (LightIntensityUserControlEditor)(sender as LightIntensityUserControlEditor);
-            if (uc != null)
+            LightIntensityUserControlEditor editor = (LightIntensityUserControlEditor)(sender as LightIntensityUserControlEditor);
+            if (editor != null)
             {
                 // Cleared while the slider moves, so the assignment to Value in
                 // slider_ValueChanged is dropped; it is set again once the slider is placed.
                 bIsNeedUpdate = false;
                 try
                 {
-                    double c = double.Parse(value);
+                    double parsed = double.Parse(value);
                     // Text that parses but falls outside 0 to 1, such as "1.5", leaves the slider
                     // where it was. Text that fails to parse, such as "abc", lands in the catch
                     // and resets the slider to 0.
-                    if (c >= 0 && c <= 1)
+                    if (parsed >= 0 && parsed <= 1)
                     {
-                        uc.slider.Value = double.Parse(value);
+                        editor.slider.Value = double.Parse(value);
                     }
                 }
                 catch
                 {
-                    uc.slider.Value = 0;
+                    editor.slider.Value = 0;
                 }
                 bIsNeedUpdate = true;
             }

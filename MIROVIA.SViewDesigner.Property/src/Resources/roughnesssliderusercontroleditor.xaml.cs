@@ -40,8 +40,8 @@ namespace MIROVIA.SViewDesigner.Property.Resources
             DependencyPropertyChangedEventArgs e)
         {
             string value = e.NewValue != null ? e.NewValue.ToString() : null;
-            RoughnessSliderUserControlEditor uc = (RoughnessSliderUserControlEditor)(sender as RoughnessSliderUserControlEditor);
-            if (uc != null)
+            RoughnessSliderUserControlEditor editor = (RoughnessSliderUserControlEditor)(sender as RoughnessSliderUserControlEditor);
+            if (editor != null)
             {
                 bIsNeedUpdate = false;
                 // The Slider coerces values into its range, so "25" puts the slider at 10. Value
@@ -49,7 +49,7 @@ namespace MIROVIA.SViewDesigner.Property.Resources
                 double parsed;
                 if (double.TryParse(value, out parsed))
                 {
-                    uc.slider.Value = parsed;
+                    editor.slider.Value = parsed;
                 }
                 bIsNeedUpdate = true;
             }

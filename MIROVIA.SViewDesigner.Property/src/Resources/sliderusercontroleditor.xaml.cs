@@ -46,8 +46,8 @@ namespace MIROVIA.SViewDesigner.Property.Resources
             DependencyPropertyChangedEventArgs e)
         {
             string value = e.NewValue != null ? e.NewValue.ToString() : null;
-            SliderUserControlEditor uc = (SliderUserControlEditor)(sender as SliderUserControlEditor);
-            if (uc != null)
+            SliderUserControlEditor editor = (SliderUserControlEditor)(sender as SliderUserControlEditor);
+            if (editor != null)
             {
                 bIsNeedUpdate = false;
                 // The Slider coerces the parsed number into its range. For example, "12" places
@@ -55,7 +55,7 @@ namespace MIROVIA.SViewDesigner.Property.Resources
                 double parsed;
                 if (double.TryParse(value, out parsed))
                 {
-                    uc.slider.Value = parsed;
+                    editor.slider.Value = parsed;
                 }
                 bIsNeedUpdate = true;
             }

@@ -43,8 +43,8 @@ namespace MIROVIA.SViewDesigner.Property.Resources
             DependencyPropertyChangedEventArgs e)
         {
             string value = e.NewValue != null ? e.NewValue.ToString() : null;
-            TextBoxFigureUserControlEditor uc = sender as TextBoxFigureUserControlEditor;
-            if (uc != null)
+            TextBoxFigureUserControlEditor editor = sender as TextBoxFigureUserControlEditor;
+            if (editor != null)
             {
                 // Clearing and then setting the flag in turn leaves it true, so after the first
                 // value arrives, writes from the text box reach the binding.
