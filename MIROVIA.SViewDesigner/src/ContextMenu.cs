@@ -60,19 +60,19 @@ namespace MIROVIA.SViewDesigner
                         foreach (XmlNode nodeMenuItem in nodeMenuItems)
                         {
                             ItemRecord item = new ItemRecord();
-                            XmlElement em = nodeMenuItem as XmlElement;
-                            if (em != null)
+                            XmlElement itemElement = nodeMenuItem as XmlElement;
+                            if (itemElement != null)
                             {
-                                String strLable = em.GetAttribute("Label");
+                                String strLable = itemElement.GetAttribute("Label");
                                 if (!string.IsNullOrEmpty(strLable))
                                 {
                                     item.MenuName = ControlResource.FindString(strLable);
                                 }
                                 if (string.IsNullOrEmpty(item.MenuName))
                                 {
-                                    item.MenuName = em.GetAttribute("Name");
+                                    item.MenuName = itemElement.GetAttribute("Name");
                                 }
-                                item.Command = em.GetAttribute("Command");
+                                item.Command = itemElement.GetAttribute("Command");
 
                                 menu.ItemRecords.Add(item);
                             }

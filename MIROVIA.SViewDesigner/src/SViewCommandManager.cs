@@ -113,18 +113,18 @@ namespace MIROVIA.SViewDesigner
 
         private void CmdExcuting(string cmdName)
         {
-            PluginManager pm = PluginManager.GetInstance();
-            pm.sCommandManager = _frame.viewControl.GetCommandManager();            
-            pm.ExecuteCmd(cmdName);
+            PluginManager pluginManager = PluginManager.GetInstance();
+            pluginManager.sCommandManager = _frame.viewControl.GetCommandManager();            
+            pluginManager.ExecuteCmd(cmdName);
         }
 
         public void CmdSliderExcuting(string cmdName, double fPercent)
         {
-            PluginManager pm = PluginManager.GetInstance();
-            pm.sCommandManager = _frame.viewControl.GetCommandManager();
+            PluginManager pluginManager = PluginManager.GetInstance();
+            pluginManager.sCommandManager = _frame.viewControl.GetCommandManager();
             Dictionary<string, Object> args = new Dictionary<string, Object>();
             args.Add("Percent", fPercent);
-            pm.ExecuteCmd(cmdName, args);
+            pluginManager.ExecuteCmd(cmdName, args);
         }
     }
 }

@@ -4237,14 +4237,14 @@ namespace MIROVIA.SViewDesigner.Frame
             List<SShape> pShapeList = _viewControl.Selector.GetShapes();
             for (int i = 0; i < pShapeList.Count; ++i)
             {
-                SMeasure temp = pShapeList[i] as SMeasure;
-                if (temp != null)
+                SMeasure measure = pShapeList[i] as SMeasure;
+                if (measure != null)
                 {
                     if (nCount != 0)
                         strRes += ";";
-                    strRes += temp.GetID();
+                    strRes += measure.GetID();
                     strRes += ":";
-                    strRes += temp.GetMeasureValue();
+                    strRes += measure.GetMeasureValue();
                     nCount++;
                 }
             }
@@ -4591,10 +4591,10 @@ namespace MIROVIA.SViewDesigner.Frame
             List<SMeasure> pMeasureList = _viewControl.GetMeasureManager().GetMeasures();
             for (int i = 0; i < pMeasureList.Count; ++i)
             {
-                SMeasure temp = pMeasureList[i];
-                if (temp != null)
+                SMeasure measure = pMeasureList[i];
+                if (measure != null)
                 {
-                    temp.SetVisible(bShow);
+                    measure.SetVisible(bShow);
                 }
             }
             _viewControl.Refresh();
@@ -5771,19 +5771,19 @@ namespace MIROVIA.SViewDesigner.Frame
                 Vector3 position = null;
                 if (json["direction"] != null)
                 {
-                    JArray array = (JArray)json["direction"];
+                    JArray directionArray = (JArray)json["direction"];
                     direction = new Vector3();
-                    direction.m_x = (float)array[0];
-                    direction.m_y = (float)array[1];
-                    direction.m_z = (float)array[2];
+                    direction.m_x = (float)directionArray[0];
+                    direction.m_y = (float)directionArray[1];
+                    direction.m_z = (float)directionArray[2];
                 }
                 if (json["position"] != null)
                 {
-                    JArray array = (JArray)json["position"];
+                    JArray positionArray = (JArray)json["position"];
                     position = new Vector3();
-                    position.m_x = (float)array[0];
-                    position.m_y = (float)array[1];
-                    position.m_z = (float)array[2];
+                    position.m_x = (float)positionArray[0];
+                    position.m_y = (float)positionArray[1];
+                    position.m_z = (float)positionArray[2];
                 }
 
                 bool bShowClipPlane = false;

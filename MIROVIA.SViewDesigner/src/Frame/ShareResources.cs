@@ -72,7 +72,7 @@ namespace MIROVIA.SViewDesigner.Frame
         {
             get
             {
-                string str = "";
+                string likeText = "";
                 // Expects likenames to be set. An empty list gives "". For names A and B the
                 // result is "❤A,B": the heart is added once, before the first name.
                 for (int i = 0; i < likenames.Count; i++)
@@ -80,14 +80,14 @@ namespace MIROVIA.SViewDesigner.Frame
                     var item = likenames[i];
                     if (i == 0)
                     {
-                        str = string.Format("❤{0}", item.like_user_name);
+                        likeText = string.Format("❤{0}", item.like_user_name);
                     }
                     else
                     {
-                        str = string.Format("{0},{1}", str, item.like_user_name);
+                        likeText = string.Format("{0},{1}", likeText, item.like_user_name);
                     }
                 }
-                _likeStr = str;
+                _likeStr = likeText;
                 return _likeStr;
             }
             set { _likeStr = value; OnPropertyChanged("likeStr"); }
@@ -124,8 +124,8 @@ namespace MIROVIA.SViewDesigner.Frame
                 // Reads file_size, not size, using the current culture. For example, "1572864" /
                 // 1024 / 1024 = 1.5, which is shown as "1.50M". A null or non-numeric value throws
                 // when this is read.
-                var iSize = float.Parse(this.file_size) / 1024.0f / 1024.0f;
-                return string.Format("{0}M", iSize.ToString("F2"));
+                var sizeInMegabytes = float.Parse(this.file_size) / 1024.0f / 1024.0f;
+                return string.Format("{0}M", sizeInMegabytes.ToString("F2"));
             }
         }
 

@@ -18,15 +18,15 @@ namespace MIROVIA.SViewDesigner.Frame.Net
         private List<DownloadTask> downloadList = new List<DownloadTask>();
         private object lockobj = new object();
 
-        private void DownloadDataCompleted(object senderk, DownloadDataCompletedEventArgs ce)
+        private void DownloadDataCompleted(object sender, DownloadDataCompletedEventArgs ce)
         {
             if ((ce.Error == null) && !ce.Cancelled)
             {
                 lock (lockobj)
                 {
-                    DownloadTask sender = (DownloadTask) senderk;
-                    cacheFilesList.Add(sender.destFileName);
-                    RemoveTask(sender);
+                    DownloadTask task = (DownloadTask) sender;
+                    cacheFilesList.Add(task.destFileName);
+                    RemoveTask(task);
                     StartNextTask();
                     onExecuteDownLoadlistFinish();
                     sViewFrame.OpenFile(Encoding.UTF8.GetString(ce.Result));
@@ -115,10 +115,10 @@ namespace MIROVIA.SViewDesigner.Frame.Net
                     RemoveTask(task);
                     StartNextTask();
                     onExecuteDownLoadlistFinish();
-                    string[] strArray = cacheFilesList.ToArray();
-                    if (strArray.Length == 1)
+                    string[] cachedFiles = cacheFilesList.ToArray();
+                    if (cachedFiles.Length == 1)
                     {
-                        sViewFrame.OpenFile(strArray[0]);
+                        sViewFrame.OpenFile(cachedFiles[0]);
                     }
                 }
             }
@@ -146,8 +146,8 @@ namespace MIROVIA.SViewDesigner.Frame.Net
             }
             string localPath = task.uri.LocalPath;
             int index = localPath.LastIndexOf('/') + 1;
-            string str2 = ControlResource.FindString("Downloading");
-            readProgress.SetTitle(str2 + localPath.Substring(index));
+            string downloadingText = ControlResource.FindString("Downloading");
+            readProgress.SetTitle(downloadingText + localPath.Substring(index));
             readProgress.SetProgress(de.ProgressPercentage);
         }
 
@@ -195,15 +195,15 @@ namespace MIROVIA.SViewDesigner.Frame.Net
         {
             try
             {
-                DirectoryInfo info = new DirectoryInfo(path);
-                if (info.Exists)
+                DirectoryInfo directory = new DirectoryInfo(path);
+                if (directory.Exists)
                 {
-                    DirectoryInfo[] directories = info.GetDirectories();
-                    foreach (DirectoryInfo info2 in directories)
+                    DirectoryInfo[] directories = directory.GetDirectories();
+                    foreach (DirectoryInfo subdirectory in directories)
                     {
-                        info2.Delete(true);
+                        subdirectory.Delete(true);
                     }
-                    info.Delete(true);
+                    directory.Delete(true);
                 }
             }
             catch (Exception)
