@@ -116,10 +116,10 @@ partial class CSViewDesignerWrap : IDisposable
 			int x = Marshal.ReadInt32(point);
 			int y = Marshal.ReadInt32(point + 4);
 
-			((Control)m_ocxForm).Location = new System.Drawing.Point(x, y);
+			m_ocxForm.Location = new System.Drawing.Point(x, y);
 
 			System.Drawing.Size size = new System.Drawing.Size(cx, cy);
-			((Control)m_ocxForm).Size = size;
+			m_ocxForm.Size = size;
 		}
 	}
 

@@ -130,8 +130,8 @@ namespace MIROVIA.SView.SViewExtension.UserDefinedAttribute
         private Int32 InitAttribute(Newtonsoft.Json.Linq.JObject instanceAttributesObject)
         {
             Int32 iRc = 0;
-            Int32 propertyCount = ((Newtonsoft.Json.Linq.JContainer)instanceAttributesObject).Count;
-            foreach (Newtonsoft.Json.Linq.JToken token in ((Newtonsoft.Json.Linq.JToken)instanceAttributesObject).Children())
+            Int32 propertyCount = instanceAttributesObject.Count;
+            foreach (Newtonsoft.Json.Linq.JToken token in instanceAttributesObject.Children())
             {
                 Newtonsoft.Json.Linq.JProperty property = (Newtonsoft.Json.Linq.JProperty)token;
                 if (property.Name != "id")
@@ -142,7 +142,7 @@ namespace MIROVIA.SView.SViewExtension.UserDefinedAttribute
                     {
                         iOffset = SIDCreator.GetSVLIDOffset();
                     }
-                    Int32 attributeId = (Int32)Convert.ToUInt32((string)(instanceAttributesObject["id"].ToString())) + iOffset;
+                    Int32 attributeId = (Int32)Convert.ToUInt32(instanceAttributesObject["id"].ToString()) + iOffset;
                     
                     
                     _userDefinedAttributeManager.AddInstanceAttribute(attributeId, property.Name, property.Value.ToString());

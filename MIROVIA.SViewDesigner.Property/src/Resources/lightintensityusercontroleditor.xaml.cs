@@ -46,7 +46,7 @@ namespace MIROVIA.SViewDesigner.Property.Resources
             DependencyPropertyChangedEventArgs e)
         {
             string value = e.NewValue == null ? null : e.NewValue.ToString();
-            LightIntensityUserControlEditor editor = (LightIntensityUserControlEditor)(sender as LightIntensityUserControlEditor);
+            LightIntensityUserControlEditor editor = sender as LightIntensityUserControlEditor;
             if (editor != null)
             {
                 // Cleared while the slider moves, so the assignment to Value in

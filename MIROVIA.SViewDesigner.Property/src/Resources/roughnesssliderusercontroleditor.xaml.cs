@@ -40,7 +40,7 @@ namespace MIROVIA.SViewDesigner.Property.Resources
             DependencyPropertyChangedEventArgs e)
         {
             string value = e.NewValue != null ? e.NewValue.ToString() : null;
-            RoughnessSliderUserControlEditor editor = (RoughnessSliderUserControlEditor)(sender as RoughnessSliderUserControlEditor);
+            RoughnessSliderUserControlEditor editor = sender as RoughnessSliderUserControlEditor;
             if (editor != null)
             {
                 bIsNeedUpdate = false;

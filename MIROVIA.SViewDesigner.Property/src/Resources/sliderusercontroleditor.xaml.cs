@@ -46,7 +46,7 @@ namespace MIROVIA.SViewDesigner.Property.Resources
             DependencyPropertyChangedEventArgs e)
         {
             string value = e.NewValue != null ? e.NewValue.ToString() : null;
-            SliderUserControlEditor editor = (SliderUserControlEditor)(sender as SliderUserControlEditor);
+            SliderUserControlEditor editor = sender as SliderUserControlEditor;
             if (editor != null)
             {
                 bIsNeedUpdate = false;

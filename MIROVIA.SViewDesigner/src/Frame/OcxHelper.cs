@@ -583,8 +583,8 @@ namespace MIROVIA.SViewDesigner.Frame
                 JObject lineObject = new JObject();
                 Vector3 startPoint = line.GetStartPoint();
                 Vector3 endPoint = line.GetEndPoint();
-                Color lineColor = ((SBaseGeoData)line).GetColor();
-                lineObject.Add("name", new JValue(((SBaseGeoData)line).GetName()));
+                Color lineColor = line.GetColor();
+                lineObject.Add("name", new JValue(line.GetName()));
                 lineObject.Add("startPoint", new JArray(startPoint.m_x, startPoint.m_y, startPoint.m_z));
                 lineObject.Add("endPoint", new JArray(endPoint.m_x, endPoint.m_y, endPoint.m_z));
                 if (lineColor != null)
