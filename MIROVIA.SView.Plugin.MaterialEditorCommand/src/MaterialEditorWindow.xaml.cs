@@ -321,11 +321,10 @@ namespace MIROVIA.SView.Plugin.MaterialEditorCommand
                     MaterialModelData modelData = this.listBox?.SelectedItem as MaterialModelData;
                     if (modelData != null)
                     {
-                        MaterialModelData d = modelData;
                         int index = this.dataCollection.IndexOf(modelData);
                         if (this.dataCollection.Remove(modelData))
                         {
-                            this.DeleteRefreshnUI(d, index);
+                            this.DeleteRefreshnUI(modelData, index);
                         }
 
                     }
@@ -348,12 +347,11 @@ namespace MIROVIA.SView.Plugin.MaterialEditorCommand
                 MaterialModelData modelData = this.sysListBox?.SelectedItem as MaterialModelData;
                 if (modelData != null)
                 {
-                    MaterialModelData d = modelData;
                     int index = this.dataSysCollection.IndexOf(modelData);
                     if (this.dataSysCollection.Remove(modelData))
                     {
                         modelData.RemoveSystemMateail(this.viewControl);
-                        this.DeleteRefreshnUI(d, index);
+                        this.DeleteRefreshnUI(modelData, index);
                     }
                     if (this.currentSysCollection.Contains(modelData))
                     {

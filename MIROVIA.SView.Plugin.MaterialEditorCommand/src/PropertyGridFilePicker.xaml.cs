@@ -75,8 +75,7 @@ namespace MIROVIA.SView.Plugin.MaterialEditorCommand
             System.Windows.Forms.OpenFileDialog openFileDialog = new System.Windows.Forms.OpenFileDialog();
             openFileDialog.Filter = "图片(*.jpg;*.png;*.bmp)|*.jpg;*.png;*.bmp";
 
-            System.Windows.Forms.DialogResult dr = new System.Windows.Forms.DialogResult();
-            dr =openFileDialog.ShowDialog();
+            System.Windows.Forms.DialogResult dr = openFileDialog.ShowDialog();
             if (dr != System.Windows.Forms.DialogResult.Cancel)
             {
                 if (openFileDialog.CheckFileExists && Value != null)

@@ -62,8 +62,6 @@ namespace MIROVIA.SViewDesigner.Property
             }
             int result = GetSelectedType(selector);
 
-            string str = Convert.ToString(result, 2);
-
             switch (Convert.ToString(result, 2))
             {
                 case "10":

@@ -118,8 +118,7 @@ partial class CSViewDesignerWrap : IDisposable
 
 			m_ocxForm.Location = new System.Drawing.Point(x, y);
 
-			System.Drawing.Size size = new System.Drawing.Size(cx, cy);
-			m_ocxForm.Size = size;
+			m_ocxForm.Size = new System.Drawing.Size(cx, cy);
 		}
 	}
 

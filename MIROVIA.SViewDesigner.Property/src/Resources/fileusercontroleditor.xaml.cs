@@ -100,9 +100,7 @@ namespace MIROVIA.SViewDesigner.Property.Resources
             // path through the binding when it is two-way.
             if (f.ShowDialog() != System.Windows.Forms.DialogResult.Cancel)
             {
-                string strFN = f.FileName;
-                
-                this.Value = strFN;
+                this.Value = f.FileName;
             }
         }
         #endregion

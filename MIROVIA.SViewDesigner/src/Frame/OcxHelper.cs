@@ -2461,8 +2461,7 @@ namespace MIROVIA.SViewDesigner.Frame
                 if (hotSpot == null)
                     return res;
                 //复制文件到文件夹下
-                string resPath = null;
-                resPath = _viewControl.ReadFilePath.Substring(0, _viewControl.ReadFilePath.LastIndexOf('.')) + "_hotspotres";
+                string resPath = _viewControl.ReadFilePath.Substring(0, _viewControl.ReadFilePath.LastIndexOf('.')) + "_hotspotres";
                 if (!Directory.Exists(resPath))
                     Directory.CreateDirectory(resPath);
                 int separatorIndex = voiceFilePath.LastIndexOf('\\');

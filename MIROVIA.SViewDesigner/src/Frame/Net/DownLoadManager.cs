@@ -80,7 +80,7 @@ namespace MIROVIA.SViewDesigner.Frame.Net
 
         private void DownloadProgress(DownloadTask sender, DownloadProgressChangedEventArgs ce)
         {
-            new Action<DownloadTask, DownloadProgressChangedEventArgs>(progressChanging).Invoke(sender, ce);
+            progressChanging(sender, ce);
         }
 
         public void DownloadCorporationModel(string url, string downName)
@@ -161,7 +161,6 @@ namespace MIROVIA.SViewDesigner.Frame.Net
 
         public bool CheckTempFolder()
         {
-            bool flag = true;
             string applicationBase = AppDomain.CurrentDomain.SetupInformation.ApplicationBase;
             if (string.IsNullOrEmpty(applicationBase))
             {
@@ -172,7 +171,7 @@ namespace MIROVIA.SViewDesigner.Frame.Net
             {
                 Directory.CreateDirectory(path);
             }
-            return flag;
+            return true;
         }
 
         public void ClearCacheFiles()
