@@ -61,8 +61,8 @@ namespace MIROVIA.SView.Plugin.MaterialEditorCommand
             this.modelMaterialListView.SelectedItem = null;
 
             this._sviewControl.ResourceManager.MaterialCategroyManager.Load();
-            var dic = this._sviewControl.ResourceManager.MaterialCategroyManager.TemplateMaterials;
-            MaterialTreeData materilTree = new MaterialTreeData(_sviewControl,dic,this);
+            var templateMaterials = this._sviewControl.ResourceManager.MaterialCategroyManager.TemplateMaterials;
+            MaterialTreeData materilTree = new MaterialTreeData(_sviewControl,templateMaterials,this);
             MaterialTree.ItemsSource = materilTree.FirstGeneration;
         }
 
@@ -524,8 +524,8 @@ namespace MIROVIA.SView.Plugin.MaterialEditorCommand
                 return;
             }
 
-            var selised_model = this._sviewControl.Selector.GetModels();
-            foreach (SModel model in selised_model)
+            var selectedModels = this._sviewControl.Selector.GetModels();
+            foreach (SModel model in selectedModels)
             {
                 model.SetMaterial(selectedItem.smaterial);
             }

@@ -151,34 +151,34 @@ namespace MIROVIA.SView.Plugin.MaterialEditorCommand
         /// </summary>
         private void SelectPicture()
         {
-            string _strPath = "";
+            string picturePath = "";
             OpenFileDialog dlg = new OpenFileDialog();
             dlg.Filter = "图片(*.jpg;*.png;*.bmp)|*.jpg;*.png;*.bmp";
             if (dlg.ShowDialog() != System.Windows.Forms.DialogResult.Cancel)
             {
                 if (dlg.CheckFileExists)
                 {
-                    _strPath = dlg.FileName;
+                    picturePath = dlg.FileName;
                 }
             }
 
             SModel lastModel = GetLastModel();
 
-            if (_strPath != ""&&lastModel!=null)
+            if (picturePath != ""&&lastModel!=null)
             {
                 SMaterial material = sviewControl.ResourceManager.GetMaterial(lastModel);
 
-                STexture _diffuseMap = sviewControl.ResourceManager.GetOrCreateTexture(_strPath, STexture.TEXTURE_2D);
+                STexture diffuseMap = sviewControl.ResourceManager.GetOrCreateTexture(picturePath, STexture.TEXTURE_2D);
 
                 if (material != null)
                 {
                     switch (material.GetMaterialType())
                     {
                         case MaterialTypePhong:
-                            (material as SPhongMaterial).SetDiffuseMap(_diffuseMap);
+                            (material as SPhongMaterial).SetDiffuseMap(diffuseMap);
                             break;
                         case MaterialTypePbr:
-                            (material as SPhysicsMaterial).SetDiffuseMap(_diffuseMap);
+                            (material as SPhysicsMaterial).SetDiffuseMap(diffuseMap);
                             break;
                     }
                     sviewControl.Refresh(); 

@@ -20,8 +20,8 @@ namespace MIROVIA.SView.Plugin.MaterialEditorCommand
             root.DisplayName = "材质";
             root.IsExpanded = true;
             _rootList.Add(root);
-            var newdata = data.Values;
-            foreach (var category in newdata)
+            var categories = data.Values;
+            foreach (var category in categories)
             {
                 PropertyMaterialItem categroyItem = new PropertyMaterialItem(control, category, root, libraryControl);
                 root.Children.Add(categroyItem);

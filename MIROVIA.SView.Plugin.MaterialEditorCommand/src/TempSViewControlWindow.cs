@@ -237,8 +237,8 @@ namespace MIROVIA.SView.Plugin.MaterialEditorCommand
         public System.Windows.Media.Imaging.BitmapImage LoadMaterialImage(SMaterial material)
         {
             SetModelMaterial(material);
-            bool backTransb = this.tempViewControl.GetDesignerParameters().BackgroundTransparent;
-            int selectiontypeb = this.tempViewControl.GetDesignerParameters().SelectionEffect;
+            bool savedBackgroundTransparent = this.tempViewControl.GetDesignerParameters().BackgroundTransparent;
+            int savedSelectionEffect = this.tempViewControl.GetDesignerParameters().SelectionEffect;
             this.tempViewControl.GetDesignerParameters().BackgroundTransparent = true;
             this.tempViewControl.GetDesignerParameters().SelectionEffect = 3;
             using (System.Drawing.Bitmap bitmap = this.tempViewControl.SnapShot())
@@ -252,8 +252,8 @@ namespace MIROVIA.SView.Plugin.MaterialEditorCommand
                 bitmapImage.StreamSource = memory;
                 bitmapImage.CacheOption = System.Windows.Media.Imaging.BitmapCacheOption.OnLoad;
                 bitmapImage.EndInit();
-                this.tempViewControl.GetDesignerParameters().BackgroundTransparent = backTransb;
-                this.tempViewControl.GetDesignerParameters().SelectionEffect = selectiontypeb;
+                this.tempViewControl.GetDesignerParameters().BackgroundTransparent = savedBackgroundTransparent;
+                this.tempViewControl.GetDesignerParameters().SelectionEffect = savedSelectionEffect;
                 return bitmapImage;
             }
         }

@@ -24,17 +24,17 @@ namespace MIROVIA.SView.Plugin
         {
             if (sCommand != null)
             {
-                //textureLibraryCommand
+                //materialLibraryCommand
                 if (sCommand.GetType() == typeof(MaterialEditorCommand.MaterialLibraryCommand))
                 {
-                    MaterialEditorCommand.MaterialLibraryCommand textureLibraryCommand = sCommand as MaterialEditorCommand.MaterialLibraryCommand;
-                    RibbonToggleButton texLibButton = MainRibbonMenu.FindName("MaterialLibrary") as RibbonToggleButton;
+                    MaterialEditorCommand.MaterialLibraryCommand materialLibraryCommand = sCommand as MaterialEditorCommand.MaterialLibraryCommand;
+                    RibbonToggleButton materialLibraryButton = MainRibbonMenu.FindName("MaterialLibrary") as RibbonToggleButton;
                     //命令执行
-                    if (commandEvent == SCommandEvent.STARTED && texLibButton != null)
+                    if (commandEvent == SCommandEvent.STARTED && materialLibraryButton != null)
                     {
-                        if (texLibButton.IsChecked.HasValue && textureLibraryCommand != null)
+                        if (materialLibraryButton.IsChecked.HasValue && materialLibraryCommand != null)
                         {
-                            textureLibraryCommand.materialLibraryCommandOpened = (bool)texLibButton.IsChecked;
+                            materialLibraryCommand.materialLibraryCommandOpened = (bool)materialLibraryButton.IsChecked;
                             return;
                         }
                     }
@@ -72,14 +72,14 @@ namespace MIROVIA.SView.Plugin
                 //materialTransparentCommand
                 if (sCommand.GetType() == typeof(MaterialEditorCommand.MaterialTransparentCommand))
                 {
-                    MaterialEditorCommand.MaterialTransparentCommand commd = sCommand as MaterialEditorCommand.MaterialTransparentCommand;
+                    MaterialEditorCommand.MaterialTransparentCommand transparentCommand = sCommand as MaterialEditorCommand.MaterialTransparentCommand;
                     System.Windows.Controls.Ribbon.RibbonToggleButton transparentButton = MainRibbonMenu.FindName("BasicTransparent") as System.Windows.Controls.Ribbon.RibbonToggleButton;
                     //命令执行
                     if (commandEvent == SCommandEvent.STARTED)
                     {
                         if (transparentButton != null)
                         {
-                            if (transparentButton.IsChecked.HasValue && commd != null)
+                            if (transparentButton.IsChecked.HasValue && transparentCommand != null)
                             {
                                 (transparentButton as RibbonToggleButton).IsChecked = true;
                                 return;
@@ -246,16 +246,16 @@ namespace MIROVIA.SView.Plugin
                 //saveSceneCommand
                 if (sCommand.GetType() == typeof(MaterialEditorCommand.SaveSceneCommand))
                 {
-                    MaterialEditorCommand.SaveSceneCommand viewportCommand = sCommand as MaterialEditorCommand.SaveSceneCommand;
-                    System.Windows.Controls.Ribbon.RibbonToggleButton mViewportButton = MainRibbonMenu.FindName("SaveScene") as System.Windows.Controls.Ribbon.RibbonToggleButton;
+                    MaterialEditorCommand.SaveSceneCommand saveSceneCommand = sCommand as MaterialEditorCommand.SaveSceneCommand;
+                    System.Windows.Controls.Ribbon.RibbonToggleButton saveSceneButton = MainRibbonMenu.FindName("SaveScene") as System.Windows.Controls.Ribbon.RibbonToggleButton;
                     //命令执行
                     if (commandEvent == SCommandEvent.STARTED)
                     {
-                        if (mViewportButton != null)
+                        if (saveSceneButton != null)
                         {
-                            if (mViewportButton.IsChecked.HasValue && viewportCommand != null)
+                            if (saveSceneButton.IsChecked.HasValue && saveSceneCommand != null)
                             {
-                                (mViewportButton as RibbonToggleButton).IsChecked = true;
+                                (saveSceneButton as RibbonToggleButton).IsChecked = true;
                                 return;
                             }
                         }
@@ -264,9 +264,9 @@ namespace MIROVIA.SView.Plugin
                     //命令取消
                     else if (commandEvent == SCommandEvent.CANCLED || commandEvent == SCommandEvent.COMPLETED)
                     {
-                        if (mViewportButton != null)
+                        if (saveSceneButton != null)
                         {
-                            mViewportButton.IsChecked = false;
+                            saveSceneButton.IsChecked = false;
                             return;
                         }
                     }
@@ -278,7 +278,7 @@ namespace MIROVIA.SView.Plugin
                     //命令执行
                     if (commandEvent == SCommandEvent.STARTED)
                     {
-                        Slider transparollerSliderButton = MainRibbonMenu.FindName("TransparentSlider") as Slider;
+                        Slider transparentSlider = MainRibbonMenu.FindName("TransparentSlider") as Slider;
                         SViewControl control = sCommand.GetManager().GetSView();
                         List<M3DCLI.SModel> list = control.Selector.GetModels();
                         if (IsTopModelSelected(ref list, control))
@@ -291,14 +291,14 @@ namespace MIROVIA.SView.Plugin
                                 {
                                     model = children[0] as M3DCLI.SModel;
                                 }
-                                transparollerSliderButton.Value = model.GetAlpha() * 255;
+                                transparentSlider.Value = model.GetAlpha() * 255;
                             }
                         }
                         else
                         {
                             M3DCLI.SModel model = GetLastModel(sCommand);
                             if (model != null)
-                                transparollerSliderButton.Value = model.GetAlpha() * 255;
+                                transparentSlider.Value = model.GetAlpha() * 255;
                         }
                         return;
                     }
@@ -311,13 +311,13 @@ namespace MIROVIA.SView.Plugin
                     if (commandEvent == SCommandEvent.CANCLED)
                     {
                         SViewControl control = sCommand.GetManager().GetSView();
-                        MaterialEditorCommand.MaterialLibraryDlg textureLibraryDlg = (control.GetCommandManager().FindCommandByName("MaterialLibrary") as MaterialEditorCommand.MaterialLibraryCommand)?.MaterialLibraryDlg;
+                        MaterialEditorCommand.MaterialLibraryDlg materialLibraryDlg = (control.GetCommandManager().FindCommandByName("MaterialLibrary") as MaterialEditorCommand.MaterialLibraryCommand)?.MaterialLibraryDlg;
 
-                        if (textureLibraryDlg != null)
+                        if (materialLibraryDlg != null)
                         {
                             MaterialEditorCommand.TempSViewControlWindow tempSView = control.MateriaLibrarylControl as MaterialEditorCommand.TempSViewControlWindow;
                             tempSView.InitControl();
-                            textureLibraryDlg.InitControl(tempSView.dataCollection, tempSView.dataTemplateMaterialCollection);
+                            materialLibraryDlg.InitControl(tempSView.dataCollection, tempSView.dataTemplateMaterialCollection);
                         }
                         System.Windows.Controls.Ribbon.RibbonToggleButton materialColorButton = MainRibbonMenu.FindName("MaterialEditor") as System.Windows.Controls.Ribbon.RibbonToggleButton;
                     }
