@@ -769,25 +769,25 @@ namespace MIROVIA.SViewDesigner.Frame
             result.Add("isActivated", new JValue(modelView.IsInitView()));
 
             JObject insAttributes = new JObject();
-            foreach (KeyValuePair<int, SInstanceAttribute> p in modelView.GetInstanceAttributeDictionary())
+            foreach (KeyValuePair<int, SInstanceAttribute> attributePair in modelView.GetInstanceAttributeDictionary())
             {
                 JObject insObject = new JObject();
-                insObject.Add("plcPath", p.Key);
-                insObject.Add("visible", p.Value.IsVisible());
-                Color color = p.Value.GetColor();
+                insObject.Add("plcPath", attributePair.Key);
+                insObject.Add("visible", attributePair.Value.IsVisible());
+                Color color = attributePair.Value.GetColor();
                 if (color != null)
                     insObject.Add("color", color.m_r + " " + color.m_g + " " + color.m_b + " " + color.m_a);
-                Matrix4 matrix = p.Value.GetPlaceMatrix();
+                Matrix4 matrix = attributePair.Value.GetPlaceMatrix();
                 if (matrix != null)
                     insObject.Add("matrix", matrix.Tostring());
-                insAttributes.Add(p.Value.GetPlcPathDec(), insObject);
+                insAttributes.Add(attributePair.Value.GetPlcPathDec(), insObject);
             }
             result.Add("insAttributes", insAttributes);
 
             JObject camera = new JObject();
-            foreach (KeyValuePair<string, string> p in modelView.GetCamera())
+            foreach (KeyValuePair<string, string> cameraPair in modelView.GetCamera())
             {
-                camera.Add(p.Key, p.Value);
+                camera.Add(cameraPair.Key, cameraPair.Value);
             }
             result.Add("camera", camera);
             return result;
@@ -2208,9 +2208,9 @@ namespace MIROVIA.SViewDesigner.Frame
             if (view == null)
                 return "";
             ArrayList idList = view.GetPMIList();
-            foreach (Int32 p in idList)
+            foreach (Int32 pmiID in idList)
             {
-                strRes += p.ToString();
+                strRes += pmiID.ToString();
                 strRes += ";";
             }
             if (strRes != "" && strRes.LastIndexOf(';') == strRes.Length - 1)
@@ -2232,9 +2232,9 @@ namespace MIROVIA.SViewDesigner.Frame
             if (view == null)
                 return "";
             ArrayList idList = view.GetSectionList();
-            foreach (int p in idList)
+            foreach (int sectionID in idList)
             {
-                strRes += p.ToString();
+                strRes += sectionID.ToString();
                 strRes += ";";
             }
             if (strRes != "" && strRes.LastIndexOf(';') == strRes.Length - 1)
@@ -2256,9 +2256,9 @@ namespace MIROVIA.SViewDesigner.Frame
             if (view == null)
                 return strRes;
             ArrayList idList = view.GetNoteList();
-            foreach (int p in idList)
+            foreach (int noteID in idList)
             {
-                strRes += p.ToString();
+                strRes += noteID.ToString();
                 strRes += ";";
             }
             if (strRes != "" && strRes.LastIndexOf(';') == strRes.Length - 1)
@@ -2282,9 +2282,9 @@ namespace MIROVIA.SViewDesigner.Frame
             Dictionary<int, SInstanceAttribute> models = view.GetInstanceAttributeDictionary();
             if (models != null)
             {
-                foreach (KeyValuePair<int, SInstanceAttribute> p in models)
+                foreach (KeyValuePair<int, SInstanceAttribute> modelPair in models)
                 {
-                    strRes += p.Value.GetPlcPathDec();
+                    strRes += modelPair.Value.GetPlcPathDec();
                     strRes += ";";
                 }
             }
@@ -4951,9 +4951,9 @@ namespace MIROVIA.SViewDesigner.Frame
                 Dictionary<string, string> attributes = properties.GetAllProperties();
                 if (attributes != null && attributes.Count > 0)
                 {
-                    foreach (KeyValuePair<string, string> p in attributes)
+                    foreach (KeyValuePair<string, string> property in attributes)
                     {
-                        plObject.Add(p.Key, p.Value);
+                        plObject.Add(property.Key, property.Value);
                     }
                 }
             }
