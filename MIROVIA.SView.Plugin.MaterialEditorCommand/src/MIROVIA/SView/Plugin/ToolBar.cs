@@ -52,7 +52,7 @@ namespace MIROVIA.SView.Plugin
                         {
                             if (colorButton.IsChecked.HasValue && materialColorCommand != null)
                             {
-                                (colorButton as RibbonToggleButton).IsChecked = true;
+                                colorButton.IsChecked = true;
                                 return;
                             }
                         }
@@ -81,7 +81,7 @@ namespace MIROVIA.SView.Plugin
                         {
                             if (transparentButton.IsChecked.HasValue && transparentCommand != null)
                             {
-                                (transparentButton as RibbonToggleButton).IsChecked = true;
+                                transparentButton.IsChecked = true;
                                 return;
                             }
                         }
@@ -110,7 +110,7 @@ namespace MIROVIA.SView.Plugin
                         {
                             if (modelTextureButton.IsChecked.HasValue && modelTextureCommand != null)
                             {
-                                (modelTextureButton as RibbonToggleButton).IsChecked = true;
+                                modelTextureButton.IsChecked = true;
                                 return;
                             }
                         }
@@ -139,7 +139,7 @@ namespace MIROVIA.SView.Plugin
                         {
                             if (decalButton.IsChecked.HasValue && decalCommand != null)
                             {
-                                (decalButton as RibbonToggleButton).IsChecked = true;
+                                decalButton.IsChecked = true;
                                 return;
                             }
                         }
@@ -168,7 +168,7 @@ namespace MIROVIA.SView.Plugin
                         {
                             if (viewportBackgroundButton.IsChecked.HasValue && viewportBackgroundCommand != null)
                             {
-                                (viewportBackgroundButton as RibbonToggleButton).IsChecked = true;
+                                viewportBackgroundButton.IsChecked = true;
                                 return;
                             }
                         }
@@ -197,7 +197,7 @@ namespace MIROVIA.SView.Plugin
                         {
                             if (customSkyBoxButton.IsChecked.HasValue && customSkyBoxCommand != null)
                             {
-                                (customSkyBoxButton as RibbonToggleButton).IsChecked = true;
+                                customSkyBoxButton.IsChecked = true;
                                 return;
                             }
                         }
@@ -226,7 +226,7 @@ namespace MIROVIA.SView.Plugin
                         {
                             if (viewportButton.IsChecked.HasValue && viewportCommand != null)
                             {
-                                (viewportButton as RibbonToggleButton).IsChecked = true;
+                                viewportButton.IsChecked = true;
                                 return;
                             }
                         }
@@ -255,7 +255,7 @@ namespace MIROVIA.SView.Plugin
                         {
                             if (saveSceneButton.IsChecked.HasValue && saveSceneCommand != null)
                             {
-                                (saveSceneButton as RibbonToggleButton).IsChecked = true;
+                                saveSceneButton.IsChecked = true;
                                 return;
                             }
                         }
