@@ -149,18 +149,18 @@ namespace MIROVIA.SView.SViewExtension.HotSpot
             for(int i = 0; i < ChangedProperties.Count; i++)
             {
                 KeyValuePair<string, string> item = ChangedProperties.ElementAt(i);
-                string proppetyName = item.Key;
+                string propertyName = item.Key;
                 string propertyValue = item.Value;
-                if(proppetyName == "name")
+                if(propertyName == "name")
                 {
                     string temp = propertyValue;
-                    ChangedProperties[proppetyName] = name;
+                    ChangedProperties[propertyName] = name;
                     name = temp;
                 }
-                if (proppetyName == "describe")
+                if (propertyName == "describe")
                 {
                     string temp = propertyValue;
-                    ChangedProperties[proppetyName] = describe;
+                    ChangedProperties[propertyName] = describe;
                     describe = temp;
                 }
             }

@@ -126,12 +126,12 @@ namespace MIROVIA.SView.SViewExtension.HotSpot
 
                     if (System.IO.Directory.Exists(path))//如果文件夹里仍有文件夹，递归
                     {
-                        string secdir = desdir + "\\" + path.Substring(path.LastIndexOf("\\") + 1);
-                        if (!System.IO.Directory.Exists(secdir))
+                        string targetSubdirectory = desdir + "\\" + path.Substring(path.LastIndexOf("\\") + 1);
+                        if (!System.IO.Directory.Exists(targetSubdirectory))
                         {
-                            System.IO.Directory.CreateDirectory(secdir);
+                            System.IO.Directory.CreateDirectory(targetSubdirectory);
                         }
-                        this.CopyDirectory(path, secdir);
+                        this.CopyDirectory(path, targetSubdirectory);
                     }
                     else    //不是文件夹就直接拷贝文件
                     {
@@ -278,7 +278,7 @@ namespace MIROVIA.SView.SViewExtension.HotSpot
                 System.IO.Directory.CreateDirectory(path);
             }
 
-            string zipfile = "Voice/" + voiceFileName;//根据热点文件与相对路径制作出正确的Zip内容
+            string entryName = "Voice/" + voiceFileName;//根据热点文件与相对路径制作出正确的Zip内容
 
             try
             {
@@ -292,11 +292,11 @@ namespace MIROVIA.SView.SViewExtension.HotSpot
                 {//读取zip文件
                     ICollection<ZipEntry> entries = zip.Entries;
                     ZipEntry entry = null;
-                    foreach (ZipEntry ze in entries)
+                    foreach (ZipEntry zipEntry in entries)
                     {
-                        if (ze.FileName == zipfile)
+                        if (zipEntry.FileName == entryName)
                         {
-                            entry = ze;
+                            entry = zipEntry;
                             break;
                         }
                     }
@@ -329,8 +329,8 @@ namespace MIROVIA.SView.SViewExtension.HotSpot
             //去掉编辑时附加上去的撤销数据
             string endTag = "</Root>";
             int tagIndex = xmlstring.LastIndexOf(endTag) + endTag.Length;
-            string truestr = xmlstring.Remove(tagIndex);
-            xDoc.LoadXml(truestr);
+            string hotspotXml = xmlstring.Remove(tagIndex);
+            xDoc.LoadXml(hotspotXml);
             XmlNodeList childNodeList = xDoc.SelectNodes("Root/HotSpots");
 
             hotSpotList.Clear();

@@ -102,13 +102,13 @@ namespace MIROVIA.SView.SViewExtension.HotSpot
                 return;
             }
 
-            string strSrc = readPath;
-            strSrc = strSrc.Substring(0, strSrc.Length-5);
-            strSrc +="_hotspotres";
+            string sourceResPath = readPath;
+            sourceResPath = sourceResPath.Substring(0, sourceResPath.Length-5);
+            sourceResPath +="_hotspotres";
             int lastIndex = svlxFileName.LastIndexOf('\\');
             strDesResPath = svlxFileName.Substring(0, lastIndex + 1);
             strDesResPath = strDesResPath + "hotspotres";
-            CopyDirectory(strSrc, strDesResPath);
+            CopyDirectory(sourceResPath, strDesResPath);
         }
 
         /// <summary>
@@ -136,12 +136,12 @@ namespace MIROVIA.SView.SViewExtension.HotSpot
 
                     if (System.IO.Directory.Exists(path))//如果文件夹里仍有文件夹，递归
                     {
-                        string secdir = desDire + "\\" + path.Substring(path.LastIndexOf("\\") + 1);
-                        if (!System.IO.Directory.Exists(secdir))
+                        string targetSubdirectory = desDire + "\\" + path.Substring(path.LastIndexOf("\\") + 1);
+                        if (!System.IO.Directory.Exists(targetSubdirectory))
                         {
-                            System.IO.Directory.CreateDirectory(secdir);
+                            System.IO.Directory.CreateDirectory(targetSubdirectory);
                         }
-                        CopyDirectory(path, secdir);
+                        CopyDirectory(path, targetSubdirectory);
                     }
                     else    //不是文件夹就直接拷贝文件
                     {
@@ -252,16 +252,16 @@ namespace MIROVIA.SView.SViewExtension.HotSpot
                 path = path + "\\" + fileName;
             }
             path += "\\Voice";//暂存voice文件的文件夹
-            string vdescfileName = path + "\\" + voiceFileName;
+            string voiceFilePath = path + "\\" + voiceFileName;
             try
             {
                 using (ZipFile zip = new ZipFile(svlxFileName, System.Text.Encoding.UTF8))
                 {
-                    if (System.IO.File.Exists(vdescfileName))
+                    if (System.IO.File.Exists(voiceFilePath))
                     {
-                        string zipfile = "Voice/" + voiceFileName;
-                        RemoveItem(zip, zipfile);
-                        zip.AddFile(vdescfileName, "./Voice");
+                        string entryName = "Voice/" + voiceFileName;
+                        RemoveItem(zip, entryName);
+                        zip.AddFile(voiceFilePath, "./Voice");
                         zip.Save();
                     }
                 }
