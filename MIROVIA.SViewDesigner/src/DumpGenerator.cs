@@ -45,11 +45,11 @@ namespace MIROVIA.SViewDesigner
 
         void DumpProcess_Exited(object sender, EventArgs e)
         {
-            Process p = (Process)sender;
+            Process exitedProcess = (Process)sender;
             String strOutPut = "";
-            if (p != null)
+            if (exitedProcess != null)
             { 
-                strOutPut = p.StandardOutput.ReadToEnd();
+                strOutPut = exitedProcess.StandardOutput.ReadToEnd();
             }
             Process.Start("explorer.exe", DumpDirectory);
             MessageBox.Show(System.String.Format("dump完成。请将dump文件发送给开发人员。\n详细信息：{0}", strOutPut));

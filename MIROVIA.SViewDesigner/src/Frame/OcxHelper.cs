@@ -1204,31 +1204,31 @@ namespace MIROVIA.SViewDesigner.Frame
                     string strRotate = state.rotate;
                     string strZoom = state.zoom;
                     Vector3 pPosition = new Vector3();
-                    Vector3 pPZoom = new Vector3();
+                    Vector3 pZoom = new Vector3();
                     Quaternion pRotate = new Quaternion();
                     if (strPosition != null)
                     {
-                        string[] strTmp = Regex.Split(strPosition, " ");
-                        pPosition.m_x = (float)Convert.ToDouble(strTmp[0]);
-                        pPosition.m_y = (float)Convert.ToDouble(strTmp[1]);
-                        pPosition.m_z = (float)Convert.ToDouble(strTmp[2]);
+                        string[] components = Regex.Split(strPosition, " ");
+                        pPosition.m_x = (float)Convert.ToDouble(components[0]);
+                        pPosition.m_y = (float)Convert.ToDouble(components[1]);
+                        pPosition.m_z = (float)Convert.ToDouble(components[2]);
                     }
                     if (strZoom != null)
                     {
-                        string[] strTmp = Regex.Split(strZoom, " ");
-                        pPZoom.m_x = (float)Convert.ToDouble(strTmp[0]);
-                        pPZoom.m_y = (float)Convert.ToDouble(strTmp[1]);
-                        pPZoom.m_z = (float)Convert.ToDouble(strTmp[2]);
+                        string[] components = Regex.Split(strZoom, " ");
+                        pZoom.m_x = (float)Convert.ToDouble(components[0]);
+                        pZoom.m_y = (float)Convert.ToDouble(components[1]);
+                        pZoom.m_z = (float)Convert.ToDouble(components[2]);
                     }
                     if (strRotate != null)
                     {
-                        string[] strTmp = Regex.Split(strRotate, " ");
-                        pRotate.m_x = (float)Convert.ToDouble(strTmp[0]);
-                        pRotate.m_y = (float)Convert.ToDouble(strTmp[1]);
-                        pRotate.m_z = (float)Convert.ToDouble(strTmp[2]);
-                        pRotate.m_w = (float)Convert.ToDouble(strTmp[3]);
+                        string[] components = Regex.Split(strRotate, " ");
+                        pRotate.m_x = (float)Convert.ToDouble(components[0]);
+                        pRotate.m_y = (float)Convert.ToDouble(components[1]);
+                        pRotate.m_z = (float)Convert.ToDouble(components[2]);
+                        pRotate.m_w = (float)Convert.ToDouble(components[3]);
                     }
-                    _viewControl.SetCameraState(pPosition, pRotate, pPZoom, false);
+                    _viewControl.SetCameraState(pPosition, pRotate, pZoom, false);
                 }
             }
             catch (Exception)
@@ -1246,14 +1246,14 @@ namespace MIROVIA.SViewDesigner.Frame
         public static string GetCameraState(short cameraID)
         {
             Vector3 pPosition = new Vector3();
-            Vector3 pPZoom = new Vector3();
+            Vector3 pZoom = new Vector3();
             Quaternion pRotate = new Quaternion();
-            _viewControl.GetCameraStates(pPosition, pRotate, pPZoom);
+            _viewControl.GetCameraStates(pPosition, pRotate, pZoom);
             CameraState state = new CameraState()
             {
                 position = string.Format("{0} {1} {2}", pPosition.m_x, pPosition.m_y, pPosition.m_z),
                 rotate = string.Format("{0} {1} {2} {3}", pRotate.m_x, pRotate.m_y, pRotate.m_z, pRotate.m_w),
-                zoom = string.Format("{0} {1} {2}", pPZoom.m_x, pPZoom.m_y, pPZoom.m_z)
+                zoom = string.Format("{0} {1} {2}", pZoom.m_x, pZoom.m_y, pZoom.m_z)
             };
             return JSONHelper.GetJson<CameraState>(state);
         }
