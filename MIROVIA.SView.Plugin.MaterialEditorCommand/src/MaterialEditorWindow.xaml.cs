@@ -366,7 +366,7 @@ namespace MIROVIA.SView.Plugin.MaterialEditorCommand
         // 从类型开始改变一直到Apply都有效
         private void ChangeMaterailTypeState(MaterialModelData data)
         {
-            if (data.IsMaterialTypeChanged((int)comboBox.SelectedIndex))
+            if (data.IsMaterialTypeChanged(comboBox.SelectedIndex))
             {
                 this.AddDeleteNameList(data);
                 data.MaterialType = (MaterialModelData.MaterialTypes)comboBox.SelectedIndex;
@@ -479,7 +479,7 @@ namespace MIROVIA.SView.Plugin.MaterialEditorCommand
                     }
                     else //单击点击其他item时
                     {
-                        bool isTypeChanged = this.lastMaterialData.IsMaterialTypeChanged((int)comboBox.SelectedIndex);
+                        bool isTypeChanged = this.lastMaterialData.IsMaterialTypeChanged(comboBox.SelectedIndex);
                         bool isDataChanged = this.lastMaterialData.IsMaterialDataChanged();
                         //判断material 是否已经改变
                         if (isTypeChanged || isDataChanged)
@@ -538,7 +538,7 @@ namespace MIROVIA.SView.Plugin.MaterialEditorCommand
                     }
                     else //单击点击其他item时
                     {
-                        bool isTypeChanged = this.lastMaterialData.IsMaterialTypeChanged((int)comboBox.SelectedIndex);
+                        bool isTypeChanged = this.lastMaterialData.IsMaterialTypeChanged(comboBox.SelectedIndex);
                         bool isDataChanged = this.lastMaterialData.IsMaterialDataChanged();
                         //判断material 是否已经改变
                         if (isTypeChanged || isDataChanged)
@@ -585,7 +585,7 @@ namespace MIROVIA.SView.Plugin.MaterialEditorCommand
         {
             if (listData != null)
             {
-                bool isTypeChanged = listData.IsMaterialTypeChanged((int)comboBox.SelectedIndex);
+                bool isTypeChanged = listData.IsMaterialTypeChanged(comboBox.SelectedIndex);
                 bool isDataChanged = listData.IsMaterialDataChanged();
                 //判断material 是否已经改变
                 if (isTypeChanged || isDataChanged)
@@ -693,7 +693,7 @@ namespace MIROVIA.SView.Plugin.MaterialEditorCommand
 
         private void comboBox_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            ComboboxChangeMaterial((int)comboBox.SelectedIndex);
+            ComboboxChangeMaterial(comboBox.SelectedIndex);
         }
 
         private void ComboboxChangeMaterial(int index)

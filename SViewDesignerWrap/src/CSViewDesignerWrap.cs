@@ -519,13 +519,13 @@ partial class CSViewDesignerWrap : IDisposable
 	/// </summary>
 	public int ModelViewGetCurrentView()
 	{
-		// Returns 0 when no frame is attached. Otherwise it returns the helper's view ID cast to
+		// Returns 0 when no frame is attached. Otherwise it returns the helper's view ID, already an
 		// int.
 		if (m_sviewDesignerFrame == null)
 		{
 			return 0;
 		}
-		return (int)OcxHelper.GetModelViewID();
+		return OcxHelper.GetModelViewID();
         }
 
 	/// <summary>
