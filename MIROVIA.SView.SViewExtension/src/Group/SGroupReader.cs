@@ -88,11 +88,11 @@ namespace MIROVIA.SView.SViewExtension.Group
             if (fileExt == "group")
             {
                 groupStream = new MemoryStream();
-                FileStream fileIn = new FileStream(svlxFile, FileMode.Open, FileAccess.Read);
-                byte[] tempByte = new byte[fileIn.Length];
-                fileIn.Read(tempByte, 0, (int)fileIn.Length);
-                groupStream.Write(tempByte, 0, (int)fileIn.Length);
-                fileIn.Close();
+                FileStream fileStream = new FileStream(svlxFile, FileMode.Open, FileAccess.Read);
+                byte[] buffer = new byte[fileStream.Length];
+                fileStream.Read(buffer, 0, (int)fileStream.Length);
+                groupStream.Write(buffer, 0, (int)fileStream.Length);
+                fileStream.Close();
             }
 
             DecodeGroupArray();

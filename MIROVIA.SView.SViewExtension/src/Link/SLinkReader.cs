@@ -88,11 +88,11 @@ namespace MIROVIA.SView.SViewExtension.Link
             if (fileName.Substring(fileName.LastIndexOf('.') + 1) == "link")
             {
                 _linkStream = new MemoryStream();
-                FileStream fs = new FileStream(fileName, System.IO.FileMode.Open, System.IO.FileAccess.Read);
-                Byte[] b = new Byte[fs.Length];
-                fs.Read(b, 0, (int)fs.Length);
-                _linkStream.Write(b, 0, (int)fs.Length);
-                fs.Close();
+                FileStream fileStream = new FileStream(fileName, System.IO.FileMode.Open, System.IO.FileAccess.Read);
+                Byte[] buffer = new Byte[fileStream.Length];
+                fileStream.Read(buffer, 0, (int)fileStream.Length);
+                _linkStream.Write(buffer, 0, (int)fileStream.Length);
+                fileStream.Close();
             }
 
             //Convert...

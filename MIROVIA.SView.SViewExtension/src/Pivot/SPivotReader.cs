@@ -89,11 +89,11 @@ namespace MIROVIA.SView.SViewExtension.Pivot
             if (svlxFile.Substring(svlxFile.LastIndexOf('.') + 1) == "pivot")
             {
                 pivotStream = new MemoryStream();
-                FileStream fs = new FileStream(svlxFile, System.IO.FileMode.Open, System.IO.FileAccess.Read);
-                Byte[] b = new Byte[fs.Length];
-                fs.Read(b, 0, (int)fs.Length);
-                pivotStream.Write(b, 0, (int)fs.Length);
-                fs.Close();
+                FileStream fileStream = new FileStream(svlxFile, System.IO.FileMode.Open, System.IO.FileAccess.Read);
+                Byte[] buffer = new Byte[fileStream.Length];
+                fileStream.Read(buffer, 0, (int)fileStream.Length);
+                pivotStream.Write(buffer, 0, (int)fileStream.Length);
+                fileStream.Close();
             }
 
             //Convert...

@@ -69,11 +69,11 @@ namespace MIROVIA.SView.SViewExtension.Selection
             if (this.svlxFile.Substring(this.svlxFile.LastIndexOf('.') + 1) == "selection")
             {
                 selectionStream = new MemoryStream();
-                FileStream fs = new FileStream(this.svlxFile, FileMode.Open, FileAccess.Read);
-                byte[] fBytes = new byte[fs.Length];
-                fs.Read(fBytes, 0, (int)fs.Length);
-                this.selectionStream.Write(fBytes, 0, (int)fs.Length);
-                fs.Close();
+                FileStream fileStream = new FileStream(this.svlxFile, FileMode.Open, FileAccess.Read);
+                byte[] buffer = new byte[fileStream.Length];
+                fileStream.Read(buffer, 0, (int)fileStream.Length);
+                this.selectionStream.Write(buffer, 0, (int)fileStream.Length);
+                fileStream.Close();
             }
             decodeSelectionArray();
 
