@@ -47,7 +47,7 @@ namespace MIROVIA.SView.Plugin.MaterialEditorCommand
                 return;
             }
 
-            var designerParameters = _sviewControl?.GetDesignerParameters() as SViewDesignerParameters;
+            var designerParameters = _sviewControl?.GetDesignerParameters();
             if(designerParameters.UseBackImage)
             {
                 designerParameters.UseSkybox = false;
@@ -184,7 +184,7 @@ namespace MIROVIA.SView.Plugin.MaterialEditorCommand
 
         private void SetBackgroundColor()
         {
-            var designerParameters = _sviewControl?.GetDesignerParameters() as SViewDesignerParameters;
+            var designerParameters = _sviewControl?.GetDesignerParameters();
             designerParameters.UseBackImage = false;
             designerParameters.UseSkybox = false;
             var topColor = this.BackgroundColor.SelectedColor.Value;
@@ -198,7 +198,7 @@ namespace MIROVIA.SView.Plugin.MaterialEditorCommand
 
         private void SetBackgroundImage()
         {
-            var designerParameters = _sviewControl?.GetDesignerParameters() as SViewDesignerParameters;
+            var designerParameters = _sviewControl?.GetDesignerParameters();
             designerParameters.UseBackImage = true;
             designerParameters.UseSkybox = false;
             designerParameters.BackgroundImage = this.textBox_BackgroundImagePath.Text;
@@ -210,7 +210,7 @@ namespace MIROVIA.SView.Plugin.MaterialEditorCommand
             {
                 return;
             }
-            var designerParameters = _sviewControl?.GetDesignerParameters() as SViewDesignerParameters;
+            var designerParameters = _sviewControl?.GetDesignerParameters();
             designerParameters.UseBackImage = false;
             designerParameters.UseSkybox = true;
             var installPath = AppDomain.CurrentDomain.BaseDirectory + "data\\background\\skyboxes\\" + this.comboBox_SkyboxName.SelectedItem.ToString();
