@@ -105,25 +105,25 @@ namespace MIROVIA.SView.Plugin.MaterialEditorCommand
             {
                 return -1;
             }
-            SShape _shape = null;
+            SShape shape = null;
             ulong shapeId = sviewControl.GetNViewer().SelectShape(e.X, e.Y, ShapeTypeModel, ShapeTypeAll);
             if (shapeId > 0)
             {
-                _shape = sviewControl.NativeShapeManager.GetShape(shapeId);
+                shape = sviewControl.NativeShapeManager.GetShape(shapeId);
             }
-            if (_shape != null && _shape is SModel)
+            if (shape != null && shape is SModel)
             {
-                SModel currentModel = _shape as SModel;
-                SMaterial _material = sviewControl.ResourceManager.GetMaterial(currentModel);
-                if (_material == null)
+                SModel currentModel = shape as SModel;
+                SMaterial material = sviewControl.ResourceManager.GetMaterial(currentModel);
+                if (material == null)
                 {
                     return -1;
                 }
                 string texturePath;
-                switch (_material.GetMaterialType())
+                switch (material.GetMaterialType())
                 {
                     case MaterialTypePhong:
-                        STexture phongTexture = (_material as SPhongMaterial).GetDiffuseMap();
+                        STexture phongTexture = (material as SPhongMaterial).GetDiffuseMap();
                         if (phongTexture == null)
                         {
                             return -2;
@@ -132,7 +132,7 @@ namespace MIROVIA.SView.Plugin.MaterialEditorCommand
                         _textureSettingControl.SetTexturePath(texturePath);
                         break;
                     case MaterialTypePbr:
-                        STexture physicsTexture = (_material as SPhysicsMaterial).GetDiffuseMap();
+                        STexture physicsTexture = (material as SPhysicsMaterial).GetDiffuseMap();
                         if (physicsTexture == null)
                         {
                             return -2;

@@ -2541,12 +2541,12 @@ namespace MIROVIA.SViewDesigner.Frame
             List<SShape> pShapeList = _viewControl.Selector.GetShapes();
             for (int i = 0; i < pShapeList.Count; ++i)
             {
-                SModel temp = pShapeList[i] as SModel;
-                if (temp != null)
+                SModel model = pShapeList[i] as SModel;
+                if (model != null)
                 {
                     if (strRes != "")
                         strRes += ";";
-                    string tempPath = temp.GetPath();
+                    string tempPath = model.GetPath();
                     tempPath = tempPath.Replace("M3D|MAIN|", "");
                     strRes += tempPath;
                 }
