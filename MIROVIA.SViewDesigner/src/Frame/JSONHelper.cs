@@ -68,9 +68,7 @@ namespace MIROVIA.SViewDesigner.Frame
                 Encoding = Encoding.UTF8
             })
             {
-                string returnText = wc.DownloadString(url);
-
-                return returnText;
+                return wc.DownloadString(url);
             }
         }
     }

@@ -421,7 +421,6 @@ namespace MIROVIA.SViewDesigner
             }
             SetControlName(control, localControl.name);
 
-            ICommandSource commandSource = control as ICommandSource;
             if (!string.IsNullOrEmpty(localControl.Command))
             {
                 ICommand command = commandManager.GetControlCommander(localControl.Command);
