@@ -85,15 +85,15 @@ namespace MIROVIA.SView.Plugin.MaterialEditorCommand
         private void LoadTemplateData(Boolean isReset)
         {
             this.dataSysCollection = new ObservableCollection<MaterialModelData>();
-            string tmplatePath = this.categroyPath;
-            string tmpPath = this.strTemplateMaterialFile;
+            string categoryPath = this.categroyPath;
+            string templatePath = this.strTemplateMaterialFile;
             if (isReset)
             {
-                tmplatePath = this.backCategroyPath;
-                tmpPath = this.backTemplatePath;
+                categoryPath = this.backCategroyPath;
+                templatePath = this.backTemplatePath;
             }
 
-            this.viewControl.ResourceManager.MaterialTemplate.Path = tmpPath;
+            this.viewControl.ResourceManager.MaterialTemplate.Path = templatePath;
             this.viewControl.ResourceManager.MaterialTemplate.Load();
 
             foreach (var mat in this.viewControl.ResourceManager.MaterialTemplate.TemplateMaterials.Values)
@@ -102,7 +102,7 @@ namespace MIROVIA.SView.Plugin.MaterialEditorCommand
             }
 
             this.viewControl.ResourceManager.MaterialTemplate.Path = this.strTemplateMaterialFile;
-            this.viewControl.ResourceManager.MaterialCategroyManager.Path = tmplatePath;
+            this.viewControl.ResourceManager.MaterialCategroyManager.Path = categoryPath;
             this.viewControl.ResourceManager.MaterialCategroyManager.Load();
             Dictionary<string, SMaterialCategroyData> materialCategoryTmplates = this.viewControl.ResourceManager.MaterialCategroyManager.TemplateMaterials;
             this.viewControl.ResourceManager.MaterialCategroyManager.Path = this.categroyPath;
@@ -1179,8 +1179,8 @@ namespace MIROVIA.SView.Plugin.MaterialEditorCommand
         {
             if (light != null)
             {
-                BoundingBox bb = this.viewControl.GetTopModel().GetWorldBoudingBox();
-                Vector3 vector3 = bb.Center();
+                BoundingBox boundingBox = this.viewControl.GetTopModel().GetWorldBoudingBox();
+                Vector3 center = boundingBox.Center();
                 string typeName = light.GetType().Name;
                 switch (typeName)
                 {
@@ -1194,7 +1194,7 @@ namespace MIROVIA.SView.Plugin.MaterialEditorCommand
                                 newlight.SetIntensity(old.GetIntensity());
                                 Quaternion quaternion = new Quaternion(45f, new Vector3(-1, 0, 0));
                                 newlight.SetWorldRotation(quaternion);
-                                newlight.SetWorldPosition(vector3);
+                                newlight.SetWorldPosition(center);
                                 newlight.SetShowAllSign(old.GetShowAllSign());
                                 newlight.SetShowSimpleSign(old.GetShowAllSign());
                                 newlight.SetName(old.GetName());
@@ -1225,7 +1225,7 @@ namespace MIROVIA.SView.Plugin.MaterialEditorCommand
                             if (target != null)
                             {
                                 target.SetIntensity(source.GetIntensity());
-                                target.SetWorldPosition(vector3);
+                                target.SetWorldPosition(center);
                                 target.SetLightColor(source.GetLightColor());
                                 target.SetDistance(source.GetDistance());
                                 target.SetDecay(source.GetDecay());
@@ -1242,10 +1242,10 @@ namespace MIROVIA.SView.Plugin.MaterialEditorCommand
                             if (target != null)
                             {
                                 target.SetIntensity(source.GetIntensity());
-                                Vector3 vector31 = new Vector3(1f, 1f, 1f);
-                                vector31.Normalize();
-                                float offSet = bb.Length() * 0.2f;
-                                target.SetWorldPosition(vector3.Add(vector31.Multiply(offSet)));
+                                Vector3 direction = new Vector3(1f, 1f, 1f);
+                                direction.Normalize();
+                                float offSet = boundingBox.Length() * 0.2f;
+                                target.SetWorldPosition(center.Add(direction.Multiply(offSet)));
                                 Quaternion quaternion = new Quaternion(45f, new Vector3(-1f, 0f, 0f));
                                 target.SetLightColor(source.GetLightColor());
                                 target.SetDistance(source.GetDistance());
