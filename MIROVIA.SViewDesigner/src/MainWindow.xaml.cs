@@ -19,7 +19,7 @@ namespace MIROVIA.SViewDesigner
     /// </summary>
     public partial class MainWindow : RibbonWindow
     {
-        private SCommandEvent _bCloseCommandResult;
+        private SCommandEvent _closeCommandEvent;
 
         #region 记录SHChangeNotify函数
 
@@ -86,7 +86,7 @@ namespace MIROVIA.SViewDesigner
         /// </summary>
         public void CloseCommandEventHandler(SCommand sCommand, SCommandEventArgs commandEventArgs)
         {
-            _bCloseCommandResult = commandEventArgs.CommandEvent;
+            _closeCommandEvent = commandEventArgs.CommandEvent;
         }
 
         /// <summary>
@@ -98,7 +98,7 @@ namespace MIROVIA.SViewDesigner
         {
             //发送指令关闭程序
             DesignerFrame.CloseControl(CloseCommandEventHandler);
-            if (_bCloseCommandResult == SCommandEvent.CANCLED)
+            if (_closeCommandEvent == SCommandEvent.CANCLED)
             {
                 e.Cancel = true;
                 return;
