@@ -104,8 +104,7 @@ namespace MIROVIA.SView.Plugin.MaterialEditorCommand
             int rgbtoR = Math.Abs(random.Next(256));   //生成一个小于256的非负随机数
             int rgbtoG = Math.Abs(random.Next(256));
             int rgbtoB = Math.Abs(random.Next(256));
-            int[] rgbtoMessage = { rgbtoR, rgbtoG, rgbtoB };
-            return new Color((float)rgbtoMessage[0] / 255, (float)rgbtoMessage[1] / 255, (float)rgbtoMessage[2] / 255, 1);
+            return new Color((float)rgbtoR / 255, (float)rgbtoG / 255, (float)rgbtoB / 255, 1);
 
         }
         #endregion 

@@ -122,8 +122,7 @@ namespace MIROVIA.SView.Plugin.MaterialEditorCommand
 
             List<SModel> listModels = new List<SModel>();
             GetModels(_sviewControl.GetTopModel(), ref modelPaths, ref listModels);
-            var tmpListModels = listModels.ToArray();
-            foreach (var model in tmpListModels)
+            foreach (var model in listModels.ToArray())
                 _sviewControl.ModelManager.SetMaterial(model, material);
 
             bResult = listModels.Count > 0;
