@@ -84,27 +84,27 @@ namespace MIROVIA.SView.Plugin.MaterialEditorCommand
         }
         private Color GetModelRandomColor(SModel model)
         {
-            Color specipleColor = null;
-            int surL = model.GetSVLId();
+            Color modelColor = null;
+            int svlId = model.GetSVLId();
             if (!colorMap.ContainsKey(model.GetSVLId()))
             {
-                specipleColor = GetRandomColor();
-                colorMap.Add(model.GetSVLId(), specipleColor);
+                modelColor = GetRandomColor();
+                colorMap.Add(model.GetSVLId(), modelColor);
             }
             else
             {
-                specipleColor = colorMap[model.GetSVLId()];
+                modelColor = colorMap[model.GetSVLId()];
 
             }
-            return specipleColor;
+            return modelColor;
 
         }
         public Color GetRandomColor()
         {
-            int rgbtoR = Math.Abs(random.Next(256));   //生成一个小于256的非负随机数
-            int rgbtoG = Math.Abs(random.Next(256));
-            int rgbtoB = Math.Abs(random.Next(256));
-            return new Color((float)rgbtoR / 255, (float)rgbtoG / 255, (float)rgbtoB / 255, 1);
+            int red = Math.Abs(random.Next(256));   //生成一个小于256的非负随机数
+            int green = Math.Abs(random.Next(256));
+            int blue = Math.Abs(random.Next(256));
+            return new Color((float)red / 255, (float)green / 255, (float)blue / 255, 1);
 
         }
         #endregion 
