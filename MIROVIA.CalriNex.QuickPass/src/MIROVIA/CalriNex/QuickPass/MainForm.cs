@@ -193,17 +193,14 @@ namespace MIROVIA.CalriNex.QuickPass
 					// the cache folder untouched.
 					if (!string.IsNullOrEmpty(set2))
 					{
-						string caption2 = Resources.MainForm_DeleteError;
-						MessageBox.Show(set2, caption2);
+						MessageBox.Show(set2, Resources.MainForm_DeleteError);
 						return;
 					}
 					this.BindGrid();
 					// The cache folder is removed only after the database delete has succeeded,
 					// and Id comes from the local entry, so the reload does not affect it.
 					this.DeleteFolders(set.Id);
-					string text = Resources.MainForm_DeleteSuccess;
-					string caption3 = Resources.MainForm_DeletePrompt;
-					MessageBox.Show(text, caption3);
+					MessageBox.Show(Resources.MainForm_DeleteSuccess, Resources.MainForm_DeletePrompt);
 				}
 			}
 		}

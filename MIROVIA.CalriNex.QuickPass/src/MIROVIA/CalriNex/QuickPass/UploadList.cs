@@ -141,17 +141,14 @@ namespace MIROVIA.CalriNex.QuickPass
 					string set2 = anchor2.DelUploadFileLog(set.Id);
 					if (!string.IsNullOrEmpty(set2))
 					{
-						string caption2 = Resources.MainForm_DeleteError;
-						MessageBox.Show(set2, caption2);
+						MessageBox.Show(set2, Resources.MainForm_DeleteError);
 						return;
 					}
 					this.BindGrid();
 					// Id is read from the local entry, so the folder is still found after BindGrid
 					// has reloaded the list.
 					this.DeleteFolders(set.Id);
-					string text = Resources.MainForm_DeleteSuccess;
-					string caption3 = Resources.MainForm_DeletePrompt;
-					MessageBox.Show(text, caption3);
+					MessageBox.Show(Resources.MainForm_DeleteSuccess, Resources.MainForm_DeletePrompt);
 				}
 			}
 		}
