@@ -72,24 +72,24 @@ namespace MIROVIA.CalriNex.QuickPass
 
 		public void BindGrid()
 		{
-			DBManager anchor = new DBManager();
+			DBManager dbManager = new DBManager();
 			List<PassModel> oldModelList = this.curModelList;
-			this.curModelList = anchor.getAllUploadFileLogList();
-			foreach (PassModel set in this.curModelList)
+			this.curModelList = dbManager.getAllUploadFileLogList();
+			foreach (PassModel model in this.curModelList)
 			{
 				// Cache layout is <cache path><Id>\<Name>.jpg; for example, Id "7" with Name
 				// "plan" gives <cache>7\plan.jpg. When the file is missing, the thumbnail stays
 				// null and its cell is blank.
-				string text = Utility.GetUserCachePath() + set.Id + "\\" + set.Name + ".jpg";
-				if ((set.thumbnailImg == null) && (!string.IsNullOrEmpty(text) && File.Exists(text)))
+				string thumbnailPath = Utility.GetUserCachePath() + model.Id + "\\" + model.Name + ".jpg";
+				if ((model.thumbnailImg == null) && (!string.IsNullOrEmpty(thumbnailPath) && File.Exists(thumbnailPath)))
 				{
-					set.thumbnailImg = Utility.GetImage(text);
+					model.thumbnailImg = Utility.GetImage(thumbnailPath);
 				}
 				// The QR code is generated only when the entry lacks one; it encodes the URL built
 				// from the entry's Id.
-				if (set.QRCodeImg == null)
+				if (model.QRCodeImg == null)
 				{
-					set.QRCodeImg = Utility.GenQRCodeImg(Utility.GetModelDownlaodUrl(set.Id), 80);
+					model.QRCodeImg = Utility.GenQRCodeImg(Utility.GetModelDownlaodUrl(model.Id), 80);
 				}
 			}
 			this.dgvFileUpdateLog.DataSource = this.curModelList;
@@ -123,10 +123,10 @@ namespace MIROVIA.CalriNex.QuickPass
 
 		private void tsmiUploadFile_Click(object sender, EventArgs e)
 		{
-			UploadForm anchor = new UploadForm();
+			UploadForm form = new UploadForm();
 			// ShowDialog blocks until the upload dialog closes, so the BindGrid that follows picks
 			// up whatever the upload added.
-			anchor.ShowDialog();
+			form.ShowDialog();
 			this.BindGrid();
 		}
 
@@ -134,8 +134,8 @@ namespace MIROVIA.CalriNex.QuickPass
 		{
 			// Same steps as the context-menu upload item; the menu bar and the context menu each
 			// carry their own item.
-			UploadForm anchor = new UploadForm();
-			anchor.ShowDialog();
+			UploadForm form = new UploadForm();
+			form.ShowDialog();
 			this.BindGrid();
 		}
 
@@ -151,17 +151,17 @@ namespace MIROVIA.CalriNex.QuickPass
 
 		private void dgvFileUpdateLog_MouseDoubleClick(object sender, MouseEventArgs e)
 		{
-			DataGridView.HitTestInfo anchor = this.dgvFileUpdateLog.HitTest(e.X, e.Y);
+			DataGridView.HitTestInfo hitTest = this.dgvFileUpdateLog.HitTest(e.X, e.Y);
 			// RowIndex is -1 for headers and blank space, so only data rows open UploadWithLink.
-			if (anchor.RowIndex > -1)
+			if (hitTest.RowIndex > -1)
 			{
-				DataGridViewRow anchor2 = this.dgvFileUpdateLog.Rows[anchor.RowIndex];
-				PassModel set = anchor2.DataBoundItem as PassModel;
-				if (set != null)
+				DataGridViewRow row = this.dgvFileUpdateLog.Rows[hitTest.RowIndex];
+				PassModel model = row.DataBoundItem as PassModel;
+				if (model != null)
 				{
-					UploadWithLink anchor3 = new UploadWithLink(set);
-					anchor3.ShowDialog();
-					anchor3.Dispose();
+					UploadWithLink form = new UploadWithLink(model);
+					form.ShowDialog();
+					form.Dispose();
 				}
 			}
 		}
@@ -173,8 +173,8 @@ namespace MIROVIA.CalriNex.QuickPass
 
 		private void tsmiAbout_Click(object sender, EventArgs e)
 		{
-			AboutForm anchor = new AboutForm();
-			anchor.ShowDialog();
+			AboutForm form = new AboutForm();
+			form.ShowDialog();
 		}
 
 		private void tsmiContextDelete_Click(object sender, EventArgs e)
@@ -183,23 +183,23 @@ namespace MIROVIA.CalriNex.QuickPass
 			// is deleted, even when several are selected.
 			if (this.dgvFileUpdateLog.SelectedRows.Count > 0)
 			{
-				DataGridViewRow anchor = this.dgvFileUpdateLog.SelectedRows[0];
-				PassModel set = anchor.DataBoundItem as PassModel;
-				if (set != null)
+				DataGridViewRow row = this.dgvFileUpdateLog.SelectedRows[0];
+				PassModel model = row.DataBoundItem as PassModel;
+				if (model != null)
 				{
-					DBManager anchor2 = new DBManager();
-					string set2 = anchor2.DelUploadFileLog(set.Id);
+					DBManager dbManager = new DBManager();
+					string error = dbManager.DelUploadFileLog(model.Id);
 					// A non-empty result is an error message; returning here leaves the grid and
 					// the cache folder untouched.
-					if (!string.IsNullOrEmpty(set2))
+					if (!string.IsNullOrEmpty(error))
 					{
-						MessageBox.Show(set2, Resources.MainForm_DeleteError);
+						MessageBox.Show(error, Resources.MainForm_DeleteError);
 						return;
 					}
 					this.BindGrid();
 					// The cache folder is removed only after the database delete has succeeded,
 					// and Id comes from the local entry, so the reload does not affect it.
-					this.DeleteFolders(set.Id);
+					this.DeleteFolders(model.Id);
 					MessageBox.Show(Resources.MainForm_DeleteSuccess, Resources.MainForm_DeletePrompt);
 				}
 			}
@@ -207,30 +207,30 @@ namespace MIROVIA.CalriNex.QuickPass
 
 		private void DeleteFolders(string Id)
 		{
-			string text = Utility.GetUserCachePath() + Id;
-			if (Directory.Exists(text))
+			string folderPath = Utility.GetUserCachePath() + Id;
+			if (Directory.Exists(folderPath))
 			{
-				Directory.Delete(text, true);
+				Directory.Delete(folderPath, true);
 			}
 		}
 
 		private void Login_ToolStripMenuItem_Click(object sender, EventArgs e)
 		{
 			// Nothing is refreshed after the sign-in dialog closes.
-			RegisterForm anchor = new RegisterForm();
-			anchor.ShowDialog();
+			RegisterForm form = new RegisterForm();
+			form.ShowDialog();
 		}
 
 		private void UserInfo_ToolStripMenuItem_Click(object sender, EventArgs e)
 		{
-			UserInfoForm anchor = new UserInfoForm();
-			anchor.ShowDialog();
+			UserInfoForm form = new UserInfoForm();
+			form.ShowDialog();
 		}
 
 		private void AboutToolStripMenuItem_Click(object sender, EventArgs e)
 		{
-			AboutForm anchor = new AboutForm();
-			anchor.ShowDialog();
+			AboutForm form = new AboutForm();
+			form.ShowDialog();
 		}
 
 		private void SetUILanguage()

@@ -60,24 +60,24 @@ namespace MIROVIA.CalriNex.QuickPass
 
 		public void BindGrid()
 		{
-			DBManager anchor = new DBManager();
+			DBManager dbManager = new DBManager();
 			List<PassModel> oldModelList = this.curModelList;
-			this.curModelList = anchor.getAllUploadFileLogList();
-			foreach (PassModel set in this.curModelList)
+			this.curModelList = dbManager.getAllUploadFileLogList();
+			foreach (PassModel model in this.curModelList)
 			{
 				// The thumbnail is expected at cache path + Id + "\" + Name + ".jpg"; for example,
 				// Id "7" and Name "plan" give <cache>7\plan.jpg. When that file is absent,
 				// thumbnailImg stays null and the image cell stays empty.
-				string text = Utility.GetUserCachePath() + set.Id + "\\" + set.Name + ".jpg";
-				if ((set.thumbnailImg == null) && (!string.IsNullOrEmpty(text) && File.Exists(text)))
+				string thumbnailPath = Utility.GetUserCachePath() + model.Id + "\\" + model.Name + ".jpg";
+				if ((model.thumbnailImg == null) && (!string.IsNullOrEmpty(thumbnailPath) && File.Exists(thumbnailPath)))
 				{
-					set.thumbnailImg = Utility.GetImage(text);
+					model.thumbnailImg = Utility.GetImage(thumbnailPath);
 				}
 				// The QR code encodes the entry's download URL and is generated only when the
 				// entry has none attached yet.
-				if (set.QRCodeImg == null)
+				if (model.QRCodeImg == null)
 				{
-					set.QRCodeImg = Utility.GenQRCodeImg(Utility.GetModelDownlaodUrl(set.Id), 80);
+					model.QRCodeImg = Utility.GenQRCodeImg(Utility.GetModelDownlaodUrl(model.Id), 80);
 				}
 			}
 			this.dgvFileUpdateLog.DataSource = this.curModelList;
@@ -110,16 +110,16 @@ namespace MIROVIA.CalriNex.QuickPass
 
 		private void dgvFileUpdateLog_MouseDoubleClick(object sender, MouseEventArgs e)
 		{
-			DataGridView.HitTestInfo anchor = this.dgvFileUpdateLog.HitTest(e.X, e.Y);
+			DataGridView.HitTestInfo hitTest = this.dgvFileUpdateLog.HitTest(e.X, e.Y);
 			// HitTest reports RowIndex -1 for column headers and empty space, so only a
 			// double-click on a data row opens the details dialog.
-			if (anchor.RowIndex > -1)
+			if (hitTest.RowIndex > -1)
 			{
-				DataGridViewRow anchor2 = this.dgvFileUpdateLog.Rows[anchor.RowIndex];
-				PassModel set = anchor2.DataBoundItem as PassModel;
-				if (set != null)
+				DataGridViewRow row = this.dgvFileUpdateLog.Rows[hitTest.RowIndex];
+				PassModel model = row.DataBoundItem as PassModel;
+				if (model != null)
 				{
-					UploadWithLink form = new UploadWithLink(set);
+					UploadWithLink form = new UploadWithLink(model);
 					form.setBtnCheckHistoryVisible(false);
 					form.ShowDialog();
 					form.Dispose();
@@ -131,23 +131,23 @@ namespace MIROVIA.CalriNex.QuickPass
 		{
 			if (this.dgvFileUpdateLog.SelectedRows.Count > 0)
 			{
-				DataGridViewRow anchor = this.dgvFileUpdateLog.SelectedRows[0];
-				PassModel set = anchor.DataBoundItem as PassModel;
-				if (set != null)
+				DataGridViewRow row = this.dgvFileUpdateLog.SelectedRows[0];
+				PassModel model = row.DataBoundItem as PassModel;
+				if (model != null)
 				{
-					DBManager anchor2 = new DBManager();
+					DBManager dbManager = new DBManager();
 					// A non-empty string from DelUploadFileLog is an error message; it is shown
 					// and the method returns before the grid or the cache folder is touched.
-					string set2 = anchor2.DelUploadFileLog(set.Id);
-					if (!string.IsNullOrEmpty(set2))
+					string error = dbManager.DelUploadFileLog(model.Id);
+					if (!string.IsNullOrEmpty(error))
 					{
-						MessageBox.Show(set2, Resources.MainForm_DeleteError);
+						MessageBox.Show(error, Resources.MainForm_DeleteError);
 						return;
 					}
 					this.BindGrid();
 					// Id is read from the local entry, so the folder is still found after BindGrid
 					// has reloaded the list.
-					this.DeleteFolders(set.Id);
+					this.DeleteFolders(model.Id);
 					MessageBox.Show(Resources.MainForm_DeleteSuccess, Resources.MainForm_DeletePrompt);
 				}
 			}
@@ -155,12 +155,12 @@ namespace MIROVIA.CalriNex.QuickPass
 
 		private void DeleteFolders(string Id)
 		{
-			string text = Utility.GetUserCachePath() + Id;
-			if (Directory.Exists(text))
+			string folderPath = Utility.GetUserCachePath() + Id;
+			if (Directory.Exists(folderPath))
 			{
 				// The recursive delete removes the thumbnail together with everything else in the
 				// entry's folder.
-				Directory.Delete(text, true);
+				Directory.Delete(folderPath, true);
 			}
 		}
 
