@@ -213,8 +213,8 @@ namespace MIROVIA.CalriNex.QuickPass
                 DataTable dt = new DataTable();
                 // There is no explicit Open here: the adapter's Fill opens a closed connection for
                 // the query and closes it again, and the finally block closes it in any case.
-                SQLiteDataAdapter ad = new SQLiteDataAdapter(new SQLiteCommand(sql, m_dbConnection));
-                ad.Fill(dt);
+                SQLiteDataAdapter adapter = new SQLiteDataAdapter(new SQLiteCommand(sql, m_dbConnection));
+                adapter.Fill(dt);
                 dt.Dispose();
                 foreach (DataRow dr in dt.Rows)
                 {
@@ -315,8 +315,8 @@ namespace MIROVIA.CalriNex.QuickPass
                     sql = string.Format(sql, "");
                 }
                 DataTable dt = new DataTable();
-                SQLiteDataAdapter ad = new SQLiteDataAdapter(new SQLiteCommand(sql, m_dbConnection));
-                ad.Fill(dt);
+                SQLiteDataAdapter adapter = new SQLiteDataAdapter(new SQLiteCommand(sql, m_dbConnection));
+                adapter.Fill(dt);
                 dt.Dispose();
                 foreach (DataRow dr in dt.Rows)
                 {
@@ -358,8 +358,8 @@ namespace MIROVIA.CalriNex.QuickPass
                 // sort by time as text, as fixed-width year-first stamps do.
                 sql = string.Format(sql, "");
                 DataTable dt = new DataTable();
-                SQLiteDataAdapter ad = new SQLiteDataAdapter(new SQLiteCommand(sql, m_dbConnection));
-                ad.Fill(dt);
+                SQLiteDataAdapter adapter = new SQLiteDataAdapter(new SQLiteCommand(sql, m_dbConnection));
+                adapter.Fill(dt);
                 dt.Dispose();
                 // Runs at most once, because limit 0,1 means offset 0 and count 1.
                 foreach (DataRow dr in dt.Rows)
@@ -485,8 +485,8 @@ namespace MIROVIA.CalriNex.QuickPass
                 // Only rows saved under CurOnlineId are returned, newest create_time first; a null
                 // or unknown id matches nothing and yields an empty list.
                 cmd.Parameters.AddWithValue("@onlineId", CurOnlineId);
-                SQLiteDataAdapter ad = new SQLiteDataAdapter(cmd);
-                ad.Fill(dt);
+                SQLiteDataAdapter adapter = new SQLiteDataAdapter(cmd);
+                adapter.Fill(dt);
                 dt.Dispose();
                 // onlineId and create_time are used only for filtering and ordering and are not
                 // copied into the returned models.
@@ -579,8 +579,8 @@ namespace MIROVIA.CalriNex.QuickPass
                     sql = string.Format(sql, "");
                 }
                 DataTable dt = new DataTable();
-                SQLiteDataAdapter ad = new SQLiteDataAdapter(new SQLiteCommand(sql, m_dbConnection));
-                ad.Fill(dt);
+                SQLiteDataAdapter adapter = new SQLiteDataAdapter(new SQLiteCommand(sql, m_dbConnection));
+                adapter.Fill(dt);
                 dt.Dispose();
                 foreach (DataRow dr in dt.Rows)
                 {

@@ -26,10 +26,10 @@ namespace MIROVIA.CalriNex.QuickPass
                 // The target is filePath followed directly by the file name taken from the URL, so
                 // filePath needs its trailing separator: "C:\dl\" with a URL ending in /x/a.zip
                 // gives "C:\dl\a.zip".
-                using (WebClient wc = new WebClient())
+                using (WebClient webClient = new WebClient())
                 {
                     //第一个参数是远程HTTP服务器地址，第二个参数本地文件名（包含全路径）
-                    wc.DownloadFile(url, filePath + Path.GetFileName(url));
+                    webClient.DownloadFile(url, filePath + Path.GetFileName(url));
                 }
             }
             catch (Exception ex)

@@ -108,7 +108,7 @@ namespace MIROVIA.CalriNex.QuickPass
         {
             // Accepts exactly 11 digits, starting with 1 and then 3, 5 or 8: "13812345678" passes,
             // while "12812345678" and "1381234567" fail.
-            Regex reg1 = new Regex(@"^[1][358]\d{9}$");
+            Regex mobilePattern = new Regex(@"^[1][358]\d{9}$");
             if (string.IsNullOrEmpty(PhoneNum))
             {
                 // Blank input returns false with no message, because both callers have already
@@ -117,7 +117,7 @@ namespace MIROVIA.CalriNex.QuickPass
             }
             else
             {
-                if (reg1.IsMatch(PhoneNum))
+                if (mobilePattern.IsMatch(PhoneNum))
                 {
                     return true;
                 }

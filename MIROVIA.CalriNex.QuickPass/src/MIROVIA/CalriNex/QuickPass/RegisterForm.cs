@@ -121,7 +121,7 @@ namespace MIROVIA.CalriNex.QuickPass
             if (respJson.ResponseFlag == "0")
             {
                 //把数据保存用于下次登录使用
-                DBManager mger = new DBManager();
+                DBManager dbManager = new DBManager();
 
 
                 // The encrypted password is saved, never the plain one; e-mail and name are left
@@ -136,7 +136,7 @@ namespace MIROVIA.CalriNex.QuickPass
                 regUsr.name = "";
 
                 // The local record is written only after the service has accepted the sign-up.
-                mger.AddRegisterUser(regUsr);
+                dbManager.AddRegisterUser(regUsr);
 
                 MessageBox.Show("注册成功！");
 
@@ -405,7 +405,7 @@ namespace MIROVIA.CalriNex.QuickPass
             {
 
                 //把数据保存用于下次登录使用
-                DBManager mger = new DBManager();
+                DBManager dbManager = new DBManager();
 
 
                 // For this path the record carries the e-mail address and leaves the phone and
@@ -419,7 +419,7 @@ namespace MIROVIA.CalriNex.QuickPass
                 regUsr.email = mailAddress;
                 regUsr.name = "";
 
-                mger.AddRegisterUser(regUsr);
+                dbManager.AddRegisterUser(regUsr);
 
                 MessageBox.Show("注册成功,请到邮箱激活！");
 
@@ -528,7 +528,7 @@ namespace MIROVIA.CalriNex.QuickPass
             {
 
                 //把数据保存用于下次登录使用
-                DBManager mger = new DBManager();
+                DBManager dbManager = new DBManager();
 
 
                 // For this path the record carries the user name and leaves the phone, code and
@@ -542,7 +542,7 @@ namespace MIROVIA.CalriNex.QuickPass
                 regUsr.email = "";
                 regUsr.name = normalUsrName;
 
-                mger.AddRegisterUser(regUsr);
+                dbManager.AddRegisterUser(regUsr);
 
                 MessageBox.Show("注册成功！");
 

@@ -20,10 +20,10 @@ namespace MIROVIA.CalriNex.QuickPass
 
         private void UserInfoForm_Load(object sender, EventArgs e)
         {
-            DBManager mger = new DBManager();
-            UserInfo recent = mger.GetRecentUserInfo();
+            DBManager dbManager = new DBManager();
+            UserInfo recent = dbManager.GetRecentUserInfo();
             this.label_recent.Text = "最近登录：" + recent.UserName + "  " + recent.LoginTime;
-            List<UserInfo> list = mger.GetUserInfoList("");
+            List<UserInfo> list = dbManager.GetUserInfoList("");
             foreach (UserInfo user in list)
             {
                 this.listView_login.Items.Add(new ListViewItem(new string[] { user.UserName, user.LoginTime, user.LoginType }));
