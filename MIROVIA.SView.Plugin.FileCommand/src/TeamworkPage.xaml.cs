@@ -2939,46 +2939,46 @@ namespace MIROVIA.SView.Plugin.FileCommand
             {
                 if (modelNode.Name.Equals(Base.Utils.ControlResource.FindString("Model_BaseView")) || modelNode.Name.Equals(Base.Utils.ControlResource.FindString("Model_PMI")))
                 {
-                    MenuItem new_Item1 = new MenuItem();
-                    new_Item1.Header = Base.Utils.ControlResource.FindString("Model_ShowPMI");
-                    new_Item1.Command = MenuCommand;
-                    new_Item1.CommandParameter = "Model_ShowPMI";
-                    _contextMenu.Items.Add(new_Item1);
+                    MenuItem menuItemShowPmi = new MenuItem();
+                    menuItemShowPmi.Header = Base.Utils.ControlResource.FindString("Model_ShowPMI");
+                    menuItemShowPmi.Command = MenuCommand;
+                    menuItemShowPmi.CommandParameter = "Model_ShowPMI";
+                    _contextMenu.Items.Add(menuItemShowPmi);
 
-                    MenuItem new_Item6 = new MenuItem();
-                    new_Item6.Header = Base.Utils.ControlResource.FindString("Model_Refresh");
-                    new_Item6.Command = MenuCommand;
-                    new_Item6.CommandParameter = "Model_Refresh";
-                    _contextMenu.Items.Add(new_Item6);
+                    MenuItem menuItemRefresh = new MenuItem();
+                    menuItemRefresh.Header = Base.Utils.ControlResource.FindString("Model_Refresh");
+                    menuItemRefresh.Command = MenuCommand;
+                    menuItemRefresh.CommandParameter = "Model_Refresh";
+                    _contextMenu.Items.Add(menuItemRefresh);
                     return;
                 }
             }
 
             if ((modelNode.Name != null) && (modelNode.Name.Equals(Base.Utils.ControlResource.FindString("Model_CustomView"))))
             {
-                MenuItem new_Item1 = new MenuItem();
-                new_Item1.Header = Base.Utils.ControlResource.FindString("Model_Add");
-                new_Item1.Command = MenuCommand;
-                new_Item1.CommandParameter = "Model_Add";
-                _contextMenu.Items.Add(new_Item1);
+                MenuItem menuItemAdd = new MenuItem();
+                menuItemAdd.Header = Base.Utils.ControlResource.FindString("Model_Add");
+                menuItemAdd.Command = MenuCommand;
+                menuItemAdd.CommandParameter = "Model_Add";
+                _contextMenu.Items.Add(menuItemAdd);
 
-                MenuItem new_Item4 = new MenuItem();
-                new_Item4.Header = Base.Utils.ControlResource.FindString("Model_AddCamera");
-                new_Item4.Command = MenuCommand;
-                new_Item4.CommandParameter = "Model_AddCamera";
-                _contextMenu.Items.Add(new_Item4);
+                MenuItem menuItemAddCamera = new MenuItem();
+                menuItemAddCamera.Header = Base.Utils.ControlResource.FindString("Model_AddCamera");
+                menuItemAddCamera.Command = MenuCommand;
+                menuItemAddCamera.CommandParameter = "Model_AddCamera";
+                _contextMenu.Items.Add(menuItemAddCamera);
 
-                MenuItem new_Item5 = new MenuItem();
-                new_Item5.Header = Base.Utils.ControlResource.FindString("Model_ShowPMI");
-                new_Item5.Command = MenuCommand;
-                new_Item5.CommandParameter = "Model_ShowPMI";
-                _contextMenu.Items.Add(new_Item5);
+                MenuItem menuItemShowPmi = new MenuItem();
+                menuItemShowPmi.Header = Base.Utils.ControlResource.FindString("Model_ShowPMI");
+                menuItemShowPmi.Command = MenuCommand;
+                menuItemShowPmi.CommandParameter = "Model_ShowPMI";
+                _contextMenu.Items.Add(menuItemShowPmi);
 
-                MenuItem new_Item7 = new MenuItem();
-                new_Item7.Header = Base.Utils.ControlResource.FindString("Model_Refresh");
-                new_Item7.Command = MenuCommand;
-                new_Item7.CommandParameter = "Model_Refresh";
-                _contextMenu.Items.Add(new_Item7);
+                MenuItem menuItemRefresh = new MenuItem();
+                menuItemRefresh.Header = Base.Utils.ControlResource.FindString("Model_Refresh");
+                menuItemRefresh.Command = MenuCommand;
+                menuItemRefresh.CommandParameter = "Model_Refresh";
+                _contextMenu.Items.Add(menuItemRefresh);
             }
             else if (modelNode.SelectedLevel > 2 && modelNode.Mark.Equals("CustomView"))
             {
@@ -2992,238 +2992,238 @@ namespace MIROVIA.SView.Plugin.FileCommand
                          modelNode.ModelView.GetSvlUseType() == M3DCLI.SModelViewSvlUseType.VIEW_USAGE_SV_BASE_VIEW ||
                          modelNode.ModelView.GetSvlUseType() == M3DCLI.SModelViewSvlUseType.VIEW_USAGE_USER_CLIPPLANE)
                     {
-                        MenuItem new_Item1 = new MenuItem();
-                        new_Item1.Header = Base.Utils.ControlResource.FindString("Model_Delete");
-                        new_Item1.Command = MenuCommand;
-                        new_Item1.CommandParameter = "Model_Delete";
-                        new_Item1.Icon = new System.Windows.Controls.Image
+                        MenuItem menuItemDelete = new MenuItem();
+                        menuItemDelete.Header = Base.Utils.ControlResource.FindString("Model_Delete");
+                        menuItemDelete.Command = MenuCommand;
+                        menuItemDelete.CommandParameter = "Model_Delete";
+                        menuItemDelete.Icon = new System.Windows.Controls.Image
                         {
                             Source = new System.Windows.Media.Imaging.BitmapImage(new System.Uri(@"pack://application:,,,/FileCommand;component/Images/menu_delete.png"))
                         };
-                        _contextMenu.Items.Add(new_Item1);
+                        _contextMenu.Items.Add(menuItemDelete);
 
-                        MenuItem new_Item2 = new MenuItem();
-                        new_Item2.Header = Base.Utils.ControlResource.FindString("Model_Rename");
-                        new_Item2.Command = MenuCommand;
-                        new_Item2.CommandParameter = "Model_Rename";
-                        new_Item2.Icon = new System.Windows.Controls.Image
+                        MenuItem menuItemRename = new MenuItem();
+                        menuItemRename.Header = Base.Utils.ControlResource.FindString("Model_Rename");
+                        menuItemRename.Command = MenuCommand;
+                        menuItemRename.CommandParameter = "Model_Rename";
+                        menuItemRename.Icon = new System.Windows.Controls.Image
                         {
                             Source = new System.Windows.Media.Imaging.BitmapImage(new System.Uri(@"pack://application:,,,/FileCommand;component/Images/menu_rename.png"))
                         };
-                        _contextMenu.Items.Add(new_Item2);
+                        _contextMenu.Items.Add(menuItemRename);
 
-                        MenuItem new_Item3 = new MenuItem();
-                        new_Item3.Header = Base.Utils.ControlResource.FindString("Model_UpdateView");
-                        new_Item3.Command = MenuCommand;
-                        new_Item3.CommandParameter = "Model_UpdateView";
-                        _contextMenu.Items.Add(new_Item3);
+                        MenuItem menuItemUpdateView = new MenuItem();
+                        menuItemUpdateView.Header = Base.Utils.ControlResource.FindString("Model_UpdateView");
+                        menuItemUpdateView.Command = MenuCommand;
+                        menuItemUpdateView.CommandParameter = "Model_UpdateView";
+                        _contextMenu.Items.Add(menuItemUpdateView);
                     }
 
-                    MenuItem pModeItem5 = new MenuItem();
-                    pModeItem5.Header = Base.Utils.ControlResource.FindString("Model_ShowPMI");
-                    pModeItem5.Command = MenuCommand;
-                    pModeItem5.CommandParameter = "Model_ShowPMI";
-                    _contextMenu.Items.Add(pModeItem5);
+                    MenuItem menuItemShowPmi = new MenuItem();
+                    menuItemShowPmi.Header = Base.Utils.ControlResource.FindString("Model_ShowPMI");
+                    menuItemShowPmi.Command = MenuCommand;
+                    menuItemShowPmi.CommandParameter = "Model_ShowPMI";
+                    _contextMenu.Items.Add(menuItemShowPmi);
 
-                    MenuItem pModeItem6 = new MenuItem();
-                    pModeItem6.Header = Base.Utils.ControlResource.FindString("Model_Refresh");
-                    pModeItem6.Command = MenuCommand;
-                    pModeItem6.CommandParameter = "Model_Refresh";
-                    _contextMenu.Items.Add(pModeItem6);
+                    MenuItem menuItemRefresh = new MenuItem();
+                    menuItemRefresh.Header = Base.Utils.ControlResource.FindString("Model_Refresh");
+                    menuItemRefresh.Command = MenuCommand;
+                    menuItemRefresh.CommandParameter = "Model_Refresh";
+                    _contextMenu.Items.Add(menuItemRefresh);
 
-                    MenuItem pModeItem7 = new MenuItem();
-                    pModeItem7.Header = Base.Utils.ControlResource.FindString("Model_DefaultView");
-                    pModeItem7.Command = MenuCommand;
-                    pModeItem7.CommandParameter = "Model_DefaultView";
-                    _contextMenu.Items.Add(pModeItem7);
+                    MenuItem menuItemDefaultView = new MenuItem();
+                    menuItemDefaultView.Header = Base.Utils.ControlResource.FindString("Model_DefaultView");
+                    menuItemDefaultView.Command = MenuCommand;
+                    menuItemDefaultView.CommandParameter = "Model_DefaultView";
+                    _contextMenu.Items.Add(menuItemDefaultView);
                 }                
             }
             else if (modelNode.SelectedLevel == 2 && modelNode.Mark.Equals("Hotspot"))
             {             
                {
-                        MenuItem modelItem = new MenuItem();
-                        modelItem.Header = Base.Utils.ControlResource.FindString("Model_Delete");
-                        modelItem.Command = MenuCommand;
-                        modelItem.CommandParameter = "Model_Delete";
-                        modelItem.Icon = new System.Windows.Controls.Image
+                        MenuItem menuItemDelete = new MenuItem();
+                        menuItemDelete.Header = Base.Utils.ControlResource.FindString("Model_Delete");
+                        menuItemDelete.Command = MenuCommand;
+                        menuItemDelete.CommandParameter = "Model_Delete";
+                        menuItemDelete.Icon = new System.Windows.Controls.Image
                         {
                             Source = new System.Windows.Media.Imaging.BitmapImage(new System.Uri(@"pack://application:,,,/FileCommand;component/Images/menu_delete.png"))
                         };
-                        _contextMenu.Items.Add(modelItem);
+                        _contextMenu.Items.Add(menuItemDelete);
                         return;
                 }
             }
             else if (modelNode.SelectedLevel == 2 && modelNode.Mark.Equals("Annotation"))
             {
-                MenuItem pModeItem2 = new MenuItem();
-                pModeItem2.Header = Base.Utils.ControlResource.FindString("Model_Edit");
-                pModeItem2.Command = MenuCommand;
-                pModeItem2.CommandParameter = "Model_Edit";
-                pModeItem2.Icon = new System.Windows.Controls.Image
+                MenuItem menuItemEdit = new MenuItem();
+                menuItemEdit.Header = Base.Utils.ControlResource.FindString("Model_Edit");
+                menuItemEdit.Command = MenuCommand;
+                menuItemEdit.CommandParameter = "Model_Edit";
+                menuItemEdit.Icon = new System.Windows.Controls.Image
                 {
                     Source = new System.Windows.Media.Imaging.BitmapImage(new System.Uri(@"pack://application:,,,/FileCommand;component/Images/menu_edit.png"))
                 };
-                _contextMenu.Items.Add(pModeItem2);
+                _contextMenu.Items.Add(menuItemEdit);
 
-                MenuItem pModeItem3 = new MenuItem();
-                pModeItem3.Header = Base.Utils.ControlResource.FindString("Model_Delete");
-                pModeItem3.Command = MenuCommand;
-                pModeItem3.CommandParameter = "Model_Delete";
-                pModeItem3.Icon = new System.Windows.Controls.Image
+                MenuItem menuItemDelete = new MenuItem();
+                menuItemDelete.Header = Base.Utils.ControlResource.FindString("Model_Delete");
+                menuItemDelete.Command = MenuCommand;
+                menuItemDelete.CommandParameter = "Model_Delete";
+                menuItemDelete.Icon = new System.Windows.Controls.Image
                 {
                     Source = new System.Windows.Media.Imaging.BitmapImage(new System.Uri(@"pack://application:,,,/FileCommand;component/Images/menu_delete.png"))
                 };
-                _contextMenu.Items.Add(pModeItem3); 
+                _contextMenu.Items.Add(menuItemDelete); 
             }
             else if (modelNode.SelectedLevel == 2 && modelNode.Mark.Equals("Measure"))
             {
-                MenuItem pModeItem3 = new MenuItem();
-                pModeItem3.Header = Base.Utils.ControlResource.FindString("Model_Delete");
-                pModeItem3.Command = MenuCommand;
-                pModeItem3.CommandParameter = "Model_Delete";
-                pModeItem3.Icon = new System.Windows.Controls.Image
+                MenuItem menuItemDelete = new MenuItem();
+                menuItemDelete.Header = Base.Utils.ControlResource.FindString("Model_Delete");
+                menuItemDelete.Command = MenuCommand;
+                menuItemDelete.CommandParameter = "Model_Delete";
+                menuItemDelete.Icon = new System.Windows.Controls.Image
                 {
                     Source = new System.Windows.Media.Imaging.BitmapImage(new System.Uri(@"pack://application:,,,/FileCommand;component/Images/menu_delete.png"))
                 };
-                _contextMenu.Items.Add(pModeItem3); 
+                _contextMenu.Items.Add(menuItemDelete); 
             }
             else if (modelNode.SelectedLevel == 3 && modelNode.Mark.Equals("CompAnnotation"))
             {
-                MenuItem pModeItem3 = new MenuItem();
-                pModeItem3.Header = Base.Utils.ControlResource.FindString("Model_Delete");
-                pModeItem3.Command = MenuCommand;
-                pModeItem3.CommandParameter = "Model_Delete";
-                pModeItem3.Icon = new System.Windows.Controls.Image
+                MenuItem menuItemDelete = new MenuItem();
+                menuItemDelete.Header = Base.Utils.ControlResource.FindString("Model_Delete");
+                menuItemDelete.Command = MenuCommand;
+                menuItemDelete.CommandParameter = "Model_Delete";
+                menuItemDelete.Icon = new System.Windows.Controls.Image
                 {
                     Source = new System.Windows.Media.Imaging.BitmapImage(new System.Uri(@"pack://application:,,,/FileCommand;component/Images/menu_delete.png"))
                 };
-                _contextMenu.Items.Add(pModeItem3);
+                _contextMenu.Items.Add(menuItemDelete);
             }
             else if (modelNode.SelectedLevel == 3 && modelNode.Mark.Equals("SerialNumberAnnotation"))
             {
-                MenuItem pModeItem3 = new MenuItem();
-                pModeItem3.Header = Base.Utils.ControlResource.FindString("Model_Delete");
-                pModeItem3.Command = MenuCommand;
-                pModeItem3.CommandParameter = "Model_Delete";
-                pModeItem3.Icon = new System.Windows.Controls.Image
+                MenuItem menuItemDelete = new MenuItem();
+                menuItemDelete.Header = Base.Utils.ControlResource.FindString("Model_Delete");
+                menuItemDelete.Command = MenuCommand;
+                menuItemDelete.CommandParameter = "Model_Delete";
+                menuItemDelete.Icon = new System.Windows.Controls.Image
                 {
                     Source = new System.Windows.Media.Imaging.BitmapImage(new System.Uri(@"pack://application:,,,/FileCommand;component/Images/menu_delete.png"))
                 };
-                _contextMenu.Items.Add(pModeItem3);
+                _contextMenu.Items.Add(menuItemDelete);
             }
             else if (modelNode.SelectedLevel == 2 && modelNode.Mark.Equals("SectionPlane"))
             {
-                MenuItem pModeItem3 = new MenuItem();
-                pModeItem3.Header = Base.Utils.ControlResource.FindString("Model_Delete");
-                pModeItem3.Command = MenuCommand;
-                pModeItem3.CommandParameter = "Model_Delete";
-                pModeItem3.Icon = new System.Windows.Controls.Image
+                MenuItem menuItemDelete = new MenuItem();
+                menuItemDelete.Header = Base.Utils.ControlResource.FindString("Model_Delete");
+                menuItemDelete.Command = MenuCommand;
+                menuItemDelete.CommandParameter = "Model_Delete";
+                menuItemDelete.Icon = new System.Windows.Controls.Image
                 {
                     Source = new System.Windows.Media.Imaging.BitmapImage(new System.Uri(@"pack://application:,,,/FileCommand;component/Images/menu_delete.png"))
                 };
-                _contextMenu.Items.Add(pModeItem3); 
+                _contextMenu.Items.Add(menuItemDelete); 
             }
             else if (modelNode.SelectedLevel == 2 && modelNode.Mark.Equals("Light"))
             {
                 if (modelNode.Light != null && modelNode.Light is M3DCLI.SDirectionalLight)
                 {
-                    MenuItem pModeItem4 = new MenuItem();
-                    pModeItem4.Header = Base.Utils.ControlResource.FindString("Model_Edit");
-                    pModeItem4.Command = MenuCommand;
-                    pModeItem4.CommandParameter = "Light_Edit";
-                    pModeItem4.Icon = new System.Windows.Controls.Image
+                    MenuItem menuItemEditLight = new MenuItem();
+                    menuItemEditLight.Header = Base.Utils.ControlResource.FindString("Model_Edit");
+                    menuItemEditLight.Command = MenuCommand;
+                    menuItemEditLight.CommandParameter = "Light_Edit";
+                    menuItemEditLight.Icon = new System.Windows.Controls.Image
                     {
                         Source = new System.Windows.Media.Imaging.BitmapImage(new System.Uri(@"pack://application:,,,/FileCommand;component/Images/menu_edit.png"))
                     };
-                    _contextMenu.Items.Add(pModeItem4);
+                    _contextMenu.Items.Add(menuItemEditLight);
                 }
                 {
-                    MenuItem pModeItem2 = new MenuItem();
-                    pModeItem2.Header = Base.Utils.ControlResource.FindString("Model_Delete");
-                    pModeItem2.Command = MenuCommand;
-                    pModeItem2.CommandParameter = "Model_Delete";
-                    pModeItem2.Icon = new System.Windows.Controls.Image
+                    MenuItem menuItemDelete = new MenuItem();
+                    menuItemDelete.Header = Base.Utils.ControlResource.FindString("Model_Delete");
+                    menuItemDelete.Command = MenuCommand;
+                    menuItemDelete.CommandParameter = "Model_Delete";
+                    menuItemDelete.Icon = new System.Windows.Controls.Image
                     {
                         Source = new System.Windows.Media.Imaging.BitmapImage(new System.Uri(@"pack://application:,,,/FileCommand;component/Images/menu_delete.png"))
                     };
-                    _contextMenu.Items.Add(pModeItem2);
+                    _contextMenu.Items.Add(menuItemDelete);
                 }
             }
             else if (modelNode.SelectedLevel == 2 && modelNode.Mark.Equals("PMI"))
             {
-                MenuItem pModeItem3 = new MenuItem();
-                pModeItem3.Header = Base.Utils.ControlResource.FindString("Model_Delete");
-                pModeItem3.Command = MenuCommand;
-                pModeItem3.CommandParameter = "Model_Delete";
-                pModeItem3.Icon = new System.Windows.Controls.Image
+                MenuItem menuItemDelete = new MenuItem();
+                menuItemDelete.Header = Base.Utils.ControlResource.FindString("Model_Delete");
+                menuItemDelete.Command = MenuCommand;
+                menuItemDelete.CommandParameter = "Model_Delete";
+                menuItemDelete.Icon = new System.Windows.Controls.Image
                 {
                     Source = new System.Windows.Media.Imaging.BitmapImage(new System.Uri(@"pack://application:,,,/FileCommand;component/Images/menu_delete.png"))
                 };
-                _contextMenu.Items.Add(pModeItem3);
+                _contextMenu.Items.Add(menuItemDelete);
             }
             else if(modelNode.SelectedLevel == 1 && modelNode.Mark.Equals("BaseGeoRoot"))
             {
-                MenuItem pModeItem1 = new MenuItem();
-                pModeItem1.Header = Base.Utils.ControlResource.FindString("GeoGrounp_New");
-                pModeItem1.Command = MenuCommand;
-                pModeItem1.CommandParameter = "Geo_Group_New";
-                _contextMenu.Items.Add(pModeItem1);
+                MenuItem menuItemNewGeoGroup = new MenuItem();
+                menuItemNewGeoGroup.Header = Base.Utils.ControlResource.FindString("GeoGrounp_New");
+                menuItemNewGeoGroup.Command = MenuCommand;
+                menuItemNewGeoGroup.CommandParameter = "Geo_Group_New";
+                _contextMenu.Items.Add(menuItemNewGeoGroup);
             }
             else if(modelNode.Mark.Equals("BaseGeoGroup"))
             {
-                MenuItem pModeItem1 = new MenuItem();
-                pModeItem1.Header = Base.Utils.ControlResource.FindString("GeoGrounp_New");
-                pModeItem1.Command = MenuCommand;
-                pModeItem1.CommandParameter = "Geo_Group_New";
-                _contextMenu.Items.Add(pModeItem1);
+                MenuItem menuItemNewGeoGroup = new MenuItem();
+                menuItemNewGeoGroup.Header = Base.Utils.ControlResource.FindString("GeoGrounp_New");
+                menuItemNewGeoGroup.Command = MenuCommand;
+                menuItemNewGeoGroup.CommandParameter = "Geo_Group_New";
+                _contextMenu.Items.Add(menuItemNewGeoGroup);
 
-                MenuItem pModeItem2 = new MenuItem();
-                pModeItem2.Header = Base.Utils.ControlResource.FindString("Model_Rename");
-                pModeItem2.Command = MenuCommand;
-                pModeItem2.CommandParameter = "Model_Rename";
-                pModeItem2.Icon = new System.Windows.Controls.Image
+                MenuItem menuItemRename = new MenuItem();
+                menuItemRename.Header = Base.Utils.ControlResource.FindString("Model_Rename");
+                menuItemRename.Command = MenuCommand;
+                menuItemRename.CommandParameter = "Model_Rename";
+                menuItemRename.Icon = new System.Windows.Controls.Image
                 {
                     Source = new System.Windows.Media.Imaging.BitmapImage(new System.Uri(@"pack://application:,,,/FileCommand;component/Images/menu_rename.png"))
                 };
-                _contextMenu.Items.Add(pModeItem2);
+                _contextMenu.Items.Add(menuItemRename);
 
-                MenuItem pModeItem3 = new MenuItem();
-                pModeItem3.Header = Base.Utils.ControlResource.FindString("Model_Delete");
-                pModeItem3.Command = MenuCommand;
-                pModeItem3.CommandParameter = "Model_Delete";
-                pModeItem3.Icon = new System.Windows.Controls.Image
+                MenuItem menuItemDelete = new MenuItem();
+                menuItemDelete.Header = Base.Utils.ControlResource.FindString("Model_Delete");
+                menuItemDelete.Command = MenuCommand;
+                menuItemDelete.CommandParameter = "Model_Delete";
+                menuItemDelete.Icon = new System.Windows.Controls.Image
                 {
                     Source = new System.Windows.Media.Imaging.BitmapImage(new System.Uri(@"pack://application:,,,/FileCommand;component/Images/menu_delete.png"))
                 };
-                _contextMenu.Items.Add(pModeItem3);
+                _contextMenu.Items.Add(menuItemDelete);
             }
             else if(modelNode.Mark.Equals("BaseGeoData"))
             {
-                MenuItem pModeItem1 = new MenuItem();
-                pModeItem1.Header = Base.Utils.ControlResource.FindString("Model_Edit");
-                pModeItem1.Command = MenuCommand;
-                pModeItem1.CommandParameter = "GeoData_Edit";
-                pModeItem1.Icon = new System.Windows.Controls.Image
+                MenuItem menuItemEditGeoData = new MenuItem();
+                menuItemEditGeoData.Header = Base.Utils.ControlResource.FindString("Model_Edit");
+                menuItemEditGeoData.Command = MenuCommand;
+                menuItemEditGeoData.CommandParameter = "GeoData_Edit";
+                menuItemEditGeoData.Icon = new System.Windows.Controls.Image
                 {
                     Source = new System.Windows.Media.Imaging.BitmapImage(new System.Uri(@"pack://application:,,,/FileCommand;component/Images/menu_edit.png"))
                 };
-                _contextMenu.Items.Add(pModeItem1);
+                _contextMenu.Items.Add(menuItemEditGeoData);
 
-                MenuItem pModeItem2 = new MenuItem();
-                pModeItem2.Header = Base.Utils.ControlResource.FindString("GeoGrounp_Marge");
-                pModeItem2.Command = MenuCommand;
-                pModeItem2.CommandParameter = "GeoData_Marge";
-                _contextMenu.Items.Add(pModeItem2);
+                MenuItem menuItemMergeGeoData = new MenuItem();
+                menuItemMergeGeoData.Header = Base.Utils.ControlResource.FindString("GeoGrounp_Marge");
+                menuItemMergeGeoData.Command = MenuCommand;
+                menuItemMergeGeoData.CommandParameter = "GeoData_Marge";
+                _contextMenu.Items.Add(menuItemMergeGeoData);
 
-                MenuItem pModeItem3 = new MenuItem();
-                pModeItem3.Header = Base.Utils.ControlResource.FindString("Model_Delete");
-                pModeItem3.Command = MenuCommand;
-                pModeItem3.CommandParameter = "Model_Delete";
-                pModeItem3.Icon = new System.Windows.Controls.Image
+                MenuItem menuItemDelete = new MenuItem();
+                menuItemDelete.Header = Base.Utils.ControlResource.FindString("Model_Delete");
+                menuItemDelete.Command = MenuCommand;
+                menuItemDelete.CommandParameter = "Model_Delete";
+                menuItemDelete.Icon = new System.Windows.Controls.Image
                 {
                     Source = new System.Windows.Media.Imaging.BitmapImage(new System.Uri(@"pack://application:,,,/FileCommand;component/Images/menu_delete.png"))
                 };
-                _contextMenu.Items.Add(pModeItem3);
+                _contextMenu.Items.Add(menuItemDelete);
             }
         }
 
