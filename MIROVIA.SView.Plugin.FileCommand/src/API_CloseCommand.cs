@@ -95,14 +95,14 @@ namespace MIROVIA.SView.Plugin.FileCommand
         private void Save()
         {
             //回调 关闭
-            PluginManager mananger = PluginManager.GetInstance();
-            bool bold = mananger.EnableDoOther(this.GetName(), true);
+            PluginManager pluginManager = PluginManager.GetInstance();
+            bool previousDoOther = pluginManager.EnableDoOther(this.GetName(), true);
             List<string> lstWhite = new List<string>();
             lstWhite.Add("menu_Save");
-            mananger.AddWhiteList(this.GetName(), ref lstWhite);
-            mananger.ExecuteCmd("menu_Save");
-            mananger.RemoveWhiteList(this.GetName(), lstWhite);
-            mananger.EnableDoOther(this.GetName(), bold);
+            pluginManager.AddWhiteList(this.GetName(), ref lstWhite);
+            pluginManager.ExecuteCmd("menu_Save");
+            pluginManager.RemoveWhiteList(this.GetName(), lstWhite);
+            pluginManager.EnableDoOther(this.GetName(), previousDoOther);
         }
 
         public override void Close()

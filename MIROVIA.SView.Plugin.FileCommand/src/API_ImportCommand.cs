@@ -138,13 +138,13 @@ namespace MIROVIA.SView.Plugin.FileCommand
                     {
                         //子目录的名字
                         string last = file.Substring(file.LastIndexOf("\\") + 1);
-                        string of1 = desdir + "\\" + last;
+                        string targetDir = desdir + "\\" + last;
                         //确定目录存在
-                        if (!Directory.Exists(of1))
+                        if (!Directory.Exists(targetDir))
                         {
-                            Directory.CreateDirectory(of1);
+                            Directory.CreateDirectory(targetDir);
                         }
-                        CopyDirectory(file, of1);
+                        CopyDirectory(file, targetDir);
                     }
                     else
                     {

@@ -152,11 +152,11 @@ namespace MIROVIA.SView.Plugin.FileCommand
         {
             var item = (TreeViewItem)sender;
 
-            var pa = GetTree(item);
-            if (pa == null)
+            var tree = GetTree(item);
+            if (tree == null)
                 return;
 
-            var list = GetSelectedItems(pa);
+            var list = GetSelectedItems(tree);
             if (list != null)
             {
                 if ((bool)item.GetValue(IsSelectedProperty))
@@ -488,7 +488,7 @@ namespace MIROVIA.SView.Plugin.FileCommand
         /// <param name="item"></param>
         private static void MakeSingleSelection(TreeView tree, TreeViewItem item)
         {
-            List<TreeViewItem> item2s = new List<TreeViewItem>();
+            List<TreeViewItem> matchingItems = new List<TreeViewItem>();
             foreach (var treeItem in GetExpandedTreeViewItems(tree))
             {
                 if (treeItem != null)
@@ -498,10 +498,10 @@ namespace MIROVIA.SView.Plugin.FileCommand
                         SetIsSelected(treeItem.DataContext as PropertyModelItem, false);
                     }
                     else
-                        item2s.Add(treeItem);
+                        matchingItems.Add(treeItem);
                 }
             }
-            foreach (var treeItem in item2s)
+            foreach (var treeItem in matchingItems)
             {
                 SetIsSelected(treeItem.DataContext as PropertyModelItem, true);
                 treeItem.BringIntoView();

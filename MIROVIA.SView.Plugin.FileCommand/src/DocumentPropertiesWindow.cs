@@ -246,18 +246,18 @@ namespace MIROVIA.SView.Plugin.FileCommand
                 string filePath = file.FullName;
                 backgroundColorTemplateData.TemplateName = fileName.Substring(0, fileName.LastIndexOf("."));
 
-                System.Windows.Media.Imaging.BitmapImage bi = new System.Windows.Media.Imaging.BitmapImage();
-                bi.BeginInit();
-                bi.CacheOption = System.Windows.Media.Imaging.BitmapCacheOption.OnLoad;
+                System.Windows.Media.Imaging.BitmapImage bitmapImage = new System.Windows.Media.Imaging.BitmapImage();
+                bitmapImage.BeginInit();
+                bitmapImage.CacheOption = System.Windows.Media.Imaging.BitmapCacheOption.OnLoad;
                 if (File.Exists(filePath))
                 {
                     using (Stream stream = new MemoryStream(File.ReadAllBytes(filePath)))
                     {
-                        bi.StreamSource = stream;
-                        bi.EndInit();
-                        bi.Freeze();
+                        bitmapImage.StreamSource = stream;
+                        bitmapImage.EndInit();
+                        bitmapImage.Freeze();
                     }
-                    backgroundColorTemplateData.BackgroundColorTemplateImge = bi;
+                    backgroundColorTemplateData.BackgroundColorTemplateImge = bitmapImage;
                 }
 
                 backgroundColorTemplateDataCollection.Add(backgroundColorTemplateData);

@@ -108,16 +108,16 @@ namespace MIROVIA.SView.Plugin.FileCommand
                 {
                     if (this._sviewControl.GetMeasureManager() != null)
                     {
-                        MeasureWriter m = new MeasureWriter(this._sviewControl.GetMeasureManager(), this._sviewControl.ReadFilePath);
-                        m.WriteMeasureFileTo(GuidFileName + ".measure");
+                        MeasureWriter measureWriter = new MeasureWriter(this._sviewControl.GetMeasureManager(), this._sviewControl.ReadFilePath);
+                        measureWriter.WriteMeasureFileTo(GuidFileName + ".measure");
                     }
                 }
                 if (this._exportControl._strListExt[i] == "*.view")
                 {
                     if (this._sviewControl.ModelViewManager != null)
                     {
-                        SModelViewWriter m = new SModelViewWriter(this._sviewControl.ModelViewManager, this._sviewControl.ReadFilePath);
-                        m.WriteModelViewFileTo(GuidFileName + ".view");
+                        SModelViewWriter modelViewWriter = new SModelViewWriter(this._sviewControl.ModelViewManager, this._sviewControl.ReadFilePath);
+                        modelViewWriter.WriteModelViewFileTo(GuidFileName + ".view");
                         string strFrom = this._sviewControl.GetSViewDesignerTempPath() + "\\" + "ViewImages";
                         CopyDirectory(strFrom, strDestPath + "\\" + "ViewImages");
                     }

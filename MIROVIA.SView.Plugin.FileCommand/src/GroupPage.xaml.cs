@@ -594,17 +594,17 @@ namespace MIROVIA.SView.Plugin.FileCommand
 
         private DragDropEffects DoDragDrop_Start(MouseEventArgs e)
         {
-            DragDropEffects de = DragDropEffects.None;
+            DragDropEffects effects = DragDropEffects.None;
             DataObject data = new DataObject();
 
             data.SetData("draggedItems", _draggedItemList);
             try
             {
-                de = DragDrop.DoDragDrop(ModelTree, data, AllowedEffects);
+                effects = DragDrop.DoDragDrop(ModelTree, data, AllowedEffects);
             }
             catch { }
 
-            return de;
+            return effects;
         }
 
         private void ModelTree_PreviewMouseLeftButtonUp(object sender, MouseButtonEventArgs e)
@@ -1437,10 +1437,10 @@ namespace MIROVIA.SView.Plugin.FileCommand
 
         private void OnMouseRightButtonUp(object sender, MouseEventArgs e)
         {
-            TextBlock ori = e.OriginalSource as TextBlock;
-            if (ori != null)
+            TextBlock textBlock = e.OriginalSource as TextBlock;
+            if (textBlock != null)
             {
-                PropertyModelItemG dataContext = ori.DataContext as PropertyModelItemG;
+                PropertyModelItemG dataContext = textBlock.DataContext as PropertyModelItemG;
                 if (dataContext != null)
                 {
                     e.Handled = !dataContext.IsContextMenuShow;

@@ -203,8 +203,8 @@ namespace MIROVIA.SView.Plugin.FileCommand
                     string imagePath = appDate + "data\\pic\\hotspot.png";
                     image.SetImagePath(imagePath);
                     image.SetImageSize(position, new Vector2(1.0f, 1.0f));
-                    string strName2 = "hotspot" + hotSpot.GetID().ToString();
-                    image.SetName(strName2);
+                    string hotspotImageName = "hotspot" + hotSpot.GetID().ToString();
+                    image.SetName(hotspotImageName);
                     this._sviewControl.ModelManager.AddToTemp(image);
                     image.SetAllowScall(false);
                     image.SetAllowRotate(false);
@@ -361,8 +361,8 @@ namespace MIROVIA.SView.Plugin.FileCommand
                 return;
             try
             {
-                MIROVIA.SView.Base.Native.MeasureReader m = new MIROVIA.SView.Base.Native.MeasureReader(this._sviewControl);
-                m.ReadMeasureFile(strName);
+                MIROVIA.SView.Base.Native.MeasureReader measureReader = new MIROVIA.SView.Base.Native.MeasureReader(this._sviewControl);
+                measureReader.ReadMeasureFile(strName);
             }
             catch
             {
@@ -488,12 +488,12 @@ namespace MIROVIA.SView.Plugin.FileCommand
                 {
                     foreach (ZipEntry entry in zip.Entries)
                     {
-                        var tstr = entry.FileName;
-                        if(tstr.Contains("ViewImages"))
+                        var entryName = entry.FileName;
+                        if(entryName.Contains("ViewImages"))
                         {
                             entry.Extract(desPath, ExtractExistingFileAction.OverwriteSilently);
                         }
-                        if(tstr.Contains("DocumentOption.cfg"))
+                        if(entryName.Contains("DocumentOption.cfg"))
                         {
                             entry.Extract(desPath, ExtractExistingFileAction.OverwriteSilently);
                             if(File.Exists(cfgPath))

@@ -39,46 +39,46 @@ namespace MIROVIA.SView.Plugin.FileCommand
             {
                 for (int i = 0; i < e.OperationDataA.Count; i++)
                 {
-                    UnDoCLI.CLIRestoreOperationData opN = (UnDoCLI.CLIRestoreOperationData)e.OperationDataA[i];
-                    if (opN.SObject != null)
+                    UnDoCLI.CLIRestoreOperationData operationData = (UnDoCLI.CLIRestoreOperationData)e.OperationDataA[i];
+                    if (operationData.SObject != null)
                     {
-                        if (opN.ObjectType == UnDoCLI.CLIObjectType.Instance)
+                        if (operationData.ObjectType == UnDoCLI.CLIObjectType.Instance)
                         {
-                            if (opN.SObject is M3DCLI.SModel)
+                            if (operationData.SObject is M3DCLI.SModel)
                             {
-                                M3DCLI.SModel tempModel = (M3DCLI.SModel)opN.SObject;
-                                if (opN.OperationType == UnDoCLI.CLIOperationType.Create)
+                                M3DCLI.SModel tempModel = (M3DCLI.SModel)operationData.SObject;
+                                if (operationData.OperationType == UnDoCLI.CLIOperationType.Create)
                                 {
                                     this._page.EditItemNode(ControlResource.FindString("Model_Assembly"), "", tempModel, 2);
                                 }
                             }
                         }
-                        else if (opN.ObjectType == UnDoCLI.CLIObjectType.ModelView)
+                        else if (operationData.ObjectType == UnDoCLI.CLIObjectType.ModelView)
                         {
-                            if (opN.OperationType == UnDoCLI.CLIOperationType.Create && opN.SObject is M3DCLI.SModelView)
+                            if (operationData.OperationType == UnDoCLI.CLIOperationType.Create && operationData.SObject is M3DCLI.SModelView)
                             {
-                                M3DCLI.SModelView tempView = (M3DCLI.SModelView)opN.SObject;
+                                M3DCLI.SModelView tempView = (M3DCLI.SModelView)operationData.SObject;
                                 this._page.EditItemNode(ControlResource.FindString("Model_CustomView"), "", tempView, 2);
                             }
 
-                            if (opN.OperationType == UnDoCLI.CLIOperationType.Delete && opN.SObject is M3DCLI.SModelView)
+                            if (operationData.OperationType == UnDoCLI.CLIOperationType.Delete && operationData.SObject is M3DCLI.SModelView)
                             {
-                                M3DCLI.SModelView tempView = (M3DCLI.SModelView)opN.SObject;
+                                M3DCLI.SModelView tempView = (M3DCLI.SModelView)operationData.SObject;
                                 this._viewControl.ModelViewManager.RemoveView(tempView);
                                 this._page.EditItemNode(ControlResource.FindString("Model_CustomView"), "", tempView, 3);
                             }
-                            if (opN.OperationType == UnDoCLI.CLIOperationType.Move && opN.SObject is M3DCLI.SModelView)
+                            if (operationData.OperationType == UnDoCLI.CLIOperationType.Move && operationData.SObject is M3DCLI.SModelView)
                             {
-                                M3DCLI.SModelView tempView = (M3DCLI.SModelView)opN.SObject;
-                                this._viewControl.ModelViewManager.Insert(opN.SObjectIndex, tempView);
+                                M3DCLI.SModelView tempView = (M3DCLI.SModelView)operationData.SObject;
+                                this._viewControl.ModelViewManager.Insert(operationData.SObjectIndex, tempView);
                                 this._page.EditItemNode(ControlResource.FindString("Model_CustomView"), "", tempView, 1);
                             }
                         }
-                        else if (opN.ObjectType == UnDoCLI.CLIObjectType.Annotation)
+                        else if (operationData.ObjectType == UnDoCLI.CLIObjectType.Annotation)
                         {
-                            if (opN.SObject is SAnnotation)
+                            if (operationData.SObject is SAnnotation)
                             {
-                                SAnnotation tempAnnotation = (M3DCLI.SAnnotation)opN.SObject;
+                                SAnnotation tempAnnotation = (M3DCLI.SAnnotation)operationData.SObject;
                                 String typeName = null;
                                 if (tempAnnotation.GetAnnotationType() == SAnnotation.ANNOTATION_TYPE_BASE)
                                 {
@@ -93,51 +93,51 @@ namespace MIROVIA.SView.Plugin.FileCommand
                                     typeName = ControlResource.FindString("Model_Number");
                                 }
 
-                                if (opN.OperationType == UnDoCLI.CLIOperationType.Delete)
+                                if (operationData.OperationType == UnDoCLI.CLIOperationType.Delete)
                                 {
                                     this._page.EditItemNode(typeName, "", tempAnnotation, 3);
                                 }
-                                if (opN.OperationType == UnDoCLI.CLIOperationType.Move)
+                                if (operationData.OperationType == UnDoCLI.CLIOperationType.Move)
                                 {
                                     this._page.EditItemNode(typeName, "", tempAnnotation, 1);
                                 }
-                                if (opN.OperationType == UnDoCLI.CLIOperationType.Create)
+                                if (operationData.OperationType == UnDoCLI.CLIOperationType.Create)
                                 {
                                     this._page.EditItemNode(typeName, "", tempAnnotation, 2);
                                 }
                             }
                         }
-                        else if (opN.ObjectType == UnDoCLI.CLIObjectType.Measure)
+                        else if (operationData.ObjectType == UnDoCLI.CLIObjectType.Measure)
                         {
-                            if (opN.SObject is SMeasure)
+                            if (operationData.SObject is SMeasure)
                             {
-                                SMeasure tempAnnotation = (M3DCLI.SMeasure)opN.SObject;
-                                if (opN.OperationType == UnDoCLI.CLIOperationType.Delete)
+                                SMeasure tempAnnotation = (M3DCLI.SMeasure)operationData.SObject;
+                                if (operationData.OperationType == UnDoCLI.CLIOperationType.Delete)
                                 {
                                     this._page.EditItemNode(ControlResource.FindString("Model_Measure"), "", tempAnnotation, 3);
                                 }
-                                if (opN.OperationType == UnDoCLI.CLIOperationType.Move)
+                                if (operationData.OperationType == UnDoCLI.CLIOperationType.Move)
                                 {
                                     this._page.EditItemNode(ControlResource.FindString("Model_Measure"), "", tempAnnotation, 1);
                                 }
-                                if (opN.OperationType == UnDoCLI.CLIOperationType.Create)
+                                if (operationData.OperationType == UnDoCLI.CLIOperationType.Create)
                                 {
                                     this._page.EditItemNode(ControlResource.FindString("Model_Measure"), "", tempAnnotation, 2);
                                 }
                             }
                         }
-                        else if (opN.SObject is SViewExtension.HotSpot.SHotSpot)
+                        else if (operationData.SObject is SViewExtension.HotSpot.SHotSpot)
                         {
-                            SViewExtension.HotSpot.SHotSpot hotspot = (SViewExtension.HotSpot.SHotSpot)opN.SObject;
-                            if (opN.OperationType == UnDoCLI.CLIOperationType.Delete)
+                            SViewExtension.HotSpot.SHotSpot hotspot = (SViewExtension.HotSpot.SHotSpot)operationData.SObject;
+                            if (operationData.OperationType == UnDoCLI.CLIOperationType.Delete)
                             {
                                 this._page.EditItemNode(ControlResource.FindString("Model_HotSpot"), "", hotspot, 3);
                             }
-                            if (opN.OperationType == UnDoCLI.CLIOperationType.Move)
+                            if (operationData.OperationType == UnDoCLI.CLIOperationType.Move)
                             {
                                 this._page.EditItemNode(ControlResource.FindString("Model_HotSpot"), "", hotspot, 1);
                             }
-                            if (opN.OperationType == UnDoCLI.CLIOperationType.Create)
+                            if (operationData.OperationType == UnDoCLI.CLIOperationType.Create)
                             {
                                 this._page.EditItemNode(ControlResource.FindString("Model_HotSpot"), "", hotspot, 2);
                             }

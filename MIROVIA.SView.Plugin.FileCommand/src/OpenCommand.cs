@@ -325,8 +325,8 @@ CreateOrignalView();
                 string filepath = sviewControl.ReadFilePath;
                 SGroupManager groupmanager = sviewControl.GroupManager;
                 groupmanager.ClearGroupArray();
-                SGroupReader r = new SGroupReader(groupmanager, filepath);
-                r.ReadGroupFile();
+                SGroupReader groupReader = new SGroupReader(groupmanager, filepath);
+                groupReader.ReadGroupFile();
             }
             catch
             {
@@ -342,8 +342,8 @@ CreateOrignalView();
             {
                 SSelectionManager selectionManager = sviewControl.SelectionManager;
                 selectionManager.ClearSelectionArray();
-                SSelectionReader r = new SSelectionReader(selectionManager, sviewControl.ReadFilePath);
-                r.ReadSelectionFile();
+                SSelectionReader selectionReader = new SSelectionReader(selectionManager, sviewControl.ReadFilePath);
+                selectionReader.ReadSelectionFile();
             }
             catch
             {
@@ -359,8 +359,8 @@ CreateOrignalView();
             {
                 SPivotManager pivotManager = sviewControl.PivotManager;
                 pivotManager.ClearPivotArray();
-                SPivotReader r = new SPivotReader(pivotManager, sviewControl.ReadFilePath);
-                r.ReadPivotFile();
+                SPivotReader pivotReader = new SPivotReader(pivotManager, sviewControl.ReadFilePath);
+                pivotReader.ReadPivotFile();
             }
             catch
             {
@@ -603,8 +603,8 @@ CreateOrignalView();
                 return;
             try
             {
-                SectionReader r = new SectionReader(sviewControl);
-                r.ReadsectionFile();
+                SectionReader sectionReader = new SectionReader(sviewControl);
+                sectionReader.ReadsectionFile();
             }
             catch
             {
@@ -697,18 +697,18 @@ CreateOrignalView();
         private bool CloseFile()
         {
             bool isClose = true;
-            PluginManager am = PluginManager.GetInstance();
-            bool faFlag = am.EnableDoOther(this.GetName(),true);
+            PluginManager pluginManager = PluginManager.GetInstance();
+            bool previousDoOther = pluginManager.EnableDoOther(this.GetName(),true);
             if (sviewControl.GetCommandManager().GetHistories().Count > 0)
             {
                 List<String> names = new List<string>();
                 names.Add("closeFile");
-                am.AddWhiteList(this.GetName(), ref names);
-                am.ExecuteCmd("closeFile", CloseCommandEventHandler);
-                am.RemoveWhiteList(this.GetName(), names);
+                pluginManager.AddWhiteList(this.GetName(), ref names);
+                pluginManager.ExecuteCmd("closeFile", CloseCommandEventHandler);
+                pluginManager.RemoveWhiteList(this.GetName(), names);
                 isClose = false;
             }
-            am.EnableDoOther(this.GetName(), faFlag);
+            pluginManager.EnableDoOther(this.GetName(), previousDoOther);
             return isClose;
         }
 

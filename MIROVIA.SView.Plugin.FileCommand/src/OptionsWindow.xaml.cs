@@ -208,24 +208,24 @@ namespace MIROVIA.SView.Plugin.FileCommand
             if(!sourceFile.Exists) {
                 return;
             }
-            string des = Path.Combine(destPath, name);
+            string destinationPath = Path.Combine(destPath, name);
             if (System.IO.File.Exists(file_path))
             {
                 System.Drawing.Image image = System.Drawing.Image.FromFile(file_path);
                 double height = image.Height;
-                double weight = image.Width;
+                double width = image.Width;
                 image.Dispose();
-                double maxNum = Math.Max(weight, height);
+                double maxNum = Math.Max(width, height);
                 if (maxNum > 400)
                 {
                     double rate = maxNum / 400;
                     height = height / rate;
-                    weight = weight / rate;
-                    GetThumbnail(file_path, des, (int)weight, (int)height);
+                    width = width / rate;
+                    GetThumbnail(file_path, destinationPath, (int)width, (int)height);
                 }
                 else
                 {
-                    sourceFile.CopyTo(des, true);
+                    sourceFile.CopyTo(destinationPath, true);
                 }
             }
             SSealManager sealManager = sealContainer.DataContext as SSealManager;
@@ -234,7 +234,7 @@ namespace MIROVIA.SView.Plugin.FileCommand
                 SealModel seal = new SealModel();
                 seal.Name = GetDefaultName();
                 seal.SealPath = name;
-                seal.SetIcon(des);
+                seal.SetIcon(destinationPath);
                 sealManager.FirstGeneration.Add(seal);
                 sealContainer.Items.Refresh();
                 _sviewControl.GetDesignerParameters().SealManager.Add(seal);
@@ -250,25 +250,25 @@ namespace MIROVIA.SView.Plugin.FileCommand
         /// <param name="height">缩略高</param>
         public static void GetThumbnail(string srcImagePath, string desImagePath, int width, int height)
         {
-            System.Drawing.Image sourceFile = System.Drawing.Image.FromFile(srcImagePath);
-            int w = width;
-            int h = height;
-            int ow = sourceFile.Width;
-            int oh = sourceFile.Height;
-            if (ow > oh)
+            System.Drawing.Image sourceImage = System.Drawing.Image.FromFile(srcImagePath);
+            int drawWidth = width;
+            int drawHeight = height;
+            int sourceWidth = sourceImage.Width;
+            int sourceHeight = sourceImage.Height;
+            if (sourceWidth > sourceHeight)
             {
-                h = sourceFile.Height * width / sourceFile.Width;
+                drawHeight = sourceImage.Height * width / sourceImage.Width;
             }
             else
             {
-                w = sourceFile.Width * height / sourceFile.Height;
+                drawWidth = sourceImage.Width * height / sourceImage.Height;
             }
             System.Drawing.Image destinationImage = new System.Drawing.Bitmap(width, height);
-            Graphics g = Graphics.FromImage(destinationImage);
-            g.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.High;    //设置高质量插值法
-            g.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.HighQuality;  //设置高质量,低速度呈现平滑程度  
-            g.Clear(System.Drawing.Color.White);
-            g.DrawImage(sourceFile, new System.Drawing.Rectangle((width - w) / 2, (height - h) / 2, w, h), 0, 0, ow, oh, GraphicsUnit.Pixel);
+            Graphics graphics = Graphics.FromImage(destinationImage);
+            graphics.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.High;    //设置高质量插值法
+            graphics.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.HighQuality;  //设置高质量,低速度呈现平滑程度  
+            graphics.Clear(System.Drawing.Color.White);
+            graphics.DrawImage(sourceImage, new System.Drawing.Rectangle((width - drawWidth) / 2, (height - drawHeight) / 2, drawWidth, drawHeight), 0, 0, sourceWidth, sourceHeight, GraphicsUnit.Pixel);
             // 以jpg格式保存缩略图  
             try
             {
@@ -280,9 +280,9 @@ namespace MIROVIA.SView.Plugin.FileCommand
             }
             finally
             {
-                sourceFile.Dispose();
+                sourceImage.Dispose();
                 destinationImage.Dispose();
-                g.Dispose();
+                graphics.Dispose();
             }
         }
         /// <summary>
@@ -359,13 +359,13 @@ namespace MIROVIA.SView.Plugin.FileCommand
         private void attributeList_MouseRightButtonUp(object sender, MouseButtonEventArgs e)
         {
             SetListStatus();
-            object obj = attributeList.SelectedItem;
+            object selectedItem = attributeList.SelectedItem;
             for (int i = 1; i < attributeList.ContextMenu.Items.Count; i++)
             {
                 MenuItem item = attributeList.ContextMenu.Items[i] as MenuItem;
                 if (item!=null)
                 {
-                    item.Visibility = obj == null ? Visibility.Collapsed : Visibility.Visible;
+                    item.Visibility = selectedItem == null ? Visibility.Collapsed : Visibility.Visible;
                 }
             }
         }
@@ -396,14 +396,14 @@ namespace MIROVIA.SView.Plugin.FileCommand
             List<AttributeData> items = new List<AttributeData>();
             foreach (string str in dataList)
             {
-                string[] array = str.Split(';');
-                if (array.Count() == 4)
+                string[] fields = str.Split(';');
+                if (fields.Count() == 4)
                 {
                     AttributeData data = new AttributeData();
-                    data.Checked = bool.Parse(array.First());
-                    data.ChiName = array[1];
-                    data.EngName = array[2];
-                    data.Language = (array[3].Equals("中文") || array[3].Equals("Chinese")) ? LanguageOpt.中文 : LanguageOpt.英文;
+                    data.Checked = bool.Parse(fields.First());
+                    data.ChiName = fields[1];
+                    data.EngName = fields[2];
+                    data.Language = (fields[3].Equals("中文") || fields[3].Equals("Chinese")) ? LanguageOpt.中文 : LanguageOpt.英文;
                     items.Add(data);
                 }
             }
@@ -1697,21 +1697,21 @@ namespace MIROVIA.SView.Plugin.FileCommand
             string strCurrentKeyBoard = (e.EditingElement as System.Windows.Controls.TextBox).Text;
             if (strCurrentKeyBoard != null && strCurrentKeyBoard.Length > 0)
             {
-                bool flag = true;
+                bool isValidShortcut = true;
                 string[] strSplit = strCurrentKeyBoard.Split('+');
                 if (strSplit.Length <= 1)
                 {
-                    flag = false;
+                    isValidShortcut = false;
                 }
                 else if (strSplit.Length == 2)
                 {
                     if ((strSplit[0].ToLower() != "ctrl" && strSplit[0].ToLower() != "alt" && strSplit[0].ToLower() != "shift"))
                     {
-                        flag = false;
+                        isValidShortcut = false;
                     }
                     else if (!(strSplit[1] != ""))
                     {
-                        flag = false;
+                        isValidShortcut = false;
                     }
                 }
                 else if (strSplit.Length == 3)
@@ -1719,15 +1719,15 @@ namespace MIROVIA.SView.Plugin.FileCommand
                     if ((strSplit[0].ToLower() != "ctrl" && strSplit[0].ToLower() != "alt" && strSplit[0].ToLower() != "shift") ||
                         (strSplit[1].ToLower() != "ctrl" && strSplit[1].ToLower() != "alt" && strSplit[1].ToLower() != "shift"))
                     {
-                        flag = false;
+                        isValidShortcut = false;
                     }
                     else if (!(strSplit[2] != ""))
                     {
-                        flag = false;
+                        isValidShortcut = false;
                     }
                 }
 
-                if (!flag)
+                if (!isValidShortcut)
                 {
                     e.Cancel = true;
                     (e.EditingElement as System.Windows.Controls.TextBox).Text = "";

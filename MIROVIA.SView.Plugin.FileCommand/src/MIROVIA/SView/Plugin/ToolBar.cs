@@ -344,19 +344,19 @@ namespace MIROVIA.SView.Plugin
             if (Application.Current == null) return;
             Application.Current.Dispatcher.Invoke(new Action(() =>
             {
-                string title = null;
-                title = sviewControl.ReadFilePath;
-                if (title != null)
+                string filePath = null;
+                filePath = sviewControl.ReadFilePath;
+                if (filePath != null)
                 {
-                    FileInfo fileInfo = new FileInfo(title);
+                    FileInfo fileInfo = new FileInfo(filePath);
                     string fileName = fileInfo?.Name;
-                    var mingziStr = "SViewDesigner";
+                    var centerTitle = "SViewDesigner";
                     if (isOpen)
                     {
-                        mingziStr += "[" + fileName + "]";
+                        centerTitle += "[" + fileName + "]";
                     }
                     Window parentWin = (Application.Current.MainWindow);
-                    MainRibbonMenu.CenterTitle = mingziStr;
+                    MainRibbonMenu.CenterTitle = centerTitle;
                 }
             }));
         }
