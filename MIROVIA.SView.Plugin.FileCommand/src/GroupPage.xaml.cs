@@ -302,8 +302,7 @@ namespace MIROVIA.SView.Plugin.FileCommand
                 {
                     return null;
                 }
-                PropertyModelItemG modelItem = _pModelPage.CurItem.DataContext as PropertyModelItemG;
-                return modelItem;
+                return _pModelPage.CurItem.DataContext as PropertyModelItemG;
             }
 
             /// <summary>
@@ -959,8 +958,7 @@ namespace MIROVIA.SView.Plugin.FileCommand
                 return;
             }
 
-            PropertyModelItemG temp = null;
-            temp = FindModelItemByID(null, parent.GetID());
+            PropertyModelItemG temp = FindModelItemByID(null, parent.GetID());
 
             if (temp == null)
             {

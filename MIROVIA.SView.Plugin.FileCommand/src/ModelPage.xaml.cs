@@ -648,16 +648,16 @@ namespace MIROVIA.SView.Plugin.FileCommand
             {
                 if (node.Equals(""))
                 {
-                    InsertModelNode((object)parent, addnode, -1, false);
+                    InsertModelNode(parent, addnode, -1, false);
                 }
             }
             else if (OperateType == 2)
             {
-                EditNode((object)parent, addnode);
+                EditNode(parent, addnode);
             }
             else if (OperateType == 3)
             {
-                DeleteNode((object)parent, addnode);
+                DeleteNode(parent, addnode);
             }
             else if (OperateType == 4)
             {
@@ -885,11 +885,11 @@ namespace MIROVIA.SView.Plugin.FileCommand
             }
             if (newItem != null)
             {
-                SetScrollPosition((object)newItem);
+                SetScrollPosition(newItem);
             }
             else
             {
-                SetScrollPosition((object)parentItem);
+                SetScrollPosition(parentItem);
             }
             SetModelIcon(parentItem);
         }
@@ -912,7 +912,7 @@ namespace MIROVIA.SView.Plugin.FileCommand
                 parentItem.Children.Add(newItem);
             }
             SetModelIcon(parentItem);
-            SetScrollPosition((object)parentItem);
+            SetScrollPosition(parentItem);
         }
 
         private bool InsertModelNode(ObservableCollection<PropertyModelItem> targetList, List<ItemInfo> InfoList, bool bPasting)
@@ -959,7 +959,7 @@ namespace MIROVIA.SView.Plugin.FileCommand
                         }
                         SetModelIcon(targetItem);
                         InfoList.Remove(info);
-                        SetScrollPosition((object)newItem);
+                        SetScrollPosition(newItem);
                         newItem = null;
                         if (InfoList.Count <= 0)
                         {

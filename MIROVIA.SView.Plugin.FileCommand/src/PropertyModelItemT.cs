@@ -161,7 +161,7 @@ namespace MIROVIA.SView.Plugin.FileCommand
                         SLine geodata = (SLine)_geoData;
                         geodata.SetVisible(value);
                     }
-                    else if ((int)ShapeType.VIRTUAL_GROUP == (int)_geoData.GetType())
+                    else if (ShapeType.VIRTUAL_GROUP == _geoData.GetType())
                     {
                         _geoData.SetVisible(value);
                     }
@@ -813,7 +813,7 @@ namespace MIROVIA.SView.Plugin.FileCommand
             _parent = parent;
             SelectedLevel = level;
             SetGeoData(geoData);
-            if (parent != null && geoData != null &&(int)geoData.GetType() == (int)ShapeType.VIRTUAL_GROUP)
+            if (parent != null && geoData != null &&geoData.GetType() == ShapeType.VIRTUAL_GROUP)
             {
                 List<object>? scanlist =  sviewControl?.GetGeometryModelManager().GetChildList((SGeoGroup)geoData);
                 _children = new ObservableCollection<PropertyModelItemT>();
@@ -1284,7 +1284,7 @@ namespace MIROVIA.SView.Plugin.FileCommand
                 else if (_smodelView != null)
                     return (ulong)_smodelView.GetID();
                 else if (_sPMI != null)
-                    return (ulong)_sPMI.GetID();
+                    return _sPMI.GetID();
                 else if (_annotation != null)
                     return _annotation.GetID();
                 else if (_measure != null)

@@ -159,8 +159,7 @@ namespace MIROVIA.SView.Plugin
 
                         //绘制方式
                         SetDefaultDrawMode(sviewControl);
-                        RibbonMenuItem defaultItem = null;
-                        defaultItem = MainRibbonMenu.FindName("FreeObservation") as RibbonMenuItem;
+                        RibbonMenuItem defaultItem = MainRibbonMenu.FindName("FreeObservation") as RibbonMenuItem;
                         if (defaultItem != null) CommandObserveTypeChange(defaultItem.DataContext as MenuItemData);
 
                         if (sCommand.GetType() == typeof(FileCommand.OpenCommand) && commandEvent == SCommandEvent.COMPLETED)
@@ -344,8 +343,7 @@ namespace MIROVIA.SView.Plugin
             if (Application.Current == null) return;
             Application.Current.Dispatcher.Invoke(new Action(() =>
             {
-                string filePath = null;
-                filePath = sviewControl.ReadFilePath;
+                string filePath = sviewControl.ReadFilePath;
                 if (filePath != null)
                 {
                     FileInfo fileInfo = new FileInfo(filePath);
