@@ -87,7 +87,7 @@ namespace MIROVIA.SView.Plugin.FileCommand
             {
                 if (_matchingSModelEnumerator == null || !_matchingSModelEnumerator.MoveNext())
                 {
-                    VerifyMatchingPeopleEnumerator();
+                    RestartMatchingSModelEnumerator();
                 }
                 PropertyModelItemG model = _matchingSModelEnumerator.Current;
                 if (model == null)
@@ -105,7 +105,7 @@ namespace MIROVIA.SView.Plugin.FileCommand
             {
                 if (_matchingSModelEnumerator == null || !_matchingSModelEnumerator.MoveNext())
                 {
-                    VerifyMatchingPeopleEnumerator();
+                    RestartMatchingSModelEnumerator();
                 }
 
                 PropertyModelItemG model = _matchingSModelEnumerator.Current;
@@ -136,7 +136,7 @@ namespace MIROVIA.SView.Plugin.FileCommand
             }
         }
 
-        private void VerifyMatchingPeopleEnumerator()
+        private void RestartMatchingSModelEnumerator()
         {
             IEnumerable<PropertyModelItemG> matches = FindMatches(_searchID, _root);
             _matchingSModelEnumerator = matches.GetEnumerator();

@@ -24,7 +24,7 @@ namespace MIROVIA.SView.Plugin.FileCommand
         private string imageUrl = "pack://application:,,,/FileCommand;Component";
         private bool _isVisible = false;
         private bool _isShow = false;
-        private System.Windows.Media.Imaging.BitmapImage _parImage;
+        private System.Windows.Media.Imaging.BitmapImage _iconImage;
         private bool _isExpanded;
         public string Name { get; set; }
         public bool IsVisible
@@ -50,7 +50,7 @@ namespace MIROVIA.SView.Plugin.FileCommand
         {
             get
             {
-                return _parImage;
+                return _iconImage;
             }
         }
         private List<ModelInitData> itemList = new List<ModelInitData>();
@@ -110,7 +110,7 @@ namespace MIROVIA.SView.Plugin.FileCommand
 
         public void SetIcon(string ImageUri)
         {
-            _parImage = new System.Windows.Media.Imaging.BitmapImage(new Uri(imageUrl + ImageUri, UriKind.Absolute));
+            _iconImage = new System.Windows.Media.Imaging.BitmapImage(new Uri(imageUrl + ImageUri, UriKind.Absolute));
         }
     }
 }

@@ -39,7 +39,7 @@ namespace MIROVIA.SView.Plugin.FileCommand
         private int _index = 1;
         private List<float> speed = new List<float>() { 0.5f, 1.0f, 2.0f, 4.0f };
         private List<int> autoKey = new List<int>() { 10, 15, 20, 25, 30, 35, 40, 45, 50 };
-        private List<int> cullerPercent = new List<int>() {0,2,4,6,8,10,12,14,16,18,20,30,40,50};
+        private List<int> cullingPercents = new List<int>() {0,2,4,6,8,10,12,14,16,18,20,30,40,50};
         private string destPath = "";
         private ObservableCollection<BackgroundColorTemplateData> backgroundColorTemplateDataCollection = new ObservableCollection<BackgroundColorTemplateData>();
         private XmlDocument _KeyMenudoc = new XmlDocument();
@@ -509,7 +509,7 @@ namespace MIROVIA.SView.Plugin.FileCommand
             GLESVersion.SelectedIndex = sdParam.OpenGlesVersion - 1;
             //剔除模式
             StripPattern.SelectedIndex = sdParam.RemoveMode;
-            StripPercent.SelectedIndex = cullerPercent.IndexOf(sdParam.RemoveSize);
+            StripPercent.SelectedIndex = cullingPercents.IndexOf(sdParam.RemoveSize);
 
             doubleLight.IsChecked = sdParam.UseTsl;
 

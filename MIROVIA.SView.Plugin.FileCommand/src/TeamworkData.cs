@@ -83,7 +83,7 @@ namespace MIROVIA.SView.Plugin.FileCommand
             {
                 if (_matchingSModelEnumerator == null || !_matchingSModelEnumerator.MoveNext())
                 {
-                    VerifyMatchingPeopleEnumerator();
+                    RestartMatchingSModelEnumerator();
                 }
                 PropertyModelItemT model = _matchingSModelEnumerator.Current;
                 if (model == null)
@@ -101,7 +101,7 @@ namespace MIROVIA.SView.Plugin.FileCommand
             {
                 if (_matchingSModelEnumerator == null || !_matchingSModelEnumerator.MoveNext())
                 {
-                    VerifyMatchingPeopleEnumerator();
+                    RestartMatchingSModelEnumerator();
                 }
                 PropertyModelItemT model = _matchingSModelEnumerator.Current;
                 if (model == null)
@@ -139,7 +139,7 @@ namespace MIROVIA.SView.Plugin.FileCommand
             }
         }
 
-        private void VerifyMatchingPeopleEnumerator()
+        private void RestartMatchingSModelEnumerator()
         {
             IEnumerable<PropertyModelItemT> matches = FindMatches(_searchID, _root);
             _matchingSModelEnumerator = matches.GetEnumerator();

@@ -74,13 +74,13 @@ namespace MIROVIA.SView.Plugin.FileCommand
         }
 
 
-        BitmapImage _parImage;
+        BitmapImage _iconImage;
         /// <summary>
         /// Set only through SetIcon, so it stays null for nodes that never call it.
         /// </summary>
         public object Icon
         {
-            get { return _parImage; }
+            get { return _iconImage; }
         }
         /// <summary>
         /// Child nodes in the order they were added; the getter hands out the list itself, so
@@ -224,7 +224,7 @@ namespace MIROVIA.SView.Plugin.FileCommand
         /// </summary>
         public void SetIcon(string ImageUri)
         {
-            this._parImage = new BitmapImage(new Uri(imageUrl + ImageUri, UriKind.Absolute));
+            this._iconImage = new BitmapImage(new Uri(imageUrl + ImageUri, UriKind.Absolute));
         }
     }
 
@@ -369,7 +369,7 @@ namespace MIROVIA.SView.Plugin.FileCommand
                 // A, B.
                 if (_matchingSModelEnumerator == null || !_matchingSModelEnumerator.MoveNext())
                 {
-                    VerifyMatchingPeopleEnumerator();
+                    RestartMatchingSModelEnumerator();
                 }
                 PropertyModelItem curItem = _matchingSModelEnumerator.Current;
                 // When nothing matches, the fresh enumerator never yields, Current stays null and
@@ -389,7 +389,7 @@ namespace MIROVIA.SView.Plugin.FileCommand
             {
                 if (_matchingSModelEnumerator == null || !_matchingSModelEnumerator.MoveNext())
                 {
-                    VerifyMatchingPeopleEnumerator();
+                    RestartMatchingSModelEnumerator();
                 }
 
                 PropertyModelItem curItem = _matchingSModelEnumerator.Current;
@@ -441,7 +441,7 @@ namespace MIROVIA.SView.Plugin.FileCommand
         /// Restarts the search from the root and advances once, so Current is the first match, or
         /// null if there is none.
         /// </summary>
-        private void VerifyMatchingPeopleEnumerator()
+        private void RestartMatchingSModelEnumerator()
         {
             IEnumerable<PropertyModelItem> enumerable = FindMatches(_searchID, _root);
             _matchingSModelEnumerator = enumerable.GetEnumerator();
