@@ -703,16 +703,16 @@ namespace MIROVIA.SView.Plugin.FileCommand
                 return;
             }
 
-            PropertyModelItemG temp = null;
+            PropertyModelItemG parentItem = null;
             PropertyModelItemG propertyModelItem = null;
 
             if (parent is string)
             {
                 var nodeName = parent as string;
-                temp = FindItemByName(null, nodeName);
+                parentItem = FindItemByName(null, nodeName);
             }
 
-            if (temp == null || temp.Children.Count == 0)
+            if (parentItem == null || parentItem.Children.Count == 0)
             {
                 return;
             }
@@ -725,7 +725,7 @@ namespace MIROVIA.SView.Plugin.FileCommand
                 strName = (item as SGroup).Name;
             }
 
-            foreach (PropertyModelItemG modelItem in temp.Children)
+            foreach (PropertyModelItemG modelItem in parentItem.Children)
             {
                 if (modelItem.SModelID == nodeID && nodeID != 0)
                 {
@@ -746,15 +746,15 @@ namespace MIROVIA.SView.Plugin.FileCommand
                 return;
             }
 
-            PropertyModelItemG temp = null;
+            PropertyModelItemG parentItem = null;
 
             if (parent is string)
             {
                 var nodeName = parent as string;
-                temp = FindItemByName(null, nodeName);
+                parentItem = FindItemByName(null, nodeName);
             }
 
-            if (temp == null || temp.Children.Count == 0)
+            if (parentItem == null || parentItem.Children.Count == 0)
             {
                 return;
             }
@@ -769,14 +769,14 @@ namespace MIROVIA.SView.Plugin.FileCommand
                 nodeID = (item as SAssemblyNode).NodeID;
             }
 
-            foreach (PropertyModelItemG modelItem in temp.Children)
+            foreach (PropertyModelItemG modelItem in parentItem.Children)
             {
                 if (modelItem.SModelID == nodeID && nodeID != 0)
                 {
-                    temp.Children.Remove(modelItem);
+                    parentItem.Children.Remove(modelItem);
                     break;
                 }
-                temp.UpdateVisiale();
+                parentItem.UpdateVisiale();
             }
         }
 
@@ -787,26 +787,26 @@ namespace MIROVIA.SView.Plugin.FileCommand
                 return;
             }
 
-            PropertyModelItemG temp = null;
+            PropertyModelItemG parentItem = null;
 
             if (parent is string)
             {
                 var nodeName = parent as string;
-                temp = FindItemByName(null, nodeName);
+                parentItem = FindItemByName(null, nodeName);
             }
 
-            if (temp == null || temp.Children.Count == 0)
+            if (parentItem == null || parentItem.Children.Count == 0)
             {
                 return;
             }
 
             bool value = (bool)item;
-            temp.IsVisible = value;
-            if (temp.IsSelected)
+            parentItem.IsVisible = value;
+            if (parentItem.IsSelected)
             {
-                temp.IsSelected = false;
+                parentItem.IsSelected = false;
             }
-            foreach (PropertyModelItemG modelItem in temp.Children)
+            foreach (PropertyModelItemG modelItem in parentItem.Children)
             {
                 if (modelItem.IsSelected)
                 {
@@ -817,7 +817,7 @@ namespace MIROVIA.SView.Plugin.FileCommand
 
         private PropertyModelItemG FindModelItemByID(ObservableCollection<PropertyModelItemG> targetList, ulong ID)
         {
-            PropertyModelItemG temp = null;
+            PropertyModelItemG foundItem = null;
             if (targetList == null)
             {
                 targetList = new ObservableCollection<PropertyModelItemG>();
@@ -830,9 +830,9 @@ namespace MIROVIA.SView.Plugin.FileCommand
 
             foreach (PropertyModelItemG item in targetList)
             {
-                if (temp != null)
+                if (foundItem != null)
                 {
-                    return temp;
+                    return foundItem;
                 }
 
                 if (item.SModelID == ID && ID != 0)
@@ -842,16 +842,16 @@ namespace MIROVIA.SView.Plugin.FileCommand
 
                 if (item.Children != null && item.Children.Count > 0)
                 {
-                    temp = FindModelItemByID(item.Children, ID);
+                    foundItem = FindModelItemByID(item.Children, ID);
                 }
             }
 
-            return temp;
+            return foundItem;
         }
 
         private PropertyModelItemG FindItemByName(ObservableCollection<PropertyModelItemG> targetList, string name)
         {
-            PropertyModelItemG temp = null;
+            PropertyModelItemG foundItem = null;
             if (targetList == null)
             {
                 targetList = new ObservableCollection<PropertyModelItemG>();
@@ -864,9 +864,9 @@ namespace MIROVIA.SView.Plugin.FileCommand
 
             foreach (PropertyModelItemG item in targetList)
             {
-                if (temp != null)
+                if (foundItem != null)
                 {
-                    return temp;
+                    return foundItem;
                 }
 
                 if (item.Name == name && !String.IsNullOrEmpty(name))
@@ -876,11 +876,11 @@ namespace MIROVIA.SView.Plugin.FileCommand
 
                 if (item.Children != null && item.Children.Count > 0)
                 {
-                    temp = FindItemByName(item.Children, name);
+                    foundItem = FindItemByName(item.Children, name);
                 }
             }
 
-            return temp;
+            return foundItem;
         }
 
         private void SetModelIcon(PropertyModelItemG item)
@@ -895,43 +895,43 @@ namespace MIROVIA.SView.Plugin.FileCommand
                 return;
             }
 
-            PropertyModelItemG temp = null;
+            PropertyModelItemG parentItem = null;
             PropertyModelItemG propertyModelItem = null;
 
             if (parent is SModel)
             {
                 var model = parent as SModel;
-                temp = FindModelItemByID(null, model.GetID());
+                parentItem = FindModelItemByID(null, model.GetID());
             }
             else if (parent is string)
             {
                 var nodeName = parent as string;
-                temp = FindItemByName(null, nodeName);
+                parentItem = FindItemByName(null, nodeName);
             }
 
-            if (temp == null)
+            if (parentItem == null)
             {
                 return;
             }
 
             if (item is SGroup)
             {
-                propertyModelItem = new PropertyModelItemG(item as SGroup, _viewControl, temp, temp.SelectedLevel + 1);
+                propertyModelItem = new PropertyModelItemG(item as SGroup, _viewControl, parentItem, parentItem.SelectedLevel + 1);
             }
             else if (item is SAssemblyNode)
             {
-                propertyModelItem = new PropertyModelItemG(item as SAssemblyNode, _viewControl, temp, temp.SelectedLevel + 1);
+                propertyModelItem = new PropertyModelItemG(item as SAssemblyNode, _viewControl, parentItem, parentItem.SelectedLevel + 1);
             }
 
             if (propertyModelItem != null)
             {
-                if (iIndex >= 0 && iIndex < temp.Children.Count)
+                if (iIndex >= 0 && iIndex < parentItem.Children.Count)
                 {
-                    temp.Children.Insert(iIndex, propertyModelItem);
+                    parentItem.Children.Insert(iIndex, propertyModelItem);
                 }
                 else
                 {
-                    temp.Children.Add(propertyModelItem);
+                    parentItem.Children.Add(propertyModelItem);
                 }
             }
 
@@ -945,10 +945,10 @@ namespace MIROVIA.SView.Plugin.FileCommand
             }
             else
             {
-                SetScrollPosition(temp);
+                SetScrollPosition(parentItem);
             }
 
-            SetModelIcon(temp);
+            SetModelIcon(parentItem);
         }
 
         private void InsertModelNode(SModel parent, List<SModel> Items)
@@ -958,15 +958,15 @@ namespace MIROVIA.SView.Plugin.FileCommand
                 return;
             }
 
-            PropertyModelItemG temp = FindModelItemByID(null, parent.GetID());
+            PropertyModelItemG parentItem = FindModelItemByID(null, parent.GetID());
 
-            if (temp == null)
+            if (parentItem == null)
             {
                 return;
             }
 
-            SetModelIcon(temp);
-            SetScrollPosition(temp);
+            SetModelIcon(parentItem);
+            SetScrollPosition(parentItem);
         }
 
         private bool InsertModelNode(ObservableCollection<PropertyModelItemG> targetList, List<ItemInfo> InfoList, bool bPasting)

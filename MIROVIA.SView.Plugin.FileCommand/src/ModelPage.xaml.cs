@@ -353,10 +353,10 @@ namespace MIROVIA.SView.Plugin.FileCommand
         {
             if (_draggedItemList.Count == 1)
             {
-                PropertyModelItem tmpPMI = _draggedItemList[0].DataContext as PropertyModelItem;
-                if (tmpPMI != null && tmpPMI.Model != null)
+                PropertyModelItem draggedItem = _draggedItemList[0].DataContext as PropertyModelItem;
+                if (draggedItem != null && draggedItem.Model != null)
                 {
-                    if (this._viewControl.GetTopModel() != null && tmpPMI.Model == this._viewControl.GetTopModel())
+                    if (this._viewControl.GetTopModel() != null && draggedItem.Model == this._viewControl.GetTopModel())
                     {
                         _draggedItemList.Clear();
                     }
@@ -1597,8 +1597,8 @@ namespace MIROVIA.SView.Plugin.FileCommand
                 TreeViewItem item = node.ItemContainerGenerator.ContainerFromIndex(i) as TreeViewItem;
                 if (item != null)
                 {
-                    PropertyModelItem tmp = item.DataContext as PropertyModelItem;
-                    if (tmp != null && tmp.IsSelected)
+                    PropertyModelItem modelItem = item.DataContext as PropertyModelItem;
+                    if (modelItem != null && modelItem.IsSelected)
                     {
                         firstSelectedItem = item;
                         return;

@@ -722,10 +722,10 @@ namespace MIROVIA.SView.Plugin.FileCommand
             FileInfo[] fileList = info.GetFiles("*.png");
             foreach (FileInfo item in fileList)
             {
-                BackgroundColorTemplateData temp = new BackgroundColorTemplateData();
+                BackgroundColorTemplateData templateData = new BackgroundColorTemplateData();
                 string name = item.Name;
                 string path = item.FullName;
-                temp.TemplateName = name.Substring(0, name.LastIndexOf("."));
+                templateData.TemplateName = name.Substring(0, name.LastIndexOf("."));
                 BitmapImage icon = new BitmapImage();
                 icon.BeginInit();
                 icon.CacheOption = BitmapCacheOption.OnLoad;
@@ -737,9 +737,9 @@ namespace MIROVIA.SView.Plugin.FileCommand
                         icon.EndInit();
                         icon.Freeze();
                     }
-                    temp.BackgroundColorTemplateImge = icon;
+                    templateData.BackgroundColorTemplateImge = icon;
                 }
-                backgroundColorTemplateDataCollection.Add(temp);
+                backgroundColorTemplateDataCollection.Add(templateData);
             }
             backgroundColorTemplate.ItemsSource = backgroundColorTemplateDataCollection;
         }

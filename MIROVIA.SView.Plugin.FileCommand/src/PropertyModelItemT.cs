@@ -1087,7 +1087,7 @@ namespace MIROVIA.SView.Plugin.FileCommand
         /// </summary>
         public void GetMeasureName()
         {
-            string tmp = "";
+            string measureName = "";
             if (_measure == null)
             {
                 return;
@@ -1095,86 +1095,86 @@ namespace MIROVIA.SView.Plugin.FileCommand
             int type = _measure.GetMeasureType();
             if (type == SMeasure.MEASURE_TYPE_PNT_PNT_DISTANCE)
             {
-                tmp = ControlResource.FindString("Pnt2PntDistance");
+                measureName = ControlResource.FindString("Pnt2PntDistance");
                 _Icon = new BitmapImage(new Uri("pack://application:,,,/FileCommand;component/Images/distance_pp16.png", UriKind.Absolute));
             }
             else if (type == SMeasure.MEASURE_TYPE_PNT_LINE_DISTANCE)
             {
-                tmp = ControlResource.FindString("Pnt2LineDistance");
+                measureName = ControlResource.FindString("Pnt2LineDistance");
                 _Icon = new BitmapImage(new Uri("pack://application:,,,/FileCommand;component/Images/distance_pl16.png", UriKind.Absolute));
             }
             else if (type == SMeasure.MEASURE_TYPE_LINE_LINE_DISTANCE)
             {
-                tmp = ControlResource.FindString("Line2LineDistance");
+                measureName = ControlResource.FindString("Line2LineDistance");
                 _Icon = new BitmapImage(new Uri("pack://application:,,,/FileCommand;component/Images/distance_ll16.png", UriKind.Absolute));
             }
             else if (type == SMeasure.MEASURE_TYPE_PNT_FACE_DISTANCE)
             {
-                tmp = ControlResource.FindString("Pnt2FaceDistance");
+                measureName = ControlResource.FindString("Pnt2FaceDistance");
                 _Icon = new BitmapImage(new Uri("pack://application:,,,/FileCommand;component/Images/distance_pf16.png", UriKind.Absolute));
             }
             else if (type == SMeasure.MEASURE_TYPE_LINE_FACE_DISTANCE)
             {
-                tmp = ControlResource.FindString("Line2FaceDistance");
+                measureName = ControlResource.FindString("Line2FaceDistance");
                 _Icon = new BitmapImage(new Uri("pack://application:,,,/FileCommand;component/Images/distance_fl16.png", UriKind.Absolute));
             }
             else if (type == SMeasure.MEASURE_TYPE_FACE_FACE_DISTANCE)
             {
-                tmp = ControlResource.FindString("Face2FaceDistance");
+                measureName = ControlResource.FindString("Face2FaceDistance");
                 _Icon = new BitmapImage(new Uri("pack://application:,,,/FileCommand;component/Images/distance_ff16.png", UriKind.Absolute));
             }
             else if (type == SMeasure.MEASURE_TYPE_SHAFT_SHAFT_DISTANCE)
             {
-                tmp = ControlResource.FindString("Axis2AxisDistance");
+                measureName = ControlResource.FindString("Axis2AxisDistance");
                 _Icon = new BitmapImage(new Uri("pack://application:,,,/FileCommand;component/Images/distance_Axle16.png", UriKind.Absolute));
             }
             else if (type == SMeasure.MEASURE_TYPE_CENTER_CENTER_DISTANCE)
             {
-                tmp = ControlResource.FindString("Center2CenterDistance");
+                measureName = ControlResource.FindString("Center2CenterDistance");
                 _Icon = new BitmapImage(new Uri("pack://application:,,,/FileCommand;component/Images/distance_Centre16.png", UriKind.Absolute));
             }
             else if (type == SMeasure.MEASURE_TYPE_LENGTH)
             {
-                tmp = ControlResource.FindString("LineLength");
+                measureName = ControlResource.FindString("LineLength");
                 _Icon = new BitmapImage(new Uri("pack://application:,,,/FileCommand;component/Images/Length_ll16.png", UriKind.Absolute));
             }
             else if (type == SMeasure.MEASURE_TYPE_ARC)
             {
-                tmp = ControlResource.FindString("ArcLength");
+                measureName = ControlResource.FindString("ArcLength");
                 _Icon = new BitmapImage(new Uri("pack://application:,,,/FileCommand;component/Images/Length_Arc16.png", UriKind.Absolute));
             }
             else if (type == SMeasure.MEASURE_TYPE_LINE_LINE_ANGLE)
             {
-                tmp = ControlResource.FindString("Line2LineAngle");
+                measureName = ControlResource.FindString("Line2LineAngle");
                 _Icon = new BitmapImage(new Uri("pack://application:,,,/FileCommand;component/Images/Angle16.png", UriKind.Absolute));
             }
             else if (type == SMeasure.MEASURE_TYPE_LINE_FACE_ANGLE)
             {
-                tmp = ControlResource.FindString("Line2FaceAngle");
+                measureName = ControlResource.FindString("Line2FaceAngle");
                 _Icon = new BitmapImage(new Uri("pack://application:,,,/FileCommand;component/Images/angle_lf16.png", UriKind.Absolute));
             }
             else if (type == SMeasure.MEASURE_TYPE_FACE_FACE_ANGLE)
             {
-                tmp = ControlResource.FindString("Face2FaceAngle");
+                measureName = ControlResource.FindString("Face2FaceAngle");
                 _Icon = new BitmapImage(new Uri("pack://application:,,,/FileCommand;component/Images/angle_ff16.png", UriKind.Absolute));
             }
             else if (type == SMeasure.MEASURE_TYPE_DIAMETRE)
             {
-                tmp = ControlResource.FindString("Diametre");
+                measureName = ControlResource.FindString("Diametre");
                 _Icon = new BitmapImage(new Uri("pack://application:,,,/FileCommand;component/Images/Diametre16.png", UriKind.Absolute));
             }
             else if (type == SMeasure.MEASURE_TYPE_RADIUS)
             {
-                tmp = ControlResource.FindString("Radii");
+                measureName = ControlResource.FindString("Radii");
                 _Icon = new BitmapImage(new Uri("pack://application:,,,/FileCommand;component/Images/Length_Arc16.png", UriKind.Absolute));
             }
             else
             {
-                tmp = ControlResource.FindString("Length");
+                measureName = ControlResource.FindString("Length");
                 _Icon = new BitmapImage(new Uri("pack://application:,,,/FileCommand;component/Images/Length_ll16.png", UriKind.Absolute));
             }
-            tmp = tmp + ":" + _measure.GetName();
-            _name = tmp;
+            measureName = measureName + ":" + _measure.GetName();
+            _name = measureName;
         }
         /// <summary>
         /// Self propery changed
