@@ -1396,11 +1396,11 @@ namespace MIROVIA.SView.Plugin.FileCommand
             TextBlock textBlock = e.OriginalSource as TextBlock;
             if (textBlock != null)
             {
-                PropertyModelItemG oItem = textBlock.DataContext as PropertyModelItemG;
-                if (oItem != null && selectItem != null && selectItem.SModelID != oItem.SModelID && "Group" != oItem.SMark)
+                PropertyModelItemG clickedItem = textBlock.DataContext as PropertyModelItemG;
+                if (clickedItem != null && selectItem != null && selectItem.SModelID != clickedItem.SModelID && "Group" != clickedItem.SMark)
                 {
                     selectItem.IsSelected = false;
-                    oItem.IsSelected = true;
+                    clickedItem.IsSelected = true;
                 }
             }
 
@@ -2041,10 +2041,10 @@ namespace MIROVIA.SView.Plugin.FileCommand
 
         private SModel FindModelByPath(string strModelPath, SModel model)
         {
-            SModel model1 = null;
+            SModel foundModel = null;
             if (model == null)
             {
-                return model1;
+                return foundModel;
             }
 
             if (model.GetPath() == strModelPath)
@@ -2055,22 +2055,22 @@ namespace MIROVIA.SView.Plugin.FileCommand
             ArrayList childList = model.GetChildren();
             if (childList == null || childList.Count <= 0)
             {
-                return model1;
+                return foundModel;
             }
 
             foreach (SModel child in childList)
             {
                 if (child != null)
                 {
-                    model1 = FindModelByPath(strModelPath, child);
-                    if (model1 != null)
+                    foundModel = FindModelByPath(strModelPath, child);
+                    if (foundModel != null)
                     {
                         break;
                     }
                 }
             }
 
-            return model1;
+            return foundModel;
         }
 
         private void DeletePMI(string strModelPath)

@@ -55,32 +55,32 @@ namespace MIROVIA.SView.Plugin.FileCommand
             for (int j = 0; j < e.OperationDataA.Count; j++)
             {
                 //一个单条操作数据
-                CLIRestoreOperationData clidata = (CLIRestoreOperationData)e.OperationDataA[j];
+                CLIRestoreOperationData operationData = (CLIRestoreOperationData)e.OperationDataA[j];
 
                 //判断原sobject
-                if (clidata.SObject != null)
+                if (operationData.SObject != null)
                 {
                     //1.自定义视图增删撤销
-                    if (clidata.ObjectType == CLIObjectType.ModelView) //自定义视图
+                    if (operationData.ObjectType == CLIObjectType.ModelView) //自定义视图
                     {
-                        if (clidata.OperationType == CLIOperationType.Create && clidata.SObject is SModelView) //增加操作的撤销
+                        if (operationData.OperationType == CLIOperationType.Create && operationData.SObject is SModelView) //增加操作的撤销
                         {
-                            SModelView sModelViewupdate = (SModelView)clidata.SObject;
-                            _page.EditItemNode(Base.Utils.ControlResource.FindString("View_CustomView"), "", sModelViewupdate, 2);
+                            SModelView modelView = (SModelView)operationData.SObject;
+                            _page.EditItemNode(Base.Utils.ControlResource.FindString("View_CustomView"), "", modelView, 2);
                         }
 
-                        if (clidata.OperationType == CLIOperationType.Delete && clidata.SObject is SModelView) //删除的撤销
+                        if (operationData.OperationType == CLIOperationType.Delete && operationData.SObject is SModelView) //删除的撤销
                         {
-                            SModelView sModelViewupdate = (SModelView)clidata.SObject;
-                            _viewControl.ModelViewManager.RemoveView(sModelViewupdate);
-                            _page.EditItemNode(Base.Utils.ControlResource.FindString("View_CustomView"), "", sModelViewupdate, 3);
+                            SModelView modelView = (SModelView)operationData.SObject;
+                            _viewControl.ModelViewManager.RemoveView(modelView);
+                            _page.EditItemNode(Base.Utils.ControlResource.FindString("View_CustomView"), "", modelView, 3);
                         }
 
-                        if (clidata.OperationType == CLIOperationType.Move && clidata.SObject is SModelView) //更新的撤销
+                        if (operationData.OperationType == CLIOperationType.Move && operationData.SObject is SModelView) //更新的撤销
                         {
-                            SModelView sModelViewupdate = (SModelView)clidata.SObject;
-                            _viewControl.ModelViewManager.Add(sModelViewupdate);
-                            _page.EditItemNode(Base.Utils.ControlResource.FindString("View_CustomView"), "", sModelViewupdate, 1);
+                            SModelView modelView = (SModelView)operationData.SObject;
+                            _viewControl.ModelViewManager.Add(modelView);
+                            _page.EditItemNode(Base.Utils.ControlResource.FindString("View_CustomView"), "", modelView, 1);
                         }
                     }
 

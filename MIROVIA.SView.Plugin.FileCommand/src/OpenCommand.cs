@@ -429,9 +429,9 @@ CreateOrignalView();
                                 if (File.Exists(svdcfgfile))
                                 {
                                     SViewDesignerParameters.LoadStaticParameters(svdcfgfile);
-                                    SViewDesignerParameters svd = viewControl.GetDesignerParameters();
-                                    if (svd != null)
-                                        svd.LoadParameters();
+                                    SViewDesignerParameters designerParameters = viewControl.GetDesignerParameters();
+                                    if (designerParameters != null)
+                                        designerParameters.LoadParameters();
                                 }
                             }
                         }
@@ -466,13 +466,13 @@ CreateOrignalView();
             if (sviewControl == null)
                 return;
             string orignalViewName = "OrignalView";
-            SModelView sVviewControlM = sviewControl.ModelViewManager.GetViewByName(orignalViewName);
+            SModelView originalView = sviewControl.ModelViewManager.GetViewByName(orignalViewName);
             if (sviewControl.ModelViewManager.GetViewByName(orignalViewName) != null)
             {
                 List<SModel> sModelList = sviewControl.ModelManager.GetAllModels();
                 //归位原始视角中的模型位置
-                Dictionary<int, SInstanceAttribute> modelViewBianseBaseInfo = sVviewControlM.GetInstanceAttributeDictionary();
-                if (modelViewBianseBaseInfo != null)
+                Dictionary<int, SInstanceAttribute> originalInstanceAttributes = originalView.GetInstanceAttributeDictionary();
+                if (originalInstanceAttributes != null)
                 {
 
                     for (int i = 0; i < sModelList.Count; i++)
@@ -482,7 +482,7 @@ CreateOrignalView();
                         {
                             Matrix3x4 oldModelMatrix = sModel.GetOrigPlcMartirx();
                             SInstanceAttribute instanceInfo = null;
-                            modelViewBianseBaseInfo.TryGetValue(sModel.GetSVLId(), out instanceInfo);
+                            originalInstanceAttributes.TryGetValue(sModel.GetSVLId(), out instanceInfo);
                             if (instanceInfo != null && !instanceInfo.GetPlaceMatrix().Equals(oldModelMatrix.ToMatrix4()))
                             {
                                 Matrix3x4 newModelMatrix = sModel.GetPlcMatrix();
@@ -496,11 +496,11 @@ CreateOrignalView();
             }
             else
             {
-                sVviewControlM = new SModelView(1, orignalViewName);
-                sVviewControlM.SetSvlUseType(SModelViewSvlUseType.VIEW_USAGE_SV_BASE_VIEW);
-                sVviewControlM.SetUpDataModel(true);
-                sviewControl?.UpdateViewByCurrentScene(sVviewControlM);
-                sviewControl?.ModelViewManager.Add(sVviewControlM);
+                originalView = new SModelView(1, orignalViewName);
+                originalView.SetSvlUseType(SModelViewSvlUseType.VIEW_USAGE_SV_BASE_VIEW);
+                originalView.SetUpDataModel(true);
+                sviewControl?.UpdateViewByCurrentScene(originalView);
+                sviewControl?.ModelViewManager.Add(originalView);
             }
         }
 
