@@ -105,11 +105,11 @@ namespace MIROVIA.CalriNex.QuickPass
             string postDataStr = string.Format("type=phone&usertype={0}&phone={1}&verify_code={2}&password={3}", userType, phoneNum, megCode, enPassWord);
             // All three paths post to the same reg endpoint; the type field (phone, email or
             // namePass) tells the service which fields to read.
-            string urlTest = Utility.GetTestSerPath() + @"reg";
+            string requestUrl = Utility.GetTestSerPath() + @"reg";
 
             // HttpPost returns null after showing the error itself, so an empty result means stop
             // without a second message.
-            string responseJson = HttpPost(urlTest, postDataStr);
+            string responseJson = HttpPost(requestUrl, postDataStr);
 
             if (String.IsNullOrEmpty(responseJson))
             {
@@ -202,11 +202,11 @@ namespace MIROVIA.CalriNex.QuickPass
                 //直接推送到服务器发送验证码
                 string postDataStr = string.Format("type=verifyCode&phone={0}", p_PhoneNum);
 
-                string urlTest = Utility.GetTestSerPath() + @"reqvcode";
+                string requestUrl = Utility.GetTestSerPath() + @"reqvcode";
 
                 // Sending through HttpPost stores any cookie from this reply in cookieCon, and
                 // that cookie goes back with the later reg request.
-                string responseJson = HttpPost(urlTest, postDataStr);
+                string responseJson = HttpPost(requestUrl, postDataStr);
 
                 if (String.IsNullOrEmpty(responseJson))
                 {
@@ -391,9 +391,9 @@ namespace MIROVIA.CalriNex.QuickPass
 
             //点击提交注册       
             string postDataStr = string.Format("type=email&usertype={0}&email={1}&password={2}", userType, mailAddress, enPassWord);
-            string urlTest = Utility.GetTestSerPath() + @"reg";
+            string requestUrl = Utility.GetTestSerPath() + @"reg";
 
-            string responseJson = HttpPost(urlTest, postDataStr);
+            string responseJson = HttpPost(requestUrl, postDataStr);
 
             if (String.IsNullOrEmpty(responseJson))
             {
@@ -514,9 +514,9 @@ namespace MIROVIA.CalriNex.QuickPass
 
             //点击提交注册       
             string postDataStr = string.Format("type=namePass&usertype={0}&name={1}&password={2}", userType, normalUsrName, enPassWord);
-            string urlTest = Utility.GetTestSerPath() + @"reg";
+            string requestUrl = Utility.GetTestSerPath() + @"reg";
 
-            string responseJson = HttpPost(urlTest, postDataStr);
+            string responseJson = HttpPost(requestUrl, postDataStr);
 
             if (String.IsNullOrEmpty(responseJson))
             {
@@ -564,13 +564,13 @@ namespace MIROVIA.CalriNex.QuickPass
         {
             // Each CJK character in the range is replaced by two characters, so it counts as two
             // toward the length. For example, two CJK characters plus abc gives 2×2+3 = 7.
-            int nLen = Regex.Replace(str, @"[\u4e00-\u9fa5]", "11").Length;
+            int weightedLength = Regex.Replace(str, @"[\u4e00-\u9fa5]", "11").Length;
             // The first character must be a letter, underscore or CJK character, followed by 2 to
             // 19 letters, digits, underscores or CJK characters, so the plain length is 3 to 20.
-            bool isStr2 = Regex.IsMatch(str, @"^[A-Za-z_\u4e00-\u9fa5][A-Za-z0-9_\u4e00-\u9fa5]{2,19}$");
+            bool matchesPattern = Regex.IsMatch(str, @"^[A-Za-z_\u4e00-\u9fa5][A-Za-z0-9_\u4e00-\u9fa5]{2,19}$");
             // The weighted length must be 6 to 20. For example, abc12 gives 5 and fails, while
             // abc123 gives 6 and passes if the pattern holds.
-            if (nLen > 5 && nLen <21 &&isStr2)
+            if (weightedLength > 5 && weightedLength <21 &&matchesPattern)
             {
                 return true;
             }
