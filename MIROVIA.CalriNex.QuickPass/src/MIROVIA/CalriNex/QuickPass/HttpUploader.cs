@@ -65,10 +65,10 @@ namespace MIROVIA.CalriNex.QuickPass
                 requestStream = postRequest.GetRequestStream();
 
                 //单部,参数表单域集合上传
-                foreach (KeyValuePair<string, string> fd in formFieldDic)
+                foreach (KeyValuePair<string, string> field in formFieldDic)
                 {
-                    string fieldName = fd.Key;  //请求参数
-                    string fieldValue = fd.Value;   //请求参数值
+                    string fieldName = field.Key;  //请求参数
+                    string fieldValue = field.Value;   //请求参数值
 
                     //生成待输入流的表单文本域
                     string formField = string.Format(
@@ -86,14 +86,14 @@ namespace MIROVIA.CalriNex.QuickPass
                 }
 
                 //多部，文件域集合上传
-                foreach (KeyValuePair<string, string> fd in formFileDic)
+                foreach (KeyValuePair<string, string> fileEntry in formFileDic)
                 {
-                    string fileFormName = fd.Key;   //请求参数
-                    string value = fd.Value;    //请求参数值
+                    string fileFormName = fileEntry.Key;   //请求参数
+                    string filePath = fileEntry.Value;    //请求参数值
                     // Only the file name, without its folder, goes into the filename attribute.
                     // Each file header starts with CRLF so that its boundary begins on a new line
                     // after the previous part's bytes.
-                    string filename = new FileInfo(value).Name;
+                    string filename = new FileInfo(filePath).Name;
 
                     //文件标题
                     string fileField = string.Format(
@@ -112,7 +112,7 @@ namespace MIROVIA.CalriNex.QuickPass
                     //将内容日志
                     postContent += fileField;
                     //打开上传文件的读取文件
-                    fileStream = new FileStream(value, FileMode.Open, FileAccess.Read);
+                    fileStream = new FileStream(filePath, FileMode.Open, FileAccess.Read);
                     byte[] buffer = new byte[1024 * 4]; //4k缓冲区
                     int bytesRead = 0;
                     while ((bytesRead = fileStream.Read(buffer, 0, buffer.Length)) != 0)
@@ -121,7 +121,7 @@ namespace MIROVIA.CalriNex.QuickPass
                         requestStream.Write(buffer, 0, bytesRead);
                     }
                     fileStream.Close();
-                    postContent += value;   //保存到内容日志
+                    postContent += filePath;   //保存到内容日志
                 }
 
                 //结束标签的字节数据
@@ -138,9 +138,9 @@ namespace MIROVIA.CalriNex.QuickPass
                 //获取响应信息
                 response = postRequest.GetResponse();
                 //创建读数据流
-                StreamReader sr = new StreamReader(response.GetResponseStream());
+                StreamReader reader = new StreamReader(response.GetResponseStream());
                 //取得响应数据流
-                responseText = sr.ReadToEnd();
+                responseText = reader.ReadToEnd();
 
                 // The finally block still runs after this return and closes the response.
                 return true;
