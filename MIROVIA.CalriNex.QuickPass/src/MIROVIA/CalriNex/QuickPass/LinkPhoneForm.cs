@@ -37,7 +37,7 @@ namespace MIROVIA.CalriNex.QuickPass
                 // The phone value goes into the form body as typed; CheckMobile has already
                 // limited it to 11 digits.
                 string PostDataStr = String.Format("type=verifyCode&phone={0}", phone);
-                string res = PostData.HttpPost(Utility.GetTestSerPath()+"reqvcode", PostDataStr);
+                string res = PostData.HttpPost(Utility.GetServerUrl()+"reqvcode", PostDataStr);
                 // An empty reply ends the handler without any message to the user.
                 if (string.IsNullOrEmpty(res))
                 {
@@ -81,7 +81,7 @@ namespace MIROVIA.CalriNex.QuickPass
                 return;
             }
             string PostDataStr = String.Format("online_id={0}&verify_code={1}&phone={2}", online_id, verify_code, phone);
-            string res = PostData.HttpPost(Utility.GetTestSerPath()+"updateinfo", PostDataStr);
+            string res = PostData.HttpPost(Utility.GetServerUrl()+"updateinfo", PostDataStr);
             if (string.IsNullOrEmpty(res))
             {
                 return;

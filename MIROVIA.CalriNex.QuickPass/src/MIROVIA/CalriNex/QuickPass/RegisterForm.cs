@@ -105,7 +105,7 @@ namespace MIROVIA.CalriNex.QuickPass
             string postDataStr = string.Format("type=phone&usertype={0}&phone={1}&verify_code={2}&password={3}", userType, phoneNum, megCode, enPassWord);
             // All three paths post to the same reg endpoint; the type field (phone, email or
             // namePass) tells the service which fields to read.
-            string requestUrl = Utility.GetTestSerPath() + @"reg";
+            string requestUrl = Utility.GetServerUrl() + @"reg";
 
             // HttpPost returns null after showing the error itself, so an empty result means stop
             // without a second message.
@@ -202,7 +202,7 @@ namespace MIROVIA.CalriNex.QuickPass
                 //直接推送到服务器发送验证码
                 string postDataStr = string.Format("type=verifyCode&phone={0}", p_PhoneNum);
 
-                string requestUrl = Utility.GetTestSerPath() + @"reqvcode";
+                string requestUrl = Utility.GetServerUrl() + @"reqvcode";
 
                 // Sending through HttpPost stores any cookie from this reply in cookieCon, and
                 // that cookie goes back with the later reg request.
@@ -391,7 +391,7 @@ namespace MIROVIA.CalriNex.QuickPass
 
             //点击提交注册       
             string postDataStr = string.Format("type=email&usertype={0}&email={1}&password={2}", userType, mailAddress, enPassWord);
-            string requestUrl = Utility.GetTestSerPath() + @"reg";
+            string requestUrl = Utility.GetServerUrl() + @"reg";
 
             string responseJson = HttpPost(requestUrl, postDataStr);
 
@@ -514,7 +514,7 @@ namespace MIROVIA.CalriNex.QuickPass
 
             //点击提交注册       
             string postDataStr = string.Format("type=namePass&usertype={0}&name={1}&password={2}", userType, normalUsrName, enPassWord);
-            string requestUrl = Utility.GetTestSerPath() + @"reg";
+            string requestUrl = Utility.GetServerUrl() + @"reg";
 
             string responseJson = HttpPost(requestUrl, postDataStr);
 

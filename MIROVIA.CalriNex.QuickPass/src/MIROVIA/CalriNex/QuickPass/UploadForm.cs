@@ -64,7 +64,7 @@ namespace MIROVIA.CalriNex.QuickPass
 			uploader.SetFieldValue("online_id", LoginUserGlobal.OnlineId);
 			uploader.SetFile("file", path);
 			string responseText;
-			if (!uploader.Upload(Utility.GetTestSerPath() + "upload", out responseText))
+			if (!uploader.Upload(Utility.GetServerUrl() + "upload", out responseText))
 			{
 				MessageBox.Show(responseText, Resources.UploadForm_UploadError);
 				return;

@@ -23,7 +23,7 @@ namespace MIROVIA.CalriNex.QuickPass
         /// <summary>
         /// 服务地址，以"/"结尾
         /// </summary>
-        public static string GetTestSerPath()
+        public static string GetServerUrl()
         {
             string url = ConfigurationManager.AppSettings["ServerUrl"] ?? "http://127.0.0.1";
             string port = ConfigurationManager.AppSettings["ServerPort"] ?? "8090";
@@ -35,7 +35,7 @@ namespace MIROVIA.CalriNex.QuickPass
         /// </summary>
         public static string GetModelDownlaodUrl(string id)
         {
-            return GetTestSerPath() + "download/" + id;
+            return GetServerUrl() + "download/" + id;
         }
 
         /// <summary>
