@@ -58,11 +58,11 @@ namespace MIROVIA.SView.Plugin.FileCommand
             var openDialogFilterString = ControlResource.FindString("OpenFile_Filter");
 
             var workFilesString = ControlResource.FindString("AllSupportedFormats");
-            var animationString = ControlResource.FindString("File");
+            var fileString = ControlResource.FindString("File");
             var otherFilesString = ControlResource.FindString("OtherFiles");
             var allFilesString = ControlResource.FindString("AllFiles");
             
-            dlg.Filter = string.Format("{0}(*.animation;*.annotation;*.measure;*.view)|*.animation;*.annotation;*.measure;*.view|ANIMATION {1}(*.animation)|*.animation|ANNOTATION {1}(*.annotation)|*.annotation|MEASURE {1}(*.measure)|*.measure|VIEW {1}(*.view)|*.view", workFilesString, animationString);
+            dlg.Filter = string.Format("{0}(*.animation;*.annotation;*.measure;*.view)|*.animation;*.annotation;*.measure;*.view|ANIMATION {1}(*.animation)|*.animation|ANNOTATION {1}(*.annotation)|*.annotation|MEASURE {1}(*.measure)|*.measure|VIEW {1}(*.view)|*.view", workFilesString, fileString);
             dlg.Multiselect = true;
             dlg.RestoreDirectory = true;
             dlg.FilterIndex = 1;
@@ -199,8 +199,8 @@ namespace MIROVIA.SView.Plugin.FileCommand
                 {
                     SImage image = this._sviewControl.ModelManager.CreateImage();
                     Vector3 position = new Vector3(hotSpot.posX, hotSpot.posY, hotSpot.posZ);
-                    string appDate = AppDomain.CurrentDomain.BaseDirectory;
-                    string imagePath = appDate + "data\\pic\\hotspot.png";
+                    string appDirectory = AppDomain.CurrentDomain.BaseDirectory;
+                    string imagePath = appDirectory + "data\\pic\\hotspot.png";
                     image.SetImagePath(imagePath);
                     image.SetImageSize(position, new Vector2(1.0f, 1.0f));
                     string hotspotImageName = "hotspot" + hotSpot.GetID().ToString();

@@ -566,11 +566,11 @@ namespace MIROVIA.SView.Plugin.FileCommand
                 else if (sMark.Equals("Component"))//component
                 {
                     IsShow = true;
-                    var component = sviewControl?.AnnotationManager.Annotations;
-                    if (component != null && component.Count > 0)
+                    var annotations = sviewControl?.AnnotationManager.Annotations;
+                    if (annotations != null && annotations.Count > 0)
                     {
                         _children = new ObservableCollection<PropertyModelItemT>();
-                        foreach (var childNode in component)
+                        foreach (var childNode in annotations)
                         {
                             if (childNode.GetAnnotationType() == SAnnotation.ANNOTATION_TYPE_COMPONENTNAME)
                             {
@@ -584,11 +584,11 @@ namespace MIROVIA.SView.Plugin.FileCommand
                 else if (sMark.Equals("NoteNumber"))//serial number
                 {
                     IsShow = true;
-                    var serialNumber = sviewControl?.AnnotationManager.Annotations;
-                    if (serialNumber != null && serialNumber.Count > 0)
+                    var annotations = sviewControl?.AnnotationManager.Annotations;
+                    if (annotations != null && annotations.Count > 0)
                     {
                         _children = new ObservableCollection<PropertyModelItemT>();
-                        foreach (var childNode in serialNumber)
+                        foreach (var childNode in annotations)
                         {
                             if (childNode.GetAnnotationType() == SAnnotation.ANNOTATION_TYPE_ORDER)
                             {
@@ -643,12 +643,12 @@ namespace MIROVIA.SView.Plugin.FileCommand
                 else if (sMark.Equals("Annotations"))//Base Note
                 {
                     IsShow = true;
-                    var baseNode = sviewControl?.AnnotationManager.Annotations;
+                    var annotations = sviewControl?.AnnotationManager.Annotations;
 
-                    if (baseNode != null && baseNode.Count > 0)
+                    if (annotations != null && annotations.Count > 0)
                     {
                         _children = new ObservableCollection<PropertyModelItemT>();
-                        foreach (var childNode in baseNode)
+                        foreach (var childNode in annotations)
                         {
                             if (childNode.GetAnnotationType() == SAnnotation.ANNOTATION_TYPE_BASE)
                             {

@@ -659,15 +659,15 @@ namespace MIROVIA.SView.Plugin.FileCommand
                         // under a hidden parent, showing A makes all children visible, so the
                         // parent is set visible. Hiding a node never hides its parent, and a
                         // parent with that fixed name is skipped.
-                        bool bFlag = true;
+                        bool allSiblingsVisible = true;
                         foreach (PropertyModelItem item in _parent._children)
                         {
                             if (item.IsVisible == false)
                             {
-                                bFlag = false;
+                                allSiblingsVisible = false;
                             }
                         }
-                        if (bFlag == true)
+                        if (allSiblingsVisible == true)
                         {
                             if (_parent.IsVisible == false)
                             {
