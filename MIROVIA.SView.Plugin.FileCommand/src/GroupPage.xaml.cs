@@ -2300,11 +2300,11 @@ namespace MIROVIA.SView.Plugin.FileCommand
                 _contextMenu.Items.Add(separator);
 
 
-                MenuItem deleteRoloItem = new MenuItem();
-                deleteRoloItem.Header = ControlResource.FindString("Add_Seletion_rolo");
-                deleteRoloItem.Command = MenuCommand;
-                deleteRoloItem.CommandParameter = "Add_Seletion_rolo";
-                _contextMenu.Items.Add(deleteRoloItem);
+                MenuItem addSelectionToGroupItem = new MenuItem();
+                addSelectionToGroupItem.Header = ControlResource.FindString("Add_Seletion_rolo");
+                addSelectionToGroupItem.Command = MenuCommand;
+                addSelectionToGroupItem.CommandParameter = "Add_Seletion_rolo";
+                _contextMenu.Items.Add(addSelectionToGroupItem);
 
                 MenuItem visibleItem = new MenuItem();
                 visibleItem.Header = ControlResource.FindString("showHide");

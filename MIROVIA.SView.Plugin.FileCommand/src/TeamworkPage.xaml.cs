@@ -1097,7 +1097,7 @@ namespace MIROVIA.SView.Plugin.FileCommand
 
         private PropertyModelItemT FindModelItemByID(ObservableCollection<PropertyModelItemT> targetList, ulong ID)
         {
-            PropertyModelItemT tempModelItem = null;
+            PropertyModelItemT foundItem = null;
             if (targetList == null)
             {
                 targetList = new ObservableCollection<PropertyModelItemT>();
@@ -1108,9 +1108,9 @@ namespace MIROVIA.SView.Plugin.FileCommand
             }
             foreach (PropertyModelItemT item in targetList)
             {
-                if (tempModelItem != null)
+                if (foundItem != null)
                 {
-                    return tempModelItem;
+                    return foundItem;
                 }
                 if (item.SModelID == ID && ID != 0)
                 {
@@ -1119,15 +1119,15 @@ namespace MIROVIA.SView.Plugin.FileCommand
 
                 if (item.Children != null && item.Children.Count > 0)
                 {
-                    tempModelItem = FindModelItemByID(item.Children, ID);
+                    foundItem = FindModelItemByID(item.Children, ID);
                 }
             }
-            return tempModelItem;
+            return foundItem;
         }
 
         private PropertyModelItemT FindItemByName(ObservableCollection<PropertyModelItemT> targetList, string name)
         {
-            PropertyModelItemT tempModelItem = null;
+            PropertyModelItemT foundItem = null;
             if (targetList == null)
             {
                 targetList = new ObservableCollection<PropertyModelItemT>();
@@ -1138,9 +1138,9 @@ namespace MIROVIA.SView.Plugin.FileCommand
             }
             foreach (PropertyModelItemT item in targetList)
             {
-                if (tempModelItem != null)
+                if (foundItem != null)
                 {
-                    return tempModelItem;
+                    return foundItem;
                 }
                 if (item.Name == name && !String.IsNullOrEmpty(name))
                 {
@@ -1149,10 +1149,10 @@ namespace MIROVIA.SView.Plugin.FileCommand
 
                 if (item.Children != null && item.Children.Count > 0)
                 {
-                    tempModelItem = FindItemByName(item.Children, name);
+                    foundItem = FindItemByName(item.Children, name);
                 }
             }
-            return tempModelItem;
+            return foundItem;
         }
 
 
@@ -2349,7 +2349,7 @@ namespace MIROVIA.SView.Plugin.FileCommand
                 TreeViewItem pItem = (TreeViewItem)viewItem.ItemContainerGenerator.ContainerFromIndex(i);
                 if(pItem != null)
                 {
-                    PropertyModelItemT pItemM = pItem.DataContext as PropertyModelItemT;
+                    PropertyModelItemT modelItem = pItem.DataContext as PropertyModelItemT;
                 }
             }
 
@@ -2762,8 +2762,8 @@ namespace MIROVIA.SView.Plugin.FileCommand
                 TreeViewItem pKItem = (TreeViewItem)ModelTree.ItemContainerGenerator.ContainerFromIndex(k);
                 if(pKItem != null)
                 {
-                    PropertyModelItemT pKItemM = pKItem.DataContext as PropertyModelItemT;
-                    if (pKItemM != null && pKItemM.Mark == strNodeName)
+                    PropertyModelItemT modelItem = pKItem.DataContext as PropertyModelItemT;
+                    if (modelItem != null && modelItem.Mark == strNodeName)
                     {
                         pSelectItem = pKItem;
                         break;
