@@ -83,7 +83,7 @@ namespace MIROVIA.SView.Plugin.FileCommand
 
         public void PerformSearch(object obj)
         {
-            if (_executetype == 0)
+            if (_executetype == (uint)Selector.EventType.EVT_ADD_TREE)
             {
                 if (_matchingSModelEnumerator == null || !_matchingSModelEnumerator.MoveNext())
                 {
@@ -101,7 +101,7 @@ namespace MIROVIA.SView.Plugin.FileCommand
                 model.UpdateSelected();
                 model.SetPosition(_userControl);
             }
-            else if (_executetype == 1)
+            else if (_executetype == (uint)Selector.EventType.EVT_REMOVE_TREE)
             {
                 if (_matchingSModelEnumerator == null || !_matchingSModelEnumerator.MoveNext())
                 {

@@ -49,7 +49,7 @@ namespace MIROVIA.SView.Plugin.FileCommand
                 }
                 if (_AssemblyViewModel != null)
                 {
-                    _AssemblyViewModel.ExecuteType = 0;
+                    _AssemblyViewModel.ExecuteType = (uint)Selector.EventType.EVT_ADD_TREE;
                     _AssemblyViewModel.SearchID = shape.GetID();
                     _AssemblyViewModel.SearchCommand.Execute(shape);
                 }
@@ -70,7 +70,7 @@ namespace MIROVIA.SView.Plugin.FileCommand
             {
                 if (shape is SModel && _AssemblyViewModel != null)
                 {
-                    _AssemblyViewModel.ExecuteType = 0;
+                    _AssemblyViewModel.ExecuteType = (uint)Selector.EventType.EVT_ADD_TREE;
                     _AssemblyViewModel.SearchID = shape.GetID();
                     if(shape== shapes.Last())
                     {
@@ -98,7 +98,7 @@ namespace MIROVIA.SView.Plugin.FileCommand
                         sview.ScreenUILayerManager.UnBindBoxDragger();
                     }
                 }
-                _AssemblyViewModel.ExecuteType = 2;
+                _AssemblyViewModel.ExecuteType = (uint)Selector.EventType.EVT_CLEAR_TREE;
                 _AssemblyViewModel.SearchID = 0;
                 _AssemblyViewModel.SearchCommand.Execute(null);
             }
@@ -113,7 +113,7 @@ namespace MIROVIA.SView.Plugin.FileCommand
         {
             if (_AssemblyViewModel != null)
             {
-                _AssemblyViewModel.ExecuteType = 1;
+                _AssemblyViewModel.ExecuteType = (uint)Selector.EventType.EVT_REMOVE_TREE;
                 _AssemblyViewModel.SearchID = shape.GetID();
                 if (shape is SModel)
                     _AssemblyViewModel.SearchCommand.Execute(shape);

@@ -79,7 +79,7 @@ namespace MIROVIA.SView.Plugin.FileCommand
 
         public void PerformSearch(object obj)
         {
-            if (_executetype == 0)
+            if (_executetype == (uint)Selector.EventType.EVT_ADD_TREE)
             {
                 if (_matchingSModelEnumerator == null || !_matchingSModelEnumerator.MoveNext())
                 {
@@ -97,7 +97,7 @@ namespace MIROVIA.SView.Plugin.FileCommand
                 model.UpdateSelected();
                 model.SetPosition(_userControl);
             }
-            else if (_executetype == 1)
+            else if (_executetype == (uint)Selector.EventType.EVT_REMOVE_TREE)
             {
                 if (_matchingSModelEnumerator == null || !_matchingSModelEnumerator.MoveNext())
                 {
@@ -110,7 +110,7 @@ namespace MIROVIA.SView.Plugin.FileCommand
                 }
                 model.UpdateSelected();
             }
-            else if (_executetype == 2)
+            else if (_executetype == (uint)Selector.EventType.EVT_CLEAR_TREE)
             {
                 _root.UpdateSelected();
                 if (_root.Children != null)

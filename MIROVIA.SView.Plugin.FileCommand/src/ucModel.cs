@@ -362,7 +362,7 @@ namespace MIROVIA.SView.Plugin.FileCommand
         /// </summary>
         public void PerformSearch(object obj)
         {
-            if (ExecuteType == 0)
+            if (ExecuteType == (uint)Selector.EventType.EVT_ADD_TREE)
             {
                 // A null or exhausted enumerator is replaced by a fresh one already moved to the
                 // first match, so repeated calls cycle: with matches A and B the results run A, B,
@@ -385,7 +385,7 @@ namespace MIROVIA.SView.Plugin.FileCommand
                 }
             
             }
-            else if (ExecuteType == 1)   //跳到下一个被选中的
+            else if (ExecuteType == (uint)Selector.EventType.EVT_REMOVE_TREE)   //跳到下一个被选中的
             {
                 if (_matchingSModelEnumerator == null || !_matchingSModelEnumerator.MoveNext())
                 {
@@ -397,7 +397,7 @@ namespace MIROVIA.SView.Plugin.FileCommand
                     return;
                 curItem.UpdateSelected();
             }
-            else  if (ExecuteType == 2) //清空
+            else  if (ExecuteType == (uint)Selector.EventType.EVT_CLEAR_TREE) //清空
             {
                 // The clear action expands the root, then visits each first-level item and its
                 // subtree, setting IsSelected false and raising IsSelected so bindings re-read it.
