@@ -496,7 +496,7 @@ CreateOrignalView();
             }
             else
             {
-                originalView = new SModelView(1, orignalViewName);
+                originalView = new SModelView((int)SModelViewType.OrignalView, orignalViewName);
                 originalView.SetSvlUseType(SModelViewSvlUseType.VIEW_USAGE_SV_BASE_VIEW);
                 originalView.SetUpDataModel(true);
                 sviewControl?.UpdateViewByCurrentScene(originalView);

@@ -2984,7 +2984,7 @@ namespace MIROVIA.SView.Plugin.FileCommand
             {
                 if (modelNode.ModelView != null)
                 {
-                    if (modelNode.ModelView.GetViewType() == 2 ||
+                    if (modelNode.ModelView.GetViewType() == M3DCLI.SModelView.VIEW_TYPE_MODELVIEW ||
                         modelNode.ModelView.GetSvlUseType() == M3DCLI.SModelViewSvlUseType.VIEW_USAGE_SV_OTHER_VIEW ||
                         modelNode.ModelView.GetSvlUseType() == M3DCLI.SModelViewSvlUseType.VIEW_USAGE_SV_USER_CLIPVIEW ||
                          modelNode.ModelView.GetSvlUseType() == M3DCLI.SModelViewSvlUseType.VIEW_USAGE_UNKNOWN ||
