@@ -222,25 +222,25 @@ namespace MIROVIA.CalriNex.QuickPass
                     model.Id = dr["Id"].ToString();
                     model.Name = dr["Name"].ToString();
                     model.FileName = dr["FileName"].ToString();
-                    // iolen is reused for every numeric column. int.TryParse sets it to 0 when
+                    // parsedValue is reused for every numeric column. int.TryParse sets it to 0 when
                     // parsing fails, so a NULL cell (ToString gives ""), text such as "12.5", or a
                     // FileSize beyond int range such as "3000000000" all become 0 instead of
                     // keeping the previous column's value.
-                    int iolen = 0;
-                    int.TryParse(dr["FileSize"].ToString(), out iolen);
-                    model.FileSize = iolen;
+                    int parsedValue = 0;
+                    int.TryParse(dr["FileSize"].ToString(), out parsedValue);
+                    model.FileSize = parsedValue;
                     model.ImagePath = dr["Image"].ToString();
                     model.CreaterId = dr["CreaterId"].ToString();
                     model.CreaterName = dr["CreaterName"].ToString();
                     model.CreateTime = dr["CreateTime"].ToString();
-                    int.TryParse(dr["State"].ToString(), out iolen);
-                    model.State = iolen;
+                    int.TryParse(dr["State"].ToString(), out parsedValue);
+                    model.State = parsedValue;
                     model.QRCodeStr = dr["QRCode"].ToString();
                     model.Description = dr["Description"].ToString();
-                    int.TryParse(dr["ExpirationTime"].ToString(), out iolen);
-                    model.ExpirationTime = iolen;
-                    int.TryParse(dr["UploadPercent"].ToString(), out iolen);
-                    model.UploadPercent = iolen;
+                    int.TryParse(dr["ExpirationTime"].ToString(), out parsedValue);
+                    model.ExpirationTime = parsedValue;
+                    int.TryParse(dr["UploadPercent"].ToString(), out parsedValue);
+                    model.UploadPercent = parsedValue;
                     retList.Add(model);
                 }
             }
