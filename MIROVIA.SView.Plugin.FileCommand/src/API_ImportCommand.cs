@@ -149,14 +149,13 @@ namespace MIROVIA.SView.Plugin.FileCommand
                     else
                     {
                         string last = file.Substring(file.LastIndexOf("\\") + 1);
-                        string of = file;
                         string path = desdir + "\\" + last;
                         //确定目录存在
                         if (!Directory.Exists(desdir))
                         {
                             Directory.CreateDirectory(desdir);
                         }
-                        File.Copy(of, path, true);
+                        File.Copy(file, path, true);
                     }
                 }
             }

@@ -310,7 +310,7 @@ namespace MIROVIA.SView.Plugin.FileCommand
             rename.reName.Text = seal.Name;
             if (rename.ShowDialog().Value)
             {
-                string strName = rename.reName.Text.ToString();
+                string strName = rename.reName.Text;
                 seal.Name = strName;
                 sealContainer.Items.Refresh();
                 Apply.IsEnabled = true;
