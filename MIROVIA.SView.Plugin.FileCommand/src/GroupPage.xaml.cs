@@ -343,12 +343,12 @@ namespace MIROVIA.SView.Plugin.FileCommand
                         GetPluginManager().ExecuteCmd("GroupEdit", paramm);
                         break;
                     case "SAssemblyNode":
-                        List<SGroup> gList = new List<SGroup>();
-                        gList.Add(selectedItem.Parent.Group);
+                        List<SGroup> groups = new List<SGroup>();
+                        groups.Add(selectedItem.Parent.Group);
                         Dictionary<string, object> param = new Dictionary<string, object>();
                         selectedItem.AssemblyNode.ParentID = selectedItem.Parent.Group.ID;
                         param.Add("AssemblyNode", selectedItem.AssemblyNode);
-                        param.Add("GroupList", gList);
+                        param.Add("GroupList", groups);
                         param.Add("EditeType", 4);
                         GetPluginManager().ExecuteCmd("GroupEdit", param);
                         break;
@@ -1486,8 +1486,8 @@ namespace MIROVIA.SView.Plugin.FileCommand
                 return;
             }
 
-            TextBox txt = this.FindVisualChild<TextBox>(treeItem);
-            if (txt == null)
+            TextBox textBox = this.FindVisualChild<TextBox>(treeItem);
+            if (textBox == null)
             {
                 return;
             }
@@ -1498,14 +1498,14 @@ namespace MIROVIA.SView.Plugin.FileCommand
                 return;
             }
 
-            txt.Text = label.Text;
-            txt.MinWidth = label.ActualWidth;
-            Thickness thickness = txt.Margin;
+            textBox.Text = label.Text;
+            textBox.MinWidth = label.ActualWidth;
+            Thickness thickness = textBox.Margin;
             thickness.Left = -label.ActualWidth;
-            txt.Margin = thickness;
-            txt.Visibility = Visibility.Visible;
-            txt.Focus();
-            txt.SelectAll();
+            textBox.Margin = thickness;
+            textBox.Visibility = Visibility.Visible;
+            textBox.Focus();
+            textBox.SelectAll();
         }
 
         private void RenameTextBox_LostFous(object sender, RoutedEventArgs e)
@@ -1517,11 +1517,11 @@ namespace MIROVIA.SView.Plugin.FileCommand
             }
 
             string newName = null;
-            TextBox txt = this.FindVisualChild<TextBox>(treeItem);
-            if (txt != null)
+            TextBox textBox = this.FindVisualChild<TextBox>(treeItem);
+            if (textBox != null)
             {
-                newName = txt.Text;
-                txt.Visibility = Visibility.Collapsed;
+                newName = textBox.Text;
+                textBox.Visibility = Visibility.Collapsed;
             }
             else
             {
@@ -2375,8 +2375,8 @@ namespace MIROVIA.SView.Plugin.FileCommand
                 return;
             }
 
-            TextBox txt = this.FindVisualChild<TextBox>(treeItem);
-            if (txt == null)
+            TextBox textBox = this.FindVisualChild<TextBox>(treeItem);
+            if (textBox == null)
             {
                 return;
             }
@@ -2387,14 +2387,14 @@ namespace MIROVIA.SView.Plugin.FileCommand
                 return;
             }
 
-            txt.Text = label.Text;
-            txt.MinWidth = label.ActualWidth;
-            Thickness thickness = txt.Margin;
+            textBox.Text = label.Text;
+            textBox.MinWidth = label.ActualWidth;
+            Thickness thickness = textBox.Margin;
             thickness.Left = -label.ActualWidth;
-            txt.Margin = thickness;
-            txt.Visibility = Visibility.Visible;
-            txt.Focus();
-            txt.SelectAll();
+            textBox.Margin = thickness;
+            textBox.Visibility = Visibility.Visible;
+            textBox.Focus();
+            textBox.SelectAll();
 
             bRenameState = true;
         }

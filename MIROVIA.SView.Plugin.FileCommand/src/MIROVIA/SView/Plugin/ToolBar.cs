@@ -168,8 +168,8 @@ namespace MIROVIA.SView.Plugin
                         }
 
                         //产成录制
-                        var m3d = sviewControl.GetTopModel();
-                        if (m3d != null && m3d.GetChildren() == null)
+                        var topModel = sviewControl.GetTopModel();
+                        if (topModel != null && topModel.GetChildren() == null)
                         {
                             if (sviewControl.AnimationAPI.GetShowRecUI())
                             {
