@@ -1708,17 +1708,17 @@ namespace MIROVIA.SView.Plugin.FileCommand
             for (int n = 0; n < beforeReplaced.Count; n++)
             {
                 string strPath = beforeReplaced[n];
-                bool find = false;
+                bool found = false;
                 for (int m = 0; m < afterReplaced.Count; m++)
                 {
                     string tempPath = afterReplaced[m];
                     if (strPath == tempPath)
                     {
-                        find = true;
+                        found = true;
                         break;
                     }
                 }
-                if (!find)
+                if (!found)
                 {
                     DeleteChild(strPath);
                     DeletePMI(strPath);

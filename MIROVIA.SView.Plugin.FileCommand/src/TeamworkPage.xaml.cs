@@ -2214,17 +2214,17 @@ namespace MIROVIA.SView.Plugin.FileCommand
             for(int i=0; i<beforeReplaced.Count; i++)
             {
                 string path = beforeReplaced[i];
-                bool find = false;
+                bool found = false;
                 for(int j=0; j<afterReplaced.Count; j++)
                 {
                     string item = afterReplaced[j];
                     if(path == item)
                     {
-                        find = true;
+                        found = true;
                         break;
                     }
                 }
-                if(!find)
+                if(!found)
                 {
                     //删除子模型节点
                     this.DeleteChild(path);
