@@ -905,14 +905,14 @@ namespace MIROVIA.SView.Plugin.FileCommand
                 return;
             }
 
-            PropertyModelItemT parentModeItem = null;
+            PropertyModelItemT parentItem = null;
             PropertyModelItemT targetModelItem = null;
             if(parent is String)
             {
                 String strParent = parent as String;
-                parentModeItem = FindItemByName(null, strParent);
+                parentItem = FindItemByName(null, strParent);
             }
-            if (parentModeItem == null || parentModeItem.Children.Count == 0)
+            if (parentItem == null || parentItem.Children.Count == 0)
             {
                 return;
             }
@@ -928,7 +928,7 @@ namespace MIROVIA.SView.Plugin.FileCommand
             {
                 ID = (item as M3DCLI.SAnnotation).GetID();
                 strName = (item as M3DCLI.SAnnotation).GetText();
-                strName = parentModeItem.GetCorrectName(strName);
+                strName = parentItem.GetCorrectName(strName);
             }
             else if (item is M3DCLI.SModelView)
             {
@@ -946,7 +946,7 @@ namespace MIROVIA.SView.Plugin.FileCommand
                 strName = (item as M3DCLI.SBaseGeoData).GetName();
             }
 
-            foreach (PropertyModelItemT node in parentModeItem.Children)
+            foreach (PropertyModelItemT node in parentItem.Children)
             {
                 if (node.SModelID == ID && ID != 0)
                 {
@@ -973,13 +973,13 @@ namespace MIROVIA.SView.Plugin.FileCommand
                 return;
             }
 
-            PropertyModelItemT parentModeItem = null;            
+            PropertyModelItemT parentItem = null;            
             if (parent is String)
             {
                 String strParent = parent as String;
-                parentModeItem = FindItemByName(null, strParent);
+                parentItem = FindItemByName(null, strParent);
             }
-            if (parentModeItem == null || parentModeItem.Children.Count == 0)
+            if (parentItem == null || parentItem.Children.Count == 0)
             {
                 return;
             }
@@ -1046,14 +1046,14 @@ namespace MIROVIA.SView.Plugin.FileCommand
                 }
             }
             
-            foreach (PropertyModelItemT node in parentModeItem.Children)
+            foreach (PropertyModelItemT node in parentItem.Children)
             {
                 if (node.SModelID == ID && ID != 0)
                 {
-                    parentModeItem.Children.Remove(node);
+                    parentItem.Children.Remove(node);
                     return;
                 }
-                parentModeItem.UpdateVisiale();
+                parentItem.UpdateVisiale();
             }
         }
 
@@ -1069,24 +1069,24 @@ namespace MIROVIA.SView.Plugin.FileCommand
                 return;
             }
 
-            PropertyModelItemT parentModeItem = null;
+            PropertyModelItemT parentItem = null;
             if (parent is String)
             {
                 String strParent = parent as String;
-                parentModeItem = FindItemByName(null, strParent);
+                parentItem = FindItemByName(null, strParent);
             }
-            if (parentModeItem == null || parentModeItem.Children.Count == 0)
+            if (parentItem == null || parentItem.Children.Count == 0)
             {
                 return;
             }
 
             bool bVisible = (bool)item;
-            parentModeItem.IsVisible = bVisible;
-            if(parentModeItem.IsSelected)
+            parentItem.IsVisible = bVisible;
+            if(parentItem.IsSelected)
             {
-                parentModeItem.IsSelected = false;
+                parentItem.IsSelected = false;
             }
-            foreach(PropertyModelItemT modelItem in parentModeItem.Children)
+            foreach(PropertyModelItemT modelItem in parentItem.Children)
             {
                 if(modelItem.IsSelected)
                 {
@@ -1170,68 +1170,68 @@ namespace MIROVIA.SView.Plugin.FileCommand
                 return;
             }
 
-            PropertyModelItemT parentModeItem = null;
+            PropertyModelItemT parentItem = null;
             if (parent is M3DCLI.SModel)
             {
-                parentModeItem = FindModelItemByID(null, (parent as M3DCLI.SModel).GetID());
+                parentItem = FindModelItemByID(null, (parent as M3DCLI.SModel).GetID());
             }
             else if (parent is String)
             {
-                parentModeItem = FindItemByName(null, parent as String);
+                parentItem = FindItemByName(null, parent as String);
             }
-            if (parentModeItem == null)
+            if (parentItem == null)
             {
                 return;
             }
 
-            int level = parentModeItem.SelectedLevel + 1;
+            int level = parentItem.SelectedLevel + 1;
             PropertyModelItemT newModelItem = null;
             if (item is SHotSpot)
             {
-                newModelItem = new PropertyModelItemT(item as SHotSpot, _viewControl, parentModeItem, level);
+                newModelItem = new PropertyModelItemT(item as SHotSpot, _viewControl, parentItem, level);
             }
             else if (item is M3DCLI.SAnnotation)
             {
-                newModelItem = new PropertyModelItemT(item as M3DCLI.SAnnotation, _viewControl, parentModeItem, level);
+                newModelItem = new PropertyModelItemT(item as M3DCLI.SAnnotation, _viewControl, parentItem, level);
             }
             else if (item is M3DCLI.SModelView)
             {
-                newModelItem = new PropertyModelItemT(item as M3DCLI.SModelView, _viewControl, parentModeItem, level);
+                newModelItem = new PropertyModelItemT(item as M3DCLI.SModelView, _viewControl, parentItem, level);
             }
             else if (item is M3DCLI.SMeasure)
             {
-                newModelItem = new PropertyModelItemT(item as M3DCLI.SMeasure, _viewControl, parentModeItem, level);
+                newModelItem = new PropertyModelItemT(item as M3DCLI.SMeasure, _viewControl, parentItem, level);
             }
             else if (item is M3DCLI.SSectionPlane)
             {
-                newModelItem = new PropertyModelItemT(item as M3DCLI.SSectionPlane, _viewControl, parentModeItem, level);
+                newModelItem = new PropertyModelItemT(item as M3DCLI.SSectionPlane, _viewControl, parentItem, level);
             }
             else if (item is M3DCLI.SPMIData)
             {
-                newModelItem = new PropertyModelItemT(item as M3DCLI.SPMIData, _viewControl, parentModeItem, level);
+                newModelItem = new PropertyModelItemT(item as M3DCLI.SPMIData, _viewControl, parentItem, level);
             }
             else if (item is M3DCLI.ScanBody)
             {
-                newModelItem = new PropertyModelItemT(item as M3DCLI.ScanBody, _viewControl, parentModeItem, level);
+                newModelItem = new PropertyModelItemT(item as M3DCLI.ScanBody, _viewControl, parentItem, level);
             }
             else if (item is M3DCLI.SLight)
             {
-                newModelItem = new PropertyModelItemT(item as M3DCLI.SLight, _viewControl, parentModeItem, level);
+                newModelItem = new PropertyModelItemT(item as M3DCLI.SLight, _viewControl, parentItem, level);
             }
             else if (item is M3DCLI.SBaseGeoData)
             {
-                newModelItem = new PropertyModelItemT(item as M3DCLI.SBaseGeoData, _viewControl, parentModeItem, level);
+                newModelItem = new PropertyModelItemT(item as M3DCLI.SBaseGeoData, _viewControl, parentItem, level);
             }
             if (newModelItem == null)
             {
                 return;
             }
 
-            parentModeItem.InsertItems(iIndex, newModelItem);
-            parentModeItem.IsExpanded = true;
+            parentItem.InsertItems(iIndex, newModelItem);
+            parentItem.IsExpanded = true;
             newModelItem.UpdateVisiale();
             SetScrollPosition(newModelItem);
-            SetModelIcon(parentModeItem);
+            SetModelIcon(parentItem);
         }
 
         private void InsertModelNode(M3DCLI.SModel parent, List<M3DCLI.SModel> Items)
@@ -1319,52 +1319,52 @@ namespace MIROVIA.SView.Plugin.FileCommand
         /// <param name="node"></param>
         private void InsertNode(TreeViewItem parentNode, TreeViewItem preNode, Object node)
         {
-            PropertyModelItemT parentModeItem = parentNode.DataContext as PropertyModelItemT;
-            if (parentModeItem != null)
+            PropertyModelItemT parentItem = parentNode.DataContext as PropertyModelItemT;
+            if (parentItem != null)
             {
                 int iIndex = -1;
 
                 ulong ID = 0;
-                int SelectLevel = parentModeItem.SelectedLevel;
+                int SelectLevel = parentItem.SelectedLevel;
                 PropertyModelItemT newModelItem = null;
                 if (node.GetType() == typeof(SHotSpot))
                 {
                     SHotSpot pHotSpot = node as SHotSpot;
-                    newModelItem = new PropertyModelItemT(pHotSpot, _viewControl, parentModeItem, SelectLevel + 1);
+                    newModelItem = new PropertyModelItemT(pHotSpot, _viewControl, parentItem, SelectLevel + 1);
                     newModelItem.IsVisible = pHotSpot.IsVisible();
                     ID = pHotSpot.GetID();
                 }
                 else if (node.GetType() == typeof(M3DCLI.SAnnotation))
                 {
                     M3DCLI.SAnnotation pAnnotation = node as M3DCLI.SAnnotation;                    
-                    newModelItem = new PropertyModelItemT(pAnnotation, _viewControl, parentModeItem, SelectLevel + 1);
+                    newModelItem = new PropertyModelItemT(pAnnotation, _viewControl, parentItem, SelectLevel + 1);
                     newModelItem.IsVisible = pAnnotation.Visible();
                     ID = pAnnotation.GetID();
                 }
                 else if (node.GetType() == typeof(M3DCLI.SModelView))
                 {
                     M3DCLI.SModelView pModelView = node as M3DCLI.SModelView;                    
-                    newModelItem = new PropertyModelItemT(pModelView, _viewControl, parentModeItem, SelectLevel + 1);
+                    newModelItem = new PropertyModelItemT(pModelView, _viewControl, parentItem, SelectLevel + 1);
                     ID = (ulong)pModelView.GetID();
-                    parentModeItem.IsSelected = false;
+                    parentItem.IsSelected = false;
                     newModelItem.IsSelected = true;
                     iIndex = _viewControl.ModelViewManager.GetViews().IndexOf(pModelView);                    
                 }
                 else if (node.GetType() == typeof(M3DCLI.SMeasureDistance) || node.GetType() == typeof(M3DCLI.SMeasureAngle) || node.GetType() == typeof(M3DCLI.SMeasureDiametre))
                 {
                     M3DCLI.SMeasure pMeasure = node as M3DCLI.SMeasure;                    
-                    newModelItem = new PropertyModelItemT(pMeasure, _viewControl, parentModeItem, SelectLevel+1);
+                    newModelItem = new PropertyModelItemT(pMeasure, _viewControl, parentItem, SelectLevel+1);
                     newModelItem.IsVisible = pMeasure.Visible();
                     ID = pMeasure.GetID();
                 }
                 else if (node.GetType() == typeof(M3DCLI.SSectionPlane))
                 {
-                    newModelItem = new PropertyModelItemT(node as M3DCLI.SSectionPlane, _viewControl, parentModeItem, SelectLevel+1);
+                    newModelItem = new PropertyModelItemT(node as M3DCLI.SSectionPlane, _viewControl, parentItem, SelectLevel+1);
                 }
                 else if (node.GetType() == typeof(M3DCLI.SDirectionalLight))
                 {
                     M3DCLI.SLight pLight = node as M3DCLI.SLight;                    
-                    newModelItem = new PropertyModelItemT(pLight, _viewControl, parentModeItem, SelectLevel+1);
+                    newModelItem = new PropertyModelItemT(pLight, _viewControl, parentItem, SelectLevel+1);
                     newModelItem.IsVisible = pLight.Visible();
                     ID = pLight.GetID();
                 }
@@ -1396,9 +1396,9 @@ namespace MIROVIA.SView.Plugin.FileCommand
                 }
                 parentNode.Items?.Refresh();
 
-                if(parentModeItem.Children == null || !parentModeItem.Children.Contains(newModelItem))
+                if(parentItem.Children == null || !parentItem.Children.Contains(newModelItem))
                 { 
-                    parentModeItem.InsertItems(iIndex, newModelItem);
+                    parentItem.InsertItems(iIndex, newModelItem);
                 }
 
                 parentNode.IsExpanded = true;
@@ -1415,8 +1415,8 @@ namespace MIROVIA.SView.Plugin.FileCommand
         /// <param name="node"></param>
         private void EditNode(TreeViewItem parentNode, Object node)
         {
-            PropertyModelItemT parentModeItem = parentNode.DataContext as PropertyModelItemT;
-            if (parentModeItem == null || parentModeItem.Children == null)
+            PropertyModelItemT parentItem = parentNode.DataContext as PropertyModelItemT;
+            if (parentItem == null || parentItem.Children == null)
             {
                 return;
             }
@@ -1445,7 +1445,7 @@ namespace MIROVIA.SView.Plugin.FileCommand
             if (node.GetType() == typeof(M3DCLI.SAnnotation))
             {
                 M3DCLI.SAnnotation pAnnotation = node as M3DCLI.SAnnotation;
-                foreach (PropertyModelItemT item in parentModeItem.Children)
+                foreach (PropertyModelItemT item in parentItem.Children)
                 {
                     if (item.SModelID == pAnnotation.GetID())
                     {
@@ -1458,7 +1458,7 @@ namespace MIROVIA.SView.Plugin.FileCommand
             if (node.GetType() == typeof(M3DCLI.SModelView))
             {
                 M3DCLI.SModelView pModelView = node as M3DCLI.SModelView;
-                foreach (PropertyModelItemT item in parentModeItem.Children)
+                foreach (PropertyModelItemT item in parentItem.Children)
                 {
                     if ((long)item.SModelID == pModelView.GetID())
                     {
@@ -1471,7 +1471,7 @@ namespace MIROVIA.SView.Plugin.FileCommand
             if (node.GetType() == typeof(SHotSpot))
             {
                 SHotSpot pHotSpot = node as SHotSpot;
-                foreach (PropertyModelItemT item in parentModeItem.Children)
+                foreach (PropertyModelItemT item in parentItem.Children)
                 {
                     if (item.SModelID == pHotSpot.GetID())
                     {
@@ -1490,19 +1490,19 @@ namespace MIROVIA.SView.Plugin.FileCommand
         /// <param name="node"></param>
         private void DeleteNode(TreeViewItem parentNode, Object node)
         {
-            PropertyModelItemT parentModeItem = parentNode.DataContext as PropertyModelItemT;
-            if (parentModeItem == null || parentModeItem.Children == null)
+            PropertyModelItemT parentItem = parentNode.DataContext as PropertyModelItemT;
+            if (parentItem == null || parentItem.Children == null)
             {
                 return;
             }
             if (node.GetType() == typeof(M3DCLI.SModel))
             {
                 M3DCLI.SModel pModel = node as M3DCLI.SModel;
-                foreach (PropertyModelItemT item in parentModeItem.Children)
+                foreach (PropertyModelItemT item in parentItem.Children)
                 {
                     if (item.SModelID == pModel.GetID())
                     {
-                        parentModeItem.Children.Remove(item);
+                        parentItem.Children.Remove(item);
                         parentNode.Items?.Refresh();
                         return;
                     }
@@ -1512,11 +1512,11 @@ namespace MIROVIA.SView.Plugin.FileCommand
             if (node.GetType() == typeof(M3DCLI.SAnnotation))
             {
                 M3DCLI.SAnnotation PAnnotation = node as M3DCLI.SAnnotation;
-                foreach (PropertyModelItemT item in parentModeItem.Children)
+                foreach (PropertyModelItemT item in parentItem.Children)
                 {
                     if (item.SModelID == PAnnotation.GetID())
                     {
-                        parentModeItem.Children.Remove(item);
+                        parentItem.Children.Remove(item);
                         parentNode.Items?.Refresh();
                         return;
                     }
@@ -1525,11 +1525,11 @@ namespace MIROVIA.SView.Plugin.FileCommand
             if (node.GetType() == typeof(M3DCLI.SModelView))
             {
                 M3DCLI.SModelView pModelView = node as M3DCLI.SModelView;
-                foreach (PropertyModelItemT item in parentModeItem.Children)
+                foreach (PropertyModelItemT item in parentItem.Children)
                 {
                     if ((long)item.SModelID == pModelView.GetID())
                     {
-                        parentModeItem.Children.Remove(item);
+                        parentItem.Children.Remove(item);
                         parentNode.Items?.Refresh();
                         return;
                     }
@@ -1538,11 +1538,11 @@ namespace MIROVIA.SView.Plugin.FileCommand
             if (node.GetType() == typeof(SHotSpot))
             {
                 SHotSpot pHotSpot = node as SHotSpot;
-                foreach (PropertyModelItemT item in parentModeItem.Children)
+                foreach (PropertyModelItemT item in parentItem.Children)
                 {
                     if (item.SModelID == pHotSpot.GetID())
                     {
-                        parentModeItem.Children.Remove(item);
+                        parentItem.Children.Remove(item);
                         parentNode.Items?.Refresh();
                         return;
                     }
@@ -1551,11 +1551,11 @@ namespace MIROVIA.SView.Plugin.FileCommand
             if (node.GetType() == typeof(M3DCLI.SMeasureDistance) || node.GetType() == typeof(M3DCLI.SMeasureAngle) || node.GetType() == typeof(M3DCLI.SMeasureDiametre))
             {
                 M3DCLI.SMeasure pMeasure = node as M3DCLI.SMeasure;
-                foreach (PropertyModelItemT item in parentModeItem.Children)
+                foreach (PropertyModelItemT item in parentItem.Children)
                 {
                     if (item.SModelID == pMeasure.GetID())
                     {
-                        parentModeItem.Children.Remove(item);
+                        parentItem.Children.Remove(item);
                         parentNode.Items?.Refresh();
                         return;
                     }
@@ -1564,12 +1564,12 @@ namespace MIROVIA.SView.Plugin.FileCommand
             if (node.GetType() == typeof(M3DCLI.SSectionPlane))
             {
                 M3DCLI.SSectionPlane pPlane = node as M3DCLI.SSectionPlane;
-                foreach (PropertyModelItemT item in parentModeItem.Children)
+                foreach (PropertyModelItemT item in parentItem.Children)
                 {
                     if (item.SModelID == pPlane.GetID())
                     {
-                        parentModeItem.Children.Remove(item);
-                        parentModeItem.tmpSectionCheckedList.Remove(item);
+                        parentItem.Children.Remove(item);
+                        parentItem.tmpSectionCheckedList.Remove(item);
                         parentNode.Items?.Refresh();
                         return;
                     }
@@ -2664,7 +2664,7 @@ namespace MIROVIA.SView.Plugin.FileCommand
         /// </summary>
         public void UpdateModelTreeCheck(object parent, Object item)
         {            
-            PropertyModelItemT parentModeItem = null;
+            PropertyModelItemT parentItem = null;
             if (parent is String)
             {
                 String strParent = parent as String;
@@ -2672,9 +2672,9 @@ namespace MIROVIA.SView.Plugin.FileCommand
                 {
                     return;
                 }
-                parentModeItem = FindItemByName(null, strParent);
+                parentItem = FindItemByName(null, strParent);
             }
-            if (parentModeItem == null || parentModeItem.Children.Count == 0)
+            if (parentItem == null || parentItem.Children.Count == 0)
             {
                 return;
             }
@@ -2684,7 +2684,7 @@ namespace MIROVIA.SView.Plugin.FileCommand
                 if(item.GetType() == typeof(M3DCLI.SAnnotation))
                 {
                     M3DCLI.SAnnotation pAnnotation = item as M3DCLI.SAnnotation;
-                    foreach (PropertyModelItemT pmiItem in parentModeItem.Children)
+                    foreach (PropertyModelItemT pmiItem in parentItem.Children)
                     {
                         if(pmiItem.Annotation.GetID() == pAnnotation.GetID())
                         {
@@ -2696,7 +2696,7 @@ namespace MIROVIA.SView.Plugin.FileCommand
                 else if(item.GetType() == typeof(M3DCLI.SMeasure))
                 {
                     M3DCLI.SMeasure pMeasure = item as M3DCLI.SMeasure;
-                    foreach (PropertyModelItemT pmiItem in parentModeItem.Children)
+                    foreach (PropertyModelItemT pmiItem in parentItem.Children)
                     {
                         if (pmiItem.Measure.GetID() == pMeasure.GetID())
                         {
@@ -2708,7 +2708,7 @@ namespace MIROVIA.SView.Plugin.FileCommand
                 else if(item.GetType() == typeof(M3DCLI.SPMIData))
                 {
                     M3DCLI.SPMIData pPMI = item as M3DCLI.SPMIData;
-                    foreach (PropertyModelItemT pmiItem in parentModeItem.Children)
+                    foreach (PropertyModelItemT pmiItem in parentItem.Children)
                     {
                         if (pmiItem.PMI.GetID() == pPMI.GetID())
                         {
@@ -2720,7 +2720,7 @@ namespace MIROVIA.SView.Plugin.FileCommand
             }
             else
             {
-                UpdateModelItemCheck(parentModeItem);                
+                UpdateModelItemCheck(parentItem);                
             }
             _data.UpdateVisible = false;
         }
