@@ -72,9 +72,9 @@ namespace MIROVIA.SView.Plugin.FileCommand
                 string strFilepath = dlg.FileName;
                 string[] strFilenameArray = dlg.FileNames;
                 string strReadPath = _sviewControl.ReadFilePath;
-                string strFilename2 = strFilename.Substring(0, strFilename.LastIndexOf('.'));
-                string strReadPath2 = strReadPath.Substring(strReadPath.LastIndexOf('\\') + 1, strReadPath.LastIndexOf('.') - strReadPath.LastIndexOf('\\') - 1);
-                if (strFilename2 != strReadPath2)
+                string strFileBaseName = strFilename.Substring(0, strFilename.LastIndexOf('.'));
+                string strReadBaseName = strReadPath.Substring(strReadPath.LastIndexOf('\\') + 1, strReadPath.LastIndexOf('.') - strReadPath.LastIndexOf('\\') - 1);
+                if (strFileBaseName != strReadBaseName)
                 {
                     var title = ControlResource.FindString("Reminder");
                     if (System.Windows.Forms.MessageBox.Show(ControlResource.FindString("LayoutWarn"), title, MessageBoxButtons.YesNo) != DialogResult.Yes)
