@@ -247,13 +247,13 @@ namespace MIROVIA.SView.Plugin.FileCommand
 
             private void MargeGeoData()
             {
-                List<object> datas = new List<object>();
+                List<object> selectedShapes = new List<object>();
                 List<M3DCLI.SShape> shapes = _pModelPage.ViewControl.Selector.GetShapes();
                 if(shapes != null && shapes.Count > 0)
                 {
                     foreach(M3DCLI.SShape shape in shapes)
                     {
-                        datas.Add(shape);
+                        selectedShapes.Add(shape);
                     }
                 }
                 M3DCLI.SGeoGroup geoGroup = _pModelPage.ViewControl.GetGeometryModelManager().GetRoot();
@@ -263,23 +263,23 @@ namespace MIROVIA.SView.Plugin.FileCommand
                 newGroup.Mark = "BaseGeoGroup";
                 _pModelPage.InsertModelNode(geoGroup.GetName(), newGroup, _pModelPage.ViewControl.GetGeometryModelManager().getGroupCount(geoGroup), false);
                 _pModelPage.ViewControl.GetGeometryModelManager().AddGeoDataTreeRoot(newGroup);
-                foreach(Object obj in datas)
+                foreach(Object selectedShape in selectedShapes)
                 {
                     UInt64 parentID = 0;
-                    if(obj is M3DCLI.ScanBody)
+                    if(selectedShape is M3DCLI.ScanBody)
                     {
-                        parentID = ((M3DCLI.ScanBody)obj).GetParentID();
+                        parentID = ((M3DCLI.ScanBody)selectedShape).GetParentID();
                     }
-                    else if(obj is M3DCLI.SBaseGeoData)
+                    else if(selectedShape is M3DCLI.SBaseGeoData)
                     {
-                        parentID = ((M3DCLI.SBaseGeoData)obj).GetParentID();
+                        parentID = ((M3DCLI.SBaseGeoData)selectedShape).GetParentID();
                     }
                     M3DCLI.SGeoGroup parentGroup = (M3DCLI.SGeoGroup)_pModelPage.ViewControl.GetGeometryModelManager().GetGeoDataByID(parentID);
                     if(parentGroup != null)
                     {
-                        _pModelPage.ViewControl.GetGeometryModelManager().MoveTo(newGroup.GetID(), obj);
-                        _pModelPage.DeleteNode(parentGroup.GetName(), obj);
-                        _pModelPage.InsertModelNode(newGroup.GetName(), obj, -1, false);
+                        _pModelPage.ViewControl.GetGeometryModelManager().MoveTo(newGroup.GetID(), selectedShape);
+                        _pModelPage.DeleteNode(parentGroup.GetName(), selectedShape);
+                        _pModelPage.InsertModelNode(newGroup.GetName(), selectedShape, -1, false);
                     }
                 }
                 _pModelPage.ViewControl.Selector.Clear();
