@@ -195,13 +195,11 @@ namespace MIROVIA.SView.Plugin.FileCommand
 
         private bool SaveTopAssembleToSTLFile(string strFilePath)
         {
-            bool bRes = false;
             if (_sviewControl == null)
             {
-                return bRes;
+                return false;
             }
-            bRes = SaveCommonDataToSTLFile(strFilePath);
-            return bRes;
+            return SaveCommonDataToSTLFile(strFilePath);
         }
 
         /// <summary>
@@ -209,14 +207,12 @@ namespace MIROVIA.SView.Plugin.FileCommand
         /// </summary>
         private bool SaveCommonDataToSTLFile(string strFilePath)
         {
-            bool bRes = false;
             if (strFilePath.Count() <= 0)
             {
-                return bRes;
+                return false;
             }
             STLWriter stlreader = new STLWriter(_sviewControl);
-            bRes = stlreader.SaveAs(strFilePath);
-            return bRes;
+            return stlreader.SaveAs(strFilePath);
         }
 
         #endregion
@@ -225,16 +221,14 @@ namespace MIROVIA.SView.Plugin.FileCommand
 
         private bool SaveTopAssembleToSVLXFile(string strFilePath)
         {
-            bool bRes = false;
             if (_sviewControl == null)
             {
-                return bRes;
+                return false;
             }
 
             FileWriter fileWriter = new FileWriter(_sviewControl, strFilePath, 0);
             fileWriter.Writer();
-            bRes = true;
-            return bRes;
+            return true;
         }
         #endregion
         /// <summary>

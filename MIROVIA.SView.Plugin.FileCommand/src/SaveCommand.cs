@@ -90,14 +90,13 @@ namespace MIROVIA.SView.Plugin.FileCommand
 
         public int SaveFile()
         {
-            int nRes = 0;
             if (_sviewControl.ReadFilePath == null)
             {
                 return -1;
             }
             FileWriter fileWriter = new FileWriter(_sviewControl, _sviewControl.ReadFilePath, 0);
             fileWriter.Writer();
-            return nRes;
+            return 0;
 
         }
     }
