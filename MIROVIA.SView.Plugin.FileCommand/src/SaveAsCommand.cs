@@ -211,8 +211,8 @@ namespace MIROVIA.SView.Plugin.FileCommand
             {
                 return false;
             }
-            STLWriter stlreader = new STLWriter(_sviewControl);
-            return stlreader.SaveAs(strFilePath);
+            STLWriter stlWriter = new STLWriter(_sviewControl);
+            return stlWriter.SaveAs(strFilePath);
         }
 
         #endregion
