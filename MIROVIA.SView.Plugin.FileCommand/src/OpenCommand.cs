@@ -513,8 +513,8 @@ CreateOrignalView();
                 String fileName = sviewControl.ReadFilePath;
                 if (sviewControl == null)
                     return;
-                SHotSpotReader fs = new SHotSpotReader(sviewControl.SHotSpotManager, sviewControl.ReadFilePath);
-                fs.ReadHotspotFile();
+                SHotSpotReader hotspotReader = new SHotSpotReader(sviewControl.SHotSpotManager, sviewControl.ReadFilePath);
+                hotspotReader.ReadHotspotFile();
                 List<SHotSpot> listHotspot = sviewControl.SHotSpotManager.GetAllHotSpotList();
                 foreach (SHotSpot hotspot in listHotspot)
                 {
@@ -544,8 +544,8 @@ CreateOrignalView();
                 String fileName = sviewControl.ReadFilePath;
                 if (sviewControl == null)
                     return;
-                SLightReader fs = new SLightReader(sviewControl.LightManager, sviewControl.ReadFilePath);
-                fs.ReadLightFile();
+                SLightReader lightReader = new SLightReader(sviewControl.LightManager, sviewControl.ReadFilePath);
+                lightReader.ReadLightFile();
             }
             catch
             {
@@ -559,8 +559,8 @@ CreateOrignalView();
                 String fileName = sviewControl.ReadFilePath;
                 if (sviewControl == null)
                     return;
-                SAnnotationReader fs = new SAnnotationReader(sviewControl);
-                fs.ReadAnnotationFile();
+                SAnnotationReader annotationReader = new SAnnotationReader(sviewControl);
+                annotationReader.ReadAnnotationFile();
             }
             catch
             {
@@ -667,8 +667,8 @@ CreateOrignalView();
                 
             try
             {
-                SSceneReader geometryReader = new SSceneReader(sviewControl);
-                geometryReader.ReadSceneFile();
+                SSceneReader sceneReader = new SSceneReader(sviewControl);
+                sceneReader.ReadSceneFile();
             }
             catch
             {
