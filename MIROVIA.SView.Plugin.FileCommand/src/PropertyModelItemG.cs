@@ -334,7 +334,7 @@ namespace MIROVIA.SView.Plugin.FileCommand
 
         public event PropertyChangedEventHandler PropertyChanged;
 
-        protected virtual void OnPropertyChanged(string propertyName, bool bFlag)
+        protected virtual void OnPropertyChanged(string propertyName, bool newValue)
         {
             if (propertyName.Equals("IsVisible"))
             {
@@ -344,7 +344,7 @@ namespace MIROVIA.SView.Plugin.FileCommand
             {
                 foreach (PropertyModelItemG item in _children)
                 {
-                    item.OnPropertyChanged(propertyName, bFlag);
+                    item.OnPropertyChanged(propertyName, newValue);
                 }
             }
             if (PropertyChanged != null)

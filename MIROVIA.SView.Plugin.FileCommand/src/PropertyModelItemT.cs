@@ -1185,7 +1185,7 @@ namespace MIROVIA.SView.Plugin.FileCommand
         /// before this node. A node with two leaf children therefore raises three events and
         /// refreshes three times per call, and the IsVisible cascade repeats this at each level.
         /// </summary>
-        protected virtual void OnPropertyChanged(string propertyName, bool bFlag)
+        protected virtual void OnPropertyChanged(string propertyName, bool newValue)
         {
 
             if (propertyName.Equals("IsVisible"))
@@ -1196,7 +1196,7 @@ namespace MIROVIA.SView.Plugin.FileCommand
             {
                 foreach (PropertyModelItemT childNode in _children)
                 {
-                    childNode.OnPropertyChanged(propertyName, bFlag);
+                    childNode.OnPropertyChanged(propertyName, newValue);
                 }
             }
             if (PropertyChanged != null)

@@ -1006,10 +1006,10 @@ namespace MIROVIA.SView.Plugin.FileCommand
         public event PropertyChangedEventHandler PropertyChanged;
         /// <summary>
         /// Walks the subtree: for IsVisible each node forces a scene refresh, and each node raises
-        /// the notification on all its descendants before itself. bFlag is passed along but not
+        /// the notification on all its descendants before itself. newValue is passed along but not
         /// read.
         /// </summary>
-        protected virtual void OnPropertyChanged(string propertyName, bool bFlag)
+        protected virtual void OnPropertyChanged(string propertyName, bool newValue)
         {
             if (propertyName.Equals("IsVisible"))
             {
@@ -1020,7 +1020,7 @@ namespace MIROVIA.SView.Plugin.FileCommand
                 //set children
                 foreach (PropertyModelItem item in _children)
                 {
-                    item.OnPropertyChanged(propertyName, bFlag);
+                    item.OnPropertyChanged(propertyName, newValue);
                 }
             }
             if (PropertyChanged != null)
