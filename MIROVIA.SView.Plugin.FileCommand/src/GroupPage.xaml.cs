@@ -1733,28 +1733,28 @@ namespace MIROVIA.SView.Plugin.FileCommand
 
         public void AfterMoveModelHandler(List<ulong> modelIDs)
         {
-            List<ulong> tempIDs = new List<ulong>();
+            List<ulong> modelIDsCopy = new List<ulong>();
             foreach (ulong item in modelIDs)
             {
-                tempIDs.Add(item);
+                modelIDsCopy.Add(item);
             }
-            List<ItemInfo> tempINodes = new List<ItemInfo>();
-            foreach (ulong path in tempIDs)
+            List<ItemInfo> itemInfos = new List<ItemInfo>();
+            foreach (ulong modelID in modelIDsCopy)
             {
-                SModel model = ViewControl.NativeShapeManager.GetShape(path) as SModel;
+                SModel model = ViewControl.NativeShapeManager.GetShape(modelID) as SModel;
                 if (model != null)
                 {
                     ItemInfo info = new ItemInfo(model, -1);
                     if (model.GetParent() != null)
                     {
                         info.Index = model.GetParent().GetIndex(model);
-                        tempINodes.Add(info);
+                        itemInfos.Add(info);
                     }
                 }
             }
 
-            DeleteItem(null, tempIDs);
-            InsertModelNode(null, tempINodes, false);
+            DeleteItem(null, modelIDsCopy);
+            InsertModelNode(null, itemInfos, false);
         }
 
         private bool DeleteModelItem(TreeViewItem item, string strModelPath, string strParentPath)
@@ -1764,15 +1764,15 @@ namespace MIROVIA.SView.Plugin.FileCommand
 
         public void PasteModelHandler(List<ulong> modelIDs)
         {
-            List<ulong> tempIDs = new List<ulong>();
+            List<ulong> modelIDsCopy = new List<ulong>();
             foreach (ulong item in modelIDs)
             {
-                tempIDs.Add(item);
+                modelIDsCopy.Add(item);
             }
             List<ItemInfo> itemList = new List<ItemInfo>();
-            foreach (ulong path in tempIDs)
+            foreach (ulong modelID in modelIDsCopy)
             {
-                SModel model = ViewControl.NativeShapeManager.GetShape(path) as SModel;
+                SModel model = ViewControl.NativeShapeManager.GetShape(modelID) as SModel;
 
                 if (model != null)
                 {
@@ -1930,12 +1930,12 @@ namespace MIROVIA.SView.Plugin.FileCommand
 
         private void DeleteModelHandler(List<ulong> modelIDs)
         {
-            List<ulong> tempModelIDs = new List<ulong>();
-            foreach (ulong path in modelIDs)
+            List<ulong> modelIDsCopy = new List<ulong>();
+            foreach (ulong modelID in modelIDs)
             {
-                tempModelIDs.Add(path);
+                modelIDsCopy.Add(modelID);
             }
-            DeleteModel(tempModelIDs);
+            DeleteModel(modelIDsCopy);
         }
 
         private void DeleteModel(List<ulong> modelIDs)

@@ -1996,12 +1996,12 @@ namespace MIROVIA.SView.Plugin.FileCommand
             {
                 return result;
             }
-            SModel tmpModel = _viewControl.GetTopModel();
-            if (tmpModel == null)
+            SModel topModel = _viewControl.GetTopModel();
+            if (topModel == null)
             {
                 return result;
             }
-            result = GetModelByPath(tmpModel, strPath);
+            result = GetModelByPath(topModel, strPath);
             return result;
         }
         private SModel GetModelByPath(SModel model, string strPath)
