@@ -134,23 +134,23 @@ namespace MIROVIA.SView.Plugin.FileCommand
             this.SetIcon("/Images/icon_asm.png");
             // Display names come from ControlResource.FindString, while the Mark values are fixed
             // keys that PropertyModelItem copies into its mark.
-            TeamworkInitData mlayer = new TeamworkInitData(ControlResource.FindString("Model_View"), false);
-            mlayer.SetIcon("/Images/icon_viewmanager.bmp");
-            mlayer.Mark = "View";
-            mlayer.IsExpanded = true;
+            TeamworkInitData viewInit = new TeamworkInitData(ControlResource.FindString("Model_View"), false);
+            viewInit.SetIcon("/Images/icon_viewmanager.bmp");
+            viewInit.Mark = "View";
+            viewInit.IsExpanded = true;
             #region 视图
-            TeamworkInitData sview = new TeamworkInitData(ControlResource.FindString("Model_BaseView"), false);
-            sview.SetIcon("/Images/icon_baseview.bmp");
-            sview.Mark = "BaseView";
-            TeamworkInitData pview = new TeamworkInitData(ControlResource.FindString("Model_CustomView"), false);
-            pview.SetIcon("/Images/icon_define.bmp");
-            pview.Mark = "SelfView";
+            TeamworkInitData baseViewInit = new TeamworkInitData(ControlResource.FindString("Model_BaseView"), false);
+            baseViewInit.SetIcon("/Images/icon_baseview.bmp");
+            baseViewInit.Mark = "BaseView";
+            TeamworkInitData customViewInit = new TeamworkInitData(ControlResource.FindString("Model_CustomView"), false);
+            customViewInit.SetIcon("/Images/icon_define.bmp");
+            customViewInit.Mark = "SelfView";
             TeamworkInitData pmiInit = new TeamworkInitData(ControlResource.FindString("Model_PMI"), false);
             pmiInit.SetIcon("/Images/icon_PMI.png");
             pmiInit.Mark = "ALLPMI";
 
-            mlayer.Add(sview);
-            mlayer.Add(pview);
+            viewInit.Add(baseViewInit);
+            viewInit.Add(customViewInit);
 
             #endregion
             #region 注释
@@ -160,25 +160,25 @@ namespace MIROVIA.SView.Plugin.FileCommand
             pnoteInit.IsExpanded = true;
             pnoteInit.IsShow = true;
 
-            TeamworkInitData pnoteInit1 = new TeamworkInitData(ControlResource.FindString("Model_Component"), false);
-            pnoteInit1.SetIcon("/Images/icon_component.png");
-            pnoteInit1.Mark = "Component";
-            pnoteInit1.IsExpanded = true;
-            TeamworkInitData pnoteInit2 = new TeamworkInitData(ControlResource.FindString("Model_Number"), false);
-            pnoteInit2.SetIcon("/Images/icon_number.png");
-            pnoteInit2.Mark = "NoteNumber";
-            pnoteInit2.IsExpanded = true;
-            pnoteInit.Add(pnoteInit1);
-            pnoteInit.Add(pnoteInit2);
+            TeamworkInitData componentInit = new TeamworkInitData(ControlResource.FindString("Model_Component"), false);
+            componentInit.SetIcon("/Images/icon_component.png");
+            componentInit.Mark = "Component";
+            componentInit.IsExpanded = true;
+            TeamworkInitData noteNumberInit = new TeamworkInitData(ControlResource.FindString("Model_Number"), false);
+            noteNumberInit.SetIcon("/Images/icon_number.png");
+            noteNumberInit.Mark = "NoteNumber";
+            noteNumberInit.IsExpanded = true;
+            pnoteInit.Add(componentInit);
+            pnoteInit.Add(noteNumberInit);
 
-            TeamworkInitData panoteInit = new TeamworkInitData(ControlResource.FindString("Model_Annotation"), false);
-            panoteInit.SetIcon("/Images/icon_comment.bmp");
-            panoteInit.Mark = "Annotations";
+            TeamworkInitData annotationInit = new TeamworkInitData(ControlResource.FindString("Model_Annotation"), false);
+            annotationInit.SetIcon("/Images/icon_comment.bmp");
+            annotationInit.Mark = "Annotations";
 
-            TeamworkInitData mGInit = new TeamworkInitData(ControlResource.FindString("GeoModel"), false);
-            mGInit.SetIcon("/Images/icon_comment.bmp");
-            mGInit.Mark = "BaseGeoRoot";
-            mGInit.IsExpanded = true;
+            TeamworkInitData geoModelInit = new TeamworkInitData(ControlResource.FindString("GeoModel"), false);
+            geoModelInit.SetIcon("/Images/icon_comment.bmp");
+            geoModelInit.Mark = "BaseGeoRoot";
+            geoModelInit.IsExpanded = true;
 
             #endregion
             #region 剖视
@@ -208,11 +208,11 @@ namespace MIROVIA.SView.Plugin.FileCommand
 
             #endregion
             // The order of these Add calls is the order of the children in the tree.
-            this.Add(mlayer);
+            this.Add(viewInit);
             this.Add(pmiInit);
             this.Add(pnoteInit);
-            this.Add(panoteInit);
-            this.Add(mGInit);
+            this.Add(annotationInit);
+            this.Add(geoModelInit);
             this.Add(pCutInit);
             this.Add(pmeasureInit);
             this.Add(pHotspoInit);
