@@ -52,8 +52,7 @@ namespace MIROVIA.SView.Plugin.FileCommand
                 return;
             }
             FolderBrowserDialog dialog = new FolderBrowserDialog();
-            string strTemp = ControlResource.FindString("ExportDir"); 
-            dialog.Description = strTemp;
+            dialog.Description = ControlResource.FindString("ExportDir");
             if (_gStrFolderPath != null)//初始化文件夹 
                 dialog.SelectedPath = _gStrFolderPath;
             if (dialog.ShowDialog() != System.Windows.Forms.DialogResult.OK)
