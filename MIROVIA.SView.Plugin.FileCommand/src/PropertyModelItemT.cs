@@ -1063,13 +1063,13 @@ namespace MIROVIA.SView.Plugin.FileCommand
         /// </summary>
         public string GetCorrectName(string name)
         {
-            string strTemp = name.Replace(Environment.NewLine, "");
-            if (strTemp.Length > 10)
+            string shortName = name.Replace(Environment.NewLine, "");
+            if (shortName.Length > 10)
             {
-                strTemp = strTemp.Substring(0, 10);
-                strTemp += "...";
+                shortName = shortName.Substring(0, 10);
+                shortName += "...";
             }
-            return strTemp;
+            return shortName;
         }
         /// <summary>
         /// Reads the name from _secitonPlane, so the section plane must be set first.
