@@ -141,13 +141,13 @@ namespace MIROVIA.SView.PluginBase
 
         public void InitPaneData()
         {
-            var enumrator = mapName2Pane.GetEnumerator();
-            while (enumrator.MoveNext())
+            var enumerator = mapName2Pane.GetEnumerator();
+            while (enumerator.MoveNext())
             {
                 // InitData runs before the pane is docked, so its data is ready when the control
                 // first enters the layout.
-                enumrator.Current.Value.InitData();
-                SetPanelSource(enumrator.Current.Key, enumrator.Current.Value);
+                enumerator.Current.Value.InitData();
+                SetPanelSource(enumerator.Current.Key, enumerator.Current.Value);
             }
         }
 
@@ -168,17 +168,17 @@ namespace MIROVIA.SView.PluginBase
         /// <param name="name"></param>
         public void AddListener(string name)
         {
-            var enumrator = mapName2Pane.GetEnumerator();
-            while (enumrator.MoveNext())
+            var enumerator = mapName2Pane.GetEnumerator();
+            while (enumerator.MoveNext())
             {
                 // Keys are unique, so at most one pane matches, and the Contains check keeps a
                 // listener from being added twice.
-                if (enumrator.Current.Key.Equals(name))
+                if (enumerator.Current.Key.Equals(name))
                 {
-                    var tt = enumrator.Current.Value.GetListener();
-                    if (!listListener.Contains(tt))
+                    var listener = enumerator.Current.Value.GetListener();
+                    if (!listListener.Contains(listener))
                     {
-                        listListener.Add(tt);
+                        listListener.Add(listener);
                     }
                 }
             }
@@ -203,10 +203,10 @@ namespace MIROVIA.SView.PluginBase
             // GetListener are skipped.
             for (var i = 0; i < listListener.Count; i++)
             {
-                var tt = listListener[i];
-                if (tt != null)
+                var listener = listListener[i];
+                if (listener != null)
                 {
-                    tt.SCommandEventHandler(command, commandEventArgs);
+                    listener.SCommandEventHandler(command, commandEventArgs);
                 }
             }
         }

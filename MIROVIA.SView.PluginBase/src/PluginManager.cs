@@ -1308,9 +1308,9 @@ namespace MIROVIA.SView.PluginBase
                             CommandParameterConfig paraConfig = commandConfig.ParaList[i];
                             if (paraConfig.Type == "int" && curParaConfig.Type == "int")
                             {
-                                int i1 = int.Parse(paraConfig.Value);
-                                int i2 = int.Parse(curParaConfig.Value);
-                                if (i1 != i2)
+                                int newValue = int.Parse(paraConfig.Value);
+                                int currentValue = int.Parse(curParaConfig.Value);
+                                if (newValue != currentValue)
                                 {
                                     bOther = false;
                                     break;
@@ -1319,9 +1319,9 @@ namespace MIROVIA.SView.PluginBase
 
                             if (paraConfig.Type == "double" && curParaConfig.Type == "double")
                             {
-                                double i1 = double.Parse(paraConfig.Value);
-                                double i2 = double.Parse(curParaConfig.Value);
-                                if (i1 != i2)
+                                double newValue = double.Parse(paraConfig.Value);
+                                double currentValue = double.Parse(curParaConfig.Value);
+                                if (newValue != currentValue)
                                 {
                                     bOther = false;
                                     break;
@@ -1417,7 +1417,7 @@ namespace MIROVIA.SView.PluginBase
                             // the running command's Size property is 14, so it stays open.
                             if (cfg.ParaList.Count > 0)
                             {
-                                bool bSame = false;
+                                bool bDifferent = false;
                                 for (int i = 0; i < cfg.ParaList.Count; i++)
                                 {  
                                      PropertyInfo propertyInfo = curType.GetProperty(cfg.ParaList[i].Name);
@@ -1429,27 +1429,27 @@ namespace MIROVIA.SView.PluginBase
                                     CommandParameterConfig paraConfig = cfg.ParaList[i];
                                     if (paraConfig.Type == "int")
                                     {
-                                        int i1 = int.Parse(paraConfig.Value);
-                                        int i2 = Convert.ToInt32(propertyInfo.GetValue(curCommand, null));
-                                        if (i1 != i2)
+                                        int configValue = int.Parse(paraConfig.Value);
+                                        int currentValue = Convert.ToInt32(propertyInfo.GetValue(curCommand, null));
+                                        if (configValue != currentValue)
                                         {
-                                            bSame = true;
+                                            bDifferent = true;
                                             break;
                                         }
                                     }
 
                                     if (paraConfig.Type == "double")
                                     {
-                                        double i1 = double.Parse(paraConfig.Value);
-                                        double i2 = Convert.ToDouble(propertyInfo.GetValue(curCommand, null));
-                                        if (i1 != i2)
+                                        double configValue = double.Parse(paraConfig.Value);
+                                        double currentValue = Convert.ToDouble(propertyInfo.GetValue(curCommand, null));
+                                        if (configValue != currentValue)
                                         {
-                                            bSame = true;
+                                            bDifferent = true;
                                             break;
                                         }
                                     }
                                 }
-                                if (!bSame)
+                                if (!bDifferent)
                                 {
                                     curCommand.Close();
                                     return true;
@@ -1520,18 +1520,18 @@ namespace MIROVIA.SView.PluginBase
                 CommandParameterConfig paraConfig = commandConfig.ParaList[i];
                 if (paraConfig.Type == "int")
                 {
-                    int i1 = int.Parse(paraConfig.Value);
-                    propertyInfo.SetValue(sCommand, i1, null);
+                    int value = int.Parse(paraConfig.Value);
+                    propertyInfo.SetValue(sCommand, value, null);
                 }
                 if (paraConfig.Type == "double")
                 {
-                    double i1 = double.Parse(paraConfig.Value);
-                    propertyInfo.SetValue(sCommand, i1, null);
+                    double value = double.Parse(paraConfig.Value);
+                    propertyInfo.SetValue(sCommand, value, null);
                 }
                 if (paraConfig.Type == "bool")
                 {
-                    bool i1 = bool.Parse(paraConfig.Value);
-                    propertyInfo.SetValue(sCommand, i1, null);
+                    bool value = bool.Parse(paraConfig.Value);
+                    propertyInfo.SetValue(sCommand, value, null);
                 }
             }
         }
