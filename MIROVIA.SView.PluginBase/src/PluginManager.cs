@@ -1330,7 +1330,7 @@ namespace MIROVIA.SView.PluginBase
                         }
                     }
 
-                    isComplicated = bOther ? false : true;
+                    isComplicated = !bOther;
                     // The running command is closed in both outcomes of the same-class case.
                     curCommand.Close();
                 }
