@@ -94,21 +94,21 @@ namespace MIROVIA.SView.Plugin.AssembleCommand
         private void PasteModels_Copy(ref List<SModel> modelLists, SModel parentModel)
         {
             if (modelLists == null || modelLists.Count <= 0 || parentModel == null) return;
-            List<SModel> Models = sviewControl.ModelManager.CopyTo(modelLists, parentModel);
+            List<SModel> pastedModels = sviewControl.ModelManager.CopyTo(modelLists, parentModel);
 
-            String ACommand = "";
-            if (Models.Count == 1)
+            String strName = "";
+            if (pastedModels.Count == 1)
             {
-                ACommand = Models[0].GetName();
+                strName = pastedModels[0].GetName();
             }
-            else if (Models.Count > 1)
+            else if (pastedModels.Count > 1)
             {
-                ACommand = Models[0].GetName() + "...";
+                strName = pastedModels[0].GetName() + "...";
             }
-            GetUnDoRecorder().BeginRecord(ControlResource.FindString("Undo_CopyModel") + "-" + ACommand);
-            for (int i = 0; i < Models.Count; i++)
+            GetUnDoRecorder().BeginRecord(ControlResource.FindString("Undo_CopyModel") + "-" + strName);
+            for (int i = 0; i < pastedModels.Count; i++)
             {
-               SModel childModel = Models[i];
+               SModel childModel = pastedModels[i];
                if (childModel != null)
                {
                     GetUnDoRecorder().CreateInstance(childModel, parentModel);
@@ -120,9 +120,9 @@ namespace MIROVIA.SView.Plugin.AssembleCommand
             {
                 newPlcPaths = new List<string>();
             }
-           SModel[] modelss =new SModel[Models.Count];
-            Models.CopyTo(modelss);
-            foreach (SModel newModel in modelss)
+           SModel[] pastedModelArray =new SModel[pastedModels.Count];
+            pastedModels.CopyTo(pastedModelArray);
+            foreach (SModel newModel in pastedModelArray)
             {
                 string strPath = newModel.GetPath();
                 newPlcPaths.Add(strPath.Substring(9));
@@ -174,16 +174,16 @@ namespace MIROVIA.SView.Plugin.AssembleCommand
                 return;
             }
 
-            String ACommand = "";
+            String strName = "";
             if (modelLists.Count == 1)
             {
-                ACommand = modelLists[0].GetName();
+                strName = modelLists[0].GetName();
             }
             else if (modelLists.Count > 1)
             {
-                ACommand = modelLists[0].GetName() + "...";
+                strName = modelLists[0].GetName() + "...";
             }
-            GetUnDoRecorder().BeginRecord(ControlResource.FindString("Undo_CopyModel") + "-" + ACommand);
+            GetUnDoRecorder().BeginRecord(ControlResource.FindString("Undo_CopyModel") + "-" + strName);
             for (int i = 0; i < modelLists.Count; i++)
             {
                 SModel childModel = modelLists[i];

@@ -10,7 +10,7 @@ namespace MIROVIA.SView.Plugin.AssembleCommand
     /// </summary>
     public partial class InitModel : UserControl
     {
-        public event CreateModelPassResultHandler prevent;
+        public event CreateModelPassResultHandler resultEvent;
         public InitModel()
         {
             InitializeComponent();
@@ -27,15 +27,15 @@ namespace MIROVIA.SView.Plugin.AssembleCommand
 
         bool IsValidFormat()
         {
-            bool flag = true;
+            bool isValid = true;
             string buf = textBoxModelName.Text;
             if (buf == "")
             {
-                flag = false;
+                isValid = false;
                 textBoxModelName.Text = "NewModel";
             }
-            if (flag == false)
-                return flag;
+            if (isValid == false)
+                return isValid;
             buf = textBoxXOffset.Text;
             try
             {
@@ -43,11 +43,11 @@ namespace MIROVIA.SView.Plugin.AssembleCommand
             }
             catch
             {
-                flag = false;
+                isValid = false;
                 textBoxXOffset.Text = "0.0";
             }
-            if (flag == false)
-                return flag;
+            if (isValid == false)
+                return isValid;
             buf = textBoxYOffset.Text;
             try
             {
@@ -56,10 +56,10 @@ namespace MIROVIA.SView.Plugin.AssembleCommand
             catch
             {
                 textBoxYOffset.Text = "0.0";
-                flag = false;
+                isValid = false;
             }
-            if (flag == false)
-                return flag;
+            if (isValid == false)
+                return isValid;
             buf = textBoxZOffset.Text;
             try
             {
@@ -68,15 +68,15 @@ namespace MIROVIA.SView.Plugin.AssembleCommand
             catch
             {
                 textBoxZOffset.Text = "0.0";
-                flag = false;
+                isValid = false;
             }
 
-            return flag;
+            return isValid;
         }
 
         private void buttonCancel_Click(object sender, RoutedEventArgs e)
         {
-            prevent(this, 0, "", 0, 0, 0);
+            resultEvent(this, 0, "", 0, 0, 0);
         }
 
         private void buttonOK_Click(object sender, RoutedEventArgs e)
@@ -90,7 +90,7 @@ namespace MIROVIA.SView.Plugin.AssembleCommand
             double x = Convert.ToDouble(textBoxXOffset.Text);
             double y = Convert.ToDouble(textBoxYOffset.Text);
             double z = Convert.ToDouble(textBoxZOffset.Text);
-            prevent(this, 1, strName, (float)x, (float)y, (float)z);
+            resultEvent(this, 1, strName, (float)x, (float)y, (float)z);
         }
     }
 }

@@ -177,21 +177,21 @@ namespace MIROVIA.SView.Plugin.AssembleCommand
 
         private String GetCondition(Object obj)
         {
-            String s = "";
+            String condition = "";
             if (obj is SModel)
             {
                 if (obj is SImage)
                 {
-                    s = "";
+                    condition = "";
                 }
                 else
                 {
                     Vector3 pos = (obj as SModel).GetWorldTransform().Translation();
-                    s = "pos=" + pos.m_x.ToString("0.00") + " " + pos.m_y.ToString("0.00") + " " + pos.m_z.ToString("0.00");
+                    condition = "pos=" + pos.m_x.ToString("0.00") + " " + pos.m_y.ToString("0.00") + " " + pos.m_z.ToString("0.00");
                 }
             }
 
-            return s;
+            return condition;
         }
 
         private void DelModel_Click(object sender, RoutedEventArgs e)
@@ -280,10 +280,10 @@ namespace MIROVIA.SView.Plugin.AssembleCommand
             //找到的数量为0,返回
             if (listCount == 0 && dictCount == 0)
                 return;
-            bool flag = false;
+            bool needSave = false;
             //找到的数量和保存的数量不一样，需要保存
             if (listCount != dictCount)
-                flag = true;
+                needSave = true;
             else
             {
                 for (int i = 0; i < listCount; i++)
@@ -291,24 +291,24 @@ namespace MIROVIA.SView.Plugin.AssembleCommand
                     object curObj = _objectList[i];
                     if (curObj == null)
                     {
-                        flag = true;
+                        needSave = true;
                         break;
                     }
-                    int SVLID = 0;
+                    int objectKey = 0;
                     if (curObj is SModel)
-                        SVLID = ((SModel)curObj).GetSVLId();
+                        objectKey = ((SModel)curObj).GetSVLId();
                     else if (curObj is SAnnotation)
-                        SVLID = (int)((SAnnotation)curObj).GetCreateID();
+                        objectKey = (int)((SAnnotation)curObj).GetCreateID();
                     object orgObj = null;
-                    _originObjectDict.TryGetValue(SVLID,out orgObj);
+                    _originObjectDict.TryGetValue(objectKey,out orgObj);
                     if(orgObj == null || orgObj != curObj)
                     {
-                        flag = true;
+                        needSave = true;
                         break;
                     }
                 }
             }
-            if(flag)
+            if(needSave)
             {
                 MessageBoxResult result = MessageBox.Show(ControlResource.FindString("SavePrompt"), "SView Designer", MessageBoxButton.OKCancel);
                 if (result == MessageBoxResult.OK)

@@ -51,7 +51,7 @@ namespace MIROVIA.SView.Plugin.AssembleCommand
         private void LoadInitControl()
         {
             g_initModel = new InitModel();
-            g_initModel.prevent += new CreateModelPassResultHandler(PassResult);
+            g_initModel.resultEvent += new CreateModelPassResultHandler(PassResult);
             AddPageToPane(g_initModel, "WorkshopsPage");
         }
 

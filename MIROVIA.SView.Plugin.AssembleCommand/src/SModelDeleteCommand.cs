@@ -49,9 +49,9 @@ namespace MIROVIA.SView.Plugin.AssembleCommand
             List<SModel> listModels = selector.GetModels();
             DeleteChildModel(ref listModels);
             //删掉顶层要提示
-            for (int ii = 0; ii < listModels.Count(); ii++)
+            for (int i = 0; i < listModels.Count(); i++)
             {
-                SModel tempModel = listModels[ii];
+                SModel tempModel = listModels[i];
                 if (tempModel != null)
                 {
                     if ((tempModel.GetParent() == null))

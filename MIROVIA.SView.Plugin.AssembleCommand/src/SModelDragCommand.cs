@@ -177,25 +177,25 @@ namespace MIROVIA.SView.Plugin.AssembleCommand
 
         private bool IsCopyModel(SModel sourceModel, SModel targetModel)
         {
-            bool flag = false;
+            bool isCopy = false;
             if (sourceModel == null || targetModel == null)
             {
-                return flag;
+                return isCopy;
             }
-            flag = !IsChildModel(sourceModel, targetModel);
-            if (flag)
+            isCopy = !IsChildModel(sourceModel, targetModel);
+            if (isCopy)
             {
-                flag = !IsChildModel(targetModel, sourceModel);
+                isCopy = !IsChildModel(targetModel, sourceModel);
             }
-            return flag;
+            return isCopy;
         }
 
         private bool IsChildModel(SModel sourceModel, SModel targetModel)
         {
-            bool flag = false;
+            bool isChild = false;
             if (sourceModel == null || targetModel == null)
             {
-                return flag;
+                return isChild;
             }
             if (sourceModel == targetModel)
             {
@@ -204,21 +204,21 @@ namespace MIROVIA.SView.Plugin.AssembleCommand
             System.Collections.ArrayList arrayList = targetModel.GetChildren();
             if (arrayList == null)
             {
-                return flag;
+                return isChild;
             }
             for (int i = 0; i < arrayList.Count; i++)
             {
                 M3DCLI.SModel model = arrayList[i] as M3DCLI.SModel;
                 if (model != null)
                 {
-                    flag = IsChildModel(sourceModel, model);
-                    if (flag)
+                    isChild = IsChildModel(sourceModel, model);
+                    if (isChild)
                     {
                         break;
                     }
                 }
             }
-            return flag;
+            return isChild;
         }
         #endregion
 

@@ -135,24 +135,24 @@ namespace MIROVIA.SView.Plugin.AssembleCommand
             // 添加当前选定模型到当前选定组
             else if (this._editType == SModelEditGroupCommand.ADD_SELECTION_ROLO)
             {
-                SGroup groupId = _groupList[0];
-                if (groupId != null)
+                SGroup targetGroup = _groupList[0];
+                if (targetGroup != null)
                 {                        
-                    SModel[] pModel = sviewControl.Selector.GetModels().ToArray();
-                    if (pModel.Count() == 0)
+                    SModel[] selectedModels = sviewControl.Selector.GetModels().ToArray();
+                    if (selectedModels.Count() == 0)
                     {
                         MessageBox.Show(ControlResource.FindString("Seletion_rolo_null"));
                         this.Close();
                         return;
                     }
                     rec.BeginRecord(ControlResource.FindString("Add_Seletion_rolo"));
-                    foreach (SModel model in pModel)
+                    foreach (SModel model in selectedModels)
                     {
-                        if (groupId.GetNodeById((ulong)model.GetSVLId()) == null)
+                        if (targetGroup.GetNodeById((ulong)model.GetSVLId()) == null)
                         {                            
                             SAssemblyNode newNode = new SAssemblyNode(model);
-                            sviewControl.GroupManager.AddNodeToGroup(groupId.ID, newNode);
-                            this.EditObjectToPane("GroupPage", groupId.Name, "", newNode, 1, true);
+                            sviewControl.GroupManager.AddNodeToGroup(targetGroup.ID, newNode);
+                            this.EditObjectToPane("GroupPage", targetGroup.Name, "", newNode, 1, true);
                             rec.CreateObject(newNode, sviewControl.GroupManager);
                         }
 
@@ -235,34 +235,34 @@ namespace MIROVIA.SView.Plugin.AssembleCommand
             {
                 dicmodel.Add((ulong)modelList[i].GetSVLId(), modelList[i]);
             }
-            List<SModel> ModelList = new List<SModel>();
+            List<SModel> groupModels = new List<SModel>();
             foreach (SAssemblyNode node in group.AssemblyNodeArray.Values)
             {
                 SModel sModel = null;
                 dicmodel.TryGetValue(node.NodeID, out sModel);
                 if (sModel != null)
                 {
-                    ModelList.Add(sModel);
+                    groupModels.Add(sModel);
                 }
 
             }
-            DeleteChildModel(ref ModelList);
+            DeleteChildModel(ref groupModels);
 
-            for (int i = 0; i < ModelList.Count; i++)//检测是否有顶层结构
+            for (int i = 0; i < groupModels.Count; i++)//检测是否有顶层结构
             {
-                SModel selectModel = ModelList[i];
+                SModel selectModel = groupModels[i];
                 if (selectModel != null && selectModel.GetParent() == null)
                 {
                     MessageBox.Show(ControlResource.FindString("Model_TopDeleteInfo"));
                     return;
                 }
             }
-            for (int i = 0; i < ModelList.Count; i++)
+            for (int i = 0; i < groupModels.Count; i++)
             {
                 //记录日志
-                this.GetUnDoRecorder().DeleteInstance(ModelList[i], ModelList[i].GetParent());
+                this.GetUnDoRecorder().DeleteInstance(groupModels[i], groupModels[i].GetParent());
             }
-             sviewControl.ModelManager.Delete(ModelList);
+             sviewControl.ModelManager.Delete(groupModels);
 
         }
         private void DeleteChildModel(ref List<SModel> listModels)

@@ -47,7 +47,7 @@ namespace MIROVIA.SView.Plugin.AssembleCommand
         private void LoadOffsetControl()
         {
             g_setoffsetDlg = new SetOffset();
-            g_setoffsetDlg.prevent += new PassResultHandler(PassResult);
+            g_setoffsetDlg.resultEvent += new PassResultHandler(PassResult);
 
             // 确定偏移量。
             SetPaneVisibly("WorkshopsPage", true);

@@ -35,10 +35,10 @@ namespace MIROVIA.SView.Plugin.AssembleCommand
 
         private SModel GetModelByPlcPath(SModel parentModel,string strPlcPath)
         {
-            SModel fondModel = null;
+            SModel foundModel = null;
             if (parentModel == null || parentModel.GetChildren() == null || strPlcPath == null)
 	        {
-		        return fondModel;
+		        return foundModel;
             }
             if (parentModel != null && parentModel.GetChildren() != null && strPlcPath != null)
             {
@@ -46,25 +46,25 @@ namespace MIROVIA.SView.Plugin.AssembleCommand
                 {
                     if (item.GetPath() == strPlcPath)
                     {
-                        fondModel = item;
+                        foundModel = item;
                         break;
                     }
                 }
             }
-            if (fondModel != null)
+            if (foundModel != null)
             {
-                return fondModel;
+                return foundModel;
             }
             foreach (SModel item in parentModel.GetChildren().ToArray())
             {
-                fondModel = GetModelByPlcPath(item, strPlcPath);
-                if (fondModel != null)
+                foundModel = GetModelByPlcPath(item, strPlcPath);
+                if (foundModel != null)
                 {
                     break;
                 }
             }
 
-            return fondModel;
+            return foundModel;
         }
         public override void OnExecute()
         {

@@ -1,7 +1,7 @@
 /*
  * Code-behind for the offset panel: it fills the three text boxes with "0.0", and OK checks X, Y
- * and Z in that order before converting them and raising prevent with result 1. Reset raises
- * prevent with result 0 and zero offsets. When a box fails to parse, OK shows a message and does
+ * and Z in that order before converting them and raising resultEvent with result 1. Reset raises
+ * resultEvent with result 0 and zero offsets. When a box fails to parse, OK shows a message and does
  * not raise the event.
  */
 using System;
@@ -24,7 +24,7 @@ namespace MIROVIA.SView.Plugin.AssembleCommand
         /// Subscribers get 1 with the entered offsets from OK and 0 with zeros from Reset; a
         /// handler must be attached before either button is clicked.
         /// </summary>
-        public event PassResultHandler prevent;
+        public event PassResultHandler resultEvent;
 
         public SetOffset()
         {
@@ -56,7 +56,7 @@ namespace MIROVIA.SView.Plugin.AssembleCommand
             double y = Convert.ToDouble(textBoxYOffset.Text);
             double z = Convert.ToDouble(textBoxZOffset.Text);
 
-            prevent(this, 1, (float)x, (float)y, (float)z);
+            resultEvent(this, 1, (float)x, (float)y, (float)z);
         }
         /// <summary>
         /// 验证输入数据的合法性
@@ -112,7 +112,7 @@ namespace MIROVIA.SView.Plugin.AssembleCommand
         /// </summary>
         private void buttonCancel_Click(object sender, RoutedEventArgs e)
         {
-            prevent(this, 0, 0, 0, 0);
+            resultEvent(this, 0, 0, 0, 0);
         }
     }
 }

@@ -52,14 +52,14 @@ namespace MIROVIA.SView.Plugin.AssembleCommand
         public void InitList()
         {
             
-            Dictionary<UInt64, SGroup> list = _viewControl.GroupManager.getGroupArray();
+            Dictionary<UInt64, SGroup> groups = _viewControl.GroupManager.getGroupArray();
             
-            foreach (KeyValuePair<UInt64, SGroup> sGuid in list)
+            foreach (KeyValuePair<UInt64, SGroup> groupEntry in groups)
             {
-                if (list[sGuid.Key] != null)
+                if (groups[groupEntry.Key] != null)
                 {
 
-                    SGroup group = list[sGuid.Key];
+                    SGroup group = groups[groupEntry.Key];
                     if (null != group)
                     {
                         // Each row keeps the group's name for display and the group object for the
@@ -74,7 +74,7 @@ namespace MIROVIA.SView.Plugin.AssembleCommand
             }
             // Each dictionary entry, null ones included, adds 24 units, so three groups give a
             // height of 72.
-            this.Height = 24 * list.Count;
+            this.Height = 24 * groups.Count;
         }
 
         private void selectionListView_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
