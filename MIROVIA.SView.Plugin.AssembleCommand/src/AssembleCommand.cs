@@ -207,14 +207,7 @@ namespace MIROVIA.SView.Plugin.AssembleCommand
                 }
             }
 
-            if(Result)
-            {
-                return true;
-            }
-            else
-            {
-                return false;
-            }
+            return Result;
         }
 
         /// <summary>

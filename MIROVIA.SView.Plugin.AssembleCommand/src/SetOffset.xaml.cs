@@ -68,7 +68,7 @@ namespace MIROVIA.SView.Plugin.AssembleCommand
             try
             {
                 strRe = textBoxXOffset.Text;
-                float fWidth = (float)Convert.ToDouble(strRe);
+                Convert.ToDouble(strRe);
             }
             catch
             {
@@ -83,7 +83,7 @@ namespace MIROVIA.SView.Plugin.AssembleCommand
             try
             {
                 strRe = textBoxYOffset.Text;
-                float fHeight = (float)Convert.ToDouble(strRe);
+                Convert.ToDouble(strRe);
             }
             catch
             {
@@ -96,7 +96,7 @@ namespace MIROVIA.SView.Plugin.AssembleCommand
             try
             {
                 strRe = textBoxZOffset.Text;
-                float fLength = (float)Convert.ToDouble(strRe);
+                Convert.ToDouble(strRe);
             }
             catch
             {
