@@ -62,7 +62,7 @@ namespace MIROVIA.SView.Plugin.GeometryCommand
             sline.SetStyle(Style);
             sline.SetShowPoint(false);
             sviewControl.GetGeometryModelManager().AddGeoDataTreeRoot(sline);
-            EditObjectToPane("TeamworkPage", ControlResource.FindString("GeoModel"), "", sline, 1);
+            EditObjectToPane("TeamworkPage", ControlResource.FindString("GeoModel"), "", sline, (int)EditGeoControl.TabType.Create);
             return true;
         }
     }

@@ -58,7 +58,7 @@ namespace MIROVIA.SView.Plugin.GeometryCommand
             point.SetStyle(Style);
             point.SetSetSelectable(true);
             sviewControl.GetGeometryModelManager().AddGeoDataTreeRoot(point);
-            EditObjectToPane("TeamworkPage", ControlResource.FindString("GeoModel"), "", point, 1);
+            EditObjectToPane("TeamworkPage", ControlResource.FindString("GeoModel"), "", point, (int)EditGeoControl.TabType.Create);
             return true;
         }
     }

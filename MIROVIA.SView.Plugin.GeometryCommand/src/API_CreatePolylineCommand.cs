@@ -65,7 +65,7 @@ namespace MIROVIA.SView.Plugin.GeometryCommand
             sCurve.SetShowPoint(false);
 
             sviewControl.GetGeometryModelManager().AddGeoDataTreeRoot(sCurve);
-            EditObjectToPane("TeamworkPage", ControlResource.FindString("GeoModel"), "", sCurve, 1);
+            EditObjectToPane("TeamworkPage", ControlResource.FindString("GeoModel"), "", sCurve, (int)EditGeoControl.TabType.Create);
             return true;
         }
 

@@ -42,14 +42,14 @@ namespace MIROVIA.SView.Plugin.GeometryCommand
             mergeData.ExceptBorder = DelBorderLine.IsChecked.Value;
             mergeData.Level = AssemblyLevel.SelectedIndex + 1;
             if (ResultDelegate != null)
-                ResultDelegate(1, mergeData);
+                ResultDelegate((int)ResultSatus.Ok, mergeData);
         }
 
 
         private void Cancel_Click(object sender, RoutedEventArgs e)
         {
             if(ResultDelegate!=null)
-            ResultDelegate(0, null);
+            ResultDelegate((int)ResultSatus.Cancel, null);
         }
     }
 }

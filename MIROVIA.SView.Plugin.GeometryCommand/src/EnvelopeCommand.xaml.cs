@@ -51,7 +51,7 @@ namespace MIROVIA.SView.Plugin.GeometryCommand
             envelopeData.Percent = percent;
             envelopeData.RmvLittle=RmvLittle.IsChecked.Value;
             envelopeData.RmvInner=RmvInModel.IsChecked.Value ;
-            ResultDelegate(1, envelopeData);
+            ResultDelegate((int)ResultSatus.Ok, envelopeData);
         }
 
         /// <summary>
@@ -83,7 +83,7 @@ namespace MIROVIA.SView.Plugin.GeometryCommand
 
         private void Cancel_Click(object sender, RoutedEventArgs e)
         {
-            ResultDelegate(0, null);
+            ResultDelegate((int)ResultSatus.Cancel, null);
         }
     }
 }

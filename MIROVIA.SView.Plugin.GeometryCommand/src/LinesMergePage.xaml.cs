@@ -23,7 +23,7 @@ namespace MIROVIA.SView.Plugin.GeometryCommand
             mergeData.MergeLineset = (bool)MergeLineset.IsChecked;
             mergeData.MergeLine = (bool)MergeBorderLine.IsChecked;
             if (ResultDelegate != null)
-                ResultDelegate(1, mergeData);
+                ResultDelegate((int)ResultSatus.Ok, mergeData);
         }
         
         public delegate void ResultHandle(int status, MergeData data);
@@ -32,7 +32,7 @@ namespace MIROVIA.SView.Plugin.GeometryCommand
         private void Cancel_Click(object sender, RoutedEventArgs e)
         {
             if (ResultDelegate != null)
-                ResultDelegate(0, null);
+                ResultDelegate((int)ResultSatus.Cancel, null);
         }
     }
 }

@@ -40,7 +40,7 @@ namespace MIROVIA.SView.Plugin.GeometryCommand
             sGeoGroup.SetName("合并分组_" + sviewControl.GetGeometryModelManager().getGroupCount(parent));
             sGeoGroup.SetID(Convert.ToUInt64(DateTime.Now.Ticks));
             sGeoGroup.Mark = "BaseGeoGroup";
-            EditObjectToPane("TeamworkPage", parent.GetName(), "", sGeoGroup, 1);
+            EditObjectToPane("TeamworkPage", parent.GetName(), "", sGeoGroup, (int)EditGeoControl.TabType.Create);
 
             sviewControl.GetGeometryModelManager().AddGeoDataTreeRoot(sGeoGroup);
             foreach (var geoData in listDatas)
@@ -59,7 +59,7 @@ namespace MIROVIA.SView.Plugin.GeometryCommand
                 {
                     sviewControl.GetGeometryModelManager().MoveTo(sGeoGroup.GetID(), geoData);
                     EditObjectToPane("TeamworkPage", geoParent.GetName(), "", geoData, 3);
-                    EditObjectToPane("TeamworkPage", sGeoGroup.GetName(), "", geoData, 1);
+                    EditObjectToPane("TeamworkPage", sGeoGroup.GetName(), "", geoData, (int)EditGeoControl.TabType.Create);
                 }
             }
             sviewControl.Selector.Clear();

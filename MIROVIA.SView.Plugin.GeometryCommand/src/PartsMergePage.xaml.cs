@@ -62,7 +62,7 @@ namespace MIROVIA.SView.Plugin.GeometryCommand
             mergeData.ExceptLineSet = (bool)DelLineSet.IsChecked;
             mergeData.ExceptBorder = (bool)DelBorderLine.IsChecked;
             if (ResultDelegate != null)
-                ResultDelegate(1, mergeData);
+                ResultDelegate((int)ResultSatus.Ok, mergeData);
         }
         
         public delegate void ResultHandle(int status, MergeData data);
@@ -71,7 +71,7 @@ namespace MIROVIA.SView.Plugin.GeometryCommand
         private void Cancel_Click(object sender, RoutedEventArgs e)
         {
             if (ResultDelegate != null)
-                ResultDelegate(0, null);
+                ResultDelegate((int)ResultSatus.Cancel, null);
         }
     }
 }

@@ -41,10 +41,10 @@ namespace MIROVIA.SView.Plugin.GeometryCommand
         {
             switch (status)
             {
-                case 0:
+                case (int)ResultSatus.Cancel:
                     CancelCommand();
                     break;
-                case 1:
+                case (int)ResultSatus.Ok:
                     FinishCreate(data);
                     break;
             }

@@ -45,7 +45,7 @@ namespace MIROVIA.SView.Plugin.GeometryCommand
                     ShowDelegate(error);   
                 return;
             }
-            ResultDelegate(1, percent);
+            ResultDelegate((int)ResultSatus.Ok, percent);
             
         }
         
@@ -56,7 +56,7 @@ namespace MIROVIA.SView.Plugin.GeometryCommand
 
         private void Cancel_Click(object sender, RoutedEventArgs e)
         {
-            ResultDelegate(0, 0);
+            ResultDelegate((int)ResultSatus.Cancel, 0);
         }
     }
 }

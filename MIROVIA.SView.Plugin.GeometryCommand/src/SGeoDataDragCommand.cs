@@ -61,7 +61,7 @@ namespace MIROVIA.SView.Plugin.GeometryCommand
 
                         sviewControl.GetGeometryModelManager().MoveTo(_targetData.GetID(), geoData);
                         EditObjectToPane("TeamworkPage", geoParent.GetName(), "", geoData, 3);
-                        EditObjectToPane("TeamworkPage", _targetData.GetName(), "", geoData, 1);
+                        EditObjectToPane("TeamworkPage", _targetData.GetName(), "", geoData, (int)EditGeoControl.TabType.Create);
                     }
                 }
             }

@@ -39,7 +39,7 @@ namespace MIROVIA.SView.Plugin.GeometryCommand
                 {
                     BaseGeoData.SetName(Name);                  
                     _parentName = ((SGeoGroup)(geoManager.GetGeoDataByID(BaseGeoData.GetParentID()))).GetName();
-                    EditObjectToPane("TeamworkPage", _parentName, "", BaseGeoData, 2);
+                    EditObjectToPane("TeamworkPage", _parentName, "", BaseGeoData, (int)EditGeoControl.TabType.Edit);
                 }
                 else if (EditeType == 3)
                 {

@@ -45,7 +45,7 @@ namespace MIROVIA.SView.Plugin.GeometryCommand{
             curve.SetShowPoint(false);
             sviewControl.Refresh();
             SBaseGeoData parentData = (SGeoGroup)this.sviewControl.GetGeometryModelManager().GetGeoDataByID(curve.GetParentID());
-            EditObjectToPane("TeamworkPage", parentData.GetName(), "", curve, 2, true);//更新时使用
+            EditObjectToPane("TeamworkPage", parentData.GetName(), "", curve, (int)EditGeoControl.TabType.Edit, true);//更新时使用
         }
 
         /// <summary>

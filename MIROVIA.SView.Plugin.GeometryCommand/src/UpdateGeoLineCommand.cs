@@ -54,7 +54,7 @@ namespace MIROVIA.SView.Plugin.GeometryCommand
         {
             this.sviewControl.Refresh();
             SBaseGeoData parentData = (SGeoGroup)this.sviewControl.GetGeometryModelManager().GetGeoDataByID(line.GetParentID());
-            EditObjectToPane("TeamworkPage", parentData.GetName(), "", line, 2, true);//更新时使用
+            EditObjectToPane("TeamworkPage", parentData.GetName(), "", line, (int)EditGeoControl.TabType.Edit, true);//更新时使用
 
         }
         /// <summary>

@@ -62,7 +62,7 @@ namespace MIROVIA.SView.Plugin.GeometryCommand{
         public void UpdateGeoPoint(SPoint point)
         {
             SBaseGeoData parentData = (SGeoGroup)this.sviewControl.GetGeometryModelManager().GetGeoDataByID(point.GetParentID());
-            EditObjectToPane("TeamworkPage", parentData.GetName(), "", point, 2, true);//更新时使用
+            EditObjectToPane("TeamworkPage", parentData.GetName(), "", point, (int)EditGeoControl.TabType.Edit, true);//更新时使用
             this.sviewControl.Refresh();
         }
         /// <summary>

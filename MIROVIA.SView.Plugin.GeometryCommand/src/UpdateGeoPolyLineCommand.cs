@@ -53,7 +53,7 @@ namespace MIROVIA.SView.Plugin.GeometryCommand{
             polyLine.SetShowPoint(false);
             sviewControl.Refresh();
             SBaseGeoData parentData = (SGeoGroup)this.sviewControl.GetGeometryModelManager().GetGeoDataByID(polyLine.GetParentID());
-            EditObjectToPane("TeamworkPage", parentData.GetName(), "", polyLine, 2, true);//更新时使用
+            EditObjectToPane("TeamworkPage", parentData.GetName(), "", polyLine, (int)EditGeoControl.TabType.Edit, true);//更新时使用
 
         }
         /// <summary>
