@@ -110,8 +110,8 @@ namespace MIROVIA.SView.Plugin.ViewCommand
 
             Close();
 
-            EditObjectToPane("ViewPage", "", "", _currentSModelView, 1, true);
-            EditObjectToPane("ModelPage", ControlResource.FindString("Model_CustomView"), "", _currentSModelView, 1, true);
+            EditObjectToPane("ViewPage", "", "", _currentSModelView, (int)SPaneEditType.ADD, true);
+            EditObjectToPane("ModelPage", ControlResource.FindString("Model_CustomView"), "", _currentSModelView, (int)SPaneEditType.ADD, true);
             if (Undo == true)
             {
                 unDoRecorder.EndRecord(true);

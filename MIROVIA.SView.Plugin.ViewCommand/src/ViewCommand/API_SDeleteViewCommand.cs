@@ -64,7 +64,7 @@ namespace MIROVIA.SView.Plugin.ViewCommand
                             unDoRecorder.DeleteModelView(view, sviewControl.GetTopModel());
                         }
 
-                        EditObjectToPane("ViewPage", "", "", view, 3, true);
+                        EditObjectToPane("ViewPage", "", "", view, (int)SPaneEditType.REMOVE, true);
 
                         sviewControl.ModelViewManager.RemoveView(view);
 

@@ -94,7 +94,7 @@ namespace MIROVIA.SView.Plugin.ViewCommand
             lightManager.AddLight(createLight);
             lightId = createLight.GetID().ToString();
 
-            EditObjectToPane("TeamworkPage", MIROVIA.SView.Base.Utils.ControlResource.FindString("Model_Light"), "", createLight, 1, true);
+            EditObjectToPane("TeamworkPage", MIROVIA.SView.Base.Utils.ControlResource.FindString("Model_Light"), "", createLight, (int)SPaneEditType.ADD, true);
         }
     }
 }

@@ -66,7 +66,7 @@ namespace MIROVIA.SView.Plugin.ViewCommand
                 if (light != null)
                 {
                     sviewControl.LightManager.RemoveLight(light);
-                    EditObjectToPane("TeamworkPage", MIROVIA.SView.Base.Utils.ControlResource.FindString("Model_Light"), "", light, 3, true);
+                    EditObjectToPane("TeamworkPage", MIROVIA.SView.Base.Utils.ControlResource.FindString("Model_Light"), "", light, (int)SPaneEditType.REMOVE, true);
                     bRet = true;
                 }
             }

@@ -214,8 +214,8 @@ namespace MIROVIA.SView.Plugin.ViewCommand
                 unDoRecorder.CreateModelView(newView, _viewControl.GetTopModel());
                 unDoRecorder.EndRecord(true);
 
-                EditObjectToPane("ViewPage", "", "", newView, 1, true);
-                EditObjectToPane("TeamworkPage", ControlResource.FindString("Model_CustomView"), "", newView, 1, true);
+                EditObjectToPane("ViewPage", "", "", newView, (int)SPaneEditType.ADD, true);
+                EditObjectToPane("TeamworkPage", ControlResource.FindString("Model_CustomView"), "", newView, (int)SPaneEditType.ADD, true);
             }
             catch (Exception)
             {

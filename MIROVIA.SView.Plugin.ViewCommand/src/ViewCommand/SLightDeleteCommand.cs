@@ -40,7 +40,7 @@ namespace MIROVIA.SView.Plugin.ViewCommand
                     unDoRecorder.DeleteObject(light, null, CLIObjectType.SceneNode, CLIObjectType.UnKnow);
                     unDoRecorder.EndRecord(true);
 
-                    EditObjectToPane("TeamworkPage", ControlResource.FindString("Model_Light"), "", light, 3, true);
+                    EditObjectToPane("TeamworkPage", ControlResource.FindString("Model_Light"), "", light, (int)SPaneEditType.REMOVE, true);
                     sviewControl.LightManager.RemoveLight(light);
                 }
             }

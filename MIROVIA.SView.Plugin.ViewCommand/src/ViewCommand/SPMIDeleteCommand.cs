@@ -36,7 +36,7 @@ namespace MIROVIA.SView.Plugin.ViewCommand
                     unDoRecorder.DeleteObject(pmi, sviewControl.GetTopModel(), CLIObjectType.PMI, CLIObjectType.Instance);
                     unDoRecorder.EndRecord(true);
 
-                    EditObjectToPane("TeamworkPage", ControlResource.FindString("Model_PMI"), "", pmi, 3, true);
+                    EditObjectToPane("TeamworkPage", ControlResource.FindString("Model_PMI"), "", pmi, (int)SPaneEditType.REMOVE, true);
                     sviewControl.PMIManager.RemovePMI(pmi);
                 }
             }
