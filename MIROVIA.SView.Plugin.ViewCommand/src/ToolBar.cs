@@ -44,19 +44,19 @@ namespace MIROVIA.SView.Plugin
                         RibbonMenuItem drawModeMenuItem = null;
                         switch (drawModeCommand.Mode)
                         {
-                            case 0:
+                            case (int)DrawMode.Solid:
                                 drawModeMenuItem = MainRibbonMenu.FindName("SolidDrawMode") as RibbonMenuItem;
                                 break;
-                            case 1:
+                            case (int)DrawMode.Transparent:
                                 drawModeMenuItem = MainRibbonMenu.FindName("TransparentDrawMode") as RibbonMenuItem;
                                 break;
-                            case 3:
+                            case (int)DrawMode.Wire:
                                 drawModeMenuItem = MainRibbonMenu.FindName("WireDrawMode") as RibbonMenuItem;
                                 break;
-                            case 4:
+                            case (int)DrawMode.BoundaryLine:
                                 drawModeMenuItem = MainRibbonMenu.FindName("BoundaryLineDrawMode") as RibbonMenuItem;
                                 break;
-                            case 5:
+                            case (int)DrawMode.Triline:
                                 drawModeMenuItem = MainRibbonMenu.FindName("TrilineDrawMode") as RibbonMenuItem;
                                 break;
                             default:

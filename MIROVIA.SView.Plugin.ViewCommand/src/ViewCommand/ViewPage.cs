@@ -130,15 +130,15 @@ namespace MIROVIA.SView.Plugin.ViewCommand
                 if (addnode == null)
                     return;
             }
-            if (1 == OperateType)
+            if ((int)SPaneEditType.ADD == OperateType)
             {
                 InsertListItem(addnode);
             }
-            else if (2 == OperateType)
+            else if ((int)SPaneEditType.UPDATE == OperateType)
             {
                 updateListItem(addnode);
             }
-            else if (3 == OperateType)
+            else if ((int)SPaneEditType.REMOVE == OperateType)
             {
                 deleteListItem(addnode);
             }

@@ -22,27 +22,27 @@ namespace ViewCommand.UI
         {
             SViewDesignerParameters _designParams = sviewControl?.GetDesignerParameters();
             int _direction = _designParams.DefaultModelDirection;
-            if (_direction == 0)
+            if (_direction == (int)RenderEvents.Direction.XForward)
             {
                 XForward.IsChecked = true;
             }
-            else if (_direction == 2)
+            else if (_direction == (int)RenderEvents.Direction.YForward)
             {
                 YForward.IsChecked = true;
             }
-            else if (_direction == 4)
+            else if (_direction == (int)RenderEvents.Direction.ZForward)
             {
                 ZForward.IsChecked = true;
             }
-            else if (_direction == 1)
+            else if (_direction == (int)RenderEvents.Direction.XNegative)
             {
                 XNegative.IsChecked = true;
             }
-            else if (_direction == 3)
+            else if (_direction == (int)RenderEvents.Direction.YNegative)
             {
                 YNegative.IsChecked = true;
             }
-            else if (_direction == 5)
+            else if (_direction == (int)RenderEvents.Direction.ZNegative)
             {
                 ZNegative.IsChecked = true;
             }
