@@ -164,14 +164,14 @@ namespace MIROVIA.SView.Plugin.ViewCommand
                     foreach (Ionic.Zip.ZipEntry entry in z.Entries)
                     {
                         string fileName = entry.FileName;
-                        int aa = fileName.LastIndexOf("/");
-                        if (aa > 0)
+                        int slashIndex = fileName.LastIndexOf("/");
+                        if (slashIndex > 0)
                         {
                             int allCount = fileName.Length;
 
-                            string name1 = fileName.Substring(0, aa);
-                            string name2 = fileName.Substring(aa + 1, allCount - aa - 1);
-                            if (name1 == "ViewImages" && name2 == name)
+                            string folderName = fileName.Substring(0, slashIndex);
+                            string entryName = fileName.Substring(slashIndex + 1, allCount - slashIndex - 1);
+                            if (folderName == "ViewImages" && entryName == name)
                             {
                                 z.RemoveEntry(entry.FileName);
                                 break;

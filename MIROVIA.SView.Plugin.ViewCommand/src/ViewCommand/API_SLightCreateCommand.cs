@@ -60,12 +60,12 @@ namespace MIROVIA.SView.Plugin.ViewCommand
             {
                 return;
             }
-            JArray ja = null;
+            JArray lightColor = null;
             SLightManager lightManager = sviewControl.LightManager;
             int nLightType = (int)(lightNode["type"]);
             string lightName = (string)lightNode["name"];
             float lightIntensity = (float)(lightNode["Intensity"]);
-            ja = (JArray)lightNode["lightColor"];
+            lightColor = (JArray)lightNode["lightColor"];
             JArray lightPosition = (JArray)lightNode["lightPosition"];
             JArray lightRotation = (JArray)lightNode["lightRotation"];
             bool castShadow = (bool)(lightNode["castShadow"]);
@@ -85,7 +85,7 @@ namespace MIROVIA.SView.Plugin.ViewCommand
             createLight.SetCastShadow(castShadow);
 
             createLight.SetWorldPosition((float)lightPosition[0], (float)lightPosition[1], (float)lightPosition[2]);
-            Color tempColor = new Color((float)ja[0], (float)ja[1], (float)ja[2], (float)ja[3]);
+            Color tempColor = new Color((float)lightColor[0], (float)lightColor[1], (float)lightColor[2], (float)lightColor[3]);
             createLight.SetLightColor(tempColor);
             Quaternion tempRotation = new Quaternion((float)lightRotation[0], (float)lightRotation[1], (float)lightRotation[2], (float)lightRotation[3]);
             createLight.SetWorldRotation(tempRotation);

@@ -230,11 +230,11 @@ namespace MIROVIA.SView.Plugin.ViewCommand
                 }
                 else if(_sviewControl.ModelViewManager != null)
                 {
-                    SModelView smv = _sviewControl.ModelViewManager.GetView(_selectedObjectInfoList[index].ObjectID);
-                    if (smv != null)
+                    SModelView modelView = _sviewControl.ModelViewManager.GetView(_selectedObjectInfoList[index].ObjectID);
+                    if (modelView != null)
                     {
                         Dictionary<string, Object> parameter = new Dictionary<string, object>();
-                        parameter.Add("CurrentSModelView", smv);
+                        parameter.Add("CurrentSModelView", modelView);
                         MIROVIA.SView.PluginBase.PluginManager.GetInstance().ExecuteCmd("ChangeView", parameter);
                     }
                 }                

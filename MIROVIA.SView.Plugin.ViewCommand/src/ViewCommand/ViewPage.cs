@@ -364,15 +364,15 @@ namespace MIROVIA.SView.Plugin.ViewCommand
         public void InsertListItem(object node)
         {
 
-            var modelOject = listView.ItemsSource as List<PropertyViewItem>;
+            var viewItems = listView.ItemsSource as List<PropertyViewItem>;
             SModelView smodelView = node as SModelView;
             var smView = new PropertyViewItem(_viewControl, smodelView);
             smView.PropertyChanged += ItemPropertyChangedEventHandler;
-            modelOject.Add(smView);
-            listView.ItemsSource = modelOject;
+            viewItems.Add(smView);
+            listView.ItemsSource = viewItems;
             listView.UpdateLayout();
             listView.Items.Refresh();
-            var itemCount = modelOject.Count();
+            var itemCount = viewItems.Count();
             ButtonAvailableOrNot(itemCount);
         }
         #endregion

@@ -71,10 +71,10 @@ namespace MIROVIA.SView.Plugin.ViewCommand
 
         private void ClearTmpSource()
         {
-            SWalkThrough walthrougth = GetWalkThrough();
-            if (walthrougth == null) return;
+            SWalkThrough walkThrough = GetWalkThrough();
+            if (walkThrough == null) return;
 
-            uint shapeId = walthrougth.GetWalkThroughShape();
+            uint shapeId = walkThrough.GetWalkThroughShape();
             if (shapeId > 0)
             {
                 sviewControl.GetNViewer().RemoveShape(shapeId);
@@ -97,7 +97,7 @@ namespace MIROVIA.SView.Plugin.ViewCommand
         /// <returns>true  成功 返回true。 false 未处理返回false</returns>
         public override bool OnTouchHandle(object sender, SMotionEvent e)
         {
-            bool hanled = false;
+            bool handled = false;
             switch (e.EventType)
             {
                 case SMotionEvent.TOUCH_MASK.TOUCH_DOWN:
@@ -115,23 +115,23 @@ namespace MIROVIA.SView.Plugin.ViewCommand
                 case SMotionEvent.TOUCH_MASK.TOUCH_MOVE:
                     if (GetWalkThrough() == null)
                     {
-                        hanled = false;
+                        handled = false;
                     }
                     int walkthroughType = GetWalkthroughType();
 
                     if (walkthroughType == WALKING_SURROUND)
                     {
                         this.BirdEye(e);
-                        hanled = true;
+                        handled = true;
                     }
                     else if (walkthroughType == WALKING_FIXEDPOINT)
                     {
                         FixedPoint(e);
-                        hanled = true;
+                        handled = true;
                     }
                     break;
             }
-            return hanled;
+            return handled;
         }
 
         /// <summary>
@@ -162,7 +162,7 @@ namespace MIROVIA.SView.Plugin.ViewCommand
         private void FixedPointStep0(SMotionEvent e)
         {
 
-            SWalkThrough walkTTrough = GetWalkThrough();
+            SWalkThrough walkThrough = GetWalkThrough();
 
             walkThroughShapeId = 0;//未拾取到 图元 将id 置零
             float x = e.X;
@@ -171,7 +171,7 @@ namespace MIROVIA.SView.Plugin.ViewCommand
             walkThroughShapeId = SelectedPnt(x, y, true);
             if (walkThroughShapeId > 0)
             {
-                walkTTrough.SetWalkThroughShape(walkThroughShapeId);
+                walkThrough.SetWalkThroughShape(walkThroughShapeId);
                 walkthroughStep++;
                 FixedPointStep1();
             }
