@@ -16,7 +16,7 @@ namespace MIROVIA.SView.Plugin.MeasureCommand
         #region 事件成员
       
         private M3DCLI.SModel m_curModel = null;
-        public event PassResultHandler preevent;
+        public event PassResultHandler resultEvent;
         #endregion
 
 
@@ -53,7 +53,7 @@ namespace MIROVIA.SView.Plugin.MeasureCommand
             if(pickShapes.Count==0)
             {
                  string stringMes = ControlResource.FindString("InvalidSelectedInfo");//"未选择有效模型!";
-                 preevent(this, 0, stringMes);
+                 resultEvent(this, 0, stringMes);
                   AreaTextBox.Text = "";
                   VolumeTextBox.Text = "";
                   return;
@@ -63,7 +63,7 @@ namespace MIROVIA.SView.Plugin.MeasureCommand
             GetModelAreaAndVolume(ref pickShapes, ref strArea, ref strVolume);
             AreaTextBox.Text = strArea;
             VolumeTextBox.Text = strVolume;
-            preevent(this, 0,"");
+            resultEvent(this, 0,"");
         }
 
         private void GetModelAreaAndVolume(ref List<M3DCLI.SModel> listModels, ref string strArea, ref string strVolume)
@@ -94,7 +94,7 @@ namespace MIROVIA.SView.Plugin.MeasureCommand
 
         private void buttonCancel_Click(object sender, RoutedEventArgs e)
         {
-            preevent(this, 1, "");
+            resultEvent(this, 1, "");
           
         }
 

@@ -20,7 +20,7 @@ namespace MIROVIA.SView.Plugin.MeasureCommand
         {
             sviewControl = GetManager().GetSView();
             _analysisPage = new Analysis(sviewControl);
-            _analysisPage.preevent += new PassResultHandler(PassResult);
+            _analysisPage.resultEvent += new PassResultHandler(PassResult);
             AddPageToPane(_analysisPage, "WorkshopsPage");
             PluginManager.GetInstance().GetLayoutManager().SetSelected("WorkshopsPage", true);
         }

@@ -368,24 +368,24 @@ namespace MIROVIA.SView.Plugin.MeasureCommand
             if (measureType == SMeasure.MEASURE_TYPE_LINE_FACE_ANGLE)
             {
                 SMeasureAngle measureAngle = (SMeasureAngle)measure;
-                uint shpid = measureAngle.GetFristAnChorShape();
-                if (shpid > 0)
+                uint firstAnchorShape = measureAngle.GetFristAnChorShape();
+                if (firstAnchorShape > 0)
                 {
-                    sviewControl.GetNViewer().RemoveShape(shpid);
+                    sviewControl.GetNViewer().RemoveShape(firstAnchorShape);
                 }
             }
             else if (measureType == SMeasure.MEASURE_TYPE_FACE_FACE_ANGLE)
             {
                 SMeasureAngle measureAngle = (SMeasureAngle)measure;
-                uint shpid = measureAngle.GetFristAnChorShape();
-                uint shpid2 = measureAngle.GetSecondAnChorShape();
-                if (shpid > 0)
+                uint firstAnchorShape = measureAngle.GetFristAnChorShape();
+                uint secondAnchorShape = measureAngle.GetSecondAnChorShape();
+                if (firstAnchorShape > 0)
                 {
-                    sviewControl.GetNViewer().RemoveShape(shpid);
+                    sviewControl.GetNViewer().RemoveShape(firstAnchorShape);
                 }
-                if (shpid2 > 0)
+                if (secondAnchorShape > 0)
                 {
-                    sviewControl.GetNViewer().RemoveShape(shpid2);
+                    sviewControl.GetNViewer().RemoveShape(secondAnchorShape);
                 }
             }
         }

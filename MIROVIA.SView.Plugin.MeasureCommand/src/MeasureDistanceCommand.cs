@@ -233,12 +233,12 @@ namespace MIROVIA.SView.Plugin.MeasureCommand
         {
             bool ret = false;
 
-            int tmpValue = ProcessEditAndDrag(sender, e);
-            if (tmpValue == 1)
+            int editRes = ProcessEditAndDrag(sender, e);
+            if (editRes == 1)
             {
                 return true;
             }
-            else if (tmpValue == 2)
+            else if (editRes == 2)
             {
                 return false;
             }
@@ -1003,9 +1003,9 @@ namespace MIROVIA.SView.Plugin.MeasureCommand
              int type = measure.GetMeasureType();
              if (type == SMeasure.MEASURE_TYPE_PNT_PNT_DISTANCE && (measure is SMeasureDistance))
              {
-                  SMeasureDistance cMeasure = (SMeasureDistance)measure;
-                  uint firstShape = cMeasure.GetFirstShape();
-                  uint secondShape = cMeasure.GetSecondShape();
+                  SMeasureDistance distanceMeasure = (SMeasureDistance)measure;
+                  uint firstShape = distanceMeasure.GetFirstShape();
+                  uint secondShape = distanceMeasure.GetSecondShape();
 
                   if (firstShape > 0)
                   {
@@ -1019,8 +1019,8 @@ namespace MIROVIA.SView.Plugin.MeasureCommand
              }
              else if (type == SMeasure.MEASURE_TYPE_PNT_LINE_DISTANCE && (measure is SMeasureDistance))
              {
-                  SMeasureDistance cMeasure = (SMeasureDistance)measure;
-                  uint secondShape = cMeasure.GetSecondShape();
+                  SMeasureDistance distanceMeasure = (SMeasureDistance)measure;
+                  uint secondShape = distanceMeasure.GetSecondShape();
                   if (secondShape > 0)
                   {
                       sviewControl.GetNViewer().RemoveShape(secondShape);
@@ -1028,11 +1028,11 @@ namespace MIROVIA.SView.Plugin.MeasureCommand
              }
              else if (type == SMeasure.MEASURE_TYPE_PNT_FACE_DISTANCE && (measure is SMeasureDistance))
              {
-                  SMeasureDistance cMeasure = (SMeasureDistance)measure;
-                  uint firstShape = cMeasure.GetFirstShape();
-                  uint secondShape = cMeasure.GetSecondShape();
-                  uint firstAnchorShape = cMeasure.GetFristAnChorShape();
-                  uint secondAnchorShape = cMeasure.GetSecondAnChorShape();
+                  SMeasureDistance distanceMeasure = (SMeasureDistance)measure;
+                  uint firstShape = distanceMeasure.GetFirstShape();
+                  uint secondShape = distanceMeasure.GetSecondShape();
+                  uint firstAnchorShape = distanceMeasure.GetFristAnChorShape();
+                  uint secondAnchorShape = distanceMeasure.GetSecondAnChorShape();
 
                   if (secondShape > 0)
                   {
@@ -1051,8 +1051,8 @@ namespace MIROVIA.SView.Plugin.MeasureCommand
              }
              else if (type == SMeasure.MEASURE_TYPE_LINE_FACE_DISTANCE && (measure is SMeasureDistance))
              {
-                  SMeasureDistance cMeasure = (SMeasureDistance)measure;
-                  uint firstAnchorShape = cMeasure.GetFristAnChorShape();
+                  SMeasureDistance distanceMeasure = (SMeasureDistance)measure;
+                  uint firstAnchorShape = distanceMeasure.GetFristAnChorShape();
 
                   if (firstAnchorShape > 0)
                   {
@@ -1061,9 +1061,9 @@ namespace MIROVIA.SView.Plugin.MeasureCommand
              }
              else if (type == SMeasure.MEASURE_TYPE_FACE_FACE_DISTANCE && (measure is SMeasureDistance))
              {
-                  SMeasureDistance cMeasure = (SMeasureDistance)measure;
-                  uint firstAnchorShape = cMeasure.GetFristAnChorShape();
-                  uint secondAnchorShape = cMeasure.GetSecondAnChorShape();
+                  SMeasureDistance distanceMeasure = (SMeasureDistance)measure;
+                  uint firstAnchorShape = distanceMeasure.GetFristAnChorShape();
+                  uint secondAnchorShape = distanceMeasure.GetSecondAnChorShape();
 
                   if (firstAnchorShape > 0)
                   {
@@ -1219,8 +1219,8 @@ namespace MIROVIA.SView.Plugin.MeasureCommand
         /// </summary>
         void ClearTmpMeasure()
         {
-            SMeasureDistance calculMeasure = (SMeasureDistance)Measure;
-            calculMeasure.Delete();
+            SMeasureDistance distanceMeasure = (SMeasureDistance)Measure;
+            distanceMeasure.Delete();
         }
 
         /// <summary>

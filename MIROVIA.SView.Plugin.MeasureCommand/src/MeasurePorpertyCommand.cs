@@ -81,12 +81,12 @@ namespace MIROVIA.SView.Plugin.MeasureCommand
         public override bool OnTouchHandle(object sender, SMotionEvent e)
         {
             bool result = false;
-            int tag = ProcessEditAndDrag(sender, e);
-            if (tag == 1)
+            int editRes = ProcessEditAndDrag(sender, e);
+            if (editRes == 1)
             {
                 return true;
             }
-            if (tag == 2)
+            if (editRes == 2)
             {
                 return false;
             }
@@ -324,10 +324,10 @@ namespace MIROVIA.SView.Plugin.MeasureCommand
         private void ShowPropertiesDialog(M3DCLI.SMeasureProperty measure)
         {
 
-              string tStr = measure.GetMeasureProperties();
-              if (!string.IsNullOrEmpty(tStr))
+              string measureProperties = measure.GetMeasureProperties();
+              if (!string.IsNullOrEmpty(measureProperties))
               {
-                  this.sviewControl.MeasurePropertyStr(tStr);
+                  this.sviewControl.MeasurePropertyStr(measureProperties);
               }
         }
 

@@ -253,9 +253,9 @@ namespace MIROVIA.SView.Plugin.MeasureCommand
                     _previousY = e.Y;
                     break;
                 case SMotionEvent.TOUCH_MASK.TOUCH_MOVE:
-                    uint limtSize = M3DCLI.SParameters.GetLimitDistance();
+                    uint limitDistance = M3DCLI.SParameters.GetLimitDistance();
                     //偏差小于限定距离认为是单击事件
-                    if (Math.Abs(e.X - _previousX) >= limtSize || Math.Abs(e.Y - _previousY) >= limtSize)
+                    if (Math.Abs(e.X - _previousX) >= limitDistance || Math.Abs(e.Y - _previousY) >= limitDistance)
                     {
                         _clickflag = false;
                     }
@@ -325,10 +325,10 @@ namespace MIROVIA.SView.Plugin.MeasureCommand
                             this.sviewControl.Refresh();
                             return 1;
                         }
-                        MouseEventArgs me = e.MouseEvent;
-                        if (me.LeftButton == MouseButtonState.Released
-                            && me.MiddleButton == MouseButtonState.Released
-                            && me.RightButton == MouseButtonState.Released)
+                        MouseEventArgs mouseEvent = e.MouseEvent;
+                        if (mouseEvent.LeftButton == MouseButtonState.Released
+                            && mouseEvent.MiddleButton == MouseButtonState.Released
+                            && mouseEvent.RightButton == MouseButtonState.Released)
                         {
                             this.sviewControl.Refresh();
                             return this.OnPreSelected(sender, e);

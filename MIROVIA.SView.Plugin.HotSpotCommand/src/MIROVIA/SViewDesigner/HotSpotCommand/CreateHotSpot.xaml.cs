@@ -77,12 +77,12 @@ namespace MIROVIA.SViewDesigner.HotSpotCommand
         #endregion 构造函数
         #region 公共事件
         //事件
-        public event PassResultHandler pevent;
+        public event PassResultHandler resultEvent;
         #endregion 公共事件
 
         private void buttonclose_Click(object sender, RoutedEventArgs e)
         {
-            pevent(this, 1, hotspotData);
+            resultEvent(this, 1, hotspotData);
           
         }
 
@@ -111,7 +111,7 @@ namespace MIROVIA.SViewDesigner.HotSpotCommand
 
         private void buttonCancel_Click(object sender, RoutedEventArgs e)
         {
-            pevent(this, 0, hotspotData);
+            resultEvent(this, 0, hotspotData);
         }
 
         private void buttonOK_Click(object sender, RoutedEventArgs e)
@@ -150,7 +150,7 @@ namespace MIROVIA.SViewDesigner.HotSpotCommand
             {
                 hotspotData.voiceFileName = "";
             }
-            pevent(this, 1, hotspotData);
+            resultEvent(this, 1, hotspotData);
         }
 
         private void buttonVoiceFile_Click(object sender, RoutedEventArgs e)

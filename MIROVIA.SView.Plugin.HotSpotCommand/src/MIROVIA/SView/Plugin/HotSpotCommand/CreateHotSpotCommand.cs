@@ -166,7 +166,7 @@ namespace MIROVIA.SView.Plugin.HotSpotCommand
         {
             g_hotspotDig = new CreateHotSpot(sviewControl);
             sImage = sviewControl.ModelManager.CreateImage();
-            g_hotspotDig.pevent += new PassResultHandler(PassResult);
+            g_hotspotDig.resultEvent += new PassResultHandler(PassResult);
         }
 
         private void AddPageToPane()
@@ -195,12 +195,12 @@ namespace MIROVIA.SView.Plugin.HotSpotCommand
         public override bool OnTouchHandle(Object sender, SMotionEvent e)
         {
             bool rValue = false;
-            int flag = ProcessEditAndDrag(sender, e);
-            if (flag == 1)
+            int editRes = ProcessEditAndDrag(sender, e);
+            if (editRes == 1)
             {
                 return true;
             }
-            else if (flag == 2)
+            else if (editRes == 2)
             {
                 return false;
             }
