@@ -134,7 +134,7 @@ namespace MIROVIA.SView.Plugin.MeasureCommand
             uint propertyShape = 0;
             float x = e.X;
             float y = e.Y;
-            propertyShape = this.sviewControl.GetNViewer().SelectTempShape(x, y, 4, 0);
+            propertyShape = this.sviewControl.GetNViewer().SelectTempShape(x, y, (int)ShapeType.SHAPE_MODEL, 0);
             measure.SetPropertyShape(propertyShape);
             if (propertyShape != 0)
             {
@@ -199,7 +199,7 @@ namespace MIROVIA.SView.Plugin.MeasureCommand
             uint propertyShape = 0;
             float x = e.X;
             float y = e.Y;
-            propertyShape = this.sviewControl.GetNViewer().SelectTempShape(x, y, 2, 0);
+            propertyShape = this.sviewControl.GetNViewer().SelectTempShape(x, y, (int)ShapeType.SHAPE_FACE, 0);
             measure.SetPropertyShape(propertyShape);
             if (propertyShape != 0)
             {
@@ -230,7 +230,7 @@ namespace MIROVIA.SView.Plugin.MeasureCommand
             uint propertyShape = 0;
             float x = e.X;
             float y = e.Y;
-            propertyShape = this.sviewControl.GetNViewer().SelectTempShape(x, y, 1, 0);
+            propertyShape = this.sviewControl.GetNViewer().SelectTempShape(x, y, (int)ShapeType.SHAPE_EDGE, 0);
             measure.SetPropertyShape(propertyShape);
             if (propertyShape != 0)
             {

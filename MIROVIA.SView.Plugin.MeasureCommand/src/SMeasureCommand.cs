@@ -291,7 +291,7 @@ namespace MIROVIA.SView.Plugin.MeasureCommand
                     {
                         _priDragX = e.X;
                         _priDragY = e.Y;
-                        uint nativeId = this.sviewControl.GetNViewer().SelectTempShape(_priDragX, _priDragY, 50, 0);
+                        uint nativeId = this.sviewControl.GetNViewer().SelectTempShape(_priDragX, _priDragY, (int)M3DCLI.ShapeType.SHAPE_MEASURE_BASE, 0);
                         if (nativeId > 0)
                         {
                             M3DCLI.SShape selected = this.sviewControl.NativeShapeManager.GetShape(nativeId);
@@ -353,7 +353,7 @@ namespace MIROVIA.SView.Plugin.MeasureCommand
                 //不认为是单击事件
                 return 2;
             }
-            uint measureNativeId = sviewControl.GetNViewer().SelectTempShape(e.X, e.Y, 50, 0);
+            uint measureNativeId = sviewControl.GetNViewer().SelectTempShape(e.X, e.Y, (int)M3DCLI.ShapeType.SHAPE_MEASURE_BASE, 0);
             if (measureNativeId > 0)
             {
                 M3DCLI.SShape shape = sviewControl.NativeShapeManager.GetShape(measureNativeId);

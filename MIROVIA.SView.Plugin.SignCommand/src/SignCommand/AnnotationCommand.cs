@@ -355,7 +355,7 @@ namespace MIROVIA.SView.Plugin.SignCommand
 
             float screenX = e.X;
             float screenY = e.Y;
-            uint selectedShapeID = sviewControl.GetNViewer().SelectTempShape(e.X, e.Y, (int)2 * 100 + 5, 0);
+            uint selectedShapeID = sviewControl.GetNViewer().SelectTempShape(e.X, e.Y, (int)ShapeType.SHAPE_ANNOTATION, 0);
             if (selectedShapeID > 0)
             {
                 SShape selectedShape = sviewControl.NativeShapeManager.GetShape(selectedShapeID);
