@@ -52,15 +52,15 @@ namespace MIROVIA.SView.Plugin.SignCommand
                 {
                     return;
                 }
-                JArray noteObj = (JArray)note["annotations"];
-                if (noteObj == null)
+                JArray annotations = (JArray)note["annotations"];
+                if (annotations == null)
                 {
                     return;
                 }
-                foreach (JToken token in noteObj)
+                foreach (JToken token in annotations)
                 {
-                    JObject temp = (JObject)token;
-                    CreateNote(temp);
+                    JObject noteObject = (JObject)token;
+                    CreateNote(noteObject);
                 }
                 //去掉结尾的分号
                 if (strRet != "" && strRet.LastIndexOf(';') == strRet.Length - 1)

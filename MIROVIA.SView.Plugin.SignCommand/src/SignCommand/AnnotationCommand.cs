@@ -110,15 +110,15 @@ namespace MIROVIA.SView.Plugin.SignCommand
 
         public override bool OnTouchHandle(object sender, SMotionEvent e)
         {
-            bool flag = false;
+            bool handled = false;
             //首先判断拖拽与选择的逻辑
-            int retFlag = ProcessEditAndDrag(sender, e);
-            if (retFlag == 1)
+            int editRes = ProcessEditAndDrag(sender, e);
+            if (editRes == 1)
             {
                 //说明已经完成了拖拽逻辑，退出整个逻辑，等待下一个事件过来
                 return true;
             }
-            else if (retFlag == 2)
+            else if (editRes == 2)
             {
                 //说明这个事件后续的逻辑无法完成，且后续逻辑也不需要处理了,退出整个逻辑，等待下一个事件过来
                 return false;
@@ -128,10 +128,10 @@ namespace MIROVIA.SView.Plugin.SignCommand
             {
                 //创建注释的逻辑
                 AnnotationSteps(e);
-                flag = true;
+                handled = true;
             }
 
-            return flag;
+            return handled;
         }
 
         private void AnnotationSteps(SMotionEvent e)
@@ -187,34 +187,34 @@ namespace MIROVIA.SView.Plugin.SignCommand
         {
             float x = e.X;
             float y = e.Y;
-            float x3 = 0f;
-            float y3 = y;
+            float thirdAnchorX = 0f;
+            float thirdAnchorY = y;
             Annotation.SetSecondAnchorX(x);
             Annotation.SetSecondAnchorY(y);
             Annotation.CreateSecondPoint();
             //与第二点保持水平，偏移50的距离
             if (x > Annotation.GetFirstAnchorX())
             {
-                x3 = x +50;
+                thirdAnchorX = x +50;
             }
             else if (x < Annotation.GetFirstAnchorX())
             {
-                x3 = x -50;
+                thirdAnchorX = x -50;
             }
             else
             {
                 int width = (int)sviewControl.Width;
                 if (x <= width / 2)
                 {
-                    x3 = x + 50;
+                    thirdAnchorX = x + 50;
                 }
                 else
                 {
-                    x3 = x - 50;
+                    thirdAnchorX = x - 50;
                 }
             }
-            Annotation.SetThirdAnchorX(x3);
-            Annotation.SetThirdAnchorY(y3);
+            Annotation.SetThirdAnchorX(thirdAnchorX);
+            Annotation.SetThirdAnchorY(thirdAnchorY);
 
             _annotationControl.SetOKEnable(true);
             EditProcessDelegate(ControlResource.FindString("AnnotationOK"));

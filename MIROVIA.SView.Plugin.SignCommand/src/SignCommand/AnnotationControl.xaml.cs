@@ -25,24 +25,24 @@ namespace MIROVIA.SView.Plugin.SignCommand
             this.InitializeComponent();
         }
 
-        public void InitData(SAnnotation data)
+        public void InitData(SAnnotation annotation)
         {
-            if (data != null)
+            if (annotation != null)
             {
-                this.LeaderCheck.IsChecked = data.GetHaveLenderLine();
-                this.EnvelopeCheck.IsChecked = data.GetHaveEnvelope();
-                this.StubCheck.IsChecked = data.GetHaveStub();
-                this.FixedCheck.IsChecked = data.GetFixed();
+                this.LeaderCheck.IsChecked = annotation.GetHaveLenderLine();
+                this.EnvelopeCheck.IsChecked = annotation.GetHaveEnvelope();
+                this.StubCheck.IsChecked = annotation.GetHaveStub();
+                this.FixedCheck.IsChecked = annotation.GetFixed();
                 this.LeaderCheck.IsEnabled = false;
                 this.EnvelopeCheck.IsEnabled = false;
                 this.StubCheck.IsEnabled = false;
                 this.FixedCheck.IsEnabled = false;
-                this.AnnotationText.Text = data.GetText();
+                this.AnnotationText.Text = annotation.GetText();
                 if (this.EnvelopeCheck.IsChecked == true)
                 {
-                    SyriNex.Color tempColor = data.GetFrameColor();
+                    SyriNex.Color tempColor = annotation.GetFrameColor();
                     this.FrameColor.SelectedColor = new System.Windows.Media.Color() { ScR = tempColor.m_r, ScG = tempColor.m_g, ScB = tempColor.m_b, ScA = tempColor.m_a };
-                    tempColor = data.GetFillColor();
+                    tempColor = annotation.GetFillColor();
                     this.FillColor.SelectedColor = new System.Windows.Media.Color() { ScR = tempColor.m_r, ScG = tempColor.m_g, ScB = tempColor.m_b, ScA = tempColor.m_a };
                 }
                 else

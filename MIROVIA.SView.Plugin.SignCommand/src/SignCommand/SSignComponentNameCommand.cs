@@ -170,30 +170,30 @@ namespace MIROVIA.SView.Plugin.SignCommand
             
             _annotation.SetSecondAnchorX(e.X);
             _annotation.SetSecondAnchorY(e.Y);
-            float upX = 0;
-            float upY = e.Y;
+            float thirdAnchorX = 0;
+            float thirdAnchorY = e.Y;
             if (e.X > _annotation.GetFirstAnchorX())
             {
-                upX = e.X + 50;
+                thirdAnchorX = e.X + 50;
             }
             else if (e.X < _annotation.GetFirstAnchorX())
             {
-                upX = e.X - 50;
+                thirdAnchorX = e.X - 50;
             }
             else
             {
                 int  width = (int)sviewControl.Width;
                 if (e.X <= width / 2)
                 {
-                    upX = e.X + 50;
+                    thirdAnchorX = e.X + 50;
                 }
                 else
                 {
-                    upX = e.X - 50;
+                    thirdAnchorX = e.X - 50;
                 }
             }
-            _annotation.SetThirdAnchorX(upX);
-            _annotation.SetThirdAnchorY(upY);
+            _annotation.SetThirdAnchorX(thirdAnchorX);
+            _annotation.SetThirdAnchorY(thirdAnchorY);
 
             _annotation.UpdateImagePos(e.X, e.Y);
             sviewControl.Refresh();

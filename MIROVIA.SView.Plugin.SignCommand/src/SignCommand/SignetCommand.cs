@@ -79,9 +79,9 @@ namespace MIROVIA.SView.Plugin.SignCommand
             pImage.SetImagePath(strPath);
 
             //Image
-            System.Drawing.Image m_Image = System.Drawing.Image.FromFile(strPath);
-            pImage.SetImageSize(imagePos, new Vector2(m_Image.Width, m_Image.Height));
-            m_Image.Dispose();
+            System.Drawing.Image imageFile = System.Drawing.Image.FromFile(strPath);
+            pImage.SetImageSize(imagePos, new Vector2(imageFile.Width, imageFile.Height));
+            imageFile.Dispose();
 
             pImage.SetAllowScall(true); // 允许缩放
             pImage.SetAllowRotate(true); // 允许旋转
