@@ -189,7 +189,7 @@ namespace MIROVIA.SView.Plugin.GeometryCommand
             if (mergeCount > 0)
             {
                 currentStep = sEnvelope.GetStep();
-                return (double)currentStep / (double)mergeCount * 100d;
+                return (double)currentStep / mergeCount * 100d;
             }
             else
                 return 100d;

@@ -160,7 +160,7 @@ namespace MIROVIA.SView.Plugin.SignCommand
             Annotation.SetFirstAnchorX(x);
             Annotation.SetFirstAnchorY(y);
             selected = SelectedPnt(x, y, IsUseFeaturePnt());
-            if (selected != (uint)0)
+            if (selected != 0)
             {
                 //放置到选择点上
                 Annotation.SetFirstShape(selected);

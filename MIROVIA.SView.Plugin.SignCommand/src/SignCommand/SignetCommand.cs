@@ -101,7 +101,7 @@ namespace MIROVIA.SView.Plugin.SignCommand
                 if (sealModel != null && sealModel.SealIcon == selectItem)
                 {
                     var selectBit = (BitmapImage)selectItem;
-                    var sealBit = (BitmapImage)(object)sealModel.SealIcon;
+                    var sealBit = (BitmapImage)sealModel.SealIcon;
                      
                      
                     return sealModel.RealPath;
