@@ -156,11 +156,11 @@ namespace MIROVIA.SViewDesigner.HotSpotCommand
         private void buttonVoiceFile_Click(object sender, RoutedEventArgs e)
         {
             System.Windows.Forms.OpenFileDialog dialog = new System.Windows.Forms.OpenFileDialog();
-            string allFiles = MIROVIA.SView.Base.Utils.ControlResource.FindString("AllSupportedFormats");
+            string allSupportedFormats = MIROVIA.SView.Base.Utils.ControlResource.FindString("AllSupportedFormats");
             string files = MIROVIA.SView.Base.Utils.ControlResource.FindString("File");
             string otherFiles = MIROVIA.SView.Base.Utils.ControlResource.FindString("OtherFiles");
-            string allFiles1 = MIROVIA.SView.Base.Utils.ControlResource.FindString("AllFiles");
-            dialog.Filter = string.Format("{0}(*.mp3;*.wav)|*.mp3;*.wav|mp3 {1}(*.mp3)|*.mp3|wav {1}(*.wav)|*.wav", allFiles, files);
+            string allFiles = MIROVIA.SView.Base.Utils.ControlResource.FindString("AllFiles");
+            dialog.Filter = string.Format("{0}(*.mp3;*.wav)|*.mp3;*.wav|mp3 {1}(*.mp3)|*.mp3|wav {1}(*.wav)|*.wav", allSupportedFormats, files);
             dialog.Multiselect = false;
             dialog.RestoreDirectory = true;
             dialog.FilterIndex = 1;
@@ -252,15 +252,15 @@ namespace MIROVIA.SViewDesigner.HotSpotCommand
             {
                 for (int i = 0; i < numberofchild; i++)
                 {
-                    AnimationDesignerCLI.CCLIProcessManager process_t = process.GetChildProcessManagerByIndex(i);
-                    GetProcess(process_t);
+                    AnimationDesignerCLI.CCLIProcessManager childProcessManager = process.GetChildProcessManagerByIndex(i);
+                    GetProcess(childProcessManager);
                 }
             }
         }
 
         private void TraverseProcess(AnimationDesignerCLI.CCLIProcessManager processManager)
         {
-            string name1 = processManager.GetName();
+            string processName = processManager.GetName();
             if (processManager.GetName() == comboBoxAnimationProcess.SelectedValue.ToString())
             {
                 AnimationProcess = processManager;
@@ -271,8 +271,8 @@ namespace MIROVIA.SViewDesigner.HotSpotCommand
               
                 for (int j = 0; j < processManager.GetChildProcessManagerCount(); j++)
                 {
-                    AnimationDesignerCLI.CCLIProcessManager processManager2 = processManager.GetChildProcessManagerByIndex(j);
-                    TraverseProcess(processManager2);
+                    AnimationDesignerCLI.CCLIProcessManager childProcessManager = processManager.GetChildProcessManagerByIndex(j);
+                    TraverseProcess(childProcessManager);
                 }
             }
         }
@@ -288,8 +288,8 @@ namespace MIROVIA.SViewDesigner.HotSpotCommand
             {
                 for (int i = 0; i < processManager.GetChildProcessManagerCount(); i++)
                 {
-                    AnimationDesignerCLI.CCLIProcessManager processManager2 = processManager.GetChildProcessManagerByIndex(i);
-                    SelectProcess(processManager2);
+                    AnimationDesignerCLI.CCLIProcessManager childProcessManager = processManager.GetChildProcessManagerByIndex(i);
+                    SelectProcess(childProcessManager);
                 }
             }
         }
@@ -314,8 +314,8 @@ namespace MIROVIA.SViewDesigner.HotSpotCommand
             {                
                 for (int j = 0; j < processManager.GetChildProcessManagerCount(); j++) 
                 {
-                    AnimationDesignerCLI.CCLIProcessManager processManager2 = processManager.GetChildProcessManagerByIndex(j);
-                    FindStep(processManager2);
+                    AnimationDesignerCLI.CCLIProcessManager childProcessManager = processManager.GetChildProcessManagerByIndex(j);
+                    FindStep(childProcessManager);
                 }
             }
         }

@@ -114,9 +114,9 @@ namespace MIROVIA.SView.Plugin.HotSpotCommand
             {
                 hotspotData.voiceFileName = hotspotObject["voiceFileName"].ToString();
                 //将knowledge复制到cache目录
-                int startFlag = _viewControl.ReadFilePath.LastIndexOf("\\");
-                int endFlag = _viewControl.ReadFilePath.LastIndexOf(".");
-                string fileName = _viewControl.ReadFilePath.Substring(startFlag + 1, endFlag - startFlag - 1);
+                int slashIndex = _viewControl.ReadFilePath.LastIndexOf("\\");
+                int dotIndex = _viewControl.ReadFilePath.LastIndexOf(".");
+                string fileName = _viewControl.ReadFilePath.Substring(slashIndex + 1, dotIndex - slashIndex - 1);
                 string tempPath = _viewControl.ReadFilePath.Substring(0, (_viewControl.ReadFilePath.LastIndexOf("\\") + 1))
                         + fileName + "_hotspotres";
                 string sourcePath = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal)
@@ -204,22 +204,22 @@ namespace MIROVIA.SView.Plugin.HotSpotCommand
                 {
                     if (Directory.Exists(file))
                     {
-                        String srcTemp = desdir + "\\" + file.Substring(file.LastIndexOf("\\") + 1);
-                        if (!Directory.Exists(srcTemp))
+                        String targetPath = desdir + "\\" + file.Substring(file.LastIndexOf("\\") + 1);
+                        if (!Directory.Exists(targetPath))
                         {
-                            Directory.CreateDirectory(srcTemp);
+                            Directory.CreateDirectory(targetPath);
                         }
-                        CopyDirectory(file, srcTemp);
+                        CopyDirectory(file, targetPath);
                     }
                     else
                     {
-                        String srcTemp = file.Substring(file.LastIndexOf("\\") + 1);
-                        srcTemp = desdir + "\\" + srcTemp;
+                        String targetPath = file.Substring(file.LastIndexOf("\\") + 1);
+                        targetPath = desdir + "\\" + targetPath;
                         if (!Directory.Exists(desdir))
                         {
                             Directory.CreateDirectory(desdir);
                         }
-                        File.Copy(file, srcTemp, true);
+                        File.Copy(file, targetPath, true);
                     }
                 }
             }

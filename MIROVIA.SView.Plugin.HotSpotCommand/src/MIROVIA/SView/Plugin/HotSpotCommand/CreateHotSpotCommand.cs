@@ -79,13 +79,13 @@ namespace MIROVIA.SView.Plugin.HotSpotCommand
             EditObjectToPane("TeamworkPage", ControlResource.FindString("hotspot"), "", hotspotData,
                 MIROVIA.SView.Base.Utils.PropForm.XmlMerger.ADD, true);
 
-            CLIUnDoRecorder re = GetUnDoRecorder();
+            CLIUnDoRecorder unDoRecorder = GetUnDoRecorder();
             if (IsEnableUndo)
             {
-                re.BeginRecord(ControlResource.FindString("UnDoName_CreateHotSpot") + "-" + hotspotData.GetName());
+                unDoRecorder.BeginRecord(ControlResource.FindString("UnDoName_CreateHotSpot") + "-" + hotspotData.GetName());
             }
-            re.CreateObject(hotspotData, sviewControl.SHotSpotManager);
-            re.CreateInstance(hotspotData.hotspotImage, sviewControl.GetTopModel());
+            unDoRecorder.CreateObject(hotspotData, sviewControl.SHotSpotManager);
+            unDoRecorder.CreateInstance(hotspotData.hotspotImage, sviewControl.GetTopModel());
 
             _isNeedDeleteImage = false;
 
@@ -150,16 +150,16 @@ namespace MIROVIA.SView.Plugin.HotSpotCommand
 
         public void ReExecute()
         {
-            CreateHotSpotCommand com = (CreateHotSpotCommand)System.Activator.CreateInstance(this.GetType());
-            GetManager().AddCommand(com);
+            CreateHotSpotCommand newCommand = (CreateHotSpotCommand)System.Activator.CreateInstance(this.GetType());
+            GetManager().AddCommand(newCommand);
             sviewControl = GetManager().GetSView();
             foreach (System.Delegate del in GetEventHandlers())
             {
-                SCommandEventHandlerDelegate d = (SCommandEventHandlerDelegate)del;
-                com.AddEventHandler(d);
+                SCommandEventHandlerDelegate handler = (SCommandEventHandlerDelegate)del;
+                newCommand.AddEventHandler(handler);
             }
             this.Close();
-            com.Execute();
+            newCommand.Execute();
         }
 
         private void InitControl()
@@ -256,10 +256,10 @@ namespace MIROVIA.SView.Plugin.HotSpotCommand
                             sviewControl.Refresh();
                             return 1;
                         }
-                        System.Windows.Input.MouseEventArgs m = e.MouseEvent;
-                        if (m.LeftButton == System.Windows.Input.MouseButtonState.Released
-                            && m.MiddleButton == System.Windows.Input.MouseButtonState.Released
-                            && m.RightButton == System.Windows.Input.MouseButtonState.Released)
+                        System.Windows.Input.MouseEventArgs mouseEvent = e.MouseEvent;
+                        if (mouseEvent.LeftButton == System.Windows.Input.MouseButtonState.Released
+                            && mouseEvent.MiddleButton == System.Windows.Input.MouseButtonState.Released
+                            && mouseEvent.RightButton == System.Windows.Input.MouseButtonState.Released)
                         {
                             sviewControl.Refresh();
                             return OnPreSelected(sender, e);
@@ -391,9 +391,9 @@ namespace MIROVIA.SView.Plugin.HotSpotCommand
                     _previousY = e.Y;
                     break;
                 case SMotionEvent.TOUCH_MASK.TOUCH_MOVE:
-                    uint limitDis = SParameters.GetLimitDistance();
+                    uint limitDistance = SParameters.GetLimitDistance();
                     //如果滑动大，就不是单击了
-                    if (!(Math.Abs(e.X - _previousX) < limitDis) || !(Math.Abs(e.Y - _previousY) < limitDis))
+                    if (!(Math.Abs(e.X - _previousX) < limitDistance) || !(Math.Abs(e.Y - _previousY) < limitDistance))
                     {
                         _clickflag = false;
                     }
