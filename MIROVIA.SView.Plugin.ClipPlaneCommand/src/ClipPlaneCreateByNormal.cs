@@ -156,8 +156,8 @@ namespace MIROVIA.SView.Plugin.ClipPlaneCommand
                 M3DCLI.SModel model = models[i];
                 if (model.GetChildren() != null && model.GetChildren().ToArray().Length != 0)
                 {
-                    M3DCLI.SModel[] array = (M3DCLI.SModel[])model.GetChildren().ToArray(typeof(M3DCLI.SModel));
-                    getChildModel(array);
+                    M3DCLI.SModel[] children = (M3DCLI.SModel[])model.GetChildren().ToArray(typeof(M3DCLI.SModel));
+                    getChildModel(children);
                 }
                 else
                 {

@@ -19,17 +19,17 @@ namespace MIROVIA.SView.Plugin.ClipPlaneCommand
             sviewControl = GetManager().GetSView();
             topmodel = sviewControl.GetTopModel();
 
-            List<M3DCLI.SShape> Sshape = sviewControl.Selector.GetShapes();
-            if (Sshape != null && Sshape.Count > 0 && useSelected)
+            List<M3DCLI.SShape> selectedShapes = sviewControl.Selector.GetShapes();
+            if (selectedShapes != null && selectedShapes.Count > 0 && useSelected)
             {
                 SetNeedClip(topmodel, false);
 
-                foreach (M3DCLI.SShape s in Sshape)
+                foreach (M3DCLI.SShape shape in selectedShapes)
                 {
-                    M3DCLI.SModel m = s as M3DCLI.SModel;
-                    if (m != null)
+                    M3DCLI.SModel model = shape as M3DCLI.SModel;
+                    if (model != null)
                     {
-                        m.SetNeedClip(true);
+                        model.SetNeedClip(true);
                     }
                 }
             }

@@ -261,11 +261,11 @@ namespace MIROVIA.SView.Plugin.ClipPlaneCommand
                         uint selectedNativeId = sviewControl.GetNViewer().SelectTempShape(_priDragX, _priDragY, (int)M3DCLI.ShapeType.SHAPE_MEASURE_BASE, 0);
                         if (selectedNativeId != 0)
                         {
-                            M3DCLI.SShape _touchDownSelectedShape_1 = sviewControl.NativeShapeManager.GetShape(selectedNativeId);
-                            if (_touchDownSelectedShape_1 != null 
-                                && _touchDownSelectedShape_1 is M3DCLI.SMeasure)
+                            M3DCLI.SShape touchDownShape = sviewControl.NativeShapeManager.GetShape(selectedNativeId);
+                            if (touchDownShape != null 
+                                && touchDownShape is M3DCLI.SMeasure)
                             {
-                                _touchDownSelectedShape = (M3DCLI.SMeasure)_touchDownSelectedShape_1;
+                                _touchDownSelectedShape = (M3DCLI.SMeasure)touchDownShape;
                             }
                         }
                         else

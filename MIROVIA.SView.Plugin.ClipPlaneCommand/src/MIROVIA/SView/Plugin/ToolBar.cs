@@ -26,56 +26,56 @@ namespace MIROVIA.SView.Plugin
             if (sCommand == null) return;
             if (sCommand.GetType() == typeof(ClipPlaneSectionLineCommand) && commandEvent == SCommandEvent.STARTED)
             {
-                ClipPlaneSectionLineCommand arg = sCommand as ClipPlaneSectionLineCommand;
+                ClipPlaneSectionLineCommand command = sCommand as ClipPlaneSectionLineCommand;
                 RibbonToggleButton clipLineBtn = MainRibbonMenu.FindName("ClipLine") as RibbonToggleButton;
-                if (clipLineBtn != null && arg != null)
+                if (clipLineBtn != null && command != null)
                 {
-                    arg.clipPlaneReverseOpened = clipLineBtn.IsChecked.Value;
+                    command.clipPlaneReverseOpened = clipLineBtn.IsChecked.Value;
                 }
             }
             else if (sCommand.GetType() == typeof(ClipPlaneReverseCommand) && commandEvent == SCommandEvent.STARTED)
             {
-                ClipPlaneReverseCommand arg = sCommand as ClipPlaneReverseCommand;
+                ClipPlaneReverseCommand command = sCommand as ClipPlaneReverseCommand;
                 RibbonToggleButton reverseBtn = MainRibbonMenu.FindName("ReverseCut") as RibbonToggleButton;
-                if (reverseBtn != null && arg != null)
+                if (reverseBtn != null && command != null)
                 {
-                    arg.clipPlaneReverseOpened = reverseBtn.IsChecked.Value;
+                    command.clipPlaneReverseOpened = reverseBtn.IsChecked.Value;
                 }
             }
             else if (sCommand.GetType() == typeof(ClipPlaneUseSelectedCommand) && commandEvent == SCommandEvent.STARTED)
             {
-                ClipPlaneUseSelectedCommand arg = sCommand as ClipPlaneUseSelectedCommand;
+                ClipPlaneUseSelectedCommand command = sCommand as ClipPlaneUseSelectedCommand;
                 RibbonToggleButton useSelectedBtn = MainRibbonMenu.FindName("ApplyOption") as RibbonToggleButton;
-                if (useSelectedBtn != null && arg != null)
+                if (useSelectedBtn != null && command != null)
                 {
-                    arg.useSelected = useSelectedBtn.IsChecked.Value;
+                    command.useSelected = useSelectedBtn.IsChecked.Value;
                 }
             }
             else if (sCommand.GetType() == typeof(SClipPlaneCommand) && commandEvent == SCommandEvent.STARTED)
             {
-                SClipPlaneCommand arg = sCommand as SClipPlaneCommand;
+                SClipPlaneCommand command = sCommand as SClipPlaneCommand;
                 RibbonToggleButton ShowCappingPlaneBtn = MainRibbonMenu.FindName("CappingPlane") as RibbonToggleButton;
-                if (ShowCappingPlaneBtn != null && arg != null)
+                if (ShowCappingPlaneBtn != null && command != null)
                 {
-                    arg.ShowCappingPlane = ShowCappingPlaneBtn.IsChecked.Value;
+                    command.ShowCappingPlane = ShowCappingPlaneBtn.IsChecked.Value;
                 }
             }
             else if (sCommand.GetType() == typeof(ClipPlaneCreateByNormal) && commandEvent == SCommandEvent.STARTED)
             {
-                ClipPlaneCreateByNormal arg = sCommand as ClipPlaneCreateByNormal;
+                ClipPlaneCreateByNormal command = sCommand as ClipPlaneCreateByNormal;
                 RibbonToggleButton ShowCappingPlaneBtn = MainRibbonMenu.FindName("CappingPlane") as RibbonToggleButton;
-                if (ShowCappingPlaneBtn != null && arg != null)
+                if (ShowCappingPlaneBtn != null && command != null)
                 {
-                    arg.ShowCappingPlane = ShowCappingPlaneBtn.IsChecked.Value;
+                    command.ShowCappingPlane = ShowCappingPlaneBtn.IsChecked.Value;
                 }
             }
             else if (sCommand.GetType() == typeof(ShowCappingPlaneCommand) && commandEvent == SCommandEvent.STARTED)
             {
-                ShowCappingPlaneCommand arg = sCommand as ShowCappingPlaneCommand;
+                ShowCappingPlaneCommand command = sCommand as ShowCappingPlaneCommand;
                 RibbonToggleButton ShowCappingPlaneBtn = MainRibbonMenu.FindName("CappingPlane") as RibbonToggleButton;
-                if (ShowCappingPlaneBtn != null && arg != null)
+                if (ShowCappingPlaneBtn != null && command != null)
                 {
-                    arg.ShowCappingPlane = ShowCappingPlaneBtn.IsChecked.Value;
+                    command.ShowCappingPlane = ShowCappingPlaneBtn.IsChecked.Value;
                 }
             }
         }
