@@ -28,7 +28,7 @@ namespace MIROVIA.SView.Plugin.TransformCommand
             m_sviewControl = GetManager().GetSView();
             m_freeMoveDlg = new FreeMoveDlg(m_sviewControl);
             m_freeMoveDlg.resultEvent += OnResult;
-            m_freeMoveDlg.showMesssageEvent += OnShowMessage;
+            m_freeMoveDlg.showMessageEvent += OnShowMessage;
 
             m_window = new Window();
             m_window.Title = ControlResource.FindString("FreeMove");

@@ -24,7 +24,7 @@ namespace MIROVIA.SView.Plugin.TransformCommand {
             ref string strDraggerName);
 
         public delegate void EditProcessHandle(string title);
-        public EditProcessHandle showMesssageEvent;
+        public EditProcessHandle showMessageEvent;
 
         private const int DraggerCB_Dragging = 1;
         private const int DraggerCB_Changed = 2;
@@ -503,12 +503,12 @@ namespace MIROVIA.SView.Plugin.TransformCommand {
                 vDis.m_y = draggerTrans.m_y - insTrans.m_y;
                 vDis.m_z = draggerTrans.m_z - insTrans.m_z;
                 float distance = vDis.Length();
-                Vector3 vDic = vDis.Normalized();
-                vDic = m_beginDraggerMatrix.ToMatrix3().Inverse()
-                    .Multiply(vDic);
-                string strDir = vDic.m_x.ToString("f2") + "," +
-                    vDic.m_y.ToString("f2") + "," +
-                    vDic.m_z.ToString("f2");
+                Vector3 vDirection = vDis.Normalized();
+                vDirection = m_beginDraggerMatrix.ToMatrix3().Inverse()
+                    .Multiply(vDirection);
+                string strDir = vDirection.m_x.ToString("f2") + "," +
+                    vDirection.m_y.ToString("f2") + "," +
+                    vDirection.m_z.ToString("f2");
                 offsetDisValue.Text = distance.ToString("f2");
                 vecDirValue.Content = strDir;
             }
@@ -603,7 +603,7 @@ namespace MIROVIA.SView.Plugin.TransformCommand {
             if ((bool)azimuthOnly.IsChecked) {
                 return;
             }
-            showMesssageEvent?.Invoke("");
+            showMessageEvent?.Invoke("");
             if (null == m_draggerModel || null == m_sviewControl) {
                 return;
             }
@@ -664,13 +664,13 @@ namespace MIROVIA.SView.Plugin.TransformCommand {
                     parentOffsetX.Y = offset.m_y;
                     parentOffsetX.Z = offset.m_z;
                     Matrix3x4 insMatrix = model.GetPlcMatrix();
-                    Vector3 tVector = insMatrix.Translation();
+                    Vector3 vTranslation = insMatrix.Translation();
                     Quaternion quat = insMatrix.Rotation();
-                    Vector3 sVector = insMatrix.Scale();
+                    Vector3 vScale = insMatrix.Scale();
 
-                    InsBeginPos.X = tVector.m_x / sVector.m_x;
-                    InsBeginPos.Y = tVector.m_y / sVector.m_x;
-                    InsBeginPos.Z = tVector.m_z / sVector.m_x;
+                    InsBeginPos.X = vTranslation.m_x / vScale.m_x;
+                    InsBeginPos.Y = vTranslation.m_y / vScale.m_x;
+                    InsBeginPos.Z = vTranslation.m_z / vScale.m_x;
 
                     InsBeginQuat.X = quat.m_x;
                     InsBeginQuat.Y = quat.m_y;
@@ -679,9 +679,9 @@ namespace MIROVIA.SView.Plugin.TransformCommand {
 
                     if (m_posDictionary.Count != 0) {
                         Vector3 originalBeh = m_posDictionary[model.GetID()];
-                        parentBeginPosX.X = originalBeh.m_x / sVector.m_x;
-                        parentBeginPosX.Y = originalBeh.m_y / sVector.m_x;
-                        parentBeginPosX.Z = originalBeh.m_z / sVector.m_x;
+                        parentBeginPosX.X = originalBeh.m_x / vScale.m_x;
+                        parentBeginPosX.Y = originalBeh.m_y / vScale.m_x;
+                        parentBeginPosX.Z = originalBeh.m_z / vScale.m_x;
 
                         Quaternion originalBehQuat = m_quatDictionary[model.GetID()];
                         parentBeginQuatX.X = originalBehQuat.m_x;
@@ -710,7 +710,7 @@ namespace MIROVIA.SView.Plugin.TransformCommand {
                 }
                 strMsg = strModels + strMsg;
                 if (strMsg != "") {
-                    showMesssageEvent?.Invoke(strMsg);
+                    showMessageEvent?.Invoke(strMsg);
                 }
             }
 
@@ -901,9 +901,9 @@ namespace MIROVIA.SView.Plugin.TransformCommand {
             if (nCount <= 0)
                 return;
 
-            float fAngel = 0f;
+            float fAngle = 0f;
             Vector3 rotAxis = new Vector3(0, 0, 0);
-            if (!float.TryParse(offset, out fAngel))
+            if (!float.TryParse(offset, out fAngle))
                 return;
             string[] strDir = vecDirValue.Content.ToString().Split(',');
             rotAxis.m_x = float.Parse(strDir[0]);
@@ -934,13 +934,13 @@ namespace MIROVIA.SView.Plugin.TransformCommand {
 
                         Matrix3x4 worldMatrix = model.GetWorldTransform();
                         float oldAngle = 0f;
-                        Vector3 oldaxis = new Vector3(0, 0, 0);
+                        Vector3 oldAxis = new Vector3(0, 0, 0);
                         Matrix3x4 mtMatrix = new Matrix3x4();
-                        Quaternion rotationFlag = new Quaternion(fAngel, rotAxis);
+                        Quaternion rotation = new Quaternion(fAngle, rotAxis);
                         mtMatrix = mtMatrix.Multiply(
-                            new Matrix3x4(rotationFlag.RotationMatrix()));
-                        GetAngleAxis(mtMatrix, ref oldAngle, ref oldaxis);
-                        Quaternion quat = new Quaternion(oldAngle, oldaxis);
+                            new Matrix3x4(rotation.RotationMatrix()));
+                        GetAngleAxis(mtMatrix, ref oldAngle, ref oldAxis);
+                        Quaternion quat = new Quaternion(oldAngle, oldAxis);
                         worldMatrix = Rotation(worldMatrix, quat, oldPivot);
                         if (null != model.GetParent()) {
                             worldMatrix = model.GetParent().GetWorldTransform().Inverse()
@@ -955,7 +955,7 @@ namespace MIROVIA.SView.Plugin.TransformCommand {
                 .GetDraggerOrientation();
             Vector3 rotOffset = m_beginDraggerMatrix.ToMatrix3().Inverse()
                 .Multiply(rotAxis);
-            Quaternion quaternion = new Quaternion(fAngel, rotOffset);
+            Quaternion quaternion = new Quaternion(fAngle, rotOffset);
             oldRotation.FromRotationMatrix(oldRotation.RotationMatrix().Multiply(
                 quaternion.RotationMatrix()));
             m_sviewControl.DraggerManager.SetDraggerOrientation(oldRotation);
@@ -979,10 +979,10 @@ namespace MIROVIA.SView.Plugin.TransformCommand {
             SWIGTYPE_p_float pAngle = M3D.new_floatp();
             M3D.floatp_assign(pAngle, 1);
             rot.GetValue(vRotAxis, pAngle);
-            float rotAngel = M3D.floatp_value(pAngle);
+            float rotAngle = M3D.floatp_value(pAngle);
             M3D.delete_floatp(pAngle);
             vRotAxis = worldMatrix.ToMatrix3().Multiply(vRotAxis);
-            Quaternion quat = new Quaternion(rotAngel, vRotAxis);
+            Quaternion quat = new Quaternion(rotAngle, vRotAxis);
             rotationMatrix.SetRotation(quat.RotationMatrix());
             Vector4 rotPos = new Vector4(rotCenter.m_x,
                 rotCenter.m_y, rotCenter.m_z, 1);
@@ -1038,27 +1038,27 @@ namespace MIROVIA.SView.Plugin.TransformCommand {
             string strSelectComponent = ControlResource.FindString("selectGeometry");
             if (nAddedItemCount == 1) {
                 int nNewPickShapeType = -1;
-                int nNewPickShapeType1 = -1;
+                int nNewPickGeoType = -1;
                 if (e.AddedItems[0].Equals(strSelectLine)) {
                     nNewPickShapeType = HTPickShapeType.PickShape_Geom_All;
-                    nNewPickShapeType1 = (int)SGeomShapeType.GeoType_LinearRing;
+                    nNewPickGeoType = (int)SGeomShapeType.GeoType_LinearRing;
                 }
                 else if (e.AddedItems[0].Equals(strSelectFace)) {
                     nNewPickShapeType = HTPickShapeType.PickShape_Geom_Node;
-                    nNewPickShapeType1 = (int)SGeomShapeType.GeoType_UnKnown;
+                    nNewPickGeoType = (int)SGeomShapeType.GeoType_UnKnown;
                 }
                 else if (e.AddedItems[0].Equals(strSelectComponent)) {
                     nNewPickShapeType =
                         HTPickShapeType.PickShape_Geom_Polygon;
-                    nNewPickShapeType1 = (int)SGeomShapeType.GeoType_UnKnown;
+                    nNewPickGeoType = (int)SGeomShapeType.GeoType_UnKnown;
                 }
-                if (nNewPickShapeType != -1 && nNewPickShapeType1 != -1) {
+                if (nNewPickShapeType != -1 && nNewPickGeoType != -1) {
                     m_selectEdge = null;
                     m_selectFace = null;
                     m_selectLine = null;
                     UnBindDragger();
                     m_sviewControl.PickShapeType = nNewPickShapeType;
-                    m_sviewControl.PickGeoType = nNewPickShapeType1;
+                    m_sviewControl.PickGeoType = nNewPickGeoType;
                     m_sviewControl.IsMultiSelect = true;
                 }
             }
