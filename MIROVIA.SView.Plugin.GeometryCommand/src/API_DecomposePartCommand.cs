@@ -91,7 +91,7 @@ namespace MIROVIA.SView.Plugin.GeometryCommand
                     {
                         if (resultList != null)
                         {
-                            SModel pModel = null;
+                            SModel previousParentModel = null;
                             List<SModel> modelList = new List<SModel>();
                             for (int i = 0; i < resultList.Count; ++i)
                             {
@@ -104,20 +104,20 @@ namespace MIROVIA.SView.Plugin.GeometryCommand
                                     {
                                         path = path.Remove(index);
                                         SModel parentModel = sviewControl.GetModelByPath(path);
-                                        if (pModel != null && parentModel != pModel)
+                                        if (previousParentModel != null && parentModel != previousParentModel)
                                         {
-                                            sviewControl.ModelManager.ReplaceWith(pModel, modelList);
+                                            sviewControl.ModelManager.ReplaceWith(previousParentModel, modelList);
                                             modelList.Clear();
                                         }
                                         modelList.Add(model);
-                                        pModel = parentModel;
+                                        previousParentModel = parentModel;
                                     }
                                 }
                             }
 
                             if (modelList.Count > 0)
                             {
-                                sviewControl.ModelManager.ReplaceWith(pModel, modelList);
+                                sviewControl.ModelManager.ReplaceWith(previousParentModel, modelList);
                                 modelList.Clear();
                             }
                         }

@@ -133,8 +133,8 @@ namespace MIROVIA.SView.Plugin.GeometryCommand
         //详细设置
         public void UpdateGeoLine(SLine line) 
         {
-            SGeoGroup temp_group = (SGeoGroup)sviewControl.GetGeometryModelManager().GetGeoDataByID(line.GetParentID());                                                                                                               
-            EditObjectToPane("TeamworkPage", temp_group.GetName(), "", line, (int)EditGeoControl.TabType.Edit);
+            SGeoGroup parentGroup = (SGeoGroup)sviewControl.GetGeometryModelManager().GetGeoDataByID(line.GetParentID());                                                                                                               
+            EditObjectToPane("TeamworkPage", parentGroup.GetName(), "", line, (int)EditGeoControl.TabType.Edit);
             Close();
         }
 

@@ -41,12 +41,12 @@ namespace MIROVIA.SView.Plugin.GeometryCommand
                 SEdge edge = PickSEdge(e);
                 if (edge != null)
                 {
-                    ArrayList ar = edge.GetNativePoints();
+                    ArrayList nativePoints = edge.GetNativePoints();
                     PrePolyLine.ClearPoints();
                     PrePolyLine.SetVisible(true);
-                    for (int i = 0; i < ar.Count;i++ )
+                    for (int i = 0; i < nativePoints.Count;i++ )
                     {
-                        PrePolyLine.AddPoint((Vector3)ar[i]);
+                        PrePolyLine.AddPoint((Vector3)nativePoints[i]);
                     }
                     PrePolyLine.SetShowPoint(true);
                 }
@@ -77,12 +77,12 @@ namespace MIROVIA.SView.Plugin.GeometryCommand
                 SEdge edge = PickSEdge(e);
                 if (edge != null)
                 {
-                    ArrayList ar = edge.GetNativePoints();
+                    ArrayList nativePoints = edge.GetNativePoints();
                     
                     SelectPolyLine.ClearPoints();
-                    for (int i = 0; i < ar.Count; i++)
+                    for (int i = 0; i < nativePoints.Count; i++)
                     {
-                        SelectPolyLine.AddPoint((Vector3)ar[i]);
+                        SelectPolyLine.AddPoint((Vector3)nativePoints[i]);
                     }
                 }
             }

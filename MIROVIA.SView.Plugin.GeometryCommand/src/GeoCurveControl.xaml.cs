@@ -79,8 +79,8 @@ namespace MIROVIA.SView.Plugin.GeometryCommand
             curve.SetName(name);
             curve.SetWidth(width);
             curve.SetLineStyle(cboxCurveStyle.SelectedIndex);
-            Color co = FrameColor.SelectedColor.Value;
-            curve.SetColor(cmd.getSharpeColor(co));
+            Color color = FrameColor.SelectedColor.Value;
+            curve.SetColor(cmd.getSharpeColor(color));
            
             if (cmd is CreateGeoCurveCommand)
             {

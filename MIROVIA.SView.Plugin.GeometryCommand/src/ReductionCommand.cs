@@ -72,20 +72,20 @@ namespace MIROVIA.SView.Plugin.GeometryCommand
             SetBlock();
             isShow = true;
             float resolution = (float)obj;
-            List<SShape> tSelShapes = sviewControl.Selector.GetShapes();
-            if (tSelShapes == null || tSelShapes.Count == 0)
+            List<SShape> selectedShapes = sviewControl.Selector.GetShapes();
+            if (selectedShapes == null || selectedShapes.Count == 0)
             {
                 bReduction = false;
                 Close();
                 return;
             }
             ArrayList mergeList = new ArrayList();
-            foreach (var shape in tSelShapes)
+            foreach (var shape in selectedShapes)
             {
                 if (shape != null && shape.GetType() == typeof(SModel))
                 {
                     var modelShape = shape as SModel;
-                    if (!tSelShapes.Contains((SShape)modelShape.GetParent()))
+                    if (!selectedShapes.Contains((SShape)modelShape.GetParent()))
                     {
                         mergeList.Add(shape as SModel);
                     }

@@ -270,9 +270,9 @@ namespace MIROVIA.SView.Plugin.GeometryCommand
             Annotation.SetThirdAnchorY(y - 50);
             Annotation.SetText("X:" + pos.m_x + Environment.NewLine + "Y:" + pos.m_y + Environment.NewLine + "Z:" + pos.m_z);
             Color fillColor = new Color(1.0f, 1.0f, 0.64f, 1.0f);
-            Color FrameColor = new Color(0, 0, 0, 1.0f);
+            Color frameColor = new Color(0, 0, 0, 1.0f);
             Annotation.SetFillColor(fillColor);
-            Annotation.SetFrameColor(FrameColor);
+            Annotation.SetFrameColor(frameColor);
             Annotation.SetHaveLenderLine(true);
             Annotation.SetHaveEnvelope(true);
             Annotation.SetHaveStub(true);
