@@ -118,18 +118,18 @@ namespace MIROVIA.SView.Plugin
                 {
                     if (commandEvent == SCommandEvent.STARTED)
                     {
-                        SWatchModelCommand watchType = sCommand as SWatchModelCommand;
-                        RibbonMenuItem observeType = null;
-                        switch (watchType.WatchType)
+                        SWatchModelCommand watchModelCommand = sCommand as SWatchModelCommand;
+                        RibbonMenuItem observeTypeMenuItem = null;
+                        switch (watchModelCommand.WatchType)
                         {
                             case (int)ObserveType.Free:
-                                observeType = MainRibbonMenu.FindName("FreeObservation") as RibbonMenuItem;
+                                observeTypeMenuItem = MainRibbonMenu.FindName("FreeObservation") as RibbonMenuItem;
                                 break;
                             case (int)ObserveType.Dynamic:
-                                observeType = MainRibbonMenu.FindName("DynamicObservation") as RibbonMenuItem;
+                                observeTypeMenuItem = MainRibbonMenu.FindName("DynamicObservation") as RibbonMenuItem;
                                 break;
                             case (int)ObserveType.Constraint:
-                                observeType = MainRibbonMenu.FindName("ConstraintObservation") as RibbonMenuItem;
+                                observeTypeMenuItem = MainRibbonMenu.FindName("ConstraintObservation") as RibbonMenuItem;
                                 break;
                             case (int)ObserveType.Scene:
                                 break;
@@ -137,9 +137,9 @@ namespace MIROVIA.SView.Plugin
                                 break;
 
                         }
-                        if (observeType != null)
+                        if (observeTypeMenuItem != null)
                         {
-                            this.CommandObserveTypeChange(observeType.DataContext as MenuItemData);
+                            this.CommandObserveTypeChange(observeTypeMenuItem.DataContext as MenuItemData);
                         }
                     }
                 }

@@ -26,22 +26,22 @@ namespace MIROVIA.SView.Plugin.ViewCommand
                 return;
             }
 
-            List<string> liststring = new List<string>();
-            string[] itemstring = value.Split(new string[] { ";;" }, StringSplitOptions.RemoveEmptyEntries);
-            foreach (string item in itemstring)
+            List<string> lines = new List<string>();
+            string[] items = value.Split(new string[] { ";;" }, StringSplitOptions.RemoveEmptyEntries);
+            foreach (string item in items)
             {
                 if (!item.Contains("::"))
                 {
-                    liststring.Add(item);
+                    lines.Add(item);
                     continue;
                 }
 
                 string[] partOfItem = item.Split(new string[] { "::" }, StringSplitOptions.None);
                 string temp = string.Format("{0}:{1}", partOfItem[0], partOfItem[1]);
-                liststring.Add(temp);
+                lines.Add(temp);
             }
 
-            SetPropertyInfo(liststring);
+            SetPropertyInfo(lines);
         }
 
         private void SetPropertyInfo(List<string> listInfo)

@@ -197,7 +197,7 @@ namespace MIROVIA.SView.Plugin.ViewCommand
                 if ((bool)buttonFixedPoint.IsChecked)
                 {
                     walkThroughManager.CloseFixedPointRotate();
-                    SetWlakThroughClose();
+                    SetWalkThroughClose();
                     buttonFixedPoint.IsChecked = false;
                 }
                 Dictionary<string, Object> parameter = new Dictionary<string, object>();
@@ -207,7 +207,7 @@ namespace MIROVIA.SView.Plugin.ViewCommand
             else
             {
                 walkThroughManager.CloseBirdeye();
-                SetWlakThroughClose();
+                SetWalkThroughClose();
             }
         }
 
@@ -223,7 +223,7 @@ namespace MIROVIA.SView.Plugin.ViewCommand
                 if ((bool)buttonSurround.IsChecked)
                 {                   
                     walkThroughManager.CloseBirdeye();
-                    SetWlakThroughClose();
+                    SetWalkThroughClose();
                     buttonSurround.IsChecked = false;
                 }
                 Dictionary<string, Object> parameter = new Dictionary<string, object>();
@@ -233,7 +233,7 @@ namespace MIROVIA.SView.Plugin.ViewCommand
             else
             {
                 walkThroughManager.CloseFixedPointRotate();
-                SetWlakThroughClose();
+                SetWalkThroughClose();
             }
         }
 
@@ -249,7 +249,7 @@ namespace MIROVIA.SView.Plugin.ViewCommand
             }
         }
 
-        public void SetWlakThroughClose()
+        public void SetWalkThroughClose()
         {
             Dictionary<string, Object> parameter = new Dictionary<string, object>();
             parameter.Add("WalkthroughType", WalkThroughCommand.WALKING_NONE);
