@@ -114,8 +114,8 @@ namespace MIROVIA.SView.Plugin.ViewCommand
                 //是否激活
                 if (viewObj["isActivated"] != null)
                 {
-                    bool isActivited = (bool)viewObj["isActivated"];
-                    newView.SetIsInitView(isActivited);
+                    bool isActivated = (bool)viewObj["isActivated"];
+                    newView.SetIsInitView(isActivated);
                 }
 //视图摄像机
                 JObject cameraObj = (JObject)viewObj["camera"];

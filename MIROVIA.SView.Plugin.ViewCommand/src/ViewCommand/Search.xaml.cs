@@ -143,7 +143,7 @@ namespace MIROVIA.SView.Plugin.ViewCommand
                 return;
             }
 
-            bool find = false;
+            bool found = false;
             string modelName = subModel.GetName();
             string modelSVLId = subModel.GetSVLId().ToString();
             string contentText = comboBoxValue.Text;
@@ -155,7 +155,7 @@ namespace MIROVIA.SView.Plugin.ViewCommand
                 case "0+0+0":
                     if (contentText == modelName)
                     {
-                        find = true;
+                        found = true;
                     }
                     
                     break;
@@ -163,39 +163,39 @@ namespace MIROVIA.SView.Plugin.ViewCommand
                 case "0+1+0":
                     if (contentText == modelSVLId)
                     {
-                        find = true;
+                        found = true;
                     }
                     break;
                 //Model Contains  svlid
                 case "0+1+1":
                     if (modelSVLId.Contains(contentText))
                     {
-                        find = true;
+                        found = true;
                     }
                     break;
                 //Model Contains  ID
                 case "0+0+1":
                     if (modelName.Contains(contentText))
                     {
-                        find = true;
+                        found = true;
                     }
                     break;
                     //Property Eq
                 case "5+0+0":
                     if (subModel.GetPropertyByKey(comboBoxPropertyName.Text) == contentText)
                     {
-                        find = true;
+                        found = true;
                     }
                     break;
                     //Property Contain
                 case "5+0+1":
                     if (subModel.GetPropertyByKey(comboBoxPropertyName.Text).Contains(contentText))
                     {
-                        find = true;
+                        found = true;
                     }
                     break;
             }
-            if (find)
+            if (found)
             {
                 _selectedObjectInfoList.Add(new SelectedObjectInfo(subModel, modelName, "Model", subModel.GetSVLId()));
             }

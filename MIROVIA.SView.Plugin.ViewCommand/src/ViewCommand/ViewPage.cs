@@ -25,7 +25,7 @@ namespace MIROVIA.SView.Plugin.ViewCommand
     {
         private ViewListener _listner;
         private ViewPageListener _PageListener;
-        private PropertyViewItem modelSlectItem = null;
+        private PropertyViewItem modelSelectItem = null;
         /// <summary>
         /// 右键菜单
         /// </summary>
@@ -821,7 +821,7 @@ namespace MIROVIA.SView.Plugin.ViewCommand
         private void listView_PreviewMouseLeftButtonUp(object sender, MouseButtonEventArgs e)
         {
             var currentSelectedItem = listView.SelectedItem as PropertyViewItem;
-            modelSlectItem = currentSelectedItem;
+            modelSelectItem = currentSelectedItem;
             if (currentSelectedItem == null)
                 return;
             _mouseCount += e.ClickCount;
@@ -887,7 +887,7 @@ namespace MIROVIA.SView.Plugin.ViewCommand
                 return;
 
             var curSelectedItem = listView.SelectedItem as PropertyViewItem;
-            modelSlectItem = curSelectedItem;
+            modelSelectItem = curSelectedItem;
 
             ListViewItem clikListViewItem = VisualUpwardSearch<ListViewItem>(e.OriginalSource as DependencyObject) as ListViewItem;
 
@@ -982,12 +982,12 @@ namespace MIROVIA.SView.Plugin.ViewCommand
         /// </summary>
         public void ReNameTreeViewItem()
         {
-            string curViewName = modelSlectItem?.Name;
+            string curViewName = modelSelectItem?.Name;
             ListBoxItem firstSelectedItem = null;
             GetFirstSelectedItem(listView, ref firstSelectedItem);
             if (firstSelectedItem == null) return;
-            PropertyViewItem modelPropertyNodeItem2 = firstSelectedItem.DataContext as PropertyViewItem;
-            if (modelPropertyNodeItem2 == null)
+            PropertyViewItem firstSelectedViewItem = firstSelectedItem.DataContext as PropertyViewItem;
+            if (firstSelectedViewItem == null)
                 return;
             TextBox nameTextBox = this.FindVisualChild<TextBox>(firstSelectedItem);
             if (nameTextBox == null)
