@@ -855,19 +855,19 @@ namespace MIROVIA.SView.Plugin.AssembleCommand
             //去重复
             for (int i = 0; i < modelList.Count; i++)
             {
-                SModel model0 = modelList[i];
-                if (model0 != null)
+                SModel model = modelList[i];
+                if (model != null)
                 {
-                    string strName = model0.GetName();
+                    string strName = model.GetName();
                     for (int j = i + 1; j < modelList.Count; j++)
                     {
-                        SModel model1 = modelList[j];
-                        if (model1 != null)
+                        SModel otherModel = modelList[j];
+                        if (otherModel != null)
                         {
-                            string strName1 = model1.GetName();
-                            if (strName == strName1 && !IsParentModelSelected(model1, ref modelList))
+                            string strOtherName = otherModel.GetName();
+                            if (strName == strOtherName && !IsParentModelSelected(otherModel, ref modelList))
                             {
-                                modelList.Remove(model1);
+                                modelList.Remove(otherModel);
 
                                 j--;
                             }
@@ -988,12 +988,12 @@ namespace MIROVIA.SView.Plugin.AssembleCommand
             if (model == null)
                 return;
             model.SetVisible(true);
-            System.Collections.ArrayList Children = model.GetChildren();
-            if (Children == null)
+            System.Collections.ArrayList children = model.GetChildren();
+            if (children == null)
                 return;
-            for (int i = 0; i < Children.Count; i++)
+            for (int i = 0; i < children.Count; i++)
             {
-                SModel child = (SModel)Children[i];
+                SModel child = (SModel)children[i];
                 if (child != null)
                 {
                     ShowChildModels(child);
