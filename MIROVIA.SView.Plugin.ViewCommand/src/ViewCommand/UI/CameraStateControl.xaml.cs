@@ -20,33 +20,33 @@ namespace ViewCommand.UI
         }
         void InitWindowInfo()
         {
-            SViewDesignerParameters _designParams = sviewControl?.GetDesignerParameters();
-            int _direction = _designParams.DefaultModelDirection;
-            if (_direction == (int)RenderEvents.Direction.XForward)
+            SViewDesignerParameters designParams = sviewControl?.GetDesignerParameters();
+            int direction = designParams.DefaultModelDirection;
+            if (direction == (int)RenderEvents.Direction.XForward)
             {
                 XForward.IsChecked = true;
             }
-            else if (_direction == (int)RenderEvents.Direction.YForward)
+            else if (direction == (int)RenderEvents.Direction.YForward)
             {
                 YForward.IsChecked = true;
             }
-            else if (_direction == (int)RenderEvents.Direction.ZForward)
+            else if (direction == (int)RenderEvents.Direction.ZForward)
             {
                 ZForward.IsChecked = true;
             }
-            else if (_direction == (int)RenderEvents.Direction.XNegative)
+            else if (direction == (int)RenderEvents.Direction.XNegative)
             {
                 XNegative.IsChecked = true;
             }
-            else if (_direction == (int)RenderEvents.Direction.YNegative)
+            else if (direction == (int)RenderEvents.Direction.YNegative)
             {
                 YNegative.IsChecked = true;
             }
-            else if (_direction == (int)RenderEvents.Direction.ZNegative)
+            else if (direction == (int)RenderEvents.Direction.ZNegative)
             {
                 ZNegative.IsChecked = true;
             }
-            textBox_Camera_ViewAngles.Text = _designParams.FieldSize.ToString();
+            textBox_Camera_ViewAngles.Text = designParams.FieldSize.ToString();
         }
 
         public delegate void CameraStateResult();
@@ -54,41 +54,41 @@ namespace ViewCommand.UI
         #region 按钮事件
         private void OK_Click(object sender, RoutedEventArgs e)
         {
-            SViewDesignerParameters _designParams = sviewControl?.GetDesignerParameters();
+            SViewDesignerParameters designParams = sviewControl?.GetDesignerParameters();
             if (XForward.IsChecked == true)
             {
                 sviewControl?.SetDefaultModelDirection((int)RenderEvents.Direction.XForward);
-                _designParams.DefaultModelDirection = (int)RenderEvents.Direction.XForward;
+                designParams.DefaultModelDirection = (int)RenderEvents.Direction.XForward;
             }
             else if (YForward.IsChecked == true)
             {
                 sviewControl?.SetDefaultModelDirection((int)RenderEvents.Direction.YForward);
-                _designParams.DefaultModelDirection = (int)RenderEvents.Direction.YForward;
+                designParams.DefaultModelDirection = (int)RenderEvents.Direction.YForward;
             }
             else if (ZForward.IsChecked == true)
             {
                 sviewControl?.SetDefaultModelDirection((int)RenderEvents.Direction.ZForward);
-                _designParams.DefaultModelDirection = (int)RenderEvents.Direction.ZForward;
+                designParams.DefaultModelDirection = (int)RenderEvents.Direction.ZForward;
             }
             else if (XNegative.IsChecked == true)
             {
                 sviewControl?.SetDefaultModelDirection((int)RenderEvents.Direction.XNegative);
-                _designParams.DefaultModelDirection = (int)RenderEvents.Direction.XNegative;
+                designParams.DefaultModelDirection = (int)RenderEvents.Direction.XNegative;
             }
             else if (YNegative.IsChecked == true)
             {
                 sviewControl?.SetDefaultModelDirection((int)RenderEvents.Direction.YNegative);
-                _designParams.DefaultModelDirection = (int)RenderEvents.Direction.YNegative;
+                designParams.DefaultModelDirection = (int)RenderEvents.Direction.YNegative;
             }
             else if (ZNegative.IsChecked == true)
             {
                 sviewControl?.SetDefaultModelDirection((int)RenderEvents.Direction.ZNegative);
-                _designParams.DefaultModelDirection = (int)RenderEvents.Direction.ZNegative;
+                designParams.DefaultModelDirection = (int)RenderEvents.Direction.ZNegative;
             }
             float fieldSize;
             if (float.TryParse(textBox_Camera_ViewAngles.Text, out fieldSize))
             {
-                _designParams.FieldSize = fieldSize;
+                designParams.FieldSize = fieldSize;
             }
 
             CameraHandle?.Invoke();
