@@ -17,7 +17,7 @@ namespace MIROVIA.SView.Plugin.HotSpotCommand
         private string locationX = "";
         private string locationY = "";
         private string name = "";
-        private string des = "";
+        private string description = "";
         private string hotspotID = "";
         #endregion
 
@@ -71,7 +71,7 @@ namespace MIROVIA.SView.Plugin.HotSpotCommand
         {
             set
             {
-                des = value;
+                description = value;
             }
         }
 
@@ -243,7 +243,7 @@ namespace MIROVIA.SView.Plugin.HotSpotCommand
                 //创建热点对象
                 SHotSpot spot = new SHotSpot();
                 spot.name = name;
-                spot.describe = des;
+                spot.describe = description;
                 spot.hotspotImage = image;
                 spot.SetVisible(Visible);
                 spot.ID = sviewControl.SHotSpotManager.RegisterHotspotID();
