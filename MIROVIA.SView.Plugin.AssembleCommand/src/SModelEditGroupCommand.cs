@@ -105,7 +105,7 @@ namespace MIROVIA.SView.Plugin.AssembleCommand
                 foreach (SGroup group in _groupList)
                 {
                     sviewControl.GroupManager.EraseGroup(group.ID);
-                    this.EditObjectToPane("GroupPage", ControlResource.FindString("Model_Group"), "", group, 3, true);
+                    this.EditObjectToPane("GroupPage", ControlResource.FindString("Model_Group"), "", group, MIROVIA.SView.Base.Utils.PropForm.XmlMerger.DELETE, true);
                 }                                     
             }
             #region 重命名选定组
@@ -129,7 +129,7 @@ namespace MIROVIA.SView.Plugin.AssembleCommand
                 rec.EndRecord(true);
                 sviewControl.GroupManager.EraseNodeToGroup(groupTmp.ID, _assemblyNode.NodeID);
                 sviewControl.Selector.Clear();                
-                this.EditObjectToPane("GroupPage", groupTmp.Name, "", _assemblyNode, 3, true);
+                this.EditObjectToPane("GroupPage", groupTmp.Name, "", _assemblyNode, MIROVIA.SView.Base.Utils.PropForm.XmlMerger.DELETE, true);
             }
             #region 添加选定模型到当前组
             // 添加当前选定模型到当前选定组
@@ -152,7 +152,7 @@ namespace MIROVIA.SView.Plugin.AssembleCommand
                         {                            
                             SAssemblyNode newNode = new SAssemblyNode(model);
                             sviewControl.GroupManager.AddNodeToGroup(targetGroup.ID, newNode);
-                            this.EditObjectToPane("GroupPage", targetGroup.Name, "", newNode, 1, true);
+                            this.EditObjectToPane("GroupPage", targetGroup.Name, "", newNode, MIROVIA.SView.Base.Utils.PropForm.XmlMerger.ADD, true);
                             rec.CreateObject(newNode, sviewControl.GroupManager);
                         }
 
@@ -175,7 +175,7 @@ namespace MIROVIA.SView.Plugin.AssembleCommand
                 foreach (SGroup group in _groupList)
                 {
                     sviewControl.GroupManager.EraseGroup(group.ID);
-                    this.EditObjectToPane("GroupPage", ControlResource.FindString("Model_Group"), "", group, 3, true);
+                    this.EditObjectToPane("GroupPage", ControlResource.FindString("Model_Group"), "", group, MIROVIA.SView.Base.Utils.PropForm.XmlMerger.DELETE, true);
                 }
                 DeleteAllRolo(groupTmp);
                 rec.EndRecord(true);                

@@ -58,7 +58,7 @@ namespace MIROVIA.SView.Plugin.GeometryCommand
                 if (geoParent != null)
                 {
                     sviewControl.GetGeometryModelManager().MoveTo(sGeoGroup.GetID(), geoData);
-                    EditObjectToPane("TeamworkPage", geoParent.GetName(), "", geoData, 3);
+                    EditObjectToPane("TeamworkPage", geoParent.GetName(), "", geoData, MIROVIA.SView.Base.Utils.PropForm.XmlMerger.DELETE);
                     EditObjectToPane("TeamworkPage", sGeoGroup.GetName(), "", geoData, (int)EditGeoControl.TabType.Create);
                 }
             }

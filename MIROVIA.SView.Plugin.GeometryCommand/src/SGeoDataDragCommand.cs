@@ -60,7 +60,7 @@ namespace MIROVIA.SView.Plugin.GeometryCommand
                         SGeoGroup geoParent = (SGeoGroup)sviewControl.GetGeometryModelManager().GetGeoDataByID(parentId);
 
                         sviewControl.GetGeometryModelManager().MoveTo(_targetData.GetID(), geoData);
-                        EditObjectToPane("TeamworkPage", geoParent.GetName(), "", geoData, 3);
+                        EditObjectToPane("TeamworkPage", geoParent.GetName(), "", geoData, MIROVIA.SView.Base.Utils.PropForm.XmlMerger.DELETE);
                         EditObjectToPane("TeamworkPage", _targetData.GetName(), "", geoData, (int)EditGeoControl.TabType.Create);
                     }
                 }

@@ -54,13 +54,13 @@ namespace MIROVIA.SView.Plugin.GeometryCommand
                                 SBaseGeoData baseGeoData = shape as SBaseGeoData;                                
                                 _parentName = ((SGeoGroup)(geoManager.GetGeoDataByID(baseGeoData.GetParentID()))).GetName();
                                 geoManager.RemoveGeoDataTreeRoot(baseGeoData);
-                                EditObjectToPane("TeamworkPage", _parentName, "", baseGeoData, 3);
+                                EditObjectToPane("TeamworkPage", _parentName, "", baseGeoData, MIROVIA.SView.Base.Utils.PropForm.XmlMerger.DELETE);
                             }
                             else if (shape is ScanBody)
                             {
                                 ScanBody scanBody = shape as ScanBody;                               
                                 _parentName = ((SGeoGroup)(geoManager.GetGeoDataByID(scanBody.GetParentID()))).GetName();
-                                EditObjectToPane("TeamworkPage", _parentName, "", scanBody, 3);
+                                EditObjectToPane("TeamworkPage", _parentName, "", scanBody, MIROVIA.SView.Base.Utils.PropForm.XmlMerger.DELETE);
                                 geoManager.RemoveGeoDataTreeRoot(scanBody);
                             }
                         }

@@ -615,7 +615,7 @@ namespace MIROVIA.SView.Plugin.MeasureCommand
 
                     GetUnDoRecorder().BeginRecord(ControlResource.FindString("UnDoName_DeleteMeasure") + "-" + measure.GetName());
                     GetUnDoRecorder().DeleteMeasure(measure);
-                    EditObjectToPane("TeamworkPage", ControlResource.FindString("Model_Measure"), "", measure, 3, true);
+                    EditObjectToPane("TeamworkPage", ControlResource.FindString("Model_Measure"), "", measure, MIROVIA.SView.Base.Utils.PropForm.XmlMerger.DELETE, true);
                     sviewControl.GetMeasureManager()?.Remove(measure);
                     GetUnDoRecorder().EndRecord(true);
                 }

@@ -130,7 +130,7 @@ namespace MIROVIA.SView.Plugin.MeasureCommand
         public void SaveMeasure(M3DCLI.SMeasure measure)
         {
             this.sviewControl.GetMeasureManager().Add(measure);
-            this.EditObjectToPane("TeamworkPage", MIROVIA.SView.Base.Utils.ControlResource.FindString("Model_Measure"), "", measure, 1, true);
+            this.EditObjectToPane("TeamworkPage", MIROVIA.SView.Base.Utils.ControlResource.FindString("Model_Measure"), "", measure, MIROVIA.SView.Base.Utils.PropForm.XmlMerger.ADD, true);
             //UnDo/Redo处理的代码
             this.GetUnDoRecorder().BeginRecord(MIROVIA.SView.Base.Utils.ControlResource.FindString("UnDoName_CreateMeasure") + "-" + measure.GetName());
             this.GetUnDoRecorder().CreateMeasure(this.Measure);

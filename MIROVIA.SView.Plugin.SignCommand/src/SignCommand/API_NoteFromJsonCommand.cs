@@ -145,15 +145,15 @@ namespace MIROVIA.SView.Plugin.SignCommand
 
             if (annotation.GetAnnotationType() == 0)
             {
-                this.EditObjectToPane("TeamworkPage", ControlResource.FindString("Model_Annotation"), "", annotation, 1, true);
+                this.EditObjectToPane("TeamworkPage", ControlResource.FindString("Model_Annotation"), "", annotation, MIROVIA.SView.Base.Utils.PropForm.XmlMerger.ADD, true);
             }
             else if (annotation.GetAnnotationType() == 1)
             {
-                this.EditObjectToPane("TeamworkPage", ControlResource.FindString("Model_Component"), "", annotation, 1, true);
+                this.EditObjectToPane("TeamworkPage", ControlResource.FindString("Model_Component"), "", annotation, MIROVIA.SView.Base.Utils.PropForm.XmlMerger.ADD, true);
             }
             else if (annotation.GetAnnotationType() == 2)
             {
-                this.EditObjectToPane("TeamworkPage", ControlResource.FindString("Model_Number"), "", annotation, 1, true);
+                this.EditObjectToPane("TeamworkPage", ControlResource.FindString("Model_Number"), "", annotation, MIROVIA.SView.Base.Utils.PropForm.XmlMerger.ADD, true);
             }
 
             strRet += annotation.GetCreateID().ToString();

@@ -125,7 +125,7 @@ namespace MIROVIA.SView.Plugin.SignCommand
                     view.AddNoteId((int)_annotation.GetCreateID());
                 }
 
-                this.EditObjectToPane("TeamworkPage", ControlResource.FindString("Model_Component"), "", _annotation, 1, true);
+                this.EditObjectToPane("TeamworkPage", ControlResource.FindString("Model_Component"), "", _annotation, MIROVIA.SView.Base.Utils.PropForm.XmlMerger.ADD, true);
             }
             // 记录UNDO
             UnDoCLI.CLIUnDoRecorder unDoRecorder = sviewControl?.GetUnDoRecorder();

@@ -127,7 +127,7 @@ namespace MIROVIA.SView.Plugin.SignCommand
                     view.AddNoteId((int)_annotation.GetCreateID());
                 }
 
-                this.EditObjectToPane("TeamworkPage", ControlResource.FindString("Model_Number"), "", _annotation, 1, true);
+                this.EditObjectToPane("TeamworkPage", ControlResource.FindString("Model_Number"), "", _annotation, MIROVIA.SView.Base.Utils.PropForm.XmlMerger.ADD, true);
             }
 
             // 记录UNDO
