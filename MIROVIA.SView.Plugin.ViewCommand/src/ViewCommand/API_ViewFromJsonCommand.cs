@@ -123,14 +123,14 @@ namespace MIROVIA.SView.Plugin.ViewCommand
                 {
                     newView.SetUpCamera(true);
                     
-                    JProperty ojProp = (JProperty)cameraObj.First;
+                    JProperty cameraProp = (JProperty)cameraObj.First;
                     Dictionary<string, string> cameraDic = new Dictionary<string, string>();
-                    while (ojProp != null)
+                    while (cameraProp != null)
                     {
-                        string propName = ojProp.Name;
-                        string propValue = ojProp.Value.ToString();
+                        string propName = cameraProp.Name;
+                        string propValue = cameraProp.Value.ToString();
                         cameraDic.Add(propName, propValue);
-                        ojProp = (JProperty)ojProp.Next;
+                        cameraProp = (JProperty)cameraProp.Next;
                     }
 
                     newView.SetCamera(cameraDic);
@@ -142,33 +142,33 @@ namespace MIROVIA.SView.Plugin.ViewCommand
                     JProperty insProp = (JProperty)insObj.First;
                     while (insProp != null)
                     {
-                        Dictionary<string, string> tempDic = new Dictionary<string, string>();
+                        Dictionary<string, string> attributeMap = new Dictionary<string, string>();
                         string propName = insProp.Name;
-                        tempDic.Add("path", propName);
+                        attributeMap.Add("path", propName);
 
-                        JObject tempObj = (JObject)insProp.Value;
-                        if (tempObj["plcPath"] != null)
+                        JObject insAttribute = (JObject)insProp.Value;
+                        if (insAttribute["plcPath"] != null)
                         {
-                            string tempValue = tempObj["plcPath"].ToString();
-                            tempDic.Add("plcPathID", tempValue);
+                            string tempValue = insAttribute["plcPath"].ToString();
+                            attributeMap.Add("plcPathID", tempValue);
                         }
-                        if (tempObj["visible"] != null)
+                        if (insAttribute["visible"] != null)
                         {
-                            string tempValue = tempObj["visible"].ToString();
-                            tempDic.Add("visible", tempValue);
+                            string tempValue = insAttribute["visible"].ToString();
+                            attributeMap.Add("visible", tempValue);
                         }
-                        if (tempObj["matix"] != null)
+                        if (insAttribute["matix"] != null)
                         {
-                            string tempValue = tempObj["matix"].ToString();
-                            tempDic.Add("matrix", tempValue);
+                            string tempValue = insAttribute["matix"].ToString();
+                            attributeMap.Add("matrix", tempValue);
                         }
-                        if (tempObj["color"] != null)
+                        if (insAttribute["color"] != null)
                         {
-                            string tempValue = tempObj["color"].ToString();
-                            tempDic.Add("color", tempValue);
+                            string tempValue = insAttribute["color"].ToString();
+                            attributeMap.Add("color", tempValue);
                         }
 
-                        newView.AddInstanceAttribute(tempDic);
+                        newView.AddInstanceAttribute(attributeMap);
 
                         insProp = (JProperty)insProp.Next;
                     }

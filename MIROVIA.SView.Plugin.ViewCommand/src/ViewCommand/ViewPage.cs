@@ -770,19 +770,19 @@ namespace MIROVIA.SView.Plugin.ViewCommand
                     ListViewItem itemView = new ListViewItem();
                     Image image = new Image();
                     // Create source.
-                    BitmapImage bi = new BitmapImage();
-                    bi.BeginInit();
-                    bi.CacheOption = BitmapCacheOption.OnLoad;
+                    BitmapImage bitmapImage = new BitmapImage();
+                    bitmapImage.BeginInit();
+                    bitmapImage.CacheOption = BitmapCacheOption.OnLoad;
                     var imageBytes = File.ReadAllBytes(imagePath);//按图片多次作标尺报错，按字节读取
 
                     using (Stream stream = new MemoryStream(imageBytes))
                     {
-                        bi.StreamSource = stream;
-                        bi.EndInit();
-                        bi.Freeze();
+                        bitmapImage.StreamSource = stream;
+                        bitmapImage.EndInit();
+                        bitmapImage.Freeze();
 
                         // Set the image source.
-                        image.Source = bi;
+                        image.Source = bitmapImage;
                         image.Height = 200;
                         image.Width = 270;
                         image.Stretch = System.Windows.Media.Stretch.Fill;
