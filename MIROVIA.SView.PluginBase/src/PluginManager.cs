@@ -1733,31 +1733,31 @@ namespace MIROVIA.SView.PluginBase
         /// </summary>
         public bool EnableDoOther(string strCommandName, bool bEnable)
         {
-            bool bOther = false;
+            bool bPreviousDoOther = false;
             if (!mapCmdName2Plugin.ContainsKey(strCommandName))
             {
-                return bOther;
+                return bPreviousDoOther;
             }
 
             Plugin plugin = mapCmdName2Plugin[strCommandName];
             if (plugin == null)
             {
-                return bOther;
+                return bPreviousDoOther;
             }
 
             if (sCommandManager == null)
             {
-                return bOther;
+                return bPreviousDoOther;
             }
             CommandConfig commandConfig = plugin.GetCommandConfig(strCommandName);
             if (commandConfig == null)
             {
-                return bOther;
+                return bPreviousDoOther;
             }
-            bOther = commandConfig.DoOther;
+            bPreviousDoOther = commandConfig.DoOther;
             commandConfig.DoOther = bEnable;
 
-            return bOther;
+            return bPreviousDoOther;
         }
 
         /// <summary>
