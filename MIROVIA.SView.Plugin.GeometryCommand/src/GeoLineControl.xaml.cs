@@ -117,7 +117,7 @@ namespace MIROVIA.SView.Plugin.GeometryCommand
                 return;
             }
 
-            Color c = FrameColor.SelectedColor.Value;
+            Color color = FrameColor.SelectedColor.Value;
             if (cmd is CreateGeoLineCommand)
             {
                 sLine=new SLine();
@@ -126,7 +126,7 @@ namespace MIROVIA.SView.Plugin.GeometryCommand
                 sLine.SetID(sLine.GetID());
                 sLine.SetStartPoint(start);
                 sLine.SetEndPoint(end);
-                sLine.SetColor((cmd as CreateGeoLineCommand).getSharpeColor(c));
+                sLine.SetColor((cmd as CreateGeoLineCommand).getSharpeColor(color));
                 sLine.SetWidth(width);
                 sLine.SetStyle(cboxLineStyle.SelectedIndex);
                 (cmd as CreateGeoLineCommand).CreateGeoLine(sLine);
@@ -137,7 +137,7 @@ namespace MIROVIA.SView.Plugin.GeometryCommand
                 sLine.SetName(textLineName.Text);
                 sLine.SetStartPoint(start);
                 sLine.SetEndPoint(end);
-                sLine.SetColor((cmd as UpdateGeoLineCommand).getSharpeColor(c));
+                sLine.SetColor((cmd as UpdateGeoLineCommand).getSharpeColor(color));
                 sLine.SetWidth(width);
                 sLine.SetStyle(cboxLineStyle.SelectedIndex);
                 sLine.SetShowPoint(false);

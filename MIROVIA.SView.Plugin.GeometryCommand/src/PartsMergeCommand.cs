@@ -123,9 +123,9 @@ namespace MIROVIA.SView.Plugin.GeometryCommand
                     ArrayList childList = (item as SModel).GetChildren();
                     if (childList != null)
                     {
-                        foreach (SModel item1 in childList)
+                        foreach (SModel childModel in childList)
                         {
-                            rmvModels.Add(item1);
+                            rmvModels.Add(childModel);
                         }
                     }
                 }

@@ -25,12 +25,12 @@ namespace MIROVIA.SView.Plugin.GeometryCommand
             List<SShape> shapeList = this.sviewControl.Selector.GetShapes();
             int partCount = 0;
             SShape shape = null;
-            foreach(SShape obj in shapeList)
+            foreach(SShape selectedShape in shapeList)
             {
-                if(obj.GetType() == typeof(SModel))
+                if(selectedShape.GetType() == typeof(SModel))
                 {
                     partCount += 1;
-                    shape = obj;
+                    shape = selectedShape;
                 }
             }
             if (partCount == 0)

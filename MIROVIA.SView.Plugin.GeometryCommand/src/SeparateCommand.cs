@@ -62,12 +62,12 @@ namespace MIROVIA.SView.Plugin.GeometryCommand
                         List<SModel> replaceList = new List<SModel>();
                         for (int resultCount = 0; resultCount < resultList.Count; resultCount++)
                         {
-                            var reshape = resultList[resultCount] as SModel;
-                            if (reshape != null)
+                            var resultModel = resultList[resultCount] as SModel;
+                            if (resultModel != null)
                             {
-                                if (reshape.GetPath() != null)
+                                if (resultModel.GetPath() != null)
                                 {
-                                    string path = reshape.GetPath();
+                                    string path = resultModel.GetPath();
                                     int index = path.LastIndexOf("|");
                                     if (index > 0)
                                     {
@@ -78,7 +78,7 @@ namespace MIROVIA.SView.Plugin.GeometryCommand
                                             sviewControl.ModelManager.ReplaceWith(parent, replaceList);
                                             replaceList.Clear();
                                         }
-                                        replaceList.Add(reshape);
+                                        replaceList.Add(resultModel);
                                         parent = parentTemp;
                                     }
                                 }

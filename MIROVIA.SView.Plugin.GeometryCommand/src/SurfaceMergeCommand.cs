@@ -52,20 +52,20 @@ namespace MIROVIA.SView.Plugin.GeometryCommand
         {
             SetBlock();
             //获取选择的shape集合
-            List<M3DCLI.SShape> list = sviewControl.Selector.GetShapes();
-            if (list == null || list.Count == 0)
+            List<M3DCLI.SShape> selectedShapes = sviewControl.Selector.GetShapes();
+            if (selectedShapes == null || selectedShapes.Count == 0)
             {
                 bMerge = false;
                 Close();
                 return;
             }
             ArrayList models = new ArrayList();
-            foreach (M3DCLI.SShape shape in list)
+            foreach (M3DCLI.SShape shape in selectedShapes)
             {
                 if (shape != null && shape.GetType() == typeof(M3DCLI.SModel))
                 {
                     M3DCLI.SModel model = shape as M3DCLI.SModel;
-                    if (!list.Contains(model.GetParent()))
+                    if (!selectedShapes.Contains(model.GetParent()))
                     {
                         models.Add(shape as M3DCLI.SModel);
                     }
