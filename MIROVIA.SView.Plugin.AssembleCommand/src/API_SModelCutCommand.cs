@@ -122,11 +122,11 @@ namespace MIROVIA.SView.Plugin.AssembleCommand
         private void DeleteChildModel(ref List<SModel> listModels)
         {
             if (listModels.Count <= 0) return;
-            List<SModel> CanDeleModels = new List<SModel>();
+            List<SModel> childModels = new List<SModel>();
 
             for (int i = 0; i < listModels.Count; i++)
             {
-                bool bDele = false;
+                bool isChild = false;
                 SModel model = listModels[i];
                 SModel modelParent = model.GetParent();
                 if (modelParent != null)
@@ -135,18 +135,18 @@ namespace MIROVIA.SView.Plugin.AssembleCommand
                     {
                         if (listModels[j] == modelParent)
                         {
-                            bDele = true;
+                            isChild = true;
                             break;
                         }
                     }
 
-                    if (bDele) CanDeleModels.Add(model);
+                    if (isChild) childModels.Add(model);
                 }
             }
 
-            for (int i = 0; i < CanDeleModels.Count; i++)
+            for (int i = 0; i < childModels.Count; i++)
             {
-                SModel model = CanDeleModels[i];
+                SModel model = childModels[i];
                 for (int j = 0; j < listModels.Count; j++)
                 {
                     if (model == listModels[j])

@@ -64,11 +64,11 @@ namespace MIROVIA.SView.Plugin.AssembleCommand
                     {
                         // Each row keeps the group's name for display and the group object for the
                         // click handler.
-                        GroupInfo group_info = new GroupInfo();
-                        group_info.selectionName = group.Name;
-                        group_info.sGroup = group;
+                        GroupInfo groupInfo = new GroupInfo();
+                        groupInfo.selectionName = group.Name;
+                        groupInfo.sGroup = group;
 
-                        this.selectionListView.Items.Add(group_info);
+                        this.selectionListView.Items.Add(groupInfo);
                     }
                 }
             }
@@ -81,12 +81,12 @@ namespace MIROVIA.SView.Plugin.AssembleCommand
         {
             // A click off any row leaves SelectedItem null, so no command runs, but the window
             // still hides.
-            GroupInfo group_info = this.selectionListView.SelectedItem as GroupInfo;
-            if(group_info!=null)
+            GroupInfo groupInfo = this.selectionListView.SelectedItem as GroupInfo;
+            if(groupInfo!=null)
             {
                 // The group is made current before the command runs, so the command adds the
                 // models to this group.
-                _viewControl.GroupManager.SetCurrentGroup(group_info.sGroup);
+                _viewControl.GroupManager.SetCurrentGroup(groupInfo.sGroup);
 
                 PluginManager.GetInstance().ExecuteCmd("GroupAddMember");
             }
