@@ -33,77 +33,77 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             }
             if (this.IsValidFormat())
             {
-                int num = this.behaviorAction.GetTicksPerSecond();
-                bool flag = this.checkBoxAnimationPlayRange.IsChecked.Value;
-                string text = this.textAnimationStartFrame.Text;
-                string text2 = this.textBoxAnimationEndFrame.Text;
-                this.prevent(this, 1, flag, ((float) Convert.ToDouble(text)) * num, ((float) Convert.ToDouble(text2)) * num);
+                int ticksPerSecond = this.behaviorAction.GetTicksPerSecond();
+                bool bSetRange = this.checkBoxAnimationPlayRange.IsChecked.Value;
+                string startText = this.textAnimationStartFrame.Text;
+                string endText = this.textBoxAnimationEndFrame.Text;
+                this.prevent(this, 1, bSetRange, ((float) Convert.ToDouble(startText)) * ticksPerSecond, ((float) Convert.ToDouble(endText)) * ticksPerSecond);
             }
         }
 
         private bool IsValidFormat()
         {
-            bool flag = true;
-            string text = this.textAnimationStartFrame.Text;
+            bool isValid = true;
+            string startText = this.textAnimationStartFrame.Text;
             try
             {
-                Convert.ToDouble(text);
+                Convert.ToDouble(startText);
             }
             catch
             {
-                flag = false;
+                isValid = false;
             }
-            if (!flag)
+            if (!isValid)
             {
-                return flag;
+                return isValid;
             }
-            string text2 = this.textBoxAnimationEndFrame.Text;
+            string endText = this.textBoxAnimationEndFrame.Text;
             try
             {
-                Convert.ToDouble(text2);
+                Convert.ToDouble(endText);
             }
             catch
             {
-                flag = false;
+                isValid = false;
             }
-            return flag;
+            return isValid;
         }
 
         private void InitControl()
         {
             if (this.behaviorAction != null)
             {
-                bool e = this.behaviorAction.IsSetPlayRangeSign();
-                this.checkBoxAnimationPlayRange.IsChecked = new bool?(e);
-                string str = null;
-                string str2 = null;
-                int num = this.behaviorAction.GetTicksPerSecond();
-                float num2 = this.behaviorAction.GetPlayBeginTick();
-                if ((num2 <= -1E-06) || (num2 >= 1E-06))
+                bool bSetRange = this.behaviorAction.IsSetPlayRangeSign();
+                this.checkBoxAnimationPlayRange.IsChecked = new bool?(bSetRange);
+                string startText = null;
+                string endText = null;
+                int ticksPerSecond = this.behaviorAction.GetTicksPerSecond();
+                float beginTick = this.behaviorAction.GetPlayBeginTick();
+                if ((beginTick <= -1E-06) || (beginTick >= 1E-06))
                 {
-                    str = (num2 / num).ToString();
+                    startText = (beginTick / ticksPerSecond).ToString();
                 }
                 else
                 {
-                    float num3 = this.behaviorAction.GetAllAniFirstTick();
-                    float num4 = num3 / num;
-                    str = num4.ToString();
-                    this.behaviorAction.SetPlayBeginTick(num3);
+                    float firstTick = this.behaviorAction.GetAllAniFirstTick();
+                    float firstSecond = firstTick / ticksPerSecond;
+                    startText = firstSecond.ToString();
+                    this.behaviorAction.SetPlayBeginTick(firstTick);
                 }
-                this.textAnimationStartFrame.Text = str;
-                float num5 = this.behaviorAction.GetPlayEndTick();
-                if ((num5 <= -1E-06) || (num5 >= 1E-06))
+                this.textAnimationStartFrame.Text = startText;
+                float endTick = this.behaviorAction.GetPlayEndTick();
+                if ((endTick <= -1E-06) || (endTick >= 1E-06))
                 {
-                    str2 = (num5 / num).ToString();
+                    endText = (endTick / ticksPerSecond).ToString();
                 }
                 else
                 {
-                    float num6 = this.behaviorAction.GetAllAniLastTick();
-                    float num7 = num6 / num;
-                    str2 = num7.ToString();
-                    this.behaviorAction.SetPlayEndTick(num6);
+                    float lastTick = this.behaviorAction.GetAllAniLastTick();
+                    float lastSecond = lastTick / ticksPerSecond;
+                    endText = lastSecond.ToString();
+                    this.behaviorAction.SetPlayEndTick(lastTick);
                 }
-                this.textBoxAnimationEndFrame.Text = str2;
+                this.textBoxAnimationEndFrame.Text = endText;
             }
         }
     }
