@@ -14,8 +14,8 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             sviewControl = GetManager().GetSView();
             if (sviewControl != null && (sviewControl.GetAnimationManager() != null))
             {
-                bool t_bool = sviewControl.GetAnimationManager().GetContinuousPlay();
-                sviewControl.GetAnimationManager().SetContinuousPlay(!t_bool);
+                bool bContinuousPlay = sviewControl.GetAnimationManager().GetContinuousPlay();
+                sviewControl.GetAnimationManager().SetContinuousPlay(!bContinuousPlay);
             }
             Close();
         }

@@ -26,8 +26,8 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             {
                 if (!API)
                 {
-                    bool t_bool = sviewControl.GetAnimationManager().IsColorPlay();
-                    sviewControl.GetAnimationManager().SetColorPlay(!t_bool);
+                    bool bColorPlay = sviewControl.GetAnimationManager().IsColorPlay();
+                    sviewControl.GetAnimationManager().SetColorPlay(!bColorPlay);
                 }
                 else
                 {

@@ -15,8 +15,8 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             sviewControl = GetManager().GetSView();
             if (sviewControl != null && (sviewControl.GetAnimationManager() != null))
             {
-                bool t_bool = sviewControl.GetAnimationManager().IsCollisionPlay();
-                sviewControl.GetAnimationManager().SetCollisionPlay(!t_bool);
+                bool bCollisionPlay = sviewControl.GetAnimationManager().IsCollisionPlay();
+                sviewControl.GetAnimationManager().SetCollisionPlay(!bCollisionPlay);
             }
             Close();
         }

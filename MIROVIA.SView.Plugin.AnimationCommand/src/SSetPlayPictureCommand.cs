@@ -26,8 +26,8 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             {
                 if (!API)
                 {
-                    bool t_bool = sviewControl.GetAnimationManager().IsPlayImage();
-                    sviewControl.GetAnimationManager().SetPlayImage(!t_bool);
+                    bool bPlayImage = sviewControl.GetAnimationManager().IsPlayImage();
+                    sviewControl.GetAnimationManager().SetPlayImage(!bPlayImage);
                 }
                 else
                 {

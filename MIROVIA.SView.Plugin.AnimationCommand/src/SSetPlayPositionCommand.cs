@@ -25,8 +25,8 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             {
                 if (!API)
                 {
-                    bool t_bool = sviewControl.GetAnimationManager().IsPositionPlay();
-                    sviewControl.GetAnimationManager().SetPositionPlay(!t_bool);
+                    bool bPositionPlay = sviewControl.GetAnimationManager().IsPositionPlay();
+                    sviewControl.GetAnimationManager().SetPositionPlay(!bPositionPlay);
                 }
                 else
                 {

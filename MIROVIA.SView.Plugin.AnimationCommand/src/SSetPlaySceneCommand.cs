@@ -26,8 +26,8 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             {
                 if (!API)
                 {
-                    bool t_bool = sviewControl.GetAnimationManager().IsCameraPlay();
-                    sviewControl.GetAnimationManager().SetCameraPlay(!t_bool);
+                    bool bCameraPlay = sviewControl.GetAnimationManager().IsCameraPlay();
+                    sviewControl.GetAnimationManager().SetCameraPlay(!bCameraPlay);
                 }
                 else
                 {

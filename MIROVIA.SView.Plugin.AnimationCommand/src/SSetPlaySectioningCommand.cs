@@ -26,8 +26,8 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             {
                 if (!API)
                 {
-                    bool t_bool = sviewControl.GetAnimationManager().IsClipPlay();
-                    sviewControl.GetAnimationManager().SetClipPlay(!t_bool);
+                    bool bClipPlay = sviewControl.GetAnimationManager().IsClipPlay();
+                    sviewControl.GetAnimationManager().SetClipPlay(!bClipPlay);
                 }
                 else
                 {

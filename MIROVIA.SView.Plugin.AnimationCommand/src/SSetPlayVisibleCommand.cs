@@ -20,8 +20,8 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             {
                 if (!API)
                 {
-                    bool t_bool = sviewControl.GetAnimationManager().IsVisiblePlay();
-                    sviewControl.GetAnimationManager().SetVisiblePlay(!t_bool);
+                    bool bVisiblePlay = sviewControl.GetAnimationManager().IsVisiblePlay();
+                    sviewControl.GetAnimationManager().SetVisiblePlay(!bVisiblePlay);
                 }
                 else
                 {

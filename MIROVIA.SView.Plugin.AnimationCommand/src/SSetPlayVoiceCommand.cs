@@ -14,8 +14,8 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             sviewControl = GetManager().GetSView();
             if (sviewControl != null && (sviewControl.GetAnimationManager() != null))
             {
-                bool t_bool = sviewControl.GetAnimationManager().IsSoundPlay();
-                sviewControl.GetAnimationManager().SetSoundPlay(!t_bool);
+                bool bSoundPlay = sviewControl.GetAnimationManager().IsSoundPlay();
+                sviewControl.GetAnimationManager().SetSoundPlay(!bSoundPlay);
                 MessageBox.Show("声音播放采用老版设计器方式实现， 效果不好");
             }
             Close();
