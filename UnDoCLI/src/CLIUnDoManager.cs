@@ -229,22 +229,22 @@ namespace UnDoCLI
         /// </summary>
         public unsafe void AddObject2CliObjectItem(void* pObject, object cliObject)
         {
-            long nIndex = (long)pObject;
+            long nKey = (long)pObject;
 
-            if (!m_dictionaryObject2CliObject.ContainsKey(nIndex)) 
+            if (!m_dictionaryObject2CliObject.ContainsKey(nKey)) 
             {
-                m_dictionaryObject2CliObject.Add(nIndex, cliObject);
+                m_dictionaryObject2CliObject.Add(nKey, cliObject);
             }
 
             int iRef = 0;
 
-            if (!m_dictionaryObject2CliObjectReferenceCount.TryGetValue(nIndex, out iRef)) 
+            if (!m_dictionaryObject2CliObjectReferenceCount.TryGetValue(nKey, out iRef)) 
             {
-                m_dictionaryObject2CliObjectReferenceCount.Add(nIndex, 1);
+                m_dictionaryObject2CliObjectReferenceCount.Add(nKey, 1);
             }
             else 
             {
-                m_dictionaryObject2CliObjectReferenceCount[nIndex] = iRef + 1;
+                m_dictionaryObject2CliObjectReferenceCount[nKey] = iRef + 1;
             }
         }
 
@@ -255,22 +255,22 @@ namespace UnDoCLI
         /// </summary>
         public unsafe void RemoveObject2CliObjectItem(void* pObject)
         {
-            long nIndex = (long)pObject;
+            long nKey = (long)pObject;
             int iRef = 0;
 
-            if (m_dictionaryObject2CliObjectReferenceCount.TryGetValue(nIndex, out iRef))
+            if (m_dictionaryObject2CliObjectReferenceCount.TryGetValue(nKey, out iRef))
             {
                 if (--iRef > 0) 
                 {
-                    m_dictionaryObject2CliObjectReferenceCount[nIndex] = iRef;
+                    m_dictionaryObject2CliObjectReferenceCount[nKey] = iRef;
                 }
                 else 
                 {
-                    m_dictionaryObject2CliObjectReferenceCount.Remove(nIndex);
+                    m_dictionaryObject2CliObjectReferenceCount.Remove(nKey);
 
-                    if (m_dictionaryObject2CliObject.ContainsKey(nIndex)) 
+                    if (m_dictionaryObject2CliObject.ContainsKey(nKey)) 
                     {
-                        m_dictionaryObject2CliObject.Remove(nIndex);
+                        m_dictionaryObject2CliObject.Remove(nKey);
                     }
                 }
             }

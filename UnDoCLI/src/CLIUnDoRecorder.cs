@@ -90,14 +90,14 @@ namespace UnDoCLI
         {
             if (CLIUnDoRecorderImpl._IsRecording(GetUnDoRecord()))
             {
-                Guid gIdC = Guid.NewGuid();
-                void* pC = (void*)gIdC.GetHashCode();
-                Guid gIdP = Guid.NewGuid();
-                void* pP = (void*)gIdP.GetHashCode();
+                Guid objectGuid = Guid.NewGuid();
+                void* pObjectKey = (void*)objectGuid.GetHashCode();
+                Guid parentGuid = Guid.NewGuid();
+                void* pParentKey = (void*)parentGuid.GetHashCode();
                 CLIUnDoRecorderImpl._CreateObject(GetUnDoRecord(), 
-                                                  pC, 
+                                                  pObjectKey, 
                                                   (UnDo.ObjectType)ObjectType,
-                                                  pP,
+                                                  pParentKey,
                                                   (UnDo.ObjectType)ParentObjectType,
                                                   0,
                                                   false
@@ -105,8 +105,8 @@ namespace UnDoCLI
                 // The map must be filled with the same keys given to the native record, because
                 // DeleteOperationed in the manager releases entries by the key it reads back from
                 // the native operation.
-                m_pCLIUnDoManager.AddObject2CliObjectItem((void*)pC, pObject);
-                m_pCLIUnDoManager.AddObject2CliObjectItem((void*)pP, pParentObject);
+                m_pCLIUnDoManager.AddObject2CliObjectItem((void*)pObjectKey, pObject);
+                m_pCLIUnDoManager.AddObject2CliObjectItem((void*)pParentKey, pParentObject);
             } 
         }
 
@@ -123,20 +123,20 @@ namespace UnDoCLI
         {
             if (CLIUnDoRecorderImpl._IsRecording(GetUnDoRecord())) 
             {
-                Guid gIdC = Guid.NewGuid();
-                void* pC = (void*)gIdC.GetHashCode();
-                Guid gIdP = Guid.NewGuid();
-                void* pP = (void*)gIdP.GetHashCode();
+                Guid objectGuid = Guid.NewGuid();
+                void* pObjectKey = (void*)objectGuid.GetHashCode();
+                Guid parentGuid = Guid.NewGuid();
+                void* pParentKey = (void*)parentGuid.GetHashCode();
                 CLIUnDoRecorderImpl._DeleteObject(GetUnDoRecord(), 
-                                                  pC, 
+                                                  pObjectKey, 
                                                   (UnDo.ObjectType)ObjectType,
-                                                  pP,
+                                                  pParentKey,
                                                   (UnDo.ObjectType)ParentObjectType,
                                                   0,
                                                   false
                                                   );
-                m_pCLIUnDoManager.AddObject2CliObjectItem((void*)pC, pObject);
-                m_pCLIUnDoManager.AddObject2CliObjectItem((void*)pP, pParentObject);
+                m_pCLIUnDoManager.AddObject2CliObjectItem((void*)pObjectKey, pObject);
+                m_pCLIUnDoManager.AddObject2CliObjectItem((void*)pParentKey, pParentObject);
             }
         }
 
@@ -153,10 +153,10 @@ namespace UnDoCLI
         {
             if (CLIUnDoRecorderImpl._IsRecording(GetUnDoRecord()))
             {
-                Guid gId = Guid.NewGuid();
-                void* p = (void*)gId.GetHashCode();
-                CLIUnDoRecorderImpl._EditObject(GetUnDoRecord(), p, (UnDo.ObjectType)ObjectType);
-                m_pCLIUnDoManager.AddObject2CliObjectItem(p, pObject);
+                Guid objectGuid = Guid.NewGuid();
+                void* pObjectKey = (void*)objectGuid.GetHashCode();
+                CLIUnDoRecorderImpl._EditObject(GetUnDoRecord(), pObjectKey, (UnDo.ObjectType)ObjectType);
+                m_pCLIUnDoManager.AddObject2CliObjectItem(pObjectKey, pObject);
             }
         }
 
@@ -191,13 +191,13 @@ namespace UnDoCLI
         {
             if (CLIUnDoRecorderImpl._IsRecording(GetUnDoRecord()))
             {
-                void* pC = (void*)Guid.NewGuid().GetHashCode();
-                void* pOld = (void*)Guid.NewGuid().GetHashCode();
-                void* pNew = (void*)Guid.NewGuid().GetHashCode();
-                CLIUnDoRecorderImpl._MoveObject(GetUnDoRecord(), pC, (UnDo.ObjectType)ObjectType, pOld, pNew, (UnDo.ObjectType)ParentObjectType);
-                m_pCLIUnDoManager.AddObject2CliObjectItem(pC, pObject);
-                m_pCLIUnDoManager.AddObject2CliObjectItem(pOld, pOldParentObject);
-                m_pCLIUnDoManager.AddObject2CliObjectItem(pNew, pNewParentObject);
+                void* pObjectKey = (void*)Guid.NewGuid().GetHashCode();
+                void* pOldParentKey = (void*)Guid.NewGuid().GetHashCode();
+                void* pNewParentKey = (void*)Guid.NewGuid().GetHashCode();
+                CLIUnDoRecorderImpl._MoveObject(GetUnDoRecord(), pObjectKey, (UnDo.ObjectType)ObjectType, pOldParentKey, pNewParentKey, (UnDo.ObjectType)ParentObjectType);
+                m_pCLIUnDoManager.AddObject2CliObjectItem(pObjectKey, pObject);
+                m_pCLIUnDoManager.AddObject2CliObjectItem(pOldParentKey, pOldParentObject);
+                m_pCLIUnDoManager.AddObject2CliObjectItem(pNewParentKey, pNewParentObject);
             }
         }
 
@@ -209,9 +209,9 @@ namespace UnDoCLI
         {
             if (CLIUnDoRecorderImpl._IsRecording(GetUnDoRecord()))
             {
-                void* p = (void*)Guid.NewGuid().GetHashCode();
-                CLIUnDoRecorderImpl._DeleteTempModel(GetUnDoRecord(), p, (void*)pView);
-                m_pCLIUnDoManager.AddObject2CliObjectItem(p, pModel);
+                void* pModelKey = (void*)Guid.NewGuid().GetHashCode();
+                CLIUnDoRecorderImpl._DeleteTempModel(GetUnDoRecord(), pModelKey, (void*)pView);
+                m_pCLIUnDoManager.AddObject2CliObjectItem(pModelKey, pModel);
             }
         }
 
