@@ -775,7 +775,7 @@ namespace AnimationDesignerCLI
             if (ct != null)
             {
 
-                ct->PlayAnimation((CAnimationStepManager.AnimationPlayMode)((int)playMode), bReverse, bChangeProcess);
+                ct->PlayAnimation((CAnimationStepManager.AnimationPlayMode)playMode, bReverse, bChangeProcess);
             }
         }
 
@@ -1091,7 +1091,7 @@ namespace AnimationDesignerCLI
             if (ct != null)
             {
 
-                ct->SetPlayMode((CAnimationStepManager.AnimationPlayMode)((int)playMode));
+                ct->SetPlayMode((CAnimationStepManager.AnimationPlayMode)playMode);
             }
         }
 

@@ -86,8 +86,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                 else
                 {
                     float firstTick = this.behaviorAction.GetAllAniFirstTick();
-                    float firstSecond = firstTick / ticksPerSecond;
-                    startText = firstSecond.ToString();
+                    startText = (firstTick / ticksPerSecond).ToString();
                     this.behaviorAction.SetPlayBeginTick(firstTick);
                 }
                 this.textAnimationStartFrame.Text = startText;
@@ -99,8 +98,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                 else
                 {
                     float lastTick = this.behaviorAction.GetAllAniLastTick();
-                    float lastSecond = lastTick / ticksPerSecond;
-                    endText = lastSecond.ToString();
+                    endText = (lastTick / ticksPerSecond).ToString();
                     this.behaviorAction.SetPlayEndTick(lastTick);
                 }
                 this.textBoxAnimationEndFrame.Text = endText;

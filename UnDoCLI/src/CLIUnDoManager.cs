@@ -136,9 +136,8 @@ namespace UnDoCLI
 
             if (m_pUnDoManager != null) 
             {
-                UnDo.UnDoManager* tmp = m_pUnDoManager;
-                CLIUnDoManagerImpl._CheckChangedPropertyValues_remove(tmp);
-                UnDo.UnDoManager.delete(tmp);
+                CLIUnDoManagerImpl._CheckChangedPropertyValues_remove(m_pUnDoManager);
+                UnDo.UnDoManager.delete(m_pUnDoManager);
                 m_pUnDoManager = null;
             }
 

@@ -105,8 +105,8 @@ namespace UnDoCLI
                 // The map must be filled with the same keys given to the native record, because
                 // DeleteOperationed in the manager releases entries by the key it reads back from
                 // the native operation.
-                m_pCLIUnDoManager.AddObject2CliObjectItem((void*)pObjectKey, pObject);
-                m_pCLIUnDoManager.AddObject2CliObjectItem((void*)pParentKey, pParentObject);
+                m_pCLIUnDoManager.AddObject2CliObjectItem(pObjectKey, pObject);
+                m_pCLIUnDoManager.AddObject2CliObjectItem(pParentKey, pParentObject);
             } 
         }
 
@@ -135,8 +135,8 @@ namespace UnDoCLI
                                                   0,
                                                   false
                                                   );
-                m_pCLIUnDoManager.AddObject2CliObjectItem((void*)pObjectKey, pObject);
-                m_pCLIUnDoManager.AddObject2CliObjectItem((void*)pParentKey, pParentObject);
+                m_pCLIUnDoManager.AddObject2CliObjectItem(pObjectKey, pObject);
+                m_pCLIUnDoManager.AddObject2CliObjectItem(pParentKey, pParentObject);
             }
         }
 
