@@ -30,7 +30,7 @@ namespace UnDoCLI
         SAManager = 16,
         SLink = 17,
         Other = 18,
-        // The names the link manager (020) records with: a link, and its manager as parent,
+        // The names the link manager records with: a link, and its manager as parent,
         // which has no kind of its own (the last value).
         CLI_Link = SLink,
         CLI_Link_Invalid = Other
