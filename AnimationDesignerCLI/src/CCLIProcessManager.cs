@@ -113,10 +113,10 @@ namespace AnimationDesignerCLI
 
         public string GetName()
         {
-            CProcessManager* m = m_pProcessManager;
-            if (m == null) return "";
+            CProcessManager* pProcessManager = m_pProcessManager;
+            if (pProcessManager == null) return "";
 
-            return new string(m->GetName());
+            return new string(pProcessManager->GetName());
         }
 
         /**
@@ -124,10 +124,10 @@ namespace AnimationDesignerCLI
          */
         public int GetID()
         {
-            CProcessManager* m = m_pProcessManager;
-            if (m == null) return -1;
+            CProcessManager* pProcessManager = m_pProcessManager;
+            if (pProcessManager == null) return -1;
 
-            return m->GetID();
+            return pProcessManager->GetID();
         }
 
         /**
@@ -164,16 +164,16 @@ namespace AnimationDesignerCLI
 
         public void SetCurProcessByID(int ID, bool bUpdateModel, bool bUpdateCam, bool bCamAni)
         {
-            CProcessManager* m;
+            CProcessManager* pProcessManager;
             int tempID = 0;
             if (this.m_pProcessManager != null)
             {
                 this.m_pProcessManager->SetCurrentProcessByID(ID, bUpdateModel, bUpdateCam, bCamAni);
-                m = m_pProcessManager;
-                if (m == null)
+                pProcessManager = m_pProcessManager;
+                if (pProcessManager == null)
                     tempID = -1;
                 else
-                    tempID = m->GetID();
+                    tempID = pProcessManager->GetID();
 
                 m_cliAnimationStepManager.SetCurProcessManagerByID(tempID, false, false, false);
             }
@@ -280,8 +280,8 @@ namespace AnimationDesignerCLI
 		 */
         public int GetProcessIdxByID(int iProcessID)
         {
-            CProcessManager* m = m_pProcessManager; if (m == null) return -1;
-            return m->GetProcessIdxByID(iProcessID);
+            CProcessManager* pProcessManager = m_pProcessManager; if (pProcessManager == null) return -1;
+            return pProcessManager->GetProcessIdxByID(iProcessID);
         }
 
         public System.ValueType GetProcessManager()
@@ -294,18 +294,18 @@ namespace AnimationDesignerCLI
          */
         public string GetDesc()
         {
-            CProcessManager* m = m_pProcessManager;
-            if (m == null) return "";
+            CProcessManager* pProcessManager = m_pProcessManager;
+            if (pProcessManager == null) return "";
 
-            return new string(m->GetDesc());
+            return new string(pProcessManager->GetDesc());
         }
 
         public int RegisterProcessID()
         {
-            CProcessManager* m = m_pProcessManager;
-            if (m == null) return 0;
+            CProcessManager* pProcessManager = m_pProcessManager;
+            if (pProcessManager == null) return 0;
 
-            return m->RegisterProcessID();
+            return pProcessManager->RegisterProcessID();
         }
 
         /**
@@ -338,11 +338,11 @@ namespace AnimationDesignerCLI
          */
         public CCLIProcessManager Clone(CCLIProcessManager parentProcessManager)
         {
-            CProcessManager* m = m_pProcessManager;
-            if (m == null || parentProcessManager == null) return null;
+            CProcessManager* pProcessManager = m_pProcessManager;
+            if (pProcessManager == null || parentProcessManager == null) return null;
             CProcessManager* pParent = (CProcessManager*)((IntPtr)parentProcessManager.GetProcessManager()).ToPointer();
             if (pParent == null) return null;
-            CProcessManager* pClone = m->Clone(pParent);
+            CProcessManager* pClone = pProcessManager->Clone(pParent);
             if (pClone == null) return null;
             return parentProcessManager.AddChildProcess(pClone);
         }
@@ -352,11 +352,11 @@ namespace AnimationDesignerCLI
          */
         public void SaveAs(string strFilePath)
         {
-            CProcessManager* m = m_pProcessManager;
-            if (m == null || strFilePath == null) return;
+            CProcessManager* pProcessManager = m_pProcessManager;
+            if (pProcessManager == null || strFilePath == null) return;
             fixed (char* pszFilePath = strFilePath)
             {
-                m->SaveAs(pszFilePath);
+                pProcessManager->SaveAs(pszFilePath);
             }
         }
 
@@ -472,19 +472,19 @@ namespace AnimationDesignerCLI
 
         public void SetName(string strName)
         {
-            CProcessManager* m = m_pProcessManager;
-            if (m == null) return;
+            CProcessManager* pProcessManager = m_pProcessManager;
+            if (pProcessManager == null) return;
             IntPtr pszName = System.Runtime.InteropServices.Marshal.StringToHGlobalAnsi(strName);
-            m->SetName((sbyte*)pszName.ToPointer());
+            pProcessManager->SetName((sbyte*)pszName.ToPointer());
             System.Runtime.InteropServices.Marshal.FreeHGlobal(pszName);
         }
 
         public void SetDesc(string strDesc)
         {
-            CProcessManager* m = m_pProcessManager;
-            if (m == null) return;
+            CProcessManager* pProcessManager = m_pProcessManager;
+            if (pProcessManager == null) return;
             IntPtr pszDesc = System.Runtime.InteropServices.Marshal.StringToHGlobalAnsi(strDesc);
-            m->SetDesc((sbyte*)pszDesc.ToPointer());
+            pProcessManager->SetDesc((sbyte*)pszDesc.ToPointer());
             System.Runtime.InteropServices.Marshal.FreeHGlobal(pszDesc);
         }
 
@@ -494,12 +494,12 @@ namespace AnimationDesignerCLI
          */
         public CCLIProcess AddStep(int iProcessID, string strName, bool bSetCurrent)
         {
-            CProcessManager* m = m_pProcessManager;
-            if (m == null) return null;
+            CProcessManager* pProcessManager = m_pProcessManager;
+            if (pProcessManager == null) return null;
             CProcess* pProcess;
             fixed (char* pszName = strName)
             {
-                pProcess = m->AddProcess(iProcessID, pszName, bSetCurrent);
+                pProcess = pProcessManager->AddProcess(iProcessID, pszName, bSetCurrent);
             }
             return AddStep(pProcess);
         }
@@ -508,10 +508,10 @@ namespace AnimationDesignerCLI
         public void DeleteProcess(CCLIProcess process, bool bRelease)
         {
             if (process == null) return;
-            CProcessManager* m = m_pProcessManager;
-            if (m != null)
+            CProcessManager* pProcessManager = m_pProcessManager;
+            if (pProcessManager != null)
             {
-                m->DeleteProcess((CProcess*)((IntPtr)process.GetProcess()).ToPointer(), bRelease);
+                pProcessManager->DeleteProcess((CProcess*)((IntPtr)process.GetProcess()).ToPointer(), bRelease);
             }
             this.m_arrCLIProcess.Remove(process);
         }
@@ -520,10 +520,10 @@ namespace AnimationDesignerCLI
         public void DeleteChildProcessManager(CCLIProcessManager processManager, bool bRelease)
         {
             if (processManager == null) return;
-            CProcessManager* m = m_pProcessManager;
-            if (m != null)
+            CProcessManager* pProcessManager = m_pProcessManager;
+            if (pProcessManager != null)
             {
-                m->DeleteChildProcessManager(processManager.m_pProcessManager, bRelease);
+                pProcessManager->DeleteChildProcessManager(processManager.m_pProcessManager, bRelease);
             }
             this.m_arrCLIChildProcessManager.Remove(processManager);
         }
@@ -560,9 +560,9 @@ namespace AnimationDesignerCLI
         //把步骤移到最前
         public bool MoveProcessToHead(CCLIProcess process, bool bUpdate)
         {
-            CProcessManager* m = m_pProcessManager;
-            if (m == null || process == null) return false;
-            if (!m->MoveProcessToHead((CProcess*)((IntPtr)process.GetProcess()).ToPointer(), bUpdate)) return false;
+            CProcessManager* pProcessManager = m_pProcessManager;
+            if (pProcessManager == null || process == null) return false;
+            if (!pProcessManager->MoveProcessToHead((CProcess*)((IntPtr)process.GetProcess()).ToPointer(), bUpdate)) return false;
             this.m_arrCLIProcess.Remove(process);
             this.m_arrCLIProcess.Insert(0, process);
             return true;
@@ -742,13 +742,13 @@ namespace AnimationDesignerCLI
 		*/
         public CCLIProcessManager GetCurrentCLIProcessManager()
         {
-            CAnimationStepManager* ct = null;
+            CAnimationStepManager* pStepManager = null;
             CCLIProcessManager cliProcessMan = null;
 
-            ct = m_pStepManager;
-            if (ct == null) return cliProcessMan;
+            pStepManager = m_pStepManager;
+            if (pStepManager == null) return cliProcessMan;
 
-            int iCurrentProcessManagerID = ct->GetCurrentProcessManagerID();
+            int iCurrentProcessManagerID = pStepManager->GetCurrentProcessManagerID();
 
             return GetCLIProcessManagerByID(iCurrentProcessManagerID);
         }
@@ -758,11 +758,11 @@ namespace AnimationDesignerCLI
 		*/
         public CCLIProcess GetCurrentCLIProcess()
         {
-            CAnimationStepManager* ct = m_pStepManager;
+            CAnimationStepManager* pStepManager = m_pStepManager;
             CCLIProcess cliRetProcess = null;
-            if (ct == null) return cliRetProcess;
+            if (pStepManager == null) return cliRetProcess;
 
-            int iCurrentProcessManagerID = ct->GetCurrentProcessManagerID();
+            int iCurrentProcessManagerID = pStepManager->GetCurrentProcessManagerID();
             CCLIProcessManager cliProcMan = GetCLIProcessManagerByID(iCurrentProcessManagerID);
             if (cliProcMan == null) return cliRetProcess;
 
@@ -771,38 +771,38 @@ namespace AnimationDesignerCLI
 
         public void PlayAnimation(CLIAnimationPlayMode playMode, bool bReverse, bool bChangeProcess)
         {
-            CAnimationStepManager* ct = m_pStepManager;
-            if (ct != null)
+            CAnimationStepManager* pStepManager = m_pStepManager;
+            if (pStepManager != null)
             {
 
-                ct->PlayAnimation((CAnimationStepManager.AnimationPlayMode)playMode, bReverse, bChangeProcess);
+                pStepManager->PlayAnimation((CAnimationStepManager.AnimationPlayMode)playMode, bReverse, bChangeProcess);
             }
         }
 
         public void Continue()
         {
-            CAnimationStepManager* ct = m_pStepManager;
-            if (ct != null)
+            CAnimationStepManager* pStepManager = m_pStepManager;
+            if (pStepManager != null)
             {
-                ct->Continue();
+                pStepManager->Continue();
             }
         }
 
         public void StopAnimation()
         {
-            CAnimationStepManager* ct = m_pStepManager;
-            if (ct != null)
+            CAnimationStepManager* pStepManager = m_pStepManager;
+            if (pStepManager != null)
             {
-                ct->StopAnimation();
+                pStepManager->StopAnimation();
             }
         }
 
         public bool IsPlaying()
         {
-            CAnimationStepManager* ct = m_pStepManager;
-            if (ct == null) return false;
+            CAnimationStepManager* pStepManager = m_pStepManager;
+            if (pStepManager == null) return false;
 
-            return ct->IsPlaying();
+            return pStepManager->IsPlaying();
         }
 
         /*
@@ -812,10 +812,10 @@ namespace AnimationDesignerCLI
         */
         public void SetCurProcessManagerByID(int id, bool bUpdateModel, bool bUpdateCam, bool bCamAni)
         {
-            CAnimationStepManager* ct = m_pStepManager;
-            if (ct != null)
+            CAnimationStepManager* pStepManager = m_pStepManager;
+            if (pStepManager != null)
             {
-                ct->SetCurProcessManagerByID(id, bUpdateModel, bUpdateCam, bCamAni);
+                pStepManager->SetCurProcessManagerByID(id, bUpdateModel, bUpdateCam, bCamAni);
             }
         }
 
@@ -824,11 +824,11 @@ namespace AnimationDesignerCLI
 
         public void Rewind(CLIAnimationPlayMode playMode, bool bReverse)
         {
-            CAnimationStepManager* ct = m_pStepManager;
-            if (ct != null && ct->GetFocusProcessManager() != null && ct->GetFocusProcessManager()->GetFocusProcess() != null)
+            CAnimationStepManager* pStepManager = m_pStepManager;
+            if (pStepManager != null && pStepManager->GetFocusProcessManager() != null && pStepManager->GetFocusProcessManager()->GetFocusProcess() != null)
             {
 
-                ct->GetFocusProcessManager()->GetFocusProcess()->RewindAnimation();
+                pStepManager->GetFocusProcessManager()->GetFocusProcess()->RewindAnimation();
             }
         }
 
@@ -852,8 +852,8 @@ namespace AnimationDesignerCLI
          */
         public CCLIProcessManager AddProcess(int iProcessID, string strProcessName, CCLIProcessManager parentProcessManager)
         {
-            CAnimationStepManager* ct = m_pStepManager;
-            if (ct == null) return null;
+            CAnimationStepManager* pStepManager = m_pStepManager;
+            if (pStepManager == null) return null;
             CProcessManager* pParent = null;
             if (parentProcessManager != null)
             {
@@ -862,7 +862,7 @@ namespace AnimationDesignerCLI
             CProcessManager* pProcessManager;
             fixed (char* pszName = strProcessName)
             {
-                pProcessManager = ct->AddProcessManager(iProcessID, pszName, pParent);
+                pProcessManager = pStepManager->AddProcessManager(iProcessID, pszName, pParent);
             }
             if (pProcessManager == null) return null;
 
@@ -876,12 +876,12 @@ namespace AnimationDesignerCLI
          */
         public CCLIProcessManager GetChildAnimationByPlcPath(string strPlcPath)
         {
-            CAnimationStepManager* ct = m_pStepManager;
-            if (ct == null || strPlcPath == null) return null;
+            CAnimationStepManager* pStepManager = m_pStepManager;
+            if (pStepManager == null || strPlcPath == null) return null;
             CProcessManager* pProcessManager;
             fixed (char* pszPlcPath = strPlcPath)
             {
-                pProcessManager = ct->GetChildAnimationByPlcPath(pszPlcPath);
+                pProcessManager = pStepManager->GetChildAnimationByPlcPath(pszPlcPath);
             }
             if (pProcessManager == null) return null;
 
@@ -911,10 +911,10 @@ namespace AnimationDesignerCLI
         public void DeleteProcessManager(CCLIProcessManager processManager, bool bRelease)
         {
             if (processManager == null) return;
-            CAnimationStepManager* ct = m_pStepManager;
-            if (ct != null)
+            CAnimationStepManager* pStepManager = m_pStepManager;
+            if (pStepManager != null)
             {
-                ct->DeleteProcessManager((CProcessManager*)((IntPtr)processManager.GetProcessManager()).ToPointer(), bRelease);
+                pStepManager->DeleteProcessManager((CProcessManager*)((IntPtr)processManager.GetProcessManager()).ToPointer(), bRelease);
             }
             ArrayList owner = FindOwnerList(this.m_arrCLIProcessManager, processManager);
             if (owner != null) owner.Remove(processManager);
@@ -923,9 +923,9 @@ namespace AnimationDesignerCLI
         //把步骤移到目标步骤之后（可跨ProcessManager）
         public bool MoveProcess(CCLIProcess sourceProcess, CCLIProcess targetProcess)
         {
-            CAnimationStepManager* ct = m_pStepManager;
-            if (ct == null || sourceProcess == null || targetProcess == null) return false;
-            if (!ct->MoveProcess((CProcess*)((IntPtr)sourceProcess.GetProcess()).ToPointer(),
+            CAnimationStepManager* pStepManager = m_pStepManager;
+            if (pStepManager == null || sourceProcess == null || targetProcess == null) return false;
+            if (!pStepManager->MoveProcess((CProcess*)((IntPtr)sourceProcess.GetProcess()).ToPointer(),
                 (CProcess*)((IntPtr)targetProcess.GetProcess()).ToPointer())) return false;
 
             CCLIProcessManager sourceManager = GetCLIProcessManagerByID(sourceProcess.GetProcessManagerID());
@@ -941,9 +941,9 @@ namespace AnimationDesignerCLI
         //把步骤移到目标ProcessManager的最前
         public bool MoveProcess(CCLIProcess sourceProcess, CCLIProcessManager targetManager)
         {
-            CAnimationStepManager* ct = m_pStepManager;
-            if (ct == null || sourceProcess == null || targetManager == null) return false;
-            if (!ct->MoveProcess((CProcess*)((IntPtr)sourceProcess.GetProcess()).ToPointer(),
+            CAnimationStepManager* pStepManager = m_pStepManager;
+            if (pStepManager == null || sourceProcess == null || targetManager == null) return false;
+            if (!pStepManager->MoveProcess((CProcess*)((IntPtr)sourceProcess.GetProcess()).ToPointer(),
                 (CProcessManager*)((IntPtr)targetManager.GetProcessManager()).ToPointer())) return false;
 
             CCLIProcessManager sourceManager = GetCLIProcessManagerByID(sourceProcess.GetProcessManagerID());
@@ -955,9 +955,9 @@ namespace AnimationDesignerCLI
         //把ProcessManager移到目标ProcessManager之后
         public bool MoveProcessManager(CCLIProcessManager sourceManager, CCLIProcessManager targetManager)
         {
-            CAnimationStepManager* ct = m_pStepManager;
-            if (ct == null || sourceManager == null || targetManager == null) return false;
-            if (!ct->MoveProcessManager((CProcessManager*)((IntPtr)sourceManager.GetProcessManager()).ToPointer(),
+            CAnimationStepManager* pStepManager = m_pStepManager;
+            if (pStepManager == null || sourceManager == null || targetManager == null) return false;
+            if (!pStepManager->MoveProcessManager((CProcessManager*)((IntPtr)sourceManager.GetProcessManager()).ToPointer(),
                 (CProcessManager*)((IntPtr)targetManager.GetProcessManager()).ToPointer())) return false;
 
             ArrayList sourceOwner = FindOwnerList(this.m_arrCLIProcessManager, sourceManager);
@@ -970,9 +970,9 @@ namespace AnimationDesignerCLI
         //后一个ProcessManager（本地按播放顺序给出）
         public CCLIProcessManager GetNextProcessManager(CCLIProcessManager currentManager, bool bSkipChildren, CCLIProcessManager parentManager)
         {
-            CAnimationStepManager* ct = m_pStepManager;
-            if (ct == null || currentManager == null) return null;
-            CProcessManager* pNext = ct->GetNextProcessManager((CProcessManager*)((IntPtr)currentManager.GetProcessManager()).ToPointer(),
+            CAnimationStepManager* pStepManager = m_pStepManager;
+            if (pStepManager == null || currentManager == null) return null;
+            CProcessManager* pNext = pStepManager->GetNextProcessManager((CProcessManager*)((IntPtr)currentManager.GetProcessManager()).ToPointer(),
                 bSkipChildren, parentManager != null ? (CProcessManager*)((IntPtr)parentManager.GetProcessManager()).ToPointer() : null);
             if (pNext == null) return null;
             return FindCLIProcessManager(this.m_arrCLIProcessManager, pNext);
@@ -981,9 +981,9 @@ namespace AnimationDesignerCLI
         //前一个ProcessManager
         public CCLIProcessManager GetPreProcessManager(CCLIProcessManager currentManager, bool bSkipChildren, CCLIProcessManager parentManager)
         {
-            CAnimationStepManager* ct = m_pStepManager;
-            if (ct == null || currentManager == null) return null;
-            CProcessManager* pPre = ct->GetPreProcessManager((CProcessManager*)((IntPtr)currentManager.GetProcessManager()).ToPointer(),
+            CAnimationStepManager* pStepManager = m_pStepManager;
+            if (pStepManager == null || currentManager == null) return null;
+            CProcessManager* pPre = pStepManager->GetPreProcessManager((CProcessManager*)((IntPtr)currentManager.GetProcessManager()).ToPointer(),
                 bSkipChildren, parentManager != null ? (CProcessManager*)((IntPtr)parentManager.GetProcessManager()).ToPointer() : null);
             if (pPre == null) return null;
             return FindCLIProcessManager(this.m_arrCLIProcessManager, pPre);
@@ -1033,19 +1033,19 @@ namespace AnimationDesignerCLI
 
         public void PauseAnimation()
         {
-            CAnimationStepManager* ct = m_pStepManager;
-            if (ct != null)
+            CAnimationStepManager* pStepManager = m_pStepManager;
+            if (pStepManager != null)
             {
-                ct->PauseAnimation();
+                pStepManager->PauseAnimation();
             }
         }
 
         public bool IsPauseState()
         {
-            CAnimationStepManager* ct = m_pStepManager;
-            if (ct == null) return false;
+            CAnimationStepManager* pStepManager = m_pStepManager;
+            if (pStepManager == null) return false;
 
-            return ct->IsPauseState();
+            return pStepManager->IsPauseState();
         }
 
         /*
@@ -1054,10 +1054,10 @@ namespace AnimationDesignerCLI
         public CCLIProcessManager GetFocusProcessManager()
         {
             CCLIProcessManager cliProcMan = null;
-            CAnimationStepManager* ct = m_pStepManager;
-            if (ct == null) return cliProcMan;
+            CAnimationStepManager* pStepManager = m_pStepManager;
+            if (pStepManager == null) return cliProcMan;
 
-            CProcessManager* pm = ct->GetFocusProcessManager();
+            CProcessManager* pm = pStepManager->GetFocusProcessManager();
             if (pm != null)
             {
                 cliProcMan = GetCLIProcessManagerByID(pm->GetID());
@@ -1071,14 +1071,14 @@ namespace AnimationDesignerCLI
 		*/
         public void SetFocusProcessManager(CCLIProcessManager cliProcessManager)
         {
-            CAnimationStepManager* ct = m_pStepManager;
-            if (ct == null || cliProcessManager == null) return;
+            CAnimationStepManager* pStepManager = m_pStepManager;
+            if (pStepManager == null || cliProcessManager == null) return;
 
-            for (CProcessManager* pm = ct->GetFirstProcessManagerSite(); pm != null; pm = ct->GetNextProcessManagerSite(pm))
+            for (CProcessManager* pm = pStepManager->GetFirstProcessManagerSite(); pm != null; pm = pStepManager->GetNextProcessManagerSite(pm))
             {
                 if (pm->GetID() == cliProcessManager.GetID())
                 {
-                    ct->SetFocusProcessManager(pm);
+                    pStepManager->SetFocusProcessManager(pm);
                     return;
                 }
             }
@@ -1087,21 +1087,21 @@ namespace AnimationDesignerCLI
 
         public void SetPlayMode(CLIAnimationPlayMode playMode)
         {
-            CAnimationStepManager* ct = m_pStepManager;
-            if (ct != null)
+            CAnimationStepManager* pStepManager = m_pStepManager;
+            if (pStepManager != null)
             {
 
-                ct->SetPlayMode((CAnimationStepManager.AnimationPlayMode)playMode);
+                pStepManager->SetPlayMode((CAnimationStepManager.AnimationPlayMode)playMode);
             }
         }
 
         public CLIAnimationPlayMode GetPlayMode()
         {
-            CAnimationStepManager* ct = m_pStepManager;
-            if (ct == null)
+            CAnimationStepManager* pStepManager = m_pStepManager;
+            if (pStepManager == null)
                 return CLIAnimationPlayMode.PLAY_MODE_NONE;
 
-            return (CLIAnimationPlayMode)ct->GetPlayMode();
+            return (CLIAnimationPlayMode)pStepManager->GetPlayMode();
         }
 
         /*
@@ -1114,8 +1114,8 @@ namespace AnimationDesignerCLI
         public CCLIProcess FindProcessByAnimationID(int iBehaviorActionID)
         {
             CCLIProcess cliProcessMan = null;
-            CAnimationStepManager* ct = m_pStepManager;
-            if (ct != null && (this.m_arrCLIProcessManager.Count > 0))
+            CAnimationStepManager* pStepManager = m_pStepManager;
+            if (pStepManager != null && (this.m_arrCLIProcessManager.Count > 0))
             {
                 for (int i = 0; i < this.m_arrCLIProcessManager.Count; i++)
                 {
@@ -1134,29 +1134,29 @@ namespace AnimationDesignerCLI
 
         public void SetContinuousPlay(bool bContinuous)
         {
-            CAnimationStepManager* ct = m_pStepManager;
-            if (ct != null && ct->GetFocusProcessManager() != null)
+            CAnimationStepManager* pStepManager = m_pStepManager;
+            if (pStepManager != null && pStepManager->GetFocusProcessManager() != null)
             {
-                ct->GetFocusProcessManager()->SetContinuousPlay(bContinuous);
+                pStepManager->GetFocusProcessManager()->SetContinuousPlay(bContinuous);
             }
 
         }
 
         public void SetPlaySpeed(float speed)
         {
-            CAnimationStepManager* ct = m_pStepManager;
-            if (ct != null && ct->GetFocusProcessManager() != null)
+            CAnimationStepManager* pStepManager = m_pStepManager;
+            if (pStepManager != null && pStepManager->GetFocusProcessManager() != null)
             {
-                ct->GetFocusProcessManager()->SetPlaySpeed(speed);
+                pStepManager->GetFocusProcessManager()->SetPlaySpeed(speed);
             }
         }
 
         public bool IsReversePlay()
         {
-            CAnimationStepManager* ct = m_pStepManager;
-            if (ct != null && ct->GetFocusProcessManager() != null)
+            CAnimationStepManager* pStepManager = m_pStepManager;
+            if (pStepManager != null && pStepManager->GetFocusProcessManager() != null)
             {
-                return ct->GetFocusProcessManager()->IsReverse();
+                return pStepManager->GetFocusProcessManager()->IsReverse();
             }
 
             return false;
@@ -1164,10 +1164,10 @@ namespace AnimationDesignerCLI
 
         public bool HasAnimation()
         {
-            CAnimationStepManager* ct = m_pStepManager;
-            if (ct != null && ct->GetFocusProcessManager() != null)
+            CAnimationStepManager* pStepManager = m_pStepManager;
+            if (pStepManager != null && pStepManager->GetFocusProcessManager() != null)
             {
-                return ct->GetFocusProcessManager()->HasAnimation();
+                return pStepManager->GetFocusProcessManager()->HasAnimation();
             }
 
             return false;
@@ -1175,18 +1175,18 @@ namespace AnimationDesignerCLI
 
         public bool IsAtPlayEnd()
         {
-            CAnimationStepManager* ct = m_pStepManager;
-            if (ct == null) return false;
+            CAnimationStepManager* pStepManager = m_pStepManager;
+            if (pStepManager == null) return false;
 
-            return ct->IsAtPlayEnd();
+            return pStepManager->IsAtPlayEnd();
         }
 
         public bool IsAtPlayFirst()
         {
-            CAnimationStepManager* ct = m_pStepManager;
-            if (ct == null) return false;
+            CAnimationStepManager* pStepManager = m_pStepManager;
+            if (pStepManager == null) return false;
 
-            return ct->IsAtPlayFirst();
+            return pStepManager->IsAtPlayFirst();
         }
 
         // IDisposable
