@@ -429,22 +429,22 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             {
                 return;
             }
-            CLISBehaviorAction ba = null;
+            CLISBehaviorAction behaviorAction = null;
             if (_tempBehaviorAction != null)
             {
-                ba = _tempBehaviorAction;
+                behaviorAction = _tempBehaviorAction;
             }
             else
             {
-                ba = _sviewControl.AnimationAPI.GetCurBehaviorAction();
+                behaviorAction = _sviewControl.AnimationAPI.GetCurBehaviorAction();
             }
-            if (ba == null)
+            if (behaviorAction == null)
             {
                 return;
             }
             
             string strName = ControlResource.FindString("Tool");
-            _parentAnimation = _sviewControl.AnimationAPI.CreateAmimationFolder(null, strName, ba);
+            _parentAnimation = _sviewControl.AnimationAPI.CreateAmimationFolder(null, strName, behaviorAction);
 
             string strID = "PLCID:";          //标签
             strID += _toolModel.GetPlcId().ToString();
@@ -559,17 +559,17 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             if (nIndex >= 0)
             {
                 int frameNum = _sviewControl.AnimationAPI.GetAutoKeyFrameNum();
-                _sviewControl.AnimationAPI.RecInsPosRot(strID, name, pos, curPoint, refQuat, false, true, false, false, ba, _parentAnimation);
+                _sviewControl.AnimationAPI.RecInsPosRot(strID, name, pos, curPoint, refQuat, false, true, false, false, behaviorAction, _parentAnimation);
                 //内嵌关联动画总不会为空吧。。。
-                CLISAnimation childAnimation = ba.FindAnimation(strID, "", false);
-                _sviewControl.AnimationAPI.RecToolInfo(strID, strRecToolPath, "PATH|0", "", false, ba, childAnimation);
-                fTotalTime = ba.GetCurrentTick();
+                CLISAnimation childAnimation = behaviorAction.FindAnimation(strID, "", false);
+                _sviewControl.AnimationAPI.RecToolInfo(strID, strRecToolPath, "PATH|0", "", false, behaviorAction, childAnimation);
+                fTotalTime = behaviorAction.GetCurrentTick();
 
                 //修改为向上运动
                 fPitch = -fPitch;
                 for (int i = 0; i < nCount; i++)
                 {
-                    _sviewControl.AnimationAPI.RecInsPosRot(strID, name, pos, baseRefPoint, refQuat, true, true, false, false, ba, _parentAnimation);
+                    _sviewControl.AnimationAPI.RecInsPosRot(strID, name, pos, baseRefPoint, refQuat, true, true, false, false, behaviorAction, _parentAnimation);
                     refrotationDir.m_x = curPoint.X;
                     refrotationDir.m_y = curPoint.Y;
                     refrotationDir.m_z = curPoint.Z;
@@ -577,10 +577,10 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                     curPoint.X = refrotationDir.m_x;
                     curPoint.Y = refrotationDir.m_y;
                     curPoint.Z = refrotationDir.m_z;
-                    ba.SetCurrentTick(ba.GetCurrentTick() + frameNum);
-                    _sviewControl.AnimationAPI.RecInsPosRot(strID, name, pos, curPoint, refQuat, false, true, false, false, ba, _parentAnimation);
+                    behaviorAction.SetCurrentTick(behaviorAction.GetCurrentTick() + frameNum);
+                    _sviewControl.AnimationAPI.RecInsPosRot(strID, name, pos, curPoint, refQuat, false, true, false, false, behaviorAction, _parentAnimation);
                 }
-                _sviewControl.AnimationAPI.RecToolInfo(strID, strRecToolPath, "PATH|0", "", false, ba, childAnimation);
+                _sviewControl.AnimationAPI.RecToolInfo(strID, strRecToolPath, "PATH|0", "", false, behaviorAction, childAnimation);
             }
             else
             {
@@ -588,12 +588,12 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                 curRetreatPoint.X = curRetreatPoint.Y = curRetreatPoint.Z = 0;
                 //工具矩阵
                 Matrix3x4 toolMatrix   = new Matrix3x4(Matrix3x4.IDENTITY);
-                _sviewControl.AnimationAPI.RecInsPosRot(strID, name, pos, refPoint, refQuat, false, true, false, false, ba, _parentAnimation);
-                CLISAnimation childAnimation = ba.FindAnimation(strID, null, false);
-                _sviewControl.AnimationAPI.RecToolInfo(strID, strRecToolPath, "PATH|0", "", false, ba, childAnimation);
-                _sviewControl.AnimationAPI.RecInsPosRot(strID, name, pos, curPoint, refQuat, false, true, false, false, ba, _parentAnimation);
+                _sviewControl.AnimationAPI.RecInsPosRot(strID, name, pos, refPoint, refQuat, false, true, false, false, behaviorAction, _parentAnimation);
+                CLISAnimation childAnimation = behaviorAction.FindAnimation(strID, null, false);
+                _sviewControl.AnimationAPI.RecToolInfo(strID, strRecToolPath, "PATH|0", "", false, behaviorAction, childAnimation);
+                _sviewControl.AnimationAPI.RecInsPosRot(strID, name, pos, curPoint, refQuat, false, true, false, false, behaviorAction, _parentAnimation);
                 //进入后退回的总的绝对时间（用于水钻锤动画）
-                fTotalTime = ba.GetCurrentTick();
+                fTotalTime = behaviorAction.GetCurrentTick();
                 if (fPitch < 0)//向下
                 {
                     fAngle = -fAngle;
@@ -626,17 +626,17 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                         //进入工具退回的地方
                         if (turnTime == 4)
                         {
-                            _sviewControl.AnimationAPI.RecInsPosRot(strID, name, pos, curRetreatPoint, curQuat, true, true, false, false, ba, childAnimation);
+                            _sviewControl.AnimationAPI.RecInsPosRot(strID, name, pos, curRetreatPoint, curQuat, true, true, false, false, behaviorAction, childAnimation);
                             //退回到旋转的地方
-                            _sviewControl.AnimationAPI.RecInsPosRot(strID, name, pos, curPoint, refQuat, true, true, false, false, ba, childAnimation);
+                            _sviewControl.AnimationAPI.RecInsPosRot(strID, name, pos, curPoint, refQuat, true, true, false, false, behaviorAction, childAnimation);
                         }
                         else
                         {
-                            ba.SetCurrentTick(ba.GetCurrentTick() + (frameNum / 2));
-                            _sviewControl.AnimationAPI.RecInsPosRot(strID, name, pos, curRetreatPoint, curQuat, false, true, false, false, ba, childAnimation);
-                            ba.SetCurrentTick(ba.GetCurrentTick() + (frameNum - frameNum / 2));
-                            _sviewControl.AnimationAPI.RecInsPosRot(strID, name, pos, baseRefPoint, refQuat, false, true, false, false, ba, childAnimation);
-                            _sviewControl.AnimationAPI.RecInsPosRot(strID, name, pos, curPoint, refQuat, true, true, false, false, ba, childAnimation);
+                            behaviorAction.SetCurrentTick(behaviorAction.GetCurrentTick() + (frameNum / 2));
+                            _sviewControl.AnimationAPI.RecInsPosRot(strID, name, pos, curRetreatPoint, curQuat, false, true, false, false, behaviorAction, childAnimation);
+                            behaviorAction.SetCurrentTick(behaviorAction.GetCurrentTick() + (frameNum - frameNum / 2));
+                            _sviewControl.AnimationAPI.RecInsPosRot(strID, name, pos, baseRefPoint, refQuat, false, true, false, false, behaviorAction, childAnimation);
+                            _sviewControl.AnimationAPI.RecInsPosRot(strID, name, pos, curPoint, refQuat, true, true, false, false, behaviorAction, childAnimation);
                         }
                     }
                     //旋转一次需要的帧数
@@ -671,7 +671,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                         curQuat.Y = qua.m_y;
                         curQuat.Z = qua.m_z;
                         curQuat.W = qua.m_w;
-                        _sviewControl.AnimationAPI.RecInsPosRot(strID, name, pos, curPoint, curQuat, true, true, false, false, ba, childAnimation);
+                        _sviewControl.AnimationAPI.RecInsPosRot(strID, name, pos, curPoint, curQuat, true, true, false, false, behaviorAction, childAnimation);
                     }
                     //修改为步长的时间
                     curMatrix.SetScale(allMatrix.Scale());
@@ -680,9 +680,9 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                     _sviewControl.AnimationAPI.SetAutoKeyFrameNum(frameNum);
                 }
                 //记录工具动画
-                _sviewControl.AnimationAPI.RecToolInfo(strID, strRecToolPath, "PATH|0", "", false, ba, childAnimation);
+                _sviewControl.AnimationAPI.RecToolInfo(strID, strRecToolPath, "PATH|0", "", false, behaviorAction, childAnimation);
             }
-            ba.SetCurrentTick(fTotalTime);
+            behaviorAction.SetCurrentTick(fTotalTime);
         }
 
         /// <summary>
@@ -714,16 +714,16 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             {
                 return;
             }
-            CLISBehaviorAction ba = null;
+            CLISBehaviorAction behaviorAction = null;
             if (_tempBehaviorAction != null)
             {
-                ba = _tempBehaviorAction;
+                behaviorAction = _tempBehaviorAction;
             }
             else
             {
-                ba = _sviewControl.AnimationAPI.GetCurBehaviorAction();
+                behaviorAction = _sviewControl.AnimationAPI.GetCurBehaviorAction();
             }
-            if (ba == null)
+            if (behaviorAction == null)
             {
                 return;
             }
@@ -806,11 +806,11 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
 
                 for (int i = 0; i < nCount; i++)
                 {
-                    ba.SetCurrentTick(ba.GetCurrentTick() + _sviewControl.AnimationAPI.GetAutoKeyFrameNum());
+                    behaviorAction.SetCurrentTick(behaviorAction.GetCurrentTick() + _sviewControl.AnimationAPI.GetAutoKeyFrameNum());
 
-                    _sviewControl.AnimationAPI.RecInsPosRot(strID, name, pos, tempParentPos, tempParentQuat, false, true, false, false, ba, _parentAnimation);
-                    ba.SetCurrentTick(ba.GetCurrentTick() + nFrameNum);
-                    _sviewControl.AnimationAPI.RecInsPosRot(strID, name, pos, tempParentPos, tempParentQuat, false, true, false, false, ba, _parentAnimation);
+                    _sviewControl.AnimationAPI.RecInsPosRot(strID, name, pos, tempParentPos, tempParentQuat, false, true, false, false, behaviorAction, _parentAnimation);
+                    behaviorAction.SetCurrentTick(behaviorAction.GetCurrentTick() + nFrameNum);
+                    _sviewControl.AnimationAPI.RecInsPosRot(strID, name, pos, tempParentPos, tempParentQuat, false, true, false, false, behaviorAction, _parentAnimation);
 
                     //接下来移动
                     tempPos.m_x = worldPos.X;
@@ -825,8 +825,8 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                     tempParentPos.Y = worldPos.Y;
                     tempParentPos.Z = worldPos.Z;
                     ConvertParentPosAndQuat(ref tempParentPos, ref tempParentQuat, parentInverseMatrix);
-                    ba.SetCurrentTick(ba.GetCurrentTick()+frameNum);
-                    _sviewControl.AnimationAPI.RecInsPosRot(strID, name, pos, tempParentPos, tempParentQuat, false, true, false, false, ba, _parentAnimation);
+                    behaviorAction.SetCurrentTick(behaviorAction.GetCurrentTick()+frameNum);
+                    _sviewControl.AnimationAPI.RecInsPosRot(strID, name, pos, tempParentPos, tempParentQuat, false, true, false, false, behaviorAction, _parentAnimation);
                 }
                 _sviewControl.AnimationAPI.SetAutoKey(bAuto);
             }
@@ -840,7 +840,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                 tempParentQuat.Z = curQuat.Z;
                 tempParentQuat.W = curQuat.W;
                 ConvertParentPosAndQuat(ref tempParentPos, ref tempParentQuat, parentInverseMatrix);
-                _sviewControl.AnimationAPI.RecInsPosRot(strID, name, pos, tempParentPos, tempParentQuat, true, true, false, false, ba, _parentAnimation);
+                _sviewControl.AnimationAPI.RecInsPosRot(strID, name, pos, tempParentPos, tempParentQuat, true, true, false, false, behaviorAction, _parentAnimation);
 
                 curMatrix.SetScale(allMatrix.Scale());
                 curMatrix.SetTranslation(allMatrix.Translation());
@@ -861,7 +861,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                     int frameNum = _sviewControl.AnimationAPI.GetAutoKeyFrameNum();
                     if (i != 0)
                     {
-                        ba.SetCurrentTick(ba.GetCurrentTick() + (frameNum * 2));//第一次时已经记录了在工具记录时记录了进入
+                        behaviorAction.SetCurrentTick(behaviorAction.GetCurrentTick() + (frameNum * 2));//第一次时已经记录了在工具记录时记录了进入
                         //退回的位置
                         tempParentPos.X = worldPos.X;
                         tempParentPos.Y = worldPos.Y;
@@ -871,7 +871,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                         tempParentQuat.Z = newQuat.Z;
                         tempParentQuat.W = newQuat.W;
                         ConvertParentPosAndQuat(ref tempParentPos, ref tempParentQuat, parentInverseMatrix);
-                        _sviewControl.AnimationAPI.RecInsPosRot(strID, name, pos, tempParentPos, tempParentQuat, true, true, false, false, ba, _parentAnimation);
+                        _sviewControl.AnimationAPI.RecInsPosRot(strID, name, pos, tempParentPos, tempParentQuat, true, true, false, false, behaviorAction, _parentAnimation);
                     }
                     //下次接着在前面拧紧
                     if (turnTime == 4)//影响
@@ -910,7 +910,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                         tempParentQuat.Z = newQuat.Z;
                         tempParentQuat.W = newQuat.W;
                         ConvertParentPosAndQuat(ref tempParentPos, ref tempParentQuat, parentInverseMatrix);
-                        _sviewControl.AnimationAPI.RecInsPosRot(strID, name, pos, tempParentPos, tempParentQuat, true, true, false, false, ba, _parentAnimation);
+                        _sviewControl.AnimationAPI.RecInsPosRot(strID, name, pos, tempParentPos, tempParentQuat, true, true, false, false, behaviorAction, _parentAnimation);
                     }
                     //修改为步长的时间
                     _sviewControl.AnimationAPI.SetAutoKeyFrameNum(frameNum);//前后运动时间短
@@ -921,9 +921,9 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             if (_toolSettingPage.FastenerFade.IsChecked == true)
             {
                 //添加隐藏可见性关联
-                _sviewControl.AnimationAPI.RecVisible(strID, name, true, ba, _parentAnimation);
-                ba.SetCurrentTick(ba.GetCurrentTick() + _sviewControl.AnimationAPI.GetAutoKeyFrameNum());
-                _sviewControl.AnimationAPI.RecVisible(strID, name, false, ba, _parentAnimation);
+                _sviewControl.AnimationAPI.RecVisible(strID, name, true, behaviorAction, _parentAnimation);
+                behaviorAction.SetCurrentTick(behaviorAction.GetCurrentTick() + _sviewControl.AnimationAPI.GetAutoKeyFrameNum());
+                _sviewControl.AnimationAPI.RecVisible(strID, name, false, behaviorAction, _parentAnimation);
             }
         }
 
