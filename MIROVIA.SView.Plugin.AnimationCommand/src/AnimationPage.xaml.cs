@@ -1679,7 +1679,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             //取消步骤插入事件关联
             CreateStepCommand.CreateStepResultEvent -= new PassCreateStepResultHandler(this.CreateStepByInfo);
 
-            if (result == 1)
+            if (result == (int)ReturnCode.Cancel)
                 return;
             CCLIProcess pStep = null;
             CCLIProcessManager pActiveProcessManager = this._aniManager.GetCurrentActiveProcess();

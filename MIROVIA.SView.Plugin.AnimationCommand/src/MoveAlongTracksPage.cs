@@ -63,7 +63,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             if (count <= 0)
                 return;
 
-            if (_pickType == 1)
+            if (_pickType == (int)enumPickType.selectTrackLine)
             {
                 string content = "";
 

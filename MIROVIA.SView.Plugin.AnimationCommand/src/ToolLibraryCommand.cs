@@ -224,7 +224,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
         {
             switch (result)
             {
-                case 0://选择工具
+                case (int)ReturnCode.OK://选择工具
                     {
                         //记录工具路径
                         _sviewControl.PickShapeType = (int)INTERACTIVE_SELECT_TYPE.INTERACTIVE_SELECT_DESIGNER_ENTITY;
@@ -235,14 +235,14 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                         _toolPage = null;
                         break;
                     }
-                case 1://退出操作
+                case (int)ReturnCode.Cancel://退出操作
                     {
                         _toolPage.Close();
                         _toolPage = null;
                         Close();
                         break;
                     }
-                case 2://确定
+                case ToolSettingCommandType.TOOLCMD_ADD://确定
                     {
                         if (_tempBehaviorAction != null && _sviewControl != null)
                         {
@@ -263,19 +263,19 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                         Close();
                         break;
                     }
-                case 3://取消
+                case ToolSettingCommandType.TOOLCMD_CANCLE://取消
                     {
                         DeleteToolModel();
                         _toolSettingPage = null;
                         Close();
                         break;
                     }
-                case 4://翻转正反面
-                case 5:
+                case ToolSettingCommandType.TOOLCMD_REVERSEXDIR://翻转正反面
+                case ToolSettingCommandType.TOOLCMD_REVERSEYDIR:
                     {
                         Matrix3x4 modelMatrix = GetToolMatrix();
                         Vector3 normal = new Vector3(0, 1, 0);
-                        if (result == 5)
+                        if (result == ToolSettingCommandType.TOOLCMD_REVERSEYDIR)
                         {
                             normal.m_x = 0;
                             normal.m_y = 0;
@@ -289,7 +289,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                         _sviewControl.Refresh();
                         break;
                     }
-                case 6://修改工具型号
+                case ToolSettingCommandType.TOOLCMD_MODELCHANGED://修改工具型号
                     {
                         if (_toolSettingPage != null && _toolModel != null)
                         {
@@ -301,7 +301,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                         }
                         break;
                     }
-                case 7://预览
+                case ToolSettingCommandType.TOOLCMD_PREVIEW://预览
                     {
                         Preview();
                         break;

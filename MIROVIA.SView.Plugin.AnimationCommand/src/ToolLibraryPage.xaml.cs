@@ -347,7 +347,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             ImageInfo selectImgData = (ImageInfo)imgList.SelectedItem;
             _selectToolPath = selectImgData.imgPath.Substring(0, selectImgData.imgPath.LastIndexOf('\\'));
             _modelType = (string)toolType.SelectedItem;  
-            resultEvent(this, 0);
+            resultEvent(this, (int)ReturnCode.OK);
         }
 
         /// <summary>
@@ -357,7 +357,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
         /// <param name="e"></param>
         private void Cancel_Click(object sender, RoutedEventArgs e)
         {
-            resultEvent(this, 1);
+            resultEvent(this, (int)ReturnCode.Cancel);
         }
     }
 }

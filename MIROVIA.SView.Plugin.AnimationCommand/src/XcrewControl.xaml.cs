@@ -12,6 +12,7 @@ using System.Text.RegularExpressions;
 using MIROVIA.SView.Base;
 using AnimationDesignerCLI;
 using MIROVIA.SView.Base.Utils;
+using MIROVIA.SView.Base.Interaction;
 
 namespace MIROVIA.SView.Plugin.AnimationCommand
 {
@@ -75,7 +76,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                     XcrewRefer.Items.Add(ControlResource.FindString("XcrewEdge"));
                     XcrewRefer.SelectedIndex = 0;
 
-                    _sviewControl.PickShapeType = 2;
+                    _sviewControl.PickShapeType = (int)INTERACTIVE_SELECT_TYPE.INTERACTIVE_SELECT_DESIGNER_ENTITY;
                 }
                 else
                 {
@@ -86,7 +87,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                         XcrewRefer.Items.Add(ControlResource.FindString("Part"));
                         XcrewRefer.SelectedIndex = 0;
                         _nDirRef = direction_ref.DIR_REF_WORLD;
-                        _sviewControl.PickShapeType = 4;
+                        _sviewControl.PickShapeType = (int)INTERACTIVE_SELECT_TYPE.INTERACTIVE_SELECT_MODEL;
                     }
 
                     switch (XcrewDirection.SelectedIndex)
@@ -805,7 +806,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             SelectAllIns();
             _xcrewInsInfoList.Clear();
 
-            _resultHandler(this, 0);
+            _resultHandler(this, (int)ReturnCode.OK);
         }
 
         private void SelectAllIns()
@@ -834,7 +835,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             Rewind();
 
             //返回
-            _resultHandler(this, 1);
+            _resultHandler(this, (int)ReturnCode.Cancel);
         }
 
         private void Reverse_Click(object sender, RoutedEventArgs e)
@@ -876,11 +877,11 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                 String sSelect = e.AddedItems[0] as string;
                 if (sSelect == ControlResource.FindString("XcrewFace"))
                 {
-                    _sviewControl.PickShapeType = 2;
+                    _sviewControl.PickShapeType = (int)INTERACTIVE_SELECT_TYPE.INTERACTIVE_SELECT_DESIGNER_ENTITY;
                 }
                 else if (sSelect == ControlResource.FindString("XcrewEdge"))
                 {
-                    _sviewControl.PickShapeType = 1;
+                    _sviewControl.PickShapeType = (int)INTERACTIVE_SELECT_TYPE.INTERACTIVE_SELECT_DESIGNER_LINE;
                 }
                 else
                 {
@@ -909,7 +910,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                 return; 
             }
             string strInfo = "";
-            if (_sviewControl.PickShapeType == 2)
+            if (_sviewControl.PickShapeType == (int)INTERACTIVE_SELECT_TYPE.INTERACTIVE_SELECT_DESIGNER_ENTITY)
             {
                 SFace surface = null;
                 uint id = _sviewControl.GetNViewer().SelectTempShape(e.X, e.Y, 2, 1);
@@ -930,9 +931,9 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                 strInfo += id.ToString();
                 Vector3 m_vec = new Vector3();
                 surface.GetOriginNormal(m_vec, _vecDir);
-                _sviewControl.PickShapeType = 4;
+                _sviewControl.PickShapeType = (int)INTERACTIVE_SELECT_TYPE.INTERACTIVE_SELECT_MODEL;
             }
-            else if (_sviewControl.PickShapeType == 1)
+            else if (_sviewControl.PickShapeType == (int)INTERACTIVE_SELECT_TYPE.INTERACTIVE_SELECT_DESIGNER_LINE)
             {
                 SEdge pEdge = null;
                 uint id = _sviewControl.GetNViewer().SelectTempShape(e.X, e.Y, 1, 8);
@@ -952,7 +953,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                 strInfo += ":";
                 strInfo += id.ToString();
                 pEdge.GetDirection(_vecDir);
-                _sviewControl.PickShapeType = 4;
+                _sviewControl.PickShapeType = (int)INTERACTIVE_SELECT_TYPE.INTERACTIVE_SELECT_MODEL;
             }
 
             if (strInfo != "")

@@ -334,7 +334,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
 			if (_resultHandler != null)
 			{
 				//区分出，用户是点击的cancel还是OK
-				_resultHandler(this, 0);
+				_resultHandler(this, (int)EReferenceAnimationResult.Ok);
 			}
 		}
 
@@ -342,7 +342,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
 		{
 			if (_resultHandler != null)
 			{
-				_resultHandler(this, 1);
+				_resultHandler(this, (int)EReferenceAnimationResult.Close);
 			}
 		}
 
@@ -523,7 +523,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
 			// host.
 			if (_resultHandler != null)
 			{
-				_resultHandler(this, 2);
+				_resultHandler(this, (int)EReferenceAnimationResult.Delete);
 			}
 
 		}
