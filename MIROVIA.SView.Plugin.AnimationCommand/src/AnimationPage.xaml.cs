@@ -1018,7 +1018,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
 
             if (null != AniItem)
             {
-                e.Handled = AniItem.IsContextMenuShow ? false : true;
+                e.Handled = !AniItem.IsContextMenuShow;
             }
             else
             {

@@ -107,7 +107,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             _tempBehaviorAction.Rewind();
 
 
-            bool bReverse = ((bool)reverse.IsChecked) ? true : false;
+            bool bReverse = (bool)reverse.IsChecked;
 
             _tempBehaviorAction.DeleteAllAnimations();
 
@@ -136,7 +136,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             CLISBehaviorAction behaviorAction = _sviewControl.AnimationAPI.GetCurProcessBehaviorAction();
             if (behaviorAction != null)
             {
-                bool bReverse = ((bool)reverse.IsChecked) ? true : false;
+                bool bReverse = (bool)reverse.IsChecked;
 
                 RecAnimation(bReverse, behaviorAction);
 

@@ -95,7 +95,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                 return;
             _tempBehaviorAction.Rewind();
 
-            bool bReverse = ((bool)reverse.IsChecked) ? true : false;
+            bool bReverse = (bool)reverse.IsChecked;
 
             _tempBehaviorAction.DeleteAllAnimations();
 
@@ -123,7 +123,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             CLISBehaviorAction behaviorAction = _sviewControl.AnimationAPI.GetCurProcessBehaviorAction();
             if (behaviorAction != null)
             {
-                bool bReverse = ((bool)reverse.IsChecked) ? true : false;
+                bool bReverse = (bool)reverse.IsChecked;
 
                 RecAnimation(bReverse, behaviorAction);
 

@@ -254,7 +254,6 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                              string[] sPosTemp = ((string)lrefPosList[k]).TrimStart('[').TrimEnd(']').Split(' ');
                              if (sPosTemp.Length == 4)
                              {
-                                 bool tempBool = (sPosTemp[0] == "d") ? true : false;
                                  sPos.m_x = (float)Convert.ToDouble(sPosTemp[1]);
                                  sPos.m_y = (float)Convert.ToDouble(sPosTemp[2]);
                                  sPos.m_z = (float)Convert.ToDouble(sPosTemp[3]);
@@ -271,7 +270,6 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                              string[] sPivotTemp = ((string)lrefPivotList[k]).TrimStart('[').TrimEnd(']').Split(' ');
                              if (sPivotTemp.Length == 4)
                              {
-                                 bool tempBool = (sPivotTemp[0] == "d") ? true : false;
                                  sPivot.m_x = (float)Convert.ToDouble(sPivotTemp[1]);
                                  sPivot.m_y = (float)Convert.ToDouble(sPivotTemp[2]);
                                  sPivot.m_z = (float)Convert.ToDouble(sPivotTemp[3]);
@@ -288,7 +286,6 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                              string[] sRotTemp = ((string)lrefRotList[k]).TrimStart('[').TrimEnd(']').TrimStart(' ').Split(' ');
                              if (sRotTemp.Length == 5)
                              {
-                                 bool tempBool = (sRotTemp[0] == "d") ? true : false;
                                  sRot.m_x = (float)Convert.ToDouble(sRotTemp[1]);
                                  sRot.m_y = (float)Convert.ToDouble(sRotTemp[2]);
                                  sRot.m_z = (float)Convert.ToDouble(sRotTemp[3]);

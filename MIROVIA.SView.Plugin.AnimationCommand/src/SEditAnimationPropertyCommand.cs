@@ -76,7 +76,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
         {
             if (AnimationType == AnimationData.AnimationType.AnimationType_Step)
             {
-                CCLIProcess step1 = (CCLIProcess)((CCLIProcess)AnimationObject);
+                CCLIProcess step1 = (CCLIProcess)AnimationObject;
                 step1.SetName(strAniName);
                 step1.SetDesc(strDesc);
 
