@@ -165,29 +165,29 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
         /// </summary>
         protected void OnLock()
         {
-            bool flag = true;
+            bool bAllLocked = true;
 
             System.Collections.ArrayList animationslist = new System.Collections.ArrayList();
             for (int i = 0; i < _keyFrameEditControl.behaviorActionControl.Selector.SelectedControls.Count; i++)
             {
                 CLISAnimation animation = null;
-                System.Windows.Controls.UserControl obj = (System.Windows.Controls.UserControl)_keyFrameEditControl.behaviorActionControl.Selector.SelectedControls[i];
+                System.Windows.Controls.UserControl selectedControl = (System.Windows.Controls.UserControl)_keyFrameEditControl.behaviorActionControl.Selector.SelectedControls[i];
 
-                if (obj is AnimationControl)
+                if (selectedControl is AnimationControl)
                 {
-                    animation = ((AnimationControl)obj).SAnimation;
+                    animation = ((AnimationControl)selectedControl).SAnimation;
                 }
-                else if (obj is TimeLineRangeControl)
+                else if (selectedControl is TimeLineRangeControl)
                 {
-                    animation = ((TimeLineRangeControl)obj).GetAnimation();
+                    animation = ((TimeLineRangeControl)selectedControl).GetAnimation();
                 }
-                else if (obj is KeyFrameControl)
+                else if (selectedControl is KeyFrameControl)
                 {
-                    animation = ((KeyFrameControl)obj).GetAnimation();
+                    animation = ((KeyFrameControl)selectedControl).GetAnimation();
                 }
                 if (animation != null)
                 {
-                    flag &= animation.IsLocked(true);
+                    bAllLocked &= animation.IsLocked(true);
                     animationslist.Add(animation);
                 }
             }
@@ -201,7 +201,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                     PropertySAnimationItem item = matchers.Current;
                     if (item != null)
                     {
-                        item.IsLocked = !flag;
+                        item.IsLocked = !bAllLocked;
                     }
                 }
             }
@@ -214,22 +214,22 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             for (int i = 0; i < _keyFrameEditControl.behaviorActionControl.Selector.SelectedControls.Count; i++)
             {
                 CLISAnimation animation = null;
-                System.Windows.Controls.UserControl obj = (System.Windows.Controls.UserControl)_keyFrameEditControl.behaviorActionControl.Selector.SelectedControls[i];
+                System.Windows.Controls.UserControl selectedControl = (System.Windows.Controls.UserControl)_keyFrameEditControl.behaviorActionControl.Selector.SelectedControls[i];
 
-                if (obj is AnimationControl)
+                if (selectedControl is AnimationControl)
                 {
-                    animation = ((AnimationControl)obj).SAnimation;
+                    animation = ((AnimationControl)selectedControl).SAnimation;
                     if (animation != null && !animation.IsLocked(true))
                     {
                         animation.Reversion();
                     }
                 }
-                else if (obj is TimeLineRangeControl)
+                else if (selectedControl is TimeLineRangeControl)
                 {
-                    animation = ((TimeLineRangeControl)obj).GetAnimation();
+                    animation = ((TimeLineRangeControl)selectedControl).GetAnimation();
                     if (animation != null && !animation.IsLocked(true))
                     {
-                        animation.ReversionTimeLineRange(((TimeLineRangeControl)obj).STimelineRange);
+                        animation.ReversionTimeLineRange(((TimeLineRangeControl)selectedControl).STimelineRange);
                     }
                 }
             }
@@ -247,23 +247,23 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             for (int i = 0; i < _keyFrameEditControl.behaviorActionControl.Selector.SelectedControls.Count; i++)
             {
                 CLISAnimation animation = null;
-                System.Windows.Controls.UserControl obj = (System.Windows.Controls.UserControl)_keyFrameEditControl.behaviorActionControl.Selector.SelectedControls[i];
+                System.Windows.Controls.UserControl selectedControl = (System.Windows.Controls.UserControl)_keyFrameEditControl.behaviorActionControl.Selector.SelectedControls[i];
 
-                if (obj is AnimationControl)
+                if (selectedControl is AnimationControl)
                 {
-                    animation = ((AnimationControl)obj).SAnimation;
+                    animation = ((AnimationControl)selectedControl).SAnimation;
                     if (animation != null && !animation.IsLocked(true))
                     {
                         animation.MirrorImage(true);
-                        ((AnimationControl)obj).Draw();
+                        ((AnimationControl)selectedControl).Draw();
                     }
                 }
-                else if (obj is TimeLineRangeControl)
+                else if (selectedControl is TimeLineRangeControl)
                 {
-                    animation = ((TimeLineRangeControl)obj).GetAnimation();
+                    animation = ((TimeLineRangeControl)selectedControl).GetAnimation();
                     if (animation != null && !animation.IsLocked(true))
                     {
-                        animation.MirrorImageSelect(((TimeLineRangeControl)obj).STimelineRange);
+                        animation.MirrorImageSelect(((TimeLineRangeControl)selectedControl).STimelineRange);
                     }
                 }
             }
@@ -284,20 +284,20 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             for (int i = 0; i < _keyFrameEditControl.behaviorActionControl.Selector.SelectedControls.Count; i++)
             {
                 CLISAnimation animation = null;
-                System.Windows.Controls.UserControl obj = (System.Windows.Controls.UserControl)_keyFrameEditControl.behaviorActionControl.Selector.SelectedControls[i];
+                System.Windows.Controls.UserControl selectedControl = (System.Windows.Controls.UserControl)_keyFrameEditControl.behaviorActionControl.Selector.SelectedControls[i];
 
-                if (obj is AnimationControl)
+                if (selectedControl is AnimationControl)
                 {
-                    animation = ((AnimationControl)obj).SAnimation;
+                    animation = ((AnimationControl)selectedControl).SAnimation;
                     if (animation != null && !animation.IsLocked(true))
                     {
                         behaviorAction.DeleteAnimation(animation);
                     }
                 }
-                else if (obj is TimeLineRangeControl)
+                else if (selectedControl is TimeLineRangeControl)
                 {
-                    animation = ((TimeLineRangeControl)obj).GetAnimation();
-                    CLISTimelineRange tr = ((TimeLineRangeControl)obj).STimelineRange;
+                    animation = ((TimeLineRangeControl)selectedControl).GetAnimation();
+                    CLISTimelineRange tr = ((TimeLineRangeControl)selectedControl).STimelineRange;
                     if (tr != null && animation != null && !animation.IsLocked(true))
                     {
                         System.Collections.ArrayList indexes = tr.GetKeyFrameIndexArray();
@@ -321,10 +321,10 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                         }
                     }
                 }
-                else if (obj is KeyFrameControl)
+                else if (selectedControl is KeyFrameControl)
                 {
-                    animation = ((KeyFrameControl)obj).GetAnimation();
-                    int index = ((KeyFrameControl)obj).Index;
+                    animation = ((KeyFrameControl)selectedControl).GetAnimation();
+                    int index = ((KeyFrameControl)selectedControl).Index;
                     if (index >= 0 && animation != null && !animation.IsLocked(true))
                     {
                         CLISTimeline timeline = animation.GetTimeLine();
@@ -374,15 +374,15 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             System.Collections.ArrayList temp = new System.Collections.ArrayList();
             for (int i = 0; i < _keyFrameEditControl.behaviorActionControl.Selector.SelectedControls.Count; i++)
             {
-                System.Windows.Controls.UserControl obj = (System.Windows.Controls.UserControl)_keyFrameEditControl.behaviorActionControl.Selector.SelectedControls[i];
+                System.Windows.Controls.UserControl selectedControl = (System.Windows.Controls.UserControl)_keyFrameEditControl.behaviorActionControl.Selector.SelectedControls[i];
 
-                if (obj != null)
+                if (selectedControl != null)
                 {
-                    if (obj is AnimationControl
-                        || obj is TimeLineRangeControl
-                        || obj is KeyFrameControl)
+                    if (selectedControl is AnimationControl
+                        || selectedControl is TimeLineRangeControl
+                        || selectedControl is KeyFrameControl)
                     {
-                        temp.Add(obj);
+                        temp.Add(selectedControl);
                     }
                 }
             }
@@ -394,21 +394,21 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             for (int i = 0; i < _keyFrameEditControl.behaviorActionControl.Selector.SelectedControls.Count; i++)
             {
                 CLISAnimation animation = null;
-                System.Windows.Controls.UserControl obj = (System.Windows.Controls.UserControl)_keyFrameEditControl.behaviorActionControl.Selector.SelectedControls[i];
+                System.Windows.Controls.UserControl selectedControl = (System.Windows.Controls.UserControl)_keyFrameEditControl.behaviorActionControl.Selector.SelectedControls[i];
 
-                if (obj != null)
+                if (selectedControl != null)
                 {
-                    if (obj is AnimationControl)
+                    if (selectedControl is AnimationControl)
                     {
-                        animation = ((AnimationControl)obj).SAnimation;
+                        animation = ((AnimationControl)selectedControl).SAnimation;
                     }
-                    else if (obj is TimeLineRangeControl)
+                    else if (selectedControl is TimeLineRangeControl)
                     {
-                        animation = ((TimeLineRangeControl)obj).GetAnimation();
+                        animation = ((TimeLineRangeControl)selectedControl).GetAnimation();
                     }
-                    else if (obj is KeyFrameControl)
+                    else if (selectedControl is KeyFrameControl)
                     {
-                        animation = ((KeyFrameControl)obj).GetAnimation();
+                        animation = ((KeyFrameControl)selectedControl).GetAnimation();
                     }
                     if (animation != null)
                     {
@@ -433,15 +433,15 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             for (int i = 0; i < _keyFrameEditControl.behaviorActionControl.Selector.SelectedControls.Count; i++)
             {
                 CLISAnimation animation = null;
-                System.Windows.Controls.UserControl obj = (System.Windows.Controls.UserControl)_keyFrameEditControl.behaviorActionControl.Selector.SelectedControls[i];
+                System.Windows.Controls.UserControl selectedControl = (System.Windows.Controls.UserControl)_keyFrameEditControl.behaviorActionControl.Selector.SelectedControls[i];
 
-                if (obj is AnimationControl)
+                if (selectedControl is AnimationControl)
                 {
-                    animation = ((AnimationControl)obj).SAnimation;
+                    animation = ((AnimationControl)selectedControl).SAnimation;
                 }
-                else if (obj is TimeLineRangeControl)
+                else if (selectedControl is TimeLineRangeControl)
                 {
-                    animation = ((TimeLineRangeControl)obj).GetAnimation();
+                    animation = ((TimeLineRangeControl)selectedControl).GetAnimation();
                 }
                 if (animation != null)
                 {
@@ -461,12 +461,12 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             for (int i = 0; i < _keyFrameEditControl.behaviorActionControl.Selector.SelectedControls.Count; i++)
             {
                 CLISAnimation animation = null;
-                System.Windows.Controls.UserControl obj = (System.Windows.Controls.UserControl)_keyFrameEditControl.behaviorActionControl.Selector.SelectedControls[i];
+                System.Windows.Controls.UserControl selectedControl = (System.Windows.Controls.UserControl)_keyFrameEditControl.behaviorActionControl.Selector.SelectedControls[i];
 
-                if (obj is TimeLineRangeControl)
+                if (selectedControl is TimeLineRangeControl)
                 {
-                    animation = ((TimeLineRangeControl)obj).GetAnimation();
-                    CLISTimelineRange tr = ((TimeLineRangeControl)obj).STimelineRange;
+                    animation = ((TimeLineRangeControl)selectedControl).GetAnimation();
+                    CLISTimelineRange tr = ((TimeLineRangeControl)selectedControl).STimelineRange;
                     if (tr != null)
                     {
                         System.Collections.ArrayList selection = null;
@@ -520,28 +520,28 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
         }
         protected void OnCollision()
         {
-            bool flag = true;
+            bool bAllCollision = true;
             System.Collections.ArrayList animationslist = new System.Collections.ArrayList();
             for (int i = 0; i < _keyFrameEditControl.behaviorActionControl.Selector.SelectedControls.Count; i++)
             {
                 CLISAnimation animation = null;
-                System.Windows.Controls.UserControl obj = (System.Windows.Controls.UserControl)_keyFrameEditControl.behaviorActionControl.Selector.SelectedControls[i];
+                System.Windows.Controls.UserControl selectedControl = (System.Windows.Controls.UserControl)_keyFrameEditControl.behaviorActionControl.Selector.SelectedControls[i];
 
-                if (obj is AnimationControl)
+                if (selectedControl is AnimationControl)
                 {
-                    animation = ((AnimationControl)obj).SAnimation;
+                    animation = ((AnimationControl)selectedControl).SAnimation;
                 }
-                else if (obj is TimeLineRangeControl)
+                else if (selectedControl is TimeLineRangeControl)
                 {
-                    animation = ((TimeLineRangeControl)obj).GetAnimation();
+                    animation = ((TimeLineRangeControl)selectedControl).GetAnimation();
                 }
-                else if (obj is KeyFrameControl)
+                else if (selectedControl is KeyFrameControl)
                 {
-                    animation = ((KeyFrameControl)obj).GetAnimation();
+                    animation = ((KeyFrameControl)selectedControl).GetAnimation();
                 }
                 if (animation != null)
                 {
-                    flag &= animation.GetCollisionFlg();
+                    bAllCollision &= animation.GetCollisionFlg();
                     animationslist.Add(animation);
                 }
             }
@@ -550,36 +550,36 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                 CLISAnimation animation = (CLISAnimation)animationslist[i];
                 if (animation != null)
                 {
-                    animation.SetCollisionFlg(!flag);
+                    animation.SetCollisionFlg(!bAllCollision);
                 }
             }
             _keyFrameEditControl.UpdatePanelData(_keyFrameEditControl.ViewControl);
         }
         protected void OnLoop()
         {
-            bool flag = true;
+            bool bAllLoop = true;
 
             System.Collections.ArrayList animationslist = new System.Collections.ArrayList();
             for (int i = 0; i < _keyFrameEditControl.behaviorActionControl.Selector.SelectedControls.Count; i++)
             {
                 CLISAnimation animation = null;
-                System.Windows.Controls.UserControl obj = (System.Windows.Controls.UserControl)_keyFrameEditControl.behaviorActionControl.Selector.SelectedControls[i];
+                System.Windows.Controls.UserControl selectedControl = (System.Windows.Controls.UserControl)_keyFrameEditControl.behaviorActionControl.Selector.SelectedControls[i];
 
-                if (obj is AnimationControl)
+                if (selectedControl is AnimationControl)
                 {
-                    animation = ((AnimationControl)obj).SAnimation;
+                    animation = ((AnimationControl)selectedControl).SAnimation;
                 }
-                else if (obj is TimeLineRangeControl)
+                else if (selectedControl is TimeLineRangeControl)
                 {
-                    animation = ((TimeLineRangeControl)obj).GetAnimation();
+                    animation = ((TimeLineRangeControl)selectedControl).GetAnimation();
                 }
-                else if (obj is KeyFrameControl)
+                else if (selectedControl is KeyFrameControl)
                 {
-                    animation = ((KeyFrameControl)obj).GetAnimation();
+                    animation = ((KeyFrameControl)selectedControl).GetAnimation();
                 }
                 if (animation != null)
                 {
-                    flag &= animation.GetLoop(true);
+                    bAllLoop &= animation.GetLoop(true);
                     animationslist.Add(animation);
                 }
             }
@@ -588,7 +588,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                 CLISAnimation animation = (CLISAnimation)animationslist[i];
                 if (animation != null)
                 {
-                    animation.SetLoop(!flag, true);
+                    animation.SetLoop(!bAllLoop, true);
                 }
             }
             _keyFrameEditControl.UpdatePanelData(_keyFrameEditControl.ViewControl);
