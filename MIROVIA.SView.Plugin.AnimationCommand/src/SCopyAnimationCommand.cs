@@ -106,14 +106,14 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
         {
             _refModelList.Clear();
             List<SModel> listModel = _copyAnimationDlg._refModelList;
-            int num = listModel.Count();
-            for (int i = 0; i < num;i++)
+            int modelCount = listModel.Count();
+            for (int i = 0; i < modelCount;i++)
             {
-                SModel mode = listModel[i];
-                if (i == num - 1)
+                SModel model = listModel[i];
+                if (i == modelCount - 1)
                 {
-                    _refModelList.Add(mode);
-                    _copyAnimationDlg.refName.Text = mode.GetName();
+                    _refModelList.Add(model);
+                    _copyAnimationDlg.refName.Text = model.GetName();
                 }
             }
         }

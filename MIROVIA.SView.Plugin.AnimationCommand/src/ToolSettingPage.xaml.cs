@@ -415,12 +415,12 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
         /// <param name="e"></param>
         private void intValueInput_KeyDown(object sender, KeyEventArgs e)
         {
-            bool flag = false;
+            bool bAllowedKey = false;
             if ((e.Key >= Key.D0 && e.Key <= Key.D9) || (e.Key >= Key.NumPad0 && e.Key <= Key.NumPad9))
             {
-                flag = true;
+                bAllowedKey = true;
             }
-            if (!flag)
+            if (!bAllowedKey)
             {
                 if ((!(e.Key == Key.Return)))
                     e.Handled = true;
@@ -434,12 +434,12 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
         /// <param name="e"></param>
         private void floatValueInput_KeyDown(object sender, KeyEventArgs e)
         {
-            bool flag = false;
+            bool bAllowedKey = false;
             if ((e.Key >= Key.D0 && e.Key <= Key.D9) || (e.Key >= Key.NumPad0 && e.Key <= Key.NumPad9) || e.Key == Key.OemPeriod || e.Key == Key.Decimal)
             {
-                flag = true;
+                bAllowedKey = true;
             }
-            if (!flag)
+            if (!bAllowedKey)
             {
                 if ((!(e.Key == Key.Return)))
                     e.Handled = true;
