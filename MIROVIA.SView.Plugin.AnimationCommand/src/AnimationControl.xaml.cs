@@ -96,8 +96,8 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             this.animationRectangleCanvas.Children.Add(newRect);
             newRect.Height = 15;
             Width = (BehaviorActionControl.SBehaviorAction.GetAllAniLastTick() + 500f) * 8f * BehaviorActionControl.Scale;
-            newRect.Width = (SAnimation.GetLastTick() - SAnimation.GetFirstTick()) * 8 * BehaviorActionControl.Scale;
-            Canvas.SetLeft(newRect, (SAnimation.GetFirstTick()) * 8 * BehaviorActionControl.Scale);
+            newRect.Width = (SAnimation.GetLastTick() - SAnimation.GetFirstTick()) * BehaviorActionControl.FrameWidth * BehaviorActionControl.Scale;
+            Canvas.SetLeft(newRect, (SAnimation.GetFirstTick()) * BehaviorActionControl.FrameWidth * BehaviorActionControl.Scale);
             // draw timeline.
             CLISTimeline timeline = SAnimation.GetTimeLine();
             if (timeline == null)
@@ -150,8 +150,8 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             newRect.Fill = semiTransparentBrush;
             newRect.Height = 15;
             Width = (BehaviorActionControl.SBehaviorAction.GetAllAniLastTick() + 500f) * 8f * BehaviorActionControl.Scale;
-            newRect.Width = (SAnimation.GetLastTick() - SAnimation.GetFirstTick()) * 8 * BehaviorActionControl.Scale;
-            Canvas.SetLeft(newRect, (SAnimation.GetFirstTick()) * 8 * BehaviorActionControl.Scale);
+            newRect.Width = (SAnimation.GetLastTick() - SAnimation.GetFirstTick()) * BehaviorActionControl.FrameWidth * BehaviorActionControl.Scale;
+            Canvas.SetLeft(newRect, (SAnimation.GetFirstTick()) * BehaviorActionControl.FrameWidth * BehaviorActionControl.Scale);
             for (int i = 0; i < timeLineRangeControls.Children.Count; ++i)
             {
                 ((TimeLineRangeControl)timeLineRangeControls.Children[i]).UpdateRectangle();

@@ -91,7 +91,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             }
 
 
-            double x = (this.BehaviorActionControl.SBehaviorAction.GetCurrentTick() * 8 * this.BehaviorActionControl.Scale) - this.BehaviorActionControl.scrollViewer.HorizontalOffset;
+            double x = (this.BehaviorActionControl.SBehaviorAction.GetCurrentTick() * BehaviorActionControl.FrameWidth * this.BehaviorActionControl.Scale) - this.BehaviorActionControl.scrollViewer.HorizontalOffset;
 
             Canvas.SetLeft(this, x);
 

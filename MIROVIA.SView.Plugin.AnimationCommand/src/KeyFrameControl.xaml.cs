@@ -108,7 +108,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             }
 
             int iKeyFrameValue = _STimeline.GetKeyFrameByIndex(_Index);
-            Canvas.SetLeft(this, iKeyFrameValue * 8 * ParentAnimationControl.BehaviorActionControl.Scale);
+            Canvas.SetLeft(this, iKeyFrameValue * BehaviorActionControl.FrameWidth * ParentAnimationControl.BehaviorActionControl.Scale);
         }
 
         public void UpdateRectangle()
@@ -141,7 +141,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             }
 
             int iKeyFrameValue = _STimeline.GetKeyFrameByIndex(_Index);
-            Canvas.SetLeft(this, iKeyFrameValue * 8 * ParentAnimationControl.BehaviorActionControl.Scale);
+            Canvas.SetLeft(this, iKeyFrameValue * BehaviorActionControl.FrameWidth * ParentAnimationControl.BehaviorActionControl.Scale);
         }
 
         public BehaviorActionControl GetBehaviorActionControl()

@@ -63,7 +63,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             tmpRectangle.Height = 15;
             CLISTimeline tmpTimeline = STimelineRange.GetCLISTimeline();
             tmpRectangle.Width = (tmpTimeline.GetKeyFrameByIndex((int)tmpKeyframeIndexArray[tmpKeyframeIndexArray.Count - 1])
-                            - tmpTimeline.GetKeyFrameByIndex((int)tmpKeyframeIndexArray[0])) * 8 * ParentAnimationControl.BehaviorActionControl.Scale;
+                            - tmpTimeline.GetKeyFrameByIndex((int)tmpKeyframeIndexArray[0])) * BehaviorActionControl.FrameWidth * ParentAnimationControl.BehaviorActionControl.Scale;
             SolidColorBrush tmpBrush = new SolidColorBrush(ParentAnimationControl.AnimationColor);
             if (GetBehaviorActionControl().Selector.SelectedControls.Contains(this) || GetBehaviorActionControl().Selector.SelectedControls.Contains(ParentAnimationControl))
             {
@@ -73,7 +73,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             tmpRectangle.StrokeThickness = 1;
             tmpRectangle.Fill = tmpBrush;
             timeLineRangeRectangle.Children.Add(tmpRectangle);
-            Canvas.SetLeft(this, tmpTimeline.GetKeyFrameByIndex((int)tmpKeyframeIndexArray[0]) * 8 * ParentAnimationControl.BehaviorActionControl.Scale);
+            Canvas.SetLeft(this, tmpTimeline.GetKeyFrameByIndex((int)tmpKeyframeIndexArray[0]) * BehaviorActionControl.FrameWidth * ParentAnimationControl.BehaviorActionControl.Scale);
         }
         /// <summary>
         /// 刷新矩形位置和宽度信息
@@ -97,7 +97,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             tmpRectangle.Height = 15;
             CLISTimeline tmpTimeline = STimelineRange.GetCLISTimeline();
             tmpRectangle.Width = (tmpTimeline.GetKeyFrameByIndex((int)tmpKeyframeIndexArray[tmpKeyframeIndexArray.Count - 1])
-                            - tmpTimeline.GetKeyFrameByIndex((int)tmpKeyframeIndexArray[0])) * 8 * ParentAnimationControl.BehaviorActionControl.Scale;
+                            - tmpTimeline.GetKeyFrameByIndex((int)tmpKeyframeIndexArray[0])) * BehaviorActionControl.FrameWidth * ParentAnimationControl.BehaviorActionControl.Scale;
             SolidColorBrush tmpBrush = new SolidColorBrush(ParentAnimationControl.AnimationColor);
             if (GetBehaviorActionControl().Selector.SelectedControls.Contains(this) || GetBehaviorActionControl().Selector.SelectedControls.Contains(ParentAnimationControl))
             {
@@ -106,7 +106,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             tmpRectangle.Stroke = Brushes.Black;
             tmpRectangle.StrokeThickness = 1;
             tmpRectangle.Fill = tmpBrush;
-            Canvas.SetLeft(this, tmpTimeline.GetKeyFrameByIndex((int)tmpKeyframeIndexArray[0]) * 8 * ParentAnimationControl.BehaviorActionControl.Scale);
+            Canvas.SetLeft(this, tmpTimeline.GetKeyFrameByIndex((int)tmpKeyframeIndexArray[0]) * BehaviorActionControl.FrameWidth * ParentAnimationControl.BehaviorActionControl.Scale);
         }
         public BehaviorActionControl GetBehaviorActionControl()
         {

@@ -47,11 +47,11 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             }
             int nRulerWidth = (int)_BehaviorActionControl.ActualWidth;
             timeRulerCanvas.Width = nRulerWidth;
-            int nNums = (nRulerWidth) / 8 + 1;
-            int nOffset = (int)(_BehaviorActionControl.scrollViewer.HorizontalOffset / 8);
+            int nNums = (nRulerWidth) / BehaviorActionControl.FrameWidth + 1;
+            int nOffset = (int)(_BehaviorActionControl.scrollViewer.HorizontalOffset / BehaviorActionControl.FrameWidth);
             for (int i = 0; i < nNums; i++)
             {
-                double x = i * 8 + 4 - (int)_BehaviorActionControl.scrollViewer.HorizontalOffset % 8;
+                double x = i * BehaviorActionControl.FrameWidth + 4 - (int)_BehaviorActionControl.scrollViewer.HorizontalOffset % BehaviorActionControl.FrameWidth;
                 if (x < 0)
                 {
                     continue;
@@ -121,7 +121,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                 if (this.BehaviorActionControl.UnderMouseControl == null)
                 {
                     Point tmpPoint = e.GetPosition(this.BehaviorActionControl);
-                    double x = (tmpPoint.X + this.BehaviorActionControl.scrollViewer.HorizontalOffset) / 8 / this.BehaviorActionControl.Scale;
+                    double x = (tmpPoint.X + this.BehaviorActionControl.scrollViewer.HorizontalOffset) / BehaviorActionControl.FrameWidth / this.BehaviorActionControl.Scale;
                     this.BehaviorActionControl.SBehaviorAction.SetCurrentTick((float)x);
                     this.BehaviorActionControl.SBehaviorAction.ScheduleAllAnimations(true);
                     this.BehaviorActionControl.SBehaviorAction.ExecuteAnimations((float)x, 0f);
