@@ -1078,10 +1078,10 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             if (_viewControl == null || _viewControl.AnimationAPI == null || behaviorActionControl == null)
                 return;
 
-            _viewControl.AnimationAPI.DelInitIns(strModelPath, 16);
+            _viewControl.AnimationAPI.DelInitIns(strModelPath, (int)CLIComponentType.CLI_COMPONENT_TYPE_INSTANCE);
 
             string strSAPLCPath = _viewControl.AnimationAPI.ConvertPlcPathToSAPlcPath(
-                strModelPath, 16, default(CLITargetObjectType));
+                strModelPath, (int)CLIComponentType.CLI_COMPONENT_TYPE_INSTANCE, default(CLITargetObjectType));
 
             var behaviorAction = _viewControl.AnimationAPI.GetCurBehaviorAction();
             if (behaviorAction == null)

@@ -169,7 +169,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                 CLIAniQuat rotation = new CLIAniQuat();
 
                 string path = model.GetPath();
-                string subPath = _sviewControl.AnimationAPI.ConvertPlcPathToSAPlcPath(path, 16, CLITargetObjectType.INS); 
+                string subPath = _sviewControl.AnimationAPI.ConvertPlcPathToSAPlcPath(path, (int)CLIComponentType.CLI_COMPONENT_TYPE_INSTANCE, CLITargetObjectType.INS); 
                 paths.Add(subPath);
 
                 string nm = model.GetName();

@@ -73,7 +73,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                 string path = pModel.GetPath();
 
 				//DCID到SAPLC的转换
-				path = _sviewControl.AnimationAPI.ConvertPlcPathToSAPlcPath(path, 16, CLITargetObjectType.INS);
+				path = _sviewControl.AnimationAPI.ConvertPlcPathToSAPlcPath(path, (int)CLIComponentType.CLI_COMPONENT_TYPE_INSTANCE, CLITargetObjectType.INS);
 
 				if (path.Length > 6 && path.Contains("PLCID:"))
 				{

@@ -82,7 +82,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                 string strPath = pModel.GetPath();
 
 				//DCID到SAPLC的转换
-				strPath = _sviewControl.AnimationAPI.ConvertPlcPathToSAPlcPath(strPath, 16, CLITargetObjectType.INS);
+				strPath = _sviewControl.AnimationAPI.ConvertPlcPathToSAPlcPath(strPath, (int)CLIComponentType.CLI_COMPONENT_TYPE_INSTANCE, CLITargetObjectType.INS);
 
 				if (strPath.Length > 6 && strPath.Contains("PLCID:"))
 				{

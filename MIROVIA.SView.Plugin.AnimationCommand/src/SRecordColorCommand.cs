@@ -103,7 +103,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                 _sviewControl.GetUnDoRecorder().EditInstance(model);
 
                 string path = model.GetPath();
-                string subPath = _sviewControl.AnimationAPI.ConvertPlcPathToSAPlcPath(path, 16, CLITargetObjectType.INS); 
+                string subPath = _sviewControl.AnimationAPI.ConvertPlcPathToSAPlcPath(path, (int)CLIComponentType.CLI_COMPONENT_TYPE_INSTANCE, CLITargetObjectType.INS); 
 
                 if (!_sviewControl.AnimationAPI.IsInsCanRecToCurAni(subPath))
                 {

@@ -97,7 +97,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                     _sviewControl.GetUnDoRecorder().EditInstance(model);
 
                     path = model.GetPath();
-                    subPath = _sviewControl.AnimationAPI.ConvertPlcPathToSAPlcPath(path, 16, CLITargetObjectType.INS); 
+                    subPath = _sviewControl.AnimationAPI.ConvertPlcPathToSAPlcPath(path, (int)CLIComponentType.CLI_COMPONENT_TYPE_INSTANCE, CLITargetObjectType.INS); 
                     nm = model.GetName();
                     if (!_sviewControl.AnimationAPI.IsInsCanRecToCurAni(subPath))
                     {

@@ -80,7 +80,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                         if (model1.GetProtoTypeId() == typeId && !excModels.Contains(model1))
                         {
                             string path = model1.GetPath();
-                            string strPlcPath = _sviewControl.AnimationAPI.ConvertPlcPathToSAPlcPath(path, 16, CLITargetObjectType.INS);
+                            string strPlcPath = _sviewControl.AnimationAPI.ConvertPlcPathToSAPlcPath(path, (int)CLIComponentType.CLI_COMPONENT_TYPE_INSTANCE, CLITargetObjectType.INS);
                             {
                                 if (strPlcPath.Length > 6 && strPlcPath.Contains("PLCID:"))
                                 {
@@ -127,7 +127,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                 if (result == (int)EReferenceAnimationResult.Ok)
                 {
                     string srcPath = _model.GetPath();
-                    string strSrcPath = _sviewControl.AnimationAPI.ConvertPlcPathToSAPlcPath(srcPath, 16, CLITargetObjectType.INS);
+                    string strSrcPath = _sviewControl.AnimationAPI.ConvertPlcPathToSAPlcPath(srcPath, (int)CLIComponentType.CLI_COMPONENT_TYPE_INSTANCE, CLITargetObjectType.INS);
                     {
                         if (strSrcPath.Length > 6 && strSrcPath.Contains("PLCID:"))
                         {
@@ -146,7 +146,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
 
                         string refPath = refModel.GetPath();
 
-                        refPath = _sviewControl.AnimationAPI.ConvertPlcPathToSAPlcPath(refPath, 16, CLITargetObjectType.INS);
+                        refPath = _sviewControl.AnimationAPI.ConvertPlcPathToSAPlcPath(refPath, (int)CLIComponentType.CLI_COMPONENT_TYPE_INSTANCE, CLITargetObjectType.INS);
                         {
                             if (refPath.Length > 6 && refPath.Contains("PLCID:"))
                             {
@@ -220,7 +220,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
 
                 string srcPath = _model.GetPath();
 
-                string strSrcPath = _sviewControl.AnimationAPI.ConvertPlcPathToSAPlcPath(srcPath, 16, CLITargetObjectType.INS);
+                string strSrcPath = _sviewControl.AnimationAPI.ConvertPlcPathToSAPlcPath(srcPath, (int)CLIComponentType.CLI_COMPONENT_TYPE_INSTANCE, CLITargetObjectType.INS);
                 {
                     if (strSrcPath.Length > 6 && strSrcPath.Contains("PLCID:"))
                     {

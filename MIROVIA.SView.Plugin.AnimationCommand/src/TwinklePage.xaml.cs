@@ -150,7 +150,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                     string strPath = model.GetPath();
                     // The path is converted for a visibility target before the current animation
                     // is asked whether it can record it.
-                    string clipPath = _sviewControl.AnimationAPI.ConvertPlcPathToSAPlcPath(strPath, 16, CLITargetObjectType.INS);
+                    string clipPath = _sviewControl.AnimationAPI.ConvertPlcPathToSAPlcPath(strPath, (int)CLIComponentType.CLI_COMPONENT_TYPE_INSTANCE, CLITargetObjectType.INS);
                     if (!_sviewControl.AnimationAPI.IsInsCanRecToCurAni(clipPath))
                     {
                         recordObjPathInstanceNames.Add(model.GetName());

@@ -406,7 +406,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                             CLIAniQuat Quat = new CLIAniQuat();
                             CLIAniPoint localPoint = new CLIAniPoint();
                            
-                            string insPath = _sviewControl.AnimationAPI.ConvertPlcPathToSAPlcPath(m.GetPath(), 16, CLITargetObjectType.INS);
+                            string insPath = _sviewControl.AnimationAPI.ConvertPlcPathToSAPlcPath(m.GetPath(), (int)CLIComponentType.CLI_COMPONENT_TYPE_INSTANCE, CLITargetObjectType.INS);
                             if (!_sviewControl.AnimationAPI.IsInsCanRecToCurAni(insPath))//不能录制到当前动画中判断
                             {
                                 cannotRecNameList.Add(m.GetName());

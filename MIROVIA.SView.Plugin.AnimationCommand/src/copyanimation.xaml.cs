@@ -124,7 +124,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                     }
                     CLISBehaviorAction action = _sviewControl.AnimationAPI.GetCurBehaviorAction();
                     string plcPath = model.GetPath();
-                    string SAPlcPath = _sviewControl.AnimationAPI.ConvertPlcPathToSAPlcPath(plcPath, 16, CLITargetObjectType.INS);
+                    string SAPlcPath = _sviewControl.AnimationAPI.ConvertPlcPathToSAPlcPath(plcPath, (int)CLIComponentType.CLI_COMPONENT_TYPE_INSTANCE, CLITargetObjectType.INS);
                     CLISAnimation ani = action.FindAnimation(SAPlcPath, null, false);
                     if (ani == null)
                     {
@@ -182,7 +182,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                             continue;
                     }
                     string plcPath = model.GetPath();
-                    string SAPlcPath = _sviewControl.AnimationAPI.ConvertPlcPathToSAPlcPath(plcPath, 16, CLITargetObjectType.INS);
+                    string SAPlcPath = _sviewControl.AnimationAPI.ConvertPlcPathToSAPlcPath(plcPath, (int)CLIComponentType.CLI_COMPONENT_TYPE_INSTANCE, CLITargetObjectType.INS);
                     if (!_sviewControl.AnimationAPI.IsInsCanRecToCurAni(SAPlcPath))
                     {
                         warn.Add(model.GetName());

@@ -242,7 +242,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
 					// result is longer than six characters and contains the six-character PLCID:
 					// prefix, its first six characters are cut, so the step-manager lookup uses
 					// the bare path.
-					string plcPath_tree = _sviewControl.AnimationAPI.ConvertPlcPathToSAPlcPath(plcPath_view, 16, AnimationDesignerCLI.CLITargetObjectType.INS);
+					string plcPath_tree = _sviewControl.AnimationAPI.ConvertPlcPathToSAPlcPath(plcPath_view, (int)AnimationDesignerCLI.CLIComponentType.CLI_COMPONENT_TYPE_INSTANCE, AnimationDesignerCLI.CLITargetObjectType.INS);
 
 					if (plcPath_tree.Length > 6 && plcPath_tree.Contains("PLCID:"))
 					{
