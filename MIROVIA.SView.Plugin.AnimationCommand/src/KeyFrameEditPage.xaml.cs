@@ -142,63 +142,63 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
 
         private void SetBehaviorActionControlContextMenu()
         {
-            ContextMenu cm = new ContextMenu();
-            MenuItem mi = new MenuItem();
-            mi.Header = ControlResource.FindString("KeyFrameEdit_Reversion");
-            mi.Command = MenuCommand;
-            mi.CommandParameter = "KeyFrameEdit_Reversion";
-            cm.Items.Add(mi);
+            ContextMenu contextMenu = new ContextMenu();
+            MenuItem reversionItem = new MenuItem();
+            reversionItem.Header = ControlResource.FindString("KeyFrameEdit_Reversion");
+            reversionItem.Command = MenuCommand;
+            reversionItem.CommandParameter = "KeyFrameEdit_Reversion";
+            contextMenu.Items.Add(reversionItem);
 
-            MenuItem mi1 = new MenuItem();
-            mi1.Header = ControlResource.FindString("KeyFrameEdit_MirrorImage");
-            mi1.Command = MenuCommand;
-            mi1.CommandParameter = "KeyFrameEdit_MirrorImage";
-            cm.Items.Add(mi1);
+            MenuItem mirrorImageItem = new MenuItem();
+            mirrorImageItem.Header = ControlResource.FindString("KeyFrameEdit_MirrorImage");
+            mirrorImageItem.Command = MenuCommand;
+            mirrorImageItem.CommandParameter = "KeyFrameEdit_MirrorImage";
+            contextMenu.Items.Add(mirrorImageItem);
 
-            MenuItem mi2 = new MenuItem();
-            mi2.Header = ControlResource.FindString("KeyFrameEdit_Slice");
-            mi2.Command = MenuCommand;
-            mi2.CommandParameter = "KeyFrameEdit_Slice";
-            cm.Items.Add(mi2);
+            MenuItem sliceItem = new MenuItem();
+            sliceItem.Header = ControlResource.FindString("KeyFrameEdit_Slice");
+            sliceItem.Command = MenuCommand;
+            sliceItem.CommandParameter = "KeyFrameEdit_Slice";
+            contextMenu.Items.Add(sliceItem);
 
-            MenuItem mi13 = new MenuItem();
-            mi13.Header = ControlResource.FindString("KeyFrameEdit_Splice");
-            mi13.Command = MenuCommand;
-            mi13.CommandParameter = "KeyFrameEdit_Splice";
-            cm.Items.Add(mi13);
+            MenuItem spliceItem = new MenuItem();
+            spliceItem.Header = ControlResource.FindString("KeyFrameEdit_Splice");
+            spliceItem.Command = MenuCommand;
+            spliceItem.CommandParameter = "KeyFrameEdit_Splice";
+            contextMenu.Items.Add(spliceItem);
 
             // 添加锁定菜单
-            MenuItem mi6 = new MenuItem();
-            mi6.Header = ControlResource.FindString("KeyFrameEdit_Lock");
-            mi6.Command = MenuCommand;
-            mi6.CommandParameter = "KeyFrameEdit_Lock";
-            cm.Items.Add(mi6);
+            MenuItem lockItem = new MenuItem();
+            lockItem.Header = ControlResource.FindString("KeyFrameEdit_Lock");
+            lockItem.Command = MenuCommand;
+            lockItem.CommandParameter = "KeyFrameEdit_Lock";
+            contextMenu.Items.Add(lockItem);
 
-            MenuItem mi3 = new MenuItem();
-            mi3.Header = ControlResource.FindString("KeyFrameEdit_Delete");
-            mi3.Command = MenuCommand;
-            mi3.CommandParameter = "KeyFrameEdit_Delete";
-            mi3.Icon = new Image() { Source = new BitmapImage(new System.Uri(Urlpath + "/Images/menu_delete.png", System.UriKind.Absolute)) };
-            cm.Items.Add(mi3);
+            MenuItem deleteItem = new MenuItem();
+            deleteItem.Header = ControlResource.FindString("KeyFrameEdit_Delete");
+            deleteItem.Command = MenuCommand;
+            deleteItem.CommandParameter = "KeyFrameEdit_Delete";
+            deleteItem.Icon = new Image() { Source = new BitmapImage(new System.Uri(Urlpath + "/Images/menu_delete.png", System.UriKind.Absolute)) };
+            contextMenu.Items.Add(deleteItem);
 
-            MenuItem mi5 = new MenuItem();
-            mi5.Header = ControlResource.FindString("KeyFrameEdit_Copy");
-            mi5.Command = MenuCommand;
-            mi5.CommandParameter = "KeyFrameEdit_Copy";
-            mi5.Icon = new Image() { Source = new BitmapImage(new System.Uri(Urlpath + "/Images/menu_copy.png", System.UriKind.Absolute)) };
-            cm.Items.Add(mi5);
+            MenuItem copyItem = new MenuItem();
+            copyItem.Header = ControlResource.FindString("KeyFrameEdit_Copy");
+            copyItem.Command = MenuCommand;
+            copyItem.CommandParameter = "KeyFrameEdit_Copy";
+            copyItem.Icon = new Image() { Source = new BitmapImage(new System.Uri(Urlpath + "/Images/menu_copy.png", System.UriKind.Absolute)) };
+            contextMenu.Items.Add(copyItem);
 
-            MenuItem mi11 = new MenuItem();
-            mi11.Header = ControlResource.FindString("KeyFrameEdit_Paste");
-            mi11.Command = MenuCommand;
-            mi11.CommandParameter = "KeyFrameEdit_Paste";
-            mi11.Icon = new Image() { Source = new BitmapImage(new System.Uri(Urlpath + "/Images/menu_paste.png", System.UriKind.Absolute)) };
-            cm.Items.Add(mi11);
+            MenuItem pasteItem = new MenuItem();
+            pasteItem.Header = ControlResource.FindString("KeyFrameEdit_Paste");
+            pasteItem.Command = MenuCommand;
+            pasteItem.CommandParameter = "KeyFrameEdit_Paste";
+            pasteItem.Icon = new Image() { Source = new BitmapImage(new System.Uri(Urlpath + "/Images/menu_paste.png", System.UriKind.Absolute)) };
+            contextMenu.Items.Add(pasteItem);
 
-            behaviorActionControl.ContextMenu = cm;
+            behaviorActionControl.ContextMenu = contextMenu;
             behaviorActionControl.ContextMenuOpening += OnContextMenuOpening;
 
-            BehaviorActionTree.ContextMenu = cm;
+            BehaviorActionTree.ContextMenu = contextMenu;
             BehaviorActionTree.ContextMenuOpening += OnContextMenuOpening;
         }
 

@@ -172,8 +172,8 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                 string subPath = _sviewControl.AnimationAPI.ConvertPlcPathToSAPlcPath(path, (int)CLIComponentType.CLI_COMPONENT_TYPE_INSTANCE, CLITargetObjectType.INS); 
                 paths.Add(subPath);
 
-                string nm = model.GetName();
-                names.Add(nm);
+                string name = model.GetName();
+                names.Add(name);
                 pivot.X = bindCenter.m_x;
                 pivot.Y = bindCenter.m_y;
                 pivot.Z = bindCenter.m_z;
@@ -194,7 +194,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                 pivots.Add(pivot);
 
                 bool visible = model.Visible();
-                _sviewControl.AnimationAPI.RecVisible(subPath, nm, visible);
+                _sviewControl.AnimationAPI.RecVisible(subPath, name, visible);
             }
 
             if (paths.Count <= 0)

@@ -111,8 +111,8 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                     continue;
                 }
                 paths.Add(subPath);
-                string nm = model.GetName();
-                names.Add(nm);
+                string name = model.GetName();
+                names.Add(name);
                 SyriNex.Color color = model.GetColor();
                 CLIAniPoint pos = new CLIAniPoint();
                 pos.X = color.m_r;

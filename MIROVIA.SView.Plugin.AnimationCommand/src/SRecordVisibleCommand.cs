@@ -82,7 +82,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
 
                 string path = "";
                 string subPath = "";
-                string nm = "";
+                string name = "";
 
                 if (shapes[i] is SModel)
                 {
@@ -98,7 +98,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
 
                     path = model.GetPath();
                     subPath = _sviewControl.AnimationAPI.ConvertPlcPathToSAPlcPath(path, (int)CLIComponentType.CLI_COMPONENT_TYPE_INSTANCE, CLITargetObjectType.INS); 
-                    nm = model.GetName();
+                    name = model.GetName();
                     if (!_sviewControl.AnimationAPI.IsInsCanRecToCurAni(subPath))
                     {
                         notCanReordList.Add(model.GetName());
@@ -109,17 +109,17 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                 {
 					SAnnotation anno = (SAnnotation)shapes[i];
 					subPath = "PMI:" + anno.GetCreateID();
-					nm = anno.GetText();
+					name = anno.GetText();
                 }
                 else if (shapes[i] is SMeasure)
                 {
                     SMeasure measure = (SMeasure)shapes[i];
                     subPath = "PMI:" + measure.GetCreateID();
-                    nm = measure.GetName();
+                    name = measure.GetName();
                 }
 
                 paths.Add(subPath);
-                names.Add(nm);
+                names.Add(name);
 
             }
 

@@ -68,18 +68,18 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                 return;
             }
 
-            ArrayList sjl = model.GetChildren();
+            ArrayList children = model.GetChildren();
 
-            if (sjl != null)
+            if (children != null)
             {
-                for (int i = 0; i < sjl.Count; i++)
+                for (int i = 0; i < children.Count; i++)
                 {
-                    SModel model1 = sjl[i] as SModel;
-                    if (model1.GetChildren()?.Count > 0)
+                    SModel childModel = children[i] as SModel;
+                    if (childModel.GetChildren()?.Count > 0)
                     {
-                        if (model1.GetProtoTypeId() == typeId && !excModels.Contains(model1))
+                        if (childModel.GetProtoTypeId() == typeId && !excModels.Contains(childModel))
                         {
-                            string path = model1.GetPath();
+                            string path = childModel.GetPath();
                             string strPlcPath = _sviewControl.AnimationAPI.ConvertPlcPathToSAPlcPath(path, (int)CLIComponentType.CLI_COMPONENT_TYPE_INSTANCE, CLITargetObjectType.INS);
                             {
                                 if (strPlcPath.Length > 6 && strPlcPath.Contains("PLCID:"))
@@ -89,14 +89,14 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                             }
                             if (_sviewControl.SAManager.GetAnimationStepManager().GetChildAnimationByPlcPath(strPlcPath) == null)
                             {
-                                if (model1.GetChildren()?.Count == _model.GetChildren()?.Count)
+                                if (childModel.GetChildren()?.Count == _model.GetChildren()?.Count)
                                 {
-                                    refModels.Add(model1);
+                                    refModels.Add(childModel);
                                 }
                             }
                         }
 
-                        FindModelsWithSameTypeId(model1, typeId, excModels, refModels);
+                        FindModelsWithSameTypeId(childModel, typeId, excModels, refModels);
                     }
                 }
             }
