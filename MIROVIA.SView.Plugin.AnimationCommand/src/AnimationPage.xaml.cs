@@ -563,18 +563,18 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             if (sourceItems == null || sourceItems.Count <= 0 || (null == targetItem))
                 return false;
 
-            PropertyAnimationItem targetParent = targetItem.DataContext as PropertyAnimationItem;
-            if (null == targetParent)
+            PropertyAnimationItem targetProperty = targetItem.DataContext as PropertyAnimationItem;
+            if (null == targetProperty)
                 return false;
-            PropertyAnimationItem targetParentParent = targetParent.Parent;
+            PropertyAnimationItem targetParent = targetProperty.Parent;
             for (int i = 0; i < sourceItems.Count; i++)
             {
                 //获取数据
                 PropertyAnimationItem sourceItem = sourceItems[i].DataContext as PropertyAnimationItem;
                 if (null != sourceItem)
                 {
-                    PropertyAnimationItem sourceParentParent = sourceItem.Parent;
-                    if (targetParentParent != sourceParentParent)
+                    PropertyAnimationItem sourceParent = sourceItem.Parent;
+                    if (targetParent != sourceParent)
                     {
                         bRet = false;
                         break;
@@ -1036,9 +1036,9 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             if (OperateType == 1)
             {
                 CCLIProcess pProcess = (CCLIProcess)obj;
-                int step = pProcess.GetID();
-                int process = pProcess.GetProcessManagerID();
-                TreeViewItem item = GetTreeViewItem(this.AnimationTree, process, step);
+                int stepID = pProcess.GetID();
+                int processID = pProcess.GetProcessManagerID();
+                TreeViewItem item = GetTreeViewItem(this.AnimationTree, processID, stepID);
                 if (null != item)
                 {
                     TextBlock displayText = this.FindVisualChild<TextBlock>(item);
@@ -1048,8 +1048,8 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             else if (OperateType == 2)
             {
                 CCLIProcessManager pProcessManager = (CCLIProcessManager)obj;
-                int process = pProcessManager.GetID();
-                TreeViewItem item = GetTreeViewItem(this.AnimationTree, process,  -1);
+                int processID = pProcessManager.GetID();
+                TreeViewItem item = GetTreeViewItem(this.AnimationTree, processID,  -1);
                 if (null != item)
                 {
                     TextBlock displayText = this.FindVisualChild<TextBlock>(item);
@@ -2409,15 +2409,15 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             if (null == item)
                 return;
             String newName = null;
-            TextBox TextBox_1 = this.FindVisualChild<TextBox>(item);
-            if (null != TextBox_1)
+            TextBox nameTextBox = this.FindVisualChild<TextBox>(item);
+            if (null != nameTextBox)
             {
-                newName = TextBox_1.Text;
+                newName = nameTextBox.Text;
             }
             else
                 return;
-            TextBlock TextBlock_1 = this.FindVisualChild<TextBlock>(item);
-            if (null == TextBlock_1)
+            TextBlock nameTextBlock = this.FindVisualChild<TextBlock>(item);
+            if (null == nameTextBlock)
                 return;
 
             PropertyAnimationItem pItem = item.DataContext as PropertyAnimationItem;
@@ -2436,14 +2436,14 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                     if ((null != pProcessMgr.FindProcessByName(newName)) && (pProcess.GetName() != newName))
                     {
                         MessageBox.Show("含有同名动画步骤");
-                        if (null != TextBox_1)
+                        if (null != nameTextBox)
                         {
-                            TextBox_1.Visibility = System.Windows.Visibility.Hidden;
-                            TextBox_1.Text = pProcess.GetName();
+                            nameTextBox.Visibility = System.Windows.Visibility.Hidden;
+                            nameTextBox.Text = pProcess.GetName();
                         }
-                        if (null != TextBlock_1)
+                        if (null != nameTextBlock)
                         {
-                            TextBlock_1.Visibility = System.Windows.Visibility.Visible;
+                            nameTextBlock.Visibility = System.Windows.Visibility.Visible;
                         }
                         return;
                     }
@@ -2466,14 +2466,14 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                 if ((null != pAniStepMgr.FindProcessManagerByName(newName)) && (pPrcMgr.GetName() != newName))
                 {
                     MessageBox.Show("含有同名动画过程");
-                    if (null != TextBox_1)
+                    if (null != nameTextBox)
                     {
-                        TextBox_1.Visibility = System.Windows.Visibility.Hidden;
-                        TextBox_1.Text = pPrcMgr.GetName();
+                        nameTextBox.Visibility = System.Windows.Visibility.Hidden;
+                        nameTextBox.Text = pPrcMgr.GetName();
                     }
-                    if (null != TextBlock_1)
+                    if (null != nameTextBlock)
                     {
-                        TextBlock_1.Visibility = System.Windows.Visibility.Visible;
+                        nameTextBlock.Visibility = System.Windows.Visibility.Visible;
                     }
                     return;
                 }
@@ -2482,14 +2482,14 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                 
             }
 
-            if (null != TextBox_1)
+            if (null != nameTextBox)
             {
-                TextBox_1.Visibility = System.Windows.Visibility.Hidden;
+                nameTextBox.Visibility = System.Windows.Visibility.Hidden;
             }
-            if (null != TextBlock_1)
+            if (null != nameTextBlock)
             {
-                TextBlock_1.Visibility = System.Windows.Visibility.Visible;
-                TextBlock_1.Text = newName;
+                nameTextBlock.Visibility = System.Windows.Visibility.Visible;
+                nameTextBlock.Text = newName;
             }
             this._viewControl.AnimationAPI.FireRecordEvent();
         }
@@ -2515,18 +2515,18 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                 return;
 
             PropertyAnimationItem property = firstSelectItem.DataContext as PropertyAnimationItem;
-            TextBlock TextBlock_1 = this.FindVisualChild<TextBlock>(firstSelectItem);
-            if (null != TextBlock_1)
+            TextBlock nameTextBlock = this.FindVisualChild<TextBlock>(firstSelectItem);
+            if (null != nameTextBlock)
             {
-                TextBlock_1.Visibility = System.Windows.Visibility.Hidden;
+                nameTextBlock.Visibility = System.Windows.Visibility.Hidden;
             }
 
-            TextBox TextBox_1 = this.FindVisualChild<TextBox>(firstSelectItem);
-            if (null != TextBox_1)
+            TextBox nameTextBox = this.FindVisualChild<TextBox>(firstSelectItem);
+            if (null != nameTextBox)
             {
-                TextBox_1.Visibility = System.Windows.Visibility.Visible;
-                TextBox_1.Focus();
-                TextBox_1.Select(TextBox_1.Text.Length, 0);
+                nameTextBox.Visibility = System.Windows.Visibility.Visible;
+                nameTextBox.Focus();
+                nameTextBox.Select(nameTextBox.Text.Length, 0);
             }
 
 
