@@ -492,7 +492,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                         else
                         {
                             int preFrame = -1;
-                            int lastFrame = -1;
+                            int nextFrame = -1;
                             if (fIndex - 1 >= 0 && fIndex - 1 < keyFrmaesCount)
                             {
                                 preFrame = (int)keyFrmaes[fIndex - 1];
@@ -500,7 +500,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
 
                             if (fIndex + 1 >= 0 && fIndex + 1 < keyFrmaesCount)
                             {
-                                lastFrame = (int)keyFrmaes[fIndex + 1];
+                                nextFrame = (int)keyFrmaes[fIndex + 1];
                             }
 
 
@@ -509,9 +509,9 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                                 delta = preFrame - fTick + 1;
 
                             }
-                            else if (lastFrame != -1 && fTick + delta >= lastFrame)
+                            else if (nextFrame != -1 && fTick + delta >= nextFrame)
                             {
-                                delta = lastFrame - fTick - 1;
+                                delta = nextFrame - fTick - 1;
                             }
 
                         }                     
@@ -576,16 +576,16 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                     else
                     {
                         //获取左右两侧是否有控制点
-                        int preIndex = -1;
-                        int lastIndex = -1;
+                        int preTick = -1;
+                        int nextTick = -1;
                         if (beginFIndex > 0 && (beginFIndex - 1) < keyFrameArray.Count)
                         {
-                            preIndex = (int)keyFrameArray[beginFIndex - 1];
+                            preTick = (int)keyFrameArray[beginFIndex - 1];
                         }
 
                         if (endFIndex >= 0 && (endFIndex + 1) < keyFrameArray.Count)
                         {
-                            lastIndex = (int)keyFrameArray[endFIndex + 1];
+                            nextTick = (int)keyFrameArray[endFIndex + 1];
                         }
 
 
@@ -594,13 +594,13 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                             delta = -(int)keyFrameArray[0];
 
                         }
-                        else if (preIndex != -1 && (int)keyFrameArray[beginFIndex] + delta <= preIndex)
+                        else if (preTick != -1 && (int)keyFrameArray[beginFIndex] + delta <= preTick)
                         {
-                            delta = preIndex - (int)keyFrameArray[beginFIndex] + 1;
+                            delta = preTick - (int)keyFrameArray[beginFIndex] + 1;
                         }
-                        else if (lastIndex != -1 && (int)keyFrameArray[endFIndex] + delta >= lastIndex)
+                        else if (nextTick != -1 && (int)keyFrameArray[endFIndex] + delta >= nextTick)
                         {
-                            delta = lastIndex - (int)keyFrameArray[endFIndex] - 1;
+                            delta = nextTick - (int)keyFrameArray[endFIndex] - 1;
                         }
                     }                                    
 
@@ -718,11 +718,11 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             {
                 return;
             }
-            int keyFrames = showControl.keyFrameControls.Children.Count;
-            if (keyFrames > 0)
+            int keyFrameCount = showControl.keyFrameControls.Children.Count;
+            if (keyFrameCount > 0)
             {
                 double first = Canvas.GetLeft(showControl.keyFrameControls.Children[0]);
-                double last = Canvas.GetLeft(showControl.keyFrameControls.Children[keyFrames - 1]);
+                double last = Canvas.GetLeft(showControl.keyFrameControls.Children[keyFrameCount - 1]);
                 if (this.scrollViewer.HorizontalOffset > first || this.scrollViewer.HorizontalOffset + this.ActualWidth < last)
                 {
                     this.scrollViewer.ScrollToHorizontalOffset(first);
@@ -747,11 +747,11 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             }
             for (int i = 0; i < count; i++)
             {
-                UserControl curShape = (UserControl)this.Selector.SelectedControls[i];
+                UserControl curControl = (UserControl)this.Selector.SelectedControls[i];
                 CLISAnimation animation = null;
-                if (curShape is AnimationControl)
+                if (curControl is AnimationControl)
                 {
-                    animation = ((AnimationControl)curShape).SAnimation;
+                    animation = ((AnimationControl)curControl).SAnimation;
                 }
 
                 if (animation != null)

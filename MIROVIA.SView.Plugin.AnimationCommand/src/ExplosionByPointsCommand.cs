@@ -92,10 +92,10 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             if (stepCount >= 3 || (VectorType == ExplosionSetVectorCommand.GEO_PROPERTY && stepCount > 1))
                 return false;
 
-            int re = ProcessEditAndDrag(sender, e);
-            if (re == 1)
+            int dragResult = ProcessEditAndDrag(sender, e);
+            if (dragResult == 1)
                 return true;
-            else if (re == 2)
+            else if (dragResult == 2)
                 return false;
 
             if (0 < sviewControl.GetNViewer().SelectTempShape(e.X, e.Y, (int)ShapeType.SHAPE_POINT, 0))
@@ -129,8 +129,8 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                         thrPoint.threePoint = _prenativePntId;
                         pn3 = sviewControl.GetNViewer().GetPickPosition(e.X, e.Y, true, true);
 
-                        Plane pl = new Plane(pn1, pn2, pn3);
-                        direction = new Vector3(pl.m_normal);
+                        Plane plane = new Plane(pn1, pn2, pn3);
+                        direction = new Vector3(plane.m_normal);
                         bindDragger(false);
                         clernTmpShapes();
 
@@ -281,10 +281,10 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                             }
                             else
                             {
-                                List<SModel> models2 = sviewControl.ModelManager.GetAllModels();
-                                if (models2 != null)
+                                List<SModel> allModels = sviewControl.ModelManager.GetAllModels();
+                                if (allModels != null)
                                 {
-                                    foreach (SModel model in models2)
+                                    foreach (SModel model in allModels)
                                     {
                                         if (null != model)
                                             GetUnDoRecorder().EditInstance(model);

@@ -130,10 +130,10 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                             }
                             else
                             {
-                                List<SModel> models2 = sviewControl.ModelManager.GetAllModels();
-                                if (models2 != null)
+                                List<SModel> allModels = sviewControl.ModelManager.GetAllModels();
+                                if (allModels != null)
                                 {
-                                    foreach (SModel model in models2)
+                                    foreach (SModel model in allModels)
                                     {
                                         if (null != model)
                                             GetUnDoRecorder().EditInstance(model);
@@ -160,8 +160,8 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                 {
                     if (model.GetChildren() != null && model.GetChildren().ToArray().Length != 0)
                     {
-                        SModel[] models2 = (SModel[])model.GetChildren().ToArray(typeof(SModel));
-                        getChildModel(models2);
+                        SModel[] allModels = (SModel[])model.GetChildren().ToArray(typeof(SModel));
+                        getChildModel(allModels);
                     }
                     else
                         selectorLList.Add(model);
