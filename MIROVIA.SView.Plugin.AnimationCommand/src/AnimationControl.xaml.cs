@@ -40,7 +40,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
         {
             this.InitializeComponent();
             SAnimation = sAnimation;
-            animationCanvas.Height = 15;
+            animationCanvas.Height = BehaviorActionControl.AnimationHeight;
             _ParentAnimationControl = parentAnimationControl;
             this._BehaviorActionControl = behaviorActionControl;
         }
@@ -94,7 +94,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             newRect.StrokeThickness = 0.0f;
             newRect.Fill = semiTransparentBrush;
             this.animationRectangleCanvas.Children.Add(newRect);
-            newRect.Height = 15;
+            newRect.Height = BehaviorActionControl.AnimationHeight;
             Width = (BehaviorActionControl.SBehaviorAction.GetAllAniLastTick() + 500f) * 8f * BehaviorActionControl.Scale;
             newRect.Width = (SAnimation.GetLastTick() - SAnimation.GetFirstTick()) * BehaviorActionControl.FrameWidth * BehaviorActionControl.Scale;
             Canvas.SetLeft(newRect, (SAnimation.GetFirstTick()) * BehaviorActionControl.FrameWidth * BehaviorActionControl.Scale);
@@ -148,7 +148,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             newRect.Stroke = Brushes.Black;
             newRect.StrokeThickness = 0.0f;
             newRect.Fill = semiTransparentBrush;
-            newRect.Height = 15;
+            newRect.Height = BehaviorActionControl.AnimationHeight;
             Width = (BehaviorActionControl.SBehaviorAction.GetAllAniLastTick() + 500f) * 8f * BehaviorActionControl.Scale;
             newRect.Width = (SAnimation.GetLastTick() - SAnimation.GetFirstTick()) * BehaviorActionControl.FrameWidth * BehaviorActionControl.Scale;
             Canvas.SetLeft(newRect, (SAnimation.GetFirstTick()) * BehaviorActionControl.FrameWidth * BehaviorActionControl.Scale);

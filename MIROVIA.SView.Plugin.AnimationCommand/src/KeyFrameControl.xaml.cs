@@ -90,7 +90,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             }
 
             System.Windows.Shapes.Rectangle r = new System.Windows.Shapes.Rectangle();
-            r.Height = 15;
+            r.Height = BehaviorActionControl.AnimationHeight;
             r.Width = 8;
             SolidColorBrush brush = new SolidColorBrush(Colors.Pink);
             if (GetBehaviorActionControl().Selector.SelectedControls.Contains(this))
@@ -124,7 +124,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             }
 
             System.Windows.Shapes.Rectangle r = (System.Windows.Shapes.Rectangle)keyFrameRectangle.Children[0];
-            r.Height = 15;
+            r.Height = BehaviorActionControl.AnimationHeight;
             r.Width = 8;
             SolidColorBrush brush = new SolidColorBrush(Colors.Pink);
             if (GetBehaviorActionControl().Selector.SelectedControls.Contains(this))

@@ -60,7 +60,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             }
 
             Rectangle tmpRectangle = new Rectangle();
-            tmpRectangle.Height = 15;
+            tmpRectangle.Height = BehaviorActionControl.AnimationHeight;
             CLISTimeline tmpTimeline = STimelineRange.GetCLISTimeline();
             tmpRectangle.Width = (tmpTimeline.GetKeyFrameByIndex((int)tmpKeyframeIndexArray[tmpKeyframeIndexArray.Count - 1])
                             - tmpTimeline.GetKeyFrameByIndex((int)tmpKeyframeIndexArray[0])) * BehaviorActionControl.FrameWidth * ParentAnimationControl.BehaviorActionControl.Scale;
@@ -94,7 +94,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                 return;
             }
             Rectangle tmpRectangle = timeLineRangeRectangle.Children[0] as Rectangle;
-            tmpRectangle.Height = 15;
+            tmpRectangle.Height = BehaviorActionControl.AnimationHeight;
             CLISTimeline tmpTimeline = STimelineRange.GetCLISTimeline();
             tmpRectangle.Width = (tmpTimeline.GetKeyFrameByIndex((int)tmpKeyframeIndexArray[tmpKeyframeIndexArray.Count - 1])
                             - tmpTimeline.GetKeyFrameByIndex((int)tmpKeyframeIndexArray[0])) * BehaviorActionControl.FrameWidth * ParentAnimationControl.BehaviorActionControl.Scale;
