@@ -57,7 +57,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
         protected override int OnPreSelected(object sender, SMotionEvent e)
         {
             if (0 >= sviewControl.GetNViewer().SelectTempShape(e.X, e.Y, (int)ShapeType.SHAPE_POINT, 0))
-                return 1;
+                return (int)SXButtonEvents.ButtonEvent.SX_HANDLED;
 
             if (VectorType == ExplosionSetVectorCommand.THREE_POINT)
             {
@@ -79,12 +79,12 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                         m_Dragger = sviewControl.DraggerManager.BindIndicatorDragger(direction, position);
                     else
                         sviewControl.DraggerManager.MoveIndicatorDragger(m_Dragger, direction, position);
-                    return 1;
+                    return (int)SXButtonEvents.ButtonEvent.SX_HANDLED;
                 }
                 else
-                    return 2;
+                    return (int)SXButtonEvents.ButtonEvent.SX_STOP;
             }
-            return 1;
+            return (int)SXButtonEvents.ButtonEvent.SX_HANDLED;
         }
 
         public override bool OnTouchHandle(object sender, SMotionEvent e)
@@ -93,9 +93,9 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                 return false;
 
             int dragResult = ProcessEditAndDrag(sender, e);
-            if (dragResult == 1)
+            if (dragResult == (int)SXButtonEvents.ButtonEvent.SX_HANDLED)
                 return true;
-            else if (dragResult == 2)
+            else if (dragResult == (int)SXButtonEvents.ButtonEvent.SX_STOP)
                 return false;
 
             if (0 < sviewControl.GetNViewer().SelectTempShape(e.X, e.Y, (int)ShapeType.SHAPE_POINT, 0))
