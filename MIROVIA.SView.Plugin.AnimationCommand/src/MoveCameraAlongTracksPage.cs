@@ -205,12 +205,12 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             _sviewControl.GetNViewer()?.GetCameraState(temPos, temOri, temSclUp);
 
             float maxShowDis = _sviewControl.GetNViewer()?.GetSceneBox().Size().Length() * 0.8f ?? default;
-            Vector2 aspectFlag = _sviewControl.GetNViewer()?.GetCameraOrthoSize();
+            Vector2 orthoSize = _sviewControl.GetNViewer()?.GetCameraOrthoSize();
             float orthoScale = 1;
             if (_sviewControl.GetNViewer()?.GetCameraProjectionType() == ProjectionType.Parallel)
             {
-                aspects[0] = aspectFlag.m_x;
-                aspects[1] = aspectFlag.m_y;
+                aspects[0] = orthoSize.m_x;
+                aspects[1] = orthoSize.m_y;
                 orthoScale = temSclUp.m_x;
             }
             else
@@ -218,7 +218,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                 double angle = 1;
 
                 aspects[1] =  (float)(maxShowDis * 2 * Math.Tan(angle/2));
-                aspects[0] = aspects[1] * (aspectFlag.m_x / aspectFlag.m_y);
+                aspects[0] = aspects[1] * (orthoSize.m_x / orthoSize.m_y);
                 orthoScale = 1;
             }
 
