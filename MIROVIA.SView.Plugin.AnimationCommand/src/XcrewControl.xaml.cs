@@ -133,23 +133,23 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             List<SShape> shapes = _sviewControl.Selector.GetShapes();
             for (int i = 0; i < shapes.Count; i++)
             {
-                SModel m = (SModel)shapes[i];
-                if (m != null && !(shapes[i] is SImage) && !IsExistModel(m))
+                SModel model = (SModel)shapes[i];
+                if (model != null && !(shapes[i] is SImage) && !IsExistModel(model))
                 {
                     XcrewInsInfo xcrewInsInfo = new XcrewInsInfo();
 
                     Matrix3x4 startMatrix = new Matrix3x4(Matrix3x4.IDENTITY);
                     Matrix3x4 startWorldMatrix = new Matrix3x4(Matrix3x4.IDENTITY);
                     Matrix3x4 endMatrix = new Matrix3x4(Matrix3x4.IDENTITY);
-                    startMatrix = m.GetPlcMatrix();
-                    startWorldMatrix = m.GetWorldTransform();
+                    startMatrix = model.GetPlcMatrix();
+                    startWorldMatrix = model.GetWorldTransform();
                     //获取当前的部件设置状态下，部件的属性
                     endMatrix.SetTranslation(startMatrix.Translation());
                     endMatrix.SetRotation(startMatrix.RotationMatrix());
 
                     xcrewInsInfo.bCoupling = false;
 
-                    xcrewInsInfo.modelList.Add(m);
+                    xcrewInsInfo.modelList.Add(model);
                     xcrewInsInfo.startMatrixList.Add(startMatrix);
                     xcrewInsInfo.startWorldMatrixList.Add(startWorldMatrix);
                     xcrewInsInfo.endMatrixList.Add(endMatrix);
@@ -379,13 +379,13 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
 
                     for (int j = 0; j < xcrewInsInfo.modelList.Count; j++)
                     {
-                        SModel m = xcrewInsInfo.modelList[j];
-                        if (m != null)
+                        SModel model = xcrewInsInfo.modelList[j];
+                        if (model != null)
                         {
                             //编辑部件
-                            _sviewControl.GetUnDoRecorder().EditInstance(m);
+                            _sviewControl.GetUnDoRecorder().EditInstance(model);
 
-                            string insName = m.GetName();
+                            string insName = model.GetName();
                             Vector3 localCenter = new Vector3(0, 0, 0);
                             if (xcrewInsInfo.bCoupling)
                             {
@@ -397,7 +397,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                             else
                             {
                                 //职责块的的局部坐标就是部件包围合一半
-                                localCenter = m.GetTotalBoundingBox().Center();
+                                localCenter = model.GetTotalBoundingBox().Center();
                                 
                             }
                             
@@ -406,11 +406,11 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                             CLIAniQuat Quat = new CLIAniQuat();
                             CLIAniPoint localPoint = new CLIAniPoint();
                            
-                            string insPath = _sviewControl.AnimationAPI.ConvertPlcPathToSAPlcPath(m.GetPath(), (int)CLIComponentType.CLI_COMPONENT_TYPE_INSTANCE, CLITargetObjectType.INS);
+                            string insPath = _sviewControl.AnimationAPI.ConvertPlcPathToSAPlcPath(model.GetPath(), (int)CLIComponentType.CLI_COMPONENT_TYPE_INSTANCE, CLITargetObjectType.INS);
                             if (!_sviewControl.AnimationAPI.IsInsCanRecToCurAni(insPath))//不能录制到当前动画中判断
                             {
-                                cannotRecNameList.Add(m.GetName());
-                                cannotRecModelList.Add(m);
+                                cannotRecNameList.Add(model.GetName());
+                                cannotRecModelList.Add(model);
                                 continue;
                             }
 
@@ -442,23 +442,23 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             
             if (cannotRecNameList.Count > 0)
             {
-                string tstr = ControlResource.FindString("CannotRecordToChildAnimation");
-                string resultstr = "";
+                string message = ControlResource.FindString("CannotRecordToChildAnimation");
+                string modelNames = "";
                 for (int i = 0; i < cannotRecNameList.Count; i++)
                 {
-                    if (resultstr == "")
+                    if (modelNames == "")
                     {
-                        resultstr = cannotRecNameList[i] as string;
+                        modelNames = cannotRecNameList[i] as string;
                     }
                     else
                     {
-                        resultstr += ("," + cannotRecNameList[i]);
+                        modelNames += ("," + cannotRecNameList[i]);
                     }
                 }
-                tstr = resultstr + tstr;
-                if(tstr != "")
+                message = modelNames + message;
+                if(message != "")
                 {
-                    this._showMesssageEvent(tstr);
+                    this._showMesssageEvent(message);
                 }
             }
             _sviewControl.AnimationAPI.RecInsPosRot(insPathList, insNameList, pointList, quatList, localPointList,true,false,behaviorAction);
@@ -490,19 +490,19 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                         SModel topModel = _sviewControl.GetTopModel();
                         for (int j = 0; j < xcrewInsInfo.modelList.Count; j++)
                         {
-                            SModel m = xcrewInsInfo.modelList[j];
-                            if (m != null && !(xcrewInsInfo.modelList[j] is SImage) && !cannotRecModelList.Contains(m))
+                            SModel model = xcrewInsInfo.modelList[j];
+                            if (model != null && !(xcrewInsInfo.modelList[j] is SImage) && !cannotRecModelList.Contains(model))
                             {
                                 if (FadeOutAfterUncrewed.IsChecked == true)
                                 {
-                                    SMaterial material = _sviewControl.ResourceManager.GetMaterial(m);
+                                    SMaterial material = _sviewControl.ResourceManager.GetMaterial(model);
                                     if (material != null)
                                     {
-                                        if (_sviewControl.ResourceManager.IsMaterialUsed(topModel, material, m))
+                                        if (_sviewControl.ResourceManager.IsMaterialUsed(topModel, material, model))
                                         {
                                             //对CAD文件换成颜色                                            
                                             SMaterial newMaterial = _sviewControl.ResourceManager.CopyMaterial(material);
-                                            m.SetMaterial(newMaterial);
+                                            model.SetMaterial(newMaterial);
                                         }
                                     }
                                 }
@@ -516,7 +516,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                                 else
                                 {
                                     //职责块的的局部坐标就是部件包围合一半
-                                    localCenter = m.GetWorldBoudingBox().Center();
+                                    localCenter = model.GetWorldBoudingBox().Center();
                                 }
 
                                 insMatrix = new Matrix3x4(Matrix3x4.IDENTITY);//初始化矩阵
@@ -631,12 +631,12 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                 {                    
                     for (int j = 0; j < xcrewInsInfo.modelList.Count; j++)
                     {
-                        SModel m = xcrewInsInfo.modelList[j];
-                        if (m != null)
+                        SModel model = xcrewInsInfo.modelList[j];
+                        if (model != null)
                         {
                             //获取当前部件的局部坐标，这个是用来计算饶其自身的转动
                             Vector3 localCenter = new Vector3(0, 0, 0);
-                            localCenter = m.GetWorldBoudingBox().Center();
+                            localCenter = model.GetWorldBoudingBox().Center();
 
                             Matrix3x4 startMatrix = new Matrix3x4(Matrix3x4.IDENTITY);//初始运动矩阵
                             startMatrix.SetTranslation(xcrewInsInfo.startWorldMatrixList[j].Translation());
@@ -757,19 +757,19 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             List<SShape> shapes = _sviewControl.Selector.GetShapes();
             for (int i = 0; i < shapes.Count; i++)
             {
-                SModel m = (SModel)shapes[i];
-                if (m != null && !IsExistModel(m))
+                SModel model = (SModel)shapes[i];
+                if (model != null && !IsExistModel(model))
                 {
                     Matrix3x4 startMatrix = new Matrix3x4(Matrix3x4.IDENTITY);
                     Matrix3x4 startWorldMatrix = new Matrix3x4(Matrix3x4.IDENTITY);
                     Matrix3x4 endMatrix = new Matrix3x4(Matrix3x4.IDENTITY);
-                    startMatrix = m.GetPlcMatrix();
-                    startWorldMatrix = m.GetWorldTransform();
+                    startMatrix = model.GetPlcMatrix();
+                    startWorldMatrix = model.GetWorldTransform();
 
                     endMatrix.SetTranslation(startMatrix.Translation());
                     endMatrix.SetRotation(startMatrix.RotationMatrix());
 
-                    xcrewInsInfo.modelList.Add(m);
+                    xcrewInsInfo.modelList.Add(model);
                     xcrewInsInfo.startMatrixList.Add(startMatrix);
                     xcrewInsInfo.startWorldMatrixList.Add(startWorldMatrix);
                     xcrewInsInfo.endMatrixList.Add(endMatrix);
@@ -819,10 +819,10 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                 {
                     for (int j = 0; j < xcrewInsInfo.modelList.Count; j++)
                     {
-                        SModel m = xcrewInsInfo.modelList[j];
-                        if (m != null)
+                        SModel model = xcrewInsInfo.modelList[j];
+                        if (model != null)
                         {
-                            _sviewControl.Selector.AddShape(m.GetID());
+                            _sviewControl.Selector.AddShape(model.GetID());
                         }
                     }
                 }
