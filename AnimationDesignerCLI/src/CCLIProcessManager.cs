@@ -388,10 +388,10 @@ namespace AnimationDesignerCLI
                 wkProcessManager = (CCLIProcessManager)this.m_arrCLIChildProcessManager[i];
                 if (wkProcessManager != null)
                 {
-                    CProcessManager* pm = wkProcessManager.m_pProcessManager;
+                    CProcessManager* pChildProcessManager = wkProcessManager.m_pProcessManager;
                     int id;
-                    if (pm == null) id = -1;
-                    else id = pm->GetID();
+                    if (pChildProcessManager == null) id = -1;
+                    else id = pChildProcessManager->GetID();
 
                     if (id.Equals(iProcessManagerID))
                     {
@@ -1057,10 +1057,10 @@ namespace AnimationDesignerCLI
             CAnimationStepManager* pStepManager = m_pStepManager;
             if (pStepManager == null) return cliProcMan;
 
-            CProcessManager* pm = pStepManager->GetFocusProcessManager();
-            if (pm != null)
+            CProcessManager* pFocusProcessManager = pStepManager->GetFocusProcessManager();
+            if (pFocusProcessManager != null)
             {
-                cliProcMan = GetCLIProcessManagerByID(pm->GetID());
+                cliProcMan = GetCLIProcessManagerByID(pFocusProcessManager->GetID());
             }
 
             return cliProcMan;
@@ -1074,11 +1074,11 @@ namespace AnimationDesignerCLI
             CAnimationStepManager* pStepManager = m_pStepManager;
             if (pStepManager == null || cliProcessManager == null) return;
 
-            for (CProcessManager* pm = pStepManager->GetFirstProcessManagerSite(); pm != null; pm = pStepManager->GetNextProcessManagerSite(pm))
+            for (CProcessManager* pProcessManager = pStepManager->GetFirstProcessManagerSite(); pProcessManager != null; pProcessManager = pStepManager->GetNextProcessManagerSite(pProcessManager))
             {
-                if (pm->GetID() == cliProcessManager.GetID())
+                if (pProcessManager->GetID() == cliProcessManager.GetID())
                 {
-                    pStepManager->SetFocusProcessManager(pm);
+                    pStepManager->SetFocusProcessManager(pProcessManager);
                     return;
                 }
             }

@@ -76,11 +76,11 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
         {
             if (AnimationType == AnimationData.AnimationType.AnimationType_Step)
             {
-                CCLIProcess step1 = (CCLIProcess)AnimationObject;
-                step1.SetName(strAniName);
-                step1.SetDesc(strDesc);
+                CCLIProcess step = (CCLIProcess)AnimationObject;
+                step.SetName(strAniName);
+                step.SetDesc(strDesc);
 
-                EditObjectToPane("AnimationPage", ControlResource.FindString(""), "", step1, 1, true);
+                EditObjectToPane("AnimationPage", ControlResource.FindString(""), "", step, 1, true);
                
             }
             else if (AnimationType == AnimationData.AnimationType.AnimationType_Process)
