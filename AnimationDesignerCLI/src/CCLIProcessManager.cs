@@ -141,12 +141,9 @@ namespace AnimationDesignerCLI
 
         public CCLIProcess GetProcessByIndex(int iIdx)
         {
-            CCLIProcess wkProcess = null;
-            if (iIdx >= this.m_arrCLIProcess.Count) return wkProcess;
+            if (iIdx >= this.m_arrCLIProcess.Count) return null;
 
-            wkProcess = (CCLIProcess)this.m_arrCLIProcess[iIdx];
-
-            return wkProcess;
+            return (CCLIProcess)this.m_arrCLIProcess[iIdx];
         }
 
         /**
@@ -367,12 +364,9 @@ namespace AnimationDesignerCLI
 
         public CCLIProcessManager GetChildProcessManagerByIndex(int iIdx)
         {
-            CCLIProcessManager processMan = null;
-            if (iIdx >= this.m_arrCLIChildProcessManager.Count) return processMan;
+            if (iIdx >= this.m_arrCLIChildProcessManager.Count) return null;
 
-            processMan = (CCLIProcessManager)this.m_arrCLIChildProcessManager[iIdx];
-
-            return processMan;
+            return (CCLIProcessManager)this.m_arrCLIChildProcessManager[iIdx];
         }
 
         public CCLIProcessManager GetChildProcessManagerByID(int iProcessManagerID)
