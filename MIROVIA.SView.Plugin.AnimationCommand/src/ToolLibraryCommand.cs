@@ -78,7 +78,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             }
 
             SFace picked = null;
-            uint id = _sviewControl.GetNViewer().SelectTempShape(e.X, e.Y, 2, 1);
+            uint id = _sviewControl.GetNViewer().SelectTempShape(e.X, e.Y, (int)ShapeType.SHAPE_FACE, 1);
             if(id > 0)
             {
                 picked = (SFace)_sviewControl.NativeShapeManager.GetShape(id);

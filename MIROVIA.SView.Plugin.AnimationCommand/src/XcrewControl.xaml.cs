@@ -913,10 +913,10 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             if (_sviewControl.PickShapeType == (int)INTERACTIVE_SELECT_TYPE.INTERACTIVE_SELECT_DESIGNER_ENTITY)
             {
                 SFace surface = null;
-                uint id = _sviewControl.GetNViewer().SelectTempShape(e.X, e.Y, 2, 1);
+                uint id = _sviewControl.GetNViewer().SelectTempShape(e.X, e.Y, (int)ShapeType.SHAPE_FACE, 1);
                 if (id == 0)
                 {
-                    id = _sviewControl.GetNViewer().SelectTempShape(e.X, e.Y, 2, 9);
+                    id = _sviewControl.GetNViewer().SelectTempShape(e.X, e.Y, (int)ShapeType.SHAPE_FACE, 9);
                 }
                 if (id > 0)
                 {
@@ -936,10 +936,10 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             else if (_sviewControl.PickShapeType == (int)INTERACTIVE_SELECT_TYPE.INTERACTIVE_SELECT_DESIGNER_LINE)
             {
                 SEdge pEdge = null;
-                uint id = _sviewControl.GetNViewer().SelectTempShape(e.X, e.Y, 1, 8);
+                uint id = _sviewControl.GetNViewer().SelectTempShape(e.X, e.Y, (int)ShapeType.SHAPE_EDGE, 8);
                 if (id == 0)
                 {
-                    id = _sviewControl.GetNViewer().SelectTempShape(e.X, e.Y, 1, 7);
+                    id = _sviewControl.GetNViewer().SelectTempShape(e.X, e.Y, (int)ShapeType.SHAPE_EDGE, 7);
                 }
                 if (id > 0)
                 {

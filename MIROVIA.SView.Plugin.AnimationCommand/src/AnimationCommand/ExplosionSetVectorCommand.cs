@@ -72,12 +72,12 @@ namespace AnimationCommand
             uint selectedId = 0;
             if (isFerture)
             {
-                selectedId = sviewControl.GetNViewer().SelectTempShape(x, y, -2, 0);
+                selectedId = sviewControl.GetNViewer().SelectTempShape(x, y, (int)ShapeType.SHAPE_FEATURE_COORDINATE, 0);
 
             }
             if (selectedId <= 0)
             {
-                selectedId = sviewControl.GetNViewer().SelectTempShape(x, y, -1, 0);
+                selectedId = sviewControl.GetNViewer().SelectTempShape(x, y, (int)ShapeType.SHAPE_COORDINATE, 0);
             }
             return (uint)selectedId;
         }
@@ -142,7 +142,7 @@ namespace AnimationCommand
                     {
                         _priDragX = e.X;
                         _priDragY = e.Y;
-                        uint touchSelectedId = sviewControl.GetNViewer().SelectTempShape(_priDragX, _priDragY, 50, 0);
+                        uint touchSelectedId = sviewControl.GetNViewer().SelectTempShape(_priDragX, _priDragY, (int)ShapeType.SHAPE_MEASURE_BASE, 0);
                         if (touchSelectedId > 0)
                         {
                             SShape s = sviewControl.NativeShapeManager.GetShape(touchSelectedId);
@@ -204,7 +204,7 @@ namespace AnimationCommand
             }
             float x = e.X;
             float y = e.Y;
-            uint selectedId = sviewControl.GetNViewer().SelectTempShape(e.X, e.Y, 50, 0);
+            uint selectedId = sviewControl.GetNViewer().SelectTempShape(e.X, e.Y, (int)ShapeType.SHAPE_MEASURE_BASE, 0);
             if (selectedId > 0)
             {
                 SShape s = sviewControl.NativeShapeManager.GetShape(selectedId);
