@@ -79,7 +79,7 @@ namespace AnimationCommand
             {
                 selectedId = sviewControl.GetNViewer().SelectTempShape(x, y, (int)ShapeType.SHAPE_COORDINATE, 0);
             }
-            return (uint)selectedId;
+            return selectedId;
         }
 
 
@@ -152,7 +152,7 @@ namespace AnimationCommand
                             }
                             if (this.IsEnableUndo && _touchDownSelectedShape != null)
                             {
-                                GetUnDoRecorder().BeginRecord((string)ControlResource.FindString("UnDoName_EditMeasure"));
+                                GetUnDoRecorder().BeginRecord(ControlResource.FindString("UnDoName_EditMeasure"));
                                 GetUnDoRecorder().EditMeasure(_touchDownSelectedShape);
                             }
                         }
@@ -177,7 +177,7 @@ namespace AnimationCommand
                         }
                         else
                         {
-                            System.Windows.Input.MouseEventArgs me = ((SMotionEvent)e).MouseEvent;
+                            System.Windows.Input.MouseEventArgs me = e.MouseEvent;
                             if ((me.LeftButton == MouseButtonState.Released) && (me.MiddleButton == MouseButtonState.Released) && (me.RightButton == MouseButtonState.Released))
                             {
                                 sviewControl.Refresh();
