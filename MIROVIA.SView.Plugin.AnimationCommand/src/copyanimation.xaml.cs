@@ -284,38 +284,38 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                     bool allIncludes = false;
                     for (int i = 0; i < shapes.Count; i++)
                     {
-                        Object o = shapes[i];
-                        if (o != null)
+                        Object selectedShape = shapes[i];
+                        if (selectedShape != null)
                         {
                             bool hasContains = false;
                             string path = "";
-                            if (o is SModel)
+                            if (selectedShape is SModel)
                             {
-                                if (o is SImage)
+                                if (selectedShape is SImage)
                                 {
                                     path = "";
                                 }
                                 else
                                 {
-                                    path = (o as SModel).GetPath();
+                                    path = (selectedShape as SModel).GetPath();
                                 }
                             }
                             for (int j = 0; j < this._objectList.Count; j++)
                             {
-                                Object oo = this._objectList[j];
-                                string path2 = "";
-                                if (oo is SModel)
+                                Object listedObject = this._objectList[j];
+                                string listedPath = "";
+                                if (listedObject is SModel)
                                 {
-                                    if (oo is SImage)
+                                    if (listedObject is SImage)
                                     {
-                                        path2 = "";
+                                        listedPath = "";
                                     }
                                     else
                                     {
-                                        path2 = (oo as SModel).GetPath();
+                                        listedPath = (listedObject as SModel).GetPath();
                                     }
                                 }
-                                if (path == path2)
+                                if (path == listedPath)
                                 {
                                     hasContains = true;
                                     break;
