@@ -439,9 +439,9 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                          {
                              int tick = (int)lrefTickList[index];
                              cliBehaviorAction.SetCurrentTick(tick);
-                             string ss = (string)lrefShowList[index];
+                             string visibleState = (string)lrefShowList[index];
                              bool isShown = false;
-                             if(ss == "on")
+                             if(visibleState == "on")
                              {
                                  isShown = true;
                              }
@@ -529,8 +529,8 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             List<SShape> listModel = new List<SShape>();
             for (int i = 0; i < _repeatModelList.Count; i++)
             {
-                SShape temp = _repeatModelList[i];
-                listModel.Add(temp);
+                SShape repeatModel = _repeatModelList[i];
+                listModel.Add(repeatModel);
             }
             int itemNum = listModel.Count;
             if (itemNum <= 0)
