@@ -206,8 +206,8 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             {
                 long hAnimation = animation.GetAniPtrAddress();
                 AnimationStruct animationInfo = this.BehaviorActionControl.Selector.AnimationInfo[hAnimation];
-                int nMoveTick2 = this.BehaviorActionControl.CalAnimationDelta(animationInfo, nMoveTick, keyFrameType);
-                cTimeline.Adjust(keyFrameType, nMoveTick2, AdjustObjType.Animation, null, animationInfo.keyFrameArray, null);
+                int nAllowedMoveTick = this.BehaviorActionControl.CalAnimationDelta(animationInfo, nMoveTick, keyFrameType);
+                cTimeline.Adjust(keyFrameType, nAllowedMoveTick, AdjustObjType.Animation, null, animationInfo.keyFrameArray, null);
             }
             else
             {

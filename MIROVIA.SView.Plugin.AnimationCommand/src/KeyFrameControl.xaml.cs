@@ -89,18 +89,18 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                 return;
             }
 
-            System.Windows.Shapes.Rectangle r = new System.Windows.Shapes.Rectangle();
-            r.Height = BehaviorActionControl.AnimationHeight;
-            r.Width = 8;
+            System.Windows.Shapes.Rectangle keyFrameRect = new System.Windows.Shapes.Rectangle();
+            keyFrameRect.Height = BehaviorActionControl.AnimationHeight;
+            keyFrameRect.Width = 8;
             SolidColorBrush brush = new SolidColorBrush(Colors.Pink);
             if (GetBehaviorActionControl().Selector.SelectedControls.Contains(this))
             {
                 brush.Color = Colors.Red;
             }
-            r.Stroke = Brushes.Black;
-            r.StrokeThickness = 1;
-            r.Fill = brush;
-            this.keyFrameRectangle.Children.Add(r);
+            keyFrameRect.Stroke = Brushes.Black;
+            keyFrameRect.StrokeThickness = 1;
+            keyFrameRect.Fill = brush;
+            this.keyFrameRectangle.Children.Add(keyFrameRect);
 
             if (_STimeline == null)
             {
@@ -123,17 +123,17 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                 return;
             }
 
-            System.Windows.Shapes.Rectangle r = (System.Windows.Shapes.Rectangle)keyFrameRectangle.Children[0];
-            r.Height = BehaviorActionControl.AnimationHeight;
-            r.Width = 8;
+            System.Windows.Shapes.Rectangle keyFrameRect = (System.Windows.Shapes.Rectangle)keyFrameRectangle.Children[0];
+            keyFrameRect.Height = BehaviorActionControl.AnimationHeight;
+            keyFrameRect.Width = 8;
             SolidColorBrush brush = new SolidColorBrush(Colors.Pink);
             if (GetBehaviorActionControl().Selector.SelectedControls.Contains(this))
             {
                 brush.Color = Colors.Red;
             }
-            r.Stroke = Brushes.Black;
-            r.StrokeThickness = 1;
-            r.Fill = brush;
+            keyFrameRect.Stroke = Brushes.Black;
+            keyFrameRect.StrokeThickness = 1;
+            keyFrameRect.Fill = brush;
 
             if (_STimeline == null)
             {
