@@ -736,11 +736,8 @@ namespace AnimationDesignerCLI
 		*/
         public CCLIProcessManager GetCurrentCLIProcessManager()
         {
-            CAnimationStepManager* pStepManager = null;
-            CCLIProcessManager cliProcessMan = null;
-
-            pStepManager = m_pStepManager;
-            if (pStepManager == null) return cliProcessMan;
+            CAnimationStepManager* pStepManager = m_pStepManager;
+            if (pStepManager == null) return null;
 
             int iCurrentProcessManagerID = pStepManager->GetCurrentProcessManagerID();
 
@@ -753,12 +750,11 @@ namespace AnimationDesignerCLI
         public CCLIProcess GetCurrentCLIProcess()
         {
             CAnimationStepManager* pStepManager = m_pStepManager;
-            CCLIProcess cliRetProcess = null;
-            if (pStepManager == null) return cliRetProcess;
+            if (pStepManager == null) return null;
 
             int iCurrentProcessManagerID = pStepManager->GetCurrentProcessManagerID();
             CCLIProcessManager cliProcMan = GetCLIProcessManagerByID(iCurrentProcessManagerID);
-            if (cliProcMan == null) return cliRetProcess;
+            if (cliProcMan == null) return null;
 
             return cliProcMan.GetCurrentProcess();
         }
