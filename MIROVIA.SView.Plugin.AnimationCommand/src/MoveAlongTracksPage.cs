@@ -210,21 +210,21 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
 
             for (int i = 0; i < count; i++)
             {
-                SModel rec = _selectModelList[i];
-                if (rec == null)
+                SModel model = _selectModelList[i];
+                if (model == null)
                     continue;
 
-                string path = rec.GetPath();
+                string path = model.GetPath();
                 string SAPath = _sviewControl.AnimationAPI.ConvertPlcPathToSAPlcPath(path, (int)CLIComponentType.CLI_COMPONENT_TYPE_INSTANCE, CLITargetObjectType.INS);
                 if (!_sviewControl.AnimationAPI.IsInsCanRecToCurAni(SAPath))
                 {
-                    failNamelist.Add(rec.GetName());
+                    failNamelist.Add(model.GetName());
                     continue;
                 }
 
                 inspathlist.Add(SAPath);
 
-                string modelName = rec.GetName();
+                string modelName = model.GetName();
                 objNamelist.Add(modelName);
 
                 CLIAniPoint offsetS = new CLIAniPoint();
@@ -233,7 +233,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                 offsetS.Z = offset.m_z;
 
 
-                Matrix3x4 plcMatrix = rec.GetPlcMatrix();
+                Matrix3x4 plcMatrix = model.GetPlcMatrix();
                 Vector3 trans = plcMatrix.Translation();
                 Quaternion quat = plcMatrix.Rotation();
                 Vector3 scale = plcMatrix.Scale();
@@ -252,7 +252,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                 rotStartlist.Add(rotstart);
                 posEndlist.Add(offsetS);
 
-                SModel pModel = rec.GetParent();
+                SModel pModel = model.GetParent();
                 if (pModel != null)
                 {
                     Quaternion pQuat = pModel.GetWorldTransform().Rotation();
@@ -268,15 +268,15 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             if (failNamelist.Count > 0)
             {
                 string content = ControlResource.FindString("CannotRecordToChildAnimation");
-                string name = "";
+                string failNames = "";
                 for (int i = 0; i < failNamelist.Count; i++)
                 {
-                    if (name == "")
-                        name = failNamelist[i] as string;
+                    if (failNames == "")
+                        failNames = failNamelist[i] as string;
                     else
-                        name += "," + failNamelist[i];
+                        failNames += "," + failNamelist[i];
                 }
-                content = name + content;
+                content = failNames + content;
                 if (content != "")
                 {
                     showMesssageEvent(content);
