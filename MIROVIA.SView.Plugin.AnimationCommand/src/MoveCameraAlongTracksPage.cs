@@ -190,11 +190,11 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             bool bSInsPosSameAsCamera = true;
 
             Vector3 center = _sviewControl.GetNViewer()?.GetSceneBox().Center();
-            CLIAniPoint pnt = new CLIAniPoint();
+            CLIAniPoint sceneCenter = new CLIAniPoint();
             float[] aspects = new float[2];
-            pnt.X = center.m_x;
-            pnt.Y = center.m_y;
-            pnt.Z = center.m_z;
+            sceneCenter.X = center.m_x;
+            sceneCenter.Y = center.m_y;
+            sceneCenter.Z = center.m_z;
 
             Vector3 temPos = new Vector3(0, 0, 0);
             Vector3 temSclUp = new Vector3(1, 100, 100);
@@ -389,7 +389,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                     rotStartlist.Add(rotq);
                 }
             }
-            _sviewControl.AnimationAPI.RecCameraPosRotFollowPath(pnt, Pntlist, rotStartlist, orthoScale, aspects, bSInsPosSameAsCamera, recTime, behaviorAction);
+            _sviewControl.AnimationAPI.RecCameraPosRotFollowPath(sceneCenter, Pntlist, rotStartlist, orthoScale, aspects, bSInsPosSameAsCamera, recTime, behaviorAction);
         }
 
 
@@ -408,12 +408,12 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             Matrix3 mat3 = new Matrix3(right.m_x, upCmr.m_x, -direction.m_x
                 , right.m_y, upCmr.m_y, -direction.m_y
                 , right.m_z, upCmr.m_z, -direction.m_z);
-            SyriNex.Quaternion q = new SyriNex.Quaternion();
-            q.FromRotationMatrix(mat3);
-            qDir.X = q.m_x;
-            qDir.Y = q.m_y;
-            qDir.Z = q.m_z;
-            qDir.W = q.m_w;
+            SyriNex.Quaternion rotation = new SyriNex.Quaternion();
+            rotation.FromRotationMatrix(mat3);
+            qDir.X = rotation.m_x;
+            qDir.Y = rotation.m_y;
+            qDir.Z = rotation.m_z;
+            qDir.W = rotation.m_w;
             return qDir;
 
         }
