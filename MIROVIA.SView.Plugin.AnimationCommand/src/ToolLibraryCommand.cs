@@ -336,11 +336,11 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                 return;
             }
             //添加动画结束回调函数
-            CCLIAnimationCallBack cb = _sviewControl.GetAnimationManager().GetCLIAnimationCallBack();
+            CCLIAnimationCallBack callback = _sviewControl.GetAnimationManager().GetCLIAnimationCallBack();
             if (_playEndCB == null)
             {
                 _playEndCB = new AnimationDesignerCLI.CLIPlayEndCB(AnimationPlayEnd);
-                cb.AddPlayEndCB(_playEndCB);
+                callback.AddPlayEndCB(_playEndCB);
             }
             //不自动保存
             bool bAutoSave = _sviewControl.AnimationAPI.GetAutoSave();
