@@ -38,7 +38,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                 EditProcessDelegate(value);
             }
         }
-        protected override void OnAsyncExecute(string[] arg0)
+        protected override void OnAsyncExecute(string[] args)
         {
         }
 
@@ -77,7 +77,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                 {
                     var cliBehaviorAction = _sviewControl.AnimationAPI.GetCurBehaviorAction();
                     string plcPath = model.GetPath();
-                    string spaPath = _sviewControl.AnimationAPI.ConvertPlcPathToSAPlcPath(plcPath, 0x10,
+                    string spaPath = _sviewControl.AnimationAPI.ConvertPlcPathToSAPlcPath(plcPath, (int)CLIComponentType.CLI_COMPONENT_TYPE_INSTANCE,
                         CLITargetObjectType.INS);
                     var ani = cliBehaviorAction.FindAnimation(spaPath, null, false);
                     if (ani == null)
@@ -150,7 +150,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                 
                 var curBehaviorAction = _sviewControl.AnimationAPI.GetCurBehaviorAction();
                 string plcPath = model.GetPath();
-                string spaPath = _sviewControl.AnimationAPI.ConvertPlcPathToSAPlcPath(plcPath, 0x10,
+                string spaPath = _sviewControl.AnimationAPI.ConvertPlcPathToSAPlcPath(plcPath, (int)CLIComponentType.CLI_COMPONENT_TYPE_INSTANCE,
                     CLITargetObjectType.INS);
                 var ani = curBehaviorAction.FindAnimation(spaPath, null, false);
                 if (ani == null)
@@ -207,7 +207,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                     if (repeatMode != null)
                     {
                         string repeatPlcPath = repeatMode.GetPath();
-                        string repeatSpcPath = _sviewControl.AnimationAPI.ConvertPlcPathToSAPlcPath(repeatPlcPath, 0x10,
+                        string repeatSpcPath = _sviewControl.AnimationAPI.ConvertPlcPathToSAPlcPath(repeatPlcPath, (int)CLIComponentType.CLI_COMPONENT_TYPE_INSTANCE,
                         CLITargetObjectType.INS);
                         lPathList.Add(repeatSpcPath);
                         string repeatName = repeatMode.GetName();

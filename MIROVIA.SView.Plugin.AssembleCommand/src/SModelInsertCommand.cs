@@ -22,7 +22,7 @@ namespace MIROVIA.SView.Plugin.AssembleCommand
 
         public string strInsertedPath = "";
         
-        protected override void OnAsyncExecute(string[] arg0)
+        protected override void OnAsyncExecute(string[] args)
         {
         }
 
@@ -133,7 +133,7 @@ namespace MIROVIA.SView.Plugin.AssembleCommand
                 string modelName = model.GetName();
 
                 string plcPath = model.GetPath();
-                plcPath = sviewControl.AnimationAPI.ConvertPlcPathToSAPlcPath(plcPath, 16, CLITargetObjectType.INS);
+                plcPath = sviewControl.AnimationAPI.ConvertPlcPathToSAPlcPath(plcPath, (int)CLIComponentType.CLI_COMPONENT_TYPE_INSTANCE, CLITargetObjectType.INS);
                 if (plcPath.Length > 6 && plcPath.Contains("PLCID:"))
                 {
                     plcPath = plcPath.Substring(6);
