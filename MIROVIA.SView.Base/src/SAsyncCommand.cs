@@ -22,7 +22,7 @@ namespace MIROVIA.SView.Base
 		/// <summary>
 		/// 异步执行工作
 		/// </summary>
-		protected abstract void OnAsyncExecute(string[] arg0);
+		protected abstract void OnAsyncExecute(string[] args);
 
 		public override void OnOtherExecute(SCommand sCommand, SCommandEvent cmdEvent)
         {

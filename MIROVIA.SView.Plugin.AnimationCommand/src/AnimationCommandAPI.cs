@@ -47,7 +47,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             get { return strNewStepStepID; }
         }
 
-        protected override void OnAsyncExecute(string[] arg0)
+        protected override void OnAsyncExecute(string[] args)
         {
         }
 
@@ -108,7 +108,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             set { bResult = value; }
         }
 
-        protected override void OnAsyncExecute(string[] arg0)
+        protected override void OnAsyncExecute(string[] args)
         {
         }
 

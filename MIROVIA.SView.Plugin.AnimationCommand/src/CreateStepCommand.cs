@@ -15,7 +15,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
         private CreateStepControl _createStepControl;
         private SViewControl _sviewControl;
 
-        protected override void OnAsyncExecute(string[] arg0)
+        protected override void OnAsyncExecute(string[] args)
         {
         }
 

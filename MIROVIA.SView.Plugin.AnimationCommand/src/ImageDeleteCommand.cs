@@ -9,7 +9,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
 {
     class ImageDeleteCommand : SAsyncCommand
     {
-        protected override void OnAsyncExecute(string[] arg0)
+        protected override void OnAsyncExecute(string[] args)
         {
 
         }

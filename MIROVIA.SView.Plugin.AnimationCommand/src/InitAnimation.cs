@@ -6,7 +6,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
 {
     public class InitAnimation : SAsyncCommand
     {
-        protected override void OnAsyncExecute(string[] arg0)
+        protected override void OnAsyncExecute(string[] args)
         {
             
         }

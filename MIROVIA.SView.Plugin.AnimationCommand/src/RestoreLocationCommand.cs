@@ -30,7 +30,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             set {  this.modelPaths = value; }
         }
 		
-		protected override void OnAsyncExecute(String[] arg0)
+		protected override void OnAsyncExecute(String[] args)
 		{
 			
 		}

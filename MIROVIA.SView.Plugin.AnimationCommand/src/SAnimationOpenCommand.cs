@@ -11,7 +11,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
 {
     class SAnimationOpenCommand : SAsyncCommand
     {
-        protected override void OnAsyncExecute(string[] arg0)
+        protected override void OnAsyncExecute(string[] args)
         {
         }
 

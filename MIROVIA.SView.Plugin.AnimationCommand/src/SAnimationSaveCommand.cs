@@ -10,7 +10,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
 {
     class SAnimationSaveCommand : SAsyncCommand
     {
-        protected override void OnAsyncExecute(string[] arg0)
+        protected override void OnAsyncExecute(string[] args)
         {
         }
 

@@ -31,7 +31,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             get { return _captureType; }
             set { _captureType = value; }
         }
-        protected override void OnAsyncExecute(String[] arg0)
+        protected override void OnAsyncExecute(String[] args)
         {
         }
 

@@ -17,7 +17,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
         public string strInsertedPath = "";
         private SViewControl sviewControl = null;
 
-        protected override void OnAsyncExecute(string[] arg0)
+        protected override void OnAsyncExecute(string[] args)
         {
 
         }

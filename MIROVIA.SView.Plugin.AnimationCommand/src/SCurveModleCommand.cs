@@ -12,7 +12,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
     {
         private SViewControl sviewControl = null;
 
-        protected override void OnAsyncExecute(string[] arg0)
+        protected override void OnAsyncExecute(string[] args)
         {
 
         }

@@ -31,7 +31,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             set { _layoutManager = value; }
         }
 
-        protected override void OnAsyncExecute(string[] arg0)
+        protected override void OnAsyncExecute(string[] args)
         {
             
         }

@@ -17,7 +17,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
         public string _strInsertedPath = "";
         private SViewControl _sviewControl = null;
 
-        protected override void OnAsyncExecute(string[] arg0)
+        protected override void OnAsyncExecute(string[] args)
         {
 
         }

@@ -18,7 +18,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
         private Vector3 _secondPickPoint;
         private string _strPicPath = null;
 
-        protected override void OnAsyncExecute(string[] arg0)
+        protected override void OnAsyncExecute(string[] args)
         {
 
         }

@@ -27,7 +27,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                 this.EditProcessDelegate(value);
         }
 
-        protected override void OnAsyncExecute(string[] arg0)
+        protected override void OnAsyncExecute(string[] args)
         {
 
         }

@@ -19,7 +19,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             set { _playMode = value; }
         }
 
-        protected override void OnAsyncExecute(string[] arg0)
+        protected override void OnAsyncExecute(string[] args)
         {
         }
 
@@ -80,7 +80,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             this.Close();
         }
 
-        protected override void OnAsyncExecute(string[] arg0)
+        protected override void OnAsyncExecute(string[] args)
         {
             if (OperationName == "KeyFrameEdit_Save")
             {
@@ -637,7 +637,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
     {
         private SViewControl sviewControl;
 
-        protected override void OnAsyncExecute(string[] arg0)
+        protected override void OnAsyncExecute(string[] args)
         {
         }
 

@@ -25,7 +25,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
         private System.Windows.Threading.DispatcherTimer _mouseWheelTimer = new System.Windows.Threading.DispatcherTimer();
 
 
-        protected override void OnAsyncExecute(String[] arg0)
+        protected override void OnAsyncExecute(String[] args)
         {
         }
 

@@ -12,7 +12,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
 {
     class SRecordSoundCommand : SAsyncCommand
     {
-        protected override void OnAsyncExecute(string[] arg0)
+        protected override void OnAsyncExecute(string[] args)
         {
 
         }

@@ -36,7 +36,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             EditProcessDelegate?.Invoke(value);
         }
 
-        protected override void OnAsyncExecute(String[] arg0)
+        protected override void OnAsyncExecute(String[] args)
 		{
 			
 		}

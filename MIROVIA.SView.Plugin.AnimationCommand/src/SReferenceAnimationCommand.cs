@@ -35,7 +35,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             }
         }
 
-        protected override void OnAsyncExecute(string[] arg0)
+        protected override void OnAsyncExecute(string[] args)
         {
 
         }

@@ -6,7 +6,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
     class SSetPlayInterferenceCommand : SAsyncCommand
     {
         private SViewControl sviewControl;
-        protected override void OnAsyncExecute(string[] arg0)
+        protected override void OnAsyncExecute(string[] args)
         {
         }
         public override void OnExecute()

@@ -16,7 +16,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             Result = false;
         }
 
-        protected override void OnAsyncExecute(string[] arg0)
+        protected override void OnAsyncExecute(string[] args)
         {
         }
         public override void OnExecute()

@@ -13,7 +13,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             set { _percent = value; }
         }
         SViewControl sviewControl=null;
-        protected override void OnAsyncExecute(string[] arg0)
+        protected override void OnAsyncExecute(string[] args)
         {
         }
 

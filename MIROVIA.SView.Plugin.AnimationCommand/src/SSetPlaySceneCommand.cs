@@ -15,7 +15,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             PlayScene = true;
             API = false;
         }
-        protected override void OnAsyncExecute(string[] arg0)
+        protected override void OnAsyncExecute(string[] args)
         {
         }
         public override void OnExecute()

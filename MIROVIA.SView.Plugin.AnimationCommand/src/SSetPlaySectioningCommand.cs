@@ -15,7 +15,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             API = false;
             Result = false;
         }
-        protected override void OnAsyncExecute(string[] arg0)
+        protected override void OnAsyncExecute(string[] args)
         {
         }
         public override void OnExecute()

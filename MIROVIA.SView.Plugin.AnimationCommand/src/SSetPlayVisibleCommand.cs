@@ -9,7 +9,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
         public bool PlayVisible { get; set; }
         public bool API { get; set; }
         public bool Result { get; set; }
-        protected override void OnAsyncExecute(string[] arg0)
+        protected override void OnAsyncExecute(string[] args)
         {
         }
         public override void OnExecute()

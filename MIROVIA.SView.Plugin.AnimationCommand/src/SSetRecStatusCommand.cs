@@ -7,7 +7,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
     {
          SViewControl sviewControl=null;
 
-        protected override void OnAsyncExecute(string[] arg0)
+        protected override void OnAsyncExecute(string[] args)
         {
         }
 

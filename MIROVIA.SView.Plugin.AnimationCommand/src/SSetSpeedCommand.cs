@@ -17,7 +17,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                 _dPlaySpeed = value;
             }
         }
-        protected override void OnAsyncExecute(string[] arg0)
+        protected override void OnAsyncExecute(string[] args)
         {
         }
         public override void OnExecute()

@@ -5,7 +5,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
 {
     public class SSetTranscribeCommand : SAsyncCommand
     {
-        protected override void OnAsyncExecute(string[] arg0)
+        protected override void OnAsyncExecute(string[] args)
         {
         }
         public override void OnExecute()

@@ -15,7 +15,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
 {
     class ToolLibraryCommand : SAsyncCommand
     {
-        protected override void OnAsyncExecute(string[] arg0)
+        protected override void OnAsyncExecute(string[] args)
         {
 
         }

@@ -47,7 +47,7 @@ namespace MIROVIA.SView.Plugin.AssembleCommand
                 return bResult;
             }
         }
-        protected override void OnAsyncExecute(string[] arg0)
+        protected override void OnAsyncExecute(string[] args)
         {
         }
 

@@ -39,7 +39,7 @@ namespace MIROVIA.SView.Plugin.AssembleCommand
             }
         }
            
-        protected override void OnAsyncExecute(string[] arg0)
+        protected override void OnAsyncExecute(string[] args)
         {
         }
 

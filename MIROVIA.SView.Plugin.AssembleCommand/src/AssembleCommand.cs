@@ -17,7 +17,7 @@ namespace MIROVIA.SView.Plugin.AssembleCommand
         private SViewControl sviewControl;
         public string strReplacedPath = "";
 
-        protected override void OnAsyncExecute(string[] arg0)
+        protected override void OnAsyncExecute(string[] args)
         {
            
         }
@@ -150,7 +150,7 @@ namespace MIROVIA.SView.Plugin.AssembleCommand
             Result = false;
         }
 
-        protected override void OnAsyncExecute(string[] arg0)
+        protected override void OnAsyncExecute(string[] args)
         {
            
         }
@@ -311,7 +311,7 @@ namespace MIROVIA.SView.Plugin.AssembleCommand
             Result = false;
         }
 
-        protected override void OnAsyncExecute(string[] arg0)
+        protected override void OnAsyncExecute(string[] args)
         {
            
         }
@@ -450,7 +450,7 @@ namespace MIROVIA.SView.Plugin.AssembleCommand
     internal class SModelSaveAsCommand : SAsyncCommand
     {
         private SViewControl sviewControl;
-        protected override void OnAsyncExecute(string[] arg0)
+        protected override void OnAsyncExecute(string[] args)
         {
            
         }
@@ -918,7 +918,7 @@ namespace MIROVIA.SView.Plugin.AssembleCommand
     internal class SModelShowAllCommand : SAsyncCommand
     {
         private SViewControl sviewControl;
-        protected override void OnAsyncExecute(string[] arg0)
+        protected override void OnAsyncExecute(string[] args)
         {
            
         }

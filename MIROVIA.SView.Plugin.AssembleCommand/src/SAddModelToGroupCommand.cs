@@ -11,7 +11,7 @@ namespace MIROVIA.SView.Plugin.AssembleCommand
         private AddModelToGroupControl _addModelToGroupControl;
 
 
-        protected override void OnAsyncExecute(string[] arg0)
+        protected override void OnAsyncExecute(string[] args)
         {
         }
 

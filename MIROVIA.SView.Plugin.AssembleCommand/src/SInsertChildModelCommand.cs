@@ -51,7 +51,7 @@ namespace MIROVIA.SView.Plugin.AssembleCommand
                 return strInsertedModelPath;
             }
         }
-        protected override void OnAsyncExecute(string[] arg0)
+        protected override void OnAsyncExecute(string[] args)
         {
         }
 

@@ -18,8 +18,8 @@ namespace MIROVIA.SView.Plugin.AssembleCommand
         /// 重载自PluginBase.SCommand.OnAsyncExecute。
         /// 异步命令包装器函数。 注意：该函数在线程中执行。
         /// </summary>
-        /// <param name="arg0">外部传入的字符串参数表 （见命令配置文件）</param>
-        protected override void OnAsyncExecute(string[] arg0)
+        /// <param name="args">外部传入的字符串参数表 （见命令配置文件）</param>
+        protected override void OnAsyncExecute(string[] args)
         {
 
         }

@@ -25,7 +25,7 @@ namespace MIROVIA.SView.Plugin.AssembleCommand
         private float m_zOffset = 0;
 
         private SModel m_parentModel;
-        protected override void OnAsyncExecute(string[] arg0)
+        protected override void OnAsyncExecute(string[] args)
         {
             
         }

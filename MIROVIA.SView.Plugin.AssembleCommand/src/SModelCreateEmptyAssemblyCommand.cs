@@ -67,7 +67,7 @@ namespace MIROVIA.SView.Plugin.AssembleCommand
         }
         #endregion
 
-        protected override void OnAsyncExecute(string[] arg0)
+        protected override void OnAsyncExecute(string[] args)
         {
             
         }

@@ -14,7 +14,7 @@ namespace MIROVIA.SView.Plugin.AssembleCommand
 	class SModelDeleteCommand : SAsyncCommand
 	{
 		private MIROVIA.SView.Base.SViewControl sviewControl;
-		protected override void OnAsyncExecute(string[] arg0)
+		protected override void OnAsyncExecute(string[] args)
 		{
 			
 		}

@@ -44,7 +44,7 @@ namespace MIROVIA.SView.Plugin.AssembleCommand
             set;
         }
 
-        protected override void OnAsyncExecute(string[] arg0)
+        protected override void OnAsyncExecute(string[] args)
         {
             API = false;
             ModelPath = "";

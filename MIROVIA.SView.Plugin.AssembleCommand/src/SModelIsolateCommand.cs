@@ -20,7 +20,7 @@ namespace MIROVIA.SView.Plugin.AssembleCommand
     {
         private SViewControl sviewControl;
 
-        protected override void OnAsyncExecute(string[] arg0)
+        protected override void OnAsyncExecute(string[] args)
         {
 
         }

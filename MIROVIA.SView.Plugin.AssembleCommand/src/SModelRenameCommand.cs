@@ -28,7 +28,7 @@ namespace MIROVIA.SView.Plugin.AssembleCommand
             get { return strNewName; }
             set { strNewName = value; }
         }
-        protected override void OnAsyncExecute(string[] arg0)
+        protected override void OnAsyncExecute(string[] args)
         {
            
         }

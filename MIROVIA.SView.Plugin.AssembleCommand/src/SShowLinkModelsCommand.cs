@@ -17,7 +17,7 @@ namespace MIROVIA.SView.Plugin.AssembleCommand
         /// </summary>
         public SModelView CurrentSModelView { get; set; }
 
-        protected override void OnAsyncExecute(string[] arg0)
+        protected override void OnAsyncExecute(string[] args)
         {
 
         }

@@ -17,7 +17,7 @@ namespace MIROVIA.SView.Plugin.ClipPlaneCommand
             ClipIDList = null;
         }
 
-        protected override void OnAsyncExecute(string[] arg0)
+        protected override void OnAsyncExecute(string[] args)
         {
         }
 

@@ -8,7 +8,7 @@ namespace MIROVIA.SView.Plugin.ClipPlaneCommand
         Vector3 pn1;
         Vector3 pn2;
         Vector3 pn3;
-        protected override void OnAsyncExecute(string[] arg0)
+        protected override void OnAsyncExecute(string[] args)
         {
         }
 

@@ -4,7 +4,7 @@ namespace MIROVIA.SView.Plugin.ClipPlaneCommand
 {
     class ClipPlaneCutCommand : SAsyncCommand
     {
-        protected override void OnAsyncExecute(string[] arg0)
+        protected override void OnAsyncExecute(string[] args)
         {
         }
 

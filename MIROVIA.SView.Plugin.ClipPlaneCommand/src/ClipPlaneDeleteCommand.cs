@@ -13,7 +13,7 @@ namespace MIROVIA.SView.Plugin.ClipPlaneCommand
             set { _currentSSectionPlane = value; }
         }
 
-        protected override void OnAsyncExecute(string[] arg0)
+        protected override void OnAsyncExecute(string[] args)
         {
         }
         public override void OnExecute()

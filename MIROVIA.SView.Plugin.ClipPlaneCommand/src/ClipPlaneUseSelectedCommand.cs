@@ -6,7 +6,7 @@ namespace MIROVIA.SView.Plugin.ClipPlaneCommand
     class ClipPlaneUseSelectedCommand : SAsyncCommand
     {
 
-        protected override void OnAsyncExecute(string[] arg0)
+        protected override void OnAsyncExecute(string[] args)
         {
         }
 

@@ -9,7 +9,7 @@ namespace MIROVIA.SView.Plugin.ClipPlaneCommand
 {
     public class SClipPlaneCommand : SAsyncCommand
     {
-        protected override void OnAsyncExecute(string[] arg0)
+        protected override void OnAsyncExecute(string[] args)
         {
         }
         private int _clipPlaneType;

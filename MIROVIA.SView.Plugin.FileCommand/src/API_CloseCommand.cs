@@ -21,7 +21,7 @@ namespace MIROVIA.SView.Plugin.FileCommand
             set { bSaveFile = value; }
         }
 
-        protected override void OnAsyncExecute(string[] arg0)
+        protected override void OnAsyncExecute(string[] args)
         {
         }
 

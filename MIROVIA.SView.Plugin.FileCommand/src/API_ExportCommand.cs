@@ -23,7 +23,7 @@ namespace MIROVIA.SView.Plugin.FileCommand
             FilePath = "";
         }
 
-        protected override void OnAsyncExecute(string[] arg0)
+        protected override void OnAsyncExecute(string[] args)
         {
         }
         /// <summary>

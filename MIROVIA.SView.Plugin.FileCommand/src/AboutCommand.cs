@@ -18,7 +18,7 @@ namespace MIROVIA.SView.Plugin.FileCommand
         private MIROVIA.SView.Base.SViewControl sviewControl;
 
         private AboutWindow _aboutWindow = null;
-        protected override void OnAsyncExecute(string[] arg0)
+        protected override void OnAsyncExecute(string[] args)
         {
         }
         public override void OnExecute()

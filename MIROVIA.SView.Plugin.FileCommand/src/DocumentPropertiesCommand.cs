@@ -13,7 +13,7 @@ namespace MIROVIA.SView.Plugin.FileCommand
         private SViewControl sviewControl = null;
         private DocumentPropertiesWindow _documentPropertiesWindow = null;
 
-        protected override void OnAsyncExecute(String[] arg0)
+        protected override void OnAsyncExecute(String[] args)
         {
         }
 

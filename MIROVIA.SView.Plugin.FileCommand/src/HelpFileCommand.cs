@@ -16,7 +16,7 @@ namespace MIROVIA.SView.Plugin.FileCommand
         private SViewControl sviewControl;
 
         #endregion
-        protected override void OnAsyncExecute(string[] arg0)
+        protected override void OnAsyncExecute(string[] args)
         {
 
         }

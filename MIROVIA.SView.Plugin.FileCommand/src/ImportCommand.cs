@@ -32,7 +32,7 @@ namespace MIROVIA.SView.Plugin.FileCommand
 
         #region 命令处理函数
 
-        protected override void OnAsyncExecute(string[] arg0)
+        protected override void OnAsyncExecute(string[] args)
         {
 
         }

@@ -55,7 +55,7 @@ namespace MIROVIA.SView.Plugin.FileCommand
         {
         }
 
-        protected override void OnAsyncExecute(string[] arg0)
+        protected override void OnAsyncExecute(string[] args)
         {
 
         }

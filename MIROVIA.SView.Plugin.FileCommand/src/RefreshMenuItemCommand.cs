@@ -10,7 +10,7 @@ namespace MIROVIA.SView.Plugin.FileCommand
     internal class RefreshMenuItemCommand : SAsyncCommand
     {
         private SViewControl sviewControl;
-        protected override void OnAsyncExecute(string[] arg0)
+        protected override void OnAsyncExecute(string[] args)
         {
         }
 

@@ -42,7 +42,7 @@ namespace MIROVIA.SView.Plugin.FileCommand
             Result = false;
         }
 
-        protected override void OnAsyncExecute(string[] arg0)
+        protected override void OnAsyncExecute(string[] args)
         {
 
         }

@@ -16,7 +16,7 @@ namespace MIROVIA.SView.Plugin.FileCommand
 
         #region 命令操作
 
-        protected override void OnAsyncExecute(string[] arg0)
+        protected override void OnAsyncExecute(string[] args)
         {
 
         }

@@ -32,7 +32,7 @@ namespace MIROVIA.SView.Plugin.GeometryCommand
             Points = null;
         }
 
-        protected override void OnAsyncExecute(string[] arg0)
+        protected override void OnAsyncExecute(string[] args)
         {
 
         }

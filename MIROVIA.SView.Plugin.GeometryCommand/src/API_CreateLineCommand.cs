@@ -33,7 +33,7 @@ namespace MIROVIA.SView.Plugin.GeometryCommand
             EndPos = null;
         }
 
-        protected override void OnAsyncExecute(string[] arg0)
+        protected override void OnAsyncExecute(string[] args)
         {
 
         }

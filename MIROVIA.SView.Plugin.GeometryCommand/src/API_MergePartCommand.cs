@@ -34,7 +34,7 @@ namespace MIROVIA.SView.Plugin.GeometryCommand
             EliminateBorderLine = false;
         }
 
-        protected override void OnAsyncExecute(string[] arg0)
+        protected override void OnAsyncExecute(string[] args)
         {
         }
 

@@ -13,7 +13,7 @@ namespace MIROVIA.SView.Plugin.GeometryCommand
         protected int currentStep = 0;
         protected bool isShow = false;
         
-        protected override void OnAsyncExecute(string[] arg0)
+        protected override void OnAsyncExecute(string[] args)
         {
             
         }

@@ -39,7 +39,7 @@ namespace MIROVIA.SView.Plugin.GeometryCommand
         public LinesMergeCommand()
         {
         }
-        protected override void OnAsyncExecute(string[] arg0)
+        protected override void OnAsyncExecute(string[] args)
         {
         }
         public override void OnExecute()
@@ -113,7 +113,7 @@ namespace MIROVIA.SView.Plugin.GeometryCommand
             envelopePage = new EnvelopePage();
             sEnvelope = new SEnvelope();
         }
-        protected override void OnAsyncExecute(string[] arg0)
+        protected override void OnAsyncExecute(string[] args)
         {
         }
         private EnvelopePage envelopePage;

@@ -9,7 +9,7 @@ namespace MIROVIA.SView.Plugin.GeometryCommand
     {
         private SViewControl _sviewControl;
         private ArrayList _pointList = new ArrayList();
-        protected override void OnAsyncExecute(string[] arg0)
+        protected override void OnAsyncExecute(string[] args)
         {
         }
         public override void OnExecute()

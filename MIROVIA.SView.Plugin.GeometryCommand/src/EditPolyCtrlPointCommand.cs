@@ -14,7 +14,7 @@ namespace MIROVIA.SView.Plugin.GeometryCommand
             set { _editType = value; }
         }
 
-        protected override void OnAsyncExecute(string[] arg0)
+        protected override void OnAsyncExecute(string[] args)
         {
         }
         public override void OnExecute()

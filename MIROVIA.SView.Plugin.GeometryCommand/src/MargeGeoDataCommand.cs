@@ -12,7 +12,7 @@ namespace MIROVIA.SView.Plugin.GeometryCommand
         protected SViewControl sviewControl;
         private List<Object> listDatas;
 
-        protected override void OnAsyncExecute(string[] arg0)
+        protected override void OnAsyncExecute(string[] args)
         {
         }
 

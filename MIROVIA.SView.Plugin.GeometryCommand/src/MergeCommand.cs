@@ -16,7 +16,7 @@ namespace MIROVIA.SView.Plugin.GeometryCommand
             sMerge = new SMerge();
         }
 
-        protected override void OnAsyncExecute(string[] arg0)
+        protected override void OnAsyncExecute(string[] args)
         {
         }
 

@@ -18,7 +18,7 @@ namespace MIROVIA.SView.Plugin.GeometryCommand
         {
         }
 
-        protected override void OnAsyncExecute(string[] arg0)
+        protected override void OnAsyncExecute(string[] args)
         {
         }
 

@@ -55,7 +55,7 @@ namespace MIROVIA.SView.Plugin.GeometryCommand
             Annotation.SetAnnotationType(SAnnotation.ANNOTATION_TYPE_BASE);
         }
 
-        protected override void OnAsyncExecute(string[] arg0)
+        protected override void OnAsyncExecute(string[] args)
         {
         }
 

@@ -20,7 +20,7 @@ namespace MIROVIA.SView.Plugin.GeometryCommand
         {
             listDragDatas = new List<object>();
         }
-        protected override void OnAsyncExecute(string[] arg0)
+        protected override void OnAsyncExecute(string[] args)
         {
         }
 

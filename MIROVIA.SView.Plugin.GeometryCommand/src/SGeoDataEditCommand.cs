@@ -19,7 +19,7 @@ namespace MIROVIA.SView.Plugin.GeometryCommand
         public SBaseGeoData BaseGeoData { get { return _baseData; } set { _baseData = value; } }
         public int EditeType { get { return _editType; } set { _editType = value; } }
         public string Name { get { return _name; } set { _name = value; } }
-        protected override void OnAsyncExecute(string[] arg0)
+        protected override void OnAsyncExecute(string[] args)
         {
         }
 

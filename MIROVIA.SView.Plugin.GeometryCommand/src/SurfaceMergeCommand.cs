@@ -21,7 +21,7 @@ namespace MIROVIA.SView.Plugin.GeometryCommand
 
 	    }
         #region 系统函数
-        protected override void OnAsyncExecute(string[] arg0)
+        protected override void OnAsyncExecute(string[] args)
         {
             
         }

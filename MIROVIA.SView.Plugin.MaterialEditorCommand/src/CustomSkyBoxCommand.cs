@@ -8,7 +8,7 @@ namespace MIROVIA.SView.Plugin.MaterialEditorCommand
     {
         private SViewControl sviewControl = null;
 
-        protected override void OnAsyncExecute(string[] arg0)
+        protected override void OnAsyncExecute(string[] args)
         {
         }
 

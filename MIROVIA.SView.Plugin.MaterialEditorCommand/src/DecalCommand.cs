@@ -11,7 +11,7 @@ namespace MIROVIA.SView.Plugin.MaterialEditorCommand
         private SViewControl sviewControl = null;
         private int _originshape = 4;
 
-        protected override void OnAsyncExecute(string[] arg0)
+        protected override void OnAsyncExecute(string[] args)
         {
             
         }

@@ -35,7 +35,7 @@ namespace MIROVIA.SView.Plugin.MaterialEditorCommand
         #region Overrid
         Dictionary<int, Color> colorMap = new Dictionary<int, Color>();
         Random random = new Random();
-        override protected void OnAsyncExecute(string[] arg0)
+        override protected void OnAsyncExecute(string[] args)
         {        
          
         }

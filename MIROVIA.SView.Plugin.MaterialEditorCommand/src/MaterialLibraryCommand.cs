@@ -26,7 +26,7 @@ namespace MIROVIA.SView.Plugin.MaterialEditorCommand
         /// </summary>
         public MaterialLibraryDlg MaterialLibraryDlg { get; private set; }
 
-        protected override void OnAsyncExecute(string[] arg0)
+        protected override void OnAsyncExecute(string[] args)
         {
         }
 

@@ -21,7 +21,7 @@ namespace MIROVIA.SView.Plugin.MaterialEditorCommand
         private TextureSettingControl _textureSettingControl;
         private bool _isRotationOperation;
 
-        protected override void OnAsyncExecute(string[] arg0)
+        protected override void OnAsyncExecute(string[] args)
         {
            
         }

@@ -8,7 +8,7 @@ namespace MIROVIA.SView.Plugin.MaterialEditorCommand
     {
         private TransparentSettingControl _transparentSettingControl;
         private SViewControl sviewControl;
-        protected override void OnAsyncExecute(string[] arg0)
+        protected override void OnAsyncExecute(string[] args)
         {
 
         }

@@ -78,7 +78,7 @@ namespace MIROVIA.SView.Plugin.MaterialEditorCommand
         /// <summary>
         /// 异步处理函数
         /// </summary>
-        protected override void OnAsyncExecute(string[] arg0)
+        protected override void OnAsyncExecute(string[] args)
         {
 
         }

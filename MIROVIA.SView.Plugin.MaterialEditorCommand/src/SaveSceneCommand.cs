@@ -7,7 +7,7 @@ namespace MIROVIA.SView.Plugin.MaterialEditorCommand
     public class SaveSceneCommand : SAsyncCommand
     {
         private SViewControl _sviewControl;
-        protected override void OnAsyncExecute(string[] arg0)
+        protected override void OnAsyncExecute(string[] args)
         {
 
         }

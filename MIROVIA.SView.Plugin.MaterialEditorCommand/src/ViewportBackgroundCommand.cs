@@ -10,7 +10,7 @@ namespace MIROVIA.SView.Plugin.MaterialEditorCommand
         private ViewportBackgroundSettingControl _viewportBackgroundSettingControl;
         SViewControl sviewControl;
 
-        protected override void OnAsyncExecute(string[] arg0)
+        protected override void OnAsyncExecute(string[] args)
         {
         }
 

@@ -12,7 +12,7 @@ namespace MIROVIA.SView.Plugin.MeasureCommand
         private SViewControl sviewControl = null;
         private Analysis _analysisPage = null;
 
-        protected override void OnAsyncExecute(string[] arg0)
+        protected override void OnAsyncExecute(string[] args)
         {
         }
 

@@ -594,7 +594,7 @@ namespace MIROVIA.SView.Plugin.MeasureCommand
     {
         private SViewControl sviewControl = null;
 
-        protected override void OnAsyncExecute(string[] arg0)
+        protected override void OnAsyncExecute(string[] args)
         {
         }
 

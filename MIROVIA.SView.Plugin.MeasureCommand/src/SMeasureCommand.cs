@@ -182,7 +182,7 @@ namespace MIROVIA.SView.Plugin.MeasureCommand
             return this.measureCommandType;
         }
 
-        protected override void OnAsyncExecute(string[] arg0)
+        protected override void OnAsyncExecute(string[] args)
         {
 
         }

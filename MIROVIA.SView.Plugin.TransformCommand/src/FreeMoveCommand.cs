@@ -15,7 +15,7 @@ namespace MIROVIA.SView.Plugin.TransformCommand
         FreeMoveDlg m_freeMoveDlg;
         Window m_window;
 
-        protected override void OnAsyncExecute(String[] arg0)
+        protected override void OnAsyncExecute(String[] args)
         {
 
         }

@@ -11,8 +11,8 @@ namespace MIROVIA.SView.Plugin.TransformCommand
         /// <summary>
         /// 异步执行
         /// </summary>
-        /// <param name="arg0"></param>
-        protected override void OnAsyncExecute(String[] arg0)
+        /// <param name="args"></param>
+        protected override void OnAsyncExecute(String[] args)
         {
 
         }

@@ -88,7 +88,7 @@ namespace MIROVIA.SView.Base.MeasureCommand
             return this.measureCommandType;
         }
 
-        protected override void OnAsyncExecute(string[] arg0)
+        protected override void OnAsyncExecute(string[] args)
         {
             return;
         }

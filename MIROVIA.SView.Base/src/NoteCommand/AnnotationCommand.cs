@@ -26,8 +26,8 @@ namespace MIROVIA.SView.Base.NoteCommand
         /// <summary>
         /// execute async
         /// </summary>
-        /// <param name="arg0"></param>
-        protected override void OnAsyncExecute(string[] arg0)
+        /// <param name="args"></param>
+        protected override void OnAsyncExecute(string[] args)
         {
         }
 

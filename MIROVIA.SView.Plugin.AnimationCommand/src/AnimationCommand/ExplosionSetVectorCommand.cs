@@ -55,7 +55,7 @@ namespace AnimationCommand
             }
 
         }
-        protected override void OnAsyncExecute(string[] arg0)
+        protected override void OnAsyncExecute(string[] args)
         {
         }
 

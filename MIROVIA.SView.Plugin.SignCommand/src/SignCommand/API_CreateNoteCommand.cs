@@ -80,7 +80,7 @@ namespace MIROVIA.SView.Plugin.SignCommand
 
         private SViewControl _viewControl;
 
-        protected override void OnAsyncExecute(String[] arg0)
+        protected override void OnAsyncExecute(String[] args)
         {
             return;
         }

@@ -28,7 +28,7 @@ namespace MIROVIA.SView.Plugin.SignCommand
 
         private SViewControl sviewControl;
 
-        protected override void OnAsyncExecute(String[] arg0)
+        protected override void OnAsyncExecute(String[] args)
         {
             return;
         }

@@ -26,7 +26,7 @@ namespace MIROVIA.SView.Plugin.SignCommand
             }
         }
 
-        protected override void OnAsyncExecute(string[] arg0)
+        protected override void OnAsyncExecute(string[] args)
         {
             
         }

@@ -45,7 +45,7 @@ namespace MIROVIA.SView.Plugin.SignCommand
             Annotation.SetAnnotationType(SAnnotation.ANNOTATION_TYPE_BASE);
         }
 
-        protected override void OnAsyncExecute(String[] arg0)
+        protected override void OnAsyncExecute(String[] args)
         {
             return;
         }

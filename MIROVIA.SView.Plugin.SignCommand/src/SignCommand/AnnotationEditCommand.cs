@@ -13,7 +13,7 @@ namespace MIROVIA.SView.Plugin.SignCommand
 
         private SAnnotation annotation;
 
-        protected override void OnAsyncExecute(String[] arg0)
+        protected override void OnAsyncExecute(String[] args)
         {
             return;
         }

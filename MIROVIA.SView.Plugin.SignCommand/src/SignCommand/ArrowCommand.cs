@@ -14,7 +14,7 @@ namespace MIROVIA.SView.Plugin.SignCommand
         SViewControl _sviewControl;
         private int _Type = 0;
         public int Type { get { return _Type; } set { _Type = value; } }
-        protected override void OnAsyncExecute(string[] arg0)
+        protected override void OnAsyncExecute(string[] args)
         {
         }
         public override void OnExecute()

@@ -19,7 +19,7 @@ namespace MIROVIA.SView.Plugin.SignCommand
         private int _pickGeoType;
         private SignCompNameListener _signCompNameListener = null;
         public SSignComponentNameCommand() { }
-        protected override void OnAsyncExecute(string[] arg0)
+        protected override void OnAsyncExecute(string[] args)
         {
         }
 

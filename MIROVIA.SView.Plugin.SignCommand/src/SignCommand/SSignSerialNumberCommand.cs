@@ -20,7 +20,7 @@ namespace MIROVIA.SView.Plugin.SignCommand
         private int _pickGeoType;
         private SignSerialNumberListener _signSerialNumberListener = null;
         public SSignSerialNumberCommand() { }
-        protected override void OnAsyncExecute(string[] arg0)
+        protected override void OnAsyncExecute(string[] args)
         {
         }
 

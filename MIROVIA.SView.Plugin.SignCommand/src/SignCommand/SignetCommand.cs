@@ -18,7 +18,7 @@ namespace MIROVIA.SView.Plugin.SignCommand
         private SViewControl _sviewControl;
         private BitmapImage _selectImage; 
 
-        protected override void OnAsyncExecute(string[] arg0)
+        protected override void OnAsyncExecute(string[] args)
         {
         }
         /// <summary>

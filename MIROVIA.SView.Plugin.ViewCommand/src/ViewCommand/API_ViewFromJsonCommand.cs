@@ -40,8 +40,8 @@ namespace MIROVIA.SView.Plugin.ViewCommand
         /// <summary>
         /// 命令的异步执行方法
         /// </summary>
-        /// <param name="arg0">参数</param> ;
-        protected override void OnAsyncExecute(string[] arg0)
+        /// <param name="args">参数</param> ;
+        protected override void OnAsyncExecute(string[] args)
         {
         }
 

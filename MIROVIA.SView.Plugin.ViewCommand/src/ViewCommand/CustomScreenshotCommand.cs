@@ -19,7 +19,7 @@ namespace MIROVIA.SView.Plugin.ViewCommand
         private Size? lastSize = null;
         #endregion
 
-        protected override void OnAsyncExecute(string[] arg0)
+        protected override void OnAsyncExecute(string[] args)
         {
             screenCaputre.ScreenCaputred += OnScreenCaputred;
         }

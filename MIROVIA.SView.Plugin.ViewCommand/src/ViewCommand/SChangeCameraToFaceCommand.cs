@@ -18,7 +18,7 @@ namespace MIROVIA.SView.Plugin.ViewCommand
         private const int PickFace = 0;
         #endregion
 
-        protected override void OnAsyncExecute(string[] arg0)
+        protected override void OnAsyncExecute(string[] args)
         {
         }
 

@@ -15,7 +15,7 @@ namespace MIROVIA.SView.Plugin.ViewCommand
         private SViewControl sviewControl = null;
         #endregion
 
-        protected override void OnAsyncExecute(string[] arg0)
+        protected override void OnAsyncExecute(string[] args)
         {
         }
 

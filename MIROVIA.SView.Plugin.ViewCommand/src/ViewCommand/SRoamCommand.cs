@@ -30,7 +30,7 @@ namespace MIROVIA.SView.Plugin.ViewCommand
             return toolWalkthrough;
         }
 
-        protected override void OnAsyncExecute(string[] arg0)
+        protected override void OnAsyncExecute(string[] args)
         {
         }
 

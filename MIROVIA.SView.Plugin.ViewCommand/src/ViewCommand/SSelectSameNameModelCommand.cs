@@ -23,7 +23,7 @@ namespace MIROVIA.SView.Plugin.ViewCommand
         }
         #endregion
 
-        protected override void OnAsyncExecute(string[] arg0)
+        protected override void OnAsyncExecute(string[] args)
         {
         }
 

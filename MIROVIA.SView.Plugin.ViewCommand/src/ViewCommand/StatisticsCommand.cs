@@ -17,7 +17,7 @@ namespace MIROVIA.SView.Plugin.ViewCommand
         private int partCount = 0;
         #endregion
 
-        protected override void OnAsyncExecute(string[] arg0)
+        protected override void OnAsyncExecute(string[] args)
         {
         }
 

@@ -11,7 +11,7 @@ namespace MIROVIA.SView.Plugin.ViewCommand
         }
         int stepCount = 1;
         SViewControl sviewControl;
-        protected override void OnAsyncExecute(string[] arg0)
+        protected override void OnAsyncExecute(string[] args)
         {
         }
         public override void OnExecute()

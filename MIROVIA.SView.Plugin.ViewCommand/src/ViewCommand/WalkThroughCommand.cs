@@ -64,7 +64,7 @@ namespace MIROVIA.SView.Plugin.ViewCommand
             walkThroughManager = sviewControl.GetWalkThroughManager();
         }
 
-        protected override void OnAsyncExecute(string[] arg0)
+        protected override void OnAsyncExecute(string[] args)
         {
         }
 

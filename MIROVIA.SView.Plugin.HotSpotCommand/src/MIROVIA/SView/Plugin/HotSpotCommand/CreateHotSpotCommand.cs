@@ -24,7 +24,7 @@ namespace MIROVIA.SView.Plugin.HotSpotCommand
             cameraZoom = new Vector3(); 
         }
 
-        protected override void OnAsyncExecute(string[] arg0)
+        protected override void OnAsyncExecute(string[] args)
         {
         }
 

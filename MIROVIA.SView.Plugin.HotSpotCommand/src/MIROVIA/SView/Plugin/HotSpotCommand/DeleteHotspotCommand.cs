@@ -15,7 +15,7 @@ namespace MIROVIA.SView.Plugin.HotSpotCommand
     class DeleteHotspotCommand : SAsyncCommand
     {
         private SViewControl sviewControl;
-        protected override void OnAsyncExecute(string[] arg0)
+        protected override void OnAsyncExecute(string[] args)
         {
 
         }
