@@ -7,7 +7,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
 {
     public partial class AnimationProperty : UserControl
     {
-        public event AnimationPropertyPassResultHandler pevent;
+        public event AnimationPropertyPassResultHandler resultEvent;
 
         private AnimationData.AnimationType aniType;
         private object aniObject = null;
@@ -53,12 +53,12 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             string name = this.AnimationNameTextBox.Text;
             string desc = this.AnimationDescriptionTextBox.Text;
 
-            pevent(this, 1, name, desc);
+            resultEvent(this, 1, name, desc);
         }
 
         private void buttonCancel_Click(object sender, RoutedEventArgs e)
         {
-            pevent(this, 0, "", "");
+            resultEvent(this, 0, "", "");
         }
     }
 }

@@ -22,7 +22,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
     public partial class MoveAlongTracksPage : UserControl
     {
         public delegate void EditProcessHandle(string title);
-        public EditProcessHandle showMesssageEvent;
+        public EditProcessHandle showMessageEvent;
         public event PassResultHandler resultEvent;
         private SViewControl _sviewControl;
         private MoveAlongTracksListener _moveAlongTracksListener;
@@ -181,7 +181,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
 
         private void RecAnimation(bool bReverse, CLISBehaviorAction behaviorAction)
         {
-            showMesssageEvent("");
+            showMessageEvent("");
 
             int count = _selectModelList.Count();
             if (count <= 0)
@@ -279,7 +279,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                 content = failNames + content;
                 if (content != "")
                 {
-                    showMesssageEvent(content);
+                    showMessageEvent(content);
                 }
             }
 

@@ -20,7 +20,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
     public partial class MoveCameraAlongTracksPage : UserControl
     {
         public delegate void EditProcessHandle(string title);
-        public EditProcessHandle showMesssageEvent;
+        public EditProcessHandle showMessageEvent;
         public event PassResultHandler resultEvent;
         private SViewControl _sviewControl;
         private MoveCameraAlongTracksListener _moveAlongTracksListener;
@@ -168,7 +168,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             {
                 _tempBehaviorAction.Stop();
             }
-            showMesssageEvent("");
+            showMessageEvent("");
 
             if (behaviorAction == null)
                 return;

@@ -156,7 +156,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             if (ExecuteType == 0 && _searchAnimation != null)
             {
                 if (_matchingSAnimationItemEnumerator == null || !_matchingSAnimationItemEnumerator.MoveNext())
-                    VerifyMatchingSAnimationItemEnumerator();
+                    RestartMatchingSAnimationItemEnumerator();
 
                 var result = _matchingSAnimationItemEnumerator.Current;
                 if (result == null)
@@ -167,7 +167,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             else if(ExecuteType == 1 && _searchAnimation != null)
             {
                 if (_matchingSAnimationItemEnumerator == null || !_matchingSAnimationItemEnumerator.MoveNext())
-                    VerifyMatchingSAnimationItemEnumerator();
+                    RestartMatchingSAnimationItemEnumerator();
 
                 var result = _matchingSAnimationItemEnumerator.Current;
                 if (result == null)
@@ -207,7 +207,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             }
         }
 
-        void VerifyMatchingSAnimationItemEnumerator()
+        void RestartMatchingSAnimationItemEnumerator()
         {
             IEnumerable<PropertySAnimationItem> matches = FindMatches(_searchAnimation, _root);
             _matchingSAnimationItemEnumerator = matches.GetEnumerator();

@@ -50,7 +50,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
         private void LoadAnimationPropertyControl()
         {
             g_aniPropertyDlg = new AnimationProperty(AnimationType, AnimationObject);
-            g_aniPropertyDlg.pevent += new AnimationPropertyPassResultHandler(PassResult);
+            g_aniPropertyDlg.resultEvent += new AnimationPropertyPassResultHandler(PassResult);
             AddPageToPane(g_aniPropertyDlg, "WorkshopsPage");
         }
         private void PassResult(object sender, int status, string strAniName, string strDesc)

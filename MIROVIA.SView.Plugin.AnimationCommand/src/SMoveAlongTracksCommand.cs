@@ -55,7 +55,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
 
             _moveAlongTracksPage = new MoveAlongTracksPage(_sviewControl);
             _moveAlongTracksPage.resultEvent += new PassResultHandler(OnResultHandle);
-            _moveAlongTracksPage.showMesssageEvent += new MoveAlongTracksPage.EditProcessHandle(ShowWarn);
+            _moveAlongTracksPage.showMessageEvent += new MoveAlongTracksPage.EditProcessHandle(ShowWarn);
             AddPageToPane(_moveAlongTracksPage, "WorkshopsPage");
         }
 

@@ -47,7 +47,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             ShowWarn("");
             _moveCameraAlongTracksPage = new MoveCameraAlongTracksPage(_sviewControl);
             _moveCameraAlongTracksPage.resultEvent += new PassResultHandler(OnResultHandle);
-            _moveCameraAlongTracksPage.showMesssageEvent += new MoveCameraAlongTracksPage.EditProcessHandle(ShowWarn);
+            _moveCameraAlongTracksPage.showMessageEvent += new MoveCameraAlongTracksPage.EditProcessHandle(ShowWarn);
             AddPageToPane(_moveCameraAlongTracksPage, "WorkshopsPage");  
             _cameraProjectionType = _sviewControl.GetCameraProjectionType();
             _sviewControl.SetCameraProjectionType(1);

@@ -51,7 +51,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
 
             m_twinklePage = new TwinklePage(_sviewControl);
             m_twinklePage.resultEvent += new PassResultHandler(OnResultHandle);
-            m_twinklePage.showMesssageEvent += new TwinklePage.EditProcessHandle(ShowWarn);
+            m_twinklePage.showMessageEvent += new TwinklePage.EditProcessHandle(ShowWarn);
             AddPageToPane(m_twinklePage, "WorkshopsPage");
 		}
 

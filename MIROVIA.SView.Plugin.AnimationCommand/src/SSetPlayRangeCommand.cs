@@ -45,7 +45,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
         void LoadRangeControl()
         {
             g_playRangeDlg = new PlayRange(AnimationStep);
-            g_playRangeDlg.prevent += new PlayRangePassResultHandler(PassResult);
+            g_playRangeDlg.resultEvent += new PlayRangePassResultHandler(PassResult);
             AddPageToPane(g_playRangeDlg, "WorkshopsPage");
         }
 

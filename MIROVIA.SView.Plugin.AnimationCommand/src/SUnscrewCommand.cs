@@ -52,7 +52,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             {
                 _xcrewPage = new XcrewControl(_sviewControl);
                 _xcrewPage._resultHandler += new PassResultHandler(this.ResultHander);
-                _xcrewPage._showMesssageEvent += new XcrewControl.EditProcessHandle(this.ShowWarn);
+                _xcrewPage._showMessageEvent += new XcrewControl.EditProcessHandle(this.ShowWarn);
             }
             AddPageToPane(_xcrewPage, "WorkshopsPage");
         }

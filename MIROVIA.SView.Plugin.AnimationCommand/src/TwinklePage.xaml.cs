@@ -5,7 +5,7 @@
  * and keeps only the paths the animation can take, together with each model's current colour. It
  * then passes three lists that stay aligned by index to RecColorWink. Each count and duration
  * TextBox is kept in step with a ScrollBar. Every exit reports back through resultEvent, and
- * problems are shown through showMesssageEvent.
+ * problems are shown through showMessageEvent.
  */
 using System;
 using System.Collections;
@@ -34,7 +34,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
         /// be recorded.
         /// </summary>
         public delegate void EditProcessHandle(string title);
-        public event EditProcessHandle showMesssageEvent;
+        public event EditProcessHandle showMessageEvent;
 
         /// <summary>
         /// Raised with OK or Cancel as an int; it is invoked without a null check, so the host must
@@ -119,7 +119,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             {
                 string errorTip = ControlResource.FindString("TwinkleCountError");
                 errorTip += maxTwinkle.ToString();
-                showMesssageEvent(errorTip);
+                showMessageEvent(errorTip);
                 _sviewControl.GetUnDoRecorder().EndRecord(true, true);
                 return;
             }
@@ -182,7 +182,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                 tips = insName + tips;
                 if (tips != "")
                 {
-                    showMesssageEvent(tips);
+                    showMessageEvent(tips);
                 }
             }
             // If no selected model was recordable, the dialog still ends as OK, and no colour

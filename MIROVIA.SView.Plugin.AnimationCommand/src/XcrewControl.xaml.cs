@@ -33,7 +33,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
 
         private bool _bSelectRef = false;
         public PassResultHandler _resultHandler;
-        public EditProcessHandle _showMesssageEvent = null;
+        public EditProcessHandle _showMessageEvent = null;
         private List<XcrewInsInfo> _xcrewInsInfoList = new List<XcrewInsInfo>();
 
         int _curSAID;
@@ -283,7 +283,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
         /// <param name="behaviorAction">预览器</param>
         private void Rec(CLISBehaviorAction behaviorAction)
         {
-            this._showMesssageEvent("");
+            this._showMessageEvent("");
 
             if (behaviorAction == null)
                 return;
@@ -458,7 +458,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                 message = modelNames + message;
                 if(message != "")
                 {
-                    this._showMesssageEvent(message);
+                    this._showMessageEvent(message);
                 }
             }
             _sviewControl.AnimationAPI.RecInsPosRot(insPathList, insNameList, pointList, quatList, localPointList,true,false,behaviorAction);

@@ -9,7 +9,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
     {
         private CCLIProcess step;
         private CLISBehaviorAction behaviorAction;
-        public event PlayRangePassResultHandler prevent;
+        public event PlayRangePassResultHandler resultEvent;
 
         public PlayRange(CCLIProcess step)
         {
@@ -21,14 +21,14 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
 
         private void buttonCancel_Click(object sender, RoutedEventArgs e)
         {
-            this.prevent(this, 0, false, 0.0f, 0.0f);
+            this.resultEvent(this, 0, false, 0.0f, 0.0f);
         }
 
         private void buttonOK_Click(object sender, RoutedEventArgs e)
         {
             if (this.behaviorAction == null)
             {
-                this.prevent(this, 0, false, 0.0f, 0.0f);
+                this.resultEvent(this, 0, false, 0.0f, 0.0f);
                 return;
             }
             if (this.IsValidFormat())
@@ -37,7 +37,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                 bool bSetRange = this.checkBoxAnimationPlayRange.IsChecked.Value;
                 string startText = this.textAnimationStartFrame.Text;
                 string endText = this.textBoxAnimationEndFrame.Text;
-                this.prevent(this, 1, bSetRange, ((float) Convert.ToDouble(startText)) * ticksPerSecond, ((float) Convert.ToDouble(endText)) * ticksPerSecond);
+                this.resultEvent(this, 1, bSetRange, ((float) Convert.ToDouble(startText)) * ticksPerSecond, ((float) Convert.ToDouble(endText)) * ticksPerSecond);
             }
         }
 
