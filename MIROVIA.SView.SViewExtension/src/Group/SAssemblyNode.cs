@@ -92,16 +92,14 @@ namespace MIROVIA.SView.SViewExtension.Group
                 //Name属性修改
                 if (propertyName == "Name")
                 {
-                    string tempValue = conVal;
                     ChangedProperties[propertyName] = NodeName;//保存替换掉的数据
-                    NodeName = tempValue;
+                    NodeName = conVal;
                 }
                 //Visible属性修改
                 if (propertyName == "Visible")
                 {
-                    string tempValue = conVal;
                     ChangedProperties[propertyName] = IsVisible.ToString();//保存替换掉的数据
-                    IsVisible = bool.Parse(tempValue);
+                    IsVisible = bool.Parse(conVal);
                 }
             }
         }

@@ -153,15 +153,13 @@ namespace MIROVIA.SView.SViewExtension.HotSpot
                 string propertyValue = item.Value;
                 if(propertyName == "name")
                 {
-                    string temp = propertyValue;
                     ChangedProperties[propertyName] = name;
-                    name = temp;
+                    name = propertyValue;
                 }
                 if (propertyName == "describe")
                 {
-                    string temp = propertyValue;
                     ChangedProperties[propertyName] = describe;
-                    describe = temp;
+                    describe = propertyValue;
                 }
             }
         }

@@ -65,9 +65,8 @@ namespace MIROVIA.SView.SViewExtension.Pivot
                 string key = pair.Key, value = pair.Value;
                 if (key == "Name")
                 {
-                    string temp = value;
                     ChangedProperties[key] = this.NodeName;
-                    this.NodeName = temp;
+                    this.NodeName = value;
                 }
             }
         }

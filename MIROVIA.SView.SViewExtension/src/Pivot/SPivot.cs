@@ -90,15 +90,13 @@ namespace MIROVIA.SView.SViewExtension.Pivot
                 string key = pair.Key, value = pair.Value;
                 if (key == "Name")
                 {
-                    string temp = value;
                     ChangedProperties[key] = this.Name;
-                    this.Name = temp;
+                    this.Name = value;
                 }
                 if(key == "Matrix")
                 {
-                    string temp = value;
                     ChangedProperties[key] = this.Matrix;
-                    this.Matrix = temp;
+                    this.Matrix = value;
                 }
             }
         }

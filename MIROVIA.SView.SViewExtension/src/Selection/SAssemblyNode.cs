@@ -73,15 +73,13 @@ namespace MIROVIA.SView.SViewExtension.Selection
                 string key = pair.Key, value = pair.Value;
                 if (key == "Name")
                 {
-                    string temp = value;
                     ChangedProperties[key] = this.NodeName;
-                    this.NodeName = temp;
+                    this.NodeName = value;
                 }
                 if (key == "Visible")
                 {
-                    string temp = value;
                     ChangedProperties[key] = this.IsVisible.ToString();
-                    this.IsVisible = bool.Parse(temp);
+                    this.IsVisible = bool.Parse(value);
                 }
             }
         }

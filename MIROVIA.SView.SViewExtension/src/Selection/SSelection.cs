@@ -102,15 +102,13 @@ namespace MIROVIA.SView.SViewExtension.Selection
                 string key = pair.Key, value = pair.Value;
                 if (key == "Name")
                 {
-                    string temp = value;
                     ChangedProperties[key] = this.Name;
-                    this.Name = temp;
+                    this.Name = value;
                 }
                 if (key == "Visible")
                 {
-                    string temp = value;
                     ChangedProperties[key] = this.isVisible.ToString();
-                    this.isVisible = bool.Parse(temp);
+                    this.isVisible = bool.Parse(value);
                 }
             }
         }
