@@ -88,18 +88,18 @@ namespace MIROVIA.SView.SViewExtension.Group
             {
                 var item = ChangedProperties.ElementAt(i);
                 string propertyName = item.Key;
-                string conVal = item.Value;
+                string propertyValue = item.Value;
                 //Name属性修改
                 if (propertyName == "Name")
                 {
                     ChangedProperties[propertyName] = NodeName;//保存替换掉的数据
-                    NodeName = conVal;
+                    NodeName = propertyValue;
                 }
                 //Visible属性修改
                 if (propertyName == "Visible")
                 {
                     ChangedProperties[propertyName] = IsVisible.ToString();//保存替换掉的数据
-                    IsVisible = bool.Parse(conVal);
+                    IsVisible = bool.Parse(propertyValue);
                 }
             }
         }

@@ -79,7 +79,7 @@ namespace MIROVIA.SView.SViewExtension.HotSpot
         /// <returns></returns>
         public List<SHotSpot> GetHotSpotByPart(string modelPath)
         {
-            List<SHotSpot> temp = new List<SHotSpot>();
+            List<SHotSpot> hotspots = new List<SHotSpot>();
             foreach (var hotspot in GetAllHotSpotList())
             {
 
@@ -89,16 +89,16 @@ namespace MIROVIA.SView.SViewExtension.HotSpot
                     if (action.Contains("INS:"))
                     {
                         string path = action.Substring(action.LastIndexOf(":") + 1);
-                        if (modelPath.Equals(path) && !temp.Contains(hotspot))
+                        if (modelPath.Equals(path) && !hotspots.Contains(hotspot))
                         {
-                            temp.Add(hotspot);
+                            hotspots.Add(hotspot);
 
                         }
                     }
 
                 }
             }
-            return temp;
+            return hotspots;
         }
 
 

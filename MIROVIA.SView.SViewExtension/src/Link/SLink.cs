@@ -52,15 +52,15 @@ namespace MIROVIA.SView.SViewExtension.Link
             }
             else if (targetType == TargetType_Animation)
             {
-                char[] strArray = "|".ToCharArray();
-                string[] tempArray = TargetPath.Split(strArray);
-                if (tempArray.Length == 1)
+                char[] separator = "|".ToCharArray();
+                string[] animationIds = TargetPath.Split(separator);
+                if (animationIds.Length == 1)
                 {
-                    _action = new SLinkOpenAniAction(tempArray[0], "");
+                    _action = new SLinkOpenAniAction(animationIds[0], "");
                 }
-                else if (tempArray.Length == 2)
+                else if (animationIds.Length == 2)
                 {
-                    _action = new SLinkOpenAniAction(tempArray[0], tempArray[1]);
+                    _action = new SLinkOpenAniAction(animationIds[0], animationIds[1]);
                 }
 
             }
@@ -116,15 +116,15 @@ namespace MIROVIA.SView.SViewExtension.Link
             }
             else if (targetType == TargetType_Animation)
             {
-                char[] strArray = "|".ToCharArray();
-                string[] tempArray = TargetPath.Split(strArray);
-                if (tempArray.Length == 1)
+                char[] separator = "|".ToCharArray();
+                string[] animationIds = TargetPath.Split(separator);
+                if (animationIds.Length == 1)
                 {
-                    _action = new SLinkOpenAniAction(tempArray[0], "");
+                    _action = new SLinkOpenAniAction(animationIds[0], "");
                 }
-                else if (tempArray.Length == 2)
+                else if (animationIds.Length == 2)
                 {
-                    _action = new SLinkOpenAniAction(tempArray[0], tempArray[1]);
+                    _action = new SLinkOpenAniAction(animationIds[0], animationIds[1]);
                 }
             }
 
