@@ -223,7 +223,7 @@ namespace MIROVIA.SView.Plugin.MaterialEditorCommand
             if (!((treeItem.DataContext as MaterialTreeData.PropertyMaterialItem).MaterialObject is SMaterialCategroyDeatilData))
             {
                 newMenu.Header = "新建";
-                newMenu.Click += (object a, RoutedEventArgs b) => { CreateNewItem_Click(a, b, treeItem); };
+                newMenu.Click += (object sender, RoutedEventArgs e) => { CreateNewItem_Click(sender, e, treeItem); };
                 newContextMenu.Items.Add(newMenu);
             }
 
@@ -232,14 +232,14 @@ namespace MIROVIA.SView.Plugin.MaterialEditorCommand
             {
                 MenuItem deleteMenu = new MenuItem();
                 deleteMenu.Header = "删除";
-                deleteMenu.Click += (object a, RoutedEventArgs b) => { DeleteItem_Click(a, b, treeItem); };
+                deleteMenu.Click += (object sender, RoutedEventArgs e) => { DeleteItem_Click(sender, e, treeItem); };
 
 
                 newContextMenu.Items.Add(deleteMenu);
 
                 MenuItem renameMenu = new MenuItem();
                 renameMenu.Header = "重命名";
-                renameMenu.Click += (object a, RoutedEventArgs b) => { RenameItem_Click(a, b, treeItem); };
+                renameMenu.Click += (object sender, RoutedEventArgs e) => { RenameItem_Click(sender, e, treeItem); };
                 newContextMenu.Items.Add(renameMenu);
             }
 

@@ -2746,14 +2746,14 @@ namespace MIROVIA.SViewDesigner.Frame
             List<SModelView> pViewList = _viewControl.ModelViewManager.GetViews();
             for (int i = 0; i < pViewList.Count; ++i)
             {
-                SModelView temp = pViewList[i];
-                if (temp != null)
+                SModelView modelView = pViewList[i];
+                if (modelView != null)
                 {
                     if (strRes != "")
                         strRes += ";";
-                    strRes += temp.GetID().ToString();
+                    strRes += modelView.GetID().ToString();
                     strRes += ",";
-                    strRes += temp.GetName();
+                    strRes += modelView.GetName();
                 }
             }
             return strRes;
@@ -4613,14 +4613,14 @@ namespace MIROVIA.SViewDesigner.Frame
             List<SShape> pShapeList = _viewControl.Selector.GetShapes();
             for (int i = 0; i < pShapeList.Count; ++i)
             {
-                SAnnotation temp = pShapeList[i] as SAnnotation;
-                if (temp != null)
+                SAnnotation note = pShapeList[i] as SAnnotation;
+                if (note != null)
                 {
                     if (nCount != 0)
                         strRes += ";";
-                    strRes += temp.GetID();
+                    strRes += note.GetID();
                     strRes += ":";
-                    strRes += temp.GetText();
+                    strRes += note.GetText();
                     nCount++;
                 }
             }
@@ -4778,15 +4778,15 @@ namespace MIROVIA.SViewDesigner.Frame
             if (name == "")
             {
                 strRes += GetMeasureInfo();
-                string temp = GetAnnotationInfo(SAnnotation.ANNOTATION_TYPE_BASE);
-                if (temp != "")
-                    strRes = strRes + ";" + temp;
-                temp = GetAnnotationInfo(SAnnotation.ANNOTATION_TYPE_COMPONENTNAME);
-                if (temp != "")
-                    strRes = strRes + ";" + temp;
-                temp = GetAnnotationInfo(SAnnotation.ANNOTATION_TYPE_ORDER);
-                if (temp != "")
-                    strRes = strRes + ";" + temp;
+                string annotationInfo = GetAnnotationInfo(SAnnotation.ANNOTATION_TYPE_BASE);
+                if (annotationInfo != "")
+                    strRes = strRes + ";" + annotationInfo;
+                annotationInfo = GetAnnotationInfo(SAnnotation.ANNOTATION_TYPE_COMPONENTNAME);
+                if (annotationInfo != "")
+                    strRes = strRes + ";" + annotationInfo;
+                annotationInfo = GetAnnotationInfo(SAnnotation.ANNOTATION_TYPE_ORDER);
+                if (annotationInfo != "")
+                    strRes = strRes + ";" + annotationInfo;
             }
             else
             {

@@ -18,9 +18,9 @@ namespace MIROVIA.SViewDesigner.Frame.Net
         private List<DownloadTask> downloadList = new List<DownloadTask>();
         private object lockobj = new object();
 
-        private void DownloadDataCompleted(object sender, DownloadDataCompletedEventArgs ce)
+        private void DownloadDataCompleted(object sender, DownloadDataCompletedEventArgs e)
         {
-            if ((ce.Error == null) && !ce.Cancelled)
+            if ((e.Error == null) && !e.Cancelled)
             {
                 lock (lockobj)
                 {
@@ -29,7 +29,7 @@ namespace MIROVIA.SViewDesigner.Frame.Net
                     RemoveTask(task);
                     StartNextTask();
                     onExecuteDownLoadlistFinish();
-                    sViewFrame.OpenFile(Encoding.UTF8.GetString(ce.Result));
+                    sViewFrame.OpenFile(Encoding.UTF8.GetString(e.Result));
                 }
             }
             else
@@ -78,9 +78,9 @@ namespace MIROVIA.SViewDesigner.Frame.Net
             downloadList.Add(new DownloadTask(uri, destFilename, this));
         }
 
-        private void DownloadProgress(DownloadTask sender, DownloadProgressChangedEventArgs ce)
+        private void DownloadProgress(DownloadTask sender, DownloadProgressChangedEventArgs e)
         {
-            progressChanging(sender, ce);
+            progressChanging(sender, e);
         }
 
         public void DownloadCorporationModel(string url, string downName)
@@ -104,9 +104,9 @@ namespace MIROVIA.SViewDesigner.Frame.Net
             }
         }
 
-        private void DownloadCompleted(object sender, AsyncCompletedEventArgs ce)
+        private void DownloadCompleted(object sender, AsyncCompletedEventArgs e)
         {
-            if ((ce.Error == null) && !ce.Cancelled)
+            if ((e.Error == null) && !e.Cancelled)
             {
                 lock (lockobj)
                 {
@@ -129,7 +129,7 @@ namespace MIROVIA.SViewDesigner.Frame.Net
                     DownloadTask task = (DownloadTask) sender;
                     RemoveTask(task);
                     StartNextTask();
-                    if ((ce.Error != null) && !ce.Cancelled)
+                    if ((e.Error != null) && !e.Cancelled)
                     {
                         MessageBox.Show(ControlResource.FindString("DownloadFailure"));
                     }
@@ -137,7 +137,7 @@ namespace MIROVIA.SViewDesigner.Frame.Net
             }
         }
 
-        private void progressChanging(DownloadTask task, DownloadProgressChangedEventArgs de)
+        private void progressChanging(DownloadTask task, DownloadProgressChangedEventArgs e)
         {
             if (readProgress == null)
             {
@@ -148,10 +148,10 @@ namespace MIROVIA.SViewDesigner.Frame.Net
             int index = localPath.LastIndexOf('/') + 1;
             string downloadingText = ControlResource.FindString("Downloading");
             readProgress.SetTitle(downloadingText + localPath.Substring(index));
-            readProgress.SetProgress(de.ProgressPercentage);
+            readProgress.SetProgress(e.ProgressPercentage);
         }
 
-        private void ProgressCompleted(AsyncCompletedEventArgs de)
+        private void ProgressCompleted(AsyncCompletedEventArgs e)
         {
             if (readProgress != null)
             {
@@ -302,11 +302,11 @@ namespace MIROVIA.SViewDesigner.Frame.Net
                 }
             }
 
-            private void DownloadProgress(object sender, DownloadProgressChangedEventArgs ce)
+            private void DownloadProgress(object sender, DownloadProgressChangedEventArgs e)
             {
                 if (downloadManager != null)
                 {
-                    downloadManager.DownloadProgress(this, ce);
+                    downloadManager.DownloadProgress(this, e);
                 }
             }
 
@@ -320,15 +320,15 @@ namespace MIROVIA.SViewDesigner.Frame.Net
                 }
             }
 
-            private void DownloadCompleted(object sender, AsyncCompletedEventArgs ce)
+            private void DownloadCompleted(object sender, AsyncCompletedEventArgs e)
             {
                 if (downloadManager != null)
                 {
-                    downloadManager.DownloadCompleted(this, ce);
+                    downloadManager.DownloadCompleted(this, e);
                 }
             }
 
-            private void progressChanging(DownloadProgressChangedEventArgs de)
+            private void progressChanging(DownloadProgressChangedEventArgs e)
             {
             }
         }
