@@ -112,11 +112,9 @@ namespace MIROVIA.SView.SViewExtension.HotSpot
                 return;
             try
             {
-                string desfolderdir = desdir;
-
-                if (!System.IO.Directory.Exists(desfolderdir))
+                if (!System.IO.Directory.Exists(desdir))
                 {
-                    System.IO.Directory.CreateDirectory(desfolderdir);
+                    System.IO.Directory.CreateDirectory(desdir);
                 }
                 //拷贝文件
                 string[] filePath = System.IO.Directory.GetFileSystemEntries(srcdir);

@@ -122,11 +122,9 @@ namespace MIROVIA.SView.SViewExtension.HotSpot
                 return;
             try
             {
-                string desfolderdir = desDire;
-
-                if (!System.IO.Directory.Exists(desfolderdir))
+                if (!System.IO.Directory.Exists(desDire))
                 {
-                    System.IO.Directory.CreateDirectory(desfolderdir);
+                    System.IO.Directory.CreateDirectory(desDire);
                 }
                 //拷贝文件
                 string[] filePath = System.IO.Directory.GetFileSystemEntries(srcDir);
