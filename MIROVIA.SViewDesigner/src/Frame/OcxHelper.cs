@@ -3005,10 +3005,10 @@ namespace MIROVIA.SViewDesigner.Frame
                     return bRes;
             }
 
-            RenderTargetBitmap rtb = new RenderTargetBitmap(width, height, 96d, 96d, System.Windows.Media.PixelFormats.Pbgra32);
-            rtb.Render(_viewControl);
+            RenderTargetBitmap bitmap = new RenderTargetBitmap(width, height, 96d, 96d, System.Windows.Media.PixelFormats.Pbgra32);
+            bitmap.Render(_viewControl);
             PngBitmapEncoder pngEncoder = new PngBitmapEncoder();
-            pngEncoder.Frames.Add(BitmapFrame.Create(rtb));
+            pngEncoder.Frames.Add(BitmapFrame.Create(bitmap));
             using (Stream fileStream = File.Create(filePath))
             {
                 pngEncoder.Save(fileStream);
@@ -4987,7 +4987,7 @@ namespace MIROVIA.SViewDesigner.Frame
             id = id.Replace("M3D|MAIN|", "");
             string parentID = "0";
             SModel parentModel = model.GetParent();
-            System.Xml.XmlElement ele = doc.CreateElement("Item");
+            System.Xml.XmlElement modelElement = doc.CreateElement("Item");
             if (parentModel != null)
             {
                 parentID = parentModel.GetPath();
@@ -4996,34 +4996,34 @@ namespace MIROVIA.SViewDesigner.Frame
             }
             else
             {
-                ele = doc.CreateElement("PBom");
+                modelElement = doc.CreateElement("PBom");
             }
             string name = model.GetName();
             string placeID = model.GetSVLId().ToString();
             System.Xml.XmlAttribute attr = doc.CreateAttribute("ID");
-            attr.Value = id; ele.Attributes.Append(attr);
+            attr.Value = id; modelElement.Attributes.Append(attr);
             attr = doc.CreateAttribute("ParentID"); attr.Value = parentID;
-            ele.Attributes.Append(attr);
-            attr = doc.CreateAttribute("Name"); attr.Value = name; ele.Attributes.Append(attr);
-            attr = doc.CreateAttribute("PlaceID"); attr.Value = placeID; ele.Attributes.Append(attr);
-            MakePropertyElement(doc, ele, model);
+            modelElement.Attributes.Append(attr);
+            attr = doc.CreateAttribute("Name"); attr.Value = name; modelElement.Attributes.Append(attr);
+            attr = doc.CreateAttribute("PlaceID"); attr.Value = placeID; modelElement.Attributes.Append(attr);
+            MakePropertyElement(doc, modelElement, model);
             if (model.GetChildren() != null && model.GetChildren().ToArray().Length != 0)
             {
                 SModel[] children = (SModel[])(model.GetChildren().ToArray(typeof(SModel)));
                 for (int i = 0; i < children.Length; ++i)
                 {
-                    MakeChildElement(doc, ele, children[i]);
+                    MakeChildElement(doc, modelElement, children[i]);
                 }
             }
             if (parentEle == null)
-                doc.AppendChild(ele);
+                doc.AppendChild(modelElement);
             else
-                parentEle.AppendChild(ele);
+                parentEle.AppendChild(modelElement);
         }
 
         public static void MakePropertyElement(System.Xml.XmlDocument doc, System.Xml.XmlElement parentEle, SModel model)
         {
-            System.Xml.XmlElement ele = doc.CreateElement("PropertyList");
+            System.Xml.XmlElement propertyListElement = doc.CreateElement("PropertyList");
             SProperties properties = model.GetProperties();
             if (properties != null)
             {
@@ -5032,16 +5032,16 @@ namespace MIROVIA.SViewDesigner.Frame
                 {
                     foreach (KeyValuePair<string, string> property in attributes)
                     {
-                        System.Xml.XmlElement subEle = doc.CreateElement("Property");
+                        System.Xml.XmlElement propertyElement = doc.CreateElement("Property");
                         System.Xml.XmlAttribute nameAttribute = doc.CreateAttribute("Name"); nameAttribute.Value = property.Key;
-                        subEle.Attributes.Append(nameAttribute);
+                        propertyElement.Attributes.Append(nameAttribute);
                         System.Xml.XmlAttribute valueAttribute = doc.CreateAttribute("Value"); valueAttribute.Value = property.Value;
-                        subEle.Attributes.Append(valueAttribute);
-                        ele.AppendChild(subEle);
+                        propertyElement.Attributes.Append(valueAttribute);
+                        propertyListElement.AppendChild(propertyElement);
                     }
                 }
             }
-            parentEle.AppendChild(ele);
+            parentEle.AppendChild(propertyListElement);
         }
 
         #endregion
