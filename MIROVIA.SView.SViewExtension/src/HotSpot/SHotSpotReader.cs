@@ -117,9 +117,9 @@ namespace MIROVIA.SView.SViewExtension.HotSpot
                     System.IO.Directory.CreateDirectory(desdir);
                 }
                 //拷贝文件
-                string[] filePath = System.IO.Directory.GetFileSystemEntries(srcdir);
+                string[] entries = System.IO.Directory.GetFileSystemEntries(srcdir);
 
-                foreach (string path in filePath)
+                foreach (string path in entries)
                 {
 
                     if (System.IO.Directory.Exists(path))//如果文件夹里仍有文件夹，递归
@@ -387,13 +387,13 @@ namespace MIROVIA.SView.SViewExtension.HotSpot
             {
                 startPos = hotSpotNode.Attributes["StartPos"].Value;
             }
-            string EndPos = "0 0 0";
+            string endPos = "0 0 0";
             if (hotSpotNode.Attributes["EndPos"] != null)
             {
-                EndPos = hotSpotNode.Attributes["EndPos"].Value;
+                endPos = hotSpotNode.Attributes["EndPos"].Value;
             }
 
-            SHotSpot hotspot = new SHotSpot(ulong.Parse(id), name, refer, text, bool.Parse(enable), bool.Parse(visible), startPos, EndPos);
+            SHotSpot hotspot = new SHotSpot(ulong.Parse(id), name, refer, text, bool.Parse(enable), bool.Parse(visible), startPos, endPos);
             hotspot.SetLinkStr(links);
             hotspot.SetActionList(linkActions);
             hotspot.SetRelationShape(GetRelationShape(links));

@@ -127,9 +127,9 @@ namespace MIROVIA.SView.SViewExtension.HotSpot
                     System.IO.Directory.CreateDirectory(desDire);
                 }
                 //拷贝文件
-                string[] filePath = System.IO.Directory.GetFileSystemEntries(srcDir);
+                string[] entries = System.IO.Directory.GetFileSystemEntries(srcDir);
 
-                foreach (string path in filePath)
+                foreach (string path in entries)
                 {
 
                     if (System.IO.Directory.Exists(path))//如果文件夹里仍有文件夹，递归
