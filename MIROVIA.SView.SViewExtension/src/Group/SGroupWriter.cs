@@ -34,36 +34,36 @@ namespace MIROVIA.SView.SViewExtension.Group
             groupFileName = groupFile.Substring(groupFile.LastIndexOf('\\') + 1,
                                             groupFile.Length - groupFile.LastIndexOf('\\') - 1);
 
-            JObject groupSJO = new JObject();
-            groupSJO.Add("Version", new JValue("1.0.0"));
-            JArray sGroupJA = new JArray();
+            JObject jsonRoot = new JObject();
+            jsonRoot.Add("Version", new JValue("1.0.0"));
+            JArray groupJsonArray = new JArray();
 
             foreach (KeyValuePair<ulong, SGroup> item in groupArray)
             {
-                JObject groupJO = new JObject();
-                groupJO.Add("GroupID", new JValue(item.Value.ID));
-                groupJO.Add("GroupName", new JValue(item.Value.Name));
+                JObject groupObject = new JObject();
+                groupObject.Add("GroupID", new JValue(item.Value.ID));
+                groupObject.Add("GroupName", new JValue(item.Value.Name));
 
                 JArray nodeArray = new JArray();
                 foreach (KeyValuePair<ulong, SAssemblyNode> node in item.Value.AssemblyNodeArray)
                 {
-                    JObject nodeJO = new JObject();
-                    nodeJO.Add("NodeID", new JValue(node.Value.NodeID));
-                    nodeJO.Add("NodeName", new JValue(node.Value.NodeName));
-                    nodeJO.Add("ParentID", new JValue(node.Value.ParentID));
-                    nodeJO.Add("IsBaseModel", new JValue(node.Value.IsBaseModel));
+                    JObject nodeObject = new JObject();
+                    nodeObject.Add("NodeID", new JValue(node.Value.NodeID));
+                    nodeObject.Add("NodeName", new JValue(node.Value.NodeName));
+                    nodeObject.Add("ParentID", new JValue(node.Value.ParentID));
+                    nodeObject.Add("IsBaseModel", new JValue(node.Value.IsBaseModel));
 
-                    nodeArray.Add(nodeJO);
+                    nodeArray.Add(nodeObject);
                 }
 
-                groupJO.Add("NodeArray", nodeArray);
+                groupObject.Add("NodeArray", nodeArray);
 
-                sGroupJA.Add(groupJO);
+                groupJsonArray.Add(groupObject);
             }
 
-            groupSJO.Add("GroupArray", sGroupJA);
+            jsonRoot.Add("GroupArray", groupJsonArray);
 
-            var resultGroupString = groupSJO.ToString();
+            var resultGroupString = jsonRoot.ToString();
 
             File.WriteAllText(groupFile, resultGroupString);
 

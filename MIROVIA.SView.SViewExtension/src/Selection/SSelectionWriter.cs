@@ -33,7 +33,7 @@ namespace MIROVIA.SView.SViewExtension.Selection
             selectionFileName = selectionFile.Substring(selectionFile.LastIndexOf('\\') + 1, selectionFile.Length - selectionFile.LastIndexOf('\\') - 1);
             JObject jsonRoot = new JObject();    //root
             jsonRoot.Add("version", new JValue("1.0.0"));
-            JArray selectionArrayArray = new JArray();
+            JArray selectionJsonArray = new JArray();
             //Ñ­»¡SelectionArray
             foreach (KeyValuePair<UInt64, SSelection> pair in selectionArray)
             {
@@ -51,9 +51,9 @@ namespace MIROVIA.SView.SViewExtension.Selection
                     nodeArray.Add(nodeObj);
                 }
                 selectionObj.Add("nodeArray", nodeArray);
-                selectionArrayArray.Add(selectionObj);
+                selectionJsonArray.Add(selectionObj);
             }
-            jsonRoot.Add("selectionArray", selectionArrayArray);
+            jsonRoot.Add("selectionArray", selectionJsonArray);
             string jsonString = jsonRoot.ToString();
             File.WriteAllText(this.selectionFile, jsonString);
 
