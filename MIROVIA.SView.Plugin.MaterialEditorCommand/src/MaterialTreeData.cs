@@ -289,67 +289,67 @@ namespace MIROVIA.SView.Plugin.MaterialEditorCommand
             //更新数据
             public void UpdateCategroData()
             {
-                SMaterialCategroyData material = _materialObject as SMaterialCategroyData;
-                if (material.DisplayName != this._displayName)
+                SMaterialCategroyData category = _materialObject as SMaterialCategroyData;
+                if (category.DisplayName != this._displayName)
                 {
-                    material.DisplayName = _displayName;
+                    category.DisplayName = _displayName;
                 }
                 foreach (var item in _children)
                 {
                     SMaterialCategroyDeatilData detail = item.MaterialObject as SMaterialCategroyDeatilData;
-                    if (detail != null && !material.DetailList.Contains(detail))
+                    if (detail != null && !category.DetailList.Contains(detail))
                     {
-                        material.DetailList.Add(detail);
+                        category.DetailList.Add(detail);
                     }
                 }
-                for (int i = material.DetailList.Count - 1; i >= 0; i--)
+                for (int i = category.DetailList.Count - 1; i >= 0; i--)
                 {
-                    SMaterialCategroyDeatilData detailData = material.DetailList[i];
+                    SMaterialCategroyDeatilData detailData = category.DetailList[i];
                     if (detailData != null)
                     {
                         if (_children.Any(p => p.Name == detailData.DetailName) == false)
                         {
-                            material.DetailList.Remove(detailData);
+                            category.DetailList.Remove(detailData);
                         }
                     }
                 }
                 foreach (var item in _singleDataCollection)
                 {
-                    if (!material.CategroyList.Contains(item?.Name))
+                    if (!category.CategroyList.Contains(item?.Name))
                     {
-                        material.CategroyList.Add(item?.Name);
+                        category.CategroyList.Add(item?.Name);
                     }
                 }
-                for (int i = material.CategroyList.Count - 1; i >= 0; i--)
+                for (int i = category.CategroyList.Count - 1; i >= 0; i--)
                 {
-                    string name = material.CategroyList[i];
+                    string name = category.CategroyList[i];
                     if (_singleDataCollection.Any(p => p.MaterialName == name) == false)
                     {
-                        material.CategroyList.Remove(name);
+                        category.CategroyList.Remove(name);
                     }
                 }
             }
             public void UpdateChildCategroyDeatilData()
             {
-                SMaterialCategroyDeatilData material = this._materialObject as SMaterialCategroyDeatilData;
-                if (material.DisplayDetailName != this._displayName)
+                SMaterialCategroyDeatilData detailCategory = this._materialObject as SMaterialCategroyDeatilData;
+                if (detailCategory.DisplayDetailName != this._displayName)
                 {
-                    material.DisplayDetailName = _displayName;
+                    detailCategory.DisplayDetailName = _displayName;
                 }
                 foreach (var item in _singleDataCollection)
                 {
-                    if (!material.DetailCategroyList.Contains(item?.Name))
+                    if (!detailCategory.DetailCategroyList.Contains(item?.Name))
                     {
-                        material.DetailCategroyList.Add(item?.Name);
+                        detailCategory.DetailCategroyList.Add(item?.Name);
                     }
                 }
 
-                for (int i = material.DetailCategroyList.Count - 1; i >= 0; i--)
+                for (int i = detailCategory.DetailCategroyList.Count - 1; i >= 0; i--)
                 {
-                    string name = material.DetailCategroyList[i];
+                    string name = detailCategory.DetailCategroyList[i];
                     if (_singleDataCollection.Any(p => p.MaterialName == name) == false)
                     {
-                        material.DetailCategroyList.Remove(name);
+                        detailCategory.DetailCategroyList.Remove(name);
                     }
                 }
             }
