@@ -403,25 +403,25 @@ namespace MIROVIA.SView.Plugin.MaterialEditorCommand
 
         private void CreatePhongMaterial()
         {
-            SPhongMaterial mat = viewControl.ResourceManager.GetOrCreateMaterial("material_phong_" + this.RegisterMaterialID(), SMaterial.MaterialType_Phong) as SPhongMaterial;
-            mat.SetDisplayName("Phong");
-            MaterialModelData data = new MaterialModelData(mat, this.viewControl);
+            SPhongMaterial phongMaterial = viewControl.ResourceManager.GetOrCreateMaterial("material_phong_" + this.RegisterMaterialID(), SMaterial.MaterialType_Phong) as SPhongMaterial;
+            phongMaterial.SetDisplayName("Phong");
+            MaterialModelData data = new MaterialModelData(phongMaterial, this.viewControl);
             this.AddMaterialData(data);
         }
 
         private void CreatePhysicalMaterial()
         {
-            SPhysicsMaterial mat = viewControl.ResourceManager.GetOrCreateMaterial("material_pbr_" + this.RegisterMaterialID(), SMaterial.MaterialType_Pbr) as SPhysicsMaterial;
-            mat.SetDisplayName("Pbr");
-            MaterialModelData data = new MaterialModelData(mat, this.viewControl);
+            SPhysicsMaterial physicsMaterial = viewControl.ResourceManager.GetOrCreateMaterial("material_pbr_" + this.RegisterMaterialID(), SMaterial.MaterialType_Pbr) as SPhysicsMaterial;
+            physicsMaterial.SetDisplayName("Pbr");
+            MaterialModelData data = new MaterialModelData(physicsMaterial, this.viewControl);
             this.AddMaterialData(data);
         }
 
         private void CreateMatCapMaterial()
         {
-            SMatCapMaterial mat = viewControl.ResourceManager.GetOrCreateMaterial("material_matCap_" + this.RegisterMaterialID(), SMaterial.MaterialType_MatCap) as SMatCapMaterial;
-            mat.SetDisplayName("MatCap");
-            MaterialModelData data = new MaterialModelData(mat, this.viewControl);
+            SMatCapMaterial matCapMaterial = viewControl.ResourceManager.GetOrCreateMaterial("material_matCap_" + this.RegisterMaterialID(), SMaterial.MaterialType_MatCap) as SMatCapMaterial;
+            matCapMaterial.SetDisplayName("MatCap");
+            MaterialModelData data = new MaterialModelData(matCapMaterial, this.viewControl);
             this.AddMaterialData(data);
         }
 
@@ -890,9 +890,9 @@ namespace MIROVIA.SView.Plugin.MaterialEditorCommand
             ContextMenu menu = new ContextMenu();
             MenuItem menuItemNewCreate = new MenuItem();
             menuItemNewCreate.Header = "新建";
-            menuItemNewCreate.Click += new RoutedEventHandler((a, b) =>
+            menuItemNewCreate.Click += new RoutedEventHandler((sender, e) =>
             {
-                this.CreateNewItem_Click(a, b, treeItem);
+                this.CreateNewItem_Click(sender, e, treeItem);
             });
             menu.Items.Add(menuItemNewCreate);
 
@@ -901,18 +901,18 @@ namespace MIROVIA.SView.Plugin.MaterialEditorCommand
             {
                 MenuItem menuItemDeleteItem = new MenuItem();
                 menuItemDeleteItem.Header = "删除";
-                menuItemDeleteItem.Click += new RoutedEventHandler((a, b) =>
+                menuItemDeleteItem.Click += new RoutedEventHandler((sender, e) =>
                 {
-                    this.DeleteItem_Click(a, b, treeItem);
+                    this.DeleteItem_Click(sender, e, treeItem);
                 });
                 menu.Items.Add(menuItemDeleteItem);
 
 
                 MenuItem menuItemRenameItem = new MenuItem();
                 menuItemRenameItem.Header = "重命名";
-                menuItemRenameItem.Click += new RoutedEventHandler((a, b) =>
+                menuItemRenameItem.Click += new RoutedEventHandler((sender, e) =>
                 {
-                    this.RenameItem_Click(a, b, treeItem);
+                    this.RenameItem_Click(sender, e, treeItem);
                 });
                 menu.Items.Add(menuItemRenameItem);
             }
@@ -1039,14 +1039,14 @@ namespace MIROVIA.SView.Plugin.MaterialEditorCommand
             return resultItem;
         }
 
-        private void CreateNewItem_Click(object sender, RoutedEventArgs e, TreeViewItem  treeItemr)
+        private void CreateNewItem_Click(object sender, RoutedEventArgs e, TreeViewItem  treeViewItem)
         {
-            if(treeItemr==null)
+            if(treeViewItem==null)
             {
                 return;
             }
 
-            MaterialTreeData.PropertyMaterialItem treeItem = treeItemr.DataContext as MaterialTreeData.PropertyMaterialItem;
+            MaterialTreeData.PropertyMaterialItem treeItem = treeViewItem.DataContext as MaterialTreeData.PropertyMaterialItem;
             if ( treeItem!=null)
             {
                 if( treeItem.MaterialObject is SMaterialCategroyData)
@@ -1077,7 +1077,7 @@ namespace MIROVIA.SView.Plugin.MaterialEditorCommand
                     data.DisplayName = "材质";
                     MaterialTreeData.PropertyMaterialItem newItem = new MaterialTreeData.PropertyMaterialItem(this.sviewControl, data, treeItem, this);
                     treeItem.Children.Add(newItem);
-                    treeItemr.Items.Refresh();
+                    treeViewItem.Items.Refresh();
                 }
 
             }
@@ -1097,12 +1097,12 @@ namespace MIROVIA.SView.Plugin.MaterialEditorCommand
                 tbkName.Visibility = Visibility.Hidden;
             }
 
-            TextBox tb = this.FindVisualChild<TextBox>(viewItem); 
-            if (tb != null)
+            TextBox nameTextBox = this.FindVisualChild<TextBox>(viewItem); 
+            if (nameTextBox != null)
             {
-                tb.Visibility = Visibility.Visible;
-                tb.Focus();
-                tb.Select( tb.Text.Length, 0);
+                nameTextBox.Visibility = Visibility.Visible;
+                nameTextBox.Focus();
+                nameTextBox.Select( nameTextBox.Text.Length, 0);
             }
         }
 

@@ -350,15 +350,15 @@ namespace MIROVIA.SView.Plugin.MaterialEditorCommand
             }
         }
 
-        private void CreateNewItem_Click(object sender, RoutedEventArgs e, TreeViewItem treeItemr)
+        private void CreateNewItem_Click(object sender, RoutedEventArgs e, TreeViewItem treeViewItem)
         {
-            if (treeItemr == null)
+            if (treeViewItem == null)
             {
                 return;
             }
             else
             {
-                MaterialTreeData.PropertyMaterialItem item = treeItemr.DataContext as MaterialTreeData.PropertyMaterialItem;
+                MaterialTreeData.PropertyMaterialItem item = treeViewItem.DataContext as MaterialTreeData.PropertyMaterialItem;
                 if (item != null)
                 {
                     //1、item为分类
@@ -392,7 +392,7 @@ namespace MIROVIA.SView.Plugin.MaterialEditorCommand
                         MaterialTreeData.PropertyMaterialItem propertyItem = new MaterialTreeData.PropertyMaterialItem(_sviewControl, childNode, item, this);
                         item.Children.Add(propertyItem);
 
-                        treeItemr.Items.Refresh();
+                        treeViewItem.Items.Refresh();
                     }
                 }
             }
