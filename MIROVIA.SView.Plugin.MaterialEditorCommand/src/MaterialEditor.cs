@@ -252,8 +252,8 @@ namespace MIROVIA.SView.Plugin.MaterialEditorCommand
                 // #FFFFFFFF parses to opaque white, and ScR, ScG, ScB and ScA are its 0 to 1 float
                 // channels. The background becomes (1, 1, 1, 1), and both gradient ends get the
                 // same color, so the backdrop is flat.
-                System.Windows.Media.Color m = ((SolidColorBrush)new BrushConverter().ConvertFrom("#FFFFFFFF")).Color;
-                SyriNex.Color background = new SyriNex.Color(m.ScR, m.ScG, m.ScB, m.ScA);
+                System.Windows.Media.Color white = ((SolidColorBrush)new BrushConverter().ConvertFrom("#FFFFFFFF")).Color;
+                SyriNex.Color background = new SyriNex.Color(white.ScR, white.ScG, white.ScB, white.ScA);
                 viewParam.BackgroundTopColor = background;
                 viewParam.BackgroundBottomColor = background;
             }

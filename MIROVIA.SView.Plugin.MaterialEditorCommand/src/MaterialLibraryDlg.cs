@@ -650,10 +650,10 @@ namespace MIROVIA.SView.Plugin.MaterialEditorCommand
                     newMaterial.SetDisplayName(phong.GetDisplayName() + "(1)");
                     break;
                 case SMaterial.MaterialType_Pbr://Pbr材质
-                    SPhysicsMaterial physicsPhong = smaterial as SPhysicsMaterial;
-                    SPhysicsMaterial newPhysicsPhong = _sviewControl.ResourceManager.GetOrCreateMaterial("material_pbr_" + RegisterMaterialID(), SMaterial.MaterialType_Pbr) as SPhysicsMaterial;
-                    newPhysicsPhong.clone(physicsPhong);
-                    newPhysicsPhong.SetDisplayName(physicsPhong.GetDisplayName() + "(1)");
+                    SPhysicsMaterial physicsMaterial = smaterial as SPhysicsMaterial;
+                    SPhysicsMaterial newPhysicsMaterial = _sviewControl.ResourceManager.GetOrCreateMaterial("material_pbr_" + RegisterMaterialID(), SMaterial.MaterialType_Pbr) as SPhysicsMaterial;
+                    newPhysicsMaterial.clone(physicsMaterial);
+                    newPhysicsMaterial.SetDisplayName(physicsMaterial.GetDisplayName() + "(1)");
                     break;
                 case SMaterial.MaterialType_MatCap://matcap材质
                     SMatCapMaterial matCap = smaterial as SMatCapMaterial;

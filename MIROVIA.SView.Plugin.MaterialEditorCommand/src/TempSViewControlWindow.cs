@@ -417,8 +417,8 @@ namespace MIROVIA.SView.Plugin.MaterialEditorCommand
                             newDirectionaleLight.SetLightColor(directionaleLight.GetLightColor());
                             newDirectionaleLight.SetIntensity(directionaleLight.GetIntensity());
 
-                            SyriNex.Quaternion newqu = new SyriNex.Quaternion(45.0f, new SyriNex.Vector3(-1, 0, 0));
-                            newDirectionaleLight.SetWorldRotation(newqu);
+                            SyriNex.Quaternion rotation = new SyriNex.Quaternion(45.0f, new SyriNex.Vector3(-1, 0, 0));
+                            newDirectionaleLight.SetWorldRotation(rotation);
 
                             newDirectionaleLight.SetWorldPosition(topCenter);
                             newDirectionaleLight.SetShowAllSign(directionaleLight.GetShowAllSign());
@@ -470,7 +470,7 @@ namespace MIROVIA.SView.Plugin.MaterialEditorCommand
                             SyriNex.Vector3 direction = new SyriNex.Vector3(1, 1, 1);
                             direction.Normalize();
                             newSpotLight.SetWorldPosition(topCenter.Add(direction.Multiply(topBuondBox.Length() * 0.2f)));
-                            SyriNex.Quaternion newqu = new SyriNex.Quaternion(45.0f, new SyriNex.Vector3(-1, 0, 0));
+                            SyriNex.Quaternion rotation = new SyriNex.Quaternion(45.0f, new SyriNex.Vector3(-1, 0, 0));
 
                             newSpotLight.SetLightColor(spotLight.GetLightColor());
                             newSpotLight.SetDistance(spotLight.GetDistance());
@@ -480,7 +480,7 @@ namespace MIROVIA.SView.Plugin.MaterialEditorCommand
 
 
 
-                            newSpotLight.SetWorldRotation(newqu);
+                            newSpotLight.SetWorldRotation(rotation);
                             newSpotLight.SetName(spotLight.GetName());
                             newSpotLight.SetShowAllSign(spotLight.GetShowAllSign());
                             this.tempViewControl.LightManager.AddLight(newSpotLight);
