@@ -1126,8 +1126,7 @@ namespace MIROVIA.SView.Plugin.MaterialEditorCommand
 
         private TreeViewItem GetTreeViewItem(ItemsControl Node, int iProcess, int iStep)
         {
-            TreeViewItem nd = null;
-            return nd;
+            return null;
         }
         #endregion
 
