@@ -2838,8 +2838,8 @@ namespace MIROVIA.SViewDesigner.Frame
             if (_viewControl == null)
                 return strRes;
 
-            SUserDefinedAttributeReader Reader = new SUserDefinedAttributeReader(strFilePath, true);
-            Reader.ReadFile();
+            SUserDefinedAttributeReader reader = new SUserDefinedAttributeReader(strFilePath, true);
+            reader.ReadFile();
 
             string path = PathToLower(strPlcID);
             string strPath = "M3D|MAIN|" + path;
@@ -3216,10 +3216,10 @@ namespace MIROVIA.SViewDesigner.Frame
                 return;
 
             defaultModelDirection = _viewControl.GetParameters().DefaultModelDirection;
-            WalkthroughState walkpar = JSONHelper.ParseFromJson<WalkthroughState>(jsonPar);
-            float walkspeed = float.Parse(walkpar.WalkSpeed);
-            float camerafov = float.Parse(walkpar.CameraFov);
-            int direction = int.Parse(walkpar.UpDirection);
+            WalkthroughState walkthroughState = JSONHelper.ParseFromJson<WalkthroughState>(jsonPar);
+            float walkspeed = float.Parse(walkthroughState.WalkSpeed);
+            float camerafov = float.Parse(walkthroughState.CameraFov);
+            int direction = int.Parse(walkthroughState.UpDirection);
             WalkThroughManager pManager = _viewControl.GetWalkThroughManager();
             //开启漫游模式之后会有视角稍微偏转的bug,js传递过来的全部设置为WalkThroughType.WT_WALKTHROUGH
             _viewControl.SetWalkThrough(0);
