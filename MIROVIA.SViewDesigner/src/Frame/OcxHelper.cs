@@ -2589,8 +2589,7 @@ namespace MIROVIA.SViewDesigner.Frame
             if (idx == -1)
                 return res;
             res = strPath.Substring(0, idx + 5);
-            string strTemp = strPath.Substring(idx + 5).ToLower();
-            res += strTemp;
+            res += strPath.Substring(idx + 5).ToLower();
             return res;
         }
 
