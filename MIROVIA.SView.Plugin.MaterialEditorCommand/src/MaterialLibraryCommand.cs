@@ -84,8 +84,8 @@ namespace MIROVIA.SView.Plugin.MaterialEditorCommand
             }
             if (e.EventType == SMotionEvent.TOUCH_MASK.TOUCH_UP && e.TouchCount == 1)
             {
-                MouseEventArgs me = e.MouseEvent;
-                if (me.LeftButton == MouseButtonState.Released && me.MiddleButton == MouseButtonState.Released && me.RightButton == MouseButtonState.Released)
+                MouseEventArgs mouseEvent = e.MouseEvent;
+                if (mouseEvent.LeftButton == MouseButtonState.Released && mouseEvent.MiddleButton == MouseButtonState.Released && mouseEvent.RightButton == MouseButtonState.Released)
                 {
                     OnPreSelected(sender, e);
                 }

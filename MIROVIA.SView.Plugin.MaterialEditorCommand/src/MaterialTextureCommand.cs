@@ -67,14 +67,14 @@ namespace MIROVIA.SView.Plugin.MaterialEditorCommand
                 case SMotionEvent.TOUCH_MASK.TOUCH_UP:
                     if (e.TouchCount == 1)
                     {
-                        System.Windows.Input.MouseEventArgs me = e.MouseEvent;
-                        if (me.LeftButton == MouseButtonState.Released && me.MiddleButton == MouseButtonState.Released && me.RightButton == MouseButtonState.Released)
+                        System.Windows.Input.MouseEventArgs mouseEvent = e.MouseEvent;
+                        if (mouseEvent.LeftButton == MouseButtonState.Released && mouseEvent.MiddleButton == MouseButtonState.Released && mouseEvent.RightButton == MouseButtonState.Released)
                         {
                             //按下----松开
                             sviewControl.Refresh();
                             OnPreSelected(sender, e);
                         }
-                        if(me.LeftButton == MouseButtonState.Pressed)
+                        if(mouseEvent.LeftButton == MouseButtonState.Pressed)
                         {
                             _isRotationOperation = true;
                         }
@@ -83,13 +83,13 @@ namespace MIROVIA.SView.Plugin.MaterialEditorCommand
                 case SMotionEvent.TOUCH_MASK.TOUCH_MOVE:
                     if (e.TouchCount == 1)
                     {
-                        System.Windows.Input.MouseEventArgs me = e.MouseEvent;
-                        if (me.LeftButton == MouseButtonState.Pressed && _textureSettingControl.NeedPickTexture && !_isRotationOperation)
+                        System.Windows.Input.MouseEventArgs mouseEvent = e.MouseEvent;
+                        if (mouseEvent.LeftButton == MouseButtonState.Pressed && _textureSettingControl.NeedPickTexture && !_isRotationOperation)
                         {
                             // 单触点移动的时候进行设置
 
                             _textureSettingControl.NeedPickTexture = false;
-                            me.Handled = true;
+                            mouseEvent.Handled = true;
                             ret = true;
                             _isRotationOperation = false;
                         }

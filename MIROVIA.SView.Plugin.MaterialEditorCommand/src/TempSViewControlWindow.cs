@@ -150,8 +150,8 @@ namespace MIROVIA.SView.Plugin.MaterialEditorCommand
             if (material != null)
             {
                 data.smaterial = material;
-                int modelType = material.GetMaterialType();
-                switch (modelType)
+                int materialType = material.GetMaterialType();
+                switch (materialType)
                 {
                     case SMaterial.MaterialType_Phong:
 
@@ -290,8 +290,8 @@ namespace MIROVIA.SView.Plugin.MaterialEditorCommand
             if (material != null)
             {
                 data.materialData = material;
-                int modelType = material.DataType;
-                switch (modelType)
+                int materialType = material.DataType;
+                switch (materialType)
                 {
                     case SMaterial.MaterialType_Phong:
 
