@@ -1039,12 +1039,12 @@ namespace MIROVIA.SViewDesigner.Frame
         {
             if (_viewControl == null)
                 return;
-            System.Drawing.Color colorTmp = System.Drawing.ColorTranslator.FromHtml(strColor);
+            System.Drawing.Color parsedColor = System.Drawing.ColorTranslator.FromHtml(strColor);
             SyriNex.Color color = new SyriNex.Color();
-            color.m_r = colorTmp.R / 255.0f;
-            color.m_g = colorTmp.G / 255.0f;
-            color.m_b = colorTmp.B / 255.0f;
-            color.m_a = colorTmp.A / 255.0f;
+            color.m_r = parsedColor.R / 255.0f;
+            color.m_g = parsedColor.G / 255.0f;
+            color.m_b = parsedColor.B / 255.0f;
+            color.m_a = parsedColor.A / 255.0f;
             switch (shapeType)
             {
                 case 1:
@@ -1345,12 +1345,12 @@ namespace MIROVIA.SViewDesigner.Frame
             List<SHotSpot> hotspotList = _viewControl.SHotSpotManager.GetAllHotSpotList();
             if (hotspotList == null || hotspotList.Count == 0)
                 return visible;
-            foreach (SHotSpot hotspotTemp in hotspotList)
+            foreach (SHotSpot hotspot in hotspotList)
             {
-                String hotspotID = hotspotTemp.GetID().ToString();
+                String hotspotID = hotspot.GetID().ToString();
                 if (hotspotID == shapeID)
                 {
-                    visible = hotspotTemp.IsVisible();
+                    visible = hotspot.IsVisible();
                     break;
                 }
             }
@@ -1439,12 +1439,12 @@ namespace MIROVIA.SViewDesigner.Frame
                     List<SHotSpot> hotspotList = _viewControl.SHotSpotManager.GetAllHotSpotList();
                     if (hotspotList == null || hotspotList.Count == 0)
                         break;
-                    foreach (SHotSpot hotspotTemp in hotspotList)
+                    foreach (SHotSpot hotspot in hotspotList)
                     {
-                        String hotspotID = hotspotTemp.GetID().ToString();
+                        String hotspotID = hotspot.GetID().ToString();
                         if (hotspotID.Equals(list[idx]))
                         {
-                            hotspotTemp.hotspotImage.SetVisible(bVisible);
+                            hotspot.hotspotImage.SetVisible(bVisible);
                             break;
                         }
                     }
@@ -1828,16 +1828,16 @@ namespace MIROVIA.SViewDesigner.Frame
             if (_viewControl == null)
                 return;
 
-            System.Drawing.Color colorTopTmp = System.Drawing.ColorTranslator.FromHtml(topColor);
-            System.Drawing.Color colorBottomTmp = System.Drawing.ColorTranslator.FromHtml(bottomColor);
+            System.Drawing.Color parsedTopColor = System.Drawing.ColorTranslator.FromHtml(topColor);
+            System.Drawing.Color parsedBottomColor = System.Drawing.ColorTranslator.FromHtml(bottomColor);
             Color colorTop = new Color();
             Color colorBottom = new Color();
-            colorTop.m_r = colorTopTmp.R / 255.0f;
-            colorTop.m_g = colorTopTmp.G / 255.0f;
-            colorTop.m_b = colorTopTmp.B / 255.0f;
-            colorBottom.m_r = colorBottomTmp.R / 255.0f;
-            colorBottom.m_g = colorBottomTmp.G / 255.0f;
-            colorBottom.m_b = colorBottomTmp.B / 255.0f;
+            colorTop.m_r = parsedTopColor.R / 255.0f;
+            colorTop.m_g = parsedTopColor.G / 255.0f;
+            colorTop.m_b = parsedTopColor.B / 255.0f;
+            colorBottom.m_r = parsedBottomColor.R / 255.0f;
+            colorBottom.m_g = parsedBottomColor.G / 255.0f;
+            colorBottom.m_b = parsedBottomColor.B / 255.0f;
 
             SViewDesignerParameters pPar = _viewControl?.GetDesignerParameters();
             pPar.UseBackImage = false; //使用纯色作为背景即可实现渐变效果，使用图像做渐变时请参考相关背景代码
@@ -2627,12 +2627,12 @@ namespace MIROVIA.SViewDesigner.Frame
         {
             if (model == null)
                 return;
-            System.Drawing.Color colorTmp = System.Drawing.ColorTranslator.FromHtml(strColor);
+            System.Drawing.Color parsedColor = System.Drawing.ColorTranslator.FromHtml(strColor);
             Color color = new Color();
-            color.m_r = colorTmp.R / 255.0f;
-            color.m_g = colorTmp.G / 255.0f;
-            color.m_b = colorTmp.B / 255.0f;
-            color.m_a = colorTmp.A / 255.0f;
+            color.m_r = parsedColor.R / 255.0f;
+            color.m_g = parsedColor.G / 255.0f;
+            color.m_b = parsedColor.B / 255.0f;
+            color.m_a = parsedColor.A / 255.0f;
             model.SetColor(color);
         }
 
@@ -4265,15 +4265,15 @@ namespace MIROVIA.SViewDesigner.Frame
             {
                 if (!string.IsNullOrEmpty(strId))
                 {
-                    List<SPMIData> PmiList = _viewControl.GetPMIsData();
-                    if (PmiList == null)
+                    List<SPMIData> pmiList = _viewControl.GetPMIsData();
+                    if (pmiList == null)
                         break;
 
-                    foreach (SPMIData PmiTemp in PmiList)
+                    foreach (SPMIData pmiData in pmiList)
                     {
-                        if (PmiTemp.GetID().ToString() == strId)
+                        if (pmiData.GetID().ToString() == strId)
                         {
-                            _viewControl.Selector.AddShape(PmiTemp);
+                            _viewControl.Selector.AddShape(pmiData);
                             break;
                         }
                     }
@@ -4294,15 +4294,15 @@ namespace MIROVIA.SViewDesigner.Frame
             {
                 if (!string.IsNullOrEmpty(strId))
                 {
-                    List<SPMIData> PmiList = _viewControl.GetPMIsData();
-                    if (PmiList == null)
+                    List<SPMIData> pmiList = _viewControl.GetPMIsData();
+                    if (pmiList == null)
                         break;
 
-                    foreach (SPMIData PmiTemp in PmiList)
+                    foreach (SPMIData pmiData in pmiList)
                     {
-                        if (PmiTemp.GetID().ToString() == strId)
+                        if (pmiData.GetID().ToString() == strId)
                         {
-                            _viewControl.Selector.RemoveShape(PmiTemp);
+                            _viewControl.Selector.RemoveShape(pmiData);
                             break;
                         }
                     }
@@ -4538,9 +4538,9 @@ namespace MIROVIA.SViewDesigner.Frame
             if (_viewControl == null)
                 return strRes;
 
-            SMeasure[] lstMeasureArr = _viewControl.GetMeasureManager().GetMeasures().ToArray();
+            SMeasure[] measures = _viewControl.GetMeasureManager().GetMeasures().ToArray();
 
-            foreach (var measure in lstMeasureArr)
+            foreach (var measure in measures)
             {
                 if (measure != null && _viewControl.Selector.ShapeContain(measure))
                 {
@@ -4679,12 +4679,12 @@ namespace MIROVIA.SViewDesigner.Frame
             string strRes = "";
             if (_viewControl == null)
                 return strRes;
-            SAnnotation[] lstAnnoteArr = _viewControl.AnnotationManager.Annotations.ToArray();
-            foreach (var node in lstAnnoteArr)
+            SAnnotation[] annotations = _viewControl.AnnotationManager.Annotations.ToArray();
+            foreach (var annotation in annotations)
             {
-                if (node != null && _viewControl.Selector.ShapeContain(node))
+                if (annotation != null && _viewControl.Selector.ShapeContain(annotation))
                 {
-                    strRes += node.GetCreateID();
+                    strRes += annotation.GetCreateID();
                     strRes += ";";
                 }
             }
@@ -4943,7 +4943,7 @@ namespace MIROVIA.SViewDesigner.Frame
 
             result.Add("parentID", parentID);
             result.Add("name", model.GetName());
-            JObject plObject = new JObject();
+            JObject propertyListObject = new JObject();
             SProperties properties = model.GetProperties();
             if (properties != null)
             {
@@ -4952,24 +4952,24 @@ namespace MIROVIA.SViewDesigner.Frame
                 {
                     foreach (KeyValuePair<string, string> property in attributes)
                     {
-                        plObject.Add(property.Key, property.Value);
+                        propertyListObject.Add(property.Key, property.Value);
                     }
                 }
             }
-            result.Add("PropertyList", plObject);
+            result.Add("PropertyList", propertyListObject);
 
             if (model.GetChildren() != null && model.GetChildren().ToArray().Length != 0)
             {
                 SModel[] children = (SModel[])(model.GetChildren().ToArray(typeof(SModel)));
                 for (int i = 0; i < children.Length; ++i)
                 {
-                    JObject chobj = ModelToJson(children[i]);
-                    if (chobj != null)
+                    JObject childObject = ModelToJson(children[i]);
+                    if (childObject != null)
                     {
                         string childpath = children[i].GetPath();
                         //去除M3D | MAIN |
                         childpath = childpath.Replace("M3D|MAIN|", "");
-                        result.Add(childpath, chobj);
+                        result.Add(childpath, childObject);
                     }
                 }
             }
