@@ -43,10 +43,10 @@ namespace MIROVIA.SView.SViewExtension.Group
             {
                 using (ZipFile zipFile = new ZipFile(svlxFile, System.Text.Encoding.UTF8))
                 {
-                    ICollection<ZipEntry> c = zipFile.Entries;
+                    ICollection<ZipEntry> entries = zipFile.Entries;
                     ZipEntry sGroupEntry = null;
 
-                    foreach (ZipEntry entry in c)
+                    foreach (ZipEntry entry in entries)
                     {
                         string fileExt = entry.FileName.Substring(entry.FileName.LastIndexOf('.') + 1,
                                                                     entry.FileName.Length - entry.FileName.LastIndexOf('.') - 1);

@@ -340,13 +340,13 @@ namespace MIROVIA.SView.SViewExtension.HotSpot
                 {
                     foreach (XmlNode childNode in rootNode.ChildNodes)
                     {
-                        XmlElement ChildElem = (XmlElement)childNode;
-                        if (ChildElem.Name.Equals("HotSpot"))
+                        XmlElement childElement = (XmlElement)childNode;
+                        if (childElement.Name.Equals("HotSpot"))
                         {
-                            SHotSpot hpSpot = GetHotSpotParameter(childNode);
-                            if (hpSpot.GetActionList().Count > 0)
+                            SHotSpot hotspot = GetHotSpotParameter(childNode);
+                            if (hotspot.GetActionList().Count > 0)
                             {
-                                hotSpotList.Add(hpSpot);
+                                hotSpotList.Add(hotspot);
                             }
                         }
                     }
@@ -360,11 +360,11 @@ namespace MIROVIA.SView.SViewExtension.HotSpot
             List<SHotSpotAction> linkActions = new List<SHotSpotAction>();
 
             XmlElement hotSpotNode = (XmlElement)childNode;
-            XmlNodeList chileds = hotSpotNode.ChildNodes;
+            XmlNodeList childNodes = hotSpotNode.ChildNodes;
 
-            for (int i = 0; i < chileds.Count; i++)
+            for (int i = 0; i < childNodes.Count; i++)
             {
-                XmlElement item = (XmlElement)chileds.Item(i);
+                XmlElement item = (XmlElement)childNodes.Item(i);
                 if ("Links".Equals(item.Name))
                 {
                     links = GetHotSpotLinks(item);
@@ -403,11 +403,11 @@ namespace MIROVIA.SView.SViewExtension.HotSpot
         private List<string> GetHotSpotLinks(XmlElement linkNode)
         {
             List<string> links = new List<string>();
-            XmlNodeList chileds = linkNode.ChildNodes;
+            XmlNodeList childNodes = linkNode.ChildNodes;
 
-            for (int i = 0; i < chileds.Count; i++)
+            for (int i = 0; i < childNodes.Count; i++)
             {
-                XmlElement item = (XmlElement)chileds.Item(i);
+                XmlElement item = (XmlElement)childNodes.Item(i);
                 if ("Link".Equals(item.Name))
                 {
                     string linkStr = item.InnerText;
@@ -421,11 +421,11 @@ namespace MIROVIA.SView.SViewExtension.HotSpot
         private List<SHotSpotAction> GetHotSpotActions(XmlElement actionsNode)
         {
             List<SHotSpotAction> actions = new List<SHotSpotAction>();
-            XmlNodeList chileds = actionsNode.ChildNodes;
+            XmlNodeList childNodes = actionsNode.ChildNodes;
 
-            for (int i = 0; i < chileds.Count; i++)
+            for (int i = 0; i < childNodes.Count; i++)
             {
-                XmlElement item = (XmlElement)chileds.Item(i);
+                XmlElement item = (XmlElement)childNodes.Item(i);
                 if ("Action".Equals(item.Name))
                 {
                     string actionID = item.Attributes["ID"].Value;

@@ -82,8 +82,8 @@ namespace MIROVIA.SView.SViewExtension.Pivot
             if (cliParentObject == null) return;
             if (!(cliParentObject is SPivotManager)) return;
             SAssemblyNode node = (SAssemblyNode)cliObject;
-            SPivotManager selectionMgr = (SPivotManager)cliParentObject;
-            selectionMgr.EraseNodeToPivot(node.ParentID, node.NodeID);
+            SPivotManager pivotManager = (SPivotManager)cliParentObject;
+            pivotManager.EraseNodeToPivot(node.ParentID, node.NodeID);
         }
         /// <summary>
         /// Undo-Redo∑¥…Ë±∏(…æ≥˝) ˝Õ¨≤Ω£¨±∏∑›
@@ -97,8 +97,8 @@ namespace MIROVIA.SView.SViewExtension.Pivot
             if (cliParentObject == null) return;
             if (!(cliParentObject is SPivotManager)) return;
             SAssemblyNode node = (SAssemblyNode)cliObject;
-            SPivotManager selectionMgr = (SPivotManager)cliParentObject;
-            selectionMgr.AddNodeToPivot(node.ParentID, node);
+            SPivotManager pivotManager = (SPivotManager)cliParentObject;
+            pivotManager.AddNodeToPivot(node.ParentID, node);
         }
         /// <summary>
         /// Undo-Redo∑¥…Ë±∏¬ºœ÷–Ë“™µΩ ˝æ›Õ¨≤Ω£¨±∏∑›

@@ -111,9 +111,9 @@ namespace MIROVIA.SView.SViewExtension.Pivot
             if (!(cliObject is SPivot)) return;
             if (cliParentObject == null) return;
             if (!(cliParentObject is SPivotManager)) return;
-            SPivot selecion = (SPivot)cliObject;
-            SPivotManager selectionMgr = (SPivotManager)cliParentObject;
-            selectionMgr.ErasePivot(selecion);
+            SPivot pivot = (SPivot)cliObject;
+            SPivotManager pivotManager = (SPivotManager)cliParentObject;
+            pivotManager.ErasePivot(pivot);
         }
         /// <summary>
         /// Undo-Redo∑¥…Ë±∏(…æ≥˝) ˝Õ¨≤Ω£¨±∏∑›
@@ -126,9 +126,9 @@ namespace MIROVIA.SView.SViewExtension.Pivot
             if (!(cliObject is SPivot)) return;
             if (cliParentObject == null) return;
             if (!(cliParentObject is SPivotManager)) return;
-            SPivot selecion = (SPivot)cliObject;
-            SPivotManager selectionMgr = (SPivotManager)cliParentObject;
-            selectionMgr.AddPivot(selecion);
+            SPivot pivot = (SPivot)cliObject;
+            SPivotManager pivotManager = (SPivotManager)cliParentObject;
+            pivotManager.AddPivot(pivot);
         }
         /// <summary>
         /// Undo-Redo∑¥…Ë±∏¬ºœ÷–Ë“™µΩ ˝æ›Õ¨≤Ω£¨±∏∑›

@@ -300,7 +300,7 @@ namespace MIROVIA.SView.SViewExtension.Pivot
         //@brief:GetPivotByNodeID method...
         public SPivot GetPivotByNodeID(string strObjNodeID)
         {
-            SPivot Pivt = null;
+            SPivot foundPivot = null;
             List<UInt64> keyList = new List<UInt64>(PivotArray.Keys);
             for (int i = 0; i < PivotArray.Count; i++)
             {
@@ -324,11 +324,11 @@ namespace MIROVIA.SView.SViewExtension.Pivot
 
                 if (nodeIDs == strObjNodeID)
                 {
-                    Pivt = pivot;
+                    foundPivot = pivot;
                     break;
                 }
             }//outer for...
-            return Pivt;
+            return foundPivot;
         }//end GetPivotByNodeID method...
 
 

@@ -123,9 +123,9 @@ namespace MIROVIA.SView.SViewExtension.Selection
             if (!(cliObject is SSelection)) return;
             if (cliParentObject == null) return;
             if (!(cliParentObject is SSelectionManager)) return;
-            SSelection selecion = (SSelection)cliObject;
+            SSelection selection = (SSelection)cliObject;
             SSelectionManager selectionMgr = (SSelectionManager)cliParentObject;
-            selectionMgr.EraseSelection(selecion);
+            selectionMgr.EraseSelection(selection);
         }
         /// <summary>
         /// Undo-Redo∑¥…Ë±∏(…æ≥˝) ˝Õ¨≤Ω£¨±∏∑›
@@ -138,9 +138,9 @@ namespace MIROVIA.SView.SViewExtension.Selection
             if (!(cliObject is SSelection)) return;
             if (cliParentObject == null) return;
             if (!(cliParentObject is SSelectionManager)) return;
-            SSelection selecion = (SSelection)cliObject;
+            SSelection selection = (SSelection)cliObject;
             SSelectionManager selectionMgr = (SSelectionManager)cliParentObject;
-            selectionMgr.AddSelection(selecion);
+            selectionMgr.AddSelection(selection);
         }
         /// <summary>
         /// Undo-Redo∑¥…Ë±∏¬ºœ÷–Ë“™µΩ ˝æ›Õ¨≤Ω£¨±∏∑›

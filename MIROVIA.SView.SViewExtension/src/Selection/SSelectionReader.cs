@@ -97,18 +97,18 @@ namespace MIROVIA.SView.SViewExtension.Selection
                 }
                 
                 //µÏπÈSelectionArray
-                JArray selectionArrayArray = null;
+                JArray selectionJsonArray = null;
                 if (root["SelectionArray"] != null)
                 {
-                    selectionArrayArray = (JArray)root["SelectionArray"];
+                    selectionJsonArray = (JArray)root["SelectionArray"];
                 }
                 else if (root["selectionArray"] != null)
                 {
-                    selectionArrayArray = (JArray)root["selectionArray"];
+                    selectionJsonArray = (JArray)root["selectionArray"];
                 }
-                if (selectionArrayArray != null)
+                if (selectionJsonArray != null)
                 {
-                    foreach (JObject selectionObject in selectionArrayArray)
+                    foreach (JObject selectionObject in selectionJsonArray)
                     {
                         decodeSelection(selectionObject);
                     }
