@@ -128,8 +128,8 @@ namespace MIROVIA.SView.Plugin.MaterialEditorCommand
 
             // Type codes 1, 2 and 4 map to combo indices 0, 1 and 2. Any other code builds no
             // working material, so _curMaterialModelData keeps its previous value.
-            int materiType = inMaterial.GetMaterialType();
-            switch (materiType)
+            int materialType = inMaterial.GetMaterialType();
+            switch (materialType)
             {
                 case SMaterial.MaterialType_Phong://phong
                     {
