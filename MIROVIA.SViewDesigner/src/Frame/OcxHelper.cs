@@ -1367,14 +1367,14 @@ namespace MIROVIA.SViewDesigner.Frame
             bool visible = false;
             if (_viewControl == null)
                 return visible;
-            List<SPMIData> pMIsData = _viewControl.GetPMIsData();
-            if (pMIsData == null)
+            List<SPMIData> pmiList = _viewControl.GetPMIsData();
+            if (pmiList == null)
                 return visible;
-            foreach (SPMIData pMIData in pMIsData)
+            foreach (SPMIData pmiData in pmiList)
             {
-                if (pMIData.GetID().ToString() == shapeID)
+                if (pmiData.GetID().ToString() == shapeID)
                 {
-                    visible = pMIData.Visible();
+                    visible = pmiData.Visible();
                     break;
                 }
             }
@@ -1461,14 +1461,14 @@ namespace MIROVIA.SViewDesigner.Frame
             {
                 if (!string.IsNullOrEmpty(list[idx]))
                 {
-                    List<SPMIData> pMIsData = _viewControl.GetPMIsData();
-                    if (pMIsData == null)
+                    List<SPMIData> pmiList = _viewControl.GetPMIsData();
+                    if (pmiList == null)
                         break;
-                    foreach (SPMIData pMIData in pMIsData)
+                    foreach (SPMIData pmiData in pmiList)
                     {
-                        if (pMIData.GetID().ToString().Equals(list[idx]))
+                        if (pmiData.GetID().ToString().Equals(list[idx]))
                         {
-                            pMIData.SetVisible(bVisible);
+                            pmiData.SetVisible(bVisible);
                             break;
                         }
                     }
