@@ -207,11 +207,11 @@ namespace MIROVIA.SViewDesigner
             string strResourceName = iLanguage == 0 ? "zh_CN" : "en_US";
             try
             {
-                ResourceDictionary langRd = Application.LoadComponent(
+                ResourceDictionary languageDictionary = Application.LoadComponent(
                     new Uri("/SViewDesigner;component/lang/" + strResourceName + ".xaml", UriKind.Relative)) as ResourceDictionary;
-                if (langRd != null && Application.Current != null)
+                if (languageDictionary != null && Application.Current != null)
                 {
-                    Application.Current.Resources.MergedDictionaries.Add(langRd);
+                    Application.Current.Resources.MergedDictionaries.Add(languageDictionary);
                 }
             }
             catch (Exception)
