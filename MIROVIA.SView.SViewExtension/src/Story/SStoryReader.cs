@@ -114,10 +114,10 @@ namespace MIROVIA.SView.SViewExtension.Story
                 _storyManager.Version = jRoot["version"].ToString();
 
                 //create 节点数组
-                JArray jSteps = (JArray)jRoot["storis"];
-                foreach (JObject step in jSteps)
+                JArray storyArray = (JArray)jRoot["storis"];
+                foreach (JObject storyObject in storyArray)
                 {
-                    InitStory(step);
+                    InitStory(storyObject);
                 }
             }
             return iRc;
