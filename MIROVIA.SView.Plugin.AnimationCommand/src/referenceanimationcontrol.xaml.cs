@@ -214,8 +214,8 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
 					{
 						// A model with no child collection is not taken as an assembly; the
 						// message offers only OK and the shape is skipped.
-						string str1 = ControlResource.FindString("Reminder");
-						System.Windows.Forms.MessageBox.Show(ControlResource.FindString("NotAssembly"), str1, System.Windows.Forms.MessageBoxButtons.OK);
+						string caption = ControlResource.FindString("Reminder");
+						System.Windows.Forms.MessageBox.Show(ControlResource.FindString("NotAssembly"), caption, System.Windows.Forms.MessageBoxButtons.OK);
 						continue;
 					}
 					//两个级别数量不一样时，提醒用户 => 主要是是哪一个对象都可能用户添加正确
@@ -226,8 +226,8 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
 						// this check is skipped.
 						if (m_srcModel.GetChildren().Count != model.GetChildren()?.Count)
 						{
-							string str1 = ControlResource.FindString("Reminder");
-							var mBoxResult = System.Windows.Forms.MessageBox.Show(ControlResource.FindString("NotSameAssembly"), str1, System.Windows.Forms.MessageBoxButtons.YesNo);
+							string caption = ControlResource.FindString("Reminder");
+							var mBoxResult = System.Windows.Forms.MessageBox.Show(ControlResource.FindString("NotSameAssembly"), caption, System.Windows.Forms.MessageBoxButtons.YesNo);
 							//用户选择取消时，取消当前对象
 							if (mBoxResult != System.Windows.Forms.DialogResult.Yes)
 							{
@@ -255,8 +255,8 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
 					// anyway, and any other answer skips it.
 					if (myAnimation_AnimationStep != null)
 					{
-						string str1 = ControlResource.FindString("Reminder");
-						var mBoxResult = System.Windows.Forms.MessageBox.Show(ControlResource.FindString("ExistChildAnimation"), str1, System.Windows.Forms.MessageBoxButtons.YesNo);
+						string caption = ControlResource.FindString("Reminder");
+						var mBoxResult = System.Windows.Forms.MessageBox.Show(ControlResource.FindString("ExistChildAnimation"), caption, System.Windows.Forms.MessageBoxButtons.YesNo);
 						//用户选择取消时，取消当前对象
 						if (mBoxResult != System.Windows.Forms.DialogResult.Yes)
 						{
@@ -412,43 +412,43 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
 				// B against stored A enable Add, because B is new.
 				if (_objectList.Count > 0)
 				{
-					bool b = false;
+					bool hasNewShape = false;
 					for (int i = 0; i < shapeList.Count; i++)
 					{
 						object myModel = shapeList[i];
 						if (myModel != null)
 						{
 							bool isContain = false;   //查看是否包含
-							string plcPath1 = "";    //获取PLC目录
+							string selectedPath = "";    //获取PLC目录
 							if (myModel is SModel)
 							{
 								if (myModel is SImage)
 								{
-									plcPath1 = "";
+									selectedPath = "";
 								}
 								else
 								{
-									plcPath1 = (myModel as SModel).GetPath();
+									selectedPath = (myModel as SModel).GetPath();
 								}
 							}
 
 							for (int j = 0; j < _objectList.Count; j++)
 							{
-								object myModel2 = _objectList[j];
-								string plcPath2 = "";    //获取PLC目录
-								if (myModel2 is SModel)
+								object storedObject = _objectList[j];
+								string storedPath = "";    //获取PLC目录
+								if (storedObject is SModel)
 								{
-									if (myModel2 is SImage)
+									if (storedObject is SImage)
 									{
-										plcPath2 = "";
+										storedPath = "";
 									}
 									else
 									{
-										plcPath2 = (myModel2 as SModel).GetPath();
+										storedPath = (storedObject as SModel).GetPath();
 									}
 								}
 
-								if (plcPath1 == plcPath2)
+								if (selectedPath == storedPath)
 								{
 									isContain = true;
 									break;
@@ -456,13 +456,13 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
 							}
 							if (!isContain)
 							{
-								b = true;
+								hasNewShape = true;
 								break;
 							}
 						}
 					}
 
-					if (b)
+					if (hasNewShape)
 					{
 						AddModel.IsEnabled = true;
 						AddModel.Opacity = 1;
