@@ -1009,11 +1009,11 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             ArrayList childs = findModel.GetChildren();
             if (childs != null)
             {
-                foreach (M3DCLI.SModel model1 in childs)
+                foreach (M3DCLI.SModel childModel in childs)
                 {
-                    if (model1 != null)
+                    if (childModel != null)
                     {
-                        DeleteChildAnimation(model1);
+                        DeleteChildAnimation(childModel);
                     }
                 }
             }
@@ -1028,11 +1028,11 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             ArrayList childs = model.GetChildren();
             if (childs != null)
             {
-                foreach (M3DCLI.SModel model1 in childs)
+                foreach (M3DCLI.SModel childModel in childs)
                 {
-                    if (model1 != null)
+                    if (childModel != null)
                     {
-                        DeleteChildAnimation(model1);
+                        DeleteChildAnimation(childModel);
                     }
                 }
             }
@@ -1058,11 +1058,11 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                 {
                     return retModel;
                 }
-                foreach (M3DCLI.SModel model1 in childs)
+                foreach (M3DCLI.SModel childModel in childs)
                 {
-                    if (model1 != null)
+                    if (childModel != null)
                     {
-                        retModel = FindModelByPath(strModelPath, model1);
+                        retModel = FindModelByPath(strModelPath, childModel);
                         if (retModel != null)
                         {
                             break;
@@ -1250,20 +1250,20 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
         private void BehaviorActionTree_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
         {
             TreeView treeView = (TreeView)sender;
-            PropertySAnimationItem pro = treeView.SelectedItem as PropertySAnimationItem;
+            PropertySAnimationItem selectedItem = treeView.SelectedItem as PropertySAnimationItem;
             TreeViewItem treeViewItem = treeView.SelectedItem as TreeViewItem;
             if (treeViewItem != null)
             {
-                pro = treeViewItem.DataContext as PropertySAnimationItem;
+                selectedItem = treeViewItem.DataContext as PropertySAnimationItem;
             }
-            if (pro != null)
+            if (selectedItem != null)
             {
                 if(((System.Windows.Input.Keyboard.Modifiers & ModifierKeys.Control) != ModifierKeys.Control))
                 {
                     behaviorActionControl.Selector.DeselectAll();
                 }
-                behaviorActionControl.Selector.Select(pro.AnimationObject);
-                behaviorActionControl.ScrollToAnimationFistTick(pro.AnimationObject);
+                behaviorActionControl.Selector.Select(selectedItem.AnimationObject);
+                behaviorActionControl.ScrollToAnimationFistTick(selectedItem.AnimationObject);
             }
         }
 
