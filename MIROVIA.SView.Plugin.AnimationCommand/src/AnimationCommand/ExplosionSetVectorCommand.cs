@@ -90,7 +90,7 @@ namespace AnimationCommand
 
         protected bool IsSingleClick(SMotionEvent e)
         {
-            bool b = false;
+            bool isSingleClick = false;
             switch (e.EventType)
             {
                 case (SMotionEvent.TOUCH_MASK.TOUCH_DOWN):
@@ -111,12 +111,12 @@ namespace AnimationCommand
                 case (SMotionEvent.TOUCH_MASK.TOUCH_UP):
                     if (_clickflag)
                     {
-                        b = true;
+                        isSingleClick = true;
                     }
                     _clickflag = false;
                     break;
             }
-            return b;
+            return isSingleClick;
         }
 
 
@@ -145,10 +145,10 @@ namespace AnimationCommand
                         uint touchSelectedId = sviewControl.GetNViewer().SelectTempShape(_priDragX, _priDragY, (int)ShapeType.SHAPE_MEASURE_BASE, 0);
                         if (touchSelectedId > 0)
                         {
-                            SShape s = sviewControl.NativeShapeManager.GetShape(touchSelectedId);
-                            if (s is SMeasure)
+                            SShape shape = sviewControl.NativeShapeManager.GetShape(touchSelectedId);
+                            if (shape is SMeasure)
                             {
-                                _touchDownSelectedShape = (SMeasure)s;
+                                _touchDownSelectedShape = (SMeasure)shape;
                             }
                             if (this.IsEnableUndo && _touchDownSelectedShape != null)
                             {
@@ -177,8 +177,8 @@ namespace AnimationCommand
                         }
                         else
                         {
-                            System.Windows.Input.MouseEventArgs me = e.MouseEvent;
-                            if ((me.LeftButton == MouseButtonState.Released) && (me.MiddleButton == MouseButtonState.Released) && (me.RightButton == MouseButtonState.Released))
+                            System.Windows.Input.MouseEventArgs mouseEvent = e.MouseEvent;
+                            if ((mouseEvent.LeftButton == MouseButtonState.Released) && (mouseEvent.MiddleButton == MouseButtonState.Released) && (mouseEvent.RightButton == MouseButtonState.Released))
                             {
                                 sviewControl.Refresh();
                                 return OnPreSelected(sender, e);
@@ -207,12 +207,12 @@ namespace AnimationCommand
             uint selectedId = sviewControl.GetNViewer().SelectTempShape(e.X, e.Y, (int)ShapeType.SHAPE_MEASURE_BASE, 0);
             if (selectedId > 0)
             {
-                SShape s = sviewControl.NativeShapeManager.GetShape(selectedId);
-                if (s != null)
+                SShape shape = sviewControl.NativeShapeManager.GetShape(selectedId);
+                if (shape != null)
                 {
-                    sviewControl.Selector.AddShape(s);
+                    sviewControl.Selector.AddShape(shape);
                     returnV = (int)SXButtonEvents.ButtonEvent.SX_HANDLED;
-                    if (s is SVoiceNote)
+                    if (shape is SVoiceNote)
                     {
                         sviewControl.MeasureVoiceNoteStr("play", selectedId.ToString());
                     }
