@@ -176,9 +176,9 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             {
                 return bIsChild;
             }
-            for (AnimationControl t = animationControl; t.ParentAnimationControl != null; t = t.ParentAnimationControl)
+            for (AnimationControl control = animationControl; control.ParentAnimationControl != null; control = control.ParentAnimationControl)
             {				
-                if (t.ParentAnimationControl == this)
+                if (control.ParentAnimationControl == this)
                 {
                     bIsChild = true;
                     break;

@@ -30,11 +30,11 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
 
                 for (int i = 0; i < e.OperationDataA.Count; i++)
                 {
-                    CLIRestoreOperationData t_CLIRestoreOperationData = (CLIRestoreOperationData)e.OperationDataA[i];
-                    if ((CLIObjectType.AnimationStep == t_CLIRestoreOperationData.ObjectType)
-                        ||(CLIObjectType.AnimationProcess==t_CLIRestoreOperationData.ObjectType)
-                        || (CLIObjectType.AnimationStepManager == t_CLIRestoreOperationData.ObjectType)
-                        || (CLIObjectType.SAManager == t_CLIRestoreOperationData.ObjectType))
+                    CLIRestoreOperationData restoreOperationData = (CLIRestoreOperationData)e.OperationDataA[i];
+                    if ((CLIObjectType.AnimationStep == restoreOperationData.ObjectType)
+                        ||(CLIObjectType.AnimationProcess==restoreOperationData.ObjectType)
+                        || (CLIObjectType.AnimationStepManager == restoreOperationData.ObjectType)
+                        || (CLIObjectType.SAManager == restoreOperationData.ObjectType))
                     {
                         _page.ViewControl.SAManager.UpdataCLIObject();
                         _page.Dispatcher.Invoke(new Action(() =>

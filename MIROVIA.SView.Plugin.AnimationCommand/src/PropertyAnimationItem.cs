@@ -233,8 +233,8 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                 
                 for (int i = processManager.GetChildProcessManagerCount(), j = 0; j < i; j++)
                 {
-                    CCLIProcessManager proecsS = (CCLIProcessManager)processManager.GetChildProcessManagerByIndex(j);
-                    PropertyAnimationItem item = new PropertyAnimationItem(sviewControl, proecsS, AnimationData.AnimationType.AnimationType_Process, this);
+                    CCLIProcessManager childProcessManager = (CCLIProcessManager)processManager.GetChildProcessManagerByIndex(j);
+                    PropertyAnimationItem item = new PropertyAnimationItem(sviewControl, childProcessManager, AnimationData.AnimationType.AnimationType_Process, this);
                     _children.Add(item);
                 }
                 

@@ -34,8 +34,8 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             if (_sviewControl == null || _sviewControl.AnimationAPI == null)
                 return;
 
-             CCLIAnimationStepManager ParcellManager = _sviewControl.AnimationAPI.GetSAManager().GetAnimationStepManager();
-             CCLIProcess curAni = ParcellManager.GetCurrentCLIProcess();
+             CCLIAnimationStepManager stepManager = _sviewControl.AnimationAPI.GetSAManager().GetAnimationStepManager();
+             CCLIProcess currentStep = stepManager.GetCurrentCLIProcess();
              resultEvent(sender, (int)ReturnCode.OK);
         }
 
