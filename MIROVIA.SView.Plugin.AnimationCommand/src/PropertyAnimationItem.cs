@@ -226,14 +226,14 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                 // children 0–2 as steps and 3–4 as processes.
                 for (int i = processManager.GetProcessCount(), j = 0; j < i; j++)
                 {
-                    CCLIProcess step = (CCLIProcess)processManager.GetProcessByIndex(j);
+                    CCLIProcess step = processManager.GetProcessByIndex(j);
                     PropertyAnimationItem item = new PropertyAnimationItem(sviewControl, step, AnimationData.AnimationType.AnimationType_Step, this);
                     _children.Add(item);
                 }
                 
                 for (int i = processManager.GetChildProcessManagerCount(), j = 0; j < i; j++)
                 {
-                    CCLIProcessManager childProcessManager = (CCLIProcessManager)processManager.GetChildProcessManagerByIndex(j);
+                    CCLIProcessManager childProcessManager = processManager.GetChildProcessManagerByIndex(j);
                     PropertyAnimationItem item = new PropertyAnimationItem(sviewControl, childProcessManager, AnimationData.AnimationType.AnimationType_Process, this);
                     _children.Add(item);
                 }
