@@ -10,10 +10,10 @@ namespace AnimationDesignerCLI
         private unsafe CSTimeline* m_pSTimeline;
         private CLISAnimation m_Animation;
 
-        public unsafe CLISTimeline(CLISAnimation mAnimation, CSTimeline* pSTimeline)
+        public unsafe CLISTimeline(CLISAnimation cliAnimation, CSTimeline* pSTimeline)
         {
             this.m_pSTimeline = pSTimeline;
-            this.m_Animation = mAnimation;
+            this.m_Animation = cliAnimation;
         }
 
         private void Cleanup()
@@ -122,12 +122,12 @@ namespace AnimationDesignerCLI
         [return: MarshalAs(UnmanagedType.U1)]
         public unsafe bool IsSame(CLISTimeline cliTimeline)
         {
-            bool flag = false;
+            bool bSame = false;
             if (cliTimeline != null && cliTimeline.m_pSTimeline == this.m_pSTimeline)
             {
-                flag = true;
+                bSame = true;
             }
-            return flag;
+            return bSame;
         }
 
         protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
