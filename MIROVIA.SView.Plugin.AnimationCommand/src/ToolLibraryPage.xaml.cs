@@ -55,14 +55,14 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             }
 
             // 从1开始标记
-            int nFlag = 1;
+            int nNextId = 1;
             // 树Id集合，先将根节点保存到第一个树
             List<ItemTreeData> treeList = new List<ItemTreeData>();
             // 保存根节点，父为0，1开始计数
             ItemTreeData treeData = new ItemTreeData();
             treeData.itemName = "Tool";
             treeData.itemValue = ControlResource.FindString("Tool");
-            treeData.itemId = nFlag++;
+            treeData.itemId = nNextId++;
             treeData.parentId = 0;
             treeData.IsExpanded = true;
             treeData.IsSelected = false;
@@ -71,20 +71,20 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             // 保存配置文件中定义的树分支
             for (int i = 0; i < nameList.Count; i++)
             {
-                ItemTreeData treeData2 = new ItemTreeData();
-                treeData2.itemName = nameList[i];
-                treeData2.itemValue = valueList[i];
-                treeData2.itemId = nFlag++;
-                treeData2.parentId = 1;
+                ItemTreeData categoryData = new ItemTreeData();
+                categoryData.itemName = nameList[i];
+                categoryData.itemValue = valueList[i];
+                categoryData.itemId = nNextId++;
+                categoryData.parentId = 1;
                 if (i == 0)
                 {
-                    treeData2.IsSelected = true;
+                    categoryData.IsSelected = true;
                 }
                 else
                 {
-                    treeData2.IsSelected = false;
+                    categoryData.IsSelected = false;
                 }
-                treeList.Add(treeData2);
+                treeList.Add(categoryData);
             }
 
             // 指定树关联的数据源和树分支
@@ -136,30 +136,30 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                 {
                     return bRet;
                 }
-                XmlNode xmlNode1 = xmlRoot.FirstChild;
-                if (null == xmlNode1)
+                XmlNode toolsNode = xmlRoot.FirstChild;
+                if (null == toolsNode)
                 {
                     return bRet;
                 }
-                XmlNode xmlNode2 = xmlNode1.FirstChild;
+                XmlNode toolNode = toolsNode.FirstChild;
 
-                while (null != xmlNode2)
+                while (null != toolNode)
                 {
-                    if (xmlNode2.NodeType != XmlNodeType.Element)
+                    if (toolNode.NodeType != XmlNodeType.Element)
                     {
-                        xmlNode2 = xmlNode2.NextSibling;
+                        toolNode = toolNode.NextSibling;
                         continue;
                     }
-                    string strName = xmlNode2.Attributes["Name"]?.Value;
-                    string strValue = xmlNode2.Attributes["Value"]?.Value;
+                    string strName = toolNode.Attributes["Name"]?.Value;
+                    string strValue = toolNode.Attributes["Value"]?.Value;
                     if (strName == null || strValue == null)
                     {
-                        xmlNode2 = xmlNode2.NextSibling;
+                        toolNode = toolNode.NextSibling;
                         continue;
                     }
                     nameList.Add(strName);
                     valueList.Add(strValue);
-                    xmlNode2 = xmlNode2.NextSibling;
+                    toolNode = toolNode.NextSibling;
                     bRet = true;
                 }
             }
@@ -277,9 +277,9 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             }
             string strToolPath = selectImgData.imgPath.Substring(0, selectImgData.imgPath.LastIndexOf('\\'));
             int nNameLength = selectImgData.imgName.Length;
-            DirectoryInfo path = new DirectoryInfo(strToolPath);
+            DirectoryInfo toolDirectory = new DirectoryInfo(strToolPath);
             // 查询目录下的所有文件
-            FileInfo[] fileArray = path.GetFiles("*.*", SearchOption.TopDirectoryOnly);
+            FileInfo[] fileArray = toolDirectory.GetFiles("*.*", SearchOption.TopDirectoryOnly);
             int nTypeLength = 0;    // svl/svlx类型命名长度
             if (fileArray != null
                 && fileArray.Length > 0)

@@ -92,22 +92,22 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                 {
                     return blResult;
                 }
-                XmlNode xmlNode1 = xmlRoot.FirstChild;
-                if (null == xmlNode1)
+                XmlNode settingsNode = xmlRoot.FirstChild;
+                if (null == settingsNode)
                 {
                     return blResult;
                 }
-                XmlNode xmlNode2 = xmlNode1.FirstChild;
+                XmlNode settingNode = settingsNode.FirstChild;
 
-                while (null != xmlNode2)
+                while (null != settingNode)
                 {
-                    if (xmlNode2.Attributes == null || xmlNode2.Attributes["Name"] == null || xmlNode2.Attributes["Value"] == null)
+                    if (settingNode.Attributes == null || settingNode.Attributes["Name"] == null || settingNode.Attributes["Value"] == null)
                     {
-                        xmlNode2 = xmlNode2.NextSibling;
+                        settingNode = settingNode.NextSibling;
                         continue;
                     }
-                    string strName = xmlNode2.Attributes["Name"].Value;                    
-                    string strValue = xmlNode2.Attributes["Value"].Value;                    
+                    string strName = settingNode.Attributes["Name"].Value;                    
+                    string strValue = settingNode.Attributes["Value"].Value;                    
                     if (strName == null || strValue == null)
                     {
                         return blResult;
@@ -169,7 +169,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                         // 单个行程移动距离
                         this.CircleDisInput.Text = strValue;
                     }
-                    xmlNode2 = xmlNode2.NextSibling;
+                    settingNode = settingNode.NextSibling;
                     blResult = true;
                 }
             }
