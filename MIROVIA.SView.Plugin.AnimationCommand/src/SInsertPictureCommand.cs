@@ -133,95 +133,95 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                 return;
             }
             float width = _secondPickPoint.m_x - _firstPickPoint.m_x;
-            float Height = _secondPickPoint.m_y - _firstPickPoint.m_y;
+            float height = _secondPickPoint.m_y - _firstPickPoint.m_y;
             width = Math.Abs(width);
-            Height = Math.Abs(Height);
-            if (width == 0 || Height == 0)
+            height = Math.Abs(height);
+            if (width == 0 || height == 0)
             {
                 return;
             }
 
-            float mWidth = (float)_sviewControl.ActualWidth;
-            float mHeight = (float)_sviewControl.ActualHeight;
+            float viewWidth = (float)_sviewControl.ActualWidth;
+            float viewHeight = (float)_sviewControl.ActualHeight;
 
             //计算位置
-            float Pos_X = Math.Min(_firstPickPoint.m_x, _secondPickPoint.m_x) + width / 2;
-            float Pos_Y = Math.Max(_firstPickPoint.m_y, _secondPickPoint.m_y) - Height / 2;
+            float posX = Math.Min(_firstPickPoint.m_x, _secondPickPoint.m_x) + width / 2;
+            float posY = Math.Max(_firstPickPoint.m_y, _secondPickPoint.m_y) - height / 2;
 
-            string strSABB = "";
-            string strPath = _strPicPath.Substring(_strPicPath.LastIndexOf("\\") + 1);
+            string strResDir = "";
+            string strPicName = _strPicPath.Substring(_strPicPath.LastIndexOf("\\") + 1);
             //获取当前临时的地址
             CCLISimulationAnimationManager sviewAnimationManager = _sviewControl.AnimationAPI.GetSAManager();
             if (sviewAnimationManager != null && sviewAnimationManager.GetCurrentSA() != null)
             {
-                strSABB = sviewAnimationManager.GetCurrentSA().GetSAFilePath();
-                if (strSABB.IndexOf("sa") >= 0)
+                strResDir = sviewAnimationManager.GetCurrentSA().GetSAFilePath();
+                if (strResDir.IndexOf("sa") >= 0)
                 {
-                    strSABB = strSABB.Replace("sa", "_sares");
+                    strResDir = strResDir.Replace("sa", "_sares");
                 }
-                if (strSABB.IndexOf(".animation") > 0)
+                if (strResDir.IndexOf(".animation") > 0)
                 {
-                    strSABB = strSABB.Replace(".animation", "_sares");
+                    strResDir = strResDir.Replace(".animation", "_sares");
                 }
                 else
                 {
                     //svlx格式为outline.xml
-                    strSABB = strSABB.Replace(".xml", "_sares");
+                    strResDir = strResDir.Replace(".xml", "_sares");
                 }
-                int location = strSABB.LastIndexOf("\\");
+                int location = strResDir.LastIndexOf("\\");
                 if (location == -1)
                 {
-                    location = strSABB.LastIndexOf("/");
+                    location = strResDir.LastIndexOf("/");
                 }
-                strSABB = strSABB.Substring(location + 1);
-                strSABB = sviewAnimationManager.GetCurrentSA().GetTempFilePath() + strSABB;
-                if (!Directory.Exists(strSABB))
+                strResDir = strResDir.Substring(location + 1);
+                strResDir = sviewAnimationManager.GetCurrentSA().GetTempFilePath() + strResDir;
+                if (!Directory.Exists(strResDir))
                 {
-                    Directory.CreateDirectory(strSABB);
+                    Directory.CreateDirectory(strResDir);
                 }
-                string tempSABB = strSABB;
-                tempSABB += "\\";
-                tempSABB += strPath;
-                if (_strPicPath != tempSABB)
+                string strResPicPath = strResDir;
+                strResPicPath += "\\";
+                strResPicPath += strPicName;
+                if (_strPicPath != strResPicPath)
                 {
                     //不是库里的图片，复制到临时文件夹中
-                    if (!File.Exists(tempSABB))
+                    if (!File.Exists(strResPicPath))
                     {
-                        File.Copy(_strPicPath, tempSABB);
+                        File.Copy(_strPicPath, strResPicPath);
                     }
                 }
                 SViewControl sView = _sviewControl;
                 Vector3 offset = new Vector3(0, 0, 0);
-                offset.m_x = Pos_X;
-                offset.m_y = Pos_Y;
-                SImage mImage = sView.ModelManager.CreateImage();
+                offset.m_x = posX;
+                offset.m_y = posY;
+                SImage image = sView.ModelManager.CreateImage();
                 string strActionID = "IMAGE:";       //插入当前插入动画设置的id
-                strActionID += strPath;
-                mImage.SetName(strActionID);
-                mImage.SetImagePath(_strPicPath);
-                mImage.SetImageSize(offset, new Vector2(width, Height));
-                mImage.SetAllowScall(true);
-                mImage.SetAllowRotate(true);
+                strActionID += strPicName;
+                image.SetName(strActionID);
+                image.SetImagePath(_strPicPath);
+                image.SetImageSize(offset, new Vector2(width, height));
+                image.SetAllowScall(true);
+                image.SetAllowRotate(true);
 
-                mImage.SetInTopShow(true);
-                mImage.SetFixShowInScreen(true);   //这两个属性绑定当前窗口对象
-                sView.ScreenUILayerManager.AddHud(mImage);
+                image.SetInTopShow(true);
+                image.SetFixShowInScreen(true);   //这两个属性绑定当前窗口对象
+                sView.ScreenUILayerManager.AddHud(image);
 
 
                 //构造actionID为文件名.文件类型.挂载对象
-                string strActionID1 = "IMAGE:";       //插入当前插入动画设置的id
-                strActionID1 += strSABB.Substring(strSABB.LastIndexOf("\\") + 1);
-                strActionID1 += "\\";
-                strActionID1 += strPath;
+                string strRecActionID = "IMAGE:";       //插入当前插入动画设置的id
+                strRecActionID += strResDir.Substring(strResDir.LastIndexOf("\\") + 1);
+                strRecActionID += "\\";
+                strRecActionID += strPicName;
                 CLIAniPoint pointOffset = new CLIAniPoint();   //显示偏移位置
-                pointOffset.X = Pos_X;
-                pointOffset.Y = Pos_Y;
+                pointOffset.X = posX;
+                pointOffset.Y = posY;
                 pointOffset.Z = 0;
-                CLIAniPoint pScale = new CLIAniPoint();    //缩放比例
-                pScale.X = mHeight / Height;
-                pScale.Y = mWidth / mHeight;
-                pScale.Z = width / Height;
-                sView.AnimationAPI.RecImageVisible(strActionID1, strPath, pointOffset, pScale, false, null);
+                CLIAniPoint scale = new CLIAniPoint();    //缩放比例
+                scale.X = viewHeight / height;
+                scale.Y = viewWidth / viewHeight;
+                scale.Z = width / height;
+                sView.AnimationAPI.RecImageVisible(strRecActionID, strPicName, pointOffset, scale, false, null);
             }
 
             Close();
