@@ -203,13 +203,13 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             bool oldAutoKey = _sviewControl.AnimationAPI.GetAutoKey();
             _sviewControl.AnimationAPI.SetAutoKey(false);
 
-            bool statu = _sviewControl.AnimationAPI.GetRecStatus();
+            bool oldRecStatus = _sviewControl.AnimationAPI.GetRecStatus();
             _sviewControl.AnimationAPI.SetRecStatus(true);
 
             _sviewControl.AnimationAPI.RecInsPosRot(paths, names, positions, rotations, pivots, false, true);
 
             _sviewControl.AnimationAPI.SetAutoKey(oldAutoKey);
-            _sviewControl.AnimationAPI.SetRecStatus(statu);
+            _sviewControl.AnimationAPI.SetRecStatus(oldRecStatus);
         }
 
         private void CaptureSection()
@@ -233,18 +233,18 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                 Vector3 normal = plane.GetNormal();
 
                 CLIAniPoint position = new CLIAniPoint();
-                CLIAniPoint normald = new CLIAniPoint();
+                CLIAniPoint normalPoint = new CLIAniPoint();
                 string id = "CLIP:" + plane.GetCreateId();
                 position.X = center.m_x;
                 position.Y = center.m_y;
                 position.Z = center.m_z;
-                normald.X = normal.m_x;
-                normald.Y = normal.m_y;
-                normald.Z = normal.m_z;
+                normalPoint.X = normal.m_x;
+                normalPoint.Y = normal.m_y;
+                normalPoint.Z = normal.m_z;
                 ids.Add(id);
                 names.Add(plane.GetName());
                 positions.Add(position);
-                normals.Add(normald);
+                normals.Add(normalPoint);
             }
 
 

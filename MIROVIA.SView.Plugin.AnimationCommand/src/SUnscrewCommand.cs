@@ -69,7 +69,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
         }
         public override bool OnTouchHandle(object sender, SMotionEvent e)
         {
-            bool _bool = false;
+            bool handled = false;
             switch (e.EventType)
             {
                 case SMotionEvent.TOUCH_DOWN:
@@ -83,7 +83,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                 case SMotionEvent.TOUCH_MOVE:
                     break;
             }
-            return _bool;
+            return handled;
         }
     }
 }

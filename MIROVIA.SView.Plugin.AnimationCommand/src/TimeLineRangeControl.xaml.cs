@@ -144,10 +144,10 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
         {
             if (STimelineRange != null && animation != null)
             {
-                long pAniID = animation.GetAniPtrAddress();
-                if (pAniID != 0)
+                long aniPtrAddress = animation.GetAniPtrAddress();
+                if (aniPtrAddress != 0)
                 {
-                    AnimationStruct sAnimationStruct = ParentAnimationControl.BehaviorActionControl.Selector.AnimationInfo[pAniID];
+                    AnimationStruct sAnimationStruct = ParentAnimationControl.BehaviorActionControl.Selector.AnimationInfo[aniPtrAddress];
                     //除去首帧移动的帧数
                     int nTick = ParentAnimationControl.BehaviorActionControl.CalAnimationDelta(sAnimationStruct, nMoveTick, keyFrameType);
                     //所有需要调整的关键帧数组
