@@ -210,8 +210,8 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
 
                     Vector3 min = boundingBox.m_min;
                     Vector3 max = boundingBox.m_max;
-                    Vector3 Offset = new Vector3(max.m_x - min.m_x, max.m_y - min.m_y, max.m_z - min.m_z);
-                    float fOffset = Offset.Length();
+                    Vector3 boxDiagonal = new Vector3(max.m_x - min.m_x, max.m_y - min.m_y, max.m_z - min.m_z);
+                    float fOffset = boxDiagonal.Length();
                     if(fOffset > fMaxOffset)
                     {
                         fMaxOffset = fOffset;
@@ -299,16 +299,16 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
 
             String strdistance = OffsetValue.Text;
             String strrot = RotValue.Text;
-            String pattern_int = "^\\d+\\.\\d+$";
-            String pattern_float = "^\\d+$";
+            String decimalPattern = "^\\d+\\.\\d+$";
+            String integerPattern = "^\\d+$";
             bool bRecord = false;
 
-            if (Regex.IsMatch(strdistance, pattern_int) || Regex.IsMatch(strdistance, pattern_float))
+            if (Regex.IsMatch(strdistance, decimalPattern) || Regex.IsMatch(strdistance, integerPattern))
             {
                 bRecord = true;
             }
 
-            if (bRecord && (Regex.IsMatch(strrot, pattern_int) || Regex.IsMatch(strrot, pattern_float)))
+            if (bRecord && (Regex.IsMatch(strrot, decimalPattern) || Regex.IsMatch(strrot, integerPattern)))
             {
                 bRecord = true;
             }
@@ -402,8 +402,8 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                             }
                             
                             //创建部件的空间路径及判断能否录制
-                            CLIAniPoint Point = new CLIAniPoint();
-                            CLIAniQuat Quat = new CLIAniQuat();
+                            CLIAniPoint startPoint = new CLIAniPoint();
+                            CLIAniQuat startQuat = new CLIAniQuat();
                             CLIAniPoint localPoint = new CLIAniPoint();
                            
                             string insPath = _sviewControl.AnimationAPI.ConvertPlcPathToSAPlcPath(model.GetPath(), (int)CLIComponentType.CLI_COMPONENT_TYPE_INSTANCE, CLITargetObjectType.INS);
@@ -418,13 +418,13 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                             Quaternion insStartRot = xcrewInsInfo.startMatrixList[j].Rotation();
                             Vector3 insStartScale = xcrewInsInfo.startMatrixList[j].Scale();
 
-                            Point.X = Convert.ToSingle(insStartTrans.m_x / insStartScale.m_x);
-                            Point.Y = Convert.ToSingle(insStartTrans.m_y / insStartScale.m_x);
-                            Point.Z = Convert.ToSingle(insStartTrans.m_z / insStartScale.m_x);
-                            Quat.X = Convert.ToSingle(insStartRot.m_x);
-                            Quat.Y = Convert.ToSingle(insStartRot.m_y);
-                            Quat.Z = Convert.ToSingle(insStartRot.m_z);
-                            Quat.W = Convert.ToSingle(insStartRot.m_w);
+                            startPoint.X = Convert.ToSingle(insStartTrans.m_x / insStartScale.m_x);
+                            startPoint.Y = Convert.ToSingle(insStartTrans.m_y / insStartScale.m_x);
+                            startPoint.Z = Convert.ToSingle(insStartTrans.m_z / insStartScale.m_x);
+                            startQuat.X = Convert.ToSingle(insStartRot.m_x);
+                            startQuat.Y = Convert.ToSingle(insStartRot.m_y);
+                            startQuat.Z = Convert.ToSingle(insStartRot.m_z);
+                            startQuat.W = Convert.ToSingle(insStartRot.m_w);
 
                             localPoint.X = Convert.ToSingle(localCenter.m_x);
                             localPoint.Y = Convert.ToSingle(localCenter.m_y);
@@ -433,8 +433,8 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                             insPathList.Add(insPath);
                             insNameList.Add(insName);
                             localPointList.Add(localPoint);
-                            pointList.Add(Point);
-                            quatList.Add(Quat);
+                            pointList.Add(startPoint);
+                            quatList.Add(startQuat);
                         }
                     }
                 }
@@ -929,8 +929,8 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                 strInfo += ControlResource.FindString("XcrewFace");
                 strInfo += ":";
                 strInfo += id.ToString();
-                Vector3 m_vec = new Vector3();
-                surface.GetOriginNormal(m_vec, _vecDir);
+                Vector3 origin = new Vector3();
+                surface.GetOriginNormal(origin, _vecDir);
                 _sviewControl.PickShapeType = (int)INTERACTIVE_SELECT_TYPE.INTERACTIVE_SELECT_MODEL;
             }
             else if (_sviewControl.PickShapeType == (int)INTERACTIVE_SELECT_TYPE.INTERACTIVE_SELECT_DESIGNER_LINE)
