@@ -297,10 +297,10 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                 else if (selectedControl is TimeLineRangeControl)
                 {
                     animation = ((TimeLineRangeControl)selectedControl).GetAnimation();
-                    CLISTimelineRange tr = ((TimeLineRangeControl)selectedControl).STimelineRange;
-                    if (tr != null && animation != null && !animation.IsLocked(true))
+                    CLISTimelineRange timelineRange = ((TimeLineRangeControl)selectedControl).STimelineRange;
+                    if (timelineRange != null && animation != null && !animation.IsLocked(true))
                     {
-                        System.Collections.ArrayList indexes = tr.GetKeyFrameIndexArray();
+                        System.Collections.ArrayList indexes = timelineRange.GetKeyFrameIndexArray();
                         if (indexes.Count > 0)
                         {
                             CLISTimeline timeline = animation.GetTimeLine();
@@ -466,8 +466,8 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                 if (selectedControl is TimeLineRangeControl)
                 {
                     animation = ((TimeLineRangeControl)selectedControl).GetAnimation();
-                    CLISTimelineRange tr = ((TimeLineRangeControl)selectedControl).STimelineRange;
-                    if (tr != null)
+                    CLISTimelineRange timelineRange = ((TimeLineRangeControl)selectedControl).STimelineRange;
+                    if (timelineRange != null)
                     {
                         System.Collections.ArrayList selection = null;
                         if (!selections.TryGetValue(animation, out selection))
@@ -475,7 +475,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                             selection = new System.Collections.ArrayList();
                             selections.Add(animation, selection);
                         }
-                        selection.Add(tr);
+                        selection.Add(timelineRange);
                         selections[animation] = selection;
                     }
                 }
@@ -497,19 +497,19 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                 System.Collections.ArrayList deletedKeyframes = new System.Collections.ArrayList();
                 for (int i = 0; i < selection.Count - 1; i++)
                 {
-                    CLISTimelineRange tr1 = selection[i] as CLISTimelineRange;
-                    int index1start = tr1.GetBeginKeyFrameIndex();
-                    int index1end = tr1.GetEndKeyFrameIndex();
-                    CLISTimelineRange tr2 = selection[i + 1] as CLISTimelineRange;
-                    int index2start = tr2.GetBeginKeyFrameIndex();
-                    int index2end = tr2.GetEndKeyFrameIndex();
-                    if (index1end + 1 == index2start)
+                    CLISTimelineRange range = selection[i] as CLISTimelineRange;
+                    int rangeBegin = range.GetBeginKeyFrameIndex();
+                    int rangeEnd = range.GetEndKeyFrameIndex();
+                    CLISTimelineRange nextRange = selection[i + 1] as CLISTimelineRange;
+                    int nextRangeBegin = nextRange.GetBeginKeyFrameIndex();
+                    int nextRangeEnd = nextRange.GetEndKeyFrameIndex();
+                    if (rangeEnd + 1 == nextRangeBegin)
                     {
-                        deletedKeyframes.Add(timeline.GetKeyFrameByIndex(index2start));
+                        deletedKeyframes.Add(timeline.GetKeyFrameByIndex(nextRangeBegin));
                     }
-                    else if (index2end + 1 == index1start)
+                    else if (nextRangeEnd + 1 == rangeBegin)
                     {
-                        deletedKeyframes.Add(timeline.GetKeyFrameByIndex(index1start));
+                        deletedKeyframes.Add(timeline.GetKeyFrameByIndex(rangeBegin));
                     }
                 }
                 animation.DeleteKeyFrames(deletedKeyframes);
