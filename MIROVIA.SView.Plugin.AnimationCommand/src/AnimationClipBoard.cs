@@ -24,16 +24,16 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             _BehaviorActionControl = behaviorActionControl;
         }
 
-        public void Copy(object obj)
+        public void Copy(object control)
         {
             Clear();
-            Content.Add(obj);
+            Content.Add(control);
         }
 
-        public void Copy(ArrayList objA)
+        public void Copy(ArrayList controls)
         {
             Clear();
-            Content.AddRange(objA);
+            Content.AddRange(controls);
         }
 
         public void Paste()

@@ -39,8 +39,8 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             if (saveFileDialog.ShowDialog() == DialogResult.OK)
             {
                 string sFileName = saveFileDialog.FileName;
-                string str = ControlResource.FindString("Msg_FileIsExist");
-                if (!System.IO.File.Exists(sFileName) || System.Windows.Forms.MessageBox.Show(str, "SViewDesigner", MessageBoxButtons.YesNo) == DialogResult.Yes)
+                string message = ControlResource.FindString("Msg_FileIsExist");
+                if (!System.IO.File.Exists(sFileName) || System.Windows.Forms.MessageBox.Show(message, "SViewDesigner", MessageBoxButtons.YesNo) == DialogResult.Yes)
                 {
                     animationManager.InitData();
                     animationManager.SetSAFilePath(sFileName);

@@ -71,8 +71,8 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             }
 
             List<SShape> list = _sviewControl.Selector.GetShapes();
-            int n = list.Count();
-            if (n <= 0)
+            int shapeCount = list.Count();
+            if (shapeCount <= 0)
             {
                 resultEvent(this, (int)ReturnCode.OK);
                 return;
@@ -130,7 +130,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             ArrayList recordObjPathInstanceNames = new ArrayList();
             ArrayList instanceNames = new ArrayList();
             ArrayList originalColors = new ArrayList();
-            for (int i = 0; i < n; i++)
+            for (int i = 0; i < shapeCount; i++)
             {
                 // Shapes that are not SModel are skipped without any message.
                 SModel model = list[i] as SModel;
