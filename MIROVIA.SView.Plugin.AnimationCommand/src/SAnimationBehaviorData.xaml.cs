@@ -104,12 +104,12 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             
             if (sParentAnimation != null)
             {
-                ArrayList sChildrenAnities = sParentAnimation.GetChildren();
-                if (sChildrenAnities != null)
+                ArrayList sChildAnimations = sParentAnimation.GetChildren();
+                if (sChildAnimations != null)
                 {
-                    for (int i = 0; i < sChildrenAnities.Count; i++)
+                    for (int i = 0; i < sChildAnimations.Count; i++)
                     {
-                        CLISAnimation sAniChild = (CLISAnimation)sChildrenAnities[i];
+                        CLISAnimation sAniChild = (CLISAnimation)sChildAnimations[i];
                         PropertySAnimationItem sAniChildItem = new PropertySAnimationItem(sAniChild, parentPropertySAnimationItem);
                         sAniChildItem.PropertyChanged += ItemPropertyChangedEventHandler;
                         parentPropertySAnimationItem.Children.Add(sAniChildItem);

@@ -124,16 +124,16 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             if (notCanReordList.Count > 0)
             {
                 string warn = ControlResource.FindString("CannotRecordToChildAnimation");
-                string value = "";
+                string modelNames = "";
                 for (int i = 0; i < notCanReordList.Count; i++)
                 {
-                    if (value == "")
-                        value = notCanReordList[i] as string;
+                    if (modelNames == "")
+                        modelNames = notCanReordList[i] as string;
                     else
-                        value = value + "," + notCanReordList[i];
+                        modelNames = modelNames + "," + notCanReordList[i];
                 }
 
-                warn = value + warn;
+                warn = modelNames + warn;
                 if (warn != "")
                 {
                     ShowWarn(warn);

@@ -158,7 +158,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
         {
             if (_sviewControl == null)
                 return;
-            ArrayList warn = new ArrayList();
+            ArrayList cannotRecordNames = new ArrayList();
             List<SShape> shapes = _sviewControl.Selector.GetShapes();
             for (int i = 0; i < shapes.Count; i++)
             {
@@ -185,23 +185,23 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                     string SAPlcPath = _sviewControl.AnimationAPI.ConvertPlcPathToSAPlcPath(plcPath, (int)CLIComponentType.CLI_COMPONENT_TYPE_INSTANCE, CLITargetObjectType.INS);
                     if (!_sviewControl.AnimationAPI.IsInsCanRecToCurAni(SAPlcPath))
                     {
-                        warn.Add(model.GetName());
+                        cannotRecordNames.Add(model.GetName());
                         continue;
                     }
                     _repeatModelList.Add(model);
                 }
             }
 
-            if (warn.Count > 0)
+            if (cannotRecordNames.Count > 0)
             {
                 string warnStr = ControlResource.FindString("CannotRecordToChildAnimation");
                 string shapeNames = "";
-                for (int i = 0; i < warn.Count; i++)
+                for (int i = 0; i < cannotRecordNames.Count; i++)
                 {
                     if (shapeNames == "")
-                        shapeNames = warn[i] as string;
+                        shapeNames = cannotRecordNames[i] as string;
                     else
-                        shapeNames += "," + warn[i] as string;
+                        shapeNames += "," + cannotRecordNames[i] as string;
                 }
                 warnStr = shapeNames + warnStr;
                 if (warnStr != "")
@@ -281,7 +281,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             {
                 if (this._objectList.Count > 0)
                 {
-                    bool allIncludes = false;
+                    bool hasNewShape = false;
                     for (int i = 0; i < shapes.Count; i++)
                     {
                         Object selectedShape = shapes[i];
@@ -323,12 +323,12 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                             }
                             if (!hasContains)
                             {
-                                allIncludes = true;
+                                hasNewShape = true;
                                 break;
                             }
                         }
                     }
-                    if (allIncludes)
+                    if (hasNewShape)
                     {
                         this.AddModel.IsEnabled = true;
                         this.AddModel.Opacity = 1;
