@@ -77,18 +77,18 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                 return;
             }
 
-            SFace picked = null;
+            SFace pickedFace = null;
             uint id = _sviewControl.GetNViewer().SelectTempShape(e.X, e.Y, (int)ShapeType.SHAPE_FACE, 1);
             if(id > 0)
             {
-                picked = (SFace)_sviewControl.NativeShapeManager.GetShape(id);
+                pickedFace = (SFace)_sviewControl.NativeShapeManager.GetShape(id);
             }
 
-            if( picked == null || _strToolPath == "" )
+            if( pickedFace == null || _strToolPath == "" )
             {
                 return;
             }
-            M3DCLI.SModel model = _sviewControl.ModelManager.GetModel(picked);
+            M3DCLI.SModel model = _sviewControl.ModelManager.GetModel(pickedFace);
             if (model == null)
             {
                 return;
@@ -101,45 +101,45 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                 bSecondPick = _toolSettingPage._bSecondPick;
             }
 
-            Vector3 first = new Vector3();
+            Vector3 rayDirection = new Vector3();
             Vector3 orign = new Vector3();
-            Vector3 third = new Vector3(1, 0, 0);
-            if (!picked.GetOriginNormal(orign, third))
+            Vector3 faceNormal = new Vector3(1, 0, 0);
+            if (!pickedFace.GetOriginNormal(orign, faceNormal))
             {
                 return;
             }
 
             Matrix3x4 modelMatrix = model.GetWorldTransform();
-            third = modelMatrix.ToMatrix3().Multiply(third);
+            faceNormal = modelMatrix.ToMatrix3().Multiply(faceNormal);
             if (bSecondPick)//第二次选取
             {
-                first = third;
+                rayDirection = faceNormal;
                 //不规则面片
                 //以此时刻的yoz为基准
-                third = _firstFaceMatrix.Inverse().ToMatrix3().Multiply(third);
-                Quaternion qua = new Quaternion(new Vector3(0, 1, 0), third);
+                faceNormal = _firstFaceMatrix.Inverse().ToMatrix3().Multiply(faceNormal);
+                Quaternion qua = new Quaternion(new Vector3(0, 1, 0), faceNormal);
                 _secondFaceMatrix.SetRotation(qua.RotationMatrix());
             }
             else
             {
                 //非规则面片
-                Quaternion qua = new Quaternion(new Vector3(1, 0, 0), third);
+                Quaternion qua = new Quaternion(new Vector3(1, 0, 0), faceNormal);
                 _firstFaceMatrix.SetRotation(qua.RotationMatrix());
 
                 //射线开始点
                 _firstPickedPoint = _sviewControl.GetNViewer().GetPickPosition(e.X, e.Y, true);
 
                 //得到模型在 Y（第三轴）上旋转后的轴
-                first.m_x = 0;
-                first.m_y = 1;
-                first.m_z = 0;
-                first = modelMatrix.ToMatrix3().Multiply(first);
+                rayDirection.m_x = 0;
+                rayDirection.m_y = 1;
+                rayDirection.m_z = 0;
+                rayDirection = modelMatrix.ToMatrix3().Multiply(rayDirection);
 
                 _insBoxCenter = model.GetWorldBoudingBox().Center();
             }
 
             Matrix3x4 rotationMatrix = _firstFaceMatrix.Multiply(_secondFaceMatrix);
-            Vector3 translation = new Ray(_insBoxCenter, first).Project(_firstPickedPoint);
+            Vector3 translation = new Ray(_insBoxCenter, rayDirection).Project(_firstPickedPoint);
             _toolTranslation = translation;
             if (_toolModel == null)
             {
