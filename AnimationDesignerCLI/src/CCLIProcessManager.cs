@@ -70,43 +70,43 @@ namespace AnimationDesignerCLI
         /**
          *	\brief ÅF¦•¡ŽGŽ¿—pProcessManager‚ÉC^ƒLƒƒƒXƒg‚¹ˆÚs‚·‚é‚½‚ß‚ÌŠÖ”
 		 *
-         *	\param [in]  pProcess     ÝŒv’†‚ÌpProcessManager
+         *	\param [in]  pProcessManager     ÝŒv’†‚ÌpProcessManager
          */
-        public virtual void SetAnimationStep(CProcessManager* pProcess)
+        public virtual void SetAnimationStep(CProcessManager* pProcessManager)
         {
             m_arrCLIProcess.Clear();
             m_arrCLIChildProcessManager.Clear();
-            m_pProcessManager = pProcess;
+            m_pProcessManager = pProcessManager;
 
 		    // List‚ð‚­‚ñ‚·‚é
 		    {
-			    CProcess* p = pProcess->GetFirstProcessSite( false );
-			    if( p != null )
+			    CProcess* pStep = pProcessManager->GetFirstProcessSite( false );
+			    if( pStep != null )
 			    {
 				    do
 				    {
 					    CCLIProcess step = new CCLIProcess();
 					    this.m_arrCLIProcess.Add( step );
-					    step.SetAnimationStep( p );
-                        step.SetProcessManagerID(pProcess->GetID());
-					    p = pProcess->GetNextProcessSite( p );
-				    }while( p != null );
+					    step.SetAnimationStep( pStep );
+                        step.SetProcessManagerID(pProcessManager->GetID());
+					    pStep = pProcessManager->GetNextProcessSite( pStep );
+				    }while( pStep != null );
 			    }
 		    }
 
             // ChildProcess‚ðŽæ“¾
             {
-                CProcessManager* pChildProcess = pProcess->GetFirstProcessManagerSite();
-                if (pChildProcess != null)
+                CProcessManager* pChildProcessManager = pProcessManager->GetFirstProcessManagerSite();
+                if (pChildProcessManager != null)
                 {
                     do
                     {
-                        CCLIProcessManager processMan = pChildProcess->IsChildAnimation() ?
+                        CCLIProcessManager processMan = pChildProcessManager->IsChildAnimation() ?
                             new CCLIChildAnimation(m_cliAnimationStepManager) : new CCLIProcessManager(m_cliAnimationStepManager);
                         this.m_arrCLIChildProcessManager.Add( processMan );
-                        processMan.SetAnimationStep( pChildProcess );
-                        pChildProcess = pProcess->GetNextProcessManagerSite(pChildProcess);
-                    }while (pChildProcess != null);
+                        processMan.SetAnimationStep( pChildProcessManager );
+                        pChildProcessManager = pProcessManager->GetNextProcessManagerSite(pChildProcessManager);
+                    }while (pChildProcessManager != null);
                 }
             }
         }
