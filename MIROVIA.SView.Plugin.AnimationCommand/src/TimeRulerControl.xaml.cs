@@ -47,9 +47,9 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             }
             int nRulerWidth = (int)_BehaviorActionControl.ActualWidth;
             timeRulerCanvas.Width = nRulerWidth;
-            int nNums = (nRulerWidth) / BehaviorActionControl.FrameWidth + 1;
+            int nMarkCount = (nRulerWidth) / BehaviorActionControl.FrameWidth + 1;
             int nOffset = (int)(_BehaviorActionControl.scrollViewer.HorizontalOffset / BehaviorActionControl.FrameWidth);
-            for (int i = 0; i < nNums; i++)
+            for (int i = 0; i < nMarkCount; i++)
             {
                 double x = i * BehaviorActionControl.FrameWidth + 4 - (int)_BehaviorActionControl.scrollViewer.HorizontalOffset % BehaviorActionControl.FrameWidth;
                 if (x < 0)
@@ -65,7 +65,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                 if ((i + nOffset) % 10 == 0)
                 {
                     tmpLine.Y1 = timeRulerCanvas.Height - 15;
-                    string nTimeInfo = "";
+                    string strTimeInfo = "";
                     double nSeconds = (i + nOffset) / (double)nTicksPerSecond/this.BehaviorActionControl.Scale;
                     double nSecond = 0;
                     int nMinute = 0;
@@ -73,27 +73,27 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                     if (nSeconds < 60)
                     {
                         nSecond = nSeconds;
-                        nTimeInfo = nSecond.ToString("F2");
+                        strTimeInfo = nSecond.ToString("F2");
                     }
                     else if (nSeconds < 3600)
                     {
                         nSecond = nSeconds % 60;
                         nMinute = (int)nSeconds / 60;
                         string tmp = nSecond.ToString("F2");
-                        nTimeInfo = nMinute.ToString() + ":" + tmp;
+                        strTimeInfo = nMinute.ToString() + ":" + tmp;
                     }
                     else
                     {
                         nSecond = nSeconds % 60;
                         nMinute = (int)nSeconds % 3600 / 60;
                         nHour = (int)nSeconds / 3600;
-                        nTimeInfo = nHour.ToString() + ":" + nMinute.ToString("D2") + ":" + nSecond.ToString("F2");
+                        strTimeInfo = nHour.ToString() + ":" + nMinute.ToString("D2") + ":" + nSecond.ToString("F2");
                     }
-                    nTimeInfo += "''";
+                    strTimeInfo += "''";
 
 
                     TextBlock tmpBlock = new TextBlock();
-                    tmpBlock.Text = nTimeInfo;
+                    tmpBlock.Text = strTimeInfo;
                     tmpBlock.FontSize = 11;
                     timeRulerCanvas.Children.Add(tmpBlock);
                     Canvas.SetLeft(tmpBlock, tmpLine.X1 + 2);
