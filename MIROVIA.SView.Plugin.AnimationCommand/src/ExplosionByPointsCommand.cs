@@ -16,9 +16,9 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
         private int stepCount;
         private Vector3 direction;
         private Vector3 position;
-        private Vector3 pn1;
-        private Vector3 pn2;
-        private Vector3 pn3;
+        private Vector3 firstPickPosition;
+        private Vector3 secondPickPosition;
+        private Vector3 thirdPickPosition;
 
         public UInt64 m_Dragger = 0;
         private ExplosionSelectorListener _listener;
@@ -107,7 +107,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                     {
                         thrPoint.firstPoint = _prenativePntId;
                         CreateTmpObject(e.X, e.Y, ShapeType.SHAPE_COORDINATE);
-                        pn1 = sviewControl.GetNViewer().GetPickPosition(e.X, e.Y, true, true);
+                        firstPickPosition = sviewControl.GetNViewer().GetPickPosition(e.X, e.Y, true, true);
                         ShowWarn(ControlResource.FindString("PickSecondPoint"));
                     }
                     else if (stepCount == 2)
@@ -115,7 +115,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                         ShowWarn(ControlResource.FindString("PickPoint"));
                         thrPoint.secondPoint = _prenativePntId;
                         CreateTmpObject(e.X, e.Y, ShapeType.SHAPE_COORDINATE);
-                        pn2 = sviewControl.GetNViewer().GetPickPosition(e.X, e.Y, true, true);
+                        secondPickPosition = sviewControl.GetNViewer().GetPickPosition(e.X, e.Y, true, true);
                         ShowWarn(ControlResource.FindString("PickThirdPoint"));
                     }
                     else if (stepCount == 3)
@@ -127,9 +127,9 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                         CreateTmpObject(e.X, e.Y, ShapeType.SHAPE_COORDINATE);
 
                         thrPoint.threePoint = _prenativePntId;
-                        pn3 = sviewControl.GetNViewer().GetPickPosition(e.X, e.Y, true, true);
+                        thirdPickPosition = sviewControl.GetNViewer().GetPickPosition(e.X, e.Y, true, true);
 
-                        Plane plane = new Plane(pn1, pn2, pn3);
+                        Plane plane = new Plane(firstPickPosition, secondPickPosition, thirdPickPosition);
                         direction = new Vector3(plane.m_normal);
                         bindDragger(false);
                         clernTmpShapes();
