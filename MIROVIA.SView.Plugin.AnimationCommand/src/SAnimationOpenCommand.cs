@@ -56,9 +56,9 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                 {
                     saManager.SetSAFilePath(loadingPath);
                     string sceneName = sviewControl.GetTopModel().GetName();
-                    string sname = saManager.GetName();
+                    string animationName = saManager.GetName();
                     //if read the file successful,check the model and animation whether coincide.
-                    if (sname != "DefaultName" && sname != sceneName)
+                    if (animationName != "DefaultName" && animationName != sceneName)
                     {
                         warningMsg = ControlResource.FindString("Msg_OpenFailed");
                         System.Windows.Forms.MessageBox.Show(warningMsg);
