@@ -224,16 +224,16 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
 
             ArrayList Pntlist = new ArrayList();
             ArrayList rotStartlist = new ArrayList();
-            bool bCurveIsNotCircle = true;
+            bool bCurveIsEllipse = true;
 
             ArrayList pList = new ArrayList();
             if (_selectCurve != null)
             {
                 if(((SBaseGeoData)_selectCurve).GetType() != ShapeType.CURVE_ELLIPSE)
                 {
-                    bCurveIsNotCircle = false;
+                    bCurveIsEllipse = false;
                 }
-                if (bCurveIsNotCircle)
+                if (bCurveIsEllipse)
                 {
                     pList = _selectCurve.GetPointList();
                 }
@@ -255,7 +255,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
 
             if (bReverse)
             {
-                if (bCurveIsNotCircle && pList.Count > 2)
+                if (bCurveIsEllipse && pList.Count > 2)
                 {
                     ArrayList list = new ArrayList();
                     for (int i = 0; i < pList.Count; i++)
@@ -323,7 +323,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             }
             else
             {
-                if (bCurveIsNotCircle && pList.Count > 2)
+                if (bCurveIsEllipse && pList.Count > 2)
                 {
                     ArrayList list = new ArrayList();
                     for (int i = 0; i < pList.Count; i++)
