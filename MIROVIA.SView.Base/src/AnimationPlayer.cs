@@ -433,8 +433,8 @@ namespace MIROVIA.SView.Base
 				if (activeTask is SAnimationStep)
 				{
 					SAnimationStep step = activeTask as SAnimationStep;
-					int porcessId = step.GetProcessId();
-					List<SAnimationTask> tasks = FilterTasks(porcessId);
+					int processId = step.GetProcessId();
+					List<SAnimationTask> tasks = FilterTasks(processId);
 					foreach (SAnimationTask task in tasks)
 					{
 						AddTask(task);

@@ -63,12 +63,12 @@ namespace MIROVIA.SView.Base.Extern
                     ICollection<ZipEntry> files = viewFileZip.Entries;
 
                     ZipEntry target = null;
-                    foreach (ZipEntry en in files)
+                    foreach (ZipEntry entry in files)
                     {
-                        string subFix = en.FileName.Substring(en.FileName.LastIndexOf('.') + 1, en.FileName.Length - en.FileName.LastIndexOf('.') - 1);
-                        if (en.FileName == annotationFileName || subFix == "annotation")
+                        string extension = entry.FileName.Substring(entry.FileName.LastIndexOf('.') + 1, entry.FileName.Length - entry.FileName.LastIndexOf('.') - 1);
+                        if (entry.FileName == annotationFileName || extension == "annotation")
                         {
-                            target = en;
+                            target = entry;
                             break;
                         }
                     }
@@ -104,9 +104,9 @@ namespace MIROVIA.SView.Base.Extern
                     annotationStream = new MemoryStream();
 
                     FileStream jsonFileStream = new FileStream(fileName, FileMode.Open, FileAccess.Read);
-                    byte[] fileBtye = new byte[jsonFileStream.Length];
-                    jsonFileStream.Read(fileBtye, 0, (int)jsonFileStream.Length);
-                    annotationStream.Write(fileBtye, 0, (int)jsonFileStream.Length);
+                    byte[] fileBytes = new byte[jsonFileStream.Length];
+                    jsonFileStream.Read(fileBytes, 0, (int)jsonFileStream.Length);
+                    annotationStream.Write(fileBytes, 0, (int)jsonFileStream.Length);
                     jsonFileStream.Close();
                 }
                 catch (Exception ex)

@@ -38,12 +38,12 @@ namespace MIROVIA.SView.Base.Extern
             {
                 using (ZipFile zipfile = new ZipFile(svlxFile, Encoding.UTF8))
                 {
-                    var list = zipfile.Entries;
+                    var entries = zipfile.Entries;
                     ZipEntry zipentry = null;
-                    foreach (var item in list)
+                    foreach (var item in entries)
                     {
-                        string extentiontype = item.FileName.Substring(item.FileName.LastIndexOf('.') + 1, item.FileName.Length - item.FileName.LastIndexOf('.') - 1);
-                        if (item.FileName == sectionFileName || extentiontype == "section")
+                        string extension = item.FileName.Substring(item.FileName.LastIndexOf('.') + 1, item.FileName.Length - item.FileName.LastIndexOf('.') - 1);
+                        if (item.FileName == sectionFileName || extension == "section")
                         {
                             zipentry = item;
                             break;
@@ -73,11 +73,11 @@ namespace MIROVIA.SView.Base.Extern
             if (fileName.Substring(fileName.LastIndexOf('.') + 1) == "section")
             {
                 sectionStream = new MemoryStream();
-                FileStream fileR = new FileStream(fileName, FileMode.Open, FileAccess.Read);
-                byte[] data = new byte[fileR.Length];
-                fileR.Read(data, 0, (int)fileR.Length);
-                sectionStream.Write(data, 0, (int)fileR.Length);
-                fileR.Close();
+                FileStream fileStream = new FileStream(fileName, FileMode.Open, FileAccess.Read);
+                byte[] data = new byte[fileStream.Length];
+                fileStream.Read(data, 0, (int)fileStream.Length);
+                sectionStream.Write(data, 0, (int)fileStream.Length);
+                fileStream.Close();
             }
 
             InitSectionPlanes();
@@ -91,9 +91,9 @@ namespace MIROVIA.SView.Base.Extern
                 sectionStream.Seek(0,SeekOrigin.Begin);
                 string sectionstring = new StreamReader(sectionStream).ReadToEnd();
                 var sectionJObject = JObject.Parse(sectionstring);
-                foreach (JObject sectionTemp in (JArray)sectionJObject["sectionPlanes"])
+                foreach (JObject planeJObject in (JArray)sectionJObject["sectionPlanes"])
                 {
-                    InitSecionPlane(sectionTemp);
+                    InitSecionPlane(planeJObject);
                 }
             }
             return ret;
@@ -116,10 +116,10 @@ namespace MIROVIA.SView.Base.Extern
             normalPoint.m_x = Convert.ToSingle(sectionJObject["normalPos"][0].ToString());
             normalPoint.m_y = Convert.ToSingle(sectionJObject["normalPos"][1].ToString());
             normalPoint.m_z = Convert.ToSingle(sectionJObject["normalPos"][2].ToString());
-            bool ClipPlane = true;
+            bool clipPlane = true;
             if (sectionJObject["ShowClipPlane"] != null)
             {
-                ClipPlane = bool.Parse(sectionJObject["ShowClipPlane"].ToString());
+                clipPlane = bool.Parse(sectionJObject["ShowClipPlane"].ToString());
             }
             bool cappingPlane = true;
             if (sectionJObject["ShowCappingPlane"] != null)
@@ -129,7 +129,7 @@ namespace MIROVIA.SView.Base.Extern
             SSectionPlane sSectionPlane = new SSectionPlane(normalPoint, selectPoint);
             sManager.AddPlane(sSectionPlane);
             sSectionPlane.SetShowCappingPlane(cappingPlane);
-            sSectionPlane.SetShowClipPlane(ClipPlane);
+            sSectionPlane.SetShowClipPlane(clipPlane);
             sSectionPlane.SetCreateId(createId);
             sSectionPlane.SetName(sectionJObject["name"].ToString());
             if (sectionJObject["visible"]!=null)

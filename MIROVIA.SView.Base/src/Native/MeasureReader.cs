@@ -44,8 +44,8 @@ namespace MIROVIA.SView.Base.Native {
                     ICollection<ZipEntry> entries = zipFile.Entries;
                     ZipEntry zipMeasureEntry = null;
                     foreach (ZipEntry item in entries) {
-                        String fileEex = item.FileName.Substring(item.FileName.LastIndexOf('.') + 1, item.FileName.Length - item.FileName.LastIndexOf('.') - 1);
-                        if (item.FileName == measureFileName || fileEex == "measure") {
+                        String extension = item.FileName.Substring(item.FileName.LastIndexOf('.') + 1, item.FileName.Length - item.FileName.LastIndexOf('.') - 1);
+                        if (item.FileName == measureFileName || extension == "measure") {
                             zipMeasureEntry = item;
                             break;
                         }
@@ -95,8 +95,8 @@ namespace MIROVIA.SView.Base.Native {
             JArray measuresArray = (JArray)JObject.Parse(jsonData)["measures"];
             this._viewControl.GetUnDoRecorder().BeginRecord(MIROVIA.SView.Base.Utils.ControlResource.FindString("UnDoName_ImportMeasure"));
             try {
-                foreach (JObject measureJArray in measuresArray) {
-                    InitMeasure(measureJArray);
+                foreach (JObject measureJObject in measuresArray) {
+                    InitMeasure(measureJObject);
                 }
             } finally {
                 this._viewControl.GetUnDoRecorder().EndRecord(true);
@@ -104,13 +104,13 @@ namespace MIROVIA.SView.Base.Native {
         }
 
         public void CreateSingleMeasureFromJson(string jsonData) {
-            JObject sigleMeasure = JObject.Parse(jsonData);
-            InitMeasure(sigleMeasure);
+            JObject singleMeasure = JObject.Parse(jsonData);
+            InitMeasure(singleMeasure);
         }
 
         private bool InitMeasure(JObject measureJObject) {
             bool ret = false;
-            SMeasure Measure = null;
+            SMeasure measure = null;
             /// 判断测量是否已经被加载过，通过createID判断
             ulong createID = Convert.ToUInt64(measureJObject["createID"].ToString());
             if (this._measureManager.GetMeasures().Exists(p => p.GetCreateID().Equals(createID))) {
@@ -134,27 +134,27 @@ namespace MIROVIA.SView.Base.Native {
                 || type == SMeasure.MEASURE_TYPE_CENTER_CENTER_DISTANCE || type == SMeasure.MEASURE_TYPE_LENGTH
                 || type == SMeasure.MEASURE_TYPE_ARC)
             {
-                Measure = new SMeasureDistance();
+                measure = new SMeasureDistance();
             }
             else if (type == SMeasure.MEASURE_TYPE_LINE_LINE_ANGLE || type == SMeasure.MEASURE_TYPE_FACE_FACE_ANGLE|| type == SMeasure.MEASURE_TYPE_LINE_FACE_ANGLE)
             {
-                Measure = new SMeasureAngle();
+                measure = new SMeasureAngle();
             }
             else if (type == SMeasure.MEASURE_TYPE_DIAMETRE || type == SMeasure.MEASURE_TYPE_RADIUS)
             {
-                Measure = new SMeasureDiametre();
+                measure = new SMeasureDiametre();
             }
             #endregion
-            if (Measure == null) {
+            if (measure == null) {
                 return false;
             }
-            Measure.SetMeasureType(type);
-            ((SViewShape)Measure).SetView(this._viewControl.GetNViewer());
-            ret = Measure.CreateMeasure();
+            measure.SetMeasureType(type);
+            ((SViewShape)measure).SetView(this._viewControl.GetNViewer());
+            ret = measure.CreateMeasure();
             if (!ret) {
                 return ret;
             }
-            Measure.SetCreateID(Convert.ToUInt64(measureJObject["createID"].ToString()));
+            measure.SetCreateID(Convert.ToUInt64(measureJObject["createID"].ToString()));
             #region 设置测量属性
             string text = "";
             if (measureJObject["text"] != null) {
@@ -169,54 +169,54 @@ namespace MIROVIA.SView.Base.Native {
                 textPos.m_y = Convert.ToSingle(measureJObject["position"][1].ToString());
                 textPos.m_z = Convert.ToSingle(measureJObject["position"][2].ToString());
             }
-            Measure.AddImageBoard(text, textPos);
+            measure.AddImageBoard(text, textPos);
 
             /// 加载Lines
             foreach (JObject sonLine in measureJObject["lines"] as JArray) { 
                 string name = sonLine["name"].ToString();
 
-                Vector3 sLineVector = new Vector3();
-                JArray sLineJArray = null;
+                Vector3 startPoint = new Vector3();
+                JArray startPointJArray = null;
                 if (sonLine["startPoint"] != null) {
-                    sLineJArray = sonLine["startPoint"] as JArray;
+                    startPointJArray = sonLine["startPoint"] as JArray;
                 } else if (sonLine["StartPoint"] != null) {
-                    sLineJArray = sonLine["StartPoint"] as JArray;
+                    startPointJArray = sonLine["StartPoint"] as JArray;
                 }
-                if (sLineJArray != null) {
-                    sLineVector.m_x = Convert.ToSingle(sLineJArray[0].ToString());
-                    sLineVector.m_y = Convert.ToSingle(sLineJArray[1].ToString());
-                    sLineVector.m_z = Convert.ToSingle(sLineJArray[2].ToString());
+                if (startPointJArray != null) {
+                    startPoint.m_x = Convert.ToSingle(startPointJArray[0].ToString());
+                    startPoint.m_y = Convert.ToSingle(startPointJArray[1].ToString());
+                    startPoint.m_z = Convert.ToSingle(startPointJArray[2].ToString());
                 }
 
-                Vector3 eLineVector = new Vector3();
-                JArray eLineJArray = null;
+                Vector3 endPoint = new Vector3();
+                JArray endPointJArray = null;
                 if (sonLine["endPoint"] != null) {
-                    eLineJArray = sonLine["endPoint"] as JArray;
+                    endPointJArray = sonLine["endPoint"] as JArray;
                 } else if (sonLine["EndPoint"] != null) {
-                    eLineJArray = sonLine["EndPoint"] as JArray;
+                    endPointJArray = sonLine["EndPoint"] as JArray;
                 }
-                if (eLineJArray != null) {
-                    eLineVector.m_x = Convert.ToSingle(eLineJArray[0].ToString());
-                    eLineVector.m_y = Convert.ToSingle(eLineJArray[1].ToString());
-                    eLineVector.m_z = Convert.ToSingle(eLineJArray[2].ToString());
+                if (endPointJArray != null) {
+                    endPoint.m_x = Convert.ToSingle(endPointJArray[0].ToString());
+                    endPoint.m_y = Convert.ToSingle(endPointJArray[1].ToString());
+                    endPoint.m_z = Convert.ToSingle(endPointJArray[2].ToString());
                 }
 
                 Color lineColor = new Color();
-                JArray lineJArray = null;
+                JArray colorJArray = null;
                 if (sonLine["color"] != null) {
-                    lineJArray = sonLine["color"] as JArray;
+                    colorJArray = sonLine["color"] as JArray;
                 } else if (sonLine["Color"] != null) {
-                    lineJArray = sonLine["Color"] as JArray;
+                    colorJArray = sonLine["Color"] as JArray;
                 }
-                if (lineJArray != null) {
-                    lineColor.m_r = Convert.ToSingle(lineJArray[0].ToString());
-                    lineColor.m_g = Convert.ToSingle(lineJArray[1].ToString());
-                    lineColor.m_b = Convert.ToSingle(lineJArray[2].ToString());
-                    lineColor.m_a = Convert.ToSingle(lineJArray[3].ToString());
+                if (colorJArray != null) {
+                    lineColor.m_r = Convert.ToSingle(colorJArray[0].ToString());
+                    lineColor.m_g = Convert.ToSingle(colorJArray[1].ToString());
+                    lineColor.m_b = Convert.ToSingle(colorJArray[2].ToString());
+                    lineColor.m_a = Convert.ToSingle(colorJArray[3].ToString());
                 }
 
-                SLine line = new SLine(name, sLineVector, eLineVector, lineColor);
-                Measure.AddLines(line);
+                SLine line = new SLine(name, startPoint, endPoint, lineColor);
+                measure.AddLines(line);
             }
 
             /// 加载Points
@@ -238,20 +238,20 @@ namespace MIROVIA.SView.Base.Native {
                 }
 
                 SPoint point = new SPoint(pointVector, pointType, pointSize);
-                Measure.AddPoints(point);
+                measure.AddPoints(point);
             }
 
             JObject attributesObject = (JObject)measureJObject["attributes"];
-            Measure.SetGUID(attributesObject?["guid"].ToString());
-            Measure.SetAuthor(attributesObject?["author"].ToString());
+            measure.SetGUID(attributesObject?["guid"].ToString());
+            measure.SetAuthor(attributesObject?["author"].ToString());
 
             #endregion
 
             
-            this._measureManager.Add(Measure);
-            this._viewControl.NativeShapeManager.AddShape(Measure.GetID(), Measure);
-            this.TempAddMeasureList.Add(Measure);
-            this._viewControl.GetUnDoRecorder().CreateMeasure(Measure);
+            this._measureManager.Add(measure);
+            this._viewControl.NativeShapeManager.AddShape(measure.GetID(), measure);
+            this.TempAddMeasureList.Add(measure);
+            this._viewControl.GetUnDoRecorder().CreateMeasure(measure);
             return ret;
         }
 

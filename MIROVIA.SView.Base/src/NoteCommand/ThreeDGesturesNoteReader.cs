@@ -96,8 +96,8 @@ namespace MIROVIA.SView.Base.NoteCommand
             {
                 threeDGesturesNoteStream.Seek(0, SeekOrigin.Begin);
 
-                string jObj = new StreamReader(threeDGesturesNoteStream).ReadToEnd();
-                CreateThreeDGesturenoteFromJSONString(jObj);
+                string jsonText = new StreamReader(threeDGesturesNoteStream).ReadToEnd();
+                CreateThreeDGesturenoteFromJSONString(jsonText);
 
             }
             return nRet;
@@ -119,9 +119,9 @@ namespace MIROVIA.SView.Base.NoteCommand
         {
             JObject attributes = (JObject)annotationJObject["attributes"];
 
-            String guiD = attributes["guid"]?.ToString();
+            String guid = attributes["guid"]?.ToString();
 
-            if (isContainsNote(guiD))
+            if (isContainsNote(guid))
             {
                 return false;
             }
@@ -135,16 +135,16 @@ namespace MIROVIA.SView.Base.NoteCommand
             this._viewControl.GetParameters().SetIsShowSpacePoint(Convert.ToBoolean(annotationJObject["showSpacePoint"]));
             for (int lineIndex = 0; lineIndex < linesJArr.Count; lineIndex++)
             {
-                JObject lineJobjet = (JObject)linesJArr[lineIndex];
-                String pntStr = lineJobjet["points"].ToString();
+                JObject lineJObject = (JObject)linesJArr[lineIndex];
+                String pntStr = lineJObject["points"].ToString();
                 groupsPntList.Add(pntStr);
-                int width = Convert.ToInt32(lineJobjet["width"].ToString());
+                int width = Convert.ToInt32(lineJObject["width"].ToString());
                 widthGroup.Add(width);
                 Color lineColor = new Color();
-                lineColor.m_r = Convert.ToSingle(lineJobjet["color"][0].ToString());
-                lineColor.m_g = Convert.ToSingle(lineJobjet["color"][1].ToString());
-                lineColor.m_b = Convert.ToSingle(lineJobjet["color"][2].ToString());
-                lineColor.m_a = Convert.ToSingle(lineJobjet["color"][3].ToString());
+                lineColor.m_r = Convert.ToSingle(lineJObject["color"][0].ToString());
+                lineColor.m_g = Convert.ToSingle(lineJObject["color"][1].ToString());
+                lineColor.m_b = Convert.ToSingle(lineJObject["color"][2].ToString());
+                lineColor.m_a = Convert.ToSingle(lineJObject["color"][3].ToString());
                 colorGroup.Add(lineColor);
 
 
