@@ -1089,12 +1089,12 @@ namespace MIROVIA.SView.Base
             {
                 var dpiX = graphics.DpiX;
                 var dpiY = graphics.DpiY;
-                var externWidth = (float)SystemParameters.WorkArea.Width;
-                var externheight = (float)SystemParameters.WorkArea.Height;
-                var dcpi = (float)System.Math.Sqrt(dpiX * dpiX + dpiY * dpiY);
-                setNativeParameter("screenPPI", dcpi);
-                setNativeParameter("screenWidth", externWidth);
-                setNativeParameter("screenHeight", externheight);
+                var workAreaWidth = (float)SystemParameters.WorkArea.Width;
+                var workAreaHeight = (float)SystemParameters.WorkArea.Height;
+                var screenDiagonalDpi = (float)System.Math.Sqrt(dpiX * dpiX + dpiY * dpiY);
+                setNativeParameter("screenPPI", screenDiagonalDpi);
+                setNativeParameter("screenWidth", workAreaWidth);
+                setNativeParameter("screenHeight", workAreaHeight);
             }
 
             DirectionalLight_Intensity = 0.8f;
@@ -1994,13 +1994,13 @@ namespace MIROVIA.SView.Base
         {
             if (UseBackImage && !string.IsNullOrEmpty(_backgroundImage))
             {
-                var roaming = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
+                var documentsFolder = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
                 var backgroundDir = Environment.Is64BitProcess ? "64" : "32";
-                var backgroudImgPath = Path.Combine(Path.Combine(roaming, "TalraTo\\SView Designer", backgroundDir, "BackgroundImg"), _backgroundImage);
-                var fileInfo = new FileInfo(backgroudImgPath);
+                var backgroundImagePath = Path.Combine(Path.Combine(documentsFolder, "TalraTo\\SView Designer", backgroundDir, "BackgroundImg"), _backgroundImage);
+                var fileInfo = new FileInfo(backgroundImagePath);
                 if (fileInfo.Exists)
                 {
-                    SViewControl?.SetBackgroundImage(backgroudImgPath, 0);
+                    SViewControl?.SetBackgroundImage(backgroundImagePath, 0);
                 }
             }
         }

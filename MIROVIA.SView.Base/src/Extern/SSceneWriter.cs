@@ -69,7 +69,7 @@ namespace MIROVIA.SView.Base.Extern
                 viewportBackground.Add("type", new JValue(1));
 
                 string imageName = para.BackgroundImage == null ? null : para.BackgroundImage.Substring(para.BackgroundImage.LastIndexOf(@"\") + 1, para.BackgroundImage.Length - para.BackgroundImage.LastIndexOf(@"\") - 1);
-                string relativePath = AppDomain.CurrentDomain.BaseDirectory + @"data\background\picture\";
+                string pictureFolderPath = AppDomain.CurrentDomain.BaseDirectory + @"data\background\picture\";
                 if (string.IsNullOrEmpty(para.BackgroundImage) || para.BackgroundImage.Length == 0)
                 {
                     viewportBackground.Add("imageName", "");
@@ -77,15 +77,15 @@ namespace MIROVIA.SView.Base.Extern
                 else
                 {
                     string fileDir = para.BackgroundImage.Substring(0, para.BackgroundImage.LastIndexOf(@"\"));
-                    if (relativePath == fileDir + @"\")
+                    if (pictureFolderPath == fileDir + @"\")
                     {
                         viewportBackground.Add("imageName", new JValue(imageName));
                     }
                     else
                     {
-                        string value = @"background\picture\" + imageName;
-                        viewportBackground.Add("imageName", new JValue(value));
-                        RemoveItem(zipFile, value);
+                        string imageEntryName = @"background\picture\" + imageName;
+                        viewportBackground.Add("imageName", new JValue(imageEntryName));
+                        RemoveItem(zipFile, imageEntryName);
                         zipFile.AddFile(para.BackgroundImage, "./background/picture");
                         zipFile.Save();
                     }
@@ -96,21 +96,21 @@ namespace MIROVIA.SView.Base.Extern
                 viewportBackground.Add("type", new JValue(2));
 
                 string skyboxName = para.SkyboxName.Substring(para.SkyboxName.LastIndexOf(@"\") + 1, para.SkyboxName.Length - para.SkyboxName.LastIndexOf(@"\") - 1);
-                string relativePath = AppDomain.CurrentDomain.BaseDirectory + @"data\background\skyboxes\";
+                string skyboxesFolderPath = AppDomain.CurrentDomain.BaseDirectory + @"data\background\skyboxes\";
 
-                if (para.SkyboxName.Contains(relativePath))
+                if (para.SkyboxName.Contains(skyboxesFolderPath))
                 {
                     viewportBackground.Add("skyboxName", new JValue(skyboxName));
                 }
                 else
                 {
-                    string value = @"data\background\skyboxes\" + skyboxName;
-                    RemoveItem(zipFile, value + "/negx.jpg");
-                    RemoveItem(zipFile, value + "/negy.jpg");
-                    RemoveItem(zipFile, value + "/negz.jpg");
-                    RemoveItem(zipFile, value + "/posx.jpg");
-                    RemoveItem(zipFile, value + "/posy.jpg");
-                    RemoveItem(zipFile, value + "/posz.jpg");
+                    string skyboxEntryFolder = @"data\background\skyboxes\" + skyboxName;
+                    RemoveItem(zipFile, skyboxEntryFolder + "/negx.jpg");
+                    RemoveItem(zipFile, skyboxEntryFolder + "/negy.jpg");
+                    RemoveItem(zipFile, skyboxEntryFolder + "/negz.jpg");
+                    RemoveItem(zipFile, skyboxEntryFolder + "/posx.jpg");
+                    RemoveItem(zipFile, skyboxEntryFolder + "/posy.jpg");
+                    RemoveItem(zipFile, skyboxEntryFolder + "/posz.jpg");
 
                     string zipPath = @"data\background\skyboxes\" + skyboxName;
                     zipFile.AddFile(para.SkyboxName + "/negx.jpg", zipPath);
@@ -119,7 +119,7 @@ namespace MIROVIA.SView.Base.Extern
                     zipFile.AddFile(para.SkyboxName + "/posx.jpg", zipPath);
                     zipFile.AddFile(para.SkyboxName + "/posy.jpg", zipPath);
                     zipFile.AddFile(para.SkyboxName + "/posz.jpg", zipPath);
-                    viewportBackground.Add("skyboxName", new JValue(value));
+                    viewportBackground.Add("skyboxName", new JValue(skyboxEntryFolder));
                     zipFile.Save();
                 }
             }

@@ -124,13 +124,13 @@ namespace MIROVIA.SView.Base.Extern
                                 string imageName = jsonScene["scene"]["viewportBackground"]["imageName"].ToString();
                                 if (imageName.Contains("background\\picture"))
                                 {
-                                    string mSceneFolderPath = Environment.GetFolderPath(Environment.SpecialFolder.Personal) + "\\TalraTo\\SView Temp\\";
-                                    if (IsInsideFolder(mSceneFolderPath, mSceneFolderPath + "\\" + imageName))
+                                    string sceneFolderPath = Environment.GetFolderPath(Environment.SpecialFolder.Personal) + "\\TalraTo\\SView Temp\\";
+                                    if (IsInsideFolder(sceneFolderPath, sceneFolderPath + "\\" + imageName))
                                     {
-                                        if (!Directory.Exists(mSceneFolderPath))
-                                            Directory.CreateDirectory(mSceneFolderPath);
-                                        zip.ExtractSelectedEntries(imageName, "background\\picture", mSceneFolderPath, ExtractExistingFileAction.OverwriteSilently);
-                                        _sviewControl?.SetBackgroundImage(mSceneFolderPath + "\\" + imageName, 0);
+                                        if (!Directory.Exists(sceneFolderPath))
+                                            Directory.CreateDirectory(sceneFolderPath);
+                                        zip.ExtractSelectedEntries(imageName, "background\\picture", sceneFolderPath, ExtractExistingFileAction.OverwriteSilently);
+                                        _sviewControl?.SetBackgroundImage(sceneFolderPath + "\\" + imageName, 0);
                                     }
                                 }
                                 else
@@ -162,15 +162,15 @@ namespace MIROVIA.SView.Base.Extern
                                     String extractDirPath = Environment.GetFolderPath(Environment.SpecialFolder.Personal) + "\\TalraTo\\SView Designer Temp\\";
                                     if (!Directory.Exists(extractDirPath))
                                         Directory.CreateDirectory(extractDirPath);
-                                    string s = "background\\skyboxes\\" + skyboxName;
-                                    zip.ExtractSelectedEntries(s + "\\negx.jpg", s, extractDirPath, ExtractExistingFileAction.OverwriteSilently);
-                                    zip.ExtractSelectedEntries(s + "\\negy.jpg", s, extractDirPath, ExtractExistingFileAction.OverwriteSilently);
-                                    zip.ExtractSelectedEntries(s + "\\negz.jpg", s, extractDirPath, ExtractExistingFileAction.OverwriteSilently);
-                                    zip.ExtractSelectedEntries(s + "\\posx.jpg", s, extractDirPath, ExtractExistingFileAction.OverwriteSilently);
-                                    zip.ExtractSelectedEntries(s + "\\posy.jpg", s, extractDirPath, ExtractExistingFileAction.OverwriteSilently);
-                                    zip.ExtractSelectedEntries(s + "\\posz.jpg", s, extractDirPath, ExtractExistingFileAction.OverwriteSilently);
+                                    string skyboxFolder = "background\\skyboxes\\" + skyboxName;
+                                    zip.ExtractSelectedEntries(skyboxFolder + "\\negx.jpg", skyboxFolder, extractDirPath, ExtractExistingFileAction.OverwriteSilently);
+                                    zip.ExtractSelectedEntries(skyboxFolder + "\\negy.jpg", skyboxFolder, extractDirPath, ExtractExistingFileAction.OverwriteSilently);
+                                    zip.ExtractSelectedEntries(skyboxFolder + "\\negz.jpg", skyboxFolder, extractDirPath, ExtractExistingFileAction.OverwriteSilently);
+                                    zip.ExtractSelectedEntries(skyboxFolder + "\\posx.jpg", skyboxFolder, extractDirPath, ExtractExistingFileAction.OverwriteSilently);
+                                    zip.ExtractSelectedEntries(skyboxFolder + "\\posy.jpg", skyboxFolder, extractDirPath, ExtractExistingFileAction.OverwriteSilently);
+                                    zip.ExtractSelectedEntries(skyboxFolder + "\\posz.jpg", skyboxFolder, extractDirPath, ExtractExistingFileAction.OverwriteSilently);
 
-                                    _sviewControl?.SetSkybox(extractDirPath + s);
+                                    _sviewControl?.SetSkybox(extractDirPath + skyboxFolder);
                                 }
                             }
                             _sviewControl.SetBackgroundUseSkybox(true);

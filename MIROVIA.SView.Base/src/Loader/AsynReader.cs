@@ -226,9 +226,9 @@ namespace MIROVIA.SView.Base.Loader
         private delegate void loadEndHandler(SModel loadModel);
         private void AsynLoad(object topModel)
         {
-            var modelList = topModel as SModel;
+            var rootModel = topModel as SModel;
             var allModels = new List<SModel>();
-            GetAllSumModel(allModels, modelList);
+            GetAllSumModel(allModels, rootModel);
             SViewControl sViewControl = ViewControl;
 
             bool inView = true;
@@ -270,7 +270,7 @@ namespace MIROVIA.SView.Base.Loader
             }
             if (loadEndHandlers != null)
             {
-                loadEndHandlers(modelList);
+                loadEndHandlers(rootModel);
             }
             FireModelLoadedEvent();
 

@@ -20,18 +20,18 @@ namespace MIROVIA.SView.Base.NoteCommand {
             this.sviewControl = sviewControl;
         }
         public String GetNotesJSONString(List<SMeasure> notelist) {
-            SThreeDGestureNote sNoteAnnotateData;
+            SThreeDGestureNote gestureNote;
             JObject jsonObject = new JObject();
-            JObject jsonObj;
+            JObject noteJObject;
             JArray measuresJArray = new JArray();
 
             foreach (SMeasure item in notelist) {
-                sNoteAnnotateData = item as SThreeDGestureNote;
-                if (sNoteAnnotateData == null) {
+                gestureNote = item as SThreeDGestureNote;
+                if (gestureNote == null) {
                     continue;
                 }
-                jsonObj = ThreeDGestureToJson(sNoteAnnotateData);
-                measuresJArray.Add(jsonObj);
+                noteJObject = ThreeDGestureToJson(gestureNote);
+                measuresJArray.Add(noteJObject);
             }
             jsonObject.Add("measures", measuresJArray);
             return jsonObject.ToString();
@@ -55,7 +55,7 @@ namespace MIROVIA.SView.Base.NoteCommand {
             /// lines
             linesJArray = new JArray();
             for (int i = 0; i < sThreeNote.GetPointArry().Count; i++) {
-                JObject linesJObjSon = new JObject();
+                JObject lineJObject = new JObject();
                 /// 笔刷颜色
                 color = sThreeNote.GetNoteColor()[i] as Color;
                 if (color != null) {
@@ -64,15 +64,15 @@ namespace MIROVIA.SView.Base.NoteCommand {
                     colorJArray.Add(color.m_g);
                     colorJArray.Add(color.m_b);
                     colorJArray.Add(color.m_a);
-                    linesJObjSon.Add("color", colorJArray);
+                    lineJObject.Add("color", colorJArray);
                 }
                 /// 笔的宽度
                 width = (int)sThreeNote.GetNoteWidth()[i];
-                linesJObjSon.Add("width", width);
+                lineJObject.Add("width", width);
 
                 points = sThreeNote.GetPointArry()[i].ToString();
-                linesJObjSon.Add("points", points);
-                linesJArray.Add(linesJObjSon);
+                lineJObject.Add("points", points);
+                linesJArray.Add(lineJObject);
             }
             jsonObject.Add("lines", linesJArray);
 
