@@ -63,12 +63,12 @@ namespace MIROVIA.SView.Base.Extern
                 }
                 if (item.GetWorldTransform() != null)
                 {
-                    Quaternion Rotation = item.GetWorldTransform().Rotation();
+                    Quaternion rotation = item.GetWorldTransform().Rotation();
                     JArray lightRotation = new JArray();
-                    lightRotation.Add(Rotation.m_x);
-                    lightRotation.Add(Rotation.m_y);
-                    lightRotation.Add(Rotation.m_z);
-                    lightRotation.Add(Rotation.m_w);
+                    lightRotation.Add(rotation.m_x);
+                    lightRotation.Add(rotation.m_y);
+                    lightRotation.Add(rotation.m_z);
+                    lightRotation.Add(rotation.m_w);
                     light.Add("lightRotation", lightRotation);
 
                 }

@@ -158,16 +158,16 @@ namespace MIROVIA.SView.Base.Extern
             STexture texture = material.GetDiffuseMap();
             if(texture != null)
             {
-                byte[] imgdata = (byte[])texture.GetImageData();
+                byte[] imageData = (byte[])texture.GetImageData();
 
-                if (imgdata != null && imgdata.Length != 0)
+                if (imageData != null && imageData.Length != 0)
                 {
-                    using (System.IO.MemoryStream s = new System.IO.MemoryStream(imgdata))
+                    using (System.IO.MemoryStream imageStream = new System.IO.MemoryStream(imageData))
                     {
                         System.Windows.Media.Imaging.BitmapImage image = new System.Windows.Media.Imaging.BitmapImage();
                         image.BeginInit();
                         image.CacheOption = System.Windows.Media.Imaging.BitmapCacheOption.OnLoad;
-                        image.StreamSource = s;
+                        image.StreamSource = imageStream;
                         image.DecodePixelHeight = 1024;
                         image.DecodePixelWidth = 1024;
                         image.EndInit();
@@ -181,7 +181,7 @@ namespace MIROVIA.SView.Base.Extern
                             string hash;
                             using (System.Security.Cryptography.SHA256 sha = System.Security.Cryptography.SHA256.Create())
                             {
-                                hash = BitConverter.ToString(sha.ComputeHash(imgdata)).Replace("-", "");
+                                hash = BitConverter.ToString(sha.ComputeHash(imageData)).Replace("-", "");
                             }
                             string fileName = SafeFileName(DisplayName) + "_" + hash + "_diffuseMap.jpg";
                             tempDir = tempDir + fileName;
