@@ -1,6 +1,7 @@
 using M3DCLI;
 using System;
 using System.Windows.Input;
+using MIROVIA.SView.Base.Interaction;
 
 namespace MIROVIA.SView.Base.HotSpot
 {
@@ -107,12 +108,12 @@ namespace MIROVIA.SView.Base.HotSpot
             if (isFerture)
             {
                 result = this.sviewControl.GetNViewer().SelectTempShape(
-                    x, y, -2, 0);
+                    x, y, (int)INTERACTIVE_SELECT_TYPE.INTERACTIVE_SELECT_FEATURE, (int)SELECT_TYPE_PRE_SELECT.PRESELECT_TYPE_NONE);
             }
             if (result <= 0)
             {
                 result = this.sviewControl.GetNViewer().SelectTempShape(
-                    x, y, -1, 0);
+                    x, y, (int)INTERACTIVE_SELECT_TYPE.INTERACTIVE_SELECT_DESIGNER_POINT, (int)SELECT_TYPE_PRE_SELECT.PRESELECT_TYPE_NONE);
             }
 
             return result;
