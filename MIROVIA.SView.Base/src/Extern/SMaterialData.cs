@@ -158,7 +158,7 @@ namespace MIROVIA.SView.Base.Extern
             STexture texture = material.GetDiffuseMap();
             if(texture != null)
             {
-                byte[] imageData = (byte[])texture.GetImageData();
+                byte[] imageData = texture.GetImageData();
 
                 if (imageData != null && imageData.Length != 0)
                 {
