@@ -76,17 +76,17 @@ namespace MIROVIA.SView.Base.Extern
                 using (ZipFile zip = new ZipFile(this._svlxFilePath, System.Text.Encoding.UTF8))
                 {
                     System.Collections.Generic.ICollection<ZipEntry> collectionEntries = zip.Entries;
-                    ZipEntry _entry = null;
+                    ZipEntry imageEntry = null;
 
                     foreach (ZipEntry zipEntry in collectionEntries)
                     {
                         string strExt = zipEntry.FileName.Substring(zipEntry.FileName.LastIndexOf('.') + 1);
 
-                        if (_entry == null)
+                        if (imageEntry == null)
                         {
                             if (zipEntry.FileName == _strImageFileName || strExt == "image")
                             {
-                                _entry = zipEntry;
+                                imageEntry = zipEntry;
                             }
                         }
 
@@ -98,10 +98,10 @@ namespace MIROVIA.SView.Base.Extern
                         }
                         #endregion
                     }
-                    if (_entry != null)
+                    if (imageEntry != null)
                     {
                         MemoryStream stream = new MemoryStream();
-                        _entry.Extract(stream);
+                        imageEntry.Extract(stream);
                         InitImages(stream);
                         ret = 1;
                     }
@@ -121,9 +121,9 @@ namespace MIROVIA.SView.Base.Extern
             if (fileName.Substring (fileName.LastIndexOf('.')+1)== "image") {
                 stream = new MemoryStream();
                 FileStream imageStream=new FileStream(fileName,FileMode.Open,FileAccess.Read);
-                byte[] segment = new byte[imageStream.Length];
-                imageStream.Read(segment,0,(int)imageStream.Length);
-                stream.Write(segment, 0, (int)imageStream.Length);
+                byte[] fileBytes = new byte[imageStream.Length];
+                imageStream.Read(fileBytes,0,(int)imageStream.Length);
+                stream.Write(fileBytes, 0, (int)imageStream.Length);
                 imageStream.Close();
             }
             ret = InitImages(stream);

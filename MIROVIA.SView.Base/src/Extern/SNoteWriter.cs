@@ -98,18 +98,18 @@ namespace MIROVIA.SView.Base.Extern
             }
 
             Vector3 annotationPos = sAnnotation.GetAnnotationPos();
-            JArray jarrayAP = new JArray();
-            jarrayAP.Add(annotationPos.m_x);
-            jarrayAP.Add(annotationPos.m_y);
-            jarrayAP.Add(annotationPos.m_z);
-            annotation.Add("annotationPos", jarrayAP);
+            JArray annotationPosJArray = new JArray();
+            annotationPosJArray.Add(annotationPos.m_x);
+            annotationPosJArray.Add(annotationPos.m_y);
+            annotationPosJArray.Add(annotationPos.m_z);
+            annotation.Add("annotationPos", annotationPosJArray);
 
             Vector3 centerPos = sAnnotation.GetCenterPos();
-            JArray jarrayCP = new JArray();
-            jarrayCP.Add(centerPos.m_x);
-            jarrayCP.Add(centerPos.m_y);
-            jarrayCP.Add(centerPos.m_z);
-            annotation.Add("centerPos", jarrayCP);
+            JArray centerPosJArray = new JArray();
+            centerPosJArray.Add(centerPos.m_x);
+            centerPosJArray.Add(centerPos.m_y);
+            centerPosJArray.Add(centerPos.m_z);
+            annotation.Add("centerPos", centerPosJArray);
 
 
             //作者信息
