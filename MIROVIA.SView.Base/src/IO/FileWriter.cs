@@ -89,8 +89,8 @@ namespace MIROVIA.SView.Base.IO
 
             if (viewControl.SHotSpotManager != null)
             {
-                SHotspotWriter pathLineWriter = new SHotspotWriter(viewControl.SHotSpotManager, filePath,viewControl.ReadFilePath);
-                pathLineWriter.WriteHotspotFile();
+                SHotspotWriter hotspotWriter = new SHotspotWriter(viewControl.SHotSpotManager, filePath,viewControl.ReadFilePath);
+                hotspotWriter.WriteHotspotFile();
             }
             if (viewControl.LightManager != null)
             {
