@@ -46,7 +46,7 @@ namespace MIROVIA.SView.Base.IO
         {
             this.filePath = "";
 
-            this.version = 0;
+            this.version = svlxType;
 
             this.viewControl = viewControl;
         }
