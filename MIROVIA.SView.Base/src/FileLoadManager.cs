@@ -79,11 +79,11 @@ namespace MIROVIA.SView.Base
                 _models = model;
             }
 
-            private SViewControl _sViewSViewBaseControl;
+            private SViewControl _sViewBaseControl;
             public SViewControl SViewBaseControl
             {
-                get { return _sViewSViewBaseControl; }
-                set { _sViewSViewBaseControl = value; }
+                get { return _sViewBaseControl; }
+                set { _sViewBaseControl = value; }
             }
 
             private List<SModel> _models;
@@ -136,7 +136,7 @@ namespace MIROVIA.SView.Base
                     {
                     // The state changes to Converting without raising an event.
                     State = LoadState.Converting;
-                    SViewControl sView = _sViewSViewBaseControl;
+                    SViewControl sView = _sViewBaseControl;
                     if (sView.AsynReader.ReadParameter != null)
                     {
                         // The fixed block pins the buffer, so the pointer handed to the model
@@ -194,7 +194,7 @@ namespace MIROVIA.SView.Base
         /// TryTake barely waits.
         /// </summary>
         TimeSpan _takeSpan = new TimeSpan(10);
-        System.Threading.Thread _loadMangaerThread;
+        System.Threading.Thread _loadManagerThread;
         private bool _waitingTaskListenFlag;
         private bool _loadCompleteFlag;
         private readonly object _listenLock = new object();
@@ -226,10 +226,10 @@ namespace MIROVIA.SView.Base
         {
             lock (_listenLock)
             {
-                if (_loadMangaerThread == null)
+                if (_loadManagerThread == null)
                 {
-                    _loadMangaerThread = new Thread(WaitingTaskListen);
-                    _loadMangaerThread.Start();
+                    _loadManagerThread = new Thread(WaitingTaskListen);
+                    _loadManagerThread.Start();
                 }
             }
         }
@@ -256,7 +256,7 @@ namespace MIROVIA.SView.Base
                     {
                         lock (_listenLock)
                         {
-                        if (_loadMangaerThread != Thread.CurrentThread)
+                        if (_loadManagerThread != Thread.CurrentThread)
                         {
                             break;
                         }
@@ -274,7 +274,7 @@ namespace MIROVIA.SView.Base
                         {
                             //所有任务都已经执行了
                             _waitingTaskListenFlag = false;
-                            _loadMangaerThread = null;
+                            _loadManagerThread = null;
                         }
                         }
                     }
@@ -294,9 +294,9 @@ namespace MIROVIA.SView.Base
             // listener has taken over.
             lock (_listenLock)
             {
-                if (_loadMangaerThread == null || _loadMangaerThread == Thread.CurrentThread)
+                if (_loadManagerThread == null || _loadManagerThread == Thread.CurrentThread)
                 {
-                    _loadMangaerThread = null;
+                    _loadManagerThread = null;
                     SViewBase.AsynReadCloseFile();
                 }
             }
@@ -376,7 +376,7 @@ namespace MIROVIA.SView.Base
         {
             lock (_listenLock)
             {
-                _loadMangaerThread = null;
+                _loadManagerThread = null;
                 _waitingTaskListenFlag = false;
                 foreach (var task in _executingTasks)
                 {
@@ -419,9 +419,9 @@ namespace MIROVIA.SView.Base
             }
             if (model.GetChildren() != null)
             {
-                foreach (SModel m in model.GetChildren())
+                foreach (SModel child in model.GetChildren())
                 {
-                    GetAllSumModel(allModels, m);
+                    GetAllSumModel(allModels, child);
                 }
             }
         }
@@ -437,7 +437,7 @@ namespace MIROVIA.SView.Base
                 TaskModelNum = 1;
             }
 
-            List< List<SModel>> AllTaskModels = new List<List<SModel>>();
+            List< List<SModel>> allTaskModels = new List<List<SModel>>();
 
 
 
@@ -451,12 +451,12 @@ namespace MIROVIA.SView.Base
                 // and 450 models this gives the ranges 0 to 199, 200 to 399 and 400 to 449.
                 oneList = models.Take(iMaxNum).Skip(i).ToList();
                 iMaxNum += TaskModelNum;
-                AllTaskModels.Add(oneList);
+                allTaskModels.Add(oneList);
             }
 
-            foreach (List<SModel> model in AllTaskModels)
+            foreach (List<SModel> taskModels in allTaskModels)
             {
-                AddOneTask(model);
+                AddOneTask(taskModels);
             }
 
             // The listener is started after the tasks are queued, so its first take finds work.
@@ -478,9 +478,9 @@ namespace MIROVIA.SView.Base
             DownloadFiles(modelList);
         }
 
-        private void AddOneTask(List<SModel> model)
+        private void AddOneTask(List<SModel> models)
         {
-            FileloadTask task = new FileloadTask(model);
+            FileloadTask task = new FileloadTask(models);
             AddTask(task);
         }
     }
