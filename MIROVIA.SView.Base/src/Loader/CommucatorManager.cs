@@ -22,7 +22,7 @@ namespace MIROVIA.SView.Base.Loader
 
         public event OnceCommucateCloseHandler OnceCommucateCloseEvent;
 
-        private object lockOject = new object();
+        private object lockObject = new object();
 
         private Queue<PlatformInfo> notExecuteCommucatorList = new Queue<PlatformInfo>();
 
@@ -54,7 +54,7 @@ namespace MIROVIA.SView.Base.Loader
 
         public Commucator  GetCommucator(PlatformInfo platformInfo) 
         {
-            lock (lockOject) 
+            lock (lockObject) 
             {
                 string key = Commucator.ConstructorKey(platformInfo);
                 if(!string.IsNullOrEmpty(key))
@@ -68,7 +68,7 @@ namespace MIROVIA.SView.Base.Loader
 
         public Commucator GetCommucator(string key)
         {
-            lock (lockOject) 
+            lock (lockObject) 
             {
                 if (!string.IsNullOrEmpty(key))
                 {
@@ -91,7 +91,7 @@ namespace MIROVIA.SView.Base.Loader
 
         public bool ExecuteCommucators(List<PlatformInfo> platforms)
         {
-            lock (lockOject)
+            lock (lockObject)
             {
                 if (platforms != null && platforms.Count > 0)
                 {
@@ -108,7 +108,7 @@ namespace MIROVIA.SView.Base.Loader
         
         public bool UnExecuteCommucators(List<PlatformInfo> platforms) 
         {
-            lock (lockOject)
+            lock (lockObject)
             {
                 if (platforms != null && platforms.Count > 0)
                 {
@@ -125,7 +125,7 @@ namespace MIROVIA.SView.Base.Loader
 
         public bool ExecuteCommucator(PlatformInfo platformInfo) 
         {
-            lock (lockOject)
+            lock (lockObject)
             {
                 if (isBusy)
                 {
@@ -187,7 +187,7 @@ namespace MIROVIA.SView.Base.Loader
 
         public bool UnExecuteCommucator(PlatformInfo platformInfo) 
         {
-            lock (lockOject)
+            lock (lockObject)
             {
                 Commucator commucator = this.GetCommucator(platformInfo);
                 UnExecuteCommucator(commucator);
@@ -197,7 +197,7 @@ namespace MIROVIA.SView.Base.Loader
 
         public bool UnExecuteCommucator(Commucator commucator)
         {
-            lock (lockOject)
+            lock (lockObject)
             {
                 if ((commucator != null) && commucators.ContainsKey(commucator.Key))
                 {
@@ -217,7 +217,7 @@ namespace MIROVIA.SView.Base.Loader
 
         private void ExecuteNextCommucator() 
         {
-            lock (lockOject)
+            lock (lockObject)
             {
                 if (notExecuteCommucatorList.Count > 0)
                 {
@@ -229,7 +229,7 @@ namespace MIROVIA.SView.Base.Loader
 
         private void CommucatorOnCommucateCloseEvent(Commucator sender, Commucator.CommucatorExecuteState commucateState)
         {
-            lock (lockOject)
+            lock (lockObject)
             {
                 if (commucateState == Commucator.CommucatorExecuteState.COMMUCATE_CLOSE)
                 {
@@ -251,7 +251,7 @@ namespace MIROVIA.SView.Base.Loader
 
          public Commucator GetOrCreateCommucator(PlatformInfo platformInfo) 
          {
-             lock (lockOject) 
+             lock (lockObject) 
              {
                  Commucator commucator = GetCommucator(platformInfo);
                  if (commucator == null)
@@ -275,15 +275,15 @@ namespace MIROVIA.SView.Base.Loader
                 {
                     if (!this.sViewControl.IsMemoryRichForOptimize())
                     {
-                        Commucator deleteCommucate = null;
+                        Commucator oldestCommucator = null;
                         foreach (Commucator commucator in commucators.Values)
                         {
-                            if (deleteCommucate == null)
-                                deleteCommucate = commucator;
-                            else if (deleteCommucate.Id > commucator.Id)
-                                deleteCommucate = commucator;
+                            if (oldestCommucator == null)
+                                oldestCommucator = commucator;
+                            else if (oldestCommucator.Id > commucator.Id)
+                                oldestCommucator = commucator;
                         }
-                        UnExecuteCommucator(deleteCommucate);
+                        UnExecuteCommucator(oldestCommucator);
                     }
                 }
             }
@@ -291,7 +291,7 @@ namespace MIROVIA.SView.Base.Loader
 
         private bool Add(Commucator commucator)
         {
-            lock (lockOject)
+            lock (lockObject)
             {
                 if (GetCommucator(commucator.Key) == null)
                 {
@@ -304,7 +304,7 @@ namespace MIROVIA.SView.Base.Loader
 
         private bool Remove(Commucator commucator)
         {
-            lock (lockOject)
+            lock (lockObject)
             {
                 if ((commucator != null) && (GetCommucator(commucator.Key) != null))
                 {
@@ -316,7 +316,7 @@ namespace MIROVIA.SView.Base.Loader
 
         public void CloseAllCommucator() 
         {
-            lock (lockOject)
+            lock (lockObject)
             {
                 foreach (Commucator commucator in commucators.Values)
                 {
