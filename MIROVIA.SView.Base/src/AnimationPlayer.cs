@@ -148,8 +148,7 @@ namespace MIROVIA.SView.Base
 		{
 			bool result = false;
 			ClearData();
-			string pAviFile = avifilePath;
-			if (pAviFile == null || !this.viewer.AnimationOpen(pAviFile))
+			if (avifilePath == null || !this.viewer.AnimationOpen(avifilePath))
 			{
 				result = false;
 			}

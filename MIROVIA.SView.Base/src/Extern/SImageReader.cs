@@ -116,7 +116,6 @@ namespace MIROVIA.SView.Base.Extern
 
 
         public int ReadImageFile(String fileName) {
-            int ret = 0;
             MemoryStream stream = null;
             if (fileName.Substring (fileName.LastIndexOf('.')+1)== "image") {
                 stream = new MemoryStream();
@@ -126,8 +125,7 @@ namespace MIROVIA.SView.Base.Extern
                 stream.Write(fileBytes, 0, (int)imageStream.Length);
                 imageStream.Close();
             }
-            ret = InitImages(stream);
-            return ret;
+            return InitImages(stream);
         }
 
         /// <summary>
