@@ -31,7 +31,7 @@ namespace MIROVIA.SView.Base
         /// <summary>
         /// Name-to-type registry, keyed with the default case-sensitive string comparer.
         /// </summary>
-        private Dictionary<string, Type> _registreCommond = new Dictionary<string, Type>();
+        private Dictionary<string, Type> _registeredCommands = new Dictionary<string, Type>();
         private bool _isBusy = false;//当前渲染控件是否有命令正在执行
         /// <summary>
         /// One listener instance is attached to every command that goes through AddCommand.
@@ -66,12 +66,12 @@ namespace MIROVIA.SView.Base
 
             // The first registration wins: a duplicate name returns false and the existing type is
             // kept.
-            if (_registreCommond.ContainsKey(commandName))
+            if (_registeredCommands.ContainsKey(commandName))
             {
 				return false; 
             }
 
-            _registreCommond.Add(commandName, type);
+            _registeredCommands.Add(commandName, type);
             return true;
         }
         /// <summary>
@@ -83,12 +83,12 @@ namespace MIROVIA.SView.Base
         {
             SCommand command = null;
             // An unregistered name returns null instead of throwing.
-            if (_registreCommond.ContainsKey(commandName))
+            if (_registeredCommands.ContainsKey(commandName))
             {
-                Type t = _registreCommond[commandName];
+                Type commandType = _registeredCommands[commandName];
                 // The type needs a public parameterless constructor; a type that is not an
                 // SCommand is still instantiated, but the as-cast turns it into null.
-                command = Activator.CreateInstance(t) as SCommand;
+                command = Activator.CreateInstance(commandType) as SCommand;
             }
 
             return command;
@@ -139,7 +139,7 @@ namespace MIROVIA.SView.Base
         /// <returns></returns>
         public SCommand FindCommandByName(string strName)
         {
-            SCommand findcmd = null;
+            SCommand foundCommand = null;
 
             // The scan starts at the last index and stops at the first match, so among several running
             // commands with the same name it returns the one added most recently.
@@ -147,12 +147,12 @@ namespace MIROVIA.SView.Base
             {
                 if (strName == _commandList[i].GetName())
                 {
-                    findcmd = _commandList[i];
+                    foundCommand = _commandList[i];
                     break;
                 }
             }
 
-            return findcmd;
+            return foundCommand;
         }
 
         /// <summary>

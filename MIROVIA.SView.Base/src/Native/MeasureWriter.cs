@@ -83,12 +83,12 @@ namespace MIROVIA.SView.Base.Native
             measureJObject.Add("text", new JValue(sMeasure.GetMeasureValue()));
             
             //文字位置
-            Vector3 m3DVector3 = sMeasure.GetTextPosition();
-            JArray xJArray = new JArray();
-            xJArray.Add(m3DVector3.m_x);
-            xJArray.Add(m3DVector3.m_y);
-            xJArray.Add(m3DVector3.m_z);
-            measureJObject.Add("position", xJArray);
+            Vector3 textPosition = sMeasure.GetTextPosition();
+            JArray textPositionJArray = new JArray();
+            textPositionJArray.Add(textPosition.m_x);
+            textPositionJArray.Add(textPosition.m_y);
+            textPositionJArray.Add(textPosition.m_z);
+            measureJObject.Add("position", textPositionJArray);
 
             //线段
             JArray linePortion = new JArray();  //测量的所有线段
@@ -140,15 +140,15 @@ namespace MIROVIA.SView.Base.Native
                     JObject pointJObject = new JObject();
                     int type = point.GetDrawType();
                     float size = point.GetSize();
-                    var pointPath = point.GetPoint();  //点的坐标
+                    var position = point.GetPoint();  //点的坐标
                     pointJObject.Add("type", new JValue(type));
                     pointJObject.Add("size", new JValue(size));
                     //坐标
-                    JArray pathJArray = new JArray();
-                    pathJArray.Add(pointPath.m_x);
-                    pathJArray.Add(pointPath.m_y);
-                    pathJArray.Add(pointPath.m_z);
-                    pointJObject.Add("point", pathJArray);
+                    JArray positionJArray = new JArray();
+                    positionJArray.Add(position.m_x);
+                    positionJArray.Add(position.m_y);
+                    positionJArray.Add(position.m_z);
+                    pointJObject.Add("point", positionJArray);
                     pointPortion.Add(pointJObject);
                 }
             }
