@@ -88,18 +88,18 @@ namespace MIROVIA.SView.Base.Extern
             bool result = false;
             if (guid != null)
             {
-                List<M3DCLI.SAnnotation> listAnnotation = new List<M3DCLI.SAnnotation>();
+                List<M3DCLI.SAnnotation> matchingAnnotations = new List<M3DCLI.SAnnotation>();
                 foreach (M3DCLI.SAnnotation annotation in annotations)
                 {
-                    string id = annotation.GetGUID();
-                    if ((id != null) && (id.Equals(guid)))
+                    string annotationGuid = annotation.GetGUID();
+                    if ((annotationGuid != null) && (annotationGuid.Equals(guid)))
                     {
-                        listAnnotation.Add(annotation);
+                        matchingAnnotations.Add(annotation);
                     }
                 }
-                if (listAnnotation.Count > 0)
+                if (matchingAnnotations.Count > 0)
                 {
-                    foreach (M3DCLI.SAnnotation annotation in listAnnotation)
+                    foreach (M3DCLI.SAnnotation annotation in matchingAnnotations)
                     {
                         Remove(annotation);
                     }

@@ -84,8 +84,8 @@ namespace MIROVIA.SView.Base.HotSpot
         /// 执行编辑命令.
         /// </summary>
         /// <param name="hotSpotCommandType">编辑命令类型</param>
-        /// <param name="noteTypw">标注编辑类型</param>
-        public void ExcuateCmmand(HotSpotCommandType hotSpotCommandType, int noteTypw)
+        /// <param name="noteType">标注编辑类型</param>
+        public void ExcuateCmmand(HotSpotCommandType hotSpotCommandType, int noteType)
         {
             _currentCommand = GetCommand(hotSpotCommandType);
             if (_currentCommand != null)

@@ -78,7 +78,7 @@ namespace MIROVIA.SView.Base.NoteCommand
         /// 执行Command命令
         /// </summary>
         /// <param name="noteCommandType"></param>
-        public void ExcuateCmmand(NoteCommandType noteCommandType, int noteTypw)
+        public void ExcuateCmmand(NoteCommandType noteCommandType, int noteType)
         {
             _currentCommand = GetCommand(noteCommandType);
             if (_currentCommand != null)
@@ -86,9 +86,9 @@ namespace MIROVIA.SView.Base.NoteCommand
                 _noteCommandType = noteCommandType;
                 GetSviewControl().GetCommandManager().AddCommand(_currentCommand);
 
-                M3DCLI.SAnnotation anno = CreateNote(noteCommandType);
-                anno.SetAnnotationType(noteTypw);
-                _currentCommand.CurAnnotation = anno;
+                M3DCLI.SAnnotation annotation = CreateNote(noteCommandType);
+                annotation.SetAnnotationType(noteType);
+                _currentCommand.CurAnnotation = annotation;
                 _currentCommand.NoteCommandManager = this;
                 _currentCommand.Execute();
             }
