@@ -679,8 +679,8 @@ namespace MIROVIA.SView.Base
 				if (step != null)
 				{
 					int index = _animationTasks.IndexOf(step);
-					float max = (100.0f / _animationTasks.Count());
-					result = (float)(index * max + step.Percent() * max / 100.0f);
+					float percentPerTask = (100.0f / _animationTasks.Count());
+					result = (float)(index * percentPerTask + step.Percent() * percentPerTask / 100.0f);
 					temPausePos = step.Percent();
 				}
 			}
@@ -710,8 +710,8 @@ namespace MIROVIA.SView.Base
 			else if (_animationTasks.Count() > 1)
 			{
 				int index = _animationTasks.IndexOf(step);
-				float max = (100.0f / _animationTasks.Count());
-				result = (float)(index * max + step.Percent() * max / 100.0f);
+				float percentPerTask = (100.0f / _animationTasks.Count());
+				result = (float)(index * percentPerTask + step.Percent() * percentPerTask / 100.0f);
 				temPausePos = step.Percent();
 			}
 			return result;
@@ -740,14 +740,14 @@ namespace MIROVIA.SView.Base
 			}
 			else if (_animationTasks.Count() > 1)
 			{
-				float max = (100.0f / _animationTasks.Count());
-				int pos = (int)Math.Floor(percent / max);
+				float percentPerTask = (100.0f / _animationTasks.Count());
+				int pos = (int)Math.Floor(percent / percentPerTask);
 				if (pos < _animationTasks.Count() && pos >= 0)
 				{
 					SAnimationTask task = _animationTasks.ElementAt(pos);
 					SetActiveTask(task);
 					PlayNextAll();
-					float stepPos = (percent - pos * max) * 100.0f / max;
+					float stepPos = (percent - pos * percentPerTask) * 100.0f / percentPerTask;
 					pausePos = stepPos;
 				}
 			}
@@ -778,7 +778,7 @@ namespace MIROVIA.SView.Base
 		public class HandlerTask
 		{
 			private SAnimationTask _currentWorkTask = null;
-			private bool _stoped = false;
+			private bool _stopped = false;
 			public bool canBegin = false;
 
 			private AnimationPlayer _manager;
@@ -788,7 +788,7 @@ namespace MIROVIA.SView.Base
 				_manager = manager;
 			}
 
-			public void SetCurrentWoekTask(SAnimationTask task)
+			public void SetCurrentWorkTask(SAnimationTask task)
 			{
 				_currentWorkTask = task;
 			}
@@ -830,14 +830,14 @@ namespace MIROVIA.SView.Base
 						{
 							listener.OnTick(_manager, _manager.GetActiveTask());
 						}
-						_stoped = false;
+						_stopped = false;
 					}
 					else
 					{
 						_currentWorkTask = null;
-						if (!_stoped)
+						if (!_stopped)
 						{
-							_stoped = true;
+							_stopped = true;
 							foreach (IAnimatinTaskListener listener in _manager._animatinTaskListeners)
 							{
 								listener.OnStopTask(_manager, _manager.GetActiveTask());
@@ -877,7 +877,7 @@ namespace MIROVIA.SView.Base
 		private void CloseTaskList()
 		{
 			_handlerTask.canBegin = false;
-			_handlerTask.SetCurrentWoekTask(null);
+			_handlerTask.SetCurrentWorkTask(null);
 			workTaskList.Clear();
 			if (GetActiveTask() != null)
 			{
