@@ -49,20 +49,20 @@ namespace MIROVIA.SView.Base.Loader
             {
                 strLanguage = "en_US";
             }
-            ResourceDictionary lang_cd = null;
+            ResourceDictionary languageDictionary = null;
 
             try
             {
-                lang_cd = System.Windows.Application.LoadComponent(new Uri(@"/SViewBase;Component/lang/" + strLanguage + ".xaml", UriKind.Relative)) as ResourceDictionary;
+                languageDictionary = System.Windows.Application.LoadComponent(new Uri(@"/SViewBase;Component/lang/" + strLanguage + ".xaml", UriKind.Relative)) as ResourceDictionary;
             }
             catch (Exception e)
             {
             }
 
 
-            if (lang_cd != null)
+            if (languageDictionary != null)
             {
-                System.Windows.Application.Current.Resources.MergedDictionaries.Add(lang_cd);
+                System.Windows.Application.Current.Resources.MergedDictionaries.Add(languageDictionary);
 
             }
         }
@@ -124,13 +124,13 @@ namespace MIROVIA.SView.Base.Loader
         public SModel AsynAddModel(ReadParameter readParameter, ModelLoadedResponseHandler modelLoadedHander)
         {
             SModel model = null;
-            System.Timers.Timer UpdateTimer = new System.Timers.Timer(100);
+            System.Timers.Timer updateTimer = new System.Timers.Timer(100);
             try
             {
                 onModelLoadedResponseHandler = modelLoadedHander;
-                UpdateTimer.Elapsed += UpdateTimer_Elapsed;
-                UpdateTimer.AutoReset = true;
-                UpdateTimer.Enabled = true;
+                updateTimer.Elapsed += UpdateTimer_Elapsed;
+                updateTimer.AutoReset = true;
+                updateTimer.Enabled = true;
                 this.readParameter = readParameter;
                 FireReadBeginEvent();
                 model = ViewControl.ModelManager.AsynGetModel(readParameter);
@@ -150,8 +150,8 @@ namespace MIROVIA.SView.Base.Loader
 
                 ViewControl.ModelManager.AsynAddModelInLast(model, ViewControl.GetTopModel());
                 FireAsseblyReadEndEvent();
-                UpdateTimer.Stop();
-                UpdateTimer.Close();
+                updateTimer.Stop();
+                updateTimer.Close();
                 if ((ViewControl.LightManager != null) && (ViewControl.LightManager.Lights.Count == 0))
                 {
                     ViewControl.LightManager.CreateDefaultLights();
@@ -160,18 +160,18 @@ namespace MIROVIA.SView.Base.Loader
           
 
                 M3DCLI.Viewer viewer = this.ViewControl.GetNViewer();
-                string animationXMlStr = viewer.GetAnimationXMLData();
-                if (animationXMlStr.Length > 0)
+                string animationXml = viewer.GetAnimationXMLData();
+                if (animationXml.Length > 0)
                 {
-                    viewer.AnimationOpenXMLData(animationXMlStr);
+                    viewer.AnimationOpenXMLData(animationXml);
                 }
                 AsynFillTopModel(model);
                 FireReadEndEvent();
             }
             catch (Exception e)
             {
-                UpdateTimer.Stop();
-                UpdateTimer.Close();
+                updateTimer.Stop();
+                updateTimer.Close();
                 string titlestr = ControlResource.FindString("Warning");
 
                 UIHelper.ShowWarning(ViewControl, Application.Current.FindResource("Memory_Warning_stop_Fill_model")
