@@ -81,12 +81,12 @@ namespace MIROVIA.SView.Base.Extern
 			{
 				return camera;
 			}
-			foreach (SCamera camerac in this._cameras)
+			foreach (SCamera candidate in this._cameras)
 			{
-                String cameraName = camerac.GetName();
+                String cameraName = candidate.GetName();
                 if ((cameraName != null) && cameraName.Equals(name))
 				{
-					camera = camerac;
+					camera = candidate;
 					break;
 				}
 			}
