@@ -83,12 +83,12 @@ namespace MIROVIA.SView.Base
                     exeMap.ExeConfigFilename = _configPath;
                     if (fileInfo.Exists)
                     {
-                        var tConfiguration =
+                        var configuration =
                         ConfigurationManager.OpenMappedExeConfiguration(exeMap, ConfigurationUserLevel.None);
-                        if (tConfiguration.Sections["appSettings"] != null)
+                        if (configuration.Sections["appSettings"] != null)
                         {
                             //内存，硬盘方式读取数据设置
-                            LoadBaseControlStaticParameter(tConfiguration.AppSettings);
+                            LoadBaseControlStaticParameter(configuration.AppSettings);
                         }
                     }
                 }
