@@ -55,56 +55,56 @@ namespace MIROVIA.SView.Plugin.FileCommand
             for (int j = 0; j < e.OperationDataA.Count; j++)
             {
                 //一个单条操作数据
-                CLIRestoreOperationData clidata = (CLIRestoreOperationData)e.OperationDataA[j];
+                CLIRestoreOperationData operationData = (CLIRestoreOperationData)e.OperationDataA[j];
 
                 //判断原sobject
-                if (clidata.SObject != null)
+                if (operationData.SObject != null)
                 {
                     //1.模型树节点增删
-                    if (clidata.ObjectType == CLIObjectType.Instance) //"模型树下" 的 model对象 撤销增删操作
+                    if (operationData.ObjectType == CLIObjectType.Instance) //"模型树下" 的 model对象 撤销增删操作
                     {
-                        if (clidata.SObject is SModel)
+                        if (operationData.SObject is SModel)
                         {
                             ////获取sobject
-                            SModel sTmp = (SModel)clidata.SObject;
-                            if (clidata.OperationType == CLIOperationType.Create)
+                            SModel model = (SModel)operationData.SObject;
+                            if (operationData.OperationType == CLIOperationType.Create)
                             {
-                                _page.EditItemNode(Base.Utils.ControlResource.FindString("Model_Assembly"), "", sTmp, 2);
+                                _page.EditItemNode(Base.Utils.ControlResource.FindString("Model_Assembly"), "", model, 2);
                             }
                         }
                     }
 
                     //2.自定义视图增删撤销
-                    else if (clidata.ObjectType == CLIObjectType.ModelView) //自定义视图
+                    else if (operationData.ObjectType == CLIObjectType.ModelView) //自定义视图
                     {
-                        if (clidata.OperationType == CLIOperationType.Create && clidata.SObject is SModelView) //增加操作的撤销
+                        if (operationData.OperationType == CLIOperationType.Create && operationData.SObject is SModelView) //增加操作的撤销
                         {
-                            SModelView sModelViewupdate = (SModelView)clidata.SObject;
-                            _page.EditItemNode(Base.Utils.ControlResource.FindString("Model_CustomView"), "", sModelViewupdate, 2);
+                            SModelView modelView = (SModelView)operationData.SObject;
+                            _page.EditItemNode(Base.Utils.ControlResource.FindString("Model_CustomView"), "", modelView, 2);
                         }
 
-                        if (clidata.OperationType == CLIOperationType.Delete && clidata.SObject is SModelView) //删除的撤销
+                        if (operationData.OperationType == CLIOperationType.Delete && operationData.SObject is SModelView) //删除的撤销
                         {
-                            SModelView sModelViewupdate = (SModelView)clidata.SObject;
-                            _viewControl.ModelViewManager.RemoveView(sModelViewupdate);
-                            _page.EditItemNode(Base.Utils.ControlResource.FindString("Model_CustomView"), "", sModelViewupdate, 3);
+                            SModelView modelView = (SModelView)operationData.SObject;
+                            _viewControl.ModelViewManager.RemoveView(modelView);
+                            _page.EditItemNode(Base.Utils.ControlResource.FindString("Model_CustomView"), "", modelView, 3);
                         }
 
-                        if (clidata.OperationType == CLIOperationType.Move && clidata.SObject is SModelView) //更新的撤销
+                        if (operationData.OperationType == CLIOperationType.Move && operationData.SObject is SModelView) //更新的撤销
                         {
-                            SModelView sModelViewupdate = (SModelView)clidata.SObject;
-                            _viewControl.ModelViewManager.Insert(clidata.SObjectIndex, sModelViewupdate);
-                            _page.EditItemNode(Base.Utils.ControlResource.FindString("Model_CustomView"), "", sModelViewupdate, 1);
+                            SModelView modelView = (SModelView)operationData.SObject;
+                            _viewControl.ModelViewManager.Insert(operationData.SObjectIndex, modelView);
+                            _page.EditItemNode(Base.Utils.ControlResource.FindString("Model_CustomView"), "", modelView, 1);
                         }
                     }
 
                     //3.批注撤销
-                    else if (clidata.ObjectType == CLIObjectType.Annotation)
+                    else if (operationData.ObjectType == CLIObjectType.Annotation)
                     {
-                        //clidata.SObject不等于null的时候，判断是哪一种批注图层、把批注加到分类里面去
-                        if (clidata.SObject is SAnnotation)
+                        //operationData.SObject不等于null的时候，判断是哪一种批注图层、把批注加到分类里面去
+                        if (operationData.SObject is SAnnotation)
                         {
-                            SAnnotation sannotation = (SAnnotation)clidata.SObject;
+                            SAnnotation sannotation = (SAnnotation)operationData.SObject;
 
                             string annoName = null;
                             if (sannotation.GetAnnotationType() == SAnnotation.ANNOTATION_TYPE_BASE)
@@ -119,15 +119,15 @@ namespace MIROVIA.SView.Plugin.FileCommand
                             {
                                 annoName = Base.Utils.ControlResource.FindString("Model_Number");
                             }
-                            if (clidata.OperationType == CLIOperationType.Delete)
+                            if (operationData.OperationType == CLIOperationType.Delete)
                             {
                                 _page.EditItemNode(annoName, "", sannotation, 3);
                             }
-                            if (clidata.OperationType == CLIOperationType.Create)
+                            if (operationData.OperationType == CLIOperationType.Create)
                             {
                                 _page.EditItemNode(annoName, "", sannotation, 2);
                             }
-                            if (clidata.OperationType == CLIOperationType.Move)
+                            if (operationData.OperationType == CLIOperationType.Move)
                             {
                                 _page.EditItemNode(annoName, "", sannotation, 1);
                             }
@@ -135,21 +135,21 @@ namespace MIROVIA.SView.Plugin.FileCommand
                     }
 
                     //4.测量撤销
-                    else if (clidata.ObjectType == CLIObjectType.Measure)
+                    else if (operationData.ObjectType == CLIObjectType.Measure)
                     {
-                        if (clidata.SObject is SMeasure)
+                        if (operationData.SObject is SMeasure)
                         {
-                            SMeasure sMeasure = (SMeasure)clidata.SObject;
+                            SMeasure sMeasure = (SMeasure)operationData.SObject;
 
-                            if (clidata.OperationType == CLIOperationType.Delete)
+                            if (operationData.OperationType == CLIOperationType.Delete)
                             {
                                 _page.EditItemNode(Base.Utils.ControlResource.FindString("Model_Measure"), "", sMeasure, 3);
                             }
-                            if (clidata.OperationType == CLIOperationType.Create)
+                            if (operationData.OperationType == CLIOperationType.Create)
                             {
                                 _page.EditItemNode(Base.Utils.ControlResource.FindString("Model_Measure"), "", sMeasure, 2);
                             }
-                            if (clidata.OperationType == CLIOperationType.Move)
+                            if (operationData.OperationType == CLIOperationType.Move)
                             {
                                 _page.EditItemNode(Base.Utils.ControlResource.FindString("Model_Measure"), "", sMeasure, 1);
                             }
@@ -157,19 +157,19 @@ namespace MIROVIA.SView.Plugin.FileCommand
                     }
 
                     //5.热点撤销
-                    else if (clidata.SObject is SHotSpot)
+                    else if (operationData.SObject is SHotSpot)
                     {
-                        SHotSpot sHotSpot = (SHotSpot)clidata.SObject;
+                        SHotSpot sHotSpot = (SHotSpot)operationData.SObject;
 
-                        if (clidata.OperationType == CLIOperationType.Delete)
+                        if (operationData.OperationType == CLIOperationType.Delete)
                         {
                             _page.EditItemNode(Base.Utils.ControlResource.FindString("Model_HotSpot"), "", sHotSpot, 3);
                         }
-                        if (clidata.OperationType == CLIOperationType.Create)
+                        if (operationData.OperationType == CLIOperationType.Create)
                         {
                             _page.EditItemNode(Base.Utils.ControlResource.FindString("Model_HotSpot"), "", sHotSpot, 2);
                         }
-                        if (clidata.OperationType == CLIOperationType.Move)
+                        if (operationData.OperationType == CLIOperationType.Move)
                         {
                             _page.EditItemNode(Base.Utils.ControlResource.FindString("Model_HotSpot"), "", sHotSpot, 1);
                         }
