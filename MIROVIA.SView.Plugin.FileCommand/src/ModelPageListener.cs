@@ -111,18 +111,18 @@ namespace MIROVIA.SView.Plugin.FileCommand
                         {
                             if (operationData.SObject is SMeasure)
                             {
-                                SMeasure tempAnnotation = (M3DCLI.SMeasure)operationData.SObject;
+                                SMeasure tempMeasure = (M3DCLI.SMeasure)operationData.SObject;
                                 if (operationData.OperationType == UnDoCLI.CLIOperationType.Delete)
                                 {
-                                    this._page.EditItemNode(ControlResource.FindString("Model_Measure"), "", tempAnnotation, 3);
+                                    this._page.EditItemNode(ControlResource.FindString("Model_Measure"), "", tempMeasure, 3);
                                 }
                                 if (operationData.OperationType == UnDoCLI.CLIOperationType.Move)
                                 {
-                                    this._page.EditItemNode(ControlResource.FindString("Model_Measure"), "", tempAnnotation, 1);
+                                    this._page.EditItemNode(ControlResource.FindString("Model_Measure"), "", tempMeasure, 1);
                                 }
                                 if (operationData.OperationType == UnDoCLI.CLIOperationType.Create)
                                 {
-                                    this._page.EditItemNode(ControlResource.FindString("Model_Measure"), "", tempAnnotation, 2);
+                                    this._page.EditItemNode(ControlResource.FindString("Model_Measure"), "", tempMeasure, 2);
                                 }
                             }
                         }
