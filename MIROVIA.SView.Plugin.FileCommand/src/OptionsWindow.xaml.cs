@@ -1139,7 +1139,7 @@ namespace MIROVIA.SView.Plugin.FileCommand
         /// </summary>
         protected virtual void ExcuteCheckBoxCmd(System.Windows.Controls.CheckBox checkBox)
         {
-            if (null != checkBox && !(bool)Apply.IsEnabled)
+            if (null != checkBox && !Apply.IsEnabled)
             {
                 Apply.IsEnabled = true;
             }
@@ -1150,7 +1150,7 @@ namespace MIROVIA.SView.Plugin.FileCommand
         /// </summary>
         protected virtual void ExcuteRadioButtonCmd(RadioButton radioButton)
         {
-            if (null != radioButton && !(bool)Apply.IsEnabled)
+            if (null != radioButton && !Apply.IsEnabled)
             {
                 Apply.IsEnabled = true;
             }
@@ -1162,7 +1162,7 @@ namespace MIROVIA.SView.Plugin.FileCommand
         #region 控件属性值改变事件
         private void comboxSelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            if (!(bool)Apply.IsEnabled)
+            if (!Apply.IsEnabled)
             {
                 Apply.IsEnabled = true;
             }
@@ -1170,7 +1170,7 @@ namespace MIROVIA.SView.Plugin.FileCommand
 
         private void ColorPickerSelectedColorChanged(object sender, RoutedPropertyChangedEventArgs<Nullable<System.Windows.Media.Color>> e)
         {
-            if (!(bool)Apply.IsEnabled && finishedInit)
+            if (!Apply.IsEnabled && finishedInit)
             {
                 Apply.IsEnabled = true;
             }
@@ -1767,7 +1767,7 @@ namespace MIROVIA.SView.Plugin.FileCommand
                 }
 
             }
-            if (!(bool)Apply.IsEnabled)
+            if (!Apply.IsEnabled)
             {
                 Apply.IsEnabled = true;
             }
