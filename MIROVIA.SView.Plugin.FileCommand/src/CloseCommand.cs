@@ -13,7 +13,7 @@ namespace MIROVIA.SView.Plugin.FileCommand
     public class CloseCommand : SAsyncCommand
     {
         private SViewControl _sviewControl;
-        private SViewProgress _aniStepDesc;
+        private SViewProgress _progress;
 
         public CloseCommand()
         {
@@ -108,7 +108,7 @@ namespace MIROVIA.SView.Plugin.FileCommand
         #region //显示进度条
         private void ShowSViewProgress()
         {
-            if (_aniStepDesc == null)
+            if (_progress == null)
             {
                 CreateSViewProgress();
             }
@@ -116,15 +116,15 @@ namespace MIROVIA.SView.Plugin.FileCommand
         private void CreateSViewProgress()
         {
             Canvas canvas = _sviewControl.GetCanvas();
-            _aniStepDesc = new SViewProgress();
-            canvas.Children.Add(_aniStepDesc);
-            _aniStepDesc.SetValue(Canvas.RightProperty, canvas.ActualWidth / 2);
-            _aniStepDesc.SetValue(Canvas.BottomProperty, canvas.ActualHeight / 2);
+            _progress = new SViewProgress();
+            canvas.Children.Add(_progress);
+            _progress.SetValue(Canvas.RightProperty, canvas.ActualWidth / 2);
+            _progress.SetValue(Canvas.BottomProperty, canvas.ActualHeight / 2);
             SetBlock();
         }
         private void HideSViewProgress()
         {
-            if (_aniStepDesc != null)
+            if (_progress != null)
             {
                 DestroySViewProgress();
             }
@@ -136,10 +136,10 @@ namespace MIROVIA.SView.Plugin.FileCommand
             {
                 for (int i = 0; i < canvas.Children.Count; ++i)
                 {
-                    if (canvas.Children[i] == _aniStepDesc)
+                    if (canvas.Children[i] == _progress)
                     {
                         canvas.Children.RemoveAt(i);
-                        _aniStepDesc = null;
+                        _progress = null;
                         return;
                     }
                 }
