@@ -133,14 +133,14 @@ namespace MIROVIA.SView.Plugin.FileCommand
         /// </summary>
         private class ModelContextMenuManager : ContextMenuManager
         {
-            private GroupPage _pModelPage;
+            private GroupPage _pGroupPage;
 
             /// <summary>
             /// 构造函数
             /// </summary>
-            public ModelContextMenuManager(GroupPage pModelPage)
+            public ModelContextMenuManager(GroupPage pGroupPage)
             {
-                _pModelPage = pModelPage;
+                _pGroupPage = pGroupPage;
             }
 
             /// <summary>
@@ -148,7 +148,7 @@ namespace MIROVIA.SView.Plugin.FileCommand
             /// </summary>
             protected override void ExcuteCmd(string commandName)
             {
-                if (_pModelPage == null)
+                if (_pGroupPage == null)
                 {
                     return;
                 }
@@ -191,11 +191,11 @@ namespace MIROVIA.SView.Plugin.FileCommand
                 }
                 else if (commandName == "Model_ShowPMI")
                 {
-                    _pModelPage.ViewControl.SetAllPMISVisible(true);
+                    _pGroupPage.ViewControl.SetAllPMISVisible(true);
                 }
                 else if (commandName == "Model_Refresh")
                 {
-                    _pModelPage?.UpdatePanelData();
+                    _pGroupPage?.UpdatePanelData();
                 }
                 else if (commandName == "Model_Edit")
                 {
@@ -222,7 +222,7 @@ namespace MIROVIA.SView.Plugin.FileCommand
                 }
                 else if (commandName == "Model_Rename")
                 {
-                    _pModelPage.RenameTreeViewItem();
+                    _pGroupPage.RenameTreeViewItem();
                 }
                 else if (commandName == "Delete_Seletion_rolo")
                 {
@@ -250,7 +250,7 @@ namespace MIROVIA.SView.Plugin.FileCommand
                     if (selectedItem.AssemblyNode != null)
                     {
                         //首先清除以前的BaseAssembleNode标记
-                        SGroup parentGroup = _pModelPage.ViewControl.GroupManager.GetGroup(selectedItem.AssemblyNode.ParentID);
+                        SGroup parentGroup = _pGroupPage.ViewControl.GroupManager.GetGroup(selectedItem.AssemblyNode.ParentID);
                         if (parentGroup != null)
                         {
                             var assembleNodeList = parentGroup.AssemblyNodeArray;
@@ -269,8 +269,8 @@ namespace MIROVIA.SView.Plugin.FileCommand
                 else if (commandName == "ShowHide_Group")
                 {
                     List<TreeViewItem> itemList = new List<TreeViewItem>();
-                    TreeViewItem parent = _pModelPage.GetParentObjectEx<TreeViewItem>(_pModelPage.CurItem);
-                    _pModelPage.GetSelectedItems((ItemsControl)parent, ref itemList);
+                    TreeViewItem parent = _pGroupPage.GetParentObjectEx<TreeViewItem>(_pGroupPage.CurItem);
+                    _pGroupPage.GetSelectedItems((ItemsControl)parent, ref itemList);
 
                     List<SGroup> pList = new List<SGroup>();
                     for (int itemIndex = 0; itemIndex < itemList.Count; itemIndex++)
@@ -288,7 +288,7 @@ namespace MIROVIA.SView.Plugin.FileCommand
                 }
                 else if (commandName == "Selection_Rename")
                 {
-                    _pModelPage.ReNameTreeViewItem("Group");
+                    _pGroupPage.ReNameTreeViewItem("Group");
                 }
                 else if (commandName == "Selection_New")
                 {
@@ -298,11 +298,11 @@ namespace MIROVIA.SView.Plugin.FileCommand
 
             private PropertyModelItemG GetSelectedModelItem()
             {
-                if (_pModelPage.CurItem == null)
+                if (_pGroupPage.CurItem == null)
                 {
                     return null;
                 }
-                return _pModelPage.CurItem.DataContext as PropertyModelItemG;
+                return _pGroupPage.CurItem.DataContext as PropertyModelItemG;
             }
 
             /// <summary>
@@ -325,8 +325,8 @@ namespace MIROVIA.SView.Plugin.FileCommand
                         break;
                     case "Group":
                         List<TreeViewItem> itemList = new List<TreeViewItem>();
-                        TreeViewItem parent = _pModelPage.GetParentObjectEx<TreeViewItem>(_pModelPage.CurItem);
-                        _pModelPage.GetSelectedItems((ItemsControl)parent, ref itemList);
+                        TreeViewItem parent = _pGroupPage.GetParentObjectEx<TreeViewItem>(_pGroupPage.CurItem);
+                        _pGroupPage.GetSelectedItems((ItemsControl)parent, ref itemList);
 
                         List<SGroup> pList = new List<SGroup>();
                         for (int itemIndex = 0; itemIndex < itemList.Count; itemIndex++)

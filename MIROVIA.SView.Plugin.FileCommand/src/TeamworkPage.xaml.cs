@@ -42,13 +42,13 @@ namespace MIROVIA.SView.Plugin.FileCommand
         /// </summary>
         private class ModelContextMenuManager : ContextMenuManager
         {
-            private TeamworkPage _pModelPage;
+            private TeamworkPage _pTeamworkPage;
 
             #region 构造函数
 
-            public ModelContextMenuManager(TeamworkPage pModelPage)
+            public ModelContextMenuManager(TeamworkPage pTeamworkPage)
             {
-                _pModelPage = pModelPage;
+                _pTeamworkPage = pTeamworkPage;
             }
 
             #endregion
@@ -57,7 +57,7 @@ namespace MIROVIA.SView.Plugin.FileCommand
 
             protected override void ExcuteCmd(string commandName)
             {
-                if (_pModelPage == null)
+                if (_pTeamworkPage == null)
                 {
                     return;
                 }
@@ -100,13 +100,13 @@ namespace MIROVIA.SView.Plugin.FileCommand
                 }
                 else if (commandName == "Model_ShowPMI")
                 {
-                    _pModelPage.ViewControl.SetAllPMISVisible(true);
+                    _pTeamworkPage.ViewControl.SetAllPMISVisible(true);
                 }
                 else if (commandName == "Model_Refresh")
                 {
-                    if (_pModelPage != null)
+                    if (_pTeamworkPage != null)
                     {
-                        _pModelPage.UpdatePanelData();
+                        _pTeamworkPage.UpdatePanelData();
                     }
                 }
                 else if (commandName == "Model_Edit")
@@ -153,7 +153,7 @@ namespace MIROVIA.SView.Plugin.FileCommand
                 }
                 else if (commandName == "Model_Rename")
                 {
-                    _pModelPage.RenameTreeViewItem();
+                    _pTeamworkPage.RenameTreeViewItem();
                 }
                 else if ("Geo_Group_New" == commandName)
                 {
@@ -165,7 +165,7 @@ namespace MIROVIA.SView.Plugin.FileCommand
                     M3DCLI.SGeoGroup geoGroup = null;
                     if(selectedItem.SMark == "BaseGeoRoot")
                     {
-                        geoGroup = _pModelPage.ViewControl.GetGeometryModelManager().GetRoot();                        
+                        geoGroup = _pTeamworkPage.ViewControl.GetGeometryModelManager().GetRoot();                        
                     }
                     else if(selectedItem.BaseGeoData != null)
                     {
@@ -177,19 +177,19 @@ namespace MIROVIA.SView.Plugin.FileCommand
                         return;
                     }
                     M3DCLI.SGeoGroup newGroup = new M3DCLI.SGeoGroup();
-                    newGroup.SetName(Base.Utils.ControlResource.FindString("GeoGrounp") + (_pModelPage.ViewControl.GetGeometryModelManager().getGroupCount(geoGroup) + 1));
-                    newGroup.SetID(_pModelPage.ViewControl.GetUUID());
+                    newGroup.SetName(Base.Utils.ControlResource.FindString("GeoGrounp") + (_pTeamworkPage.ViewControl.GetGeometryModelManager().getGroupCount(geoGroup) + 1));
+                    newGroup.SetID(_pTeamworkPage.ViewControl.GetUUID());
                     newGroup.SetID(Convert.ToUInt64(DateTime.Now.Ticks));
                     newGroup.Mark = "BaseGeoGroup";
                     selectedItem.IsExpanded = true;
-                    _pModelPage.InsertModelNode(geoGroup.GetName(), newGroup, _pModelPage.ViewControl.GetGeometryModelManager().getGroupCount(geoGroup), false);
+                    _pTeamworkPage.InsertModelNode(geoGroup.GetName(), newGroup, _pTeamworkPage.ViewControl.GetGeometryModelManager().getGroupCount(geoGroup), false);
                     if (selectedItem.SMark == "BaseGeoRoot")
                     {
-                        _pModelPage.ViewControl.GetGeometryModelManager().AddGeoDataTreeRoot(newGroup);
+                        _pTeamworkPage.ViewControl.GetGeometryModelManager().AddGeoDataTreeRoot(newGroup);
                     }
                     else
                     {
-                        _pModelPage.ViewControl.GetGeometryModelManager().AddGeoDataByID(geoGroup.GetID(), newGroup);
+                        _pTeamworkPage.ViewControl.GetGeometryModelManager().AddGeoDataByID(geoGroup.GetID(), newGroup);
                     }
                 }
                 else if("GeoData_Edit" == commandName)
@@ -248,7 +248,7 @@ namespace MIROVIA.SView.Plugin.FileCommand
             private void MargeGeoData()
             {
                 List<object> selectedShapes = new List<object>();
-                List<M3DCLI.SShape> shapes = _pModelPage.ViewControl.Selector.GetShapes();
+                List<M3DCLI.SShape> shapes = _pTeamworkPage.ViewControl.Selector.GetShapes();
                 if(shapes != null && shapes.Count > 0)
                 {
                     foreach(M3DCLI.SShape shape in shapes)
@@ -256,13 +256,13 @@ namespace MIROVIA.SView.Plugin.FileCommand
                         selectedShapes.Add(shape);
                     }
                 }
-                M3DCLI.SGeoGroup geoGroup = _pModelPage.ViewControl.GetGeometryModelManager().GetRoot();
+                M3DCLI.SGeoGroup geoGroup = _pTeamworkPage.ViewControl.GetGeometryModelManager().GetRoot();
                 M3DCLI.SGeoGroup newGroup = new M3DCLI.SGeoGroup();
-                newGroup.SetName(Base.Utils.ControlResource.FindString("MergeGroup") + _pModelPage.ViewControl.GetGeometryModelManager().getGroupCount(geoGroup));
+                newGroup.SetName(Base.Utils.ControlResource.FindString("MergeGroup") + _pTeamworkPage.ViewControl.GetGeometryModelManager().getGroupCount(geoGroup));
                 newGroup.SetID(Convert.ToUInt64(DateTime.Now.Ticks));
                 newGroup.Mark = "BaseGeoGroup";
-                _pModelPage.InsertModelNode(geoGroup.GetName(), newGroup, _pModelPage.ViewControl.GetGeometryModelManager().getGroupCount(geoGroup), false);
-                _pModelPage.ViewControl.GetGeometryModelManager().AddGeoDataTreeRoot(newGroup);
+                _pTeamworkPage.InsertModelNode(geoGroup.GetName(), newGroup, _pTeamworkPage.ViewControl.GetGeometryModelManager().getGroupCount(geoGroup), false);
+                _pTeamworkPage.ViewControl.GetGeometryModelManager().AddGeoDataTreeRoot(newGroup);
                 foreach(Object selectedShape in selectedShapes)
                 {
                     UInt64 parentID = 0;
@@ -274,24 +274,24 @@ namespace MIROVIA.SView.Plugin.FileCommand
                     {
                         parentID = ((M3DCLI.SBaseGeoData)selectedShape).GetParentID();
                     }
-                    M3DCLI.SGeoGroup parentGroup = (M3DCLI.SGeoGroup)_pModelPage.ViewControl.GetGeometryModelManager().GetGeoDataByID(parentID);
+                    M3DCLI.SGeoGroup parentGroup = (M3DCLI.SGeoGroup)_pTeamworkPage.ViewControl.GetGeometryModelManager().GetGeoDataByID(parentID);
                     if(parentGroup != null)
                     {
-                        _pModelPage.ViewControl.GetGeometryModelManager().MoveTo(newGroup.GetID(), selectedShape);
-                        _pModelPage.DeleteNode(parentGroup.GetName(), selectedShape);
-                        _pModelPage.InsertModelNode(newGroup.GetName(), selectedShape, -1, false);
+                        _pTeamworkPage.ViewControl.GetGeometryModelManager().MoveTo(newGroup.GetID(), selectedShape);
+                        _pTeamworkPage.DeleteNode(parentGroup.GetName(), selectedShape);
+                        _pTeamworkPage.InsertModelNode(newGroup.GetName(), selectedShape, -1, false);
                     }
                 }
-                _pModelPage.ViewControl.Selector.Clear();
+                _pTeamworkPage.ViewControl.Selector.Clear();
             }
 
             private PropertyModelItemT GetSelectedModelItem()
             {
-                if (_pModelPage.CurItem == null)
+                if (_pTeamworkPage.CurItem == null)
                 {
                     return null;
                 }
-                return _pModelPage.CurItem.DataContext as PropertyModelItemT;
+                return _pTeamworkPage.CurItem.DataContext as PropertyModelItemT;
             }
 
             private void ModelDelete()
@@ -320,8 +320,8 @@ namespace MIROVIA.SView.Plugin.FileCommand
                 else if(strMark == "CustomView")
                 {
                     List<TreeViewItem> viewItemList = new List<TreeViewItem>();
-                    TreeViewItem pViewItem = _pModelPage.GetParentObjectEx<TreeViewItem>(_pModelPage.CurItem);
-                    _pModelPage.GetSelectedModelItems(pViewItem, ref viewItemList);
+                    TreeViewItem pViewItem = _pTeamworkPage.GetParentObjectEx<TreeViewItem>(_pTeamworkPage.CurItem);
+                    _pTeamworkPage.GetSelectedModelItems(pViewItem, ref viewItemList);
 
                     List<M3DCLI.SModelView> delViewList = new List<M3DCLI.SModelView>();
                     for(int i=0; i<viewItemList.Count; i++)
