@@ -14,7 +14,7 @@ namespace MIROVIA.SView.Plugin.FileCommand
     /// </summary>
     internal class GroupDataG
     {
-        private readonly ObservableCollection<PropertyModelItemG> _firstGenerationT;
+        private readonly ObservableCollection<PropertyModelItemG> _firstGeneration;
         private readonly PropertyModelItemG _root;
         private readonly ICommand _searchCommand;
         private UInt64 _searchID;
@@ -23,16 +23,16 @@ namespace MIROVIA.SView.Plugin.FileCommand
 
         private GroupPage _userControl;
         private IEnumerator<PropertyModelItemG> _matchingSModelEnumerator;
-        private NodeTreeSelectionG _treeSelectionT;
+        private NodeTreeSelectionG _treeSelection;
 
         public GroupDataG(SViewControl sviewControl, GroupPage userControl)
         {
             GroupInitData data = new GroupInitData();
             _userControl = userControl;
             _root = new PropertyModelItemG(data, sviewControl);
-            _firstGenerationT = _root.Children;
+            _firstGeneration = _root.Children;
             _searchCommand = new GSearchFamilyTreeCommand(this);
-            _treeSelectionT = new NodeTreeSelectionG();
+            _treeSelection = new NodeTreeSelectionG();
         }
 
         public bool UpdateVisible
@@ -42,7 +42,7 @@ namespace MIROVIA.SView.Plugin.FileCommand
         }
         public ObservableCollection<PropertyModelItemG> FirstGeneration
         {
-            get { return _firstGenerationT; }
+            get { return _firstGeneration; }
         }
 
         public PropertyModelItemG Root
@@ -52,8 +52,8 @@ namespace MIROVIA.SView.Plugin.FileCommand
 
         public NodeTreeSelectionG TreeSelctionT
         {
-            get { return _treeSelectionT; }
-            set { _treeSelectionT = value; }
+            get { return _treeSelection; }
+            set { _treeSelection = value; }
         }
         /// <summary>
         /// SModelID
