@@ -52,16 +52,16 @@ namespace MIROVIA.SView.Plugin.FileCommand
         private void DelectDir(string srcPath)
         {
             DirectoryInfo dir = new DirectoryInfo(srcPath);
-            FileSystemInfo[] fileinfo = dir.GetFileSystemInfos();  //返回目录中所有文件和子目录
-            foreach (FileSystemInfo f in fileinfo)
+            FileSystemInfo[] entries = dir.GetFileSystemInfos();  //返回目录中所有文件和子目录
+            foreach (FileSystemInfo entry in entries)
             {
-                if (f is FileInfo)            //判断是否文件
+                if (entry is FileInfo)            //判断是否文件
                 {
-                    File.Delete(f.FullName);      //删除指定文件
+                    File.Delete(entry.FullName);      //删除指定文件
                 }
                 else                            //删除子目录
                 {
-                    DirectoryInfo subdir = new DirectoryInfo(f.FullName);
+                    DirectoryInfo subdir = new DirectoryInfo(entry.FullName);
                     subdir.Delete(true);          //删除子目录和文件
                 }
             }

@@ -461,17 +461,17 @@ namespace MIROVIA.SView.Plugin.FileCommand
         private void DelectDir(string srcPath)
         {
             DirectoryInfo dir = new DirectoryInfo(srcPath);
-            FileSystemInfo[] fileinfo = dir.GetFileSystemInfos();  //返回目录中所有文件和子目录 
-            foreach (FileSystemInfo i in fileinfo)
+            FileSystemInfo[] entries = dir.GetFileSystemInfos();  //返回目录中所有文件和子目录 
+            foreach (FileSystemInfo entry in entries)
             {
-                if (i is DirectoryInfo)     //判断是否文件夹 
+                if (entry is DirectoryInfo)     //判断是否文件夹 
                 {
-                    DirectoryInfo subdir = new DirectoryInfo(i.FullName);
+                    DirectoryInfo subdir = new DirectoryInfo(entry.FullName);
                     subdir.Delete(true);      //删除子目录和文件 
                 }
                 else
                 {
-                    File.Delete(i.FullName);      //删除指定文件 
+                    File.Delete(entry.FullName);      //删除指定文件 
                 }
             }
         }
