@@ -59,14 +59,14 @@ namespace MIROVIA.SView.Plugin.FileCommand
             List<AttributeData> attributeDataList = new List<AttributeData>();
             foreach (string property in dataList)
             {
-                string[] d = property.Split(';');
-                if (d.Count() == 4)
+                string[] fields = property.Split(';');
+                if (fields.Count() == 4)
                 {
                     AttributeData data = new AttributeData();
-                    data.Checked = bool.Parse(d.First());
-                    data.ChiName = d[1];
-                    data.EngName = d[2];
-                    data.Language = (d[3].Equals("中文") || d[3].Equals("Chinese")) ? LanguageOpt.中文 : LanguageOpt.英文;
+                    data.Checked = bool.Parse(fields.First());
+                    data.ChiName = fields[1];
+                    data.EngName = fields[2];
+                    data.Language = (fields[3].Equals("中文") || fields[3].Equals("Chinese")) ? LanguageOpt.中文 : LanguageOpt.英文;
                     attributeDataList.Add(data);
                 }
             }

@@ -82,8 +82,8 @@ namespace MIROVIA.SView.Plugin.FileCommand
             {
                 int nPathIndex = this._sviewControl.ReadFilePath.LastIndexOf('\\');
                 int nExtIndex = this._sviewControl.ReadFilePath.LastIndexOf('.');
-                string strTempName = this._sviewControl.ReadFilePath.Substring(nPathIndex + 1, nExtIndex - nPathIndex - 1);
-                GuidFileName = strDestPath + "\\" + strTempName ;
+                string strBaseName = this._sviewControl.ReadFilePath.Substring(nPathIndex + 1, nExtIndex - nPathIndex - 1);
+                GuidFileName = strDestPath + "\\" + strBaseName ;
             }
             ///< 遍历导出文件类别
             for (int i = 0; i < this._exportControl._strListExt.Count; i++)
