@@ -1496,17 +1496,17 @@ namespace MIROVIA.SView.Plugin.FileCommand
                 string strCurrentCommandMenuName = Keyitem.LabelCommand;
                 string strCurrentKeyBindingName = Keyitem.KeyBoardName;
 
-                string strTempKeys = null;
-                _dicCommandKeyBoard.TryGetValue(strCurrentCommandMenuName, out strTempKeys);
-                if (strTempKeys == null && strCurrentKeyBindingName != null && !strCurrentKeyBindingName.Equals(""))
+                string strExistingKeys = null;
+                _dicCommandKeyBoard.TryGetValue(strCurrentCommandMenuName, out strExistingKeys);
+                if (strExistingKeys == null && strCurrentKeyBindingName != null && !strCurrentKeyBindingName.Equals(""))
                 {
                     _dicCommandKeyBoard.Add(strCurrentCommandMenuName, strCurrentKeyBindingName);
                 }
-                else if (strTempKeys != null && !strCurrentKeyBindingName.Equals(""))
+                else if (strExistingKeys != null && !strCurrentKeyBindingName.Equals(""))
                 {
                     _dicCommandKeyBoard[strCurrentCommandMenuName] = strCurrentKeyBindingName;
                 }
-                else if (strTempKeys != null && strCurrentKeyBindingName.Equals(""))
+                else if (strExistingKeys != null && strCurrentKeyBindingName.Equals(""))
                 {
                     //可清除当前快捷键
                     _dicCommandKeyBoard.Remove(strCurrentCommandMenuName);
