@@ -1756,10 +1756,10 @@ namespace MIROVIA.SView.Plugin.FileCommand
         {
 
             List<ItemInfo> itemlist = new List<ItemInfo>();
-            SModel item = _viewControl.NativeShapeManager.GetShape(modelID) as SModel;
-            if (item != null && item.GetParent() != null)
+            SModel model = _viewControl.NativeShapeManager.GetShape(modelID) as SModel;
+            if (model != null && model.GetParent() != null)
             {
-                ItemInfo info = new ItemInfo(item, item.GetParent().GetIndex(item));
+                ItemInfo info = new ItemInfo(model, model.GetParent().GetIndex(model));
                 itemlist.Add(info);
             }
 
@@ -1774,12 +1774,12 @@ namespace MIROVIA.SView.Plugin.FileCommand
 
             for (int i = 0; i < beforeReplaced.Count; i++)
             {
-                string BRItem = beforeReplaced[i];
+                string beforeReplacedPath = beforeReplaced[i];
                 bool hasItem = false;
                 for (int j = 0; j < afterReplaced.Count; j++)
                 {
-                    string ARItem = afterReplaced[j];
-                    if (BRItem == ARItem)
+                    string afterReplacedPath = afterReplaced[j];
+                    if (beforeReplacedPath == afterReplacedPath)
                     {
                         hasItem = true;
                         break;
@@ -1787,9 +1787,9 @@ namespace MIROVIA.SView.Plugin.FileCommand
                 }
                 if (!hasItem)
                 {
-                    DeleteChild(BRItem);
-                    DeletePMI(BRItem);
-                    DeleteHotspot(BRItem);
+                    DeleteChild(beforeReplacedPath);
+                    DeletePMI(beforeReplacedPath);
+                    DeleteHotspot(beforeReplacedPath);
                 }
             }
         }
@@ -1803,22 +1803,22 @@ namespace MIROVIA.SView.Plugin.FileCommand
         {
             List<ulong> sourceIDs = new List<ulong>();
 
-            foreach (ulong item in modelIDs)
+            foreach (ulong modelID in modelIDs)
             {
-                sourceIDs.Add(item);
+                sourceIDs.Add(modelID);
             }
 
             List<ItemInfo> itemlist = new List<ItemInfo>();
-            foreach (ulong sPath in sourceIDs)
+            foreach (ulong modelID in sourceIDs)
             {
-                SModel item = _viewControl.NativeShapeManager.GetShape(sPath) as SModel;
-                if (item != null)
+                SModel model = _viewControl.NativeShapeManager.GetShape(modelID) as SModel;
+                if (model != null)
                 {
-                    ItemInfo info = new ItemInfo(item, -1);
+                    ItemInfo info = new ItemInfo(model, -1);
                     
-                    if (item.GetParent() != null)
+                    if (model.GetParent() != null)
                     {
-                        info.Index = item.GetParent().GetIndex(item);
+                        info.Index = model.GetParent().GetIndex(model);
                         itemlist.Add(info);
                     }
                 }
