@@ -1827,8 +1827,8 @@ namespace MIROVIA.SView.Plugin.FileCommand
                 return;
             }
             List<TreeViewItem> selectedModels = new List<TreeViewItem>();
-            TreeViewItem eItem = this.GetParentObjectEx<TreeViewItem>(e.OriginalSource as DependencyObject);
-            GetSelectedModelItems(this.GetParentObjectEx<TreeViewItem>(eItem), ref selectedModels);
+            TreeViewItem clickedItem = this.GetParentObjectEx<TreeViewItem>(e.OriginalSource as DependencyObject);
+            GetSelectedModelItems(this.GetParentObjectEx<TreeViewItem>(clickedItem), ref selectedModels);
             if (selectedModels.Count <= 1)
             {
                 PropertyModelItemT selectedItem = ModelTree.SelectedItem as PropertyModelItemT;
@@ -2759,13 +2759,13 @@ namespace MIROVIA.SView.Plugin.FileCommand
             TreeViewItem pSelectItem = null;
             for (int k = 0; k < ModelTree.Items.Count; k++)
             {
-                TreeViewItem pKItem = (TreeViewItem)ModelTree.ItemContainerGenerator.ContainerFromIndex(k);
-                if(pKItem != null)
+                TreeViewItem pRootItem = (TreeViewItem)ModelTree.ItemContainerGenerator.ContainerFromIndex(k);
+                if(pRootItem != null)
                 {
-                    PropertyModelItemT modelItem = pKItem.DataContext as PropertyModelItemT;
+                    PropertyModelItemT modelItem = pRootItem.DataContext as PropertyModelItemT;
                     if (modelItem != null && modelItem.Mark == strNodeName)
                     {
-                        pSelectItem = pKItem;
+                        pSelectItem = pRootItem;
                         break;
                     }
                 }
