@@ -20,7 +20,7 @@ namespace MIROVIA.CalriNex.QuickPass
         /// <returns></returns>
         public string downloadFile(string url, string filePath)
         {
-            string filerStr = "";
+            string errorMessage = "";
             try
             {
                 // The target is filePath followed directly by the file name taken from the URL, so
@@ -34,9 +34,9 @@ namespace MIROVIA.CalriNex.QuickPass
             }
             catch (Exception ex)
             {
-                filerStr = ex.Message;
+                errorMessage = ex.Message;
             }
-            return filerStr;
+            return errorMessage;
         }
 
         /// <summary>
@@ -47,10 +47,10 @@ namespace MIROVIA.CalriNex.QuickPass
         /// <returns></returns>
         public string Down(string url, string filePath)
         {
-            string filerStr = "";
+            string errorMessage = "";
             WebClient myWebClient = null;
             Stream myStream = null;
-            FileStream fs = null;
+            FileStream fileStream = null;
             try
             {
                 myWebClient = new WebClient();
@@ -60,38 +60,38 @@ namespace MIROVIA.CalriNex.QuickPass
                 // returns 0 or the buffer is full, advancing by each partial read: reads of 4096
                 // and then 1000 bytes leave startPosition at 5096, and only that many bytes are
                 // written.
-                byte[] btArray = new byte[1000000];
-                int contentLength = btArray.Length;
+                byte[] buffer = new byte[1000000];
+                int remainingSpace = buffer.Length;
                 int startPosition = 0;
-                while (contentLength > 0)
+                while (remainingSpace > 0)
                 {
-                    int len = myStream.Read(btArray, startPosition, contentLength);
-                    if (len == 0)
+                    int bytesRead = myStream.Read(buffer, startPosition, remainingSpace);
+                    if (bytesRead == 0)
                     {
                         break;
                     }
-                    startPosition += len;
-                    contentLength -= len;
+                    startPosition += bytesRead;
+                    remainingSpace -= bytesRead;
                 }
                 sr.Dispose();
                 myStream.Dispose();
 
-                fs = new FileStream(filePath + Path.GetFileName(url), FileMode.Create, FileAccess.Write);
-                fs.Write(btArray, 0, startPosition);
-                fs.Flush();
-                fs.Close();
+                fileStream = new FileStream(filePath + Path.GetFileName(url), FileMode.Create, FileAccess.Write);
+                fileStream.Write(buffer, 0, startPosition);
+                fileStream.Flush();
+                fileStream.Close();
             }
             catch (Exception ex)
             {
-                filerStr = ex.Message;
+                errorMessage = ex.Message;
             }
             finally
             {
-                if (fs != null) fs.Dispose();
+                if (fileStream != null) fileStream.Dispose();
                 if (myStream != null) myStream.Dispose();
                 if (myWebClient != null) myWebClient.Dispose();
             }
-            return filerStr;
+            return errorMessage;
         }
     }
 }

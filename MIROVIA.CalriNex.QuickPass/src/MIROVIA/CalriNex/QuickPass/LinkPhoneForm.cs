@@ -37,20 +37,20 @@ namespace MIROVIA.CalriNex.QuickPass
                 // The phone value goes into the form body as typed; CheckMobile has already
                 // limited it to 11 digits.
                 string PostDataStr = String.Format("type=verifyCode&phone={0}", phone);
-                string res = PostData.HttpPost(Utility.GetServerUrl()+"reqvcode", PostDataStr);
+                string responseJson = PostData.HttpPost(Utility.GetServerUrl()+"reqvcode", PostDataStr);
                 // An empty reply ends the handler without any message to the user.
-                if (string.IsNullOrEmpty(res))
+                if (string.IsNullOrEmpty(responseJson))
                 {
                     return;
                 }
-                ReqPhoneCodeJson resultFile = JsonHelper.ParseFromJson<ReqPhoneCodeJson>(res);
-                if (resultFile.ResponseFlag == "0")
+                ReqPhoneCodeJson result = JsonHelper.ParseFromJson<ReqPhoneCodeJson>(responseJson);
+                if (result.ResponseFlag == "0")
                 {
                     MessageBox.Show("发送成功！");
                 }
                 else
                 {
-                    MessageBox.Show(resultFile.FailureMsg);
+                    MessageBox.Show(result.FailureMsg);
                 }
             }
         }
@@ -81,13 +81,13 @@ namespace MIROVIA.CalriNex.QuickPass
                 return;
             }
             string PostDataStr = String.Format("online_id={0}&verify_code={1}&phone={2}", online_id, verify_code, phone);
-            string res = PostData.HttpPost(Utility.GetServerUrl()+"updateinfo", PostDataStr);
-            if (string.IsNullOrEmpty(res))
+            string responseJson = PostData.HttpPost(Utility.GetServerUrl()+"updateinfo", PostDataStr);
+            if (string.IsNullOrEmpty(responseJson))
             {
                 return;
             }
-            UpdataInfoJson resultFile = JsonHelper.ParseFromJson<UpdataInfoJson>(res);
-            if(resultFile.ResponseFlag=="0")
+            UpdataInfoJson result = JsonHelper.ParseFromJson<UpdataInfoJson>(responseJson);
+            if(result.ResponseFlag=="0")
             {
                MessageBox.Show("关联成功！");
                // The form closes only after a successful link; on failure it stays open so the
@@ -96,7 +96,7 @@ namespace MIROVIA.CalriNex.QuickPass
             }
             else
             {
-                MessageBox.Show(resultFile.FailureMsg);
+                MessageBox.Show(result.FailureMsg);
             }
         }
         /// <summary>
