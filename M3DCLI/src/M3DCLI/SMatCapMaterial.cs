@@ -57,7 +57,7 @@ namespace M3DCLI
             {
                 // With a null native pointer every setter below does nothing and every getter
                 // returns its default until a native material is attached.
-                m_native = (M3D.BaseMaterial*)0;
+                m_native = null;
                 m_materialType = CODE_TYPE.TYPE_LAMBERT_MATCAP;
                 isInitNative = true;
             }
@@ -82,7 +82,7 @@ namespace M3DCLI
                 }
                 else
                 {
-                    M3DHelpMethod.matCapMaterial_setMatCapTexture((M3D.Material*)nativeMcMaterial, (M3D.Texture*)0);
+                    M3DHelpMethod.matCapMaterial_setMatCapTexture((M3D.Material*)nativeMcMaterial, null);
                 }
             }
         }
@@ -99,7 +99,7 @@ namespace M3DCLI
                 }
                 else
                 {
-                    M3DHelpMethod.matCapMaterial_setNormalTexture((M3D.Material*)nativeMcMaterial, (M3D.Texture*)0);
+                    M3DHelpMethod.matCapMaterial_setNormalTexture((M3D.Material*)nativeMcMaterial, null);
                 }
             }
 

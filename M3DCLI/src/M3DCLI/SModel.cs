@@ -8,11 +8,11 @@ namespace M3DCLI
 {
     public partial class SModel : SShape, IDisposable
     {
-        protected unsafe M3D.Model* nativeModel = (M3D.Model*)0;
+        protected unsafe M3D.Model* nativeModel = null;
 
         private unsafe void FinalRelease()
         {
-            nativeModel = (M3D.Model*)0;
+            nativeModel = null;
         }
 
         protected SModel parentModel = null;
@@ -590,7 +590,7 @@ namespace M3DCLI
 
         private unsafe void Release()
         {
-            this.nativeModel = (M3D.Model*)0;
+            this.nativeModel = null;
         }
 
         public virtual unsafe void InitProperties()

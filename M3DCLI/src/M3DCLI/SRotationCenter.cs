@@ -28,7 +28,7 @@ namespace M3DCLI
             if (img != null)
                 img.Clear();
 
-            m_imageModel = (M3D.ImageModel*)0;
+            m_imageModel = null;
         }
 
         public SImage GetImage()
