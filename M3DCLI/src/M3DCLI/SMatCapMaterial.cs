@@ -175,11 +175,11 @@ namespace M3DCLI
         /// </summary>
         unsafe public STexture GetMatCapMap()
         {
-            STexture tex = null;
+            STexture texture = null;
             M3D.BaseMaterial* native = m_native;
             if (native != null)
-                tex = new STexture(M3DHelpMethod.matCapMaterial_getSphereTexture((M3D.Material*)native));
-            return tex;
+                texture = new STexture(M3DHelpMethod.matCapMaterial_getSphereTexture((M3D.Material*)native));
+            return texture;
         }
 
         /// <summary>
@@ -188,11 +188,11 @@ namespace M3DCLI
         /// </summary>
         unsafe public STexture GetNormalMap()
         {
-            STexture tex = null;
+            STexture texture = null;
             M3D.BaseMaterial* native = m_native;
             if (native != null)
-                tex = new STexture(M3DHelpMethod.matCapMaterial_getFlatTexture((M3D.Material*)native));
-            return tex;
+                texture = new STexture(M3DHelpMethod.matCapMaterial_getFlatTexture((M3D.Material*)native));
+            return texture;
         }
         /// <summary>
         /// Checks run in a fixed order: material type, then diffuse colour, then opacity, then
@@ -204,11 +204,11 @@ namespace M3DCLI
             if (GetMaterialType() != smaterial.GetMaterialType())
                 return false;
 
-            SMatCapMaterial swMaterial = (SMatCapMaterial)smaterial;
-            if (m_native == null || swMaterial.m_native == null)
-                return m_native == swMaterial.m_native;
+            SMatCapMaterial other = (SMatCapMaterial)smaterial;
+            if (m_native == null || other.m_native == null)
+                return m_native == other.m_native;
 
-            if (!GetDiffuseColor().Equals(swMaterial.GetDiffuseColor()))
+            if (!GetDiffuseColor().Equals(other.GetDiffuseColor()))
                 return false;
 
 
@@ -216,23 +216,23 @@ namespace M3DCLI
                 // Each side's opacity is read straight from its native material and defaults to 0
                 // when that side has no native pointer, so two wrappers without native materials
                 // match at this step.
-                float native = 0;
-                M3D.BaseMaterial* _native = swMaterial.m_native;               
-                if (_native != null)
-                    native = M3DHelpMethod.matCapMaterial_getOpacity((M3D.Material*)_native);
+                float otherOpacity = 0;
+                M3D.BaseMaterial* otherNative = other.m_native;               
+                if (otherNative != null)
+                    otherOpacity = M3DHelpMethod.matCapMaterial_getOpacity((M3D.Material*)otherNative);
 
-                M3D.BaseMaterial* native1 = m_native;
-                float native2 = 0.0f;               
-                if (native1 != null)
-                    native2 = M3DHelpMethod.matCapMaterial_getOpacity((M3D.Material*)native1);
+                M3D.BaseMaterial* ownNative = m_native;
+                float ownOpacity = 0.0f;               
+                if (ownNative != null)
+                    ownOpacity = M3DHelpMethod.matCapMaterial_getOpacity((M3D.Material*)ownNative);
 
                 // object.Equals boxes both floats and compares them exactly, so 0.5f and 0.50001f
                 // differ, while two NaN values count as equal here, unlike with ==.
-                if (!object.Equals(native2, native))
+                if (!object.Equals(ownOpacity, otherOpacity))
                     return false;
 
             }
-            return GetNormalMapScale().Equals(swMaterial.GetNormalMapScale());
+            return GetNormalMapScale().Equals(other.GetNormalMapScale());
         }
     }
 }

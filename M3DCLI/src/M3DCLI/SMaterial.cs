@@ -128,8 +128,8 @@ namespace M3DCLI
             Vector2 ret = null;
             if (this.m_native != null)
             {
-                M3D.Vector2* vet = M3D.InnerMaterialuvTranslate((M3D.InnerMaterial*)this.m_native);
-                ret = new Vector2(vet->m_x, vet->m_y);
+                M3D.Vector2* translate = M3D.InnerMaterialuvTranslate((M3D.InnerMaterial*)this.m_native);
+                ret = new Vector2(translate->m_x, translate->m_y);
             }
             return ret;
         }
@@ -139,8 +139,8 @@ namespace M3DCLI
             Vector2 ret = null;
             if (this.m_native != null)
             {
-                M3D.Vector2* vet = M3D.InnerMaterialuvScale((M3D.InnerMaterial*)this.m_native);
-                ret = new Vector2(vet->m_x, vet->m_y);
+                M3D.Vector2* scale = M3D.InnerMaterialuvScale((M3D.InnerMaterial*)this.m_native);
+                ret = new Vector2(scale->m_x, scale->m_y);
             }
             return ret;
         }

@@ -318,8 +318,8 @@ namespace M3DCLI
 		if(m_native != null)
 		{
 			M3D.Material* meterial = (M3D.Material*)m_native;
-			M3D.Vector2 *vet = M3D.MaterialGetNormalMapScale(meterial);
-			float* values = (float*)vet;
+			M3D.Vector2 *scale = M3D.MaterialGetNormalMapScale(meterial);
+			float* values = (float*)scale;
 			ret = new SyriNex.Vector2(values[0], values[1]);
 		}
 		return ret;
@@ -424,48 +424,48 @@ namespace M3DCLI
 		if (GetMaterialType() != smaterial.GetMaterialType()) {
 			return false;
 		}
-		SPhongMaterial spm = (SPhongMaterial)smaterial;
-		if (m_native == null || spm.m_native == null) {
-			return m_native == spm.m_native;
+		SPhongMaterial other = (SPhongMaterial)smaterial;
+		if (m_native == null || other.m_native == null) {
+			return m_native == other.m_native;
 		}
 		
-		if (!GetAmbientColor().Equals(spm.GetAmbientColor())) {
+		if (!GetAmbientColor().Equals(other.GetAmbientColor())) {
 			return false;
 		}
 
-		if (!GetDiffuseColor().Equals(spm.GetDiffuseColor())) {
+		if (!GetDiffuseColor().Equals(other.GetDiffuseColor())) {
 			return false;
 		}
 
-		if (!GetSpecularColor().Equals(spm.GetSpecularColor())) {
+		if (!GetSpecularColor().Equals(other.GetSpecularColor())) {
 			return false;
 		}
-		if (!GetEmissiveColor().Equals(spm.GetEmissiveColor())) {
+		if (!GetEmissiveColor().Equals(other.GetEmissiveColor())) {
 			return false;
 		}
 
 		// Floats compare exactly through Equals: 0.5f and 0.50000006f differ, while two NaN values
 		// count as equal.
-		if (!GetShininess().Equals(spm.GetShininess())) {
+		if (!GetShininess().Equals(other.GetShininess())) {
 			return false;
 		}
-		if (!GetOpacity().Equals(spm.GetOpacity())) {
+		if (!GetOpacity().Equals(other.GetOpacity())) {
 			return false;
 		}
-		if (!GetNormalMapScale().Equals(spm.GetNormalMapScale())) {
-			return false;
-		}
-
-
-		if (!GetAoMapIntensity().Equals(spm.GetAoMapIntensity())) {
+		if (!GetNormalMapScale().Equals(other.GetNormalMapScale())) {
 			return false;
 		}
 
-		if (!GetDisplacementScale().Equals(spm.GetDisplacementScale())) {
+
+		if (!GetAoMapIntensity().Equals(other.GetAoMapIntensity())) {
 			return false;
 		}
 
-		if (!GetDisplacementBias().Equals(spm.GetDisplacementBias())) {
+		if (!GetDisplacementScale().Equals(other.GetDisplacementScale())) {
+			return false;
+		}
+
+		if (!GetDisplacementBias().Equals(other.GetDisplacementBias())) {
 			return false;
 		}
 
@@ -473,28 +473,28 @@ namespace M3DCLI
 		// but two distinct textures with identical images do not. Only the diffuse, emissive,
 		// specular and normal maps are compared. Displacement and environment maps and the integer
 		// specular value are not.
-		if ((void*)GetDiffuseMap().GetNative() != (void*)spm.GetDiffuseMap().GetNative()) {
+		if ((void*)GetDiffuseMap().GetNative() != (void*)other.GetDiffuseMap().GetNative()) {
 			return false;
 		}
-		if ((void*)GetEmissiveMap().GetNative() != (void*)spm.GetEmissiveMap().GetNative()) {
+		if ((void*)GetEmissiveMap().GetNative() != (void*)other.GetEmissiveMap().GetNative()) {
 			return false;
 		}
-		if ((void*)GetSpecularMap().GetNative() != (void*)spm.GetSpecularMap().GetNative()) {
+		if ((void*)GetSpecularMap().GetNative() != (void*)other.GetSpecularMap().GetNative()) {
 			return false;
 		}
-		if ((void*)GetNormalMap().GetNative() != (void*)spm.GetNormalMap().GetNative()) {
+		if ((void*)GetNormalMap().GetNative() != (void*)other.GetNormalMap().GetNative()) {
 			return false;
 		}
 		// UV translate and scale are compared with Equals like the colors, and then the rotation
 		// read from the inner-material view.
-		if (!GetUvTranslate().Equals(spm.GetUvTranslate())) {
+		if (!GetUvTranslate().Equals(other.GetUvTranslate())) {
 			return false;
 		}
-		if (!GetUvScale().Equals(spm.GetUvScale())) {
+		if (!GetUvScale().Equals(other.GetUvScale())) {
 			return false;
 		}
 
-		if (!GetUvRotate().Equals(spm.GetUvRotate())) {
+		if (!GetUvRotate().Equals(other.GetUvRotate())) {
 			return false;
 		}
 

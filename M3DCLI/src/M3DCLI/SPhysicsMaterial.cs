@@ -359,8 +359,8 @@ namespace M3DCLI
 		Vector2 ret = null;
 		if (m_native != null) {
 			M3D.PbrMaterial* material = (M3D.PbrMaterial*)m_native;
-			M3D.Vector2 *vet =  M3D.PbrMaterialGetNormalMapScale(material);
-			float* values = (float*)vet;
+			M3D.Vector2 *scale =  M3D.PbrMaterialGetNormalMapScale(material);
+			float* values = (float*)scale;
 			ret = new SyriNex.Vector2(values[0], values[1]);
 		}
 		return ret;
@@ -503,46 +503,46 @@ namespace M3DCLI
 		if (GetMaterialType() != smaterial.GetMaterialType()) {
 			return false;
 		}
-		SPhysicsMaterial spm = (SPhysicsMaterial)smaterial;
-		if (m_native == null || spm.m_native == null) {
-			return m_native == spm.m_native;
+		SPhysicsMaterial other = (SPhysicsMaterial)smaterial;
+		if (m_native == null || other.m_native == null) {
+			return m_native == other.m_native;
 		}
 
 		
 
-		if (!GetDiffuseColor().Equals(spm.GetDiffuseColor())) {
+		if (!GetDiffuseColor().Equals(other.GetDiffuseColor())) {
 			return false;
 		}
-		if (!GetEmissiveColor().Equals(spm.GetEmissiveColor())) {
+		if (!GetEmissiveColor().Equals(other.GetEmissiveColor())) {
 			return false;
 		}
 
 		// Floats compare exactly through Equals: a factor of 0.25f and one of 0.2500001f differ,
 		// while two NaN values count as equal.
-		if (!GetMetalnessFactor().Equals(spm.GetMetalnessFactor())) {
+		if (!GetMetalnessFactor().Equals(other.GetMetalnessFactor())) {
 			return false;
 		}
-		if (!GetRougthnessFactor().Equals(spm.GetRougthnessFactor())) {
+		if (!GetRougthnessFactor().Equals(other.GetRougthnessFactor())) {
 			return false;
 		}
-		if (!GetNormalMapScale().Equals(spm.GetNormalMapScale())) {
-			return false;
-		}
-
-		if (!GetAoMapIntensity().Equals(spm.GetAoMapIntensity())) {
+		if (!GetNormalMapScale().Equals(other.GetNormalMapScale())) {
 			return false;
 		}
 
-		if (!GetDisplacementScale().Equals(spm.GetDisplacementScale())) {
+		if (!GetAoMapIntensity().Equals(other.GetAoMapIntensity())) {
 			return false;
 		}
 
-		if (!GetDisplacementBias().Equals(spm.GetDisplacementBias())) {
+		if (!GetDisplacementScale().Equals(other.GetDisplacementScale())) {
+			return false;
+		}
+
+		if (!GetDisplacementBias().Equals(other.GetDisplacementBias())) {
 			return false;
 		}
 
 
-		if (!GetOpacity().Equals(spm.GetOpacity())) {
+		if (!GetOpacity().Equals(other.GetOpacity())) {
 			return false;
 		}
 
@@ -551,45 +551,45 @@ namespace M3DCLI
 		// textures with identical images do not. Only the diffuse, normal and metalness-roughness
 		// maps take part. Emissive, ambient occlusion, environment, irradiance and displacement
 		// maps are not compared.
-		if ((void*)GetDiffuseMap().GetNative() != (void*)spm.GetDiffuseMap().GetNative()) {
+		if ((void*)GetDiffuseMap().GetNative() != (void*)other.GetDiffuseMap().GetNative()) {
 			return false;
 		}
 
 
-		if ((void*)GetNormalMap().GetNative() !=  (void*)spm.GetNormalMap().GetNative()) {
+		if ((void*)GetNormalMap().GetNative() !=  (void*)other.GetNormalMap().GetNative()) {
 			return false;
 		}
 
-		if ((void*)GetMetalnessRoughnessMap().GetNative() != (void*)spm.GetMetalnessRoughnessMap().GetNative() ){
+		if ((void*)GetMetalnessRoughnessMap().GetNative() != (void*)other.GetMetalnessRoughnessMap().GetNative() ){
 			return false;
 		}
 
 		// The clear-coat amount and roughness are still compared when both materials have the flag
 		// off.
-		if (!GetUseClearCoat().Equals(spm.GetUseClearCoat())) {
+		if (!GetUseClearCoat().Equals(other.GetUseClearCoat())) {
 			return false;
 		}
 
-		if (!GetClearCoat().Equals(spm.GetClearCoat())) {
+		if (!GetClearCoat().Equals(other.GetClearCoat())) {
 			return false;
 		}
 
-		if (!GetClearCoatRoughness().Equals(spm.GetClearCoatRoughness())) {
+		if (!GetClearCoatRoughness().Equals(other.GetClearCoatRoughness())) {
 			return false;
 		}
 
 
 		// UV translate and scale are compared with Equals like the colors, and then the rotation
 		// from the inner-material view.
-		if (!GetUvTranslate().Equals(spm.GetUvTranslate())) {
+		if (!GetUvTranslate().Equals(other.GetUvTranslate())) {
 			return false;
 		}
 
-		if (!GetUvScale().Equals(spm.GetUvScale())) {
+		if (!GetUvScale().Equals(other.GetUvScale())) {
 			return false;
 		}
 
-		if (!GetUvRotate().Equals(spm.GetUvRotate())) {
+		if (!GetUvRotate().Equals(other.GetUvRotate())) {
 			return false;
 		}
 
