@@ -474,7 +474,7 @@ namespace M3DCLI
 
         public void ClearTmpPoint()
         {
-            UInt32 firstAnChorShape, secondAnChorShape,firstShape3;
+            UInt32 firstAnChorShape, secondAnChorShape,firstShape;
             firstAnChorShape = this.m_fristAnChorShape;
             if (firstAnChorShape > 0u)
             {
@@ -485,10 +485,10 @@ namespace M3DCLI
             {
                 this.m_viewer.RemoveShape(secondAnChorShape);
             }
-            firstShape3 = this.m_firstShape;
-            if (firstShape3 > 0u)
+            firstShape = this.m_firstShape;
+            if (firstShape > 0u)
             {
-                this.m_viewer.RemoveShape(firstShape3);
+                this.m_viewer.RemoveShape(firstShape);
             }
         }
 
