@@ -28,10 +28,10 @@ namespace MIROVIA.SViewDesigner.Property
             LightProperty property = new LightProperty(_propertyPage._viewControl, light);
             property.objectName = light.GetName();
             property.lightIntensity = light.GetIntensity().ToString("F2", CultureInfo.CurrentCulture);
-            SyriNex.Color col = light.GetLightColor();
-            if (col != null)
+            SyriNex.Color color = light.GetLightColor();
+            if (color != null)
             {
-                property.lightColor = Color.FromScRgb(col.m_a, col.m_r, col.m_g, col.m_b);
+                property.lightColor = Color.FromScRgb(color.m_a, color.m_r, color.m_g, color.m_b);
             }
             property.castShadow = light.CastShadow();
 

@@ -230,9 +230,9 @@ namespace MIROVIA.SViewDesigner.Property
             {
                 return;
             }
-            SMeasure sc = (SMeasure)(shapes.Last());
-            MeasureProperty property = new MeasureProperty(_propertyPage._viewControl, sc);
-            property.measureName = sc.GetName();
+            SMeasure measure = (SMeasure)(shapes.Last());
+            MeasureProperty property = new MeasureProperty(_propertyPage._viewControl, measure);
+            property.measureName = measure.GetName();
             _propertyPage.SetMeasureData(property);
         }
 
@@ -262,10 +262,10 @@ namespace MIROVIA.SViewDesigner.Property
                 property.objectName = "";
             }
 
-            SyriNex.Color col = model.GetColor();
-            if (col != null)
+            SyriNex.Color color = model.GetColor();
+            if (color != null)
             {
-                property.shapeColor = Color.FromScRgb(col.m_a, col.m_r, col.m_g, col.m_b);
+                property.shapeColor = Color.FromScRgb(color.m_a, color.m_r, color.m_g, color.m_b);
                 property.opacitySlider = (int)(model.GetAlpha() * 255);
             }
             SMaterial material = _propertyPage._viewControl.ResourceManager.GetMaterial(model);
@@ -278,13 +278,13 @@ namespace MIROVIA.SViewDesigner.Property
                 //生成动态属性：
                 Dictionary<string, string> proList = sProperties.GetAllProperties();
 
-                PropertyDescriptorCollection pdc = TypeDescriptor.GetProperties(property);
+                PropertyDescriptorCollection descriptors = TypeDescriptor.GetProperties(property);
                 foreach (var item in proList)
                 {
-                    if (pdc[item.Key] != null)
+                    if (descriptors[item.Key] != null)
                     {
-                        pdc[item.Key].SetValue(property, item.Value);//更新存在的值
-                        var entryValue = pdc[item.Key].GetValue(property).ToString();
+                        descriptors[item.Key].SetValue(property, item.Value);//更新存在的值
+                        var entryValue = descriptors[item.Key].GetValue(property).ToString();
                     }
                     else
                     {

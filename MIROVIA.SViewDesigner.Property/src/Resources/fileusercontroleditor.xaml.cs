@@ -85,22 +85,22 @@ namespace MIROVIA.SViewDesigner.Property.Resources
         private void buttonFileSelect_Click(object sender, RoutedEventArgs e)
         {
 
-            System.Windows.Forms.OpenFileDialog f = new System.Windows.Forms.OpenFileDialog();
+            System.Windows.Forms.OpenFileDialog dialog = new System.Windows.Forms.OpenFileDialog();
             // The first entry gathers all the formats and each later entry lists one format.
             // FilterIndex is 1-based, so 1 opens the dialog on the combined entry.
-            f.Filter = "所有受支持的图像文件|*.bmp;*.jpg;*.jpeg;*.jpe;*.tga;*.rgb;*.png|" + "Bitmap(*.bmp)|*.bmp|" + "Jpeg(*.jpg, .jpeg, .jpe)|*.jpg;*.jpeg;*.jpe|" + "Targa(*.tga)|*.tga|" + "Rgb(.rgb)|*.rgb|" + "PNG(*.png)|*.png";
+            dialog.Filter = "所有受支持的图像文件|*.bmp;*.jpg;*.jpeg;*.jpe;*.tga;*.rgb;*.png|" + "Bitmap(*.bmp)|*.bmp|" + "Jpeg(*.jpg, .jpeg, .jpe)|*.jpg;*.jpeg;*.jpe|" + "Targa(*.tga)|*.tga|" + "Rgb(.rgb)|*.rgb|" + "PNG(*.png)|*.png";
 
-            f.Multiselect = false;
-            f.RestoreDirectory = true;
+            dialog.Multiselect = false;
+            dialog.RestoreDirectory = true;
             //设置文件类型显示顺序
-            f.FilterIndex = 1;
+            dialog.FilterIndex = 1;
 
 
             // Any result other than Cancel counts as a choice. Assigning Value then pushes the
             // path through the binding when it is two-way.
-            if (f.ShowDialog() != System.Windows.Forms.DialogResult.Cancel)
+            if (dialog.ShowDialog() != System.Windows.Forms.DialogResult.Cancel)
             {
-                this.Value = f.FileName;
+                this.Value = dialog.FileName;
             }
         }
         #endregion

@@ -136,9 +136,9 @@ namespace MIROVIA.SViewDesigner.Property.Resources
                 // Each selected shape, keyed by its GetSVLId value, gets an attribute of the same
                 // name with an empty value. When _selector is null, only the panel's property list
                 // changes.
-                foreach (SModel s in this.Value._selector.GetShapes())
+                foreach (SModel model in this.Value._selector.GetShapes())
                 {
-                    SUserDefinedAttributeManager.GetUserDefinedAttributeManager().AddInstanceAttribute(s.GetSVLId(), this.propertyItemName, "");
+                    SUserDefinedAttributeManager.GetUserDefinedAttributeManager().AddInstanceAttribute(model.GetSVLId(), this.propertyItemName, "");
                 }
             }
 
@@ -164,18 +164,18 @@ namespace MIROVIA.SViewDesigner.Property.Resources
                 return;
             }
 
-            string apptype = MIROVIA.SView.Base.Utils.ControlResource.FindString("Category_UserProperty");//用户自定义属性分类
+            string userCategory = MIROVIA.SView.Base.Utils.ControlResource.FindString("Category_UserProperty");//用户自定义属性分类
             // Removes the property by name within the user category, using the same resource key
             // that Add used.
-            this.Value.modelPropertyManager.RemovePropertyByKey(this.propertyItemName, apptype);
+            this.Value.modelPropertyManager.RemovePropertyByKey(this.propertyItemName, userCategory);
             //删除属性
             if (this.Value._selector != null)
             {
-                foreach (SModel s in this.Value._selector.GetShapes())
+                foreach (SModel model in this.Value._selector.GetShapes())
                 {
                     // Mirrors Add by removing the named attribute from each selected shape's
                     // instance attributes.
-                    SUserDefinedAttributeManager.GetUserDefinedAttributeManager().DeleteInstanceAttribute(s.GetSVLId(), this.propertyItemName);
+                    SUserDefinedAttributeManager.GetUserDefinedAttributeManager().DeleteInstanceAttribute(model.GetSVLId(), this.propertyItemName);
                 }
             }
 
