@@ -757,10 +757,10 @@ namespace M3DCLI
 		public string GetMeasureAngleXmlValue()
 		{
 			string result = null;
-			ulong iD = GetID();
-			if (iD > 0uL)
+			ulong id = GetID();
+			if (id > 0uL)
 			{
-				result = m_viewer.GetMeasureDistanceXmlValue((int)iD);
+				result = m_viewer.GetMeasureDistanceXmlValue((int)id);
 			}
 			return result;
 		}
@@ -964,10 +964,10 @@ namespace M3DCLI
 		public string GetMeasureDistanceXmlValue()
 		{
 			string result = null;
-			int iD = (int)GetID();
-			if (iD > 0)
+			int id = (int)GetID();
+			if (id > 0)
 			{
-				result = m_viewer.GetMeasureDistanceXmlValue(iD);
+				result = m_viewer.GetMeasureDistanceXmlValue(id);
 			}
 			return result;
 		}

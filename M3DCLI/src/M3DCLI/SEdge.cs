@@ -187,15 +187,15 @@ namespace M3DCLI
         /// </summary>
         public unsafe bool GetLineStartEndPnt(SyriNex.Vector3 start, SyriNex.Vector3 end)
         {
-            M3D.Vector3 s;
-            M3D.Vector3 e;
+            M3D.Vector3 nativeStart;
+            M3D.Vector3 nativeEnd;
             if (this.nativeEdge == null || start == null || end == null
-                || !Module1.Edge_GetLineStartEnd(this.nativeEdge, &s, &e))
+                || !Module1.Edge_GetLineStartEnd(this.nativeEdge, &nativeStart, &nativeEnd))
             {
                 return false;
             }
-            start.m_x = s.m_x; start.m_y = s.m_y; start.m_z = s.m_z;
-            end.m_x = e.m_x; end.m_y = e.m_y; end.m_z = e.m_z;
+            start.m_x = nativeStart.m_x; start.m_y = nativeStart.m_y; start.m_z = nativeStart.m_z;
+            end.m_x = nativeEnd.m_x; end.m_y = nativeEnd.m_y; end.m_z = nativeEnd.m_z;
             return true;
         }
 

@@ -165,15 +165,15 @@ namespace M3DCLI
         /// </summary>
         public unsafe bool GetOriginNormal(Vector3 origin, Vector3 normal)
         {
-            M3D.Vector3 o;
-            M3D.Vector3 n;
+            M3D.Vector3 nativeOrigin;
+            M3D.Vector3 nativeNormal;
             if (this.nativeFace == null || origin == null || normal == null
-                || !Module1.Face_GetOriginNormal(this.nativeFace, &o, &n))
+                || !Module1.Face_GetOriginNormal(this.nativeFace, &nativeOrigin, &nativeNormal))
             {
                 return false;
             }
-            origin.m_x = o.m_x; origin.m_y = o.m_y; origin.m_z = o.m_z;
-            normal.m_x = n.m_x; normal.m_y = n.m_y; normal.m_z = n.m_z;
+            origin.m_x = nativeOrigin.m_x; origin.m_y = nativeOrigin.m_y; origin.m_z = nativeOrigin.m_z;
+            normal.m_x = nativeNormal.m_x; normal.m_y = nativeNormal.m_y; normal.m_z = nativeNormal.m_z;
             return true;
         }
 

@@ -649,14 +649,14 @@ namespace M3DCLI
             M3D.Model* model = this.nativeModel;
             if (model != null)
             {
-                IntPtr p = Marshal.StringToHGlobalAnsi(name);
+                IntPtr nativeName = Marshal.StringToHGlobalAnsi(name);
                 try
                 {
-                    Module1.Model_SetName(model, (sbyte*)p.ToPointer());
+                    Module1.Model_SetName(model, (sbyte*)nativeName.ToPointer());
                 }
                 finally
                 {
-                    Marshal.FreeHGlobal(p);
+                    Marshal.FreeHGlobal(nativeName);
                 }
             }
         }

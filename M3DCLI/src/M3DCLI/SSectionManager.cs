@@ -245,7 +245,7 @@ namespace M3DCLI
         /// </summary>
         public unsafe Vector3 GetNormal()
         {
-            Vector3 nv = new Vector3();
+            Vector3 normalVector = new Vector3();
             M3D.SectionPlane* native = sectionPlane;
             if (native != null)
             {
@@ -253,11 +253,11 @@ namespace M3DCLI
                 // z, so it must point at least three floats; without a native plane the freshly
                 // built Vector3 is returned unchanged.
                 float* normal = M3DHelpMethod.sectionPlane_getNormal(native);
-                nv.m_x = normal[0];
-                nv.m_y = normal[1];
-                nv.m_z = normal[2];
+                normalVector.m_x = normal[0];
+                normalVector.m_y = normal[1];
+                normalVector.m_z = normal[2];
             }
-            return nv;
+            return normalVector;
         }
 
         /// <summary>
