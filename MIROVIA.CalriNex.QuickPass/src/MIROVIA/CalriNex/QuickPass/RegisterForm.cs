@@ -62,8 +62,8 @@ namespace MIROVIA.CalriNex.QuickPass
             // below.
             string phoneNum = textBoxphoneNum.Text.Trim();
             string phonePassWord = textBoxPhoneCode.Text.Trim();
-            string PassWordcond = textBoxPhoneCodeConfirm.Text.Trim();
-            string megCode = textBoxMegCode.Text.Trim();//获取短信验证码
+            string phonePassWordConfirm = textBoxPhoneCodeConfirm.Text.Trim();
+            string verifyCode = textBoxMegCode.Text.Trim();//获取短信验证码
 
             if (String.IsNullOrEmpty(phoneNum))
             {
@@ -75,20 +75,20 @@ namespace MIROVIA.CalriNex.QuickPass
                 MessageBox.Show("密码不能为空！");
                 return;
             }
-            if (String.IsNullOrEmpty(PassWordcond))
+            if (String.IsNullOrEmpty(phonePassWordConfirm))
             {
                 MessageBox.Show("确认密码不能为空！");
                 return;
             }
 
-            if (phonePassWord != PassWordcond)
+            if (phonePassWord != phonePassWordConfirm)
             {
                 MessageBox.Show("确认密码不一致！");
                 return;
             }
 
-            string enPassWord = AES.AESEncrypt(phonePassWord);
-            if (String.IsNullOrEmpty(megCode))
+            string encryptedPassWord = AES.AESEncrypt(phonePassWord);
+            if (String.IsNullOrEmpty(verifyCode))
             {
                 MessageBox.Show("短信验证码不能为空！");
                 return;
@@ -102,7 +102,7 @@ namespace MIROVIA.CalriNex.QuickPass
             }
 
             //点击提交注册       
-            string postDataStr = string.Format("type=phone&usertype={0}&phone={1}&verify_code={2}&password={3}", userType, phoneNum, megCode, enPassWord);
+            string postDataStr = string.Format("type=phone&usertype={0}&phone={1}&verify_code={2}&password={3}", userType, phoneNum, verifyCode, encryptedPassWord);
             // All three paths post to the same reg endpoint; the type field (phone, email or
             // namePass) tells the service which fields to read.
             string requestUrl = Utility.GetServerUrl() + @"reg";
@@ -126,17 +126,17 @@ namespace MIROVIA.CalriNex.QuickPass
 
                 // The encrypted password is saved, never the plain one; e-mail and name are left
                 // empty for this path.
-                RegisterUser regUsr = new RegisterUser();
-                regUsr.type = "phone";
-                regUsr.usertype = userType;
-                regUsr.phone = phoneNum;
-                regUsr.verify_code = megCode;
-                regUsr.password = enPassWord;
-                regUsr.email = "";
-                regUsr.name = "";
+                RegisterUser registeredUser = new RegisterUser();
+                registeredUser.type = "phone";
+                registeredUser.usertype = userType;
+                registeredUser.phone = phoneNum;
+                registeredUser.verify_code = verifyCode;
+                registeredUser.password = encryptedPassWord;
+                registeredUser.email = "";
+                registeredUser.name = "";
 
                 // The local record is written only after the service has accepted the sign-up.
-                dbManager.AddRegisterUser(regUsr);
+                dbManager.AddRegisterUser(registeredUser);
 
                 MessageBox.Show("注册成功！");
 
@@ -184,9 +184,9 @@ namespace MIROVIA.CalriNex.QuickPass
         {
             // Reads the same phone box as the submit handler, so the code is requested for the
             // number that is later registered.
-            string p_PhoneNum = textBoxphoneNum.Text.Trim();
+            string phoneNum = textBoxphoneNum.Text.Trim();
 
-            if (String.IsNullOrEmpty(p_PhoneNum))
+            if (String.IsNullOrEmpty(phoneNum))
             {
                 MessageBox.Show("手机号不能为空！");
 
@@ -196,11 +196,11 @@ namespace MIROVIA.CalriNex.QuickPass
 
             // No request is sent for a badly formed number; CheckMobile has already told the
             // person why.
-            if (CheckMobile(p_PhoneNum))
+            if (CheckMobile(phoneNum))
             {
 
                 //直接推送到服务器发送验证码
-                string postDataStr = string.Format("type=verifyCode&phone={0}", p_PhoneNum);
+                string postDataStr = string.Format("type=verifyCode&phone={0}", phoneNum);
 
                 string requestUrl = Utility.GetServerUrl() + @"reqvcode";
 
@@ -260,11 +260,11 @@ namespace MIROVIA.CalriNex.QuickPass
                 Stream myResponseStream = response.GetResponseStream();
                 // The reply is read as UTF-8, unlike the GB2312 request body.
                 StreamReader myStreamReader = new StreamReader(myResponseStream, Encoding.GetEncoding("utf-8"));
-                string retString = myStreamReader.ReadToEnd();
+                string responseText = myStreamReader.ReadToEnd();
                 myStreamReader.Close();
                 myResponseStream.Close();
 
-                return retString;
+                return responseText;
             }
             catch (Exception e)
             {
@@ -280,7 +280,7 @@ namespace MIROVIA.CalriNex.QuickPass
         {
             //手机密码,不能有中文
             textBoxPhoneCode.ImeMode = ImeMode.Off;
-            Regex strPattern = new Regex(@"^\w+$");
+            Regex wordPattern = new Regex(@"^\w+$");
             // The pattern is tested on the text already in the box before the new key is added. An
             // empty box lets any key through; otherwise, a box holding a non-word character
             // swallows the pending key and shows a message.
@@ -288,7 +288,7 @@ namespace MIROVIA.CalriNex.QuickPass
             {
 
 
-                if (strPattern.IsMatch(textBoxPhoneCode.Text))
+                if (wordPattern.IsMatch(textBoxPhoneCode.Text))
                 {
                     e.Handled = false;
 
@@ -307,21 +307,21 @@ namespace MIROVIA.CalriNex.QuickPass
         /// <returns></returns>
         private bool CheckMail()
         {
-            bool retStr = true;
+            bool isValid = true;
             string mailAddress = textBoxMailAddress.Text.Trim();
 
             // Requires a local part of letters, digits, underscore or hyphen, optional
             // dot-separated word parts, an @, then one or more word labels each ending in a dot,
             // and a final label of 2 to 5 word characters. A final label of 6 characters fails.
-            Regex patternString = new Regex(@"^\s*([A-Za-z0-9_-]+(\.\w+)*@(\w+\.)+\w{2,5})\s*$");
+            Regex mailPattern = new Regex(@"^\s*([A-Za-z0-9_-]+(\.\w+)*@(\w+\.)+\w{2,5})\s*$");
 
 
-            if (!patternString.IsMatch(mailAddress))
+            if (!mailPattern.IsMatch(mailAddress))
             {
-                retStr = false;
+                isValid = false;
                 MessageBox.Show("邮箱不正确，请重新输入！");
             }
-            return retStr;
+            return isValid;
         }
 
         /// <summary>
@@ -335,7 +335,7 @@ namespace MIROVIA.CalriNex.QuickPass
             // success sends the person to their mailbox to activate.
             string mailAddress = textBoxMailAddress.Text.Trim();
             string mailPass = textBoxMailCode.Text.Trim();
-            string mailPassconf = textBoxMailCodeConfirm.Text.Trim();
+            string mailPassConfirm = textBoxMailCodeConfirm.Text.Trim();
 
             // When personal is not checked, the business button is set checked explicitly, so the
             // form shows the same type that is sent.
@@ -361,18 +361,18 @@ namespace MIROVIA.CalriNex.QuickPass
                 MessageBox.Show("密码不能为空！");
                 return;
             }
-            if (String.IsNullOrEmpty(mailPassconf))
+            if (String.IsNullOrEmpty(mailPassConfirm))
             {
                 MessageBox.Show("确认密码不能为空！");
                 return;
             }
 
-            if (mailPass != mailPassconf)
+            if (mailPass != mailPassConfirm)
             {
                 MessageBox.Show("确认密码不一致！");
                 return;
             }
-            string enPassWord = AES.AESEncrypt(mailPass);
+            string encryptedPassWord = AES.AESEncrypt(mailPass);
 
 
             // CheckMail reads the text box itself rather than mailAddress, and it runs only after
@@ -390,7 +390,7 @@ namespace MIROVIA.CalriNex.QuickPass
 
 
             //点击提交注册       
-            string postDataStr = string.Format("type=email&usertype={0}&email={1}&password={2}", userType, mailAddress, enPassWord);
+            string postDataStr = string.Format("type=email&usertype={0}&email={1}&password={2}", userType, mailAddress, encryptedPassWord);
             string requestUrl = Utility.GetServerUrl() + @"reg";
 
             string responseJson = HttpPost(requestUrl, postDataStr);
@@ -410,16 +410,16 @@ namespace MIROVIA.CalriNex.QuickPass
 
                 // For this path the record carries the e-mail address and leaves the phone and
                 // code fields empty.
-                RegisterUser regUsr = new RegisterUser();
-                regUsr.type = "phone";
-                regUsr.usertype = userType;
-                regUsr.phone = "";
-                regUsr.verify_code = "";
-                regUsr.password = enPassWord;
-                regUsr.email = mailAddress;
-                regUsr.name = "";
+                RegisterUser registeredUser = new RegisterUser();
+                registeredUser.type = "phone";
+                registeredUser.usertype = userType;
+                registeredUser.phone = "";
+                registeredUser.verify_code = "";
+                registeredUser.password = encryptedPassWord;
+                registeredUser.email = mailAddress;
+                registeredUser.name = "";
 
-                dbManager.AddRegisterUser(regUsr);
+                dbManager.AddRegisterUser(registeredUser);
 
                 MessageBox.Show("注册成功,请到邮箱激活！");
 
@@ -438,11 +438,11 @@ namespace MIROVIA.CalriNex.QuickPass
         {
             //邮箱密码,不能有中文
             textBoxMailCode.ImeMode = ImeMode.Off;
-            Regex strPattern = new Regex(@"^\w+$");
+            Regex wordPattern = new Regex(@"^\w+$");
             if (textBoxMailCode.Text != "")
             {
 
-                if (strPattern.IsMatch(textBoxMailCode.Text))
+                if (wordPattern.IsMatch(textBoxMailCode.Text))
                 {
                     e.Handled = false;
 
@@ -463,7 +463,7 @@ namespace MIROVIA.CalriNex.QuickPass
         {
             string normalUsrName = textBoxNorUser.Text.Trim();
             string normalPassWord = textBoxNormalCode.Text.Trim();
-            string normalPassWordcfim = textBoxNormalCodeConfirm.Text.Trim();
+            string normalPassWordConfirm = textBoxNormalCodeConfirm.Text.Trim();
 
             int userType = 1;
 
@@ -488,13 +488,13 @@ namespace MIROVIA.CalriNex.QuickPass
                 MessageBox.Show("密码不能为空！");
                 return;
             }
-            if (String.IsNullOrEmpty(normalPassWordcfim))
+            if (String.IsNullOrEmpty(normalPassWordConfirm))
             {
                 MessageBox.Show("确认密码不能为空！");
                 return;
             }
 
-            if (normalPassWord != normalPassWordcfim)
+            if (normalPassWord != normalPassWordConfirm)
             {
                 MessageBox.Show("确认密码不一致！");
                 return;
@@ -506,14 +506,14 @@ namespace MIROVIA.CalriNex.QuickPass
                 return;
             }     
 
-            string enPassWord = AES.AESEncrypt(normalPassWord);
+            string encryptedPassWord = AES.AESEncrypt(normalPassWord);
 
 
             //继续发送到服务器收集验证
 
 
             //点击提交注册       
-            string postDataStr = string.Format("type=namePass&usertype={0}&name={1}&password={2}", userType, normalUsrName, enPassWord);
+            string postDataStr = string.Format("type=namePass&usertype={0}&name={1}&password={2}", userType, normalUsrName, encryptedPassWord);
             string requestUrl = Utility.GetServerUrl() + @"reg";
 
             string responseJson = HttpPost(requestUrl, postDataStr);
@@ -533,16 +533,16 @@ namespace MIROVIA.CalriNex.QuickPass
 
                 // For this path the record carries the user name and leaves the phone, code and
                 // e-mail fields empty.
-                RegisterUser regUsr = new RegisterUser();
-                regUsr.type = "phone";
-                regUsr.usertype = userType;
-                regUsr.phone = "";
-                regUsr.verify_code = "";
-                regUsr.password = enPassWord;
-                regUsr.email = "";
-                regUsr.name = normalUsrName;
+                RegisterUser registeredUser = new RegisterUser();
+                registeredUser.type = "phone";
+                registeredUser.usertype = userType;
+                registeredUser.phone = "";
+                registeredUser.verify_code = "";
+                registeredUser.password = encryptedPassWord;
+                registeredUser.email = "";
+                registeredUser.name = normalUsrName;
 
-                dbManager.AddRegisterUser(regUsr);
+                dbManager.AddRegisterUser(registeredUser);
 
                 MessageBox.Show("注册成功！");
 
@@ -588,10 +588,10 @@ namespace MIROVIA.CalriNex.QuickPass
         {
             //普通密码,不能有中文
             textBoxNormalCode.ImeMode = ImeMode.Off;
-            Regex strPattern = new Regex(@"^\w+$");
+            Regex wordPattern = new Regex(@"^\w+$");
             if (textBoxNormalCode.Text != "")
             {
-                if (strPattern.IsMatch(textBoxNormalCode.Text))
+                if (wordPattern.IsMatch(textBoxNormalCode.Text))
                 {
                     e.Handled = false;
 
