@@ -30,8 +30,8 @@ namespace MIROVIA.CalriNex.QuickPass
             // Points the connection at calrinex.s3db inside the folder returned by
             // Utility.GetUserDataPath; a new file gets its tables here, and each method opens the
             // connection itself later.
-            String conStr = string.Format("Data Source={0}\\calrinex.s3db;Version=3;new=False;datetimeformat=CurrentCulture", Utility.GetUserDataPath());
-            m_dbConnection = new SQLiteConnection(conStr);
+            String connectionString = string.Format("Data Source={0}\\calrinex.s3db;Version=3;new=False;datetimeformat=CurrentCulture", Utility.GetUserDataPath());
+            m_dbConnection = new SQLiteConnection(connectionString);
             CreateTables();
         }
         /// <summary>
@@ -88,13 +88,13 @@ namespace MIROVIA.CalriNex.QuickPass
                 // another call on this instance already has it open, Open throws and that error
                 // comes back as the result text.
                 m_dbConnection.Open();
-                string str = @"insert into UploadFileLog (id,name,description,filename,filesize,image,
+                string sql = @"insert into UploadFileLog (id,name,description,filename,filesize,image,
                                                             createrid,creatername,qrcode,expirationtime,state,uploadpercent,
                                                             CreateTime,state,uploadPercent) values
                     (@id,@name,@description,@filename,@filesize,@image,
                     @createrid,@creatername,@qrcode,@expirationtime,@state,@uploadpercent,
                     @createtime,@state,@uploadpercent)";
-                SQLiteCommand cmd = new SQLiteCommand(str, m_dbConnection);
+                SQLiteCommand cmd = new SQLiteCommand(sql, m_dbConnection);
                 cmd.Parameters.AddWithValue("@id", model.Id);
                 cmd.Parameters.AddWithValue("@name", model.Name);
                 cmd.Parameters.AddWithValue("@description", model.Description);
