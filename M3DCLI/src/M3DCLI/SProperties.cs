@@ -78,18 +78,18 @@ namespace M3DCLI
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
-        public bool Equals(SProperties spp)
+        public bool Equals(SProperties other)
         {
             // Comparison ignores order: equal counts plus every key of this set being present in
-            // spp with an equal value means both hold the same pairs, so {a:1,b:2} equals
-            // {b:2,a:1}. spp must not be null, and this overload does not override object.Equals.
-            if (mProperties.Count != spp.mProperties.Count)
+            // other with an equal value means both hold the same pairs, so {a:1,b:2} equals
+            // {b:2,a:1}. other must not be null, and this overload does not override object.Equals.
+            if (mProperties.Count != other.mProperties.Count)
                 return false;
             foreach (string propertyName in mProperties.Keys)
             {
-                if (!spp.mProperties.ContainsKey(propertyName))
+                if (!other.mProperties.ContainsKey(propertyName))
                     return false;
-                if (mProperties[propertyName] != spp.mProperties[propertyName])
+                if (mProperties[propertyName] != other.mProperties[propertyName])
                     return false;
             }
             return true;
