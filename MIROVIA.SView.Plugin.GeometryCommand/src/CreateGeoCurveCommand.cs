@@ -43,12 +43,12 @@ namespace MIROVIA.SView.Plugin.GeometryCommand
                 SEdge edge = PickSEdge(e);
                 if (edge != null)
                 {
-                    ArrayList ar = edge.GetNativePoints();
+                    ArrayList edgePoints = edge.GetNativePoints();
                     PreScurve.ClearPoints();
                     PreScurve.SetVisible(true);
-                    for (int i = 0; i < ar.Count; i++)
+                    for (int i = 0; i < edgePoints.Count; i++)
                     {
-                        PreScurve.AddPoint((Vector3)ar[i]);
+                        PreScurve.AddPoint((Vector3)edgePoints[i]);
                     }
                     PreScurve.MakeCurveLine();
                     PreScurve.SetShowPoint(true);
@@ -80,12 +80,12 @@ namespace MIROVIA.SView.Plugin.GeometryCommand
                 SEdge edge = PickSEdge(e);
                 if (edge != null)
                 {
-                    ArrayList ar = edge.GetNativePoints();
+                    ArrayList edgePoints = edge.GetNativePoints();
 
                     SelectScurve.ClearPoints();
-                    for (int i = 0; i < ar.Count; i++)
+                    for (int i = 0; i < edgePoints.Count; i++)
                     {
-                        SelectScurve.AddPoint((Vector3)ar[i]);
+                        SelectScurve.AddPoint((Vector3)edgePoints[i]);
                     }
                     SelectScurve.MakeCurveLine();
                 }

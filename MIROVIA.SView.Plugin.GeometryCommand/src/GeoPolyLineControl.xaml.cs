@@ -73,9 +73,9 @@ namespace MIROVIA.SView.Plugin.GeometryCommand
             polyLine.SetName(name);
             polyLine.SetWidth(width);
             polyLine.SetLineStyle(cboxPolyLineStyle.SelectedIndex);
-            Color co = FrameColor.SelectedColor.Value;
-            SyriNex.Color col = cmd.getSharpeColor(co);
-            polyLine.SetColor(col);
+            Color selectedColor = FrameColor.SelectedColor.Value;
+            SyriNex.Color lineColor = cmd.getSharpeColor(selectedColor);
+            polyLine.SetColor(lineColor);
             if (cmd is CreateGeoPolyLineCommand)
             {
                 (cmd as CreateGeoPolyLineCommand).CreateGeoPolyLine(polyLine);
