@@ -26,12 +26,12 @@ namespace MIROVIA.SView.Plugin.MeasureCommand
         public override bool OnTouchHandle(object sender, SMotionEvent e)
         {
             bool result=false;
-            int tag = ProcessEditAndDrag(sender, e);
-            if (tag == 1)
+            int dragResult = ProcessEditAndDrag(sender, e);
+            if (dragResult == 1)
             {
                 return true;
             }
-            if (tag == 2)
+            if (dragResult == 2)
             {
                 return false;
             }

@@ -239,7 +239,7 @@ namespace MIROVIA.SView.Plugin.MeasureCommand
 
         protected bool IsSingleClick(SMotionEvent e)
         {
-            bool tag = false;
+            bool isSingleClick = false;
             SMotionEvent.TOUCH_MASK mask = e.EventType;
             switch (mask)
             {
@@ -264,14 +264,14 @@ namespace MIROVIA.SView.Plugin.MeasureCommand
                     if (_clickflag == true)
                     {
                         // 鼠标单击(左键按下->左键弹起为单击)
-                        tag = true;
+                        isSingleClick = true;
                     }
                     _clickflag = false;
                     break;
                 default:
                     break;
             }
-            return tag;
+            return isSingleClick;
         }
 
         protected virtual int OnPreSelected(object sender, SMotionEvent e)
@@ -282,7 +282,7 @@ namespace MIROVIA.SView.Plugin.MeasureCommand
 
         public int ProcessEditAndDrag(object sender, SMotionEvent e)
         {
-            int tag = 0;
+            int result = 0;
             //如果有实体被选择,其优先级高
             switch (e.EventType)
             {
@@ -360,7 +360,7 @@ namespace MIROVIA.SView.Plugin.MeasureCommand
                 if (shape != null)
                 {
                     this.sviewControl.Selector.AddShape(shape);
-                    tag = 1;
+                    result = 1;
                     if (shape is M3DCLI.SVoiceNote)
                     {
                         this.sviewControl.MeasureVoiceNoteStr("play", measureNativeId.ToString());
@@ -372,7 +372,7 @@ namespace MIROVIA.SView.Plugin.MeasureCommand
                 this.sviewControl.GetMeasureManager().ClearSelected();
             }
 
-            return tag;
+            return result;
         }
 
          public void AddEditProcessHandle(EditProcessHandle eventHandler)
