@@ -35,8 +35,8 @@ namespace MIROVIA.SView.Plugin.HotSpotCommand
                 this.Close();
                 return;
             }
-            CLIUnDoRecorder re = sviewControl.GetUnDoRecorder();
-            re.BeginRecord(ControlResource.FindString("UnDoName_DeleteHotSpot"));
+            CLIUnDoRecorder recorder = sviewControl.GetUnDoRecorder();
+            recorder.BeginRecord(ControlResource.FindString("UnDoName_DeleteHotSpot"));
             foreach (SShape Iter in aSelected.ToArray())
             {
                 if (Iter is SImage)
@@ -45,8 +45,8 @@ namespace MIROVIA.SView.Plugin.HotSpotCommand
                     {
                         if (hotspot.hotspotImage != null && hotspot.hotspotImage == Iter)
                         {
-                            re.DeleteObject(hotspot, sviewControl.SHotSpotManager);
-                            re.DeleteTempModel(hotspot.hotspotImage, sviewControl.GetNViewer().GetViewPtr());
+                            recorder.DeleteObject(hotspot, sviewControl.SHotSpotManager);
+                            recorder.DeleteTempModel(hotspot.hotspotImage, sviewControl.GetNViewer().GetViewPtr());
                             sviewControl.ModelManager.DeleteFromTemp(hotspot.hotspotImage);
                             sviewControl.SHotSpotManager.DeleteHotspot(hotspot);
                             EditObjectToPane("TeamworkPage", ControlResource.FindString("hotspot"), "", hotspot,
@@ -68,7 +68,7 @@ namespace MIROVIA.SView.Plugin.HotSpotCommand
                     }
                 }
             }
-            re.EndRecord(true);
+            recorder.EndRecord(true);
             this.Close();
         }
     }
