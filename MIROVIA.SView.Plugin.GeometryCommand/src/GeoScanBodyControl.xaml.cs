@@ -257,7 +257,7 @@ namespace MIROVIA.SView.Plugin.GeometryCommand
             System.Windows.Media.Color mediaColor = FrameColor.SelectedColor.Value;
             SyriNex.Color color = cmd.getSharpeColor(mediaColor);
             //是否作为模型
-            bool isModel = combSaveAsModel.SelectedIndex == 0 ? true : false;
+            bool isModel = combSaveAsModel.SelectedIndex == 0;
             scanBody.SetPipeRadius(size);
             scanBody.SetColor(color);
             scanBody.SetIsSaveModel(isModel);

@@ -196,7 +196,7 @@ namespace MIROVIA.SView.Plugin
                         RibbonToggleButton PMIShow = MainRibbonMenu.FindName("PMIShow") as RibbonToggleButton;
                         if (PMIShow != null)
                         {
-                            spmiShowCommand.ShowPMI = (PMIShow.IsChecked == true) ? true : false;
+                            spmiShowCommand.ShowPMI = PMIShow.IsChecked == true;
                         }
                     }
                 }
