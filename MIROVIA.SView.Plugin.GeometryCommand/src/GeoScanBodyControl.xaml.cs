@@ -189,14 +189,14 @@ namespace MIROVIA.SView.Plugin.GeometryCommand
         /// <param name="e"></param>
         private void ScanObj_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            string _bodyName = textScanName.Text;
-            if (_bodyName.Length == 0)
+            string bodyName = textScanName.Text;
+            if (bodyName.Length == 0)
             {
                 MessageBox.Show(MIROVIA.SView.Base.Utils.ControlResource.FindString("NameIsEmpty"));
                 return;
             }
             if (scanBody == null)
-                scanBody = sviewControl.GetGeometryModelManager().CreateScanBody(_bodyName);
+                scanBody = sviewControl.GetGeometryModelManager().CreateScanBody(bodyName);
         }
         /// <summary>
         /// 创建扫描体
