@@ -1,6 +1,6 @@
 /*
  * The rest of LinkModelsControl: the links of the current target (a view, a story, an animation
- * process manager or one of its processes) kept in the viewer's SLinkManager. InitList(flag) reads
+ * process manager or one of its processes) kept in the viewer's SLinkManager. InitList(strTargetPath) reads
  * the objects linked to the target into the list, AddModel adds the selected models/notes,
  * SaveValue writes the list back as the target's links, SelectShapes selects the listed objects.
  */
@@ -35,9 +35,9 @@ namespace MIROVIA.SView.Plugin.AssembleCommand
         /// <summary>
         /// 读取关联到目标的对象
         /// </summary>
-        private void InitList(string strFlag)
+        private void InitList(string strTargetPath)
         {
-            _strTargetPath = strFlag;
+            _strTargetPath = strTargetPath;
             _bEdited = false;
             _originObjectDict.Clear();
             _objectList.Clear();
@@ -45,7 +45,7 @@ namespace MIROVIA.SView.Plugin.AssembleCommand
             string strTargetType = GetTargetType();
             foreach (SLink link in _viewControl.LinkManager.GetAllLinkList())
             {
-                if (link.TargetType != strTargetType || link.TargetPath != strFlag)
+                if (link.TargetType != strTargetType || link.TargetPath != strTargetPath)
                     continue;
                 object obj = null;
                 if (link.SrcType == SLink.SrcType_Note)

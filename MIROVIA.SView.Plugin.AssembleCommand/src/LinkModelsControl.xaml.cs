@@ -123,8 +123,8 @@ namespace MIROVIA.SView.Plugin.AssembleCommand
             _curView = curView;
             if (_viewControl == null || _curView == null)
                 return;
-            string strFlag = _curView.GetID().ToString();
-            InitList(strFlag);
+            string strTargetPath = _curView.GetID().ToString();
+            InitList(strTargetPath);
             tb_LinkObject.Text = ControlResource.FindString("View") +":"+ _curView.GetName();
             _strTargetName = _curView.GetName();
         }
@@ -137,8 +137,8 @@ namespace MIROVIA.SView.Plugin.AssembleCommand
             _curAnimationProcess = null;
             if (_viewControl == null || _curStory == null)
                 return;
-            string strFlag = _curStory.ID.ToString();
-            InitList(strFlag);
+            string strTargetPath = _curStory.ID.ToString();
+            InitList(strTargetPath);
             tb_LinkObject.Text = ControlResource.FindString("Story") + ":" + _curStory.Name;
             _strTargetName = _curStory.Name;
         }
@@ -151,8 +151,8 @@ namespace MIROVIA.SView.Plugin.AssembleCommand
             _curAnimationProcess = null;
             if (_viewControl == null || _curAnimationProcessManager == null)
                 return;
-            string strFlag = _curAnimationProcessManager.GetID().ToString();
-            InitList(strFlag);
+            string strTargetPath = _curAnimationProcessManager.GetID().ToString();
+            InitList(strTargetPath);
             tb_LinkObject.Text = ControlResource.FindString("Animation") + ":" + _curAnimationProcessManager.GetName();
             _strTargetName = _curAnimationProcessManager.GetName();
         }
@@ -168,8 +168,8 @@ namespace MIROVIA.SView.Plugin.AssembleCommand
             CCLIProcessManager processManager = _viewControl.SAManager.GetAnimationStepManager().GetCLIProcessManagerByID(_curAnimationProcess.GetProcessManagerID());
             if (processManager == null)
                 return;
-            string strFlag = processManager.GetID().ToString() + "|" + animationProcess.GetID().ToString();
-            InitList(strFlag);
+            string strTargetPath = processManager.GetID().ToString() + "|" + animationProcess.GetID().ToString();
+            InitList(strTargetPath);
             _strTargetName = processManager.GetName() +"\\" +  animationProcess.GetName();
             tb_LinkObject.Text = ControlResource.FindString("Animation") + ":" + _strTargetName;
 
