@@ -47,21 +47,21 @@ namespace MIROVIA.SView.Plugin.AssembleCommand
             {
                 if (link.TargetType != strTargetType || link.TargetPath != strTargetPath)
                     continue;
-                object obj = null;
+                object linkedObject = null;
                 if (link.SrcType == SLink.SrcType_Note)
                 {
                     ulong createId = 0;
                     if (UInt64.TryParse(link.SrcPath, out createId))
-                        obj = _viewControl.AnnotationManager.GetAnnotation(createId);
+                        linkedObject = _viewControl.AnnotationManager.GetAnnotation(createId);
                 }
                 else
                 {
-                    obj = _viewControl.GetModelByPath(link.SrcPath);
+                    linkedObject = _viewControl.GetModelByPath(link.SrcPath);
                 }
-                if (obj == null || _objectList.Contains(obj))
+                if (linkedObject == null || _objectList.Contains(linkedObject))
                     continue;
-                _objectList.Add(obj);
-                _originObjectDict[GetObjectKey(obj)] = obj;
+                _objectList.Add(linkedObject);
+                _originObjectDict[GetObjectKey(linkedObject)] = linkedObject;
             }
             FillModelList();
 
@@ -82,12 +82,12 @@ namespace MIROVIA.SView.Plugin.AssembleCommand
         /// <summary>
         /// 对象的编号（与RemoveData比较时相同：模型的SVL ID，批注的创建ID）
         /// </summary>
-        private int GetObjectKey(object obj)
+        private int GetObjectKey(object linkedObject)
         {
-            if (obj is SModel)
-                return ((SModel)obj).GetSVLId();
-            if (obj is SAnnotation)
-                return (int)((SAnnotation)obj).GetCreateID();
+            if (linkedObject is SModel)
+                return ((SModel)linkedObject).GetSVLId();
+            if (linkedObject is SAnnotation)
+                return (int)((SAnnotation)linkedObject).GetCreateID();
             return 0;
         }
 
@@ -155,24 +155,24 @@ namespace MIROVIA.SView.Plugin.AssembleCommand
             linkManager.DeleteLinkByTarget(_strTargetPath, strTargetType);
 
             _originObjectDict.Clear();
-            foreach (object obj in _objectList)
+            foreach (object linkedObject in _objectList)
             {
-                if (obj == null)
+                if (linkedObject == null)
                     continue;
                 string strSrcType;
                 string strSrcPath;
-                if (obj is SAnnotation)
+                if (linkedObject is SAnnotation)
                 {
                     strSrcType = SLink.SrcType_Note;
-                    strSrcPath = ((SAnnotation)obj).GetCreateID().ToString();
+                    strSrcPath = ((SAnnotation)linkedObject).GetCreateID().ToString();
                 }
                 else
                 {
-                    strSrcType = obj is SImage ? SLink.SrcType_Image : SLink.SrcType_Model;
-                    strSrcPath = ((SModel)obj).GetPath();
+                    strSrcType = linkedObject is SImage ? SLink.SrcType_Image : SLink.SrcType_Model;
+                    strSrcPath = ((SModel)linkedObject).GetPath();
                 }
-                linkManager.AddLink(new SLink(strSrcType, strSrcPath, strTargetType, _strTargetPath, GetCondition(obj)));
-                _originObjectDict[GetObjectKey(obj)] = obj;
+                linkManager.AddLink(new SLink(strSrcType, strSrcPath, strTargetType, _strTargetPath, GetCondition(linkedObject)));
+                _originObjectDict[GetObjectKey(linkedObject)] = linkedObject;
             }
             _bEdited = false;
         }

@@ -175,18 +175,18 @@ namespace MIROVIA.SView.Plugin.AssembleCommand
 
         }
 
-        private String GetCondition(Object obj)
+        private String GetCondition(Object linkedObject)
         {
             String condition = "";
-            if (obj is SModel)
+            if (linkedObject is SModel)
             {
-                if (obj is SImage)
+                if (linkedObject is SImage)
                 {
                     condition = "";
                 }
                 else
                 {
-                    Vector3 pos = (obj as SModel).GetWorldTransform().Translation();
+                    Vector3 pos = (linkedObject as SModel).GetWorldTransform().Translation();
                     condition = "pos=" + pos.m_x.ToString("0.00") + " " + pos.m_y.ToString("0.00") + " " + pos.m_z.ToString("0.00");
                 }
             }
@@ -204,8 +204,8 @@ namespace MIROVIA.SView.Plugin.AssembleCommand
 
             for (int i = 0; i < iSelectedCnt; ++i)
             {
-                object obj = modelList.SelectedItems[i];
-                ModelInfo info = obj as ModelInfo;
+                object selectedItem = modelList.SelectedItems[i];
+                ModelInfo info = selectedItem as ModelInfo;
                 if (info != null && info.srcObject != null)
                 {
                     _objectList.Remove(info.srcObject);
@@ -327,8 +327,8 @@ namespace MIROVIA.SView.Plugin.AssembleCommand
                 {
                     for (int j = 0; j < shapes.Length; j++)
                     {
-                        Object obj = shapes[j];
-                        if (obj != null && curModelInfo.srcObject == obj)
+                        Object selectedShape = shapes[j];
+                        if (selectedShape != null && curModelInfo.srcObject == selectedShape)
                         {
                             modelList.SelectedItems.Add(curModelInfo);
                         }
@@ -351,8 +351,8 @@ namespace MIROVIA.SView.Plugin.AssembleCommand
                 return;
             }
 
-            Object obj = shape;
-            if (obj == null)
+            Object removedShape = shape;
+            if (removedShape == null)
             {
                 return;
             }
@@ -362,7 +362,7 @@ namespace MIROVIA.SView.Plugin.AssembleCommand
                 ModelInfo curModelInfo = modelList.Items[i] as ModelInfo;
                 if (curModelInfo != null)
                 {
-                    if (curModelInfo.srcObject == obj)
+                    if (curModelInfo.srcObject == removedShape)
                     {
                         modelList.SelectedItems.Remove(curModelInfo);
                     }
