@@ -118,11 +118,11 @@ namespace MIROVIA.SView.Plugin.ClipPlaneCommand
                                 {
                                     stepCount++;
                                     M3DCLI.SSectionPlane sSectionPlane = new M3DCLI.SSectionPlane(direction.Nagative(), position);
-                                    string name = ControlResource.FindString("Sectioning") + num;
+                                    string name = ControlResource.FindString("Sectioning") + sectionNumber;
                                     sviewControl.SectionManager.AddPlane(sSectionPlane);
                                     sSectionPlane.SetShowCappingPlane(ShowCappingPlane);//设置切割面可见
                                     sSectionPlane.SetName(name);
-                                    num++;
+                                    sectionNumber++;
                                     EditObjectToPane("TeamworkPage", ControlResource.FindString("Sectioning"), "", sSectionPlane, MIROVIA.SView.Base.Utils.PropForm.XmlMerger.ADD, true);
                                     Close();
                                 }

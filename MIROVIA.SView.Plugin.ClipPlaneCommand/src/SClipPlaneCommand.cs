@@ -20,7 +20,7 @@ namespace MIROVIA.SView.Plugin.ClipPlaneCommand
         }
 
         protected SViewControl sviewControl = null;
-        public static int num = 1;
+        public static int sectionNumber = 1;
         private int stepCount = 0;
         public bool ShowCappingPlane = true;
         bool _isRotationOperation = false;
@@ -157,11 +157,11 @@ namespace MIROVIA.SView.Plugin.ClipPlaneCommand
                                         Plane plane = new Plane(pn1, pn2, pn3);
                                         direction = new Vector3(plane.m_normal);
                                         M3DCLI.SSectionPlane sSectionPlane = new M3DCLI.SSectionPlane(direction, pn3);
-                                        string name = "剖面" + num;
+                                        string name = "剖面" + sectionNumber;
                                         sviewControl.SectionManager.AddPlane(sSectionPlane);
                                         sSectionPlane.SetShowCappingPlane(ShowCappingPlane);//设置切割面可见
                                         sSectionPlane.SetName(name);
-                                        num++;
+                                        sectionNumber++;
                                         EditObjectToPane("TeamworkPage", ControlResource.FindString("Sectioning"), "", sSectionPlane, MIROVIA.SView.Base.Utils.PropForm.XmlMerger.ADD, true);
                                         ClernTmpShapes();
                                         Close();
