@@ -25,9 +25,9 @@ namespace MIROVIA.SView.Plugin.ClipPlaneCommand
         public bool ShowCappingPlane = true;
         bool _isRotationOperation = false;
         Vector3 direction;
-        Vector3 pn1;
-        Vector3 pn2;
-        Vector3 pn3;
+        Vector3 firstPickPos;
+        Vector3 secondPickPos;
+        Vector3 thirdPickPos;
         uint _prenativePntId = 0;
         ThrPoint thrPoint;
         bool _clickflag = false;
@@ -134,7 +134,7 @@ namespace MIROVIA.SView.Plugin.ClipPlaneCommand
                                     {
                                         thrPoint.firstPoint = _prenativePntId;
                                         CreateTmpObject(e.X, e.Y, (M3DCLI.ShapeType)(-1));
-                                        pn1 = sviewControl.GetNViewer().GetPickPosition(e.X, e.Y,true);
+                                        firstPickPos = sviewControl.GetNViewer().GetPickPosition(e.X, e.Y,true);
                                     }
                                     else if (stepCount == 2)
                                     {
@@ -142,7 +142,7 @@ namespace MIROVIA.SView.Plugin.ClipPlaneCommand
 
                                         CreateTmpObject(e.X, e.Y, (M3DCLI.ShapeType)(-1));
 
-                                        pn2 = sviewControl.GetNViewer().GetPickPosition(e.X, e.Y, true);
+                                        secondPickPos = sviewControl.GetNViewer().GetPickPosition(e.X, e.Y, true);
                                         sviewControl.GetNViewer().RemoveShape(_prenativePntId);
                                     }
                                     else if (stepCount == 3)
@@ -153,10 +153,10 @@ namespace MIROVIA.SView.Plugin.ClipPlaneCommand
                                         sviewControl.GetNViewer().RemoveShape(_prenativePntId);
 
                                         
-                                        pn3 = sviewControl.GetNViewer().GetPickPosition(e.X, e.Y, true);
-                                        Plane plane = new Plane(pn1, pn2, pn3);
+                                        thirdPickPos = sviewControl.GetNViewer().GetPickPosition(e.X, e.Y, true);
+                                        Plane plane = new Plane(firstPickPos, secondPickPos, thirdPickPos);
                                         direction = new Vector3(plane.m_normal);
-                                        M3DCLI.SSectionPlane sSectionPlane = new M3DCLI.SSectionPlane(direction, pn3);
+                                        M3DCLI.SSectionPlane sSectionPlane = new M3DCLI.SSectionPlane(direction, thirdPickPos);
                                         string name = "剖面" + sectionNumber;
                                         sviewControl.SectionManager.AddPlane(sSectionPlane);
                                         sSectionPlane.SetShowCappingPlane(ShowCappingPlane);//设置切割面可见
