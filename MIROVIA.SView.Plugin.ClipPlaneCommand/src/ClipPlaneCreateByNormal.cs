@@ -13,7 +13,7 @@ namespace MIROVIA.SView.Plugin.ClipPlaneCommand
         bool _isRotationOperation = false;
         private int stepCount = 0;
         public ulong m_Dragger = 0;
-        protected List<M3DCLI.SModel> selectorLList = new List<M3DCLI.SModel>();
+        protected List<M3DCLI.SModel> selectedLeafModels = new List<M3DCLI.SModel>();
         public bool ShowCappingPlane = true;
         Vector3 direction;
         Vector3 position;
@@ -144,10 +144,10 @@ namespace MIROVIA.SView.Plugin.ClipPlaneCommand
             {
                 unBindDragger();
             }
-            selectorLList.Clear();
+            selectedLeafModels.Clear();
             M3DCLI.SModel[] selectorModelArray = sviewControl.Selector.GetModels().ToArray();
             getChildModel(selectorModelArray);
-            m_Dragger = sviewControl.DraggerManager.BindExplosionFreedomDragger(selectorLList.ToArray(), 0, direction, pos);
+            m_Dragger = sviewControl.DraggerManager.BindExplosionFreedomDragger(selectedLeafModels.ToArray(), 0, direction, pos);
         }
         protected void getChildModel(M3DCLI.SModel[] models)
         {
@@ -161,7 +161,7 @@ namespace MIROVIA.SView.Plugin.ClipPlaneCommand
                 }
                 else
                 {
-                    selectorLList.Add(model);
+                    selectedLeafModels.Add(model);
                 }
             }
         }
@@ -171,10 +171,10 @@ namespace MIROVIA.SView.Plugin.ClipPlaneCommand
             {
                 unBindDragger();
             }
-            selectorLList.Clear();
+            selectedLeafModels.Clear();
             M3DCLI.SModel[] selectorModelArray = sviewControl.Selector.GetModels().ToArray();
             getChildModel(selectorModelArray);
-            m_Dragger = sviewControl.DraggerManager.BindExplosionDragger(selectorLList.ToArray(), 0, direction);
+            m_Dragger = sviewControl.DraggerManager.BindExplosionDragger(selectedLeafModels.ToArray(), 0, direction);
         }
         protected void unBindDragger()
         {
