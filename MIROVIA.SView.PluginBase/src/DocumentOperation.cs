@@ -60,10 +60,10 @@ namespace MIROVIA.SView.PluginBase
         {
             return new DelegateCommand<string>(ExcuteCmd);
         }
-        private void ExcuteCmd(string data)
+        private void ExcuteCmd(string filePath)
         {
-            if(!string.IsNullOrEmpty(data))
-                OpenCommandDelegate?.Invoke(data);
+            if(!string.IsNullOrEmpty(filePath))
+                OpenCommandDelegate?.Invoke(filePath);
         }
 
         public void SetOpenEvent(OpenCommandHandler handle)
