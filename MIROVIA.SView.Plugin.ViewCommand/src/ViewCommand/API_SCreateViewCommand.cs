@@ -125,10 +125,10 @@ namespace MIROVIA.SView.Plugin.ViewCommand
                 return false;
             }
 //生成截图
-            int pW = (int)sviewControl.Width;
-            int pH = (int)sviewControl.Height;
+            int pixelWidth = (int)sviewControl.Width;
+            int pixelHeight = (int)sviewControl.Height;
 
-            RenderTargetBitmap rtb = new RenderTargetBitmap(pW, pH, 96, 96, PixelFormats.Pbgra32);
+            RenderTargetBitmap rtb = new RenderTargetBitmap(pixelWidth, pixelHeight, 96, 96, PixelFormats.Pbgra32);
             rtb.Render(sviewControl);
 
 //保存图片

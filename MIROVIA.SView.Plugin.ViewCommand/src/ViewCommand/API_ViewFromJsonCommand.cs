@@ -231,10 +231,10 @@ namespace MIROVIA.SView.Plugin.ViewCommand
                 return false;
             }
 //生成截图
-            int pW = (int)_viewControl.Width;
-            int pH = (int)_viewControl.Height;
+            int pixelWidth = (int)_viewControl.Width;
+            int pixelHeight = (int)_viewControl.Height;
 
-            RenderTargetBitmap rtb = new RenderTargetBitmap(pW, pH, 96, 96, PixelFormats.Pbgra32);
+            RenderTargetBitmap rtb = new RenderTargetBitmap(pixelWidth, pixelHeight, 96, 96, PixelFormats.Pbgra32);
             rtb.Render(_viewControl);
 
 //保存图片
