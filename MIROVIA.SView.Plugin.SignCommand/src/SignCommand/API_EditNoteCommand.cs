@@ -77,8 +77,8 @@ namespace MIROVIA.SView.Plugin.SignCommand
             {
                 return false;
             }
-            SAnnotation TmpAnnotation = sviewControl.AnnotationManager.GetAnnotation((UInt64)ID);
-            if (TmpAnnotation == null)
+            SAnnotation annotation = sviewControl.AnnotationManager.GetAnnotation((UInt64)ID);
+            if (annotation == null)
             {
                 return false;
             }
@@ -86,25 +86,25 @@ namespace MIROVIA.SView.Plugin.SignCommand
             UnDoCLI.CLIUnDoRecorder unDoRecord = sviewControl?.GetUnDoRecorder();
             if (Undo)
             {
-                unDoRecord.BeginRecord(ControlResource.FindString("UnDoName_EditAnnotation") + "-" + TmpAnnotation.GetText());
-                unDoRecord.EditAnnotation(TmpAnnotation);
+                unDoRecord.BeginRecord(ControlResource.FindString("UnDoName_EditAnnotation") + "-" + annotation.GetText());
+                unDoRecord.EditAnnotation(annotation);
             }
             if (!Text.Equals(""))
             {
-                TmpAnnotation.SetText(Text);
+                annotation.SetText(Text);
             }
             if (FillColor != null)
             {
-                TmpAnnotation.SetFillColor(FillColor);
+                annotation.SetFillColor(FillColor);
             }
             if (FrameColor != null)
             {
-                TmpAnnotation.SetFrameColor(FrameColor);
+                annotation.SetFrameColor(FrameColor);
             }
-            Boolean modified = TmpAnnotation.ModifyInfo();
+            Boolean modified = annotation.ModifyInfo();
             if (modified)
             {
-                this.EditObjectToPane("TeamworkPage", ControlResource.FindString("Model_Annotation"), "", TmpAnnotation, MosChangeType.MREO_MODIFY);
+                this.EditObjectToPane("TeamworkPage", ControlResource.FindString("Model_Annotation"), "", annotation, MosChangeType.MREO_MODIFY);
 
                 sviewControl.Refresh();
             }
