@@ -188,7 +188,7 @@ namespace MIROVIA.SView.Plugin.HotSpotCommand
 
         public override void OnExecute()
         {
-            sviewControl = (SViewControl)GetManager().GetSView();
+            sviewControl = GetManager().GetSView();
             CreateHotspot();
             Close();            
         }
