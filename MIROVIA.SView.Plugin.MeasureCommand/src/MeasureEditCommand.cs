@@ -25,7 +25,6 @@ namespace MIROVIA.SView.Plugin.MeasureCommand
 
         public override bool OnTouchHandle(object sender, SMotionEvent e)
         {
-            bool result=false;
             int dragResult = ProcessEditAndDrag(sender, e);
             if (dragResult == 1)
             {
@@ -35,7 +34,7 @@ namespace MIROVIA.SView.Plugin.MeasureCommand
             {
                 return false;
             }
-            return result;
+            return false;
         }
     }
 }

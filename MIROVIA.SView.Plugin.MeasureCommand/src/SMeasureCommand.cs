@@ -276,8 +276,7 @@ namespace MIROVIA.SView.Plugin.MeasureCommand
 
         protected virtual int OnPreSelected(object sender, SMotionEvent e)
         {
-            int cmdResult = 1;
-            return cmdResult;
+            return 1;
         }
 
         public int ProcessEditAndDrag(object sender, SMotionEvent e)
