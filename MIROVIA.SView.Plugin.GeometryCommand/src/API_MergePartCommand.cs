@@ -66,10 +66,10 @@ namespace MIROVIA.SView.Plugin.GeometryCommand
             return true;
         }
 
-        private void MergeThread(object obj)
+        private void MergeThread(object threadArgument)
         {
             SetBlock();
-            MergeData data = obj as MergeData;
+            MergeData data = threadArgument as MergeData;
 
             sMerge.SetModelName(data.Name);
             sMerge.SetMergeBody(data.MergeBody);

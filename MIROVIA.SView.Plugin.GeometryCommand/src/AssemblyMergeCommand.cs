@@ -79,10 +79,10 @@ namespace MIROVIA.SView.Plugin.GeometryCommand
             thread.Start(data);
         }
 
-        private void MergeThread(object obj)
+        private void MergeThread(object threadArgument)
         {
             SetBlock();
-            MergeData data = obj as MergeData;
+            MergeData data = threadArgument as MergeData;
 
             sMerge.SetMergeBody(data.MergeBody);
             sMerge.SetMergeFace(data.MergeFace);

@@ -163,10 +163,10 @@ namespace MIROVIA.SView.Plugin.GeometryCommand
             thread = new Thread(EnvelopeCreateThread);
             thread.Start(data);
         }
-        private void EnvelopeCreateThread(object obj)
+        private void EnvelopeCreateThread(object threadArgument)
         {
             base.SetBlock();
-            EnvelopeData data = obj as EnvelopeData;
+            EnvelopeData data = threadArgument as EnvelopeData;
             sEnvelope.SetRmvInner(data.RmvInner);
             sEnvelope.SetRmvLittle(data.RmvLittle);
             sEnvelope.SetPercent(data.Percent);

@@ -67,11 +67,11 @@ namespace MIROVIA.SView.Plugin.GeometryCommand
             page.ShowDelegate += function;
         }
 
-        private void ReductionProcess(object obj)
+        private void ReductionProcess(object threadArgument)
         {
             SetBlock();
             isShow = true;
-            float resolution = (float)obj;
+            float resolution = (float)threadArgument;
             List<SShape> selectedShapes = sviewControl.Selector.GetShapes();
             if (selectedShapes == null || selectedShapes.Count == 0)
             {
