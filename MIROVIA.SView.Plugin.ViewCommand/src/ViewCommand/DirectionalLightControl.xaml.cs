@@ -77,8 +77,8 @@ namespace MIROVIA.SView.Base.Ribbons
                 }
                 if (lightColor.SelectedColor.HasValue)
                 {
-                    System.Windows.Media.Color c = lightColor.SelectedColor.Value;
-                    _light.SetLightColor(new SyriNex.Color(c.ScR, c.ScG, c.ScB, c.ScA));
+                    System.Windows.Media.Color selectedColor = lightColor.SelectedColor.Value;
+                    _light.SetLightColor(new SyriNex.Color(selectedColor.ScR, selectedColor.ScG, selectedColor.ScB, selectedColor.ScA));
                 }
                 _light.SetCastShadow(checkCastShadow.IsChecked == true);
                 _light.SetShowSimpleSign(checkShowSign.IsChecked == true);
