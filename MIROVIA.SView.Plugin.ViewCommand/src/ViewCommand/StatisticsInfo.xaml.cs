@@ -37,8 +37,8 @@ namespace MIROVIA.SView.Plugin.ViewCommand
                 }
 
                 string[] partOfItem = item.Split(new string[] { "::" }, StringSplitOptions.None);
-                string temp = string.Format("{0}:{1}", partOfItem[0], partOfItem[1]);
-                lines.Add(temp);
+                string line = string.Format("{0}:{1}", partOfItem[0], partOfItem[1]);
+                lines.Add(line);
             }
 
             SetPropertyInfo(lines);
