@@ -123,13 +123,13 @@ namespace MIROVIA.SView.Plugin.AssembleCommand
             // 删除当前选定组中指定的模型
             else if (this._editType == SModelEditGroupCommand.ERASE_SELECTION_ROLO)
             {
-                SGroup groupTmp = _groupList[0];
+                SGroup selectedGroup = _groupList[0];
                 rec.BeginRecord(ControlResource.FindString("Remove_Seletion_Rolo"));
                 rec.DeleteObject(_assemblyNode, sviewControl.GroupManager);
                 rec.EndRecord(true);
-                sviewControl.GroupManager.EraseNodeToGroup(groupTmp.ID, _assemblyNode.NodeID);
+                sviewControl.GroupManager.EraseNodeToGroup(selectedGroup.ID, _assemblyNode.NodeID);
                 sviewControl.Selector.Clear();                
-                this.EditObjectToPane("GroupPage", groupTmp.Name, "", _assemblyNode, MIROVIA.SView.Base.Utils.PropForm.XmlMerger.DELETE, true);
+                this.EditObjectToPane("GroupPage", selectedGroup.Name, "", _assemblyNode, MIROVIA.SView.Base.Utils.PropForm.XmlMerger.DELETE, true);
             }
             #region 添加选定模型到当前组
             // 添加当前选定模型到当前选定组
@@ -166,18 +166,18 @@ namespace MIROVIA.SView.Plugin.AssembleCommand
             //删除当前选定组中所有模型
             else if (this._editType == SModelEditGroupCommand.CLEAN_SELECTION_ROLO)
             {
-                SGroup groupTmp = _groupList[0];
+                SGroup selectedGroup = _groupList[0];
                 //删除之前需要停止动画
                 StopAnimation();
 
                 rec.BeginRecord(ControlResource.FindString("Delete_Seletion_rolo"));
-                rec.DeleteObject(groupTmp, sviewControl.GroupManager);
+                rec.DeleteObject(selectedGroup, sviewControl.GroupManager);
                 foreach (SGroup group in _groupList)
                 {
                     sviewControl.GroupManager.EraseGroup(group.ID);
                     this.EditObjectToPane("GroupPage", ControlResource.FindString("Model_Group"), "", group, MIROVIA.SView.Base.Utils.PropForm.XmlMerger.DELETE, true);
                 }
-                DeleteAllRolo(groupTmp);
+                DeleteAllRolo(selectedGroup);
                 rec.EndRecord(true);                
             }
             #endregion
@@ -269,7 +269,7 @@ namespace MIROVIA.SView.Plugin.AssembleCommand
         {
             if (listModels.Count <= 0) return;
 
-            List<SModel> listTmp = new List<SModel>();//需要删除的点
+            List<SModel> modelsWithListedParent = new List<SModel>();//需要删除的点
 
             for (int i = 0; i < listModels.Count; i++)
             {
@@ -291,14 +291,14 @@ namespace MIROVIA.SView.Plugin.AssembleCommand
                     }
                     if (bExist)
                     {
-                        listTmp.Add(modelTemp);
+                        modelsWithListedParent.Add(modelTemp);
                     }
                 }
             }
             //处理删除的结点
-            for (int i = 0; i < listTmp.Count; i++)
+            for (int i = 0; i < modelsWithListedParent.Count; i++)
             {
-                SModel deleteModel = listTmp[i];
+                SModel deleteModel = modelsWithListedParent[i];
                 for (int j = 0; j < listModels.Count; j++)
                 {
                     if (deleteModel == listModels[j])
