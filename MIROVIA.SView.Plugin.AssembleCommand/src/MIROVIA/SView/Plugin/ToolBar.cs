@@ -76,17 +76,17 @@ namespace MIROVIA.SView.Plugin
                         SViewControl sviewControl = sCommand.GetManager().GetSView();
                         if (sviewControl.GetTopModel().GetChildren() == null || sviewControl.GetTopModel().GetChildren().Count <= 0)
                         {
-                            CCLIAnimationAPI Ani = sviewControl.AnimationAPI;
+                            CCLIAnimationAPI animationApi = sviewControl.AnimationAPI;
 
-                            if (Ani == null) return;
+                            if (animationApi == null) return;
 
-                            Ani.SetShowRecUI(false);
+                            animationApi.SetShowRecUI(false);
 
                             RibbonToggleButton toggleButton = MainRibbonMenu.FindName("Transcribe") as RibbonToggleButton;
 
                             if (toggleButton != null)
                             {
-                                if (Ani.GetShowRecUI())
+                                if (animationApi.GetShowRecUI())
                                 {
                                     toggleButton.IsChecked = true;
                                     toggleButton.IsEnabled = true;
@@ -97,16 +97,16 @@ namespace MIROVIA.SView.Plugin
                                     toggleButton.IsEnabled = false;
                                 }
                             }
-                            RibbonTab tabtrans = MainRibbonMenu.FindName("RecordTab") as RibbonTab;
-                            if (tabtrans != null)
+                            RibbonTab recordTab = MainRibbonMenu.FindName("RecordTab") as RibbonTab;
+                            if (recordTab != null)
                             {
-                                if (Ani.GetShowRecUI())
+                                if (animationApi.GetShowRecUI())
                                 {
-                                    tabtrans.Visibility = Visibility.Visible;
-                                    tabtrans.IsSelected = true;
+                                    recordTab.Visibility = Visibility.Visible;
+                                    recordTab.IsSelected = true;
                                 }
                                 else
-                                    tabtrans.Visibility = Visibility.Collapsed;
+                                    recordTab.Visibility = Visibility.Collapsed;
                             } 
                         }
                     }
