@@ -155,10 +155,10 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             {
                 unBindDragger();
             }
-            selectorLList.Clear();
+            selectedLeafModels.Clear();
             SModel[] models = sviewControl.Selector.GetModels().ToArray();
             getChildModel(models);
-            m_Dragger = sviewControl.DraggerManager.BindExplosionFreedomDragger(selectorLList.ToArray(), 0, direction, pos);
+            m_Dragger = sviewControl.DraggerManager.BindExplosionFreedomDragger(selectedLeafModels.ToArray(), 0, direction, pos);
         
             draggerCB = new CLIDRAGGERCB(DraggerCBFunction);
             GC.KeepAlive(draggerCB);
@@ -171,12 +171,12 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             {
                 unBindDragger();
             }
-            selectorLList.Clear();
+            selectedLeafModels.Clear();
             SModel[] models = sviewControl.Selector.GetModels().ToArray();
             if (isClearAll)
                 Array.Clear(models, 0, models.Length);
             getChildModel(models);
-            m_Dragger = sviewControl.DraggerManager.BindExplosionDragger(selectorLList.ToArray(), 0, direction);
+            m_Dragger = sviewControl.DraggerManager.BindExplosionDragger(selectedLeafModels.ToArray(), 0, direction);
         
             draggerCB = new CLIDRAGGERCB(DraggerCBFunction);
             GC.KeepAlive(draggerCB);

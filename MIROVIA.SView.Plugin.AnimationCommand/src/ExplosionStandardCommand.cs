@@ -22,7 +22,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
         private CLIDRAGGERCB draggerCB;
         private ExplosionSelectorListener _listener;
 
-        protected List<SModel> selectorLList;
+        protected List<SModel> selectedLeafModels;
 
         private int _setExpType;
         public int ExpType
@@ -38,7 +38,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
         public override void OnExecute()
         {
             sviewControl = GetManager().GetSView();
-            selectorLList = new List<SModel>();
+            selectedLeafModels = new List<SModel>();
             _listener = new ExplosionSelectorListener(this);
             sviewControl.Selector.AddListener(_listener);
             bindDragger(false);
@@ -65,13 +65,13 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             {
                 unBindDragger();
             }
-            selectorLList.Clear();
+            selectedLeafModels.Clear();
             SModel[] models = sviewControl.Selector.GetModels().ToArray();
             if (isClearAll)
                 Array.Clear(models, 0, models.Length);
             getChildModel(models);
             sviewControl.DraggerManager.setUseWorldCoordinate(true);
-            m_Dragger = sviewControl.DraggerManager.BindExplosionDragger(selectorLList.ToArray(), (int)_setExpType);
+            m_Dragger = sviewControl.DraggerManager.BindExplosionDragger(selectedLeafModels.ToArray(), (int)_setExpType);
 
             draggerCB = new CLIDRAGGERCB(DraggerCBFunction);
             GC.KeepAlive(draggerCB);
@@ -164,7 +164,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                         getChildModel(allModels);
                     }
                     else
-                        selectorLList.Add(model);
+                        selectedLeafModels.Add(model);
                 }
             }
         }

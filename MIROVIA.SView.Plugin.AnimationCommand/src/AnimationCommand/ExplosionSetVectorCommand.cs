@@ -13,7 +13,7 @@ namespace AnimationCommand
     class ExplosionSetVectorCommand : SAsyncCommand
     {
         protected SViewControl sviewControl = null;
-        protected List<SModel> selectorLList = null;
+        protected List<SModel> selectedLeafModels = null;
 
 
         int _setVectorType;
@@ -49,7 +49,7 @@ namespace AnimationCommand
                     }
                     else
                     {
-                        selectorLList.Add(model);
+                        selectedLeafModels.Add(model);
                     }
                 }
             }
@@ -62,7 +62,7 @@ namespace AnimationCommand
         public override void OnExecute()
         {
             sviewControl = GetManager().GetSView();
-            selectorLList = new List<SModel>();
+            selectedLeafModels = new List<SModel>();
         }
 
        
