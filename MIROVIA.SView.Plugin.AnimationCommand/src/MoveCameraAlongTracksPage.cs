@@ -59,6 +59,8 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             int count = shapes.Count();
             if (count <= 0)
                 return;
+            if (!(shapes[count - 1] is SCurve) && !(shapes[count - 1] is SLine))
+                return;
 
             _selectCurve = null;
             _selectLine = null;
@@ -224,16 +226,16 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
 
             ArrayList Pntlist = new ArrayList();
             ArrayList rotStartlist = new ArrayList();
-            bool bCurveIsEllipse = true;
+            bool bCurveIsNotCircle = true;
 
             ArrayList pList = new ArrayList();
             if (_selectCurve != null)
             {
-                if(((SBaseGeoData)_selectCurve).GetType() != ShapeType.CURVE_ELLIPSE)
+                if(((SBaseGeoData)_selectCurve).GetType() == ShapeType.CURVE_ELLIPSE)
                 {
-                    bCurveIsEllipse = false;
+                    bCurveIsNotCircle = false;
                 }
-                if (bCurveIsEllipse)
+                if (bCurveIsNotCircle)
                 {
                     pList = _selectCurve.GetPointList();
                 }
@@ -255,7 +257,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
 
             if (bReverse)
             {
-                if (bCurveIsEllipse && pList.Count > 2)
+                if (bCurveIsNotCircle && pList.Count > 2)
                 {
                     ArrayList list = new ArrayList();
                     for (int i = 0; i < pList.Count; i++)
@@ -323,7 +325,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             }
             else
             {
-                if (bCurveIsEllipse && pList.Count > 2)
+                if (bCurveIsNotCircle && pList.Count > 2)
                 {
                     ArrayList list = new ArrayList();
                     for (int i = 0; i < pList.Count; i++)
