@@ -98,7 +98,12 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             highlightColor.Y = (float)selectedColor.G / 255;
             highlightColor.Z = (float)selectedColor.B / 255;
             //闪烁次数
-            Int16 twinkleCount = Convert.ToInt16(CountText.Text);
+            Int16 twinkleCount;
+            if (!Int16.TryParse(CountText.Text, out twinkleCount))
+            {
+                _sviewControl.GetUnDoRecorder().EndRecord(true, true);
+                return;
+            }
             //时长
             float duration;
             if (!float.TryParse(DurationText.Text, out duration))
@@ -212,7 +217,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
         /// </summary>
         private void CountScroll_Scroll(object sender, ScrollEventArgs e)
         {
-            CountText.Text = e.NewValue.ToString();
+            CountText.Text = Math.Round(e.NewValue).ToString();
         }
 
         private void DurationScroll_Scroll(object sender, ScrollEventArgs e)
