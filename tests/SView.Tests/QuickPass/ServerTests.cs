@@ -49,5 +49,21 @@ namespace SView.Tests.QuickPass
 
             Assert.Equal(content, new WebClient().DownloadData(baseUrl + "download/" + reply.id));
         }
+
+        [Fact]
+        public void DownSavesAFileLargerThanItsFirstBuffer()
+        {
+            byte[] content = Enumerable.Range(0, 1500000).Select(i => (byte)(i * 7)).ToArray();
+            string file = Path.Combine(dir, "big.sv3d");
+            File.WriteAllBytes(file, content);
+            HttpUploader uploader = new HttpUploader();
+            uploader.SetFile("file", file);
+            string responseText;
+            Assert.True(uploader.Upload(baseUrl + "upload", out responseText), responseText);
+            string id = JsonHelper.ParseFromJson<UploadFileJson>(responseText).id;
+
+            Assert.Equal("", new HttpDownloader().Down(baseUrl + "download/" + id, dir + Path.DirectorySeparatorChar));
+            Assert.Equal(content, File.ReadAllBytes(Path.Combine(dir, id)));
+        }
     }
 }

@@ -1,8 +1,8 @@
 /*
  * Fetches a remote file and saves it locally under the last segment of its URL, returning an empty
  * string on success or the exception message on failure. downloadFile hands the whole transfer to
- * WebClient.DownloadFile, while Down reads the response into a fixed memory buffer and then writes
- * that buffer to disk.
+ * WebClient.DownloadFile, while Down reads the response into a memory buffer and then writes that
+ * buffer to disk.
  */
 using System;
 using System.IO;
@@ -56,10 +56,9 @@ namespace MIROVIA.CalriNex.QuickPass
                 myWebClient = new WebClient();
                 myStream = myWebClient.OpenRead(url);
                 StreamReader sr = new StreamReader(myStream);
-                // The download must fit in this 1,000,000-byte buffer. The loop stops when Read
-                // returns 0 or the buffer is full, advancing by each partial read: reads of 4096
-                // and then 1000 bytes leave startPosition at 5096, and only that many bytes are
-                // written.
+                // The buffer starts at 1,000,000 bytes and doubles whenever it fills. The loop stops
+                // when Read returns 0, advancing by each partial read: reads of 4096 and then 1000
+                // bytes leave startPosition at 5096, and only that many bytes are written.
                 byte[] buffer = new byte[1000000];
                 int remainingSpace = buffer.Length;
                 int startPosition = 0;
@@ -72,6 +71,11 @@ namespace MIROVIA.CalriNex.QuickPass
                     }
                     startPosition += bytesRead;
                     remainingSpace -= bytesRead;
+                    if (remainingSpace == 0)
+                    {
+                        Array.Resize(ref buffer, buffer.Length * 2);
+                        remainingSpace = buffer.Length - startPosition;
+                    }
                 }
                 sr.Dispose();
                 myStream.Dispose();
