@@ -116,7 +116,7 @@ namespace MIROVIA.SView.Plugin
                         RibbonMenuButton PlaySpeed = MainRibbonMenu.FindName("PlaySpeed") as RibbonMenuButton;
                         if (PlaySpeed == null) return;
                         string speedStr = ControlResource.FindString("Speed");
-                        double speed = sviewControl.GetAnimationManager().GetPlaySpeed();
+                        double speed = sviewControl.GetAnimationManager()?.GetPlaySpeed() ?? 1;
                         if (Math.Abs(speed - 0.5) < 0.001)
                         {
                             PlaySpeed.Label = "0.5x";
@@ -148,7 +148,7 @@ namespace MIROVIA.SView.Plugin
                         //动画
                         RibbonToggleButton RecordOperation = MainRibbonMenu.FindName("RecordOperation") as RibbonToggleButton;
                         if (RecordOperation != null) RecordOperation.IsChecked = bRec;
-                        bool bLinear = sviewControl.AnimationAPI.GetLinear();
+                        bool bLinear = sviewControl.AnimationAPI?.GetLinear() ?? false;
                         RibbonToggleButton CurveModle = MainRibbonMenu.FindName("CurveModle") as RibbonToggleButton;
                         if (CurveModle != null) CurveModle.IsChecked = bLinear;
 
@@ -169,7 +169,7 @@ namespace MIROVIA.SView.Plugin
 
                         //产成录制
                         var topModel = sviewControl.GetTopModel();
-                        if (topModel != null && topModel.GetChildren() == null)
+                        if (topModel != null && topModel.GetChildren() == null && sviewControl.AnimationAPI != null)
                         {
                             if (sviewControl.AnimationAPI.GetShowRecUI())
                             {
