@@ -76,8 +76,9 @@ namespace MIROVIA.SView.Plugin.GeometryCommand
         {
             if (data != null && _control != null)
             {
-                if (data.GetType() == ShapeType.CURVE_LINE && sLine != null)
+                if (data.GetType() == ShapeType.CURVE_LINE)
                 {
+                    if (sLine != null)
                     sLine.SetShowPoint(false);
                     sLine = (SLine)data;
                     _control.SetLineData(sLine);
