@@ -216,6 +216,7 @@ public abstract unsafe partial class NativeModule
     public static void ModelView_AddNoteId(M3D.ModelView* self, int noteId) { }
     public static void ModelView_AddPMIId(M3D.ModelView* self, int pmiId) { }
     public static void ModelView_AddSignId(M3D.ModelView* self, int signId) { }
+    public static void ModelView_AddSectionPlaneId(M3D.ModelView* self, int sectionPlaneId) { }
     public static M3D.CameraNode* ModelView_GetCamera(M3D.ModelView* self) { return null; }
     public static bool ekc(M3D.CameraNode* camera) { return false; }
     public static void ModelView_SetIsInitView(M3D.ModelView* self, bool init) { self->m_bInitView = init; }

@@ -442,7 +442,7 @@ namespace M3DCLI
             M3D.ModelView* modelView = this.nativeModelView;
             if (modelView != null)
             {
-                Module1.ModelView_AddSignId(modelView, id);
+                Module1.ModelView_AddSectionPlaneId(modelView, id);
             }
         }
 
