@@ -498,7 +498,7 @@ namespace MIROVIA.SView.Base.GeometryModel
                     M3DCLI.SBaseGeoData data = (M3DCLI.SBaseGeoData)child;
                     if (M3DCLI.ShapeType.VIRTUAL_GROUP == data.GetType())
                     {
-                        this.SetGeoDataVisible((M3DCLI.SGeoGroup)child, visible);
+                        this.SetScanBodyVisible((M3DCLI.SGeoGroup)child, visible);
                     }
                 }
                 else if (child is M3DCLI.ScanBody)
