@@ -61,7 +61,7 @@ namespace MIROVIA.SView.Plugin.ViewCommand
 
                     if (restoreOperationData.ObjectType == CLIObjectType.ModelView)
                     {
-                        if (restoreOperationData.OperationType == CLIOperationType.Delete && restoreOperationData.SObject as SModelView != null)
+                        if (restoreOperationData.OperationType == CLIOperationType.Edit && restoreOperationData.SObject as SModelView != null)
                         {
                             SModelView tempView = (SModelView)restoreOperationData.SObject;
 
@@ -74,7 +74,7 @@ namespace MIROVIA.SView.Plugin.ViewCommand
                             _viewControl.ModelViewManager.RemoveView(tempView);
                             _page.EditItemNode(ControlResource.FindString("View_CustomView"), "", tempView, (int)SPaneEditType.REMOVE);
                         }
-                        else if (restoreOperationData.OperationType == CLIOperationType.Edit && restoreOperationData.SObject as SModelView != null)
+                        else if (restoreOperationData.OperationType == CLIOperationType.Delete && restoreOperationData.SObject as SModelView != null)
                         {
                             SModelView tempView = (SModelView)restoreOperationData.SObject;
 
