@@ -68,7 +68,7 @@ namespace MIROVIA.SView.Base.Extern
                     }
                 case SMaterial.MaterialType_Pbr:
                     {
-                        material = this.resourceManager.GetOrCreateMaterial(newMaterialKey, SMaterial.MaterialType_Phong);
+                        material = this.resourceManager.GetOrCreateMaterial(newMaterialKey, SMaterial.MaterialType_Pbr);
                         SPhysicsMaterial physicsMaterial = material as SPhysicsMaterial;
                         SPhysicsMaterialData physicsData = materialData as SPhysicsMaterialData;
                         physicsMaterial.SetDiffuseColor(physicsData.DiffuseColor);
@@ -80,7 +80,7 @@ namespace MIROVIA.SView.Base.Extern
                     }
                 case SMaterial.MaterialType_MatCap:
                     {
-                        material = this.resourceManager.GetOrCreateMaterial(newMaterialKey, SMaterial.MaterialType_Phong);
+                        material = this.resourceManager.GetOrCreateMaterial(newMaterialKey, SMaterial.MaterialType_MatCap);
                         SMatCapMaterial matCapMaterial = material as SMatCapMaterial;
                         SMatCapMaterialData matCapData = materialData as SMatCapMaterialData;
                         matCapMaterial.SetDiffuseColor(matCapData.DiffuseColor);
