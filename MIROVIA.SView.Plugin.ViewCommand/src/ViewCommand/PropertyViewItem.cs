@@ -77,6 +77,10 @@ namespace MIROVIA.SView.Plugin.ViewCommand
                             bitmapImage.Freeze();
                         }
                     }
+                    else
+                    {
+                        return null;
+                    }
                     return bitmapImage;
                 }
                 return null;
