@@ -2689,7 +2689,7 @@ namespace MIROVIA.SView.Plugin.FileCommand
                         if(pmiItem.Annotation.GetID() == pAnnotation.GetID())
                         {
                             pmiItem.IsVisible = pAnnotation.Visible();
-                            return;
+                            break;
                         }
                     }
                 }
@@ -2701,7 +2701,7 @@ namespace MIROVIA.SView.Plugin.FileCommand
                         if (pmiItem.Measure.GetID() == pMeasure.GetID())
                         {
                             pmiItem.IsVisible = pMeasure.Visible();
-                            return;
+                            break;
                         }
                     }
                 }
@@ -2713,7 +2713,7 @@ namespace MIROVIA.SView.Plugin.FileCommand
                         if (pmiItem.PMI.GetID() == pPMI.GetID())
                         {
                             pmiItem.IsVisible = pPMI.Visible();
-                            return;
+                            break;
                         }
                     }
                 }
