@@ -258,6 +258,7 @@ namespace MIROVIA.SView.Base.Loader
                     zip.AddFile(strFilePath, "./");
 
                     zip.Save();
+                    result = true;
                 }
             }
 
