@@ -48,11 +48,16 @@ namespace M3DCLI
 		}
 
 		/// <summary>
-		/// The points added to the curve (Vector3), in order.
+		/// Copies of the points added to the curve (Vector3), in order; changing them leaves the curve as it is.
 		/// </summary>
 		public ArrayList GetPointList()
 		{
-			return m_points;
+			ArrayList points = new ArrayList();
+			foreach (Vector3 point in m_points)
+			{
+				points.Add(new Vector3(point.m_x, point.m_y, point.m_z));
+			}
+			return points;
 		}
 
 		/// <summary>
