@@ -47,6 +47,11 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
         {
             //装配
             _sviewControl.PickShapeType = (int)INTERACTIVE_SELECT_TYPE.INTERACTIVE_SELECT_MODEL;
+            if (_playEndCB != null)
+            {
+                _sviewControl.GetAnimationManager().GetCLIAnimationCallBack().RemovePlayEndCB(_playEndCB);
+                _sviewControl.AnimationAPI.GetSAManager().SetContinuousPlay(_bContinuousPlay);
+            }
 
             base.Close();
         }
@@ -395,19 +400,27 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             int nCount          = 1;             //重复次数
             int nFrameNum       = 0;             //拧紧帧数
 
-            if (nMotionMode == 0)//往复
+            try
             {
-                fAngle = Convert.ToSingle(toolStruct.strReciprocatingAngle);
-                nCount = Convert.ToInt16(toolStruct.strReciprocatingFrequency);
-                fDistance = Convert.ToSingle(toolStruct.strReciprocatingDistance);
-                //间距值固定为2
-                nFrameNum = (int)(_sviewControl.AnimationAPI.GetAutoKeyFrameNum() / (fDistance + fPitch) * fDistance);
+                if (nMotionMode == 0)//往复
+                {
+                    fAngle = Convert.ToSingle(toolStruct.strReciprocatingAngle);
+                    nCount = Convert.ToInt16(toolStruct.strReciprocatingFrequency);
+                    fDistance = Convert.ToSingle(toolStruct.strReciprocatingDistance);
+                    //间距值固定为2
+                    nFrameNum = (int)(_sviewControl.AnimationAPI.GetAutoKeyFrameNum() / (fDistance + fPitch) * fDistance);
+                }
+                else//拧紧
+                {
+                    fDistance = Convert.ToSingle(toolStruct.strScrewDistance);
+                    fPitch = Convert.ToSingle(toolStruct.strPitch);          //间距
+                    nCount = Convert.ToInt16(toolStruct.strCircleNumber);
+                }
             }
-            else//拧紧
+            catch (Exception)
             {
-                fDistance = Convert.ToSingle(toolStruct.strScrewDistance);
-                fPitch = Convert.ToSingle(toolStruct.strPitch);          //间距
-                nCount = Convert.ToInt16(toolStruct.strCircleNumber);
+                // An empty or non-numeric count, distance or pitch records nothing, as a bad angle does.
+                return;
             }
 
             //先添加工具动画
