@@ -105,6 +105,7 @@ namespace MIROVIA.SView.Base.Extern
             if (material is SPhysicsMaterial)
             {
                 data = new SPhysicsMaterialData(material as SPhysicsMaterial);
+                data.DataType = SMaterial.MaterialType_Pbr;
             }
             return data;
         }
