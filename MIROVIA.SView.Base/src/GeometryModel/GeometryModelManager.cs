@@ -256,6 +256,11 @@ namespace MIROVIA.SView.Base.GeometryModel
         }
         public void MoveTo(ulong parentId, Object data)
         {
+            // A group is not moved into itself or into one of its own groups.
+            if (data is M3DCLI.SGeoGroup && GetGeoDataByID((M3DCLI.SGeoGroup)data, parentId) != null)
+            {
+                return;
+            }
             ulong id = 0;
             if (data is M3DCLI.ScanBody)
             {
