@@ -276,7 +276,7 @@ namespace MIROVIA.SView.Plugin.FileCommand
                     for (int itemIndex = 0; itemIndex < itemList.Count; itemIndex++)
                     {
                         PropertyModelItemG item = itemList[itemIndex].DataContext as PropertyModelItemG;
-                        if (item != null)
+                        if (item != null && item.Group != null)
                         {
                             pList.Add(item.Group);
                         }
@@ -332,7 +332,7 @@ namespace MIROVIA.SView.Plugin.FileCommand
                         for (int itemIndex = 0; itemIndex < itemList.Count; itemIndex++)
                         {
                             PropertyModelItemG item = itemList[itemIndex].DataContext as PropertyModelItemG;
-                            if (item != null)
+                            if (item != null && item.Group != null)
                             {
                                 pList.Add(item.Group);
                             }
