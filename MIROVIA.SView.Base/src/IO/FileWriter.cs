@@ -72,7 +72,7 @@ namespace MIROVIA.SView.Base.IO
                 filePath.Length - filePath.LastIndexOf('.') - 1);
 
 
-            if ("svlx" != extName)
+            if ("svlx" != extName.ToLower())
             {
                 return;
             }
@@ -197,7 +197,7 @@ namespace MIROVIA.SView.Base.IO
             string extName = filePath.Substring(filePath.LastIndexOf('.') + 1,
                 filePath.Length - filePath.LastIndexOf('.') - 1);
 
-            if ("svlx" != extName)
+            if ("svlx" != extName.ToLower())
             {
                 return;
             }
@@ -230,7 +230,7 @@ namespace MIROVIA.SView.Base.IO
             string extName = filePath.Substring(filePath.LastIndexOf('.') + 1,
                 filePath.Length - filePath.LastIndexOf('.') - 1);
 
-            if ("svlx" != extName)
+            if ("svlx" != extName.ToLower())
             {
                 return;
             }
