@@ -987,7 +987,7 @@ namespace MIROVIA.SView.Plugin.FileCommand
             ulong ID = 0;
             if (item is M3DCLI.SModel || item is M3DCLI.SAnnotation
                 || item is M3DCLI.SMeasureDistance || item is M3DCLI.SMeasureAngle
-                || item is M3DCLI.SMeasureDiametre || item is M3DCLI.SSectionPlane
+                || item is M3DCLI.SMeasureDiametre || item is M3DCLI.SMeasureProperty || item is M3DCLI.SSectionPlane
                 || item is M3DCLI.SLight || item is M3DCLI.SBaseGeoData || item is SHotSpot || item is M3DCLI.SModelView || item is M3DCLI.SPMIData)
             {
                 if(!(item is M3DCLI.SLight))
@@ -1007,7 +1007,7 @@ namespace MIROVIA.SView.Plugin.FileCommand
                     {
                         AnimateID = ((M3DCLI.SModel)item).GetPath();
                     }
-                    else if(item is M3DCLI.SMeasureDistance || item is M3DCLI.SMeasureAngle || item is M3DCLI.SMeasureDiametre)
+                    else if(item is M3DCLI.SMeasureDistance || item is M3DCLI.SMeasureAngle || item is M3DCLI.SMeasureDiametre || item is M3DCLI.SMeasureProperty)
                     {
                         AnimateID = "PMI:" + ((M3DCLI.SMeasure)item).GetCreateID();
                     }
@@ -1024,7 +1024,7 @@ namespace MIROVIA.SView.Plugin.FileCommand
 
                 if (item is M3DCLI.SModel || item is M3DCLI.SAnnotation
                     || item is M3DCLI.SMeasureDistance || item is M3DCLI.SMeasureAngle
-                    || item is M3DCLI.SMeasureDiametre || item is M3DCLI.SSectionPlane)
+                    || item is M3DCLI.SMeasureDiametre || item is M3DCLI.SMeasureProperty || item is M3DCLI.SSectionPlane)
                 {
                     ID = (item as M3DCLI.SShape).GetID();
                 }
@@ -1836,8 +1836,9 @@ namespace MIROVIA.SView.Plugin.FileCommand
                 if (pTextBlock != null)
                 {
                     PropertyModelItemT dataItem = pTextBlock.DataContext as PropertyModelItemT;
-                    if (dataItem != null && selectedItem != null && selectedItem.SModelID != dataItem.SModelID)
+                    if (dataItem != null && (selectedItem == null || selectedItem.SModelID != dataItem.SModelID))
                     {
+                        if (selectedItem != null)
                         selectedItem.IsSelected = false;
                         dataItem.IsSelected = true;
                     }
