@@ -2431,7 +2431,7 @@ namespace MIROVIA.SViewDesigner.Frame
                 SHotSpot hotSpot = _viewControl.SHotSpotManager.GetHotspot(id);
                 if (hotSpot == null)
                     return res;
-                hotSpot.AnimationStepID = (int)processID;
+                hotSpot.AnimationProcessID = (int)processID;
                 hotSpot.AnimationStepID = (int)stepID;
                 res = true;
             }
