@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Collections;
+using System.Globalization;
 using System.Linq;
 using System.Windows.Forms;
 using System.Windows.Media.Imaging;
@@ -254,15 +255,15 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                              string[] sPosTemp = ((string)lrefPosList[k]).TrimStart('[').TrimEnd(']').Split(' ');
                              if (sPosTemp.Length == 4)
                              {
-                                 sPos.m_x = (float)Convert.ToDouble(sPosTemp[1]);
-                                 sPos.m_y = (float)Convert.ToDouble(sPosTemp[2]);
-                                 sPos.m_z = (float)Convert.ToDouble(sPosTemp[3]);
+                                 sPos.m_x = (float)Convert.ToDouble(sPosTemp[1], CultureInfo.InvariantCulture);
+                                 sPos.m_y = (float)Convert.ToDouble(sPosTemp[2], CultureInfo.InvariantCulture);
+                                 sPos.m_z = (float)Convert.ToDouble(sPosTemp[3], CultureInfo.InvariantCulture);
                              }
                              else if (sPosTemp.Length == 3)
                              {
-                                 sPos.m_x = (float)Convert.ToDouble(sPosTemp[0]);
-                                 sPos.m_y = (float)Convert.ToDouble(sPosTemp[1]);
-                                 sPos.m_z = (float)Convert.ToDouble(sPosTemp[2]);
+                                 sPos.m_x = (float)Convert.ToDouble(sPosTemp[0], CultureInfo.InvariantCulture);
+                                 sPos.m_y = (float)Convert.ToDouble(sPosTemp[1], CultureInfo.InvariantCulture);
+                                 sPos.m_z = (float)Convert.ToDouble(sPosTemp[2], CultureInfo.InvariantCulture);
                              }
                              lrefNewPosList.Add(sPos);
                              
@@ -270,15 +271,15 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                              string[] sPivotTemp = ((string)lrefPivotList[k]).TrimStart('[').TrimEnd(']').Split(' ');
                              if (sPivotTemp.Length == 4)
                              {
-                                 sPivot.m_x = (float)Convert.ToDouble(sPivotTemp[1]);
-                                 sPivot.m_y = (float)Convert.ToDouble(sPivotTemp[2]);
-                                 sPivot.m_z = (float)Convert.ToDouble(sPivotTemp[3]);
+                                 sPivot.m_x = (float)Convert.ToDouble(sPivotTemp[1], CultureInfo.InvariantCulture);
+                                 sPivot.m_y = (float)Convert.ToDouble(sPivotTemp[2], CultureInfo.InvariantCulture);
+                                 sPivot.m_z = (float)Convert.ToDouble(sPivotTemp[3], CultureInfo.InvariantCulture);
                              }
                              else if (sPivotTemp.Length == 3)
                              {
-                                 sPivot.m_x = (float)Convert.ToDouble(sPivotTemp[0]);
-                                 sPivot.m_y = (float)Convert.ToDouble(sPivotTemp[1]);
-                                 sPivot.m_z = (float)Convert.ToDouble(sPivotTemp[2]);
+                                 sPivot.m_x = (float)Convert.ToDouble(sPivotTemp[0], CultureInfo.InvariantCulture);
+                                 sPivot.m_y = (float)Convert.ToDouble(sPivotTemp[1], CultureInfo.InvariantCulture);
+                                 sPivot.m_z = (float)Convert.ToDouble(sPivotTemp[2], CultureInfo.InvariantCulture);
                              }
 
                                  
@@ -286,17 +287,17 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                              string[] sRotTemp = ((string)lrefRotList[k]).TrimStart('[').TrimEnd(']').TrimStart(' ').Split(' ');
                              if (sRotTemp.Length == 5)
                              {
-                                 sRot.m_x = (float)Convert.ToDouble(sRotTemp[1]);
-                                 sRot.m_y = (float)Convert.ToDouble(sRotTemp[2]);
-                                 sRot.m_z = (float)Convert.ToDouble(sRotTemp[3]);
-                                 sRot.m_w = (float)Convert.ToDouble(sRotTemp[4]);
+                                 sRot.m_x = (float)Convert.ToDouble(sRotTemp[1], CultureInfo.InvariantCulture);
+                                 sRot.m_y = (float)Convert.ToDouble(sRotTemp[2], CultureInfo.InvariantCulture);
+                                 sRot.m_z = (float)Convert.ToDouble(sRotTemp[3], CultureInfo.InvariantCulture);
+                                 sRot.m_w = (float)Convert.ToDouble(sRotTemp[4], CultureInfo.InvariantCulture);
                              }
                              else if (sRotTemp.Length == 4)
                              {
-                                 sRot.m_x = (float)Convert.ToDouble(sRotTemp[0]);
-                                 sRot.m_y = (float)Convert.ToDouble(sRotTemp[1]);
-                                 sRot.m_z = (float)Convert.ToDouble(sRotTemp[2]);
-                                 sRot.m_w = (float)Convert.ToDouble(sRotTemp[3]);
+                                 sRot.m_x = (float)Convert.ToDouble(sRotTemp[0], CultureInfo.InvariantCulture);
+                                 sRot.m_y = (float)Convert.ToDouble(sRotTemp[1], CultureInfo.InvariantCulture);
+                                 sRot.m_z = (float)Convert.ToDouble(sRotTemp[2], CultureInfo.InvariantCulture);
+                                 sRot.m_w = (float)Convert.ToDouble(sRotTemp[3], CultureInfo.InvariantCulture);
                              }
                              lrefNewRotList.Add(sRot);
 
@@ -468,9 +469,9 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                                  {
                                      fade = true;
                                  }
-                                 color.X = (float)Convert.ToDouble(sColorTemp[1]);
-                                 color.Y = (float)Convert.ToDouble(sColorTemp[2]);
-                                 color.Z = (float)Convert.ToDouble(sColorTemp[3]);
+                                 color.X = (float)Convert.ToDouble(sColorTemp[1], CultureInfo.InvariantCulture);
+                                 color.Y = (float)Convert.ToDouble(sColorTemp[2], CultureInfo.InvariantCulture);
+                                 color.Z = (float)Convert.ToDouble(sColorTemp[3], CultureInfo.InvariantCulture);
                              }
                              _sviewControl.AnimationAPI.RecColor(lPathList, lNameList, color, fade);
                          }
