@@ -2694,7 +2694,7 @@ namespace MIROVIA.SView.Plugin.FileCommand
                         }
                     }
                 }
-                else if(item.GetType() == typeof(M3DCLI.SMeasure))
+                else if(item is M3DCLI.SMeasure)
                 {
                     M3DCLI.SMeasure pMeasure = item as M3DCLI.SMeasure;
                     foreach (PropertyModelItemT pmiItem in parentItem.Children)
