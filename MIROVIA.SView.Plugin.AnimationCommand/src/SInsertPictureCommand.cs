@@ -52,9 +52,9 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
                 Close();
                 return;
             }
-            if (strSABB.IndexOf("sa") >= 0)
+            if (strSABB.EndsWith(".sa"))
             {
-                strSABB = strSABB.Replace("sa", "_sares");
+                strSABB = strSABB.Substring(0, strSABB.Length - 3) + "_sares";
             }
             if (strSABB.IndexOf(".animation") > 0)
             {
@@ -155,9 +155,9 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             if (sviewAnimationManager != null && sviewAnimationManager.GetCurrentSA() != null)
             {
                 strResDir = sviewAnimationManager.GetCurrentSA().GetSAFilePath();
-                if (strResDir.IndexOf("sa") >= 0)
+                if (strResDir.EndsWith(".sa"))
                 {
-                    strResDir = strResDir.Replace("sa", "_sares");
+                    strResDir = strResDir.Substring(0, strResDir.Length - 3) + "_sares";
                 }
                 if (strResDir.IndexOf(".animation") > 0)
                 {
