@@ -562,6 +562,7 @@ namespace MIROVIA.SView.Plugin.AnimationCommand
             if (fAngle == 360)
             {
                 fPitch /= 4;
+                fAngle /= 4;
                 turnTime = 4;
             }
             //暂时定为后进后退动画
