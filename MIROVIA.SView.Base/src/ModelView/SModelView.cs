@@ -815,7 +815,7 @@ namespace MIROVIA.SView.Base.ModelView
                 }
             }
 
-            if (iCurIndex >= 0)
+            if (iCurIndex >= 0 && iCurIndex != iPreIndex)
             {
                 if (iCurIndex > iPreIndex)
                 {
