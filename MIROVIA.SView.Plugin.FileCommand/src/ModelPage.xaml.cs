@@ -1878,7 +1878,7 @@ namespace MIROVIA.SView.Plugin.FileCommand
                 SModel pasteModel = _viewControl.NativeShapeManager.GetShape(modelID) as SModel;
                 if (pasteModel != null)
                 {
-                    ItemInfo info = new ItemInfo(pasteModel, -1);
+                    ItemInfo info = new ItemInfo(pasteModel, pasteModel.GetParent() != null ? pasteModel.GetParent().GetIndex(pasteModel) : -1);
                     itemlist.Add(info);
                 }
             }
