@@ -779,7 +779,7 @@ namespace MIROVIA.SViewDesigner.Frame
                     insObject.Add("color", color.m_r + " " + color.m_g + " " + color.m_b + " " + color.m_a);
                 Matrix4 matrix = attributePair.Value.GetPlaceMatrix();
                 if (matrix != null)
-                    insObject.Add("matrix", matrix.Tostring());
+                    insObject.Add("matix", matrix.Tostring());
                 insAttributes.Add(attributePair.Value.GetPlcPathDec(), insObject);
             }
             result.Add("insAttributes", insAttributes);
