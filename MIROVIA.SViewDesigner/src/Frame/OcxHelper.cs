@@ -3788,7 +3788,7 @@ namespace MIROVIA.SViewDesigner.Frame
             json.Add("isAutoLoadChildAnimation", pPar.IsAutoLoadChildAnimation);
             json.Add("isSAAutoRecordInsState", pPar.IsSAAutoRecordInsState);
             json.Add("useCullFace", pPar.UseCullFace);
-            json.Add("backgroundTopColor", pPar.BackgroudTopColor.ToString());
+            json.Add("backgroundTopColor", pPar.BackgroudTopColor.Tostring());
             json.Add("backgroundBottomColor", pPar.BackgroudBottomColor.Tostring());
             json.Add("useBackImage", pPar.UseBackImage);
             json.Add("backgroundImage", pPar.BackgroundImage);
@@ -3918,10 +3918,10 @@ namespace MIROVIA.SViewDesigner.Frame
                     strValue = pPar.UseCullFace.ToString();
                     break;
                 case "backgroundTopColor":
-                    strValue = pPar.BackgroudTopColor.ToString();
+                    strValue = pPar.BackgroudTopColor.Tostring();
                     break;
                 case "backgroundBottomColor":
-                    strValue = pPar.BackgroudBottomColor.ToString();
+                    strValue = pPar.BackgroudBottomColor.Tostring();
                     break;
                 case "useBackImage":
                     strValue = pPar.UseBackImage ? "1" : "0";
