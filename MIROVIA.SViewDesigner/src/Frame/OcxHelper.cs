@@ -4092,6 +4092,7 @@ namespace MIROVIA.SViewDesigner.Frame
             if (_viewControl == null)
                 return "";
 
+            defaultModelDirection = _viewControl.GetParameters().DefaultModelDirection;
             //借个函数开启一下默认第一人称模式
             _viewControl.SetWalkThrough(0);
             float walkSpeed = _viewControl.GetWalkThroughManager().GetWalkThroughSpeed();
