@@ -5115,7 +5115,7 @@ namespace MIROVIA.SViewDesigner.Frame
                     return false;
                 fileFolder = strFileName.Substring(0, idx);
                 fileName = strFileName.Substring(idx + 1);
-                fileName = fileName.Substring(0, fileName.IndexOf('.'));
+                fileName = fileName.Substring(0, fileName.LastIndexOf('.'));
             }
             else
             {
@@ -5130,8 +5130,8 @@ namespace MIROVIA.SViewDesigner.Frame
                 if (idx == -1)
                     return false;
                 fileName = fileName.Substring(idx + 1);
-                if (fileName.IndexOf('.') != -1)
-                    fileName = fileName.Substring(0, fileName.IndexOf('.'));
+                if (fileName.LastIndexOf('.') != -1)
+                    fileName = fileName.Substring(0, fileName.LastIndexOf('.'));
             }
 
             fileFolder = fileFolder + "\\" + fileName + ".svlx";
@@ -5166,7 +5166,7 @@ namespace MIROVIA.SViewDesigner.Frame
                     return false;
                 fileFolder = strFileName.Substring(0, idx);
                 fileName = strFileName.Substring(idx + 1);
-                fileName = fileName.Substring(0, fileName.IndexOf('.'));
+                fileName = fileName.Substring(0, fileName.LastIndexOf('.'));
             }
             else
             {
@@ -5181,8 +5181,8 @@ namespace MIROVIA.SViewDesigner.Frame
                 if (idx == -1)
                     return false;
                 fileName = fileName.Substring(idx + 1);
-                if (fileName.IndexOf('.') != -1)
-                    fileName = fileName.Substring(0, fileName.IndexOf('.'));
+                if (fileName.LastIndexOf('.') != -1)
+                    fileName = fileName.Substring(0, fileName.LastIndexOf('.'));
             }
 
             if (filePath == fileFolder)
@@ -5226,7 +5226,7 @@ namespace MIROVIA.SViewDesigner.Frame
                     return false;
                 fileFolder = strFileName.Substring(0, idx);
                 fileName = strFileName.Substring(idx + 1);
-                fileName = fileName.Substring(0, fileName.IndexOf('.'));
+                fileName = fileName.Substring(0, fileName.LastIndexOf('.'));
             }
             else
             {
@@ -5241,8 +5241,8 @@ namespace MIROVIA.SViewDesigner.Frame
                 if (idx == -1)
                     return false;
                 fileName = fileName.Substring(idx + 1);
-                if (fileName.IndexOf('.') != -1)
-                    fileName = fileName.Substring(0, fileName.IndexOf('.'));
+                if (fileName.LastIndexOf('.') != -1)
+                    fileName = fileName.Substring(0, fileName.LastIndexOf('.'));
             }
 
             if (filePath == fileFolder)
@@ -5286,7 +5286,7 @@ namespace MIROVIA.SViewDesigner.Frame
                     return false;
                 fileFolder = strFileName.Substring(0, idx);
                 fileName = strFileName.Substring(idx + 1);
-                fileName = fileName.Substring(0, fileName.IndexOf('.'));
+                fileName = fileName.Substring(0, fileName.LastIndexOf('.'));
             }
             else
             {
@@ -5301,8 +5301,8 @@ namespace MIROVIA.SViewDesigner.Frame
                 if (idx == -1)
                     return false;
                 fileName = fileName.Substring(idx + 1);
-                if (fileName.IndexOf('.') != -1)
-                    fileName = fileName.Substring(0, fileName.IndexOf('.'));
+                if (fileName.LastIndexOf('.') != -1)
+                    fileName = fileName.Substring(0, fileName.LastIndexOf('.'));
             }
 
             if (filePath == fileFolder)
@@ -5342,7 +5342,7 @@ namespace MIROVIA.SViewDesigner.Frame
                     return false;
                 fileFolder = strFileName.Substring(0, idx);
                 fileName = strFileName.Substring(idx + 1);
-                fileName = fileName.Substring(0, fileName.IndexOf('.'));
+                fileName = fileName.Substring(0, fileName.LastIndexOf('.'));
             }
             else
             {
@@ -5357,8 +5357,8 @@ namespace MIROVIA.SViewDesigner.Frame
                 if (idx == -1)
                     return false;
                 fileName = fileName.Substring(idx + 1);
-                if (fileName.IndexOf('.') != -1)
-                    fileName = fileName.Substring(0, fileName.IndexOf('.'));
+                if (fileName.LastIndexOf('.') != -1)
+                    fileName = fileName.Substring(0, fileName.LastIndexOf('.'));
             }
 
             if (filePath == fileFolder)
