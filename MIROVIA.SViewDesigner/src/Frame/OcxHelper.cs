@@ -5189,7 +5189,8 @@ namespace MIROVIA.SViewDesigner.Frame
             {
                 //写了一个hotspot的svlx格式的保存数据方式
                 fileFolder = fileFolder + "\\" + fileName + ".svlx";
-                new SHotspotWriter(_viewControl.SHotSpotManager, fileFolder, _viewControl.ReadFilePath).WriteHotspotFile();
+                if (new SHotspotWriter(_viewControl.SHotSpotManager, fileFolder, _viewControl.ReadFilePath).WriteHotspotFile() != 0)
+                    return false;
             }
             else
             {
@@ -5248,7 +5249,8 @@ namespace MIROVIA.SViewDesigner.Frame
             if (filePath == fileFolder)
             {
                 fileFolder = fileFolder + "\\" + fileName + ".svlx";
-                new SAnnotationWriter(_viewControl.AnnotationManager, fileFolder).WriteAnnotationFile();
+                if (new SAnnotationWriter(_viewControl.AnnotationManager, fileFolder).WriteAnnotationFile() != 0)
+                    return false;
 
             }
             else
@@ -5309,7 +5311,8 @@ namespace MIROVIA.SViewDesigner.Frame
             {
                 fileFolder = fileFolder + "\\" + fileName + ".svlx";
                 //写了一个measure的svlx格式的保存数据方式
-                new MeasureWriter(_viewControl.GetMeasureManager(), fileFolder).WriteMeasureFile();
+                if (new MeasureWriter(_viewControl.GetMeasureManager(), fileFolder).WriteMeasureFile() != 0)
+                    return false;
 
             }
             else
@@ -5364,7 +5367,8 @@ namespace MIROVIA.SViewDesigner.Frame
             if (filePath == fileFolder)
             {
                 fileFolder = fileFolder + "\\" + fileName + ".svlx";
-                new SLightWriter(_viewControl.LightManager, fileFolder).WriteLightFile();
+                if (new SLightWriter(_viewControl.LightManager, fileFolder).WriteLightFile() != 0)
+                    return false;
             }
             else
             {
